@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using ICSharpCode.SharpZipLib.Silverlight.Zip;
+using UnityEngine;
+
+/// <summary>
+/// Yield instruction that unpacks an archive on a thread-pool thread and exposes progress.
+/// </summary>
+public sealed class ZipExtractAsyncOperation : CustomYieldInstruction
+{
+    private Stream srcZipStream;
+    private string destFolder;
+    private Action async;
+    public ZipExtractAsyncOperation(byte[] srcZipFile, string destFolder)
+    {
+        // The source stream is closed in AsyncCallBack after extraction ends.
+        srcZipStream = new MemoryStream(srcZipFile);
+        this.destFolder = destFolder;
+        isDone = false;
+        process = 0f;
+    }
+
+    public ZipExtractAsyncOperation(string srcZipFile, string destFolder)
+    {
+        srcZipStream = File.OpenRead(srcZipFile);
+        this.destFolder = destFolder;
+        isDone = false;
+        process = 0f;
+    }
+
+    /// <summary>
+    /// Keeps waiting until Process has been called and extraction has finished.
+    /// </summary>
+    public override bool keepWaiting => !isDone;
+
+    public bool isDone { get; private set; }
+
+    public float process { get; private set; }
+
+    public void Process()
+    {
+        async = new Action(Extract);
+        // Extract runs on a thread-pool thread, and AsyncCallBack runs when it returns.
+        async.BeginInvoke(new AsyncCallback(AsyncCallBack), null);
+    }
+
+    void Extract()
+    {
+        int size;
+        long totalSize = 0;
+        long zipCounter = 0;
+
+        if (!Directory.Exists(destFolder))
+        {
+            Directory.CreateDirectory(destFolder);
+        }
+        using (ZipInputStream zis = new ZipInputStream(srcZipStream))
+        {
+            ZipEntry entry;
+            while ((entry = zis.GetNextEntry()) != null)
+            {
+                zipCounter = zis.Length;
+                string directoryName = Path.Combine(destFolder, Path.GetDirectoryName(entry.Name));
+                string fileName = Path.Combine(directoryName, Path.GetFileName(entry.Name));
+
+                if (!IsInsideFolder(destFolder, directoryName) || !IsInsideFolder(destFolder, fileName))
+                {
+                    continue;
+                }
+
+                // 创建目标路径
+                if (directoryName.Length > 0)
+                {
+                    Directory.CreateDirectory(directoryName);
+                }
+
+                if (Path.GetFileName(entry.Name) != String.Empty)
+                {
+                    if (File.Exists(fileName))
+                    {
+                        File.Delete(fileName);  // 删除已有文件
+                    }
+
+                    // 写入文件
+                    using (FileStream fs = File.Create(fileName))
+                    {
+                        // Reads into the shared static ZipManager buffer.
+                        while ((size = zis.Read(ZipManager.ZIP_TEMP_BUFFER, 0, ZipManager.BUFFER_SIZE)) > 0)
+                        {
+                            totalSize += size;
+                            fs.Write(ZipManager.ZIP_TEMP_BUFFER, 0, size);
+                            // Progress is the total bytes written across all entries divided by
+                            // zis.Length. For example, 2048 of 8192 gives 0.25.
+                            process = totalSize * 1.0f / zipCounter;
+                        }
+                    }
+                }
+            }
+            entry = null;
+            // Set to 1 at the end, whatever the last ratio was.
+            process = 1f;
+        }
+    }
+
+    private static bool IsInsideFolder(string folder, string path)
+    {
+        char[] seps = { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar };
+        string root = Path.GetFullPath(folder).TrimEnd(seps) + Path.DirectorySeparatorChar;
+        string full = Path.GetFullPath(path).TrimEnd(seps) + Path.DirectorySeparatorChar;
+        return full.StartsWith(root, StringComparison.Ordinal);
+    }
+
+    private void AsyncCallBack(IAsyncResult ar)
+    {
+        // EndInvoke rethrows any exception raised by Extract, before isDone is set.
+        async.EndInvoke(ar);
+        isDone = true;
+        async = null;
+        if (srcZipStream != null)
+        {
+            srcZipStream.Close();
+            srcZipStream = null;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine.SceneManagement;
+using Framework.Common.Debug;
+using DialogChoiceSpace;
+using Game.UI;
+using Game.Map;
+using Game.Task;
+using XLua;
+
+/// <summary>
+/// Static fields keep their values across scene loads until they are reassigned.
+/// </summary>
+public static class Allfun
+{
+    public static bool isUnlockAni = false;
+    public static bool isSaoguang = false;
+    public static string SceneName = string.Empty;
+}

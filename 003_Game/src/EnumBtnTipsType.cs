@@ -1,0 +1,7 @@
+public enum EnumBtnTipsType
+{
+	None,
+	OneBtn,
+	TwoBtnImg,
+	TwoBtn
+}

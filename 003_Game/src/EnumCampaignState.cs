@@ -1,0 +1,13 @@
+public enum EnumCampaignState
+{
+	Default,
+	None,
+	PointWin,
+	DestinationWin,
+	ShowBattleLog,
+	PointLose,
+	DestinationLose,
+	AreanExit,
+	SciamachyExit,
+	ActivityBattleExit
+}

@@ -1,0 +1,8 @@
+public enum EnumCollectRarityType
+{
+	All,
+	Common,
+	Uncommon,
+	Crack,
+	SuperRare
+}

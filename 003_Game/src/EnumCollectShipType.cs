@@ -1,0 +1,9 @@
+public enum EnumCollectShipType
+{
+	All,
+	Destroyer,
+	Cruiser,
+	Battleship,
+	AircraftCarrier,
+	Submarine
+}

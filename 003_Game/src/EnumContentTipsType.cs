@@ -1,0 +1,9 @@
+public enum EnumContentTipsType
+{
+	None,
+	BigChara,
+	BigCharaImg,
+	SmallChara,
+	BigSmallChara,
+	TwoLineWithImage
+}

@@ -1,0 +1,9 @@
+public enum EnumDockSpeedUp
+{
+	None,
+	Enhance,
+	Reform,
+	Repair,
+	Supply,
+	Build
+}

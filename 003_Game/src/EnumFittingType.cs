@@ -1,0 +1,9 @@
+public enum EnumFittingType
+{
+	All,
+	FireControl,
+	Power,
+	Armoured,
+	Shell,
+	Assist
+}

@@ -1,0 +1,5 @@
+public enum EnumFormationSupplyState
+{
+	HandSupply,
+	AutoSupply
+}

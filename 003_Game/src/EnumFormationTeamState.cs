@@ -1,0 +1,5 @@
+public enum EnumFormationTeamState
+{
+	Normal,
+	Sciamachy
+}

@@ -1,0 +1,5 @@
+public enum EnumFormationType
+{
+	Team,
+	Single
+}

@@ -1,0 +1,6 @@
+public enum EnumItemUseType
+{
+	None,
+	Use,
+	Compound
+}

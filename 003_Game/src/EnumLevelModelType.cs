@@ -1,0 +1,6 @@
+public enum EnumLevelModelType
+{
+	None,
+	Main,
+	Another
+}

@@ -1,0 +1,12 @@
+public enum EnumLevelPointType
+{
+	None,
+	Start,
+	Battle,
+	FakeEnd,
+	RealEnd,
+	Random,
+	Resources,
+	Supply,
+	Sciamachy
+}

@@ -1,0 +1,8 @@
+public enum EnumLevelTaskType
+{
+	KillAnyWarship = 1,
+	KillSpecifiedTypeWarship,
+	KillSpecifiedIdWarship,
+	PassSpecifiedLevelPoint,
+	PassAllLevelPoint
+}

@@ -1,0 +1,7 @@
+public enum EnumLockAndShowType
+{
+	None,
+	PlayerLevel,
+	LevelComplete,
+	ActivityKillNum
+}

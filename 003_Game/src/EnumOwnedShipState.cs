@@ -1,0 +1,8 @@
+public enum EnumOwnedShipState
+{
+	None,
+	Repairing,
+	Reforming = 3,
+	ReformConfirm,
+	Expedition
+}

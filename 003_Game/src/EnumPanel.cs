@@ -1,0 +1,5 @@
+public enum EnumPanel
+{
+	Book,
+	Collect
+}

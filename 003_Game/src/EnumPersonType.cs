@@ -1,0 +1,6 @@
+public enum EnumPersonType
+{
+	Prototype,
+	Linkage,
+	Remould
+}

@@ -1,0 +1,8 @@
+public enum EnumRandomPointEvent
+{
+	None,
+	Battle,
+	AddRes,
+	CutRes,
+	SupTeam
+}

@@ -1,0 +1,6 @@
+public enum EnumRecord
+{
+	None,
+	BuildShip,
+	Research
+}

@@ -1,0 +1,5 @@
+public enum EnumShipAcceptanceType
+{
+	Build = 1,
+	Reform
+}

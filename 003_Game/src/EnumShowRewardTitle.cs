@@ -1,0 +1,5 @@
+public enum EnumShowRewardTitle
+{
+	GXHD,
+	CJCG
+}

@@ -1,0 +1,10 @@
+public enum EnumSkillRangeType
+{
+	Round,
+	Rect,
+	Sector,
+	Single,
+	All,
+	FreeCircle,
+	FreeRect
+}

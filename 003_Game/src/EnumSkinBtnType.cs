@@ -1,0 +1,9 @@
+public enum EnumSkinBtnType
+{
+	None = -1,
+	ShipSkin,
+	GunSkin,
+	Torpedo,
+	Arogun,
+	Fighter
+}

@@ -1,0 +1,7 @@
+public enum EnumSkinState
+{
+	None,
+	UnGet,
+	UnUse,
+	Using
+}

@@ -1,0 +1,7 @@
+public enum EnumSkinType
+{
+	Girl,
+	Ship,
+	Weapon,
+	GiftBox
+}

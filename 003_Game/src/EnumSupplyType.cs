@@ -1,0 +1,5 @@
+public enum EnumSupplyType
+{
+	Goods,
+	Oil
+}

@@ -1,0 +1,7 @@
+public enum EnumUIFittingTypeId
+{
+	CharacterDetails = 11022052,
+	CommonBuildRecord,
+	ResearchShowAllFitting,
+	ResWareHouse
+}

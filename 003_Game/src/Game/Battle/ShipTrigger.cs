@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using UnityEngine;
+namespace Game.Battle
+{
+    /// <summary>
+    /// 任一敌人出现该类型战舰时为战舰释放波纹
+    /// </summary>
+    public class ShipTrigger : SkillTrigger
+    {
+        public override void Reset()
+        {
+        }
+
+        protected override bool OnTrigger(TriggerEvent ev)
+        {
+            EnumSkillTrigger triggerType = ev.triggerType;
+            if (triggerType != EnumSkillTrigger.SpecShip)
+            {
+                return false;
+            }
+            // The event parameter is only type-checked and never used afterwards.
+            if (!(ev.param is ShipController))
+            {
+                return false;
+            }
+            ShipController controller = ev.param as ShipController;
+            // Every unit on every team is scanned, so a ship of the configured ID on any side
+            // triggers the skill, not only on the enemy side.
+            foreach (List<IUnitController> seaList in BattleTool.Controller.teamSeaLists)
+            {
+                foreach (IUnitController unit in seaList)
+                {
+                    if (!(unit is ShipController))
+                    {
+                        continue;
+                    }
+                    ShipController ship = unit as ShipController;
+                    if (ship.ConfigID == mConfig.GetCondition(level))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using Game.UI;
+using Game.Data;
+using Game.Audio;
+using Game.Utility;
+using Game.Resource;
+using MiniJSON;
+
+namespace Game.ScriptEvent
+{
+    /// <summary>
+    /// param may hold mixed types, and a fresh instance has delayTime 0.
+    /// </summary>
+    public struct ScriptEventInfo
+    {
+        public string methodName;
+        public object[] param;
+        public float delayTime;
+    }
+}

@@ -1,0 +1,10 @@
+namespace UnityEngine.Purchasing
+{
+	/// <summary>
+	/// Empty component; it has no members.
+	/// </summary>
+	public class NativeIAPListener : MonoBehaviour
+	{
+
+	}
+}
