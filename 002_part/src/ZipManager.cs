@@ -3,8 +3,8 @@ using System.Collections;
 using System.IO;
 using System.Threading;
 using UnityEngine;
-using ICSharpCode.SharpZipLib.Silverlight.Checksums;
-using ICSharpCode.SharpZipLib.Silverlight.Zip;
+using ICSharpCode.SharpZipLib.Checksum;
+using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>
 /// Static helpers to pack files into a zip archive and unpack archives from disk or memory, either

@@ -6,6 +6,7 @@ using NetProto.Api;
 using NetProto.Proto;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using NetProto;
 
 public class AreanEndingController : Controller
 {

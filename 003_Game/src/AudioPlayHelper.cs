@@ -402,7 +402,7 @@ public class OldVersionVoiceInfo
     private static OldVersionVoiceInfo instance = new OldVersionVoiceInfo();
     public static OldVersionVoiceInfo Instance { get { return instance; } }
 
-    public OldVersionVoiceInfo GetOldVersionVoiceInfo(string name, string cuesheetname, string toghername,string toghcuesheetname, GameObject go, bool loop,bool is3d, int type=1)
+    public OldVersionVoiceInfo GetOldVersionVoiceInfo(string name, string cuesheetname = null, string toghername = null, string toghcuesheetname = null, GameObject go = null, bool loop = false, bool is3d = false, int type = 1)
     {
         this.name = name;
         this.cuesheetName = cuesheetname;
@@ -468,7 +468,7 @@ public class LineVoiceInfo
     private static LineVoiceInfo instance = new LineVoiceInfo();
     public static LineVoiceInfo Instance { get { return instance; } }
 
-    public LineVoiceInfo GetLineVoiceInfo(int linesId, GameObject emitter, bool is3D=false,bool isDone=false)
+    public LineVoiceInfo GetLineVoiceInfo(int linesId, GameObject emitter = null, bool is3D=false,bool isDone=false)
     {
         this.linesId = linesId;
         this.is3D = is3D;
@@ -500,7 +500,7 @@ public class MusicInfo
     private static MusicInfo instance = new MusicInfo();
     public static MusicInfo Instance { get { return instance; } }
 
-    public MusicInfo GetMusicInfo(string fileName, bool isChange, float fade_time=1, bool isLoop=true)
+    public MusicInfo GetMusicInfo(string fileName, bool isChange = true, float fade_time=1, bool isLoop=true)
     {
         this.fileName = fileName;
         this.isChange = isChange;

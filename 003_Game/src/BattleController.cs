@@ -2336,7 +2336,7 @@ public class BattleController : Controller
     /// Team 1 maps to 0 and every other team maps to 1. Type 1 selects sea units, and any other
     /// value selects aircraft. The live list is returned, not a copy.
     /// </summary>
-    public List<IUnitController> GetEnemyList(int teamId, byte type)
+    public List<IUnitController> GetEnemyList(int teamId = 0, byte type = 1)
     {
         if (teamId == 1)
         {
@@ -2354,7 +2354,7 @@ public class BattleController : Controller
         return list;
     }
 
-    public List<IUnitController> GetAllyList(int teamId, byte type)
+    public List<IUnitController> GetAllyList(int teamId, byte type = 1)
     {
         List<IUnitController> list = null;
         if (type == 1)

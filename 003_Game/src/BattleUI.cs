@@ -13,7 +13,6 @@ using UnityEngine.UI;
 using Active = Game.Battle.Active;
 using Extension = Game.Extension;
 using Game.Battle;
-using UDebug = UDebuger.UDebug;
 
 public partial class BattleUI : UIBase<BattleUI>
 {
@@ -563,7 +562,7 @@ public partial class BattleUI : UIBase<BattleUI>
 		}
 	}
 
-	public void ShowArenaTimeTips(int type, int time, float closeDelay)
+	public void ShowArenaTimeTips(int type, int time, float closeDelay = 0f)
 	{
 		GameObject controlObj = secondModel.transform.Find("prompts").gameObject;
 		controlObj.SetActive(true);

@@ -8,6 +8,7 @@ using Game.Config;
 using Game.UI;
 using Game.GridObject;
 using Game.SDK.Analyse;
+using NetProto;
 
 public class BuildingController : Controller
 {

@@ -462,7 +462,7 @@ public class BuildingUI : UIBase<BuildingUI>
         commandIcon.transform.localScale = Vector3.one;
 
         #region 设置数量
-        OnUpdateDefendNum(null);
+        OnUpdateDefendNum(default(GameEvent));
 
         #endregion
     }
@@ -1084,7 +1084,7 @@ public class BuildingUI : UIBase<BuildingUI>
         timeLineDic[building] = null;
         timeLineDic.Remove(building);
 
-        UIBase<PortUI>.Instance.UpdateDefend(null);
+        UIBase<PortUI>.Instance.UpdateDefend(default(GameEvent));
 
 
     }
@@ -1120,7 +1120,7 @@ public class BuildingUI : UIBase<BuildingUI>
         // PortUI is updated only when it is loaded.
         if (UIBase<PortUI>.Instance.IsLoad)
         {
-            UIBase<PortUI>.Instance.UpdateDefend(null);
+            UIBase<PortUI>.Instance.UpdateDefend(default(GameEvent));
         }
     }
 

@@ -136,7 +136,7 @@ public class CacheWarShip
         return false;
     }
 
-    public ChangeWarShip ToChangeWarShip(bool includeNoChange)
+    public ChangeWarShip ToChangeWarShip(bool includeNoChange = false)
     {
         ChangeWarShip changeWarShip = new ChangeWarShip();
         changeWarShip.warShipId = warShip.InstanceId;

@@ -2,7 +2,6 @@ using NetProto;
 using System.Collections.Generic;
 using NetProto.Api;
 using NetProto.Proto;
-using Game.Dialog;
 using ElreVik;
 using Game.UI;
 using Game.Infosys;
@@ -70,7 +69,7 @@ public class CampController : Controller
 
 	protected override void OnRegisterNetHandler()
 	{
-		NetProto.Singleton<NetCore>.Instance.RegisterHandler(ENetMsgId.homeworld_avatar_ack, new Dispatcher.MsgHandler(this.GetAvatorData));
+		NetProto.Singleton<NetCore>.Instance.RegisterHandler(ENetMsgId.homeworld_avatar_ack, new NetProto.Dispatcher.MsgHandler(this.GetAvatorData));
 	}
 
 	public void UpdateResourceAnim(Game.Event.GameEvent mEvent)

@@ -915,7 +915,7 @@ public class CampMediator : IMediator
             {
                 WarShipProfile profile = tempList[i];
                 // Only ships in the Stable state with the requested owned-ship state are returned.
-                if (profile.CurrentState == EnumWarShipState.Stable && profile.CurrentSelfState == shipState)
+                if (profile.CurrentState == EnumWarshipState.Own && profile.CurrentSelfState == shipState)
                 {
                     typeList.Add(profile);
                 }

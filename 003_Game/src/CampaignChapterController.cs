@@ -262,7 +262,7 @@ public class CampaignChapterController : Controller
             for (int i = 0; i < activityTypeCfgList.Count; i++)
             {
                 ActivityTypeConfig cfg = activityTypeCfgList[i] as ActivityTypeConfig;
-                if (cfg.activityType==(int)ActivityType.LIMITED_TIME_DIFFICULTY_MISSION || cfg.activityType == (int)ActivityType.LIMITED_TIME_EASY_MISSION)
+                if (cfg.activityType==(int)EnumActivityType.ExpUp || cfg.activityType == (int)EnumActivityType.ItemUp)
                 {
                     for (int j = 0; j < cfg.ActiveDataItemList.Count; j++)
                     {

@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Math = System.Math;
+using NetProto;
 
 public class CampaignChapterUI : UIBase<CampaignChapterUI>
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Game.Config;
-using Game.Util;
 using NetProto.Proto;
 
 /// <summary>

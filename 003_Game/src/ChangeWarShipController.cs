@@ -1,5 +1,4 @@
 using Game.Config;
-using Game.Dialog;
 using Game.Event;
 using Game.Formation;
 using Game.UI;

@@ -322,7 +322,7 @@ public class ChapterLevelInfoController : Controller
             WarShipProfile ship = Singleton<UserManager>.Instance.GetWarshipForId(info.ships[i].warshipId);
             if (ship != null)
             {
-                ship.CurrentState = Game.Data.EnumWarshipState.Own;
+                ship.CurrentState = EnumWarshipState.Own;
             }
         }
 

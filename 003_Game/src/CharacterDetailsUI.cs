@@ -11,7 +11,6 @@ using Game.Event;
 using NetProto.Proto;
 using Game.Battle;
 using Game.SDK.Analyse;
-using WarshipAttriConfig;
 using DG.Tweening;
 using Spine.Unity;
 using Summoner;

@@ -396,11 +396,11 @@ public class CharacterDetailsViewUI : UIBase<CharacterDetailsViewUI>
     public void NarratorText(string s, Text tText, float time)
     {
         // The UI is frozen while the text types out and unfrozen in OnComplete.
-        SetFreezed(value: true);
+        SetFreezed(true);
         Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78017)?.SetText(tText, string.Empty);
         tText.DOText(s, time).SetEase(Ease.Linear).OnComplete(delegate
         {
-            SetFreezed(value: false);
+            SetFreezed(false);
             textMove = false;
         });
     }

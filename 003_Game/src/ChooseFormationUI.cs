@@ -87,7 +87,7 @@ public class ChooseFormationUI : UIBase<ChooseFormationUI>
     public void OnOpen(Transform parent)
     {
         Load();
-        SetVisible(b: true);
+        SetVisible(true);
         // The panel is re-parented into the caller's hierarchy on each open and detached again in
         // OnDisVisible.
         thisTransform.SetParent(parent);

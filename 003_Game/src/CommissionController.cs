@@ -9,6 +9,7 @@ using Game.UI;
 using Game.Event;
 using Game.Config;
 using Summoner;
+using NetProto;
 
 /// <summary>
 /// Controller for the commission screens; keeps one repeating CommissionEvent per running task,

@@ -8,6 +8,7 @@ using Game;
 using Game.UI;
 using Game.Event;
 using Game.Config;
+using NetProto;
 
 public class CommissionFinishController : Controller
 {

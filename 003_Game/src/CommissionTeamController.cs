@@ -7,6 +7,7 @@ using Game.Event;
 using Summoner.Mgr;
 using UnityEngine.UI;
 using NetProto.Api;
+using NetProto;
 
 /// <summary>
 /// Controller for the commission team screen. It sends teams on war zone tasks and provides the

@@ -7,6 +7,7 @@ using Game.Event;
 using Summoner.Mgr;
 using UnityEngine.UI;
 using NetProto.Api;
+using NetProto;
 
 /// <summary>
 /// Second variant of the commission team controller. It also exposes the ship formation camera and

@@ -844,7 +844,7 @@ public class CommissionTeamUI : UIBase<CommissionTeamUI>
                 warShipCount++;
                 // A state that is neither Repairing nor Expedition but still not Normal also
                 // fails, just without a tip.
-                if (kv.Value.warShip.CurrentSelfState != EnumOwnedShipState.Normal)
+                if (kv.Value.warShip.CurrentSelfState != EnumOwnedShipState.None)
                 {
                     if (kv.Value.warShip.CurrentSelfState == EnumOwnedShipState.Repairing)
                     {

@@ -167,7 +167,7 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
         {
             Vector3 pos = new Vector3(-100f, 50f, 0f);
             // The pressed slot's name must be an item id set by SetConfig, or int.Parse throws.
-            AccessoriesTipsUI.Instance.ShowTipsInfo(int.Parse(data.pointerPressRaycast.gameObject.name), root.transform, pos, lowLeft: false);
+            AccessoriesTipsUI.Instance.ShowTipsInfo(int.Parse(data.pointerPressRaycast.gameObject.name), root.transform, pos, false);
         }
 
         public void HideTips(PointerEventData data)
@@ -314,7 +314,7 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
         activityConfig = Singleton<DataCenter>.Instance.GetConfigData<ActivityTypeConfig>(activityid);
         resourceID = resID;
         UIType = handle;
-        SetVisible(visible: true);
+        SetVisible(true);
         thisTransform.SetParent(form);
     }
 
@@ -337,7 +337,7 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
     {
         return delegate
         {
-            SetVisible(visible: false);
+            SetVisible(false);
             thisTransform.SetParent(form);
         };
     }

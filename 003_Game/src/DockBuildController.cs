@@ -4,6 +4,7 @@ using Game.CodeTimer;
 using Game.Net;
 using NetProto.Proto;
 using NetProto.Api;
+using NetProto;
 public class DockBuildController : Controller
 {
     private CampMediator iMediator;

@@ -5,6 +5,7 @@ using NetProto.Proto;
 using NetProto.Api;
 using Game.Config;
 using UnityEngine.UI;
+using NetProto;
 
 public class DockBuildNumController : Controller
 {

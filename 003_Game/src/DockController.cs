@@ -4,6 +4,7 @@ using NetProto.Proto;
 using NetProto.Api;
 using Game.Net;
 using Game.Config;
+using NetProto;
 public class DockController : Controller
 {
     private CampMediator iMediator;

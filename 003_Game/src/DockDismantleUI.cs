@@ -234,7 +234,7 @@ public class DockDismantleUI : UIBase<DockDismantleUI>
 		isPlayAnim = true;
 		if (showFirstUICall != null)
 		{
-			showFirstUICall(obj: true, panelOneParent.gameObject, panelTwoParent.gameObject);
+			showFirstUICall(true, panelOneParent.gameObject, panelTwoParent.gameObject);
 		}
 		// Rebuilds the cards from the selection kept from the last visit. ShowUI clears it before
 		// showing, so a fresh open starts empty.
@@ -285,7 +285,7 @@ public class DockDismantleUI : UIBase<DockDismantleUI>
 		}
 		if (showFirstUICall != null)
 		{
-			showFirstUICall(obj: false, panelOneParent.gameObject, panelTwoParent.gameObject);
+			showFirstUICall(false, panelOneParent.gameObject, panelTwoParent.gameObject);
 		}
 		panelOneParent.gameObject.SetActive(value: false);
 		panelTwoParent.gameObject.SetActive(value: true);

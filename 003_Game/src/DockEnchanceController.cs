@@ -4,6 +4,7 @@ using System.Linq;
 using Game.Config;
 using UnityEngine;
 using UnityEngine.UI;
+using NetProto;
 
 /// <summary>
 /// Screen controller for strengthening a warship by consuming other ships, previewing attribute

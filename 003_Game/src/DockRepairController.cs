@@ -3,6 +3,7 @@ using Game.Config;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
+using NetProto;
 
 /// <summary>
 /// Dock repair controller: buys repair slots, starts repairs and ticks one countdown per repairing

@@ -163,7 +163,7 @@ public class DockShipItemUI : UIBase<DockShipItemUI>
     Sprite hlSprite;
     Color typeNormalColor;
     Color typeHLColor;
-    public void ShowSureBtn(SureClickDele mSureCallFunc, int selectNum, int maxNum)
+    public void ShowSureBtn(SureClickDele mSureCallFunc, int selectNum, int maxNum = -1)
     {
         //修改显示船只提取界面
         sureBtn.SetActive(true);
@@ -173,7 +173,7 @@ public class DockShipItemUI : UIBase<DockShipItemUI>
 
     }
 
-    public void RefreshItemUI(bool isRefresh, int selectNum, int maxNum)
+    public void RefreshItemUI(bool isRefresh, int selectNum, int maxNum = -1)
     {
         if (isRefresh)
         {

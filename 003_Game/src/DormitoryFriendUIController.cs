@@ -2,6 +2,7 @@ using Game.UI;
 using Game.Core;
 using System.Collections.Generic;
 using NetProto.Api;
+using NetProto;
 
 /// <summary>
 /// Friend list controller for the dormitory. Its properties forward to the shared static state in

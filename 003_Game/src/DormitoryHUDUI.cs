@@ -9,7 +9,6 @@ using DG.Tweening;
 using Game.Config;
 using Spine.Unity;
 using Spine;
-using EventHandler = Game.EventCenter.EventHandler;
 
 /// <summary>
 /// Screen-space layer of affection markers, one per character model, repositioned every frame to

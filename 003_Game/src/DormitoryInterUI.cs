@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using NetProto.Proto;
 using DG.Tweening;
 using Game.Config;
-using EventHandler = Game.EventCenter.EventHandler;
 
 /// <summary>
 /// Selected character's panel: name, level and affection bar, plus gift and clothes tabs. Tapping a

@@ -23,10 +23,10 @@ public class DormitoryMYUIController : Controller
     }
     protected override void OnRegisterNetHandler()
     {
-        NetCore.Instance.RegisterHandler((ENetMsgId)open_restRoom_success_ack.ID, Receive_UnLockRoomSuccess);
-        NetCore.Instance.RegisterHandler((ENetMsgId)open_restRoom_failed_ack.ID, Receive_UnLockRoomFailure);
-        NetCore.Instance.RegisterHandler((ENetMsgId)set_default_dormRoom_success_ack.ID, Receive_SetupDefaultDromSuccess);
-        NetCore.Instance.RegisterHandler((ENetMsgId)set_default_dormRoom_failed_ack.ID, Receive_SetupDefaultDromFailure);
+        NetCore.Instance.RegisterHandler(ENetMsgId.open_restRoom_success_ack, Receive_UnLockRoomSuccess);
+        NetCore.Instance.RegisterHandler(ENetMsgId.open_restRoom_failed_ack, Receive_UnLockRoomFailure);
+        NetCore.Instance.RegisterHandler(ENetMsgId.set_default_dormRoom_success_ack, Receive_SetupDefaultDromSuccess);
+        NetCore.Instance.RegisterHandler(ENetMsgId.set_default_dormRoom_failed_ack, Receive_SetupDefaultDromFailure);
     }
     public override void Exit()
     {
@@ -36,7 +36,7 @@ public class DormitoryMYUIController : Controller
 
     public void Send_UnLockRoom()
     {
-        NetCore.Instance.Send((ENetMsgId)open_restRoom_req.ID, new null_struct());
+        NetCore.Instance.Send(ENetMsgId.open_restRoom_req, new null_struct());
     }
 
     public object Receive_UnLockRoomSuccess(byte[] data)
@@ -74,7 +74,7 @@ public class DormitoryMYUIController : Controller
         // Only the low 8 bits of the id are sent, so an id above 255 wraps. Example: 256 is sent
         // as 0.
         request.id = (byte)dormId;
-        NetCore.Instance.Send((ENetMsgId)set_default_dormRoom_req.ID, request);
+        NetCore.Instance.Send(ENetMsgId.set_default_dormRoom_req, request);
     }
     public object Receive_SetupDefaultDromSuccess(byte[] data)
     {

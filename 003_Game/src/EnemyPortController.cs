@@ -5,6 +5,7 @@ using Game.SDK.Analyse;
 using Game.UI;
 using Manager;
 using NetProto;
+using Api = NetProto.Api;
 using NetProto.Proto;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using NetProto.Api;
 using NetProto.Proto;
 using System.Collections.Generic;
 using Game.Data;
-using Game.UI.GuideIllumitedUI;
 using UnityEngine;
 
 /// <summary>

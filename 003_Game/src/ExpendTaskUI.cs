@@ -135,7 +135,7 @@ public class ExpendTaskUI : UIBase<ExpendTaskUI>
         public void ShowTips(PointerEventData data)
         {
             Vector3 pos = new Vector3(-150f, 50f, 0f);
-            AccessoriesTipsUI.Instance.ShowTipsInfo(int.Parse(data.pointerPressRaycast.gameObject.name), root.transform, pos, lowLeft: false);
+            AccessoriesTipsUI.Instance.ShowTipsInfo(int.Parse(data.pointerPressRaycast.gameObject.name), root.transform, pos, false);
         }
 
         public void HideTips(PointerEventData data)
@@ -189,7 +189,7 @@ public class ExpendTaskUI : UIBase<ExpendTaskUI>
     public void OpenUI(Transform form, int activityid)
     {
         config = Singleton<DataCenter>.Instance.GetConfigData<ActivityTypeConfig>(activityid);
-        SetVisible(visible: true);
+        SetVisible(true);
         thisTransform.SetParent(form);
     }
 
@@ -209,7 +209,7 @@ public class ExpendTaskUI : UIBase<ExpendTaskUI>
     {
         return delegate
         {
-            SetVisible(visible: false);
+            SetVisible(false);
             thisTransform.SetParent(form);
         };
     }

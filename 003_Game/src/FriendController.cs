@@ -10,6 +10,7 @@ using Game.UI;
 using NetProto.Proto;
 using Object = UnityEngine.Object;
 using NetProto.Api;
+using NetProto;
 
 public class FriendController : Controller {
 

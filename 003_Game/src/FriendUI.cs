@@ -108,7 +108,7 @@ public class FriendUI : UIBase<FriendUI>
         EventTriggerListener.Get(GetUIObject("Panel/Add/Find/FindBtn")).onClick = OnClickSearch;
 
         //友谊上限
-        friendLimit = (int)DataCenter.Instance.GetConfigData<ConstConfig>(ConstEnum.ConstFriendNum.ToString()).value;
+        friendLimit = (int)DataCenter.Instance.GetConfigData<ConstConfig>(EnumConstant.ConstFriendNum.ToString()).value;
     }
 
     protected override void OnUnLoad()

@@ -3,6 +3,7 @@
 /// </summary>
 public enum EnumWarshipState : sbyte
 {
+    None = -1,
     Own = 0,
     Building = 1,
     Confirm = 2,

@@ -10,7 +10,6 @@ using UnityEngine.EventSystems;
 using Game.UI;
 using Game.Event;
 using Summoner;
-using CompetitionData;
 
 public class GuideTeamUI : UIBase<GuideTeamUI>
 {

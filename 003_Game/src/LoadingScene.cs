@@ -1,4 +1,5 @@
 using Manager;
+using Game.UI;
 using Summoner;
 using System;
 using System.Collections;

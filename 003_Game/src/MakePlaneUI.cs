@@ -8,6 +8,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using NetProto;
 
 public class MakePlaneUI : UIBase<MakePlaneUI>
 {
@@ -496,7 +497,7 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
     private void OnCompleteClicked()
     {
         construction_air_bullet info = new construction_air_bullet();
-        info.type = (int)EnumConstructionAirBulletType.Cilck;
+        info.type = (int)airCreatType.complete;
         info.constructionid = currentBuilding.Getconstruction_info().constructionId;
         airType = airCreatType.complete;
         NetCore.Instance.Send(ENetMsgId.air_bullet_req, info);
@@ -537,7 +538,7 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
         UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.TwoLineWithImage, EnumBtnTipsType.TwoBtn, string.Empty, string.Empty, DataCenter.Instance.GetConfigData<TextConfig>(1178).text, DataCenter.Instance.GetConfigData<TextConfig>(1177).text, null, delegate
         {
             construction_air_bullet infoSpeed = new construction_air_bullet();
-            infoSpeed.type = (int)EnumConstructionAirBulletType.rapid;
+            infoSpeed.type = (int)airCreatType.speed;
             infoSpeed.constructionid = currentBuilding.Getconstruction_info().constructionId;
             airType = airCreatType.speed;
             NetCore.Instance.Send(ENetMsgId.air_bullet_req, infoSpeed);
@@ -551,7 +552,7 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
         // to the list index. Renaming rows would break cancel.
         int y = int.Parse(eventData.pointerPress.transform.parent.name);
         construction_air_bullet info = new construction_air_bullet();
-        info.type = (int)EnumConstructionAirBulletType.Cancel;
+        info.type = (int)airCreatType.cancel;
         info.constructionid = currentBuilding.Getconstruction_info().constructionId;
         info.index = (short)y;
         airType = airCreatType.cancel;
@@ -608,7 +609,7 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
         }
 
         construction_air_bullet info = new construction_air_bullet();
-        info.type = (int)EnumConstructionAirBulletType.creat;
+        info.type = (int)airCreatType.creat;
         info.constructionid = currentBuilding.Getconstruction_info().constructionId;
         info.bulletnum = num;
         airType = airCreatType.creat;

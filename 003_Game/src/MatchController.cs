@@ -1,5 +1,6 @@
 using Game;
 using NetProto;
+using Api = NetProto.Api;
 using Game.Config;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using MilitaryAcademyMainPackage;
 using NetProto;
 using NetProto.Api;
 using NetProto.Proto;

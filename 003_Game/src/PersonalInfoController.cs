@@ -6,6 +6,7 @@ using Game.Config;
 using Game.Event;
 using Game.UI;
 using Summoner;
+using NetProto;
 
 /// <summary>
 /// 个人信息Controller
@@ -132,7 +133,7 @@ public class PersonalInfoController : Controller
         {
             // Unlike GetSameTypeWarshipList, this keeps every Head ship that wears a skin, so two
             // ships of one figure give two entries.
-            if (list[i].CurrentState == EWarshipState.Head && list[i].ConfigId != 0 && list[i].GirlSkinId != 0)
+            if (list[i].CurrentState == EnumWarshipState.Own && list[i].ConfigId != 0 && list[i].GirlSkinId != 0)
             {
                 RoleItem roleItem = new RoleItem(list[i].warshipConfig, list[i].GirlSkinId);
                 this.tempSkinList.Add(roleItem);
@@ -154,7 +155,7 @@ public class PersonalInfoController : Controller
         {
             // De-duplicates by figure id, so the first Head ship of each figure wins and later
             // ships of that figure are skipped.
-            if (list[i].CurrentState == EWarshipState.Head && list[i].ConfigId != 0 && !IsExitSameTypeShip(tempSameList, list[i]))
+            if (list[i].CurrentState == EnumWarshipState.Own && list[i].ConfigId != 0 && !IsExitSameTypeShip(tempSameList, list[i]))
             {
                 this.tempSameList.Add(new RoleItem(list[i].warshipConfig,0));
             }

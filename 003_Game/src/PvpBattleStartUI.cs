@@ -5,7 +5,6 @@ using Manager;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using UDebug = UDebuger.UDebug;
 
 /// <summary>
 /// 开始战斗提示界面

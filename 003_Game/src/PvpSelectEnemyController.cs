@@ -7,6 +7,7 @@ using Game.Model;
 using UnityEngine;
 using Game.Config;
 using UnityEngine.Events;
+using NetProto;
 
 /// <summary>
 /// Starts a fight against a chosen opponent and hands both teams to the arena scene.

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Game.UI;
-using UDebug = UDebuger.UDebug;
 using UnityEngine.EventSystems;
 using UnityEngine;
 

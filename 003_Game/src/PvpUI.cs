@@ -5,7 +5,6 @@ using DG.Tweening;
 using Game.Config;
 using Game.Event;
 using Game.UI;
-using Game.UI.CampaignUI.PVP;
 using Manager;
 using NetProto;
 using NetProto.Api;

@@ -204,7 +204,7 @@ public class RaidController : BattleController
                     continue;
                 }
 
-                if (profile.Type == (int)EnumBuildType.GENERATE)
+                if (profile.Type == (int)EnumBuildingType.GENERATE)
                 {
                     // Generator buildings show their "all" child but keep its "jiguang" child
                     // hidden; both children must exist or this throws.

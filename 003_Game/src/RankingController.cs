@@ -5,6 +5,7 @@ using Game.UI;
 using Game.Config;
 using Summoner;
 using System;
+using NetProto;
 
 /// <summary>
 /// 排行榜Controller

@@ -96,7 +96,7 @@ public class ReformController : Controller
             if (configData != null)
             {
                 // Only ships stationed in the fleet, with a known config, are offered for refit.
-                if (current.CurrentState == WarShipState.StationedFleet)
+                if (current.CurrentState == EnumWarshipState.Own)
                 {
                     list.Add(current);
                 }
@@ -283,7 +283,7 @@ public class ReformController : Controller
             {
                 // Assumes every slot owner is a WarShipProfile.
                 WarShipProfile warShipProfile = weaponList[i].Slot.Owner as WarShipProfile;
-                if (warShipProfile.CurrentState != WarShipState.StationedFleet)
+                if (warShipProfile.CurrentState != EnumWarshipState.Own)
                 {
                     weaponList.RemoveAt(i);
                 }

@@ -917,7 +917,7 @@ public class ResearchBuild : UIBase<ResearchBuild>
 
                     string iconPath = DataCenter.Instance.GetConfigData<ItemConfig>(5004).icon;
                     ToolTipBoxUI.Instance.Show(EnumContentTipsType.TwoLineWithImage, EnumBtnTipsType.TwoBtn, string.Empty, string.Empty, okBtn, cancelBtn, null,
-                     SureSpeedAll, false, isPass: false, iconPath: iconPath);
+                     SureSpeedAll, false, false, iconPath);
                     TranslationConfig tempConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(74428);
                     int buildtTempTime = 1;
                     if (tempConfig != null)
@@ -1309,7 +1309,7 @@ public class ResearchBuild : UIBase<ResearchBuild>
             // The price lookup uses miscList[curLevelPitNum - 2], so at least two unlocked slots
             // are needed for a valid index.
             ToolTipBoxUI.Instance.Show(EnumContentTipsType.BigChara, EnumBtnTipsType.TwoBtn, string.Format(getclick, miscList[curLevelPitNum - 2].itemcnt), null, a2, a1,
-                null, BeSureBuy, false, isPass: false, iconPath: string.Empty);
+                null, BeSureBuy, false, false, string.Empty);
         }
     }
 

@@ -117,13 +117,13 @@ public class ResearchDismantle : UIBase<ResearchDismantle>
 
     public void OpenUI(Transform parent)
     {
-        SetVisible(bState: true, targetLayer: 0);
+        SetVisible(true, 0);
         this.thisGameObject.transform.parent = parent;
     }
 
     public void CloseUI()
     {
-        SetVisible(bState: false, targetLayer: 0);
+        SetVisible(false, 0);
     }
 
     public void ChangeToAccessorSelelct(PointerEventData data) {
@@ -375,7 +375,7 @@ public class ResearchDismantle : UIBase<ResearchDismantle>
 
     public void OnClickSureBtn_AccessoriesDismantleView() {
         this.thisGameObject.transform.parent.parent.gameObject.SetActive(true);
-        SetVisible(bState: true, targetLayer: 0);
+        SetVisible(true, 0);
     }
 
     public void OnGetAccesDismantleSucceed(item_change_info itemChange)

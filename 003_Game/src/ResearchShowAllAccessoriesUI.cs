@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UDebug = Utils.UDebug;
 using Game.Config;
 using WhiteMagic;
 using Game.UI;

@@ -610,7 +610,7 @@ public class ShopController : Controller
             for (int i = 0; i < config.CommodityList.Count; i++)
             {
                 int costId = config.CommodityList[i].ItemId;
-                if (costId == (int)EnumResType.Food || costId == (int)EnumResType.Oil || costId == (int)EnumResType.Needle)
+                if (costId == (int)EnumItemType.Money || costId == (int)EnumItemType.Oil || costId == (int)EnumItemType.Steel)
                 {
                     r = CommonFunction.CheckResIsLimit(costId);
                 }

@@ -80,6 +80,7 @@ public class TcpManager
 
     public void Update()
     {
+        NetCore.Instance.Dispatch();
         //网络没有连接
         if (!NetCore.Instance.IsConnected)
         {

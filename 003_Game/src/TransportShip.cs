@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System.Collections;
+using Manager;
 
 /// <summary>
 /// One cargo ship run: load at a resource building, sail to storage or the main base, unload, fade

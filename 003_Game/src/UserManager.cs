@@ -876,7 +876,7 @@ public class UserManager : Singleton<UserManager>
             WarShipProfile war = av_list[i];
             // Only ships in the ECree state qualify, which excludes placeholder, empty and locked
             // slots.
-            if (war.CurrentState == EnumShipState.ECree)//非占位状态下(无船，锁定船...)
+            if (war.CurrentState == EnumWarshipState.Own)//非占位状态下(无船，锁定船...)
             {
                 // An expedition ship is left out only once it has reached level 100. Ships not on
                 // expedition are kept at any level.

@@ -264,7 +264,7 @@ public class WarShipData
 
         foreach (var item in m_DicWarShipInfo.Values)
         {
-            if (item.CurrentState == EnumWarshipState.Dock)
+            if (item.CurrentState == EnumWarshipState.Own)
             {
                 bool isFormation = false;
                 WarShipProfile[] curArr = profiles;
@@ -300,7 +300,7 @@ public class WarShipData
         for (int i = 0; i < count; i++)
         {
             // Keeps the first docked ship for each FigureID, so each figure appears once.
-            if (profiles[i].CurrentState == EnumWarshipState.Dock && !temp.Contains(profiles[i].FigureID))
+            if (profiles[i].CurrentState == EnumWarshipState.Own && !temp.Contains(profiles[i].FigureID))
             {
                 temp.Add(profiles[i].FigureID);
             }
@@ -331,7 +331,7 @@ public class WarShipData
 		var it = m_DicWarShipInfo.Values.GetEnumerator();
 		while( it.MoveNext() )
 		{
-			if( it.Current.CurrentState == EnumWarshipState.Dock )
+			if( it.Current.CurrentState == EnumWarshipState.Own )
 			{
 				count++;
 			}
@@ -347,7 +347,7 @@ public class WarShipData
         var it = m_DicWarShipInfo.Values.GetEnumerator();
         while( it.MoveNext() )
         {
-            if( it.Current.CurrentState == EnumWarshipState.Dock )
+            if( it.Current.CurrentState == EnumWarshipState.Own )
             {
                 profile.Add( it.Current );
             }
@@ -366,7 +366,7 @@ public class WarShipData
 
 		while(it.MoveNext())
 		{
-			if(it.Current.CurrentState== EnumWarshipState.Dock)
+			if(it.Current.CurrentState == EnumWarshipState.Own)
 			{
 				weaponAll.AddRange(it.Current.GetAllWeapon());
 			}

@@ -88,7 +88,7 @@ public class WarehouseController : Controller
             {
                 continue;
             }
-            if ((EnumOwnedShipState)profile.CurrentState == EnumOwnedShipState.OutPort)
+            if (profile.CurrentState == EnumWarshipState.Own)
             {
                 list.Add(profile);
             }

@@ -1,4 +1,5 @@
 using Game.Event;
+using Game.Config;
 using Game.UI;
 using NetProto;
 using NetProto.Api;

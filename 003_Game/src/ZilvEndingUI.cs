@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UDebug = UDebuger.UDebug;
 
 /// <summary>
 /// This result screen for a report_discipline shows up to six ships, animates each one's experience

@@ -1,4 +1,4 @@
-using Dispatcher;
+using NetProto.Dispatcher;
 using Game.Config;
 using Game.Event;
 using Game.UI;

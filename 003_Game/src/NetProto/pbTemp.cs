@@ -1,3 +1,5 @@
+// Callers in the global namespace write Proto.X for the message classes of NetProto.Proto.
+global using Proto = NetProto.Proto;
 namespace NetProto {
     namespace Proto {
         /// <summary>

@@ -9,17 +9,17 @@ namespace Summoner
     /// </summary>
     public class FSMFactory<S> where S : struct, IConvertible
     {
-        FSM<S> _fsm;
+        FsmLit<S> _fsm;
 
         Array _enumList;
-        Dictionary<S, FSMState<S>> _enum2State;
+        Dictionary<S, StateIns<S>> _enum2State;
 
         public FSMFactory()
         {
             // Throws ArgumentException when S is not an enum; the generic constraint alone does
             // not ensure it.
             _enumList = Enum.GetValues(typeof(S));
-            _enum2State = new Dictionary<S, FSMState<S>>();
+            _enum2State = new Dictionary<S, StateIns<S>>();
 
             BuildFsm();
         }
@@ -27,13 +27,13 @@ namespace Summoner
         private void BuildFsm()
         {
             // Create Fsm
-            _fsm = new FSM<S>();
+            _fsm = new FsmLit<S>();
 
             // Create state
             for (int i = 0; i < _enumList.Length; ++i)
             {
                 S curState = (S)Enum.ToObject(typeof(S), _enumList.GetValue(i));
-                FSMState<S> state = _fsm.CreateState(curState);
+                StateIns<S> state = _fsm.CreateState(curState);
                 // Enum names sharing a value give the same key, so the entry holds the last state
                 // returned for it.
                 _enum2State[curState] = state;
@@ -42,7 +42,7 @@ namespace Summoner
 
         public void ChangeState(S state)
         {
-            _fsm.Jump(state);
+            _fsm.ChangeState(state);
         }
 
         public void RegisterStateCahngeEvent(Action<S> action)
@@ -82,7 +82,7 @@ namespace Summoner
             _enum2State.Clear();
         }
 
-        public FSMState<S> this[S state]
+        public StateIns<S> this[S state]
         {
             get
             {
@@ -94,14 +94,14 @@ namespace Summoner
         {
             get
             {
-                return _fsm.currentStateID;
+                return _fsm.curState;
             }
         }
         public S lastState
         {
             get
             {
-                return _fsm.lastStateID;
+                return _fsm.lastState;
             }
         }
     }

@@ -1,3 +1,4 @@
+using Game.Config;
 using System.Collections.Generic;
 using UnityEngine;
 namespace Game.Battle

@@ -8,7 +8,6 @@ using Game.Config;
 using Game.Event;
 using Game.UI;
 using Game.AssetManage;
-using Game.Util;
 using Manager;
 using Guide;
 

@@ -313,8 +313,8 @@ namespace Game.Battle
             {
                 return;
             }
-            // Skills limited with Stop are suppressed while the air warning is on.
-            if (mProfile.TriggerLimit == Game.Config.EnumSkillTriggerLimit.Stop && BattleTool.Controller.IsAirWaring())
+            // Skills limited with All (config aerialWarfare 1) are suppressed while the air warning is on.
+            if (mProfile.TriggerLimit == SkillTriggerLimit.All && BattleTool.Controller.IsAirWaring())
             {
                 return;
             }

@@ -35,7 +35,7 @@ namespace Game.Guide
             {
                 eelayRegister = CoroutineManager.Instance.StartCoroutine(DelayRegister());
             }
-            if (config.TipPlane != TipPlane.Left)
+            if (config.TipPlane != EnumTipPlane.None)
             {
                 if (config.content != "null" )
                 {

@@ -187,7 +187,7 @@ namespace Game.Story
             base.Enter(m);
             if (!story.IsVisible)
             {
-                story.SetVisible(visible: true);
+                story.SetVisible(true);
             }
             font_ChooseBox = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(11012556);
             font_VoiceOver = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(11012547);
@@ -399,7 +399,7 @@ namespace Game.Story
             story.CloseTextBoxChild();
             story.CloseChoiceChild();
             story.CloseBubble();
-            story.SetVisible(visible: false);
+            story.SetVisible(false);
             story.lastEmoji = string.Empty;
             story.emojiList.Clear();
             if (roleID != null && roleID.Count != 0)
@@ -410,7 +410,7 @@ namespace Game.Story
                     KeyValuePair<Enum_Story_Location, int> current = enumerator.Current;
                     if (current.Value != 0)
                     {
-                        Summoner.AssetManager.Unload(Singleton<DataCenter>.Instance.GetConfigData<ShipFigureConfig>(enumerator.Current.Value).PlotPic, unloadRes: false);
+                        Summoner.AssetManager.Unload(Singleton<DataCenter>.Instance.GetConfigData<ShipFigureConfig>(enumerator.Current.Value).PlotPic, false);
                     }
                 }
             }

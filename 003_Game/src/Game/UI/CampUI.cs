@@ -14,7 +14,6 @@ using Battle;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Util = Game.Config.Util;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 namespace Game.UI
@@ -2234,6 +2233,11 @@ namespace Game.UI
             {
                 showTipObj.SetActive(false);
             }
+        }
+
+        private void SendEvent(EnumEventType type, object data = null)
+        {
+            EventCenter.Instance.SendEvent(type, data);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace Game.UI
 
             if(thisGameObject == null)
             {
-                thisGameObject = Game.Summoner.AssetManager.LoadGameObjectSync(ComponentPath);
+                thisGameObject = global::Summoner.AssetManager.LoadGameObjectSync(ComponentPath);
             }
             thisTransform = thisGameObject.transform;
             isLoaded = true;
@@ -133,8 +133,8 @@ namespace Game.UI
             UIManager.Instance.RemoveUIComponent(this);
             OnUnLoad();
 
-            Game.Summoner.AssetManager.DeleteAsset(thisGameObject);
-            Game.Summoner.AssetManager.Unload(ComponentPath, false);
+            global::Summoner.AssetManager.DeleteAsset(thisGameObject);
+            global::Summoner.AssetManager.Unload(ComponentPath, false);
             isLoaded = false;
         }
 
@@ -159,7 +159,7 @@ namespace Game.UI
         /// stays hidden. Hiding a panel that isn't loaded does nothing. isReturn is cleared at the
         /// end, so it only affects this one call.
         /// </summary>
-        public virtual void SetVisible(bool mVisible, int layer = 0 )
+        public virtual void SetVisible(bool mVisible = true, int layer = 0 )
         {
             if(mVisible)
             {

@@ -48,7 +48,7 @@ namespace Game.UI
             return rootUIobj[layer];
         }
 
-        public void SetCanvasActive( bool isActive ,int layer )
+        public void SetCanvasActive( bool isActive ,int layer = 0 )
         {
             rootUIobj[layer].gameObject.SetActive(isActive);
         }

@@ -6,6 +6,7 @@ namespace Game.SDK.Login
     using Game.Story;
     using Game.UI;
     using Manager;
+    using NetProto;
     using NetProto.Api;
     using NetProto.Proto;
     using System;
@@ -47,7 +48,7 @@ namespace Game.SDK.Login
             this.baseServerInfo = GameInit.Instance.GetCurrentServerInfo();
             if (Singleton<LoginManager>.Instance.baseServerInfo.LoginSdkTypes == null)
             {
-                if (Singleton<LoginManager>.Instance.baseServerInfo.loginType == EnumLoginType.FreeAccount)
+                if (Singleton<LoginManager>.Instance.baseServerInfo.loginType == PlatformLoginType.Normal)
                 {
                     manager = new EditLogin.EditLoginManager();
                 }

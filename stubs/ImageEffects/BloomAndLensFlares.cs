@@ -1,0 +1,6 @@
+// Stand-in for the Unity standard-assets image effect BloomAndLensFlares: a camera component that draws no effect.
+using UnityEngine;
+
+public class BloomAndLensFlares : MonoBehaviour
+{
+}

@@ -1,0 +1,196 @@
+// Stand-in for UnityEngine (Unity engine): loads assets from folders on disk, with blank placeholders for missing art (internal).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    internal static class AssetFiles
+    {
+        private static readonly string[] s_textExtensions = { ".txt", ".bytes", ".json", ".xml", ".csv", ".html", ".htm", ".yaml", ".fnt", ".lua" };
+
+        // The file for path (no extension) under root, matching case-insensitively like Unity; null if none.
+        internal static string FindFile(string root, string path, Predicate<string> accept)
+        {
+            if (root == null || !Directory.Exists(root) || string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
+            string[] parts = path.Replace('\\', '/').Trim('/').Split('/');
+            string dir = root;
+            for (int i = 0; i < parts.Length - 1; i++)
+            {
+                dir = MatchEntry(Directory.GetDirectories(dir), parts[i]);
+                if (dir == null)
+                {
+                    return null;
+                }
+            }
+            string leaf = parts[parts.Length - 1];
+            string best = null;
+            foreach (string f in Directory.GetFiles(dir))
+            {
+                string fn = Path.GetFileName(f);
+                if (!accept(fn))
+                {
+                    continue;
+                }
+                if (string.Equals(fn, leaf, StringComparison.OrdinalIgnoreCase))
+                {
+                    return f;
+                }
+                string stem = fn.EndsWith(ViewFile.Suffix, StringComparison.OrdinalIgnoreCase)
+                    ? fn.Substring(0, fn.Length - ViewFile.Suffix.Length)
+                    : Path.GetFileNameWithoutExtension(fn);
+                if (string.Equals(stem, leaf, StringComparison.OrdinalIgnoreCase))
+                {
+                    if (string.Equals(stem, leaf, StringComparison.Ordinal) || best == null)
+                    {
+                        best = f;
+                    }
+                }
+            }
+            return best;
+        }
+
+        private static string MatchEntry(string[] entries, string name)
+        {
+            string loose = null;
+            foreach (string e in entries)
+            {
+                string n = Path.GetFileName(e);
+                if (n == name)
+                {
+                    return e;
+                }
+                if (loose == null && string.Equals(n, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    loose = e;
+                }
+            }
+            return loose;
+        }
+
+        internal static bool IsView(string fileName)
+        {
+            return fileName.EndsWith(ViewFile.Suffix, StringComparison.OrdinalIgnoreCase);
+        }
+
+        internal static bool IsText(string fileName)
+        {
+            if (IsView(fileName))
+            {
+                return false;
+            }
+            string ext = Path.GetExtension(fileName).ToLowerInvariant();
+            return ext.Length == 0 || Array.IndexOf(s_textExtensions, ext) >= 0;
+        }
+
+        internal static string LeafName(string path)
+        {
+            string p = path.Replace('\\', '/').TrimEnd('/');
+            int slash = p.LastIndexOf('/');
+            string leaf = slash >= 0 ? p.Substring(slash + 1) : p;
+            return IsView(leaf) ? leaf.Substring(0, leaf.Length - ViewFile.Suffix.Length) : Path.GetFileNameWithoutExtension(leaf);
+        }
+
+        // Loads one asset; prefabs come from view files, text from text files, missing art as a blank placeholder.
+        // gameObjects caches the prefab roots so repeated loads of the same path share one.
+        internal static Object Load(string root, string path, Type type, Dictionary<string, GameObject> gameObjects)
+        {
+            if (type == null)
+            {
+                type = typeof(Object);
+            }
+            string leaf = LeafName(path);
+            bool wantsObject = type == typeof(Object);
+            if (type == typeof(GameObject) || wantsObject || typeof(Component).IsAssignableFrom(type))
+            {
+                string key = (root + "|" + path).ToLowerInvariant();
+                GameObject go;
+                if (gameObjects == null || !gameObjects.TryGetValue(key, out go) || !Object.IsAlive(go))
+                {
+                    string view = FindFile(root, path, IsView);
+                    if (view == null && wantsObject)
+                    {
+                        string text = FindFile(root, path, IsText);
+                        if (text != null)
+                        {
+                            return new TextAsset(File.ReadAllBytes(text), leaf);
+                        }
+                    }
+                    go = view != null ? ViewFile.Load(view, leaf) : new GameObject(leaf, true);
+                    if (gameObjects != null)
+                    {
+                        gameObjects[key] = go;
+                    }
+                }
+                if (typeof(Component).IsAssignableFrom(type))
+                {
+                    Component c = go.GetComponent(type);
+                    if (c == null && !type.IsAbstract)
+                    {
+                        c = go.AddComponent(type);
+                    }
+                    return c;
+                }
+                return go;
+            }
+            if (typeof(TextAsset).IsAssignableFrom(type))
+            {
+                string file = FindFile(root, path, n => !IsView(n));
+                return file != null ? new TextAsset(File.ReadAllBytes(file), leaf) : null;
+            }
+            if (type.IsAbstract || type.IsInterface || !typeof(Object).IsAssignableFrom(type))
+            {
+                return null;
+            }
+            Object asset;
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                asset = ScriptableObject.CreateInstance(type);
+                string json = FindFile(root, path, n => n.EndsWith(".json", StringComparison.OrdinalIgnoreCase) && !IsView(n));
+                if (json != null)
+                {
+                    JsonUtility.FromJsonOverwrite(File.ReadAllText(json), asset);
+                }
+            }
+            else
+            {
+                asset = (Object)Activator.CreateInstance(type, true);
+            }
+            asset.name = leaf;
+            return asset;
+        }
+
+        // Every asset path (relative, no extension) in a folder, for LoadAll.
+        internal static List<string> ListFolder(string root, string folder)
+        {
+            List<string> result = new List<string>();
+            string dir = root;
+            if (!string.IsNullOrEmpty(folder))
+            {
+                foreach (string part in folder.Replace('\\', '/').Trim('/').Split('/'))
+                {
+                    dir = dir != null && Directory.Exists(dir) ? MatchEntry(Directory.GetDirectories(dir), part) : null;
+                }
+            }
+            if (dir == null || !Directory.Exists(dir))
+            {
+                return result;
+            }
+            string prefix = string.IsNullOrEmpty(folder) ? "" : folder.Replace('\\', '/').Trim('/') + "/";
+            List<string> files = new List<string>(Directory.GetFiles(dir));
+            files.Sort(StringComparer.Ordinal);
+            foreach (string f in files)
+            {
+                string stem = LeafName(f);
+                if (!result.Contains(prefix + stem))
+                {
+                    result.Add(prefix + stem);
+                }
+            }
+            return result;
+        }
+    }
+}
