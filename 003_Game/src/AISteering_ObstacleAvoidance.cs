@@ -39,11 +39,11 @@ public class AISteering_ObstacleAvoidance : MonoBehaviour
         foreach (var agent in _vision.Neighbours)
         {
             // Only neighbours within visionDistance of the forward line are considered.
-            if (_vehicle.GetVehiclePosition().GetDistanceFromPointToVector(_vehicleForward, agent.GetVehiclePosition())
+            if (Vector3Util.GetDistanceFromPointToVector(_vehicle.GetVehiclePosition(), _vehicleForward, agent.GetVehiclePosition())
                 < _vision.visionDistance)
             {
                 Vector3 closestVectorPoint =
-                    _vehicle.GetVehiclePosition().NearestPointOnFiniteLine(_vehicleForward, agent.GetVehiclePosition());
+                    Vector3Util.NearestPointOnFiniteLine(_vehicle.GetVehiclePosition(), _vehicleForward, agent.GetVehiclePosition());
                 Vector3 projectionPoint = agent.GetVehiclePosition() + (closestVectorPoint - agent.GetVehiclePosition()) * _vision.visionDistance;
                 Vector3 predictionDifference = projectionPoint - _vehicle.GetVehiclePosition();
 

@@ -28,9 +28,9 @@ public class AISteering_Path : MonoBehaviour
         else if (currentNode >= (localPathNodes.Count - 1))
         {
             // Loops all one way
-            if(pathType == PathTypes.Reset)
+            if(pathType == PathTypes.OneWay)
             {
-                // A Reset path stays on the last node.
+                // A OneWay path stays on the last node.
                 returnValue = localPathNodes.Count-1;
             }
             else if(pathType == PathTypes.Loop)

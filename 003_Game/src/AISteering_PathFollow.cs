@@ -71,8 +71,8 @@ public class AISteering_PathFollow : MonoBehaviour
                     _direction = -1;
             }
 
-            // On a reset path, slow down when arriving at the last node
-            if (arrivalBehaviour && path.pathType == PathTypes.Reset && (_currentNode == _pathNodes.Length - 1))
+            // On a one-way path, slow down when arriving at the last node
+            if (arrivalBehaviour && path.pathType == PathTypes.OneWay && (_currentNode == _pathNodes.Length - 1))
             {
                 _dist = Vector3.Distance(_targetNode, _position);
                 if (_dist < arrivalDistance)

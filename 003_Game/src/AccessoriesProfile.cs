@@ -7,6 +7,16 @@ using Game;
 public class AccessoriesProfile {
 
     /// <summary>
+    /// Values of CurrentState, set from the finish time in SetAccessoriesProfile.
+    /// </summary>
+    public enum State
+    {
+        Idle = 0,        // 就绪
+        Building = 1,    // 制作中
+        NeedConfirm = 2, // 制作完成
+    }
+
+    /// <summary>
     /// Wraps one server accessory record and caches its attribute lists, the summed attribute table
     /// and the fitting config looked up by template id.
     /// </summary>

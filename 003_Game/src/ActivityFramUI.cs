@@ -197,7 +197,7 @@ public class ActivityFramUI : UIBase<ActivityFramUI>
         //循环检查正在运行的活动
         for (int i = 0; i < controller.RunningList.Count; i++)
         {
-            ActivityTypeConfig _typeConfig = Singleton<DataCenter>.Instance.GetConfigData<ActivityTypeConfig>(controller.RunningList[i].activityId);
+            ActivityTypeConfig _typeConfig = Singleton<DataCenter>.Instance.GetConfigData<ActivityTypeConfig>((int)controller.RunningList[i].activityId);
             //显示的活动
             if (_typeConfig != null && _typeConfig.uiDisplay == 1)
             {
@@ -613,10 +613,10 @@ public class ActivityFramUI : UIBase<ActivityFramUI>
                     GennerateUIObjDic(UIBase<FirstPayUI>.Instance, UIBase<FirstPayUI>.Instance.OpenAction(_viewContent), UIBase<FirstPayUI>.Instance.CloseAction(_poolContent));
                     break;
                 case EnumBtnType.AcquireDiamond_Type:
-                    GennerateUIObjDic(UIBase<CumulateResourceUI>.Instance, UIBase<CumulateResourceUI>.Instance.OpenAction(_viewContent, CumulateResourceUI.ResourceHandle.AcquireResource), UIBase<CumulateResourceUI>.Instance.CloseAction(_poolContent));
+                    GennerateUIObjDic(UIBase<CumulateResourceUI>.Instance, UIBase<CumulateResourceUI>.Instance.OpenAction(_viewContent, CumulateResourceUI.ResourceHandle.AcquireResource, (int)EnumItemType.NormalDiamond), UIBase<CumulateResourceUI>.Instance.CloseAction(_poolContent));
                     break;
                 case EnumBtnType.ConsumeDiamond_Type:
-                    GennerateUIObjDic(UIBase<CumulateResourceUI>.Instance, UIBase<CumulateResourceUI>.Instance.OpenAction(_viewContent, CumulateResourceUI.ResourceHandle.AcquireResource), UIBase<CumulateResourceUI>.Instance.CloseAction(_poolContent));
+                    GennerateUIObjDic(UIBase<CumulateResourceUI>.Instance, UIBase<CumulateResourceUI>.Instance.OpenAction(_viewContent, CumulateResourceUI.ResourceHandle.ConsumeResource, (int)EnumItemType.FreeDiamond), UIBase<CumulateResourceUI>.Instance.CloseAction(_poolContent));
                     break;
                 case EnumBtnType.ExpendTask_Type:
                     GennerateUIObjDic(UIBase<ExpendTaskUI>.Instance, UIBase<ExpendTaskUI>.Instance.OpenAction(_viewContent), UIBase<ExpendTaskUI>.Instance.CloseAction(_poolContent));

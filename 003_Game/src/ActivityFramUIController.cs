@@ -358,7 +358,7 @@ public class ActivityFramUIController : Controller {
     }
 
     /// <summary> 领取活动内某项任务的奖励 </summary>
-    public void NET_OverActivityTask(uint activityId, byte index) {
+    public void NET_OverActivityTask(uint activityId, byte index = 0) {
         activity_info req = new activity_info();
         req.activityId = activityId;
         req.index = index;

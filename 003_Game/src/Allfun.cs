@@ -1,10 +1,5 @@
 using UnityEngine.SceneManagement;
-using Framework.Common.Debug;
-using DialogChoiceSpace;
 using Game.UI;
-using Game.Map;
-using Game.Task;
-using XLua;
 
 /// <summary>
 /// Static fields keep their values across scene loads until they are reassigned.

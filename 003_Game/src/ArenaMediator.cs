@@ -1,7 +1,5 @@
 using UnityEngine;
-using QEFramework.Mediator.Bridge;
 
-using Game.BattleArena;
 using Game.UI;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.UI;
 using Game.Config;
-using Game.Sound;
 using Game.Event;
 using Game.StateMachine;
 

@@ -1,5 +1,4 @@
 using System;
-using Evvivik.Utility;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

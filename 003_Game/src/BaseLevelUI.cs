@@ -1,6 +1,4 @@
 using Game.UI;
-using Story;
-using Summoner.Utility;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

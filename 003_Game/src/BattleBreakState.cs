@@ -1,14 +1,11 @@
 using Game.Config;
 using Game.Story;
 using Game.UI;
-using Game.Sound;
 using Game.Plot;
 using Game.Event;
 using Game.StateMachine;
 using NetProto;
 using NetProto.Api;
-using NetProto.Model;
-using NetProto.Model.Response;
 
 /// <summary>
 /// Asks the player whether to resume a battle cut off by a disconnect. FightPoint is checked before

@@ -6,11 +6,9 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Summoner;
 using Game.UI;
-using WJ.Game.Battle.Construction;
 using Game.Guide;
 using Game.Pool;
 using Game.Shape;
-using Game.Statistics;
 using Manager;
 using NetProto.Proto;
 using Game.Command;
@@ -297,7 +295,7 @@ public class BattleController : Controller
 
 
 
-    protected void LoadBattleScene(int weather)
+    protected void LoadBattleScene(int weather = 0)
     {
         _portAttrConfig = Singleton<DataCenter>.Instance.GetConfigData<PortAttributeConfig>(weather);
 
@@ -1218,7 +1216,7 @@ public class BattleController : Controller
         SetTeamPosition(formationList, 1, false);
     }
 
-    protected void SpawnBuilding(List<BuildingProfile> list, byte team)
+    protected void SpawnBuilding(List<BuildingProfile> list, byte team = 0)
     {
         for (int i = 0; i < list.Count; ++i)
         {
@@ -2490,7 +2488,7 @@ public class BattleController : Controller
         BattleTool.Formation[ship.TeamID].AddToFormation(ship, formType);
     }
 
-    public void AddToFormationReset(ShipController ship, byte formType)
+    public void AddToFormationReset(ShipController ship, byte formType = 0)
     {
         if (BattleTool.Formation[ship.TeamID] == null)
         {

@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using System.Linq;
 using System;
 using Game.SDK.Analyse;
-using Game.WebService;
 using Game.UI;
 using Manager;
 using Config = Game.Config;
@@ -28,7 +27,7 @@ public class BattleFormationUI : UIBase<BattleFormationUI>
     /// <summary>
     /// 面板状态
     /// </summary>
-    private EnumBattleFormationState panelState = EnumBattleFormationState.Start;
+    private EnumBattleFormationState panelState = EnumBattleFormationState.Display;
 
     /// <summary>
     /// 关卡信息配置
@@ -457,9 +456,9 @@ public class BattleFormationUI : UIBase<BattleFormationUI>
 
         DockRepairPopupUI.Instance.SetRootObject(dockRepairPopupUI);
 
-        // Start state: the formation is already deployed at this point, so formation switching and
+        // Display state: the formation is already deployed at this point, so formation switching and
         // the deploy button are hidden and the supply and retreat panel is shown instead.
-        if (this.panelState == EnumBattleFormationState.Start)
+        if (this.panelState == EnumBattleFormationState.Display)
         {
             leftBtrnGroup.SetActive(false);
             GetUIObject(panel1Parent.transform, "ButtonBuShu").SetActive(false);
@@ -651,7 +650,7 @@ public class BattleFormationUI : UIBase<BattleFormationUI>
         }
         // At the start point ships cannot be swapped, so the add markers are hidden and the hint
         // text is shown.
-        if (this.panelState == EnumBattleFormationState.Start)
+        if (this.panelState == EnumBattleFormationState.Display)
         {
             foreach (var item in panelOneItemObjDataDic.Values)
             {
@@ -680,7 +679,7 @@ public class BattleFormationUI : UIBase<BattleFormationUI>
         UDebug.Log("战斗编队ID：" + UserManager.Instance.BattleFormationID);
         // At the start point a click on a ship below full energy opens quick repair for that one
         // ship; the slot is remembered for QuickRepairSuccess.
-        if (this.panelState == EnumBattleFormationState.Start)
+        if (this.panelState == EnumBattleFormationState.Display)
         {
             int index = int.Parse(data.pointerPress.transform.parent.parent.name);
             if (formationPitDataDic[index].curPitState == 0)
@@ -873,7 +872,7 @@ public class BattleFormationUI : UIBase<BattleFormationUI>
             offSupplyObj.SetActive(false);
             // At the start point the deployment is sent again right away, so the server gets the
             // new auto-supply flag.
-            if (this.panelState == EnumBattleFormationState.Start)
+            if (this.panelState == EnumBattleFormationState.Display)
             {
                 SendDeploy();
             }
@@ -888,7 +887,7 @@ public class BattleFormationUI : UIBase<BattleFormationUI>
         SetSupplyState(EnumFormationSupplyState.HandSupply);
         onSupplyObj.SetActive(false);
         offSupplyObj.SetActive(true);
-        if (this.panelState == EnumBattleFormationState.Start)
+        if (this.panelState == EnumBattleFormationState.Display)
         {
             SendDeploy();
         }
@@ -966,7 +965,7 @@ public class BattleFormationUI : UIBase<BattleFormationUI>
             }
             UIManager.Instance.Backward();
         }
-        else if (this.panelState == EnumBattleFormationState.Start)
+        else if (this.panelState == EnumBattleFormationState.Display)
         {
             CampaignPointUI.Instance.OpenUI(UserManager.Instance.CurrentSelectChapterId, UserManager.Instance.CurrentSelectLevelId, PointUIEnterType.Normal);
             CampaignPointUI.Instance.SupplyPointBack();

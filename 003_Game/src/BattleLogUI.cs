@@ -1,9 +1,7 @@
 using Game.Config;
 using Game.Event;
-using Game.GameData;
 using Game.UI;
 using Manager;
-using MobileNativePopups;
 using NetProto.Proto;
 using System;
 using System.Collections;

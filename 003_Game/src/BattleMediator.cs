@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
-using QEFramework.Mediator.Bridge;
 using Game.UI;
 using Game.Battle;
-using Game.BattleArena;
-using QEFramework;
 
 /// <summary>
 /// Wires battle input, battle logic, ending handling and the battle UI, and forwards UI requests to

@@ -4,17 +4,14 @@ using System.Collections;
 using System.Collections.Generic;
 using Game.Config;
 using Game.Battle;
-using Game.Operation;
 using Game.UI;
 using Game.Event;
 using DG.Tweening;
-using Sound;
 using Spine;
 using Spine.Unity;
 using Manager;
-using SmartBoolNS;
-using DetAnalySys;
 using Summoner;
+using Animation = UnityEngine.Animation;
 
 
 public partial class BattleUI : UIBase<BattleUI>
@@ -737,7 +734,7 @@ public partial class BattleUI : UIBase<BattleUI>
 
     void SelfShipBorn()
     {
-        if (battleType == EnumBattleType.RAID || battleType == EnumBattleType.ARENA || battleType == EnumBattleType.SIMULATIONDRAG)
+        if (battleType == EnumBattleType.PVP || battleType == EnumBattleType.ARENA || battleType == EnumBattleType.SIMULATIONDRAG)
         {
             List<WarShipProfile> teamMemberList = controller.GetWarShipBattleList(); 
             if (teamMemberList == null) return;

@@ -10,13 +10,8 @@ using NetProto.Api;
 using Game.Config;
 using Game.Battle;
 using Game.Event;
-using Game.Net;
 using Game.UI;
-using Game.UI.MessageBox;
-using Game.UI.List;
-using Game.Notebook.Page;
 using Manager;
-using Game.Collections;
 
 public partial class BattleUI : UIBase<BattleUI> 
 {
@@ -753,7 +748,7 @@ public partial class BattleUI : UIBase<BattleUI>
                 BattleTool.Controller.PauseLogic = false;
                 return;
             }
-            if (BattleType == EnumBattleType.NORMAL)
+            if (BattleType == EnumBattleType.PVE)
             {
                 NetCore.Instance.Send(NetProto.Api.ENetMsgId.clear_mission_save_req);
             }
@@ -818,17 +813,17 @@ public partial class BattleUI : UIBase<BattleUI>
 
     private void FormationMode(PointerEventData data)
     {
-        // This switches the formation: Fan becomes the enum value 1, and any other formation
-        // becomes 0.
-        EnumFormationType type = (EnumFormationType)(controller.FormationType == EnumFormationType.Fan ? 1 : 0);
+        // This switches the formation: Team becomes the enum value 1 (Single), and Single becomes
+        // 0 (Team).
+        EnumFormationType type = (EnumFormationType)(controller.FormationType == EnumFormationType.Team ? 1 : 0);
         controller.SetFormationMode(type);
         this.setFormationModeUI();
     }
 
     private void setFormationModeUI() {
         // The selected formation decides which tip text and which button sprite are shown; "team1"
-        // is used for Fan and "team1Light" for the other formation.
-        if(controller.FormationType == EnumFormationType.Fan){
+        // is used for Team and "team1Light" for the other formation.
+        if(controller.FormationType == EnumFormationType.Team){
             string tips1 = DataCenter.Instance.GetConfigData<TranslationConfig>(11015067).text;
             ShowTipsUI.Instance.ShowTips(tips1);
             uiNodeDic["formationModel"].transform.Find("qiehuan").gameObject.SetActive(true);

@@ -6,16 +6,12 @@ using Game.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Summoner;
-using Luna;
 using System.Collections;
 using System.Collections.Generic;
-using Game.Login;
 using Newtonsoft.Json;
 using System;
-using Game.HomeShip;
 using Newtonsoft.Json.Linq;
 using Manager;
-using UnityEngine.UI.Extensions;
 using UnityEngine.EventSystems;
 
 public partial class BattleUI : UIBase<BattleUI>
@@ -245,7 +241,7 @@ public partial class BattleUI : UIBase<BattleUI>
     private void SetWarShipTipPositionOrVisible(IUnitController go)
     {
 
-        // Carrier-type ships get no off-screen arrow.
+        // The classes named below (ShipType 8 to 11) get no off-screen arrow; classes 1 to 7 get one.
         if (go is ShipController)                                               //是否为战舰
         {
             ShipTips tran_targethint = null;

@@ -6,7 +6,6 @@ using Game.Config;
 using Game.Event;
 using Game.Guide;
 using Game.UI;
-using Game.UI.Tool;
 using Manager;
 using Summoner;
 using UnityEngine;

@@ -10,8 +10,6 @@ using Manager;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using Active = Game.Battle.Active;
-using Extension = Game.Extension;
 using Game.Battle;
 
 public partial class BattleUI : UIBase<BattleUI>

@@ -2,7 +2,6 @@ using DG.Tweening;
 using Game.Battle;
 using Game.Config;
 using Game.UI;
-using Live2D.Cubism.Framework.MouthMovement;
 using Manager;
 using Spine.Unity;
 using Summoner;

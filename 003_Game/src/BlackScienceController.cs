@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Game.Config;
 using Game.UI;
-using Game.Audio;
 /// <summary>
 /// BlackScienceController对象类
 /// </summary>

@@ -1,12 +1,9 @@
 using System;
-using Game.AssetManage;
 using Game.Battle;
-using Game.Conquest;
 using Game.Event;
 using Game.UI;
 using UnityEngine;
 using Game.Config;
-using Game.Mediators;
 
 /// <summary>
 /// 建筑音效表现

@@ -1050,7 +1050,7 @@ public class BuildingController : Controller
     {
         ByteArray byteArray = new ByteArray(data);
         error_info msg = error_info.UnPack(byteArray);
-        TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>((uint)msg.code);
+        TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(msg.code);
         UIBase<ShowTipsUI>.Instance.ShowTips(talk.text);
 
         // 获取捷报信息。第一个路径是语音类型，第二个路径是语音信息所在的文件
@@ -1095,7 +1095,7 @@ public class BuildingController : Controller
         {
             ByteArray byteArray = new ByteArray(data);
             error_info msg = error_info.UnPack(byteArray);
-            TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>((uint)msg.code);
+            TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(msg.code);
             UIBase<ShowTipsUI>.Instance.ShowTips(talk.text);
 
             // 获取捷报信息。第一个路径是语音类型，第二个路径是语音信息所在的文件
@@ -1131,7 +1131,7 @@ public class BuildingController : Controller
     {
         ByteArray byteArray = new ByteArray(data);
         error_info msg = error_info.UnPack(byteArray);
-        TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>((uint)msg.code);
+        TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(msg.code);
         UIBase<ShowTipsUI>.Instance.ShowTips(talk.text);
 
         // 获取捷报信息。第一个路径是语音类型，第二个路径是语音信息所在的文件
@@ -1162,7 +1162,7 @@ public class BuildingController : Controller
     {
         ByteArray byteArray = new ByteArray(data);
         error_info msg = error_info.UnPack(byteArray);
-        TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>((uint)msg.code);
+        TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(msg.code);
         UIBase<ShowTipsUI>.Instance.ShowTips(talk.text);
 
         // 获取捷报信息。第一个路径是语音类型，第二个路径是语音信息所在的文件
@@ -1223,7 +1223,7 @@ public class BuildingController : Controller
         // Error code 20004 is dropped silently, with no tip or voice.
         if (msg.code != 20004)
         {
-            TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>((uint)msg.code);
+            TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(msg.code);
             UIBase<ShowTipsUI>.Instance.ShowTips(talk.text);
 
             // 获取捷报信息。第一个路径是语音类型，第二个路径是语音信息所在的文件
@@ -1259,7 +1259,7 @@ public class BuildingController : Controller
     {
         ByteArray byteArray = new ByteArray(data);
         error_info msg = error_info.UnPack(byteArray);
-        TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>((uint)msg.code);
+        TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(msg.code);
         UIBase<ShowTipsUI>.Instance.ShowTips(talk.text);
 
         // 获取捷报信息。第一个路径是语音类型，第二个路径是语音信息所在的文件
@@ -1313,7 +1313,7 @@ public class BuildingController : Controller
     {
         ByteArray byteArray = new ByteArray(data);
         error_info msg = error_info.UnPack(byteArray);
-        TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>((uint)msg.code);
+        TranslationConfig talk = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(msg.code);
         UIBase<ShowTipsUI>.Instance.ShowTips(talk.text);
 
         // 获取捷报信息。第一个路径是语音类型，第二个路径是语音信息所在的文件

@@ -203,7 +203,7 @@ public class BuildingDetailUI : UIBase<BuildingDetailUI>
             Text time = GetUIObject("AttrDescription/TimeValueText").GetComponent<Text>();
             if (UIBase<BuildingUI>.Instance.IsLoad && UIBase<BuildingUI>.Instance.IsVisible)
             {
-                Dictionary<uint, GameObject> temp = UIBase<BuildingUI>.Instance.dictInfoPlanes;
+                Dictionary<ulong, GameObject> temp = UIBase<BuildingUI>.Instance.dictInfoPlanes;
 
                 // Nothing is written if no info panel exists for that construction id, so the last
                 // text stays.

@@ -5,11 +5,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Game.UI;
-using Game.Data;
-using Game.Utils;
 using Game.Event;
 using Game.Config;
-using Game.Audio;
 
 /// <summary>
 /// BuildingListController对象类

@@ -1,7 +1,4 @@
 using UnityEngine;
-using QEFramework;
-using QEFramework.Mediator;
-using QEFramework.Mediator.Bridge;
 
 /// <summary>
 /// Port screen mediator: one controller places buildings and another lists them.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.Config;
 using NetProto;
-using LuaInterface;
 using System.Collections.Generic;
 using Game.GridObject;
 using Game;

@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using DG.Tweening;
 using UnityEngine.UI;
 using System.Collections;
-using EventType = NetProto.Proto.EventType;
 using Game.Event;
 using Game.Config;
 using Manager;
@@ -484,7 +483,7 @@ public class BuildingUI : UIBase<BuildingUI>
         {
             //更新编队的
             var config = DataCenter.Instance.GetConfigData<MiscellaneousConfig>(49);
-            uint bulding = UserManager.Instance.GetBuildingLevel((uint)EnumBuildingType.Institute);
+            uint bulding = UserManager.Instance.GetBuildingLevel((int)EnumBuildingType.Institute);
             int num = 0;
             for (int i = 0; i < config.itemList.Count; i++)
             {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Game.Event;
 using Game.GridObject;
 using Game.Battle;
-using Game.Map;
 
 public class BuildingUpgradeEvent : ITimeEvent
 {

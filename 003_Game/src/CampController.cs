@@ -4,16 +4,8 @@ using NetProto.Api;
 using NetProto.Proto;
 using ElreVik;
 using Game.UI;
-using Game.Infosys;
 using Game.Event;
-using Game.Activity.Logic;
-using Game.Activity;
 using Game.Config;
-using Game.Book;
-using Game.Story.Logic;
-using Game.Fleet.Logic;
-using Game.Build;
-using Game.Build.Logic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -211,7 +203,7 @@ public class CampController : Controller
 			{
 				homeworld_avatar homeworld_avatar = new homeworld_avatar();
 				homeworld_avatar.warship_id = (uint)key;
-				homeworld_avatar.id = 0u;
+				homeworld_avatar.id = 0;
 				homeworld_avatar.status = true;
 				homeDollProfile2 = new HomeDollProfile(homeworld_avatar);
 				homeDollProfile2.Own = false;
@@ -253,7 +245,7 @@ public class CampController : Controller
 		Dictionary<int, FormationTeamData> formationData = UIBase<FormationTeamUI>.Instance.GetFormationData(formationNum);
 		int num = 1;
 		int num2 = 0;
-		bool flag = UIBase<FormationTeamUI>.Instance.IsHaveCaptain(out num, out num2, formationData);
+		bool flag = UIBase<FormationTeamUI>.Instance.IsHaveCaptain(ref num, ref num2, formationData);
 		// The box shows text 1803 formatted with num when num2 is non-zero, and translation
 		// 13040101 otherwise.
 		if (!flag || num2 == 0)

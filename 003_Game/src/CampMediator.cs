@@ -2,13 +2,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using Games.GlobeDefine;
 using Game.Config;
 using Game.UI;
 using NetProto;
 using NetProto.Proto;
 using Game;
-using Common;
 using Summoner;
 using Tool;
 /// <summary>
@@ -857,16 +855,16 @@ public class CampMediator : IMediator
             Vector3 modelScale = Vector3.one;
             switch (size)
             {
-                case (int)EnumWeaponSize.L1S1:
+                case (int)EnumWeaponSize.S:
                     return modelScale;
-                case (int)EnumWeaponSize.L2S1:
-                    // The L2 sizes are drawn 1.5 times larger; every other size keeps unit scale.
+                case (int)EnumWeaponSize.M:
+                    // M and XL are drawn 1.5 times larger; every other size keeps unit scale.
                     return modelScale * 1.5f;
-                case (int)EnumWeaponSize.L1S2:
+                case (int)EnumWeaponSize.L:
                     return modelScale;
-                case (int)EnumWeaponSize.L2S2:
+                case (int)EnumWeaponSize.XL:
                     return modelScale * 1.5f;
-                case (int)EnumWeaponSize.L1S3:
+                case (int)EnumWeaponSize.A:
                     return modelScale;
                 default:
                     return modelScale;

@@ -302,7 +302,7 @@ public class CampaignPointController : Controller
         return mSprite;
     }
 
-    public List<GameObject> DrawPoint(List<int> list,GameObject parent,int model)
+    public List<GameObject> DrawPoint(List<int> list,GameObject parent,int model = 0)
     {
         // Always passes 0 as the last argument to the mediator.
         return mediator.DrawPoint(list, parent, model, 0);

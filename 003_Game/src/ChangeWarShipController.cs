@@ -1,6 +1,5 @@
 using Game.Config;
 using Game.Event;
-using Game.Formation;
 using Game.UI;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using DG.Tweening;
 using Game.Config;
-using Game.Data;
 using Game.UI;
 using System.Linq;
 
@@ -256,7 +255,7 @@ public class ChapterLevelInfoController : Controller
     /// <summary>
     /// 画出关卡
     /// </summary>
-    public List<GameObject> DrawPoint(List<int> list, GameObject parent, int model)
+    public List<GameObject> DrawPoint(List<int> list, GameObject parent, int model = 0)
     {
         // The final argument 2 is passed through to the mediator as is.
         return mediator.DrawPoint(list, parent, model, 2);

@@ -4,7 +4,6 @@ using Game.Config;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using Game.UI;
-using Module;
 using System.Threading;
 using System;
 using Game.Event;

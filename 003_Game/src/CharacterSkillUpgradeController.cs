@@ -65,7 +65,7 @@ public class CharacterSkillUpgradeController : Controller
         SkillUpgradeConfig config = DataCenter.Instance.GetConfigData<SkillUpgradeConfig>(slotId);
         // Slot type comes from config as an integer and is cast straight to the UI enum.
         CharacterSkillUpgradeUI.EnumSlotType slotType = (CharacterSkillUpgradeUI.EnumSlotType)config.slotType;
-        if (slotType == CharacterSkillUpgradeUI.EnumSlotType.None)
+        if (slotType == CharacterSkillUpgradeUI.EnumSlotType.Unopened)
         {
             return false;
         }

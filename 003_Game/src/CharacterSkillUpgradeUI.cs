@@ -8,7 +8,6 @@ using Game.Config;
 using Manager;
 using UnityEngine;
 using UnityEngine.UI;
-using Config;
 using UnityEngine.EventSystems;
 using Summoner;
 using Object = UnityEngine.Object;

@@ -1,7 +1,6 @@
 using Game.UI;
 using UnityEngine.UI;
 using UnityEngine;
-using Game.Logic;
 using UnityEngine.EventSystems;
 using Game.Config;
 

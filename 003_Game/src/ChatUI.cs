@@ -2,7 +2,6 @@ using Game.UI;
 using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Game.Logic;
 using System.Collections.Generic;
 using Game.Config;
 using System;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using UDebug;
 using Game;
 using Game.UI;
 using Game.Event;

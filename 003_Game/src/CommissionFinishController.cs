@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Manager;
-using UDebug;
 using Game;
 using Game.UI;
 using Game.Event;

@@ -1,10 +1,8 @@
 using Game.UI;
 using UnityEngine;
-using Game.UI.UIExtension;
 using Game.Config;
 using Summoner;
 using Game.Event;
-using Summoner.Mgr;
 using UnityEngine.UI;
 using NetProto.Api;
 using NetProto;

@@ -6,7 +6,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Using;
 using Newtonsoft.Json;
 using Game.Config;
 using Game.UI;

@@ -206,7 +206,7 @@ public class CommonBuildRecord : UIBase<CommonBuildRecord>
     public void InitRecordUI(Transform parent, int mCurBuildType = 2)
     {
         curBuildType = (EnumRecord)mCurBuildType;
-        SetVisible(true, true);
+        SetVisible(true, 1);
         UIManager.Instance.SetBlurActive(true, ActType.Normal);
         curGold = UserManager.Instance.GetResouceAmount(EnumItemType.Money);
         curOil = UserManager.Instance.GetResouceAmount(EnumItemType.Oil);
@@ -405,10 +405,10 @@ public class CommonBuildRecord : UIBase<CommonBuildRecord>
     }
 
 
-    public void CloseUI(GameObject go)
+    public void CloseUI(GameObject go = null)
     {
         UIManager.Instance.SetBlurActive(false, ActType.Normal);
-        SetVisible(false, false);
+        SetVisible(false, 0);
     }
 
     public void InitBuildData(List<BuildRecordData> buildRecordDataList)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Summoner;
-using Summoner.Utility;
 using Game.UI;
 using Game.Config;
 using UnityEngine.EventSystems;
@@ -1207,7 +1206,7 @@ public class CommonFunction
     /// <param name="isMin"></param>
     /// <param name="isSec"></param>
     /// <returns></returns>
-    public static string GetTimeByFormat(long seconds, bool isHour, bool isMin, bool isSec)
+    public static string GetTimeByFormat(long seconds, bool isHour, bool isMin, bool isSec = true)
     {
         // Hours are not capped at 24. For example, 90061 seconds gives "25:01:01".
         long hour = seconds / 3600;

@@ -2,9 +2,7 @@ using UnityEngine;
 using Game.Config;
 using Game.Battle;
 using System.Collections.Generic;
-using Game.Map;
 using Game.GridObject;
-using NetProto.ProtoObject;
 using NetProto.Proto;
 
 public class ConstructionBuilder

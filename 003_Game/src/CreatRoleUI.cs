@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Manager;
-using Framework;
 using Summoner;
 using UnityEngine.EventSystems;
 using Game.Config;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.CodeTimer;
-using Game.Net;
 using NetProto.Proto;
 using NetProto.Api;
 using NetProto;

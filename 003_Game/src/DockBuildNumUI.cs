@@ -6,20 +6,16 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Game.SDK.Analyse;
-using Server;
 using NetProto;
 using NetProto.Proto;
 
-using Protocol = NetProto.Protocol;
 
 using Manager;
 using Game.Event;
-using Game.Data;
 using Game.Config;
 
 using Summoner;
 
-using Data;
 
 
 public class DockBuildNumUI : UIBase<DockBuildNumUI> 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using NetProto.Proto;
 using NetProto.Api;
-using Game.Net;
 using Game.Config;
 using NetProto;
 public class DockController : Controller

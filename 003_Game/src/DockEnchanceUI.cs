@@ -701,7 +701,7 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
             FoodItem foodItem = foodItemList[i];
             if (foodItem.instanceId == ulong.Parse(instanceId))
             {
-                Destroy(foodItem.foodObj);
+                UnityEngine.Object.Destroy(foodItem.foodObj);
                 foodItemList.Remove(foodItem);
                 break;
             }
@@ -1012,7 +1012,7 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
             FoodItem foodItem = foodItemList[i];
             if (foodItem.instanceId == instanceId)
             {
-                Destroy(foodItem.foodObj);
+                UnityEngine.Object.Destroy(foodItem.foodObj);
                 foodItemList.Remove(foodItem);
                 break;
             }
@@ -1213,7 +1213,7 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
     {
         for (var i = 0; i < foodItemList.Count; i++)
         {
-            Destroy(foodItemList[i].foodObj);
+            UnityEngine.Object.Destroy(foodItemList[i].foodObj);
         }
         foodItemList.Clear();
     }

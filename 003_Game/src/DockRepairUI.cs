@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Condition;
 using Game.Config;
 using Game.Event;
 using Game.UI;
@@ -197,7 +196,7 @@ public class DockRepairUI : UIBase<DockRepairUI>
         maskObj = GetUIObject(panelOneParent, "Mask");
         EventTriggerListener.Get(GetUIObject(panelOneParent, "HelpBtn")).onClick = HelpBtnClick;
         EventTriggerListener.Get(GetUIObject("Title_noclose/CloseBtn")).onClick = CloseBtnClick;
-        EventTrigger.Get(maskObj).onClick = MaskBtnClick;
+        EventTriggerListener.Get(maskObj).onClick = MaskBtnClick;
         resParent = GetUIObject(informItem, "Res").transform;
         repairTextConfig = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(73807);
         diamondFormate=Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(73801).text;
@@ -431,7 +430,7 @@ public class DockRepairUI : UIBase<DockRepairUI>
         UIManager.Instance.Backward();
     }
 
-    private void MaskBtnClick(GameObject go)
+    private void MaskBtnClick(PointerEventData data)
     {
         maskObj.SetActive(false);
     }

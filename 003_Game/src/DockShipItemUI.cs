@@ -386,11 +386,11 @@ public class DockShipItemUI : UIBase<DockShipItemUI>
             Canvas can = shipItemDataDic[i].itemObj.GetComponent<Canvas>();
             if (graR != null)
             {
-                Destroy(graR);
+                UnityEngine.Object.Destroy(graR);
             }
             if (can != null)
             {
-                Destroy(can);
+                UnityEngine.Object.Destroy(can);
             }
             shipItemDataDic[i].itemObj.SetActive(false);
             shipItemDataDic[i].canvasGroup.alpha = 0;

@@ -5,15 +5,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Game;
 using Game.Event;
-using Game.Audio;
 using Game.UI;
 using System;
-using Game.Scenario;
-using Game.Resource;
 using Game.Config;
-using Game.Loading;
-using Game.Launch;
-using Game.Net;
 using NetProto.Proto;
 
 public class DormitoryBulletScreenUI : UIBase<DormitoryBulletScreenUI>

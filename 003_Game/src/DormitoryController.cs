@@ -5,9 +5,7 @@ using Game.Event;
 using Game.Config;
 using NetProto.Api;
 using NetProto;
-using Summoner.Mgr;
 using Game.UI;
-using Game.Relate;
 using Game.SDK.Analyse;
 
 /// <summary>

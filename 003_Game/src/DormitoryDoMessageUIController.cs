@@ -1,5 +1,4 @@
 using Game.UI;
-using Game.Core;
 using NetProto.Api;
 using Game.Config;
 using Game.SDK.Analyse;

@@ -1,5 +1,4 @@
 using Game.UI;
-using Game.Core;
 using System.Collections.Generic;
 using NetProto.Api;
 using NetProto;

@@ -1,5 +1,4 @@
 using Game.UI;
-using Game.Core;
 using NetProto.Api;
 using Game.Config;
 using Game.Event;
@@ -105,10 +104,10 @@ public class DormitoryHUDUIController : Controller
     {
         NetProto.Proto.ByteArray msg = new NetProto.Proto.ByteArray(data);
         NetProto.Proto.warship_info recMsg = NetProto.Proto.warship_info.UnPack(msg);
-        // The ship returned on success replaces the local copy before GetShipSucess is raised, so
+        // The ship returned on success replaces the local copy before DormitoryShipInter is raised, so
         // listeners see the updated ship.
         UserManager.Instance.AddWarShip(recMsg, true);
-        EventCenter.Instance.SendEvent(EnumEventType.GetShipSucess,
+        EventCenter.Instance.SendEvent(EnumEventType.DormitoryShipInter,
             new GameEvent { Param = new ShipInterParam { shipInter = EShipInter.GetFravor, shipInfo = recMsg } });
         return null;
     }

@@ -49,7 +49,7 @@ public class DormitoryInterUIController : Controller
         // consistent inventory.
         UserManager.Instance.ChangeItemInfo(info.itemchange);
         UserManager.Instance.AddWarShip(info.ship, true);
-        EventCenter.Instance.SendEvent(EnumEventType.GetShipSucess,
+        EventCenter.Instance.SendEvent(EnumEventType.DormitoryShipInter,
             new GameEvent { Param = new ShipInterParam { shipInter = EShipInter.GiveGift } });
         AnalyseManager.OnEvent("GiveGift", null);
         return null;

@@ -346,7 +346,7 @@ public class DormitoryMYUI : UIBase<DormitoryMYUI>
                                 TextConfig tips = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1014);
                                 UIBase<ShowTipsUI>.Instance.ShowTips(tips.text, 1);
                             }
-                        }, false, false, String.Empty, IconType.DIAMOND);
+                        }, false, false, String.Empty, (int)EnumItemType.NormalDiamond);
                 } else
                 {
                     // 请求换宿舍
@@ -412,7 +412,7 @@ public class DormitoryMYUI : UIBase<DormitoryMYUI>
                                 TextConfig tips = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1014);
                                 UIBase<ShowTipsUI>.Instance.ShowTips(tips.text, 1);
                             }
-                        }, false, false, String.Empty, IconType.DIAMOND);
+                        }, false, false, String.Empty, (int)EnumItemType.NormalDiamond);
                 }
                 else
                 {

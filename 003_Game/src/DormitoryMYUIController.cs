@@ -4,9 +4,7 @@ using NetProto.Api;
 using NetProto.Proto;
 using Game.UI;
 using Game.Config;
-using Game.Utility;
 using Game.Event;
-using Game.Table;
 using Summoner;
 using System;
 public class DormitoryMYUIController : Controller

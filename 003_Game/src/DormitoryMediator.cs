@@ -2,11 +2,7 @@ using Game.Battle;
 using Game.UI;
 using UnityEngine;
 using System.Collections.Generic;
-using Cross;
-using Game.Battle.ArchData;
 using Game.Config;
-using Game.Shader;
-using Game.Body;
 using Game.Event;
 using Summoner;
 /// <summary>

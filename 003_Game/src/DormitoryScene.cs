@@ -17,7 +17,7 @@ public class DormitoryScene : SceneBase
         dormitoryMediator.Enter();
         EventCenter.Instance.SendEvent(EnumEventType.ChangeDormitoryLive2DList, new GameEvent() { Param = true });
         EventCenter.Instance.SendEvent(EnumEventType.ChangeStageMin, new GameEvent());
-        EventCenter.Instance.SendEvent(EnumEventType.ChangeCameraMode, new GameEvent() { Param = new ChangeCameraModeParam { cameraMode = ECameraMode.Drag } });
+        EventCenter.Instance.SendEvent(EnumEventType.ChangeDormitoryCameraMode, new GameEvent() { Param = new ChangeCameraModeParam { cameraMode = ECameraMode.Drag } });
         UIBase<DormitoryMYUI>.Instance.Show();
 
         //播放音樂

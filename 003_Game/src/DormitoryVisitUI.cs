@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Game.UI;
-using Game.Logic;
 using Game.Config;
 using NetProto;
 using DG.Tweening;

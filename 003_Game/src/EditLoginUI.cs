@@ -1,14 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Manager;
-using Framework;
 using System;
 using Summoner;
 using UnityEngine.EventSystems;
 using Game.Config;
 using Game.Http;
 using LitJson;
-using Game.Utility;
 using Game.Event;
 using Game.UI;
 using EditLogin;

@@ -1,6 +1,7 @@
 /// <summary>
-/// Values are explicit: 0 to 7, then DogShip at 99. A loop over a contiguous range of ship types
-/// misses DogShip.
+/// Values are explicit: 0 to 11, then DogShip at 99. A loop over a contiguous range of ship types
+/// misses DogShip. 8 to 11 are the classes BattleUI gives no off-screen arrow; no ship class
+/// 0 to 7 is among them.
 /// </summary>
 public enum ShipType
 {
@@ -12,6 +13,10 @@ public enum ShipType
     Qinghang = 5, // 轻航
     Zhanghang = 6, // 正航
     Hangmu = 7, // 航母
+    分队长舰 = 8,
+    护卫航母 = 9,
+    战斗护卫航母 = 10,
+    大型航母 = 11,
     DogShip = 99,
 }
 

@@ -6,5 +6,10 @@ public enum EnumSkillRangeType
 	Single,
 	All,
 	FreeCircle,
-	FreeRect
+	FreeRect,
+	/// <summary>
+	/// 7: no range. Range bytes 0 to 6 belong to the members above; SkillRangeConfig.GetShape
+	/// builds no shape for this one.
+	/// </summary>
+	None
 }

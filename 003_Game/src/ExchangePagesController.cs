@@ -5,7 +5,6 @@ using NetProto;
 using NetProto.Api;
 using NetProto.Proto;
 using System.Collections.Generic;
-using Game.Data;
 using UnityEngine;
 
 /// <summary>

@@ -4,14 +4,12 @@ using Game.Event;
 using Game.UI;
 using Game.Config;
 using UnityEngine.EventSystems;
-using Fighter;
 using System;
 using UnityEngine.UI;
 using NetProto;
 using NetProto.Proto;
 using Summoner;
 using NetProto.Api;
-using Summoner.FX;
 
 /// <summary>
 /// Activity panel for first-purchase rewards. It shows a shop button until the player's prepaid

@@ -69,7 +69,7 @@ public class FrameEventCenter
         }
 	}
 
-	public void Init(bool record)
+	public void Init(bool record = false)
 	{
 		Application.targetFrameRate = TargetFrame;
 		this.currentFrame = 0;

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using Game.UI;
 using Game.Config;
-using Game.Logic;
 using DG.Tweening;
 using NetProto.Proto;
 

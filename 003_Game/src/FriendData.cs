@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NetProto.Proto;
 using System;
-using ElreVik.Net.Service;
 using System.Linq;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using Game.Config;
 using Game.Story;
 using Game.UI;
-using Game.Sound;
 using Game.Plot;
 using Game.Event;
 using Game.StateMachine;

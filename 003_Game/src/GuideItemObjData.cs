@@ -1,7 +1,4 @@
-using EventSystemLib;
 using UnityEngine;
-using BelleNex;
-using UIFramework;
 using UnityEngine.UI;
 
 /// <summary>

@@ -138,8 +138,8 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 
 	private bool isDraging = false;
 
-	ShipType shipType = ShipType.Nil;
-	CardOrderType orderType = CardOrderType.Nil;
+	ShipType shipType = ShipType.Default;
+	CardOrderType orderType = CardOrderType.Star;
 
 	bool isGuiding = false;
 	public bool IsGuiding
@@ -203,7 +203,7 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 		}
 	}
 
-	public override void SetController(Summoner.AI.Controller c)
+	public override void SetController(Controller c)
 	{
 		controller = c as GuideTeamController;
 	}
@@ -2374,7 +2374,7 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 		{
 			var item = iter.Current;
 			Transform t = item.Value;
-			Destroy(t.gameObject);
+			UnityEngine.Object.Destroy(t.gameObject);
 		}
 		iter.Dispose();
 		loadShipModel.Clear();

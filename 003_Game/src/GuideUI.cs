@@ -479,7 +479,7 @@ public class GuideUI : UIBase<GuideUI>
 		}
 	}
 
-	public GameObject SetMoveWarshipNode(string objName, bool open, bool hightLight, int layer = 0)
+	public GameObject SetMoveWarshipNode(string objName, bool open, bool hightLight = false, int layer = 0)
 	{
 		// 引导和装备解锁动画冲突
 		if (Allfun.isUnlockAni)

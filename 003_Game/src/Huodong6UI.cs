@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Fighter;
 using Game.Config;
 using Game.Event;
 using Game.UI;
@@ -9,7 +8,6 @@ using NetProto;
 using NetProto.Api;
 using NetProto.Proto;
 using Summoner;
-using Summoner.FX;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

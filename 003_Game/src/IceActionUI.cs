@@ -4,12 +4,10 @@ using Game.Event;
 using Game.UI;
 using Game.Config;
 using UnityEngine.EventSystems;
-using Fighter;
 using System;
 using NetProto;
 using NetProto.Proto;
 using Summoner;
-using Summoner.FX;
 
 /// <summary>
 /// Two-page activity panel. Paging plays a single clip forward or backward.

@@ -821,7 +821,7 @@ public class IllustrateCharacterDetailUI : UIBase<IllustrateCharacterDetailUI>
 	string GetSkillDes(SkillConfig skillConfig, int level)
 	{
 		string des = string.Empty;
-		float value = Mathf.Abs(skillConfig.GetSkillValue(level));
+		float value = Mathf.Abs((float)skillConfig.GetSkillValue(level));
 		des = string.Format(skillConfig.DesFormate, value, value * 100);
 		return des;
 	}
@@ -872,7 +872,7 @@ public class IllustrateCharacterDetailUI : UIBase<IllustrateCharacterDetailUI>
 	/// </summary>
 	void ShowShipAttribute(WarshipConfig curShipProfile, List<AttributeItemInfo> attributeItemInfoList)
 	{
-		WarshipAttrConfig attrCfg = DataCenter.Instance.GetConfigData<WarshipAttrConfig>(curShipProfile.attrId);
+		WarshipAttrConfig attrCfg = DataCenter.Instance.GetConfigData<WarshipAttrConfig>((int)curShipProfile.attrId);
 
 
 		ShowShipAttInfoNew(attributeItemInfoList[0],GetGrade(EnumShipAttrType.MaxHp, maxShipCount, attrCfg.maxHp));

@@ -9,7 +9,6 @@ using NetProto;
 using NetProto.Api;
 using NetProto.Dispatcher;
 using NetProto.Proto;
-using Swift;
 using Object = UnityEngine.Object;
 
 
@@ -182,16 +181,16 @@ public class IllustratedHandbookController : Controller
     public List<WarshipConfig> GetShipProfileByDisplayType(List<WarshipConfig> allList, ShipType type, int star)
     {
         tempList.Clear();
-        if (type == ShipType.All || star == 0)
+        if (type == ShipType.Default || star == 0)
         {
-            if (type == ShipType.All && star == 0)//都为0
+            if (type == ShipType.Default && star == 0)//都为0
             {
                 for (int i = 0; i < allList.Count; i++)
                 {
                     tempList.Add(allList[i]);
                 }
             }
-            else if (type == ShipType.All)
+            else if (type == ShipType.Default)
             {
                 for (int i = 0; i < allList.Count; i++)
                 {

@@ -11,6 +11,7 @@ using Spine.Unity;
 using Summoner;
 using DG.Tweening;
 using UnityEngine.EventSystems;
+using Animation = UnityEngine.Animation;
 
 public class IllustratedHandbookUI : UIBase<IllustratedHandbookUI>
 {
@@ -1159,8 +1160,8 @@ public class IllustratedHandbookUI : UIBase<IllustratedHandbookUI>
     }
     private void CloseBtnClick(PointerEventData data)
     {
-        // Acts only on the TacticalPositon panel. In the collect panel it does nothing.
-        if (curPaneType == EnumPanel.TacticalPositon)
+        // Acts only on the Book panel. In the collect panel it does nothing.
+        if (curPaneType == EnumPanel.Book)
         {
             UIManager.Instance.Backward(false);
         }

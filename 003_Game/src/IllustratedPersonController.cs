@@ -167,25 +167,25 @@ public class IllustratedPersonController : Controller
                     switch (shipTypes[j])
                     {
                         case EnumCollectShipType.Destroyer:
-                            if (config.shipType == (int)ShipType.DD)
+                            if (config.shipType == (int)ShipType.Quzhu)
                             {
                                 tempShipTyptList.Add(config);
                             }
                             break;
                         case EnumCollectShipType.Cruiser:
-                            if (config.shipType == (int)ShipType.CL || config.shipType == (int)ShipType.CA)
+                            if (config.shipType == (int)ShipType.Qingzhu || config.shipType == (int)ShipType.Zhongzhu)
                             {
                                 tempShipTyptList.Add(config);
                             }
                             break;
                         case EnumCollectShipType.Battleship:
-                            if (config.shipType == (int)ShipType.BB)
+                            if (config.shipType == (int)ShipType.Zhanlie)
                             {
                                 tempShipTyptList.Add(config);
                             }
                             break;
                         case EnumCollectShipType.AircraftCarrier:
-                            if (config.shipType == (int)ShipType.CV || config.shipType == (int)ShipType.CVL)
+                            if (config.shipType == (int)ShipType.Zhanghang || config.shipType == (int)ShipType.Qinghang)
                             {
                                 tempShipTyptList.Add(config);
                             }
@@ -200,7 +200,7 @@ public class IllustratedPersonController : Controller
     }
 
     /// <summary>
-    /// CRT_6 in the selection acts as "all". Star n matches rarity value n - 1. Null entries are
+    /// All in the selection acts as "all". Star n matches rarity value n - 1. Null entries are
     /// not skipped here, unlike the other filters.
     /// </summary>
     public List<ShipCollectionConfig> GetShipListByRarityType(List<ShipCollectionConfig> allList, List<EnumCollectRarityType> rarityTypes)
@@ -230,14 +230,14 @@ public class IllustratedPersonController : Controller
     }
 
     /// <summary>
-    /// index is the position of the first CRT_6, or 0 when none is found.
+    /// index is the position of the first All, or 0 when none is found.
     /// </summary>
     public bool IsAllInRarityTypes(List<EnumCollectRarityType> rarityTypes, out int index)
     {
         index = 0;
         for (int i = 0; i < rarityTypes.Count; i++)
         {
-            if (rarityTypes[i] == EnumCollectRarityType.CRT_6)
+            if (rarityTypes[i] == EnumCollectRarityType.All)
             {
                 index = i;
                 return true;

@@ -1,5 +1,3 @@
-using Google.Protobuf.Collections;
-using NetProto.CMD;
 using NetProto.Proto;
 
 /// <summary>

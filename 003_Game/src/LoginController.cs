@@ -1,7 +1,6 @@
 using Game.Event;
 using Game.Http;
 using Game.SDK.Login;
-using Game.SDK.UserAction;
 using Game.UI;
 using Game.Story;
 using LitJson;

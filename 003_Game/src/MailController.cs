@@ -380,7 +380,7 @@ public class MailController : Controller
     /// </summary>
     public void SendMailReadReq(int id, MailUI.EnumMailTye type)
     {
-        if (type == MailUI.EnumMailTye.normalMail)
+        if (type == MailUI.EnumMailTye.NormalMail)
         {
             auto_id req = new auto_id();
             req.id = id;

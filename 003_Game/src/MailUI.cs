@@ -6,12 +6,10 @@ using Game.SDK.Analyse;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using GamePool;
 using NetProto;
 using NetProto.Proto;
 using Game.Event;
 using Game.Config;
-using Games.GlobeDefine;
 
 public class MailUI : UIBase<MailUI>
 {

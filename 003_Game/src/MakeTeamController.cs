@@ -3,7 +3,6 @@ using NetProto.Proto;
 using NetProto;
 using NetProto.Api;
 using NetProto.Dispatcher;
-using Game.ResourceManage;
 
 /// <summary>
 /// Screen controller for opening a team battle room; the UI subscribes to RefreshUI to receive the

@@ -1,6 +1,5 @@
 using Game.Config;
 using Game.UI;
-using Game.Sound;
 using Game.Plot;
 using Game.Story;
 using Game.StateMachine;

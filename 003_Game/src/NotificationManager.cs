@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Game.Notification;
 using Game.Config;
 
 public class NotificationManager : MonoBehaviour

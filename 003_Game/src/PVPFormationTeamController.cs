@@ -5,7 +5,6 @@ using NetProto.Api;
 using NetProto;
 using NetProto.Proto;
 using Game.Config;
-using Game.Model;
 using Game.UI;
 
 /// <summary>
@@ -141,7 +140,7 @@ public class PVPFormationTeamController : Controller
         // The player's team, fight value, difficulty and counts are read back from the open
         // formation UI at reply time, not taken from the request, so that UI must still hold the
         // same state.
-        List<Game.Model.WarShipProfile> _selfTeam = formationUI.GetCurTeam(formationUI.CurTeamDic);
+        List<WarShipProfile> _selfTeam = formationUI.GetCurTeam(formationUI.CurTeamDic);
         float _selffightvalue = formationUI.CurFightValue;
         int curHardNo = formationUI.CurHard;
         int victorynum = formationUI.victoryNum;

@@ -9,7 +9,6 @@ using Manager;
 using NetProto.Proto;
 using Spine.Unity;
 using Summoner;
-using Summoner.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

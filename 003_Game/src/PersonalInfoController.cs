@@ -30,7 +30,7 @@ public class PersonalInfoController : Controller
 
         mediator = m as CampMediator;
 
-        (PersonalInfoUI.Instance as IController).SetController(this);
+        (PersonalInfoUI.Instance as IUIBase).SetController(this);
     }
 
     public override void Exit()

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Game.UI;
-using Game.Sound;
 using Game.StateMachine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using Game.Story;
 using Game.UI;
 using Game.Config;
-using Game.Sound;
 using Game.Plot;
 using Game.StateMachine;
 

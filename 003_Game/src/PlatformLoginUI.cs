@@ -145,7 +145,7 @@ class PlatformLoginUI : UIBase<PlatformLoginUI>
     protected override void OnVisible()
     {
         base.OnVisible();
-        if (log_manager.CurrentLoginType == PlatformLoginType.Null)
+        if (log_manager.CurrentLoginType == PlatformLoginType.Normal)
         {
             SetStatus(LoginStatus.SelectPlatform);
         }

@@ -9,7 +9,6 @@ using Manager;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Message;
 
 /// <summary>
 /// Home-port screen. It keeps the diamond count, free build slots, PvP attacks left, defence fleet

@@ -8,7 +8,6 @@ using NetProto.Dispatcher;
 using NetProto.Proto;
 
 using Game.Config;
-using Game.Model;
 using Game.UI;
 
 /// <summary>

@@ -3,7 +3,6 @@ using Game.Battle;
 using Game.Config;
 using Game.Event;
 using Game.UI;
-using LitJson.Extensions;
 using Manager;
 using NetProto;
 using NetProto.Api;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Game.UI;
-using Live2D.Cubism.Framework.MouthMovement;
 using Game.Config;
 using DG.Tweening;
 using Spine.Unity;

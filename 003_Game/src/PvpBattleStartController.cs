@@ -2,7 +2,6 @@ using Game.Battle;
 using Game.Config;
 using Game.Event;
 using Game.UI;
-using LitJson.Extensions;
 using NetProto;
 using NetProto.Api;
 using NetProto.Dispatcher;

@@ -1,6 +1,5 @@
 using System;
 using Game;
-using Game.Model;
 using Game.UI;
 using Game.Config;
 using NetProto;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Game;
-using Game.Model;
 using Game.UI;
 using Game.Config;
 using NetProto;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using NetProto.Proto;
 using Game.UI;
 using NetProto.Api;
-using Game.Model;
 using UnityEngine;
 using Game.Config;
 using UnityEngine.Events;

@@ -10,7 +10,6 @@ using Summoner;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Global.Net;
 using Manager;
 /// <summary>
 /// 功能界面：萌战选择对手界面

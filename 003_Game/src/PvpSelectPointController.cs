@@ -1,7 +1,6 @@
 using Game.Config;
 using Game.Event;
 using Game.UI;
-using LitJson.Extensions;
 using NetProto;
 using NetProto.Api;
 using NetProto.Dispatcher;

@@ -3,9 +3,7 @@
 using Game;
 using Game.Config;
 using Game.Event;
-using Game.Sound;
 using Game.UI;
-using Server.Tutorial;
 using NetProto;
 using NetProto.Api;
 using NetProto.Proto;

@@ -4,7 +4,6 @@ using System.Linq;
 using Summoner;
 using UnityEngine;
 using Manager;
-using LitJson.Extensions;
 using NetProto;
 using NetProto.Api;
 using NetProto.Proto;

@@ -1,11 +1,8 @@
-using Cross;
 using Game.Battle;
 using Game.UI;
 using System.Runtime.Serialization.Formatters.Binary;
-using Game.Battle.ArchData;
 using Game.Event;
 using Game.Config;
-using Clear;
 
 /// <summary>
 /// PvP battle session: battle UI, point selection, start and end flow, and the enemy port.

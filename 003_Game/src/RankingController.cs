@@ -21,7 +21,7 @@ public class RankingController : Controller
 
         mediator = m as CampMediator;
 
-        (RankingUI.Instance as IController).SetController(this);
+        (RankingUI.Instance as IUIBase).SetController(this);
         // Each entry into the screen asks the server again; the UI redraws only when the reply
         // arrives and the screen is visible.
         SendRefeshRankList();

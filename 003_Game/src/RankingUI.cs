@@ -269,7 +269,7 @@ public class RankingUI : UIBase<RankingUI>
                 TranslationConfig contentConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(79006);
                 ranksTr = contentConfig.text;
             }
-            else if (myType == EMYRank.ShangBang)
+            else if (myType == EMYRank.InTop)
             {
                 TranslationConfig contentConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(79005);
                 ranksTr = string.Format(contentConfig.text, rankTitleStr, rank);

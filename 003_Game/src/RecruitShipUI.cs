@@ -16,7 +16,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using NetProto.Api;
-using TableConfig;
 using Spine.Unity;
 using Game.Config;
 
@@ -463,7 +462,7 @@ public class RecruitShipUI : UIBase<RecruitShipUI>
     /// 新获舰船界面打开
     /// </summary>
     /// <param name="configid"></param>
-    public void OpenUI(int configid, bool isContinue, int nShipModelType, bool skipAnim = true)
+    public void OpenUI(int configid, bool isContinue, int nShipModelType = 1, bool skipAnim = true)
     {
         Debug.Log(333);
         IsContinue = isContinue;

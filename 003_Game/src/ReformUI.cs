@@ -7,16 +7,13 @@ using UnityEngine.EventSystems;
 using NetProto.Api;
 using NetProto;
 using NetProto.Proto;
-using Common;
 
 using DG.Tweening;
 
 using Summoner;
 
 using Game.Config;
-using Game.AI;
 using Game.UI;
-using Game.GUI;
 
 // 配置修改面板
 

@@ -1,6 +1,5 @@
 using Game.Config;
 using Game.Event;
-using Game.Myhttp;
 using Game.UI;
 using UnityEngine;
 using UnityEngine.UI;

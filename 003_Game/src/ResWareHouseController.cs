@@ -374,7 +374,7 @@ public class ResWareHouseController : Controller
         error_info info = error_info.UnPack(readBuff);
         // The error code is looked up as a TranslationConfig key to get the tip text shown to the
         // player.
-        Game.Config.TranslationConfig resTemp = DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>((long)info.code);
+        Game.Config.TranslationConfig resTemp = DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(info.code);
         UIBase<ShowTipsUI>.Instance.ShowTips(resTemp.text, 1);
         UIBase<ResWareHouseUI>.Instance.OnGetDismantleFailed();
         return null;

@@ -933,7 +933,7 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
 
         // Pressing the page already shown does nothing. Filter and sort are reset only on a real
         // page change.
-        if (curPageType.ToInt() == var)
+        if ((int)curPageType == var)
             return;
         curPageType = (EnumResourceType)var;
         curFiltrateType = EnumFiltrate.Default;

@@ -2,8 +2,6 @@ using Game.Config;
 using Game.Event;
 using Game.UI;
 using NetProto.Proto;
-using NetWorkManager;
-using Network;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -61,7 +59,7 @@ public class ResearchDismantle : UIBase<ResearchDismantle>
     protected override string ComponentPath { get { return "ResearchDismantle"; } }
     public override EnumUIType ComponentType { get { return EnumUIType.Camp; } }
 
-    public override void SetController(Game.Event.Controller c)
+    public override void SetController(Controller c)
     {
         this.controller = c as ResearchController;
     }
@@ -127,7 +125,7 @@ public class ResearchDismantle : UIBase<ResearchDismantle>
     }
 
     public void ChangeToAccessorSelelct(PointerEventData data) {
-        UIBase<ResearchShowAllAccessoriesUI>.Instance.OpenUI();
+        UIBase<ResearchShowAllAccessoriesUI>.Instance.OpenUI(true, 0);
         UIBase<ResearchShowAllAccessoriesUI>.Instance.OnClickSureBtnFun = OnClickSureBtn_AccessoriesDismantleView;
 
         // Hides the grandparent of this screen while the picker is open;
@@ -355,11 +353,11 @@ public class ResearchDismantle : UIBase<ResearchDismantle>
 
     private AccessorItem GetCacheAccessorItem(int key)
     {
-        AccessorItem res = null;
+        AccessorItem res;
         if (!dismantleList.TryGetValue(key, out res))
         {
-            // Returns null on a miss, and InitItemUI would then throw on the first field it
-            // touches.
+            // Returns an empty item (all fields null) on a miss, and InitItemUI would then throw
+            // on the first field it touches.
             UDebug.LogError("GetBuildItemComponent failed ,key: " + key);
         }
         return res;

@@ -1,20 +1,11 @@
 using Game.Event;
 using Summoner;
 using Game.Config;
-using Game.Utility;
-using Summoner.Utility;
 using UnityEngine.EventSystems;
 using Game.UI;
-using NewBattle;
 using NetProto.Proto;
-using NetWorkManager;
-using NetProto.CMD;
-using Summoner.NetProto.Proto;
 using Spine;
 using Spine.Unity;
-using Network;
-using NetWorkManager.Connection;
-using NetWorkManager.Protocol;
 using UnityEngine.Events;
 using UnityEngine;
 

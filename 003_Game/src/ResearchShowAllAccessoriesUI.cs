@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Game.Config;
-using WhiteMagic;
 using Game.UI;
 using Summoner;
 

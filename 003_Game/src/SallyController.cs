@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Game;
 using Game.Config;
 using Game.Event;
-using Game.Sound;
 using Game.UI;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game.Config;
-using Game.Network;
 using NetProto;
 
 /// <summary>

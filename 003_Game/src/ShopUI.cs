@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TFramework;
 using System.Collections;
 using System.Collections.Generic;
 using Game.Config;

@@ -4,7 +4,6 @@ using Game.Config;
 using Game.UI;
 using Game.Event;
 using UnityEngine;
-using LitJson.Extensions;
 
 public class SimulationBossController : SimulationController
 {

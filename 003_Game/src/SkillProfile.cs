@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Game.Config;
 using Game.Battle;
-using Game.Role.Render;
-using Game.Role.Fsm;
 using UnityEngine;
 using Game.Shape;
 

@@ -6,7 +6,6 @@ using Game.UI;
 using ElreVik.Listener;
 using ElreVik;
 using Game.Event;
-using Game.OperateLog;
 using UnityEngine.UI;
 using System.Linq;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Game;
+using UI = Game.UI;
 using Game.Config;
 using Game.Event;
 using Manager;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Game.Config;
-using Game.Entity;
 using Game.UI;
 using Spine.Unity;
 using DG.Tweening;

@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using JetBrains.Annotations;
 using NetProto;
 using NetProto.Proto;
-using Sex.Manager;
 using Game.Event;
 using Game.Config;
 using Game.UI;

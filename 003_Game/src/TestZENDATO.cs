@@ -330,7 +330,7 @@ public class UdpHandle
     public void HeartBeatReq()
     {
         NetProto.Proto.auto_id msg = new NetProto.Proto.auto_id();
-        msg.id = UInt32.Parse("777");
+        msg.id = Int32.Parse("777");
         Send(ENetMsgId.heart_beat_req, msg);
     }
     /// <summary>

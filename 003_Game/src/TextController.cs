@@ -1,5 +1,4 @@
 using Game;
-using Game.Audio;
 using Game.Config;
 using UnityEngine;
 using UnityEngine.UI;

@@ -173,11 +173,11 @@ public class TransportShip
 
         // Only copper, oil and steel have a cargo box; other outputs sail with no box and so never
         // get a loading event.
-        if (resOutput.ItemId == (int)Game.Enum.EnumArticleType.Copper)
+        if (resOutput.ItemId == (int)EnumItemType.Money)
             resName = "container";
-        else if (resOutput.ItemId == (int)Game.Enum.EnumArticleType.Oil)
+        else if (resOutput.ItemId == (int)EnumItemType.Oil)
             resName = "oil";
-        else if (resOutput.ItemId == (int)Game.Enum.EnumArticleType.Steel)
+        else if (resOutput.ItemId == (int)EnumItemType.Steel)
             resName = "steel";
 
         if (resName != string.Empty)
@@ -221,11 +221,11 @@ public class TransportShip
             if (constructionList[i].Type == 10100)
                 castle = constructionList[i];
 
-            if (resOutput.ItemId == (int)Game.Enum.EnumArticleType.Copper && constructionList[i].Type == 10400)
+            if (resOutput.ItemId == (int)EnumItemType.Money && constructionList[i].Type == 10400)
                 isGetBuilding = true;
-            else if (resOutput.ItemId == (int)Game.Enum.EnumArticleType.Oil && constructionList[i].Type == 10600)
+            else if (resOutput.ItemId == (int)EnumItemType.Oil && constructionList[i].Type == 10600)
                 isGetBuilding = true;
-            else if (resOutput.ItemId == (int)Game.Enum.EnumArticleType.Steel && constructionList[i].Type == 10800)
+            else if (resOutput.ItemId == (int)EnumItemType.Steel && constructionList[i].Type == 10800)
                 isGetBuilding = true;
 
             if (isGetBuilding)

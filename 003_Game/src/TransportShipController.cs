@@ -8,7 +8,6 @@ using Game;
 using Game.UI;
 using Game.Event;
 using Game.Config;
-using Game.Enum;
 
 
 

@@ -45,4 +45,12 @@ public static class UDebug
             Debug.DrawLine(start, end, color);
         }
     }
+
+    public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
+    {
+        if (IsEditor)
+        {
+            Debug.DrawLine(start, end, color, duration);
+        }
+    }
 }

@@ -49,7 +49,7 @@ public class Util
         }
     }
 
-    public static void PlayStartOrBackAnimation(UnityEngine.Animation ani, string name, bool isPlayReverse)
+    public static void PlayStartOrBackAnimation(UnityEngine.Animation ani, string name, bool isPlayReverse = false)
     {
         if (ani == null)
         {

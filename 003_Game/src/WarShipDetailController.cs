@@ -1,4 +1,5 @@
 using Game;
+using UI = Game.UI;
 
 /// <summary>
 /// Controller for the warship detail screen; on Enter it links itself to the detail UI.

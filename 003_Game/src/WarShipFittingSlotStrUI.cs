@@ -2,6 +2,7 @@ using Game.Config;
 using Game.Event;
 using Game.SDK.Analyse;
 using Game.UI;
+using DG.Tweening;
 using JetBrains.Annotations;
 using NetProto;
 using NetProto.Api;

@@ -2036,13 +2036,13 @@ public class WarShipProfile : IUnitProfile
                     float formulaValue = GetGrowUpFormulaValue(skillUpgradeConfig.level);   //获取比率 同GrowUpFormula 公式
                     // The table is indexed by skill level minus one, so the stored skill level is
                     // expected to be 1 or more.
-                    float attrAdd = skillUpgradeConfig.AttrValueList[skillLv - 1];          //technologyConsumeResultConfig.   AttrValueList  技能对应属性的加值
+                    float attrAdd = (float)skillUpgradeConfig.AttrValueList[skillLv - 1];          //technologyConsumeResultConfig.   AttrValueList  技能对应属性的加值
                     float value2 = attrValue * formulaValue * attrAdd;
                     value += value2;
                 }
                 else if (skillUpgradeConfig.valueType == 1)
                 {
-                    float attrAdd = skillUpgradeConfig.AttrValueList[skillLv - 1];          //technologyConsumeResultConfig.   AttrValueList  技能对应属性的加值
+                    float attrAdd = (float)skillUpgradeConfig.AttrValueList[skillLv - 1];          //technologyConsumeResultConfig.   AttrValueList  技能对应属性的加值
                     value += attrAdd;
                 }
             }

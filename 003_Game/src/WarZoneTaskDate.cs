@@ -1,5 +1,4 @@
 using Game.Config;
-using Game.Data;
 using NetProto.Proto;
 /// <summary>
 /// Combines a server task record with its config. Time and TeamId write through to netData.

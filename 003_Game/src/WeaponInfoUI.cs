@@ -1,7 +1,6 @@
 using Game;
 using Game.Config;
 using Game.UI;
-using Game.Resource;
 using Summoner;
 using Manager;
 
@@ -10,7 +9,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Config;
 
 
 

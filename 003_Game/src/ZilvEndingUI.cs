@@ -163,7 +163,7 @@ public class ZilvEndingUI : UIBase<ZilvEndingUI>
         warshipList.Clear();
         if (m_data != null && m_data.ships != null)
         {
-            for (int i = 0; i < m_data.ships.Count; ++i)
+            for (int i = 0; i < m_data.ships.Length; ++i)
             {
                 //按ID获取Profile
                 warshipList.Add(Singleton<UserManager>.Instance.GetShipData(m_data.ships[i].warshipId));

@@ -60,7 +60,7 @@ namespace Summoner
         {
             _feature.SetContainmentArea(area, groupId);
         }
-        public List<SteeringObject> GetNearActors(int id, float distance, int groupId)
+        public List<SteeringObject> GetNearActors(int id, float distance, int groupId = 0)
         {
             return _feature.GetNearActors(id, distance, groupId);
         }

@@ -23,7 +23,6 @@ namespace UnityEngine.UI
 
         private RectTransform m_RectTransform;
         private CanvasRenderer m_CanvasRenderer;
-        private Canvas m_Canvas;
 
         private bool m_VertsDirty;
         private bool m_MaterialDirty;
@@ -158,7 +157,6 @@ namespace UnityEngine.UI
         protected override void OnTransformParentChanged()
         {
             base.OnTransformParentChanged();
-            m_Canvas = null;
             SetAllDirty();
         }
 
@@ -184,16 +182,10 @@ namespace UnityEngine.UI
             }
         }
 
+        // The nearest Canvas at or above this object.
         public Canvas canvas
         {
-            get
-            {
-                if (m_Canvas == null && gameObject != null)
-                {
-                    m_Canvas = GetComponentInParent<Canvas>();
-                }
-                return m_Canvas;
-            }
+            get { return gameObject != null ? GetComponentInParent<Canvas>() : null; }
         }
 
         public CanvasRenderer canvasRenderer

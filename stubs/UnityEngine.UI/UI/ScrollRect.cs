@@ -224,6 +224,7 @@ namespace UnityEngine.UI
             {
                 return;
             }
+            RecordIfFirst();
             UpdateBounds();
             float hiddenLength = (Axis(m_ContentMax, axis) - Axis(m_ContentMin, axis)) - (Axis(m_ViewMax, axis) - Axis(m_ViewMin, axis));
             float contentBoundsMinPosition = Axis(m_ViewMin, axis) - value * hiddenLength;
@@ -293,6 +294,15 @@ namespace UnityEngine.UI
             }
             m_ContentMin = contentPos - contentSize * 0.5f;
             m_ContentMax = contentPos + contentSize * 0.5f;
+        }
+
+        // Takes the state before the first move as the one to compare with.
+        private void RecordIfFirst()
+        {
+            if (!m_HasPrev)
+            {
+                NotifyIfMoved();
+            }
         }
 
         // Fires onValueChanged once for each change of the content position or of either bounds.
@@ -404,6 +414,7 @@ namespace UnityEngine.UI
 
         private void MoveBy(Vector2 delta)
         {
+            RecordIfFirst();
             if (!m_Horizontal)
             {
                 delta.x = 0;

@@ -13,9 +13,12 @@ namespace UnityEngine
             get { return m_isDone; }
         }
 
+        // A scene load held back by allowSceneActivation = false stops at 0.9, as in Unity.
+        internal float m_progress;
+
         public virtual float progress
         {
-            get { return m_isDone ? 1f : 0f; }
+            get { return m_isDone ? 1f : m_progress; }
         }
 
         public int priority { get; set; }

@@ -235,7 +235,7 @@ namespace UnityEngine
                 }
                 foreach (Component c in go.m_components)
                 {
-                    if (type.IsInstanceOfType(c) && IsAlive(c) && (!(c is Behaviour) || ((Behaviour)c).enabled))
+                    if (type.IsInstanceOfType(c) && IsAlive(c))
                     {
                         result.Add(c);
                     }

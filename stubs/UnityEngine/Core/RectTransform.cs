@@ -83,7 +83,11 @@ namespace UnityEngine
 
         public Vector2 sizeDelta
         {
-            get { return m_sizeDelta; }
+            get
+            {
+                Vector2 screen;
+                return DrivenByScreen(out screen) ? screen : m_sizeDelta;
+            }
             set { m_sizeDelta = value; }
         }
 
@@ -139,11 +143,34 @@ namespace UnityEngine
             }
         }
 
+        // A root canvas drawn on the screen is sized to the screen (divided by its scale factor), as Unity drives it.
+        private bool DrivenByScreen(out Vector2 size)
+        {
+            size = Vector2.zero;
+            if (m_parent is RectTransform || m_gameObject == null)
+            {
+                return false;
+            }
+            Canvas canvas = m_gameObject.GetComponent<Canvas>();
+            if (canvas == null || canvas.renderMode == RenderMode.WorldSpace)
+            {
+                return false;
+            }
+            float scale = canvas.scaleFactor > 0f ? canvas.scaleFactor : 1f;
+            size = new Vector2(Screen.width / scale, Screen.height / scale);
+            return true;
+        }
+
         // The rect in local space: size from sizeDelta plus the anchors' share of the parent.
         public Rect rect
         {
             get
             {
+                Vector2 screen;
+                if (DrivenByScreen(out screen))
+                {
+                    return new Rect(-m_pivot.x * screen.x, -m_pivot.y * screen.y, screen.x, screen.y);
+                }
                 Rect pr = ParentRect;
                 float w = m_sizeDelta.x + pr.width * (m_anchorMax.x - m_anchorMin.x);
                 float h = m_sizeDelta.y + pr.height * (m_anchorMax.y - m_anchorMin.y);

@@ -321,6 +321,8 @@ namespace UnityEngine
             Vector3 worldPos = position;
             Quaternion worldRot = rotation;
             Vector3 worldScale = lossyScale;
+            Transform oldParent = m_parent;
+            SendToTree(this, "OnBeforeTransformParentChanged");
             if (m_parent != null)
             {
                 m_gameObject.m_sceneHandle = root.m_gameObject.m_sceneHandle;
@@ -342,6 +344,35 @@ namespace UnityEngine
             if (m_gameObject != null)
             {
                 m_gameObject.RefreshTree();
+            }
+            SendToTree(this, "OnTransformParentChanged");
+            SendToObject(oldParent, "OnTransformChildrenChanged");
+            SendToObject(parent, "OnTransformChildrenChanged");
+        }
+
+        // Tells the behaviours on an active, live object about a change in the tree.
+        private static void SendToObject(Transform t, string message)
+        {
+            if (!Object.IsAlive(t) || t.m_gameObject == null || !t.m_gameObject.IsLive || !t.m_gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            foreach (Component c in t.m_gameObject.m_components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb != null && mb.m_awoken && Object.IsAlive(mb))
+                {
+                    Messages.Call(mb, message);
+                }
+            }
+        }
+
+        private static void SendToTree(Transform t, string message)
+        {
+            SendToObject(t, message);
+            foreach (Transform child in t.m_children.ToArray())
+            {
+                SendToTree(child, message);
             }
         }
 

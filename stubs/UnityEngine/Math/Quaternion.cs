@@ -94,7 +94,7 @@ namespace UnityEngine
             angle %= 360f;
             if (angle < 0f) angle += 360f;
             if (angle >= 360f) angle -= 360f;
-            return angle;
+            return angle + 0f;
         }
 
         private static Vector3 ToEuler(Quaternion q)

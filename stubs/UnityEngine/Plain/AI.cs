@@ -205,13 +205,4 @@ namespace UnityEngine.AI
 
         public bool FindClosestEdge(out NavMeshHit hit) { return NavMesh.FindClosestEdge(nextPosition, out hit, areaMask); }
     }
-
-    public sealed class NavMeshObstacle : Behaviour
-    {
-        public bool carving { get; set; }
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-    }
 }

@@ -181,6 +181,12 @@ namespace UnityEngine
             get { return length > 0f ? speed / length : 0f; }
             set { speed = value * length; }
         }
+
+        // As Unity's TrackedReference: a state used as a bool tells whether it exists.
+        public static implicit operator bool(AnimationState exists)
+        {
+            return (object)exists != null;
+        }
     }
 
     public sealed class Animation : Behaviour, IEnumerable
@@ -369,17 +375,6 @@ namespace UnityEngine
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 
-    public class AnimatorOverrideController : RuntimeAnimatorController
-    {
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-    }
-
-    public class Avatar : Object
-    {
-        public bool isValid { get { return true; } }
-        public bool isHuman { get { return false; } }
-    }
-
     public struct AnimatorStateInfo
     {
         private int m_Name;
@@ -424,7 +419,7 @@ namespace UnityEngine
     {
         private class LayerState
         {
-            public string name = "";
+            public int hash = StringToHash("");
             public float startTime;
             public float startNormalized;
             public float weight;
@@ -440,7 +435,6 @@ namespace UnityEngine
         private readonly Dictionary<int, LayerState> m_Layers = new Dictionary<int, LayerState>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public Avatar avatar { get; set; }
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
@@ -459,9 +453,8 @@ namespace UnityEngine
             // CRC32 of the name, as Unity hashes state and parameter names.
             if (name == null) return 0;
             uint crc = 0xFFFFFFFFu;
-            foreach (char ch in name)
+            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name))
             {
-                byte b = (byte)ch;
                 crc ^= b;
                 for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320u ^ (crc >> 1) : crc >> 1;
             }
@@ -526,19 +519,19 @@ namespace UnityEngine
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
         public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
 
-        public void Play(string stateName, int layer, float normalizedTime)
+        public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName ?? ""), layer, normalizedTime); }
+
+        public void Play(int stateNameHash, int layer, float normalizedTime)
         {
             LayerState s = Layer(layer);
-            bool restart = s.name != stateName || !float.IsNegativeInfinity(normalizedTime);
-            s.name = stateName ?? "";
+            bool restart = s.hash != stateNameHash || !float.IsNegativeInfinity(normalizedTime);
+            s.hash = stateNameHash;
             if (restart)
             {
                 s.startTime = Time.time;
                 s.startNormalized = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             }
         }
-
-        public void Play(int stateNameHash, int layer, float normalizedTime) { Play(stateNameHash.ToString(), layer, normalizedTime); }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName, -1, float.NegativeInfinity); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer, float.NegativeInfinity); }
@@ -551,8 +544,7 @@ namespace UnityEngine
         {
             LayerState s = Layer(layerIndex);
             float normalized = s.startNormalized + (Time.time - s.startTime) * speed / DefaultStateLength;
-            int hash = StringToHash(s.name);
-            return new AnimatorStateInfo(hash, hash, DefaultStateLength, speed, normalized, false);
+            return new AnimatorStateInfo(s.hash, s.hash, DefaultStateLength, speed, normalized, false);
         }
 
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }

@@ -96,7 +96,6 @@ namespace UnityEngine
         public float maxDistance { get; set; } = 500f;
         public float dopplerLevel { get; set; } = 1f;
         public AudioRolloffMode rolloffMode { get; set; }
-        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         private float Elapsed
         {
@@ -198,24 +197,5 @@ namespace UnityEngine
     {
         public static float volume { get; set; } = 1f;
         public static bool pause { get; set; }
-    }
-}
-
-namespace UnityEngine.Audio
-{
-    public class AudioMixer : Object
-    {
-        public AudioMixer()
-        {
-        }
-    }
-
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixerGroup()
-        {
-        }
-
-        public AudioMixer audioMixer { get; set; }
     }
 }

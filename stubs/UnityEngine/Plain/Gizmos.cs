@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Gizmos, Graphics and GL; nothing is drawn, the state set is kept.
+// Stand-in for UnityEngine (Unity engine): Gizmos and Graphics; nothing is drawn, the state set is kept.
 namespace UnityEngine
 {
     public sealed class Gizmos
@@ -83,59 +83,6 @@ namespace UnityEngine
         }
 
         public static void DrawTexture(Rect screenRect, Texture texture, Material mat)
-        {
-        }
-    }
-
-    public sealed class GL
-    {
-        public const int TRIANGLES = 4;
-        public const int TRIANGLE_STRIP = 5;
-        public const int QUADS = 7;
-        public const int LINES = 1;
-        public const int LINE_STRIP = 2;
-
-        public static void PushMatrix()
-        {
-        }
-
-        public static void PopMatrix()
-        {
-        }
-
-        public static void LoadOrtho()
-        {
-        }
-
-        public static void LoadIdentity()
-        {
-        }
-
-        public static void Begin(int mode)
-        {
-        }
-
-        public static void End()
-        {
-        }
-
-        public static void Vertex3(float x, float y, float z)
-        {
-        }
-
-        public static void Vertex(Vector3 v)
-        {
-        }
-
-        public static void Color(Color c)
-        {
-        }
-
-        public static void TexCoord2(float x, float y)
-        {
-        }
-
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
         {
         }
     }

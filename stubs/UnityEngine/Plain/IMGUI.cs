@@ -267,6 +267,8 @@ namespace UnityEngine
         public GUIStyle verticalSliderThumb { get; set; } = new GUIStyle { name = "verticalsliderthumb" };
         public GUIStyle horizontalScrollbar { get; set; } = new GUIStyle { name = "horizontalscrollbar" };
         public GUIStyle verticalScrollbar { get; set; } = new GUIStyle { name = "verticalscrollbar" };
+        public GUIStyle horizontalScrollbarThumb { get; set; } = new GUIStyle { name = "horizontalscrollbarthumb" };
+        public GUIStyle verticalScrollbarThumb { get; set; } = new GUIStyle { name = "verticalscrollbarthumb" };
         public GUIStyle scrollView { get; set; } = new GUIStyle { name = "scrollview" };
         public GUIStyle[] customStyles { get; set; } = new GUIStyle[0];
 
@@ -279,7 +281,7 @@ namespace UnityEngine
         public GUIStyle FindStyle(string styleName)
         {
             if (styleName == null) return null;
-            foreach (GUIStyle s in new GUIStyle[] { box, label, textField, textArea, button, toggle, window, horizontalSlider, horizontalSliderThumb, verticalSlider, verticalSliderThumb, horizontalScrollbar, verticalScrollbar, scrollView })
+            foreach (GUIStyle s in new GUIStyle[] { box, label, textField, textArea, button, toggle, window, horizontalSlider, horizontalSliderThumb, verticalSlider, verticalSliderThumb, horizontalScrollbar, verticalScrollbar, horizontalScrollbarThumb, verticalScrollbarThumb, scrollView })
             {
                 if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
             }
@@ -541,6 +543,7 @@ namespace UnityEngine
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
         public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return value; }
         public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) { return value; }
+        public static bool Toggle(bool value, GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return value; }
 
         public static string TextField(string text, params GUILayoutOption[] options) { return text; }
         public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return text; }
@@ -633,19 +636,5 @@ namespace UnityEngine
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return screenRect; }
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, GUIStyle style, params GUILayoutOption[] options) { return screenRect; }
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, GUIContent content, params GUILayoutOption[] options) { return screenRect; }
-    }
-
-    public class GUIUtility
-    {
-        public static int hotControl { get; set; }
-        public static int keyboardControl { get; set; }
-        public static string systemCopyBuffer { get; set; } = "";
-
-        public static Vector2 GUIToScreenPoint(Vector2 guiPoint) { return guiPoint; }
-        public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) { return screenPoint; }
-
-        public static void ExitGUI()
-        {
-        }
     }
 }

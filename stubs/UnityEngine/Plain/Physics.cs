@@ -188,8 +188,6 @@ namespace UnityEngine
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get; set; }
         public float contactOffset { get; set; } = 0.01f;
-        public PhysicMaterial sharedMaterial { get; set; }
-        public PhysicMaterial material { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         public virtual Bounds bounds { get { return new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero); } }
@@ -207,13 +205,6 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             return false;
         }
-    }
-
-    public class PhysicMaterial : Object
-    {
-        public float bounciness { get; set; }
-        public float dynamicFriction { get; set; } = 0.6f;
-        public float staticFriction { get; set; } = 0.6f;
     }
 
     public class BoxCollider : Collider
@@ -253,20 +244,6 @@ namespace UnityEngine
                 return new Bounds(c, new Vector3(r * 2f, r * 2f, r * 2f));
             }
         }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
-    }
-
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
     }
 
     public class Rigidbody : Component
@@ -416,22 +393,6 @@ namespace UnityEngine
         public bool IsTouchingLayers(int layerMask) { return false; }
     }
 
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size { get; set; } = Vector2.one;
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-    }
-
-    public class PolygonCollider2D : Collider2D
-    {
-        public Vector2[] points { get; set; } = new Vector2[0];
-        public int pathCount { get; set; } = 1;
-    }
-
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
@@ -479,15 +440,5 @@ namespace UnityEngine
         }
 
         public bool IsSleeping() { return false; }
-    }
-
-    public class Collision2D
-    {
-        public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public Rigidbody2D rigidbody { get; set; }
-        public Vector2 relativeVelocity { get; set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
     }
 }

@@ -73,13 +73,16 @@ namespace UnityEngine
             set { m_SharedMaterials = value != null ? (Material[])value.Clone() : new Material[0]; }
         }
 
-        // Like Unity: the first read of material/materials gives this renderer its own copies.
+        // Like Unity: the first read of material/materials gives this renderer its own copies
+        // (a renderer with no material gets a plain default one, so its properties can still be set).
         public Material material
         {
             get
             {
                 MakeInstances();
-                return m_SharedMaterials.Length > 0 ? m_SharedMaterials[0] : null;
+                if (m_SharedMaterials.Length == 0) m_SharedMaterials = new Material[1];
+                if (m_SharedMaterials[0] == null) m_SharedMaterials[0] = new Material { name = "Default-Material (Instance)" };
+                return m_SharedMaterials[0];
             }
             set
             {
@@ -225,7 +228,7 @@ namespace UnityEngine
 
     public sealed class LineRenderer : Renderer
     {
-        private Vector3[] m_Positions = new Vector3[0];
+        private Vector3[] m_Positions = new Vector3[] { Vector3.zero, Vector3.forward };
 
         public bool useWorldSpace { get; set; } = true;
         public bool loop { get; set; }
@@ -318,21 +321,8 @@ namespace UnityEngine
     public sealed class RenderSettings : Object
     {
         public static Material skybox { get; set; }
-        public static bool fog { get; set; }
-        public static Color fogColor { get; set; } = Color.gray;
-        public static float fogDensity { get; set; } = 0.01f;
-        public static float fogStartDistance { get; set; }
-        public static float fogEndDistance { get; set; } = 300f;
-        public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static float ambientIntensity { get; set; } = 1f;
-    }
-
-    public enum FogMode
-    {
-        Linear = 1,
-        Exponential = 2,
-        ExponentialSquared = 3
     }
 }
 

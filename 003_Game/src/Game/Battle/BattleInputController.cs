@@ -492,7 +492,7 @@ namespace Game.Battle
                         Game.Config.TranslationConfig config = DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(11022062);
                         if (config != null)
                         {
-                            Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(config.text, ShowTipsUI.ShowType.Color);
+                            Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(config.text, 1);
                         }
                     }
                 }
@@ -503,7 +503,7 @@ namespace Game.Battle
                     Game.Config.TranslationConfig config = DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(11022061);
                     if (config != null)
                     {
-                        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(config.text, ShowTipsUI.ShowType.Color);
+                        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(config.text, 1);
                     }
                 }
             }

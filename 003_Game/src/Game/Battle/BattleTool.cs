@@ -397,7 +397,7 @@ namespace Game.Battle
             CommandCenter.Instance.AddCommand(c);
         }
 
-        public static void DelayRecycleObj(GameObject obj, string path, float delay, bool isIgnoreStop = false)
+        public static void DelayRecycleObj(GameObject obj, string path, float delay = 0f, bool isIgnoreStop = false)
         {
             IManagedObj r = ObjectPool.Instance.Get(typeof(RecycleCommand));
             RecycleCommand c = r as RecycleCommand;

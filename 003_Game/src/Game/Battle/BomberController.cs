@@ -4,7 +4,6 @@ namespace Game.Battle
     using DG.Tweening;
     using Event;
     using Game.Command;
-    using Game.Maneuvers;
     using Pool;
     using Summoner;
     using StateMachine;

@@ -627,9 +627,9 @@ namespace Game.Battle
             for (int i = 0; i < sourceList.Count; i++)
             {
                 var el = sourceList[i];
-                // The Global location accepts every unit type. Every other location only accepts
+                // The All location accepts every unit type. Every other location only accepts
                 // units whose type byte matches the mapped ship class.
-                if (TargetLocation != EnumSkillTargetLocation.Global && (byte)shipType != el.UnitType)
+                if (TargetLocation != EnumSkillTargetLocation.All && (byte)shipType != el.UnitType)
                 {
                     //没有对应的目标
                     continue;

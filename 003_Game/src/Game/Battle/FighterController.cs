@@ -1,7 +1,5 @@
 using Game.Config;
 using Game.Event;
-using Game.Maneuvers;
-using Pool;
 using Summoner;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using Game.Config;
 using Game.Shape;
-using KXSGCodec;
 using UnityEngine;
 
 namespace Game.Battle

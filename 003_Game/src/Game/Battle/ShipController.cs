@@ -7,7 +7,6 @@ namespace Game.Battle
     using Game.Event;
     using Game.Pool;
     using Game.Shape;
-    using Game.State;
     using Game.StateMachine;
     using Game.UI;
     using Summoner;
@@ -1981,7 +1980,7 @@ namespace Game.Battle
             Singleton<EventCenter>.Instance.SendEvent(EnumEventType.ShipSink, this, 0f);
         }
 
-        public void LockHp(bool isLock)
+        public void LockHp(bool isLock = true)
         {
             this.lockHp = isLock;
         }

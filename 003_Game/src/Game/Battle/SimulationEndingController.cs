@@ -7,9 +7,7 @@ using Game.Battle;
 using Game.Config;
 using Game.Event;
 using Game.UI;
-using Game.AssetManage;
 using Manager;
-using Guide;
 
 namespace Game.Battle
 {

@@ -479,7 +479,7 @@ namespace Game.Battle
             {
                 SkillOrder skillOrder = new SkillOrder();
                 skillOrder.SetDir(SkillDir);
-                skillOrder.TargetId = Controller.InstanceID;
+                skillOrder.TargetId = (long)Controller.InstanceID;
                 skillOrder.SetAimTarget(AimTarget);
                 FrameEventCenter.Instance.AddOrder(skillOrder);
             }

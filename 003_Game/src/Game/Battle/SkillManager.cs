@@ -2,7 +2,6 @@ using Game.Command;
 using Game.Config;
 using Game.Event;
 using Game.Pool;
-using Game.Setting;
 using Game.Shape;
 using Game.UI;
 using Summoner;

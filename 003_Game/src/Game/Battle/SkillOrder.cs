@@ -56,7 +56,7 @@ namespace Game.Battle
             }
             else
             {
-                aimTargetId = aimTarget.InstanceID;
+                aimTargetId = (long)aimTarget.InstanceID;
             }
         }
 

@@ -1,5 +1,4 @@
 using Game.Event;
-using Game.Setting;
 using Game.Shape;
 using Game.UI;
 using Summoner;

@@ -2,9 +2,6 @@ using UnityEngine;
 using Game.Event;
 using Game.Config;
 using Game.UI;
-using Game.Terrain;
-using Logic;
-using Game.Conquest;
 
 namespace Game.Battle {
     public class TutorialInputController : BattleInputController {

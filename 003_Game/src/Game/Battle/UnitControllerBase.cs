@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Game.Config;
-using Game.Data;
 using Game.Event;
-using Game.Proto;
 using Game.Shape;
-using Game.Utillity;
 using Summoner;
 using UnityEngine;
 

@@ -926,7 +926,7 @@ namespace Game.Battle
             return obj2;
         }
 
-        protected void AttackTarget(float deleyTime, IUnitController victim, bool isHit)
+        protected void AttackTarget(float deleyTime, IUnitController victim, bool isHit = true)
         {
             IManagedObj obj2 = ObjectPool.Instance.Get(typeof(AttackCommand));
             AttackCommand command = obj2 as AttackCommand;

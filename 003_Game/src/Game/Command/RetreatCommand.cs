@@ -3,7 +3,6 @@ using Game.Config;
 using Game.Event;
 using Game.Pool;
 using UnityEngine;
-using Game.Role;
 
 namespace Game.Command
 {

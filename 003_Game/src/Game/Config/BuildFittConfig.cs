@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ClientDataModel;
 namespace Game.Config
 {
     #region 建筑舰队

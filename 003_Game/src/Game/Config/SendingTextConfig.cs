@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Game.Config;
 using LitJson;
-using BelleNex;
 using System;
 using UnityEngine;
 

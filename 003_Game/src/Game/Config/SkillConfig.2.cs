@@ -315,8 +315,10 @@ namespace Game.Config
     public enum EnumWeaponType
     {
         /// <summary>
-        /// Starts at 1, so default(EnumWeaponType) is not a named type.
+        /// 0 is no weapon type; WarShipProfile.GetWeaponNum counts every weapon for it. The types
+        /// start at 1.
         /// </summary>
+        None = 0,
         Gun = 1,
         Torpedo = 2,
         AA = 3,

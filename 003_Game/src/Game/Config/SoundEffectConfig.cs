@@ -1,6 +1,5 @@
 using Game.Config;
 using LitJson;
-using BelleNex;
 
 namespace Game.Config
 {

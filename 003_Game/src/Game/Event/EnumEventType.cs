@@ -196,6 +196,10 @@ namespace Game.Event
         /// </summary>
         ActivityExpedition,     // 活动作战，作战时间停止
         /// <summary>
+        /// Sent when the dormitory scene is entered; it lands on 170.
+        /// </summary>
+        ChangeStageMin,
+        /// <summary>
         /// Values from 999 onward are fixed and do not move when members are added earlier.
         /// </summary>
         NetErrorToPauseGame=999,

@@ -1,4 +1,3 @@
-using Game.Utility;
 using UnityEngine;
 
 namespace Game.Pool

@@ -1,10 +1,5 @@
 using UnityEngine;
 using Game.UI;
-using Game.Data;
-using Game.Audio;
-using Game.Utility;
-using Game.Resource;
-using MiniJSON;
 
 namespace Game.ScriptEvent
 {

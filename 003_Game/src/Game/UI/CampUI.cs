@@ -10,7 +10,6 @@ using Summoner.Live2D;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Battle;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Utility;
 using Game.UI;
 
 namespace Game.UI

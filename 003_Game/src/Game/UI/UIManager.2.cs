@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Game.Resource;
-using Game.Data;
-using Game.Utility;
 using Game.GridObject;
 
 namespace Game.UI

@@ -1,4 +1,3 @@
-using ProtoMsg;
 
 namespace NetProto.Proto
 {

@@ -55,6 +55,7 @@ namespace UnityEngine
             {
                 path = path.Substring(7);
             }
+            path = ApkPaths.ToLocal(path);
             if (Directory.Exists(path))
             {
                 return Open(path, path);

@@ -8,6 +8,32 @@ namespace UnityEngine
     internal static class TypeFinder
     {
         private static readonly Dictionary<string, Type> s_cache = new Dictionary<string, Type>();
+        private static bool s_referencedLoaded;
+
+        // The assemblies the program references may not be loaded yet; load them once.
+        private static void LoadReferenced()
+        {
+            if (s_referencedLoaded)
+            {
+                return;
+            }
+            s_referencedLoaded = true;
+            Assembly entry = Assembly.GetEntryAssembly();
+            if (entry == null)
+            {
+                return;
+            }
+            foreach (AssemblyName n in entry.GetReferencedAssemblies())
+            {
+                try
+                {
+                    Assembly.Load(n);
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
 
         // Full name first ("Ns.Type", "Ns.Outer+Inner"), then a unique simple name.
         internal static Type Find(string name)
@@ -24,6 +50,7 @@ namespace UnityEngine
                     return found;
                 }
                 found = Type.GetType(name, false);
+                LoadReferenced();
                 Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
                 if (found == null)
                 {

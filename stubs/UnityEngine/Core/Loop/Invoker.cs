@@ -83,6 +83,11 @@ namespace UnityEngine
                 {
                     s_entries.Remove(e);
                 }
+                if (!Messages.Has(e.owner, e.method))
+                {
+                    Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
+                    continue;
+                }
                 Messages.Invoke(e.owner, e.method, null, false);
             }
         }

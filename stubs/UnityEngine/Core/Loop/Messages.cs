@@ -11,7 +11,7 @@ namespace UnityEngine
         private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> s_cache = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
 
-        // All methods of that name on the type or its bases (most derived first), up to MonoBehaviour.
+        // All methods of that name on the type or its bases (most derived first, overrides once), up to MonoBehaviour.
         private static MethodInfo[] Find(Type type, string name)
         {
             Dictionary<string, MethodInfo[]> byName;
@@ -32,10 +32,6 @@ namespace UnityEngine
                         {
                             list.Add(m);
                         }
-                    }
-                    if (list.Count > 0)
-                    {
-                        break;
                     }
                 }
                 found = list.ToArray();

@@ -174,8 +174,31 @@ namespace UnityEngine
             }
         }
 
-        // Values Unity would serialize are copied (collections and [Serializable] classes deeply);
-        // others (delegates, dictionaries, plain classes) keep the new object's own value.
+        // Types Unity would serialize: plain values, strings, engine objects, [Serializable] classes of the game,
+        // and arrays / List<T> of those.
+        private static bool IsCopyable(Type t)
+        {
+            if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
+            {
+                return true;
+            }
+            if (t.IsArray)
+            {
+                return t.GetArrayRank() == 1 && IsCopyable(t.GetElementType());
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return IsCopyable(t.GetGenericArguments()[0]);
+            }
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface || !t.IsSerializable || t.IsGenericType)
+            {
+                return false;
+            }
+            return (t.Namespace == null || !t.Namespace.StartsWith("System")) && t.GetConstructor(Type.EmptyTypes) != null;
+        }
+
+        // Values Unity would serialize are copied (collections and [Serializable] classes deeply, references into
+        // the copied tree re-pointed); others (delegates, dictionaries, plain classes) keep the new object's own value.
         private static bool TryConvert(object value, Dictionary<Object, Object> map, int depth, out object result)
         {
             result = value;
@@ -183,8 +206,7 @@ namespace UnityEngine
             {
                 return true;
             }
-            Object uo = value as Object;
-            if (uo != null || value is Object)
+            if (value is Object)
             {
                 Object mapped;
                 if (map.TryGetValue((Object)value, out mapped))
@@ -198,18 +220,13 @@ namespace UnityEngine
             {
                 return true;
             }
-            if (depth > 8 || value is Delegate)
+            if (depth > 8 || !IsCopyable(type))
             {
                 return false;
             }
             Array array = value as Array;
             if (array != null)
             {
-                if (array.Rank != 1)
-                {
-                    result = array.Clone();
-                    return true;
-                }
                 Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
                 for (int i = 0; i < array.Length; i++)
                 {
@@ -222,39 +239,32 @@ namespace UnityEngine
                 result = copy;
                 return true;
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            IList list = value as IList;
+            if (list != null)
             {
-                IList list = (IList)Activator.CreateInstance(type);
-                foreach (object element in (IList)value)
+                IList copy = (IList)Activator.CreateInstance(type);
+                foreach (object element in list)
                 {
                     object item;
-                    list.Add(TryConvert(element, map, depth + 1, out item) ? item : null);
-                }
-                result = list;
-                return true;
-            }
-            if (type.IsSerializable && !type.IsGenericType && type.Namespace != null && type.Namespace.StartsWith("System"))
-            {
-                return false;
-            }
-            if (type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null)
-            {
-                object copy = Activator.CreateInstance(type);
-                for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(FieldFlags))
-                    {
-                        object item;
-                        if (!f.IsLiteral && TryConvert(f.GetValue(value), map, depth + 1, out item))
-                        {
-                            f.SetValue(copy, item);
-                        }
-                    }
+                    copy.Add(TryConvert(element, map, depth + 1, out item) ? item : null);
                 }
                 result = copy;
                 return true;
             }
-            return false;
+            object clone = Activator.CreateInstance(type);
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(FieldFlags))
+                {
+                    object item;
+                    if (!f.IsLiteral && TryConvert(f.GetValue(value), map, depth + 1, out item))
+                    {
+                        f.SetValue(clone, item);
+                    }
+                }
+            }
+            result = clone;
+            return true;
         }
     }
 }

@@ -7,6 +7,13 @@ namespace UnityEngine
     {
         private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         private static float s_frameStep = 1f / 30f;
+        private static int s_mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+
+        // The thread that runs the frames (before the first frame: the thread that first used the loop).
+        internal static bool IsMainThread
+        {
+            get { return System.Threading.Thread.CurrentThread.ManagedThreadId == s_mainThread; }
+        }
 
         // Seconds of time each frame advances (default 1/30).
         public static float FrameStep
@@ -37,6 +44,7 @@ namespace UnityEngine
         // One frame: time, Start, FixedUpdate, Update, timers, coroutines, LateUpdate, end of frame, destroys, scene loads.
         public static void RunFrame()
         {
+            s_mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Time.Advance(s_frameStep);
             Jobs.Poll();
 
@@ -86,6 +94,7 @@ namespace UnityEngine
         // Sends OnApplicationPause(paused) to every live behaviour.
         public static void Pause(bool paused)
         {
+            Application.RaiseFocus(!paused);
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
             {
                 if (Object.IsAlive(mb) && mb.gameObject.activeInHierarchy)
@@ -95,7 +104,8 @@ namespace UnityEngine
             }
         }
 
-        // Sends OnApplicationQuit to every live behaviour and marks the loop as ending.
+        // Sends OnApplicationQuit to every live behaviour, raises Application.quitting, saves PlayerPrefs
+        // and marks the loop as ending.
         public static void Quit()
         {
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
@@ -105,6 +115,8 @@ namespace UnityEngine
                     Messages.Call(mb, "OnApplicationQuit");
                 }
             }
+            Application.RaiseQuitting();
+            PlayerPrefs.Save();
             QuitRequested = true;
         }
 
@@ -128,6 +140,7 @@ namespace UnityEngine
             DestroyQueue.Clear();
             Jobs.Clear();
             Resources.ClearCache();
+            AssetBundle.UnloadAllAssetBundles(true);
             SceneManagement.SceneManager.ResetScenes();
             PlayerPrefs.Unload();
             Time.Reset();

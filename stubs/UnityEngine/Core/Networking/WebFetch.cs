@@ -58,6 +58,7 @@ namespace UnityEngine.Networking
             string path;
             if (IsFile(url, out path))
             {
+                path = ApkPaths.ToLocal(path);
                 localPath = path;
                 Jobs.Add(() =>
                 {

@@ -21,11 +21,12 @@ namespace UnityEngine
 
         public static event Action<bool> focusChanged;
 
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        // logMessageReceived hears only the main thread (as in Unity); the threaded event hears every thread.
+        internal static void RaiseLog(string condition, string stackTrace, LogType type, bool mainThread)
         {
             LogCallback main = logMessageReceived;
             LogCallback threaded = logMessageReceivedThreaded;
-            if (main != null)
+            if (main != null && mainThread)
             {
                 main(condition, stackTrace, type);
             }

@@ -41,7 +41,7 @@ namespace UnityEngine
             t_inHandler = true;
             try
             {
-                Application.RaiseLog(text, stackTrace, type);
+                Application.RaiseLog(text, stackTrace, type, PlayerLoop.IsMainThread);
             }
             finally
             {

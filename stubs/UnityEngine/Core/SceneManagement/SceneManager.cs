@@ -277,7 +277,7 @@ namespace UnityEngine.SceneManagement
             return p.op;
         }
 
-        // Runs the loads and unloads asked for so far (the player loop calls this at the end of a frame).
+        // Runs, in order, the loads and unloads asked for so far (the player loop calls this at the end of a frame).
         internal static void RunPendingLoads()
         {
             int count = s_pending.Count;
@@ -286,7 +286,9 @@ namespace UnityEngine.SceneManagement
                 Pending p = s_pending[i];
                 if (!p.unload && !p.op.allowSceneActivation)
                 {
-                    continue;
+                    // Held at 0.9; what was asked for after it waits behind it, as in Unity.
+                    p.op.m_progress = 0.9f;
+                    break;
                 }
                 s_pending.RemoveAt(i);
                 i--;

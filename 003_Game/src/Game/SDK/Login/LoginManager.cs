@@ -510,8 +510,8 @@ namespace Game.SDK.Login
             Singleton<UserManager>.Instance.AddResDic(3, userInfo.res.material);
             Singleton<UserManager>.Instance.AddResDic(6, userInfo.res.diamond);
             Singleton<UserManager>.Instance.AddResDic(5, userInfo.res.diamondtoken);
-            Singleton<UserManager>.Instance.AddResDic(15, (uint)userInfo.res.arc);
-            Singleton<UserManager>.Instance.AddResDic(0x10, (uint)userInfo.res.merit);
+            Singleton<UserManager>.Instance.AddResDic(15, userInfo.res.arc);
+            Singleton<UserManager>.Instance.AddResDic(0x10, userInfo.res.merit);
             Singleton<UserManager>.Instance.AddResDic(18, userInfo.res.bullet);
             Singleton<UserManager>.Instance.AddResDic(20, userInfo.res.tacticalKernel);
             Singleton<UserManager>.Instance.sciamachyDatainfo.SciamachyNum = userInfo.basic.sciamachyTimes;

@@ -1,3 +1,5 @@
+// Stand-in for the touch-gesture library's Gesture (the data of one touch gesture). No touch device is
+// attached here, so no gesture is ever raised; the type exists for the handlers that take it.
 using UnityEngine;
 
 /// <summary>
