@@ -41,7 +41,7 @@ public sealed class ZipExtractAsyncOperation : CustomYieldInstruction
     {
         async = new Action(Extract);
         // Extract runs on a thread-pool thread, and AsyncCallBack runs when it returns.
-        async.BeginInvoke(new AsyncCallback(AsyncCallBack), null);
+        System.Threading.Tasks.Task.Run(async).ContinueWith(AsyncCallBack);
     }
 
     void Extract()
@@ -112,8 +112,8 @@ public sealed class ZipExtractAsyncOperation : CustomYieldInstruction
 
     private void AsyncCallBack(IAsyncResult ar)
     {
-        // EndInvoke rethrows any exception raised by Extract, before isDone is set.
-        async.EndInvoke(ar);
+        // GetResult rethrows any exception raised by Extract, before isDone is set.
+        ((System.Threading.Tasks.Task)ar).GetAwaiter().GetResult();
         isDone = true;
         async = null;
         if (srcZipStream != null)
