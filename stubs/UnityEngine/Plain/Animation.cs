@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine (Unity engine): legacy Animation (AnimationState, AnimationClip, AnimationEvent) and Animator
-// (RuntimeAnimatorController, AnimatorStateInfo). Nothing is animated: play state, clock and parameters are kept, and a
-// state's time runs with Time.time from Play.
+// (RuntimeAnimatorController, AnimatorStateInfo). Nothing is drawn. An Animation's clips (named, with a length, from a
+// view file's "clips" or AddClip) play over frames as Unity's do: the player loop moves each playing state on after
+// Update, fires the clip's events it passes and stops a clip that does not loop at its end; playAutomatically plays
+// the default clip when the object becomes active. The Animator keeps its parameters and a state clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -114,10 +116,10 @@ namespace UnityEngine
 
     public sealed class AnimationState
     {
-        private float m_StartTime;
-        private float m_PausedTime;
+        internal float m_Time;
+        internal int m_StartFrame = -1;
+        internal bool m_Fresh;
         private bool m_Enabled;
-        private float m_Speed = 1f;
 
         public AnimationState(AnimationClip clip, string name)
         {
@@ -132,42 +134,29 @@ namespace UnityEngine
         public float weight { get; set; }
         public WrapMode wrapMode { get; set; }
         public AnimationBlendMode blendMode { get; set; }
+        public float speed { get; set; } = 1f;
         public float length { get { return clip != null ? clip.length : 0f; } }
 
+        // A state switched on runs from the next frame's animation step.
         public bool enabled
         {
             get { return m_Enabled; }
             set
             {
-                if (m_Enabled == value) return;
-                if (value) m_StartTime = Time.time - m_PausedTime / SafeSpeed;
-                else m_PausedTime = time;
+                if (value && !m_Enabled)
+                {
+                    m_StartFrame = Time.frameCount;
+                    m_Fresh = true;
+                }
                 m_Enabled = value;
             }
         }
 
-        private float SafeSpeed { get { return Math.Abs(m_Speed) > 1E-06f ? m_Speed : 1E-06f; } }
-
-        public float speed
-        {
-            get { return m_Speed; }
-            set
-            {
-                float t = time;
-                m_Speed = value;
-                time = t;
-            }
-        }
-
-        // Time since Play (scaled by speed); paused states keep their time.
+        // Seconds into the clip; moved on by speed x deltaTime each frame while enabled (a looping clip's time keeps growing).
         public float time
         {
-            get { return m_Enabled ? (Time.time - m_StartTime) * m_Speed : m_PausedTime; }
-            set
-            {
-                m_PausedTime = value;
-                m_StartTime = Time.time - value / SafeSpeed;
-            }
+            get { return m_Time; }
+            set { m_Time = value; }
         }
 
         public float normalizedTime
@@ -191,11 +180,28 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour, IEnumerable
     {
-        private readonly List<AnimationState> m_States = new List<AnimationState>();
-        private AnimationClip m_Clip;
+        // Every Animation made; the player loop steps the live ones once a frame (StepAll), after Update.
+        private static readonly List<Animation> s_all = new List<Animation>();
 
-        public bool playAutomatically { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
+        // What Unity keeps of the component (Instantiate copies these): the clips under their names, the default clip.
+        [SerializeField] private List<AnimationClip> m_Clips = new List<AnimationClip>();
+        [SerializeField] private List<string> m_Names = new List<string>();
+        [SerializeField] private AnimationClip m_Clip;
+        [SerializeField] private bool m_PlayAutomatically = true;
+        [SerializeField] private WrapMode m_WrapMode;
+
+        // This instance's play state, made from the clips on first use.
+        private List<AnimationState> m_States;
+        private List<string> m_Queue;
+        private bool m_WasActive;
+
+        public Animation()
+        {
+            s_all.Add(this);
+        }
+
+        public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
+        public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
         public bool animatePhysics { get; set; }
         public AnimationCullingType cullingType { get; set; }
         public Bounds localBounds { get; set; }
@@ -212,9 +218,41 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return GetState(name); } }
 
+        private List<AnimationState> States
+        {
+            get
+            {
+                if (m_States == null)
+                {
+                    m_States = new List<AnimationState>();
+                    for (int i = 0; i < m_Clips.Count; i++) m_States.Add(new AnimationState(m_Clips[i], m_Names[i]));
+                }
+                Sync();
+                return m_States;
+            }
+        }
+
+        // As Unity does on enable and disable: an Animation that becomes active plays its default clip when
+        // playAutomatically; one that becomes inactive stops.
+        private void Sync()
+        {
+            bool active = m_gameObject != null && m_gameObject.IsLive && isActiveAndEnabled;
+            if (active == m_WasActive) return;
+            m_WasActive = active;
+            if (!active)
+            {
+                Stop();
+                if (m_Queue != null) m_Queue.Clear();
+            }
+            else if (m_PlayAutomatically && m_Clip != null)
+            {
+                Play(m_Clip.name);
+            }
+        }
+
         private AnimationState GetState(string name)
         {
-            foreach (AnimationState s in m_States)
+            foreach (AnimationState s in States)
             {
                 if (s.name == name) return s;
             }
@@ -225,9 +263,9 @@ namespace UnityEngine
         {
             get
             {
-                foreach (AnimationState s in m_States)
+                foreach (AnimationState s in States)
                 {
-                    if (IsRunning(s)) return true;
+                    if (s.enabled) return true;
                 }
                 return false;
             }
@@ -236,7 +274,7 @@ namespace UnityEngine
         public bool IsPlaying(string name)
         {
             AnimationState s = GetState(name);
-            return s != null && IsRunning(s);
+            return s != null && s.enabled;
         }
 
         public bool Play() { return Play(PlayMode.StopSameLayer); }
@@ -249,16 +287,17 @@ namespace UnityEngine
 
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 
+        // Stops the others (same layer or all) and plays the state from its time; one already playing is not rewound.
         public bool Play(string animation, PlayMode mode)
         {
             AnimationState state = GetState(animation);
             if (state == null) return false;
-            foreach (AnimationState s in m_States)
+            foreach (AnimationState s in States)
             {
                 if (s != state && (mode == PlayMode.StopAll || s.layer == state.layer)) StopState(s);
             }
-            if (state.wrapMode == WrapMode.Default) state.wrapMode = wrapMode;
-            StartState(state);
+            state.enabled = true;
+            state.weight = 1f;
             return true;
         }
 
@@ -269,10 +308,21 @@ namespace UnityEngine
         public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
         public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
 
-        // Queued clips start at once here (nothing runs the queue).
+        // PlayNow plays at once; CompleteOthers plays once nothing else is playing.
         public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
         {
-            return Play(animation, mode) ? GetState(animation) : null;
+            AnimationState state = GetState(animation);
+            if (state == null) return null;
+            if (queue == QueueMode.PlayNow || !isPlaying)
+            {
+                Play(animation, mode);
+            }
+            else
+            {
+                if (m_Queue == null) m_Queue = new List<string>();
+                m_Queue.Add(animation);
+            }
+            return state;
         }
 
         public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
@@ -285,12 +335,13 @@ namespace UnityEngine
         {
             AnimationState s = GetState(animation);
             if (s == null) return;
-            if (!s.enabled) StartState(s);
+            s.enabled = true;
             s.weight = targetWeight;
         }
 
         public void Stop()
         {
+            if (m_States == null) return;
             foreach (AnimationState s in m_States) StopState(s);
         }
 
@@ -302,7 +353,7 @@ namespace UnityEngine
 
         public void Rewind()
         {
-            foreach (AnimationState s in m_States) s.time = 0f;
+            foreach (AnimationState s in States) s.time = 0f;
         }
 
         public void Rewind(string name)
@@ -319,15 +370,29 @@ namespace UnityEngine
         {
             if (clip == null) return;
             RemoveClip(newName);
-            m_States.Add(new AnimationState(clip, newName));
+            m_Clips.Add(clip);
+            m_Names.Add(newName);
+            States.Add(new AnimationState(clip, newName));
             if (m_Clip == null) m_Clip = clip;
         }
 
         public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
         public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
 
-        public void RemoveClip(AnimationClip clip) { m_States.RemoveAll(s => s.clip == clip); }
-        public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
+        public void RemoveClip(AnimationClip clip) { RemoveWhere(i => m_Clips[i] == clip); }
+        public void RemoveClip(string clipName) { RemoveWhere(i => m_Names[i] == clipName); }
+
+        private void RemoveWhere(Predicate<int> which)
+        {
+            List<AnimationState> states = States;
+            for (int i = m_Clips.Count - 1; i >= 0; i--)
+            {
+                if (!which(i)) continue;
+                m_Clips.RemoveAt(i);
+                m_Names.RemoveAt(i);
+                states.RemoveAt(i);
+            }
+        }
 
         public AnimationClip GetClip(string name)
         {
@@ -335,34 +400,85 @@ namespace UnityEngine
             return s != null ? s.clip : null;
         }
 
-        public int GetClipCount() { return m_States.Count; }
+        public int GetClipCount() { return m_Clips.Count; }
 
         public void SyncLayer(int layer)
         {
         }
 
-        public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
-
-        private static bool IsRunning(AnimationState s)
-        {
-            if (!s.enabled) return false;
-            WrapMode mode = s.wrapMode;
-            if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever) return true;
-            return s.time < s.length;
-        }
-
-        private static void StartState(AnimationState s)
-        {
-            s.enabled = true;
-            s.time = 0f;
-            s.weight = 1f;
-        }
+        public IEnumerator GetEnumerator() { return States.ToArray().GetEnumerator(); }
 
         private static void StopState(AnimationState s)
         {
             s.enabled = false;
             s.time = 0f;
             s.weight = 0f;
+        }
+
+        internal override void OnDestroying()
+        {
+            s_all.Remove(this);
+        }
+
+        // One frame of every live Animation: enabled states move on by deltaTime x speed (not in the frame they
+        // started), fire the clip's events they pass, and a clip that is not looping stops at its end (time back
+        // to 0); then a queued clip starts when nothing plays.
+        internal static void StepAll()
+        {
+            float dt = Time.deltaTime;
+            foreach (Animation a in s_all.ToArray())
+            {
+                if (a.m_gameObject != null && a.m_gameObject.IsLive) a.Step(dt);
+            }
+        }
+
+        private void Step(float dt)
+        {
+            foreach (AnimationState s in States.ToArray())
+            {
+                if (s.enabled && s.m_StartFrame != Time.frameCount && m_WasActive) Advance(s, dt);
+            }
+            if (m_Queue != null && m_Queue.Count > 0 && m_WasActive && !isPlaying)
+            {
+                string next = m_Queue[0];
+                m_Queue.RemoveAt(0);
+                Play(next);
+            }
+        }
+
+        private void Advance(AnimationState s, float dt)
+        {
+            float length = s.length;
+            float from = s.time;
+            float to = from + dt * s.speed;
+            WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : m_WrapMode;
+            bool once = mode == WrapMode.Default || mode == WrapMode.Once;
+            bool ends = once && (s.speed >= 0f ? to >= length : to <= 0f);
+            if (ends || mode == WrapMode.ClampForever) to = Mathf.Clamp(to, 0f, length);
+            bool fresh = s.m_Fresh;
+            s.m_Fresh = false;
+            s.time = to;
+            if (s.clip != null) FireEvents(s.clip, from, to, fresh, !once && mode != WrapMode.ClampForever);
+            if (ends && s.enabled && s.time == to) StopState(s);
+        }
+
+        // Sends each event whose time lies between from and to (both ways; every cycle when looping) to the object.
+        private void FireEvents(AnimationClip clip, float from, float to, bool fromStart, bool looping)
+        {
+            AnimationEvent[] events = clip.events;
+            if (events.Length == 0) return;
+            float lo = Math.Min(from, to), hi = Math.Max(from, to), length = clip.length;
+            foreach (AnimationEvent e in events)
+            {
+                int first = looping && length > 0f ? (int)Math.Floor(lo / length) : 0;
+                int last = looping && length > 0f ? (int)Math.Floor(hi / length) : 0;
+                for (int k = first; k <= last; k++)
+                {
+                    float t = e.time + k * length;
+                    bool inside = from <= to ? (t > from || (fromStart && t == from)) && t <= to : t < from && t >= to;
+                    if (inside && Object.IsAlive(m_gameObject)) m_gameObject.SendMessage(e.functionName, null, e.messageOptions);
+                }
+            }
         }
     }
 

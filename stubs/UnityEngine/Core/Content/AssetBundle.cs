@@ -136,32 +136,7 @@ namespace UnityEngine
         // The path (relative to the folder, no extension) of the asset called name, or null.
         private string Locate(string assetName)
         {
-            if (m_folder == null || string.IsNullOrEmpty(assetName))
-            {
-                return null;
-            }
-            string rel = assetName.Replace('\\', '/');
-            string ext = Path.GetExtension(rel);
-            string stemPath = ext.Length > 0 ? rel.Substring(0, rel.Length - ext.Length) : rel;
-            if (AssetFiles.FindFile(m_folder, stemPath, n => true) != null)
-            {
-                return stemPath;
-            }
-            if (AssetFiles.FindFile(m_folder, rel, n => true) != null)
-            {
-                return rel;
-            }
-            string leaf = AssetFiles.LeafName(rel);
-            foreach (string file in Directory.GetFiles(m_folder, "*", SearchOption.AllDirectories))
-            {
-                if (string.Equals(AssetFiles.LeafName(file), leaf, StringComparison.OrdinalIgnoreCase))
-                {
-                    string relFile = Path.GetRelativePath(m_folder, file).Replace('\\', '/');
-                    string dir = Path.GetDirectoryName(relFile);
-                    return string.IsNullOrEmpty(dir) ? leaf : dir.Replace('\\', '/') + "/" + AssetFiles.LeafName(file);
-                }
-            }
-            return null;
+            return m_folder != null ? AssetFiles.Locate(m_folder, assetName, null) : null;
         }
 
         private AssetBundleManifest LoadManifest()

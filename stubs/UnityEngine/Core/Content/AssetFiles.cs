@@ -53,6 +53,49 @@ namespace UnityEngine
             return best;
         }
 
+        // The path (relative to root, no extension) of the asset called name: name as a path from the folder near
+        // (relative to root; null = none) or from root, else the first file anywhere under root whose leaf is name's
+        // leaf; null if none.
+        internal static string Locate(string root, string name, string near)
+        {
+            if (root == null || !Directory.Exists(root) || string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+            string rel = name.Replace('\\', '/').Trim('/');
+            string ext = Path.GetExtension(rel);
+            string stemPath = ext.Length > 0 ? rel.Substring(0, rel.Length - ext.Length) : rel;
+            List<string> prefixes = new List<string>();
+            if (!string.IsNullOrEmpty(near))
+            {
+                prefixes.Add(near.Replace('\\', '/').Trim('/') + "/");
+            }
+            prefixes.Add("");
+            foreach (string prefix in prefixes)
+            {
+                if (FindFile(root, prefix + stemPath, n => true) != null)
+                {
+                    return prefix + stemPath;
+                }
+                if (FindFile(root, prefix + rel, n => true) != null)
+                {
+                    return prefix + rel;
+                }
+            }
+            string leaf = LeafName(rel);
+            List<string> files = new List<string>(Directory.GetFiles(root, "*", SearchOption.AllDirectories));
+            files.Sort(StringComparer.Ordinal);
+            foreach (string file in files)
+            {
+                if (string.Equals(LeafName(file), leaf, StringComparison.OrdinalIgnoreCase))
+                {
+                    string dir = Path.GetDirectoryName(Path.GetRelativePath(root, file));
+                    return string.IsNullOrEmpty(dir) ? leaf : dir.Replace('\\', '/') + "/" + LeafName(file);
+                }
+            }
+            return null;
+        }
+
         private static string MatchEntry(string[] entries, string name)
         {
             string loose = null;
@@ -119,7 +162,7 @@ namespace UnityEngine
                             return new TextAsset(File.ReadAllBytes(text), leaf);
                         }
                     }
-                    go = view != null ? ViewFile.Load(view, leaf) : new GameObject(leaf, true);
+                    go = view != null ? ViewFile.Load(view, leaf, root, gameObjects) : new GameObject(leaf, true);
                     if (gameObjects != null)
                     {
                         gameObjects[key] = go;
@@ -148,12 +191,14 @@ namespace UnityEngine
             Object asset;
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
-                asset = ScriptableObject.CreateInstance(type);
                 string json = FindFile(root, path, n => n.EndsWith(".json", StringComparison.OrdinalIgnoreCase) && !IsView(n));
-                if (json != null)
+                asset = ScriptableObject.CreateInstance(type, so =>
                 {
-                    JsonUtility.FromJsonOverwrite(File.ReadAllText(json), asset);
-                }
+                    if (json != null)
+                    {
+                        JsonUtility.FromJsonOverwrite(File.ReadAllText(json), so);
+                    }
+                });
             }
             else
             {

@@ -10,7 +10,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
         private static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
 
-        private static string Root
+        internal static string Root
         {
             get { return Path.Combine(Application.dataPath, "Resources"); }
         }

@@ -17,7 +17,17 @@ namespace UnityEngine
 
         public static ScriptableObject CreateInstance(Type type)
         {
+            return CreateInstance(type, null);
+        }
+
+        // A loaded asset: its data (fill) is in place before Awake and OnEnable.
+        internal static ScriptableObject CreateInstance(Type type, Action<ScriptableObject> fill)
+        {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            if (fill != null)
+            {
+                fill(so);
+            }
             so.SendMessageToSelf("Awake");
             so.SendMessageToSelf("OnEnable");
             return so;

@@ -41,7 +41,8 @@ namespace UnityEngine
             s_behaviours.Remove(mb);
         }
 
-        // One frame: time, Start, FixedUpdate, Update, timers, coroutines, LateUpdate, end of frame, destroys, scene loads.
+        // One frame: time, Start, FixedUpdate, Update, timers, coroutines, legacy animations, LateUpdate, end of frame,
+        // destroys, scene loads.
         public static void RunFrame()
         {
             s_mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
@@ -74,6 +75,7 @@ namespace UnityEngine
             Send("Update");
             Invoker.Run();
             Coroutines.Run(Coroutines.Phase.Update);
+            Animation.StepAll();
             Send("LateUpdate");
             Coroutines.Run(Coroutines.Phase.EndOfFrame);
             DestroyQueue.Flush();
