@@ -31,6 +31,14 @@ namespace UnityEngine
             Application.SetFolders(dataPath, persistentDataPath, streamingAssetsPath);
         }
 
+        // The host's start, before the first frame: builds the first scene (sceneName, "Main" in a player) from its view
+        // file <dataPath>/Scenes/<sceneName>.view.json, as Unity opens the first scene of the build (Awake and
+        // OnEnable now, Start in the first frame).
+        public static void LoadFirstScene(string sceneName)
+        {
+            SceneManagement.SceneManager.LoadFirst(sceneName);
+        }
+
         internal static void Register(MonoBehaviour mb)
         {
             s_behaviours.Add(mb);

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine (Unity engine): Scene, a handle to a loaded scene (scenes have no content of their own).
+// Stand-in for UnityEngine (Unity engine): Scene, a handle to a loaded scene (its root objects are those SceneManager
+// built from the scene's view file and those made while it was active).
 using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement

@@ -1,7 +1,13 @@
 // Stand-in for UnityEngine (Unity engine): SceneManager — loads and unloads named scenes at the end of the frame,
 // destroying what isn't kept by DontDestroyOnLoad and raising sceneLoaded / sceneUnloaded / activeSceneChanged.
+// A scene's content is its view file <Application.dataPath>/Scenes/<SceneName>.view.json = {"children":[node,...]}
+// (format in Content/ViewFile.cs): on each load (Single or Additive, LoadScene or LoadSceneAsync) every child becomes
+// a root object of the new scene, gets Awake and OnEnable then (before sceneLoaded) and Start on the next frame; no
+// file = an empty scene. The first scene ("Main") is there from the start, empty: the host builds its content before
+// the first frame with PlayerLoop.LoadFirstScene("Main").
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
@@ -305,6 +311,30 @@ namespace UnityEngine.SceneManagement
             }
         }
 
+        // Builds the first scene's content (PlayerLoop.LoadFirstScene): the scene open from the start takes the name.
+        internal static void LoadFirst(string sceneName)
+        {
+            SceneData d = s_scenes[s_active];
+            d.name = sceneName;
+            d.buildIndex = BuildIndexOf(sceneName);
+            Build(d, LoadSceneMode.Single);
+        }
+
+        // The scene's view file, built into it; then sceneLoaded.
+        private static void Build(SceneData d, LoadSceneMode mode)
+        {
+            string file = AssetFiles.FindFile(Path.Combine(Application.dataPath, "Scenes"), d.name, AssetFiles.IsView);
+            if (file != null)
+            {
+                ViewFile.LoadScene(file, d.handle);
+            }
+            UnityAction<Scene, LoadSceneMode> loaded = sceneLoaded;
+            if (loaded != null)
+            {
+                loaded(new Scene(d.handle), mode);
+            }
+        }
+
         private static void DestroyRoots(Predicate<GameObject> which)
         {
             foreach (GameObject go in SceneObjects.Roots())
@@ -344,11 +374,7 @@ namespace UnityEngine.SceneManagement
                     changed(previous, scene);
                 }
             }
-            UnityAction<Scene, LoadSceneMode> loaded = sceneLoaded;
-            if (loaded != null)
-            {
-                loaded(scene, p.mode);
-            }
+            Build(d, p.mode);
         }
 
         private static void DoUnload(Pending p)
