@@ -15,14 +15,25 @@ public class CoreTests
     [Fact]
     public void HostStartsClientMainWhichRunsTheFirstStartStep()
     {
+        string dir = PlayerRun.Install();
+        string cwd = Directory.GetCurrentDirectory();
         PlayerLoop.Reset();
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
+        try
+        {
+            Directory.SetCurrentDirectory(dir);
 
-        Assert.Equal(0, Program.Main(new[] { "2" }));
+            Assert.Equal(0, Program.Main(new[] { "2" }));
 
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<ClientMain>());
-        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
-        PlayerLoop.Reset();
+            Assert.Equal("GlobalRoot", UnityEngine.Object.FindObjectOfType<ClientMain>().name);
+            Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(cwd);
+            PlayerLoop.Reset();
+            Directory.Delete(dir, true);
+        }
     }
 
     [Fact]

@@ -1,0 +1,80 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+
+// Runs the host the way a player starts the app, for tests: a fresh folder with the app installed
+// from player/, the installed ServerManager.xml pointed at a free port of this machine, then the host
+// as a child process (fresh game singletons each run) with a touch file, its console output returned.
+public static class PlayerRun
+{
+    // A new working folder with the app installed in PlayerData and its own server port.
+    public static string Install()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "player-run-" + Guid.NewGuid().ToString("N"));
+        string root = Path.Combine(dir, "PlayerData");
+        Installer.Install(Installer.FindPlayerFolder(), root);
+        string xml = Path.Combine(root, "StreamingAssets", "ServerManager.xml");
+        File.WriteAllText(xml, Regex.Replace(File.ReadAllText(xml), @"//127\.0\.0\.1:\d+/", "//127.0.0.1:" + FreePort() + "/"));
+        return dir;
+    }
+
+    // Installs, runs at most frames frames with the touch commands (one a line), removes the folder;
+    // the output.
+    public static string Run(int frames, params string[] touches)
+    {
+        string dir = Install();
+        try
+        {
+            return Run(dir, frames, touches);
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
+    // Runs the host in dir (installed by Install, maybe run before) with the touch commands.
+    public static string Run(string dir, int frames, params string[] touches)
+    {
+        string touchFile = Path.Combine(dir, "touches.txt");
+        File.WriteAllLines(touchFile, touches);
+        ProcessStartInfo start = new ProcessStartInfo("dotnet");
+        start.ArgumentList.Add(HostDll());
+        start.ArgumentList.Add(frames.ToString());
+        start.ArgumentList.Add(touchFile);
+        start.WorkingDirectory = dir;
+        start.RedirectStandardOutput = true;
+        start.RedirectStandardError = true;
+        using (Process host = Process.Start(start))
+        {
+            var output = host.StandardOutput.ReadToEndAsync();
+            var errors = host.StandardError.ReadToEndAsync();
+            if (!host.WaitForExit(120000))
+            {
+                host.Kill(true);
+            }
+            return output.Result + errors.Result;
+        }
+    }
+
+    private static int FreePort()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    // The host's own build beside this test build: host/bin/<configuration>/<framework>/Host.dll.
+    private static string HostDll()
+    {
+        DirectoryInfo tfm = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+        DirectoryInfo config = tfm.Parent;
+        string repo = Path.GetDirectoryName(Installer.FindPlayerFolder());
+        return Path.Combine(repo, "host", "bin", config.Name, tfm.Name, "Host.dll");
+    }
+}
