@@ -1,5 +1,8 @@
 // Stand-in for DOTween Pro (Demigiant tweening library): the DOTweenAnimation component, which builds one tween from
-// its fields (normally set in the Unity inspector) in Awake and plays, rewinds or restarts it on request.
+// its fields (set in the Unity inspector; here in a view file) in Awake and plays, rewinds or restarts it on request.
+// Its events (onStart, onStepComplete, onComplete, ...) are wired only when the matching hasOn.. field is true, and
+// are null otherwise, as in DOTween Pro. Built types: Move, LocalMove, Rotate, LocalRotate, Scale, ShakePosition,
+// ShakeRotation, Color, Fade, Text, FillAmount, UIWidthHeight.
 using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.Events;
@@ -86,12 +89,30 @@ namespace DG.Tweening
         /// <summary>The tween this component built (null until built or after DOKill).</summary>
         public Tween tween;
 
+        private bool tweenCreated;
+
+        // As DOTween Pro: the tween is made in Awake, or in Start for a Move to a target transform (placed by then).
         private void Awake()
         {
-            if (isActive && isValid && animationType != DOTweenAnimationType.None)
+            if (!isActive || !isValid)
+            {
+                return;
+            }
+            if (animationType != DOTweenAnimationType.Move || !useTargetAsV3)
             {
                 CreateTween();
+                tweenCreated = true;
             }
+        }
+
+        private void Start()
+        {
+            if (tweenCreated || !isActive || !isValid)
+            {
+                return;
+            }
+            CreateTween();
+            tweenCreated = true;
         }
 
         private void OnDestroy()
@@ -114,15 +135,12 @@ namespace DG.Tweening
             Tween t = Build();
             if (t == null)
             {
+                Debug.LogWarning("DOTweenAnimation on " + name + ": no tween for " + animationType + " here");
                 return;
             }
             t.SetTarget(gameObject).SetDelay(delay).SetLoops(loops, loopType).SetAutoKill(autoKill)
                 .OnKill(() => { if (ReferenceEquals(tween, t)) tween = null; });
             t.SetEase(easeType);
-            if (isRelative)
-            {
-                t.SetRelative();
-            }
             if (!string.IsNullOrEmpty(id))
             {
                 t.SetId(id);
@@ -132,26 +150,25 @@ namespace DG.Tweening
             {
                 ((Tweener)t).From(isRelative);
             }
-            // The events are read when they fire, so listeners added later are called too.
-            t.OnStart(() => Raise(onStart));
-            t.OnPlay(() => Raise(onPlay));
-            t.OnUpdate(() => Raise(onUpdate));
-            t.OnStepComplete(() => Raise(onStepComplete));
-            t.OnComplete(() => Raise(onComplete));
-            t.OnRewind(() => Raise(onRewind));
+            else
+            {
+                t.SetRelative(isRelative);
+            }
+            // As DOTween Pro: an event is wired only when its hasOn.. box is ticked; an unticked one is dropped (null).
+            if (hasOnStart) { if (onStart != null) t.OnStart(onStart.Invoke); } else onStart = null;
+            if (hasOnPlay) { if (onPlay != null) t.OnPlay(onPlay.Invoke); } else onPlay = null;
+            if (hasOnUpdate) { if (onUpdate != null) t.OnUpdate(onUpdate.Invoke); } else onUpdate = null;
+            if (hasOnStepComplete) { if (onStepComplete != null) t.OnStepComplete(onStepComplete.Invoke); } else onStepComplete = null;
+            if (hasOnComplete) { if (onComplete != null) t.OnComplete(onComplete.Invoke); } else onComplete = null;
+            if (hasOnRewind) { if (onRewind != null) t.OnRewind(onRewind.Invoke); } else onRewind = null;
             if (!autoPlay)
             {
                 t.Pause();
             }
             tween = t;
-            Raise(onTweenCreated);
-        }
-
-        private static void Raise(UnityEvent e)
-        {
-            if (e != null)
+            if (hasOnTweenCreated && onTweenCreated != null)
             {
-                e.Invoke();
+                onTweenCreated.Invoke();
             }
         }
 
@@ -203,6 +220,17 @@ namespace DG.Tweening
                     {
                         Text text = GetTarget<Text>();
                         return text != null ? text.DOText(endValueString, duration, optionalBool0, optionalScrambleMode, optionalString) : null;
+                    }
+                case DOTweenAnimationType.FillAmount:
+                    {
+                        Image image = GetTarget<Image>();
+                        if (image == null)
+                        {
+                            return null;
+                        }
+                        Tweener t = DOTween.To(() => image.fillAmount, x => image.fillAmount = x, endValueFloat, duration);
+                        t.target = image;
+                        return t;
                     }
                 case DOTweenAnimationType.UIWidthHeight:
                     {

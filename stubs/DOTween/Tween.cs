@@ -275,7 +275,8 @@ namespace DG.Tweening
                     isPlaying = false;
                     return;
                 }
-                float to = fullPosition - dt;
+                float from = fullPosition;
+                float to = from - dt;
                 if (duration <= 0f)
                 {
                     to = 0f;
@@ -285,6 +286,11 @@ namespace DG.Tweening
                 {
                     isComplete = false;
                     isPlaying = false;
+                    // As DOTween: a backwards play that reaches the start completes a step, then rewinds.
+                    if (from > 0f)
+                    {
+                        SafeCall(onStepComplete);
+                    }
                     SafeCall(onRewind);
                 }
                 return;

@@ -1,6 +1,7 @@
 // Stand-in for spine-unity (Esoteric Software, namespace Spine.Unity): SkeletonDataAsset (reads animation names and
 // durations and the bones' setup pose from its skeleton JSON when it has one), SkeletonRenderer, SkeletonAnimation
-// and SkeletonGraphic. Nothing is drawn; the animation state is moved on the engine's player loop.
+// and SkeletonGraphic. Nothing is drawn. In Awake SkeletonAnimation sets its AnimationName (with loop) and
+// SkeletonGraphic its startingAnimation (with startingLoop) on track 0; the state moves on in their Update.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -324,6 +325,16 @@ namespace Spine.Unity
         public bool IsValid
         {
             get { return skeleton != null; }
+        }
+
+        // As spine-unity: the skeleton is built (and startingAnimation set on track 0) when the object first wakes.
+        protected override void Awake()
+        {
+            base.Awake();
+            if (!IsValid)
+            {
+                Initialize(false);
+            }
         }
 
         public void Clear()
