@@ -30,7 +30,15 @@ namespace GameServer
             string stateDir = Path.Combine(playerDataDir, "Server");
             Directory.CreateDirectory(stateDir);
             link = new Link(settings.Host);
-            http = new Http(settings, stateDir, link.Port);
+            try
+            {
+                http = new Http(settings, stateDir, link.Port);
+            }
+            catch (Exception)
+            {
+                link.Stop();
+                throw;
+            }
         }
 
         /// <summary>
