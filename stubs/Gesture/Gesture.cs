@@ -1,5 +1,5 @@
-// Stand-in for the touch-gesture library's Gesture (the data of one touch gesture). No touch device is
-// attached here, so no gesture is ever raised; the type exists for the handlers that take it.
+// Stand-in for the touch-gesture library's Gesture (the data of one touch gesture), as InputManager raises it from
+// the touches the Input stand-in reports.
 using UnityEngine;
 
 /// <summary>

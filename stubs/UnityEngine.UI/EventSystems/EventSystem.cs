@@ -1,4 +1,5 @@
-// Stand-in for Unity's UI package (com.unity.ugui): EventSystem, which keeps the selected object and the raycasters.
+// Stand-in for Unity's UI package (com.unity.ugui): EventSystem, which keeps the selected object and the raycasters and
+// has its input module process each frame's input (Update).
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -169,6 +170,23 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject(int pointerId)
         {
             return m_CurrentInputModule != null && m_CurrentInputModule.IsPointerOverGameObject(pointerId);
+        }
+
+        // The current event system has its input module process the frame's input.
+        protected virtual void Update()
+        {
+            if (current != this)
+            {
+                return;
+            }
+            if (m_CurrentInputModule == null || !m_CurrentInputModule.IsActive())
+            {
+                UpdateModules();
+            }
+            if (m_CurrentInputModule != null)
+            {
+                m_CurrentInputModule.Process();
+            }
         }
 
         protected override void OnEnable()

@@ -1,4 +1,8 @@
-// Stand-in for Unity's UI package (com.unity.ugui): input modules (BaseInputModule, PointerInputModule, StandaloneInputModule); no device input is read here.
+// Stand-in for Unity's UI package (com.unity.ugui): input modules (BaseInputModule, PointerInputModule, StandaloneInputModule).
+// StandaloneInputModule reads the touches Input reports (the host's taps) as Unity's does: each touch raycasts through
+// the EventSystem; a press sends pointer down (bubbling up to the first handler), a release pointer up and, on the
+// same handler, pointer click, a move past the drag threshold begin drag / drag / end drag; enter and exit follow.
+// The mouse (none attached) and navigation keys are not read.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -107,6 +111,65 @@ namespace UnityEngine.EventSystems
             PointerEventData data;
             return m_PointerData.TryGetValue(pointerId, out data) && data.pointerEnter != null;
         }
+
+        // The pointer data of a touch, moved to its position, with what the raycasters hit there.
+        protected PointerEventData GetTouchPointerEventData(Touch input, out bool pressed, out bool released)
+        {
+            PointerEventData data;
+            bool created = GetPointerData(input.fingerId, out data, true);
+            data.Reset();
+            pressed = created || input.phase == TouchPhase.Began;
+            released = input.phase == TouchPhase.Canceled || input.phase == TouchPhase.Ended;
+            if (created)
+            {
+                data.position = input.position;
+            }
+            data.delta = pressed ? Vector2.zero : input.position - data.position;
+            data.position = input.position;
+            data.button = PointerEventData.InputButton.Left;
+            eventSystem.RaycastAll(data, m_RaycastResultCache);
+            data.pointerCurrentRaycast = FindFirstRaycast(m_RaycastResultCache);
+            m_RaycastResultCache.Clear();
+            return data;
+        }
+
+        // Exit to the objects the pointer left, enter to those it is now over (each up its hierarchy).
+        protected void HandlePointerExitAndEnter(PointerEventData data, GameObject newEnterTarget)
+        {
+            if (data.pointerEnter == newEnterTarget)
+            {
+                return;
+            }
+            ExecuteEvents.ExecuteHierarchy(data.pointerEnter, data, ExecuteEvents.pointerExitHandler);
+            data.pointerEnter = newEnterTarget;
+            ExecuteEvents.ExecuteHierarchy(newEnterTarget, data, ExecuteEvents.pointerEnterHandler);
+        }
+
+        // Begins a drag once the pointer has moved past the threshold, then drags (a drag cancels the press).
+        protected void ProcessDrag(PointerEventData data)
+        {
+            if (!data.IsPointerMoving() || data.pointerDrag == null)
+            {
+                return;
+            }
+            float threshold = eventSystem.pixelDragThreshold;
+            if (!data.dragging && (!data.useDragThreshold || (data.pressPosition - data.position).sqrMagnitude >= threshold * threshold))
+            {
+                ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
+                data.dragging = true;
+            }
+            if (data.dragging)
+            {
+                if (data.pointerPress != data.pointerDrag)
+                {
+                    ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+                    data.eligibleForClick = false;
+                    data.pointerPress = null;
+                    data.rawPointerPress = null;
+                }
+                ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
+            }
+        }
     }
 
     public class StandaloneInputModule : PointerInputModule
@@ -169,9 +232,82 @@ namespace UnityEngine.EventSystems
             set { m_RepeatDelay = value; }
         }
 
-        // No device input exists here, so processing sends nothing.
         public override void Process()
         {
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                Touch touch = Input.GetTouch(i);
+                bool pressed, released;
+                PointerEventData data = GetTouchPointerEventData(touch, out pressed, out released);
+                ProcessTouchPress(data, pressed, released);
+                if (released)
+                {
+                    RemovePointerData(data);
+                }
+                else
+                {
+                    HandlePointerExitAndEnter(data, data.pointerCurrentRaycast.gameObject);
+                    ProcessDrag(data);
+                }
+            }
+        }
+
+        // Unity's press and release of one touch.
+        protected void ProcessTouchPress(PointerEventData data, bool pressed, bool released)
+        {
+            GameObject currentOverGo = data.pointerCurrentRaycast.gameObject;
+            if (pressed)
+            {
+                data.eligibleForClick = true;
+                data.delta = Vector2.zero;
+                data.dragging = false;
+                data.useDragThreshold = true;
+                data.pressPosition = data.position;
+                data.pointerPressRaycast = data.pointerCurrentRaycast;
+                if (eventSystem.currentSelectedGameObject != null && ExecuteEvents.GetEventHandler<ISelectHandler>(currentOverGo) != eventSystem.currentSelectedGameObject)
+                {
+                    eventSystem.SetSelectedGameObject(null, data);
+                }
+                HandlePointerExitAndEnter(data, currentOverGo);
+                GameObject newPressed = ExecuteEvents.ExecuteHierarchy(currentOverGo, data, ExecuteEvents.pointerDownHandler);
+                if (newPressed == null)
+                {
+                    newPressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(currentOverGo);
+                }
+                float time = Time.unscaledTime;
+                data.clickCount = newPressed == data.lastPress && time - data.clickTime < 0.3f ? data.clickCount + 1 : 1;
+                data.clickTime = time;
+                data.pointerPress = newPressed;
+                data.rawPointerPress = currentOverGo;
+                data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(currentOverGo);
+                if (data.pointerDrag != null)
+                {
+                    ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
+                }
+            }
+            if (released)
+            {
+                ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+                GameObject pointerUpHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(currentOverGo);
+                if (data.pointerPress != null && data.pointerPress == pointerUpHandler && data.eligibleForClick)
+                {
+                    ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
+                }
+                else if (data.pointerDrag != null && data.dragging)
+                {
+                    ExecuteEvents.ExecuteHierarchy(currentOverGo, data, ExecuteEvents.dropHandler);
+                }
+                data.eligibleForClick = false;
+                data.pointerPress = null;
+                data.rawPointerPress = null;
+                if (data.pointerDrag != null && data.dragging)
+                {
+                    ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
+                }
+                data.dragging = false;
+                data.pointerDrag = null;
+                HandlePointerExitAndEnter(data, null);
+            }
         }
     }
 }

@@ -54,6 +54,7 @@ namespace UnityEngine
         public TransparencySortMode transparencySortMode { get; set; }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
 
+        // The first enabled camera tagged MainCamera; without one, the first enabled camera (Unity would give null).
         public static Camera main
         {
             get
@@ -61,9 +62,9 @@ namespace UnityEngine
                 Camera[] all = FindObjectsOfType<Camera>();
                 foreach (Camera c in all)
                 {
-                    if (c.CompareTag("MainCamera")) return c;
+                    if (c.enabled && c.CompareTag("MainCamera")) return c;
                 }
-                return all.Length > 0 ? all[0] : null;
+                return Array.Find(all, c => c.enabled);
             }
         }
 

@@ -1,6 +1,11 @@
-// Stand-in for UnityEngine (Unity engine): Physics and Physics2D with their colliders, bodies and hits. There is no physics
-// world here: every ray or overlap query hits nothing; colliders and bodies keep the values set on them.
+// Stand-in for UnityEngine (Unity engine): Physics and Physics2D with their colliders, bodies and hits. Nothing is
+// simulated. Raycasts (Physics.Raycast, RaycastAll, RaycastNonAlloc, Linecast, Collider.Raycast) are computed against
+// the live, active, enabled colliders: boxes and spheres placed, turned and scaled by their transforms, and a
+// MeshCollider as a 10 x 10 plane (Unity's Plane mesh); with layer masks (GameObject.layer), isTrigger and
+// queriesHitTriggers / QueryTriggerInteraction, nearest hit first. Sphere casts, overlaps and Physics2D hit nothing;
+// colliders and bodies keep the values set on them.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -56,71 +61,83 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers { get; set; } = true;
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(origin, direction, maxDistance, DefaultRaycastLayers); }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            RaycastHit hitInfo;
+            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
+
+        public static bool Raycast(Ray ray) { return Raycast(ray, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, float maxDistance) { return Raycast(ray, maxDistance, DefaultRaycastLayers); }
+
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            RaycastHit hitInfo;
+            return Raycast(ray, out hitInfo, maxDistance, layerMask);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
 
-        public static bool Raycast(Ray ray) { return false; }
-        public static bool Raycast(Ray ray, float maxDistance) { return false; }
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return false; }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
-
+        // The nearest hit.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            List<RaycastHit> hits = Cast(ray, maxDistance, layerMask, queryTriggerInteraction);
+            hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
+            return hits.Count > 0;
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return new RaycastHit[0]; }
+        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return Cast(ray, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal).ToArray(); }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return RaycastAll(new Ray(origin, direction), maxDistance, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return RaycastAll(new Ray(origin, direction), maxDistance, layerMask); }
 
-        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask) { return 0; }
+        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask)
+        {
+            List<RaycastHit> hits = Cast(ray, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+            int n = Math.Min(hits.Count, results.Length);
+            hits.CopyTo(0, results, 0, n);
+            return n;
+        }
 
-        public static bool Linecast(Vector3 start, Vector3 end) { return false; }
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return false; }
+        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, DefaultRaycastLayers); }
+
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
+        {
+            RaycastHit hitInfo;
+            return Raycast(new Ray(start, end - start), out hitInfo, Vector3.Distance(start, end), layerMask);
+        }
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(new Ray(start, end - start), out hitInfo, Vector3.Distance(start, end), DefaultRaycastLayers);
+        }
+
+        // Every hit of the ray within maxDistance on the live, active, enabled colliders of the layers in layerMask
+        // (triggers as queryTriggerInteraction or queriesHitTriggers say), nearest first.
+        private static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction query)
+        {
+            bool triggers = query == QueryTriggerInteraction.Collide || (query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Collider c in Collider.Live())
+            {
+                RaycastHit hit;
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && (triggers || !c.isTrigger) && c.Raycast(ray, out hit, maxDistance))
+                {
+                    hits.Add(hit);
+                }
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits;
         }
 
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
@@ -183,7 +200,15 @@ namespace UnityEngine
 
     public class Collider : Component
     {
+        // Every collider made; raycasts test the live ones.
+        private static readonly List<Collider> s_all = new List<Collider>();
+
         private bool m_Enabled = true;
+
+        public Collider()
+        {
+            s_all.Add(this);
+        }
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get; set; }
@@ -191,6 +216,22 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         public virtual Bounds bounds { get { return new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero); } }
+
+        internal static IEnumerable<Collider> Live()
+        {
+            foreach (Collider c in s_all.ToArray())
+            {
+                if (c.m_gameObject != null && c.m_gameObject.IsLive && c.m_gameObject.activeInHierarchy)
+                {
+                    yield return c;
+                }
+            }
+        }
+
+        internal override void OnDestroying()
+        {
+            s_all.Remove(this);
+        }
 
         public Vector3 ClosestPoint(Vector3 position)
         {
@@ -200,10 +241,58 @@ namespace UnityEngine
 
         public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
 
+        // This collider alone, whatever its layer: where the ray first enters it within maxDistance (a ray starting
+        // inside hits nothing, as in Unity).
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
+            if (!m_Enabled || m_gameObject == null || !m_gameObject.activeInHierarchy)
+            {
+                return false;
+            }
+            float distance;
+            Vector3 normal;
+            if (!Intersect(ray, out distance, out normal) || distance < 0f || distance > maxDistance)
+            {
+                return false;
+            }
+            hitInfo.point = ray.GetPoint(distance);
+            hitInfo.normal = normal;
+            hitInfo.distance = distance;
+            hitInfo.collider = this;
+            return true;
+        }
+
+        // The ray's distance to the surface it enters and the world normal there; worked out in the object's space
+        // (IntersectLocal), where the parameter along the ray is the same world distance.
+        internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal)
+        {
+            Matrix4x4 w2l = transform.worldToLocalMatrix;
+            Vector3 local;
+            bool hit = IntersectLocal(w2l.MultiplyPoint3x4(ray.origin), w2l.MultiplyVector(ray.direction), out distance, out local);
+            normal = w2l.transpose.MultiplyVector(local).normalized;
+            return hit;
+        }
+
+        internal virtual bool IntersectLocal(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+        {
+            distance = 0f;
+            normal = Vector3.zero;
             return false;
+        }
+
+        // The world bounds of a box given in the object's space.
+        internal Bounds LocalBoxBounds(Vector3 center, Vector3 size)
+        {
+            if (transform == null) return new Bounds(center, size);
+            Vector3 e = size * 0.5f;
+            Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 corner = center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z);
+                b.Encapsulate(transform.TransformPoint(corner));
+            }
+            return b;
         }
     }
 
@@ -212,20 +301,35 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
-        public override Bounds bounds
+        public override Bounds bounds { get { return LocalBoxBounds(center, size); } }
+
+        // The box (center, size) in the object's space: slab test.
+        internal override bool IntersectLocal(Vector3 o, Vector3 d, out float distance, out Vector3 normal)
         {
-            get
+            distance = 0f;
+            normal = Vector3.zero;
+            Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            int axis = -1;
+            for (int i = 0; i < 3; i++)
             {
-                if (transform == null) return new Bounds(center, size);
-                Vector3 e = size * 0.5f;
-                Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
-                for (int i = 0; i < 8; i++)
+                if (Math.Abs(d[i]) < 1e-9f)
                 {
-                    Vector3 corner = center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z);
-                    b.Encapsulate(transform.TransformPoint(corner));
+                    if (o[i] < min[i] || o[i] > max[i]) return false;
+                    continue;
                 }
-                return b;
+                float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
+                if (Math.Min(t1, t2) > near)
+                {
+                    near = Math.Min(t1, t2);
+                    axis = i;
+                }
+                far = Math.Min(far, Math.Max(t1, t2));
             }
+            if (axis < 0 || near > far || near < 0f) return false;
+            normal[axis] = d[axis] > 0f ? -1f : 1f;
+            distance = near;
+            return true;
         }
     }
 
@@ -239,10 +343,55 @@ namespace UnityEngine
             get
             {
                 Vector3 c = transform != null ? transform.TransformPoint(center) : center;
-                Vector3 s = transform != null ? transform.lossyScale : Vector3.one;
-                float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+                float r = WorldRadius;
                 return new Bounds(c, new Vector3(r * 2f, r * 2f, r * 2f));
             }
+        }
+
+        // As Unity: the radius scaled by the largest axis of the object's scale.
+        private float WorldRadius
+        {
+            get
+            {
+                Vector3 s = transform != null ? transform.lossyScale : Vector3.one;
+                return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+            }
+        }
+
+        internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
+        {
+            distance = 0f;
+            normal = Vector3.zero;
+            Vector3 c = transform.TransformPoint(center);
+            float r = WorldRadius;
+            Vector3 oc = ray.origin - c;
+            float b = Vector3.Dot(oc, ray.direction);
+            float q = oc.sqrMagnitude - r * r;
+            float disc = b * b - q;
+            if (q < 0f || disc < 0f) return false;
+            distance = -b - Mathf.Sqrt(disc);
+            normal = (ray.GetPoint(distance) - c).normalized;
+            return distance >= 0f;
+        }
+    }
+
+    // The mesh is not read: a MeshCollider is taken as Unity's built-in Plane mesh (10 x 10 in the object's x-z plane,
+    // facing +y), placed, turned and scaled by its transform; like a mesh, it is hit from its front side only.
+    public class MeshCollider : Collider
+    {
+        private const float HalfSide = 5f;
+
+        public Mesh sharedMesh { get; set; }
+        public bool convex { get; set; }
+
+        public override Bounds bounds { get { return LocalBoxBounds(Vector3.zero, new Vector3(HalfSide * 2f, 0f, HalfSide * 2f)); } }
+
+        internal override bool IntersectLocal(Vector3 o, Vector3 d, out float distance, out Vector3 normal)
+        {
+            distance = -o.y / d.y;
+            normal = Vector3.up;
+            Vector3 p = o + d * distance;
+            return d.y < -1e-9f && o.y >= 0f && Math.Abs(p.x) <= HalfSide && Math.Abs(p.z) <= HalfSide;
         }
     }
 

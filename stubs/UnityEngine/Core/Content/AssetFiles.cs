@@ -1,13 +1,19 @@
 // Stand-in for UnityEngine (Unity engine): loads assets from folders on disk, with blank placeholders for missing art (internal).
+// <name>.view.json = a prefab (ViewFile); text files = TextAssets; image files = Texture2D, or a Sprite of the whole image;
+// <name>.rendertexture = a RenderTexture ({"width","height","depth"}, each optional). An untyped load takes the type the
+// file's extension names.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
     internal static class AssetFiles
     {
         private static readonly string[] s_textExtensions = { ".txt", ".bytes", ".json", ".xml", ".csv", ".html", ".htm", ".yaml", ".fnt", ".lua" };
+        private static readonly string[] s_imageExtensions = { ".png", ".jpg", ".jpeg", ".tga", ".bmp", ".psd", ".gif" };
 
         // The file for path (no extension) under root, matching case-insensitively like Unity; null if none.
         internal static string FindFile(string root, string path, Predicate<string> accept)
@@ -156,10 +162,11 @@ namespace UnityEngine
                     string view = FindFile(root, path, IsView);
                     if (view == null && wantsObject)
                     {
-                        string text = FindFile(root, path, IsText);
-                        if (text != null)
+                        string file = FindFile(root, path, n => !IsView(n));
+                        Type named = file != null ? TypeOfFile(file) : null;
+                        if (named != null)
                         {
-                            return new TextAsset(File.ReadAllBytes(text), leaf);
+                            return Load(root, path, named, gameObjects);
                         }
                     }
                     go = view != null ? ViewFile.Load(view, leaf, root, gameObjects) : new GameObject(leaf, true);
@@ -189,7 +196,20 @@ namespace UnityEngine
                 return null;
             }
             Object asset;
-            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            string source = FindFile(root, path, n => !IsView(n));
+            if (source != null && IsImage(source) && (type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Sprite)))
+            {
+                Texture2D texture = new Texture2D(2, 2);
+                texture.LoadImage(File.ReadAllBytes(source));
+                texture.name = leaf;
+                asset = type == typeof(Sprite) ? Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f)) : texture;
+            }
+            else if (source != null && type == typeof(RenderTexture))
+            {
+                JObject size = ReadObject(source);
+                asset = new RenderTexture((int?)size["width"] ?? 256, (int?)size["height"] ?? 256, (int?)size["depth"] ?? 24);
+            }
+            else if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 string json = FindFile(root, path, n => n.EndsWith(".json", StringComparison.OrdinalIgnoreCase) && !IsView(n));
                 asset = ScriptableObject.CreateInstance(type, so =>
@@ -206,6 +226,35 @@ namespace UnityEngine
             }
             asset.name = leaf;
             return asset;
+        }
+
+        // The asset type an untyped load takes for a file, by its extension as Unity's importers do; null = none.
+        private static Type TypeOfFile(string file)
+        {
+            string ext = Path.GetExtension(file).ToLowerInvariant();
+            if (ext == ".rendertexture")
+            {
+                return typeof(RenderTexture);
+            }
+            return IsImage(file) ? typeof(Texture2D) : IsText(file) ? typeof(TextAsset) : null;
+        }
+
+        private static bool IsImage(string file)
+        {
+            return Array.IndexOf(s_imageExtensions, Path.GetExtension(file).ToLowerInvariant()) >= 0;
+        }
+
+        // A file's JSON object ({} when it holds none).
+        private static JObject ReadObject(string file)
+        {
+            try
+            {
+                return JObject.Parse(File.ReadAllText(file));
+            }
+            catch (JsonException)
+            {
+                return new JObject();
+            }
         }
 
         // Every asset path (relative, no extension) in a folder, for LoadAll.

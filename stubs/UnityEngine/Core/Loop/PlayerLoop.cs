@@ -49,12 +49,13 @@ namespace UnityEngine
             s_behaviours.Remove(mb);
         }
 
-        // One frame: time, Start, FixedUpdate, Update, timers, coroutines, legacy animations, LateUpdate, end of frame,
+        // One frame: time, input, Start, FixedUpdate, Update, timers, coroutines, legacy animations, LateUpdate, end of frame,
         // destroys, scene loads.
         public static void RunFrame()
         {
             s_mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Time.Advance(s_frameStep);
+            Input.NextFrame();
             Jobs.Poll();
 
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
@@ -154,6 +155,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.ResetScenes();
             PlayerPrefs.Unload();
             Time.Reset();
+            Input.Reset();
             QuitRequested = false;
         }
     }

@@ -1,9 +1,73 @@
-// Stand-in for UnityEngine (Unity engine): Input with no device attached — no keys, no touches, the mouse at zero.
+// Stand-in for UnityEngine (Unity engine): Input with a touch screen and no keys. No finger touches it on its own: the
+// host queues touches (QueueTap, QueueSwipe), and each queued frame is reported in turn, one frame each, as the touch
+// of finger 0 (touchCount 1, GetTouch(0), touches) and as mouse button 0 (down on Began, held, up on Ended) at
+// mousePosition; the mouse stays where the last touch was. Keys, buttons and axes are never pressed.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public static class Input
     {
         private static readonly Touch[] s_noTouches = new Touch[0];
+        private static readonly Queue<KeyValuePair<TouchPhase, Vector2>> s_queued = new Queue<KeyValuePair<TouchPhase, Vector2>>();
+        private static Touch[] s_touches = s_noTouches;
+        private static Vector3 s_mousePosition;
+
+        // A tap at screenPoint (pixels, origin bottom left): the next frame reports the touch Began there, the frame
+        // after it Ended.
+        public static void QueueTap(Vector2 screenPoint)
+        {
+            QueueSwipe(screenPoint, screenPoint, 0);
+        }
+
+        // A finger put down at from, moved in a straight line to to over moveFrames frames, then lifted (Began,
+        // Moved x moveFrames, Ended: one frame each).
+        public static void QueueSwipe(Vector2 from, Vector2 to, int moveFrames)
+        {
+            s_queued.Enqueue(new KeyValuePair<TouchPhase, Vector2>(TouchPhase.Began, from));
+            for (int i = 1; i <= moveFrames; i++)
+            {
+                s_queued.Enqueue(new KeyValuePair<TouchPhase, Vector2>(TouchPhase.Moved, Vector2.Lerp(from, to, (float)i / moveFrames)));
+            }
+            s_queued.Enqueue(new KeyValuePair<TouchPhase, Vector2>(TouchPhase.Ended, to));
+        }
+
+        // The touch of this frame (the player loop calls this at the start of each frame).
+        internal static void NextFrame()
+        {
+            if (s_queued.Count == 0)
+            {
+                s_touches = s_noTouches;
+                return;
+            }
+            KeyValuePair<TouchPhase, Vector2> next = s_queued.Dequeue();
+            Vector2 last = s_touches.Length > 0 ? s_touches[0].position : next.Value;
+            Touch touch = new Touch();
+            touch.fingerId = 0;
+            touch.phase = next.Key;
+            touch.position = next.Value;
+            touch.rawPosition = next.Value;
+            touch.deltaPosition = next.Key == TouchPhase.Began ? Vector2.zero : next.Value - last;
+            touch.deltaTime = Time.deltaTime;
+            touch.tapCount = 1;
+            touch.pressure = 1f;
+            touch.maximumPossiblePressure = 1f;
+            s_touches = new Touch[] { touch };
+            s_mousePosition = next.Value;
+        }
+
+        // Forgets queued touches (PlayerLoop.Reset).
+        internal static void Reset()
+        {
+            s_queued.Clear();
+            s_touches = s_noTouches;
+            s_mousePosition = Vector3.zero;
+        }
+
+        private static bool Phase(TouchPhase phase)
+        {
+            return s_touches.Length > 0 && s_touches[0].phase == phase;
+        }
 
         public static bool multiTouchEnabled { get; set; } = true;
 
@@ -31,22 +95,26 @@ namespace UnityEngine
 
         public static int touchCount
         {
-            get { return 0; }
+            get { return s_touches.Length; }
         }
 
         public static Touch[] touches
         {
-            get { return s_noTouches; }
+            get { return (Touch[])s_touches.Clone(); }
         }
 
         public static Touch GetTouch(int index)
         {
-            throw new UnityException("Index out of bounds.");
+            if (index < 0 || index >= s_touches.Length)
+            {
+                throw new UnityException("Index out of bounds.");
+            }
+            return s_touches[index];
         }
 
         public static Vector3 mousePosition
         {
-            get { return Vector3.zero; }
+            get { return s_mousePosition; }
         }
 
         public static Vector2 mouseScrollDelta
@@ -106,17 +174,17 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button)
         {
-            return false;
+            return button == 0 && s_touches.Length > 0 && !Phase(TouchPhase.Ended) && !Phase(TouchPhase.Canceled);
         }
 
         public static bool GetMouseButtonDown(int button)
         {
-            return false;
+            return button == 0 && Phase(TouchPhase.Began);
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return false;
+            return button == 0 && (Phase(TouchPhase.Ended) || Phase(TouchPhase.Canceled));
         }
 
         public static bool GetButton(string buttonName)
