@@ -190,10 +190,16 @@ namespace UnityEngine
         [SerializeField] private bool m_PlayAutomatically = true;
         [SerializeField] private WrapMode m_WrapMode;
 
-        // This instance's play state, made from the clips on first use.
-        private List<AnimationState> m_States;
-        private List<string> m_Queue;
-        private bool m_WasActive;
+        // This instance's play state (not copied by Instantiate): its states, made from the clips on first use, the
+        // clips queued to play next, and whether it was active when last seen.
+        private sealed class PlayState
+        {
+            internal readonly List<AnimationState> states = new List<AnimationState>();
+            internal readonly List<string> queue = new List<string>();
+            internal bool wasActive;
+        }
+
+        private PlayState m_Play;
 
         public Animation()
         {
@@ -222,13 +228,13 @@ namespace UnityEngine
         {
             get
             {
-                if (m_States == null)
+                if (m_Play == null)
                 {
-                    m_States = new List<AnimationState>();
-                    for (int i = 0; i < m_Clips.Count; i++) m_States.Add(new AnimationState(m_Clips[i], m_Names[i]));
+                    m_Play = new PlayState();
+                    for (int i = 0; i < m_Clips.Count; i++) m_Play.states.Add(new AnimationState(m_Clips[i], m_Names[i]));
                 }
                 Sync();
-                return m_States;
+                return m_Play.states;
             }
         }
 
@@ -237,12 +243,12 @@ namespace UnityEngine
         private void Sync()
         {
             bool active = m_gameObject != null && m_gameObject.IsLive && isActiveAndEnabled;
-            if (active == m_WasActive) return;
-            m_WasActive = active;
+            if (active == m_Play.wasActive) return;
+            m_Play.wasActive = active;
             if (!active)
             {
                 Stop();
-                if (m_Queue != null) m_Queue.Clear();
+                m_Play.queue.Clear();
             }
             else if (m_PlayAutomatically && m_Clip != null)
             {
@@ -319,8 +325,7 @@ namespace UnityEngine
             }
             else
             {
-                if (m_Queue == null) m_Queue = new List<string>();
-                m_Queue.Add(animation);
+                m_Play.queue.Add(animation);
             }
             return state;
         }
@@ -341,8 +346,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            if (m_States == null) return;
-            foreach (AnimationState s in m_States) StopState(s);
+            foreach (AnimationState s in States) StopState(s);
         }
 
         public void Stop(string name)
@@ -436,12 +440,12 @@ namespace UnityEngine
         {
             foreach (AnimationState s in States.ToArray())
             {
-                if (s.enabled && s.m_StartFrame != Time.frameCount && m_WasActive) Advance(s, dt);
+                if (s.enabled && s.m_StartFrame != Time.frameCount && m_Play.wasActive) Advance(s, dt);
             }
-            if (m_Queue != null && m_Queue.Count > 0 && m_WasActive && !isPlaying)
+            if (m_Play.queue.Count > 0 && m_Play.wasActive && !isPlaying)
             {
-                string next = m_Queue[0];
-                m_Queue.RemoveAt(0);
+                string next = m_Play.queue[0];
+                m_Play.queue.RemoveAt(0);
                 Play(next);
             }
         }
