@@ -164,6 +164,35 @@ namespace GameServer
             s.Send(ENetMsgId.query_plot_success_ack, new plot_list { id = s.Account.plots.ToArray() });
         }
 
+        /// <summary>
+        /// A plot has started (PlotTrigger.PlayPlot): one more play of it is kept; no reply.
+        /// </summary>
+        [Handler(ENetMsgId.push_new_plot_req)]
+        private static void PlotPlayed(Session s, byte[] body)
+        {
+            plot_id plot = plot_id.UnPack(new ByteArray(body));
+            plot_info kept = s.Account.plots.FirstOrDefault(p => p.id == plot.id);
+            if (kept == null)
+            {
+                kept = new plot_info { id = plot.id };
+                s.Account.plots.Add(kept);
+            }
+            kept.num++;
+        }
+
+        /// <summary>
+        /// Guide nodes passed (GuideController.SendNodeCompleteRequest sends all it has not had
+        /// confirmed): each new one is kept after the others, and all of them are confirmed.
+        /// </summary>
+        [Handler(ENetMsgId.record_guide_node_req)]
+        private static void GuideNodes(Session s, byte[] body)
+        {
+            entity_array nodes = entity_array.UnPack(new ByteArray(body));
+            basic_info basic = s.Account.user.basic;
+            basic.guide_node = basic.guide_node.Concat(nodes.tid.Select(n => (uint)n).Where(n => !basic.guide_node.Contains(n))).Distinct().ToArray();
+            s.Send(ENetMsgId.record_guide_node_success_ack, nodes);
+        }
+
         [Handler(ENetMsgId.arena_basicinfo_req)]
         private static void Arena(Session s, byte[] body)
         {
