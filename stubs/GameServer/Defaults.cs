@@ -19,7 +19,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Sets the null strings, arrays and nested messages of a message (and of those it holds); returns it.
+        /// Sets the null strings, arrays, lists and nested messages of a message (and of those it
+        /// holds); returns it.
         /// </summary>
         public static T Fill<T>(T message) where T : class
         {
