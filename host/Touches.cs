@@ -77,7 +77,7 @@ public sealed class Touches
                 Type(arg, parts.Length > 2 ? parts[2] : "");
                 break;
             case "tap":
-                Tap(arg, parts.Length > 2 ? parts[2] : "");
+                Tap(arg, parts.Length > 2 ? parts[2] : "", runFrame);
                 break;
             case "print":
                 Console.Write(PrintScreen());
@@ -245,7 +245,8 @@ public sealed class Touches
         field.onEndEdit.Invoke(field.text);
     }
 
-    private static void Tap(string x, string y)
+    // The finger goes down in the next frame and up in the one after it; both frames run here.
+    private static void Tap(string x, string y, Func<bool> runFrame)
     {
         float px, py;
         if (!float.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out px) || !float.TryParse(y, NumberStyles.Float, CultureInfo.InvariantCulture, out py))
@@ -253,7 +254,8 @@ public sealed class Touches
             Console.WriteLine("touch: tap needs two numbers, a screen point ('tap 640 360')");
             return;
         }
-        Console.WriteLine("touch: tap " + px + " " + py + ": this build's Input has no tap hook yet");
+        Input.QueueTap(new Vector2(px, py));
+        Wait("2", runFrame);
     }
 
     private static GameObject Found(string path, string command)
