@@ -1,4 +1,5 @@
-// Stand-in for Unity's UI package (com.unity.ugui): CanvasScaler (keeps its scale settings) and GraphicRaycaster (finds the raycast-target Graphics under a screen point on an overlay canvas).
+// Stand-in for Unity's UI package (com.unity.ugui): CanvasScaler (keeps its scale settings) and GraphicRaycaster (finds the
+// raycast-target Graphics under a screen point: a screen-space canvas spans the screen, a world-space one is taken as screen).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -120,14 +121,24 @@ namespace UnityEngine.UI
             get { return null; }
         }
 
-        // Screen and world coordinates are taken to be the same (an overlay canvas): every active raycast-target
-        // Graphic below this object whose rect holds the point is a hit, later-drawn ones deeper.
+        // Every active raycast-target Graphic below this object whose rect holds the point is a hit, later-drawn ones
+        // deeper. A screen-space root canvas spans the screen (its rect is driven to the screen size), so the screen
+        // point is taken to the same place in the canvas's rect; in a world-space canvas world and screen are the same.
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             List<Graphic> graphics = new List<Graphic>();
             GetComponentsInChildren(graphics);
             Vector3[] corners = new Vector3[4];
             Vector2 point = eventData.position;
+            Canvas canvas = GetComponent<Canvas>();
+            Canvas root = canvas != null ? canvas.rootCanvas : null;
+            RectTransform space = root != null && root.renderMode != RenderMode.WorldSpace ? root.transform as RectTransform : null;
+            Vector2 local = point;
+            if (space != null)
+            {
+                Rect r = space.rect;
+                local = new Vector2(r.xMin + point.x / Screen.width * r.width, r.yMin + point.y / Screen.height * r.height);
+            }
             for (int i = 0; i < graphics.Count; i++)
             {
                 Graphic g = graphics[i];
@@ -136,11 +147,18 @@ namespace UnityEngine.UI
                     continue;
                 }
                 g.rectTransform.GetWorldCorners(corners);
+                if (space != null)
+                {
+                    for (int k = 0; k < 4; k++)
+                    {
+                        corners[k] = space.InverseTransformPoint(corners[k]);
+                    }
+                }
                 float xMin = Mathf.Min(corners[0].x, corners[2].x);
                 float xMax = Mathf.Max(corners[0].x, corners[2].x);
                 float yMin = Mathf.Min(corners[0].y, corners[2].y);
                 float yMax = Mathf.Max(corners[0].y, corners[2].y);
-                if (point.x < xMin || point.x > xMax || point.y < yMin || point.y > yMax)
+                if (local.x < xMin || local.x > xMax || local.y < yMin || local.y > yMax)
                 {
                     continue;
                 }

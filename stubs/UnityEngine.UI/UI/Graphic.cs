@@ -357,9 +357,33 @@ namespace UnityEngine.UI
         {
         }
 
+        // As Unity: a graphic takes a raycast unless an enabled CanvasGroup above it (up to one that ignores its
+        // parent groups, and up to a canvas that overrides sorting) does not block raycasts.
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
         {
-            return isActiveAndEnabled;
+            if (!isActiveAndEnabled)
+            {
+                return false;
+            }
+            bool ignoreParentGroups = false;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled && !ignoreParentGroups)
+                {
+                    if (!group.IsRaycastLocationValid(sp, eventCamera))
+                    {
+                        return false;
+                    }
+                    ignoreParentGroups = group.ignoreParentGroups;
+                }
+                Canvas canvas = t.GetComponent<Canvas>();
+                if (canvas != null && canvas.overrideSorting)
+                {
+                    break;
+                }
+            }
+            return true;
         }
 
         public Vector2 PixelAdjustPoint(Vector2 point)
