@@ -1,4 +1,5 @@
 // Stand-in for Unity's UI package (com.unity.ugui): Graphic, the base of drawn UI elements; dirty marking is bookkeeping and Rebuild builds the mesh into a VertexHelper.
+// Raycast honours the CanvasGroups above it, as Unity's does.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

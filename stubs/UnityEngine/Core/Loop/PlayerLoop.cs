@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine (Unity engine): the player loop, driven frame by frame by the host and the tests.
+// Stand-in for UnityEngine (Unity engine): the player loop, driven frame by frame by the host and the tests; the host
+// builds the first scene with LoadFirstScene before the first frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
