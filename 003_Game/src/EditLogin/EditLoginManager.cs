@@ -5,7 +5,7 @@ namespace EditLogin
     using System;
 
     /// <summary>
-    /// Development login that takes a typed name from the edit UI and builds the password from it.
+    /// Development login that takes a typed name and password from the edit UI.
     /// </summary>
     public class EditLoginManager : ILoginManager
     {
@@ -35,9 +35,8 @@ namespace EditLogin
         public void LoginEnd(string name, string pd)
         {
             this.user_name = name;
-            // The entered pd is ignored; the password is always the name plus a fixed suffix, so
-            // the same name always yields the same password.
-            this.password = name + "YOUR_PASSWORD_SUFFIX";
+            // The password sent is the entered one plus a fixed suffix.
+            this.password = pd + "YOUR_PASSWORD_SUFFIX";
             // Init must have run first, since login_manager is null until then.
             this.login_manager.SetThirdLoginData(this.user_name, this.password, LoginAccountType.Normal);
         }

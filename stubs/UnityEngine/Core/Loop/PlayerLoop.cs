@@ -132,7 +132,7 @@ namespace UnityEngine
             QuitRequested = true;
         }
 
-        // Destroys every object and clears time, coroutines, timers and loaded assets (for tests).
+        // Destroys every object and clears time (back to the default frame step), coroutines, timers and loaded assets (for tests).
         public static void Reset()
         {
             foreach (GameObject go in SceneObjects.All())
@@ -156,6 +156,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.ResetScenes();
             PlayerPrefs.Unload();
             Time.Reset();
+            s_frameStep = 1f / 30f;
             Input.Reset();
             QuitRequested = false;
         }

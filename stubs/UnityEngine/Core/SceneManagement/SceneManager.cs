@@ -331,7 +331,15 @@ namespace UnityEngine.SceneManagement
             UnityAction<Scene, LoadSceneMode> loaded = sceneLoaded;
             if (loaded != null)
             {
-                loaded(new Scene(d.handle), mode);
+                // As in Unity, a handler's exception is logged and the player goes on.
+                try
+                {
+                    loaded(new Scene(d.handle), mode);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
         }
 
