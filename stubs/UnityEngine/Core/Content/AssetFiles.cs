@@ -154,6 +154,11 @@ namespace UnityEngine
                 if (gameObjects == null || !gameObjects.TryGetValue(key, out go) || !Object.IsAlive(go))
                 {
                     string view = FindFile(root, path, IsView);
+                    Object value = view != null && wantsObject ? ViewFile.LoadValue(view, leaf, root, gameObjects) : null;
+                    if (value != null)
+                    {
+                        return value;
+                    }
                     if (view == null && wantsObject)
                     {
                         string text = FindFile(root, path, IsText);

@@ -14,6 +14,8 @@
 //             | {"type":"Full.Name","fields":{...}} a new ScriptableObject or plain value ({"fields":{...}} or a bare
 //               object: of the field's own type) | [value,...] a list or array
 // A scene file is {"children":[node,...]}: each child is a root object and ref paths start with a root's name.
+// A file whose root is a value ({"type":"Full.Name","fields":{...}}, no node) is one asset of that type, as an untyped
+// load of a ScriptableObject asset (a Spine SkeletonDataAsset) gives it.
 // A key names a field as the code or the inspector does: the field, else a settable property, else its m_/_ backing
 // field (ScrollRect "content" sets m_Content). Values are set top-down (a node's fields, then its transform values,
 // then its children), all before any Awake; Instantiate copies them like any field.
@@ -103,6 +105,22 @@ namespace UnityEngine
             {
                 s_building.Remove(file);
             }
+        }
+
+        // A file whose root is a value ({"type":"Full.Name","fields":{...}}) rather than a node holds one asset of that
+        // type (a ScriptableObject such as a Spine SkeletonDataAsset); null when the root is a node.
+        internal static Object LoadValue(string file, string defaultName, string root, Dictionary<string, GameObject> prefabs)
+        {
+            JObject json = Read(file);
+            if (json["type"] == null)
+            {
+                return null;
+            }
+            if (json["name"] == null)
+            {
+                json["name"] = defaultName;
+            }
+            return new ViewFile(file, root, prefabs).NewValue(json, typeof(Object)) as Object;
         }
 
         // Builds a scene file's children as root objects of the scene, then wakes them (Awake, OnEnable) in order.
