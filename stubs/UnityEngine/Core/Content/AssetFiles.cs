@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine (Unity engine): loads assets from folders on disk, with blank placeholders for missing art (internal).
 // <name>.view.json = a prefab (ViewFile); text files = TextAssets; image files = Texture2D, or a Sprite of the whole image;
-// <name>.rendertexture = a RenderTexture ({"width","height","depth"}, each optional). An untyped load takes the type the
-// file's extension names.
+// <name>.rendertexture = a RenderTexture ({"width","height","depth"}, each optional); font files = Fonts. An untyped load
+// takes the type the file's extension names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -240,6 +240,10 @@ namespace UnityEngine
             if (ext == ".rendertexture")
             {
                 return typeof(RenderTexture);
+            }
+            if (ext == ".ttf" || ext == ".otf")
+            {
+                return typeof(Font);
             }
             return IsImage(file) ? typeof(Texture2D) : IsText(file) ? typeof(TextAsset) : null;
         }
