@@ -1339,8 +1339,9 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
             maxIndex = maxView - 1;
 
         // Input is frozen for the staggered entrance, 0.02 s per cell, which is about 0.24 s for
-        // 12 cells. It is released on the last cell.
-        SetFreezed(true);
+        // 12 cells. It is released on the last cell, so an empty list, which has none, is not
+        // frozen.
+        SetFreezed(maxIndex >= 0);
 
         // A single-cell screen keeps isClick set, but the last cell still unfreezes at the end.
         if (maxIndex > 0)
@@ -1387,7 +1388,7 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
         else
             maxIndex = maxView - 1;
 
-        SetFreezed(true);
+        SetFreezed(maxIndex >= 0);
 
         if (maxIndex > 0)
             isClick = false;

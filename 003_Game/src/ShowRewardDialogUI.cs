@@ -83,7 +83,7 @@ public class ShowRewardDialogUI : UIBase<ShowRewardDialogUI>
 
 			for (int j = 0; j < childCount; j++)
 			{
-				UnityEngine.Object.DestroyImmediate(singleItemList[i].transform.GetChild(j).gameObject);
+				UnityEngine.Object.DestroyImmediate(singleItemList[i].transform.GetChild(0).gameObject);
 			}
 		}
 		for (int i = 0; i < doubleItemList.Count; i++)
@@ -92,7 +92,7 @@ public class ShowRewardDialogUI : UIBase<ShowRewardDialogUI>
 
 			for (int j = 0; j < childCount; j++)
 			{
-				UnityEngine.Object.DestroyImmediate(doubleItemList[i].transform.GetChild(j).gameObject);
+				UnityEngine.Object.DestroyImmediate(doubleItemList[i].transform.GetChild(0).gameObject);
 			}
 		}
 		Bright_light.gameObject.SetActive(false);

@@ -1,9 +1,10 @@
 /// <summary>
 /// TranslationConfig ids of the filter, sort and quality texts CampMediator hands to the screens.
 /// Where another caller reads the same word by a literal id, that id is used: the ship-type
-/// names of CommonFunction.GetShipTypeText (73107 for "all", as ShipType.Default filters nothing)
-/// and the weapon-type names of CampMediator.GetWeaponTypeText (50903-50906). No caller names the
-/// row of the others; they are 0, which is no translation row.
+/// names of CommonFunction.GetShipTypeText (73107 for "all", as ShipType.Default filters nothing),
+/// the weapon-type names of CampMediator.GetWeaponTypeText (50903-50906) and the star order that
+/// ResWareHouseUI.InitUI shows as its starting sort (50026). No caller names the row of the others;
+/// they are 0, which is no translation row.
 /// </summary>
 public enum TextForMatType
 {
@@ -24,7 +25,7 @@ public enum TextForMatType
     TextFormatType_Entertainment_Armor_Fitting = 0,
     TextFormatType_Entertainment_Fitting = 0,
 
-    TextFormatType_Card_Dispatch_Star = 0,
+    TextFormatType_Card_Dispatch_Star = 50026,
     TextFormatType_Card_Dispatch_Level = 0,
     TextFormatType_Card_Dispatch_GetOrder = 0,
 

@@ -73,7 +73,6 @@ public class UIWarpContent : MonoBehaviour
     public RectTransform content;
 
     private readonly List<UIWarpContentItem> items = new List<UIWarpContentItem>();
-    private readonly Dictionary<UIWarpContentItem, string> assetNames = new Dictionary<UIWarpContentItem, string>();
     private int dataCount;
     private int firstLine = -1;
     private Vector2 itemPivot = new Vector2(0.5f, 0.5f);
@@ -160,7 +159,9 @@ public class UIWarpContent : MonoBehaviour
     }
 
     /// <summary>
-    /// Releases every cell to the asset pool; the next Init loads them again.
+    /// Resets the cells for a new Init and hides them until it binds them again. The cells stay this
+    /// list's own, so a slot keeps its object (the screens keep each cell's parts by realIndex), also
+    /// when another list loads cells of the same prefab from the pool.
     /// </summary>
     public void Recycle()
     {
@@ -175,17 +176,8 @@ public class UIWarpContent : MonoBehaviour
             {
                 onRecycleItem(item.gameObject);
             }
-            GameObject go = item.gameObject;
-            string assetName;
-            if (assetNames.TryGetValue(item, out assetName))
-            {
-                // The pool finds the asset by the object's name, which Index changed.
-                go.name = assetName;
-            }
-            Summoner.AssetManager.DeleteAsset(go);
+            item.gameObject.SetActive(false);
         }
-        items.Clear();
-        assetNames.Clear();
         dataCount = 0;
         firstLine = -1;
     }
@@ -325,7 +317,6 @@ public class UIWarpContent : MonoBehaviour
         {
             return null;
         }
-        string assetName = go.name;
         go.transform.SetParent(content, false);
         go.transform.localScale = Vector3.one;
 
@@ -350,7 +341,6 @@ public class UIWarpContent : MonoBehaviour
         }
         item.WarpContent = this;
         item.realIndex = slot;
-        assetNames[item] = assetName;
         return item;
     }
 
