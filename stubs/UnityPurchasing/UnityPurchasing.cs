@@ -24,8 +24,9 @@ namespace UnityEngine.Purchasing
 
     /// <summary>
     /// The store the stand-in answers with. No payment can be made here: every InitiatePurchase is
-    /// answered with OnPurchaseFailed(product, PurchasingUnavailable). A purchase reaches the game's
-    /// ProcessPurchase only through CompletePendingPurchaseAsPaidForTest, a hook for tests alone.
+    /// answered with OnPurchaseFailed(product, PurchasingUnavailable) on the next frame. A purchase
+    /// reaches the game's ProcessPurchase only through CompletePendingPurchaseAsPaidForTest, a hook for
+    /// tests alone.
     /// </summary>
     public class StandInStore : IStoreController, IExtensionProvider, IGooglePlayStoreExtensions
     {
@@ -52,7 +53,8 @@ namespace UnityEngine.Purchasing
         }
 
         /// <summary>
-        /// An unknown id starts nothing; a known product is answered as not paid.
+        /// An unknown id starts nothing; a known product is answered as not paid, at the start of the
+        /// next frame, as a store's answer comes after the call that asked.
         /// </summary>
         public void InitiatePurchase(string productId)
         {
@@ -61,12 +63,13 @@ namespace UnityEngine.Purchasing
             {
                 return;
             }
-            if (!product.availableToPurchase)
+            PurchaseFailureReason reason = product.availableToPurchase ? PurchaseFailureReason.PurchasingUnavailable : PurchaseFailureReason.ProductUnavailable;
+            Debug.Log("Unity IAP stand-in: no payment is taken here; the purchase of " + productId + " fails (" + reason + ")");
+            Jobs.Add(() =>
             {
-                m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                return;
-            }
-            m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
+                m_Listener.OnPurchaseFailed(product, reason);
+                return true;
+            });
         }
 
         /// <summary>

@@ -89,6 +89,9 @@ public class SdkTests : IDisposable
 
         GamePurchaseManager.Instance.PurchaseProduct(7, "gp.gems.1", (ok, code, d) => { calls++; success = ok; error = code; data = d; });
 
+        // The store answers on the next frame, as a store's answer comes after the call.
+        Assert.Equal(0, calls);
+        PlayerLoop.RunFrame();
         Assert.True(PurchaseManager.Intance.IsInitProductBuyId("gp.gems.1"));
         Assert.Equal(1, calls);
         Assert.False(success);
@@ -99,6 +102,7 @@ public class SdkTests : IDisposable
 
         // An id the store was not set up with starts nothing and calls nothing back.
         GamePurchaseManager.Instance.PurchaseProduct(8, "gp.not.in.shop", (ok, code, d) => calls++);
+        PlayerLoop.RunFrame();
         Assert.Equal(1, calls);
     }
 
@@ -108,6 +112,7 @@ public class SdkTests : IDisposable
         StartGooglePlayShop();
         bool answered = false;
         GamePurchaseManager.Instance.PurchaseProduct(7, "gp.gems.1", (ok, code, d) => answered = true);
+        PlayerLoop.RunFrame();
         Assert.True(answered);
         answered = false;
 
