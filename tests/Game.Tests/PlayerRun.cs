@@ -1,9 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
 
 // Runs the host the way a player starts the app, for tests: a fresh folder with the app installed
 // from player/, the installed ServerManager.xml pointed at a free port of this machine, then the host
@@ -58,6 +61,47 @@ public static class PlayerRun
             }
             return output.Result + errors.Result;
         }
+    }
+
+    // The touches of the account login (EditLoginUI) and the server's confirm (ServiceUI).
+    public static string[] Login(string name)
+    {
+        return new[]
+        {
+            "until EditLoginUI/LoginPanel/BtnLogin 60",
+            "type EditLoginUI/LoginPanel/UserName/Input " + name,
+            "type EditLoginUI/LoginPanel/Key/Input secret",
+            "click EditLoginUI/LoginPanel/BtnLogin",
+            "wait 1s",
+            "click ServiceUI/Handle/ConfirmBtn",
+        };
+    }
+
+    // Logs in as a new player in dir, creates the role, and keeps the account as past the tutorial
+    // with today signed in; the kept account file.
+    public static string NewPlayerPastTheTutorial(string dir, string name, string nickname)
+    {
+        Run(dir, 3000, Login(name).Concat(new[]
+        {
+            "until CreatRoleUI/Panel/SetName/ConfirmBtn 20",
+            "type CreatRoleUI/Panel/SetName/Input " + nickname,
+            "click CreatRoleUI/Panel/SetName/ConfirmBtn",
+            "wait 2s",
+        }).ToArray());
+        string file = Path.Combine(dir, "PlayerData", "Server", name + ".json");
+        JObject account = JObject.Parse(File.ReadAllText(file));
+        Assert.True((bool)account["roleCreated"]);
+        account["user"]["basic"]["guide_node"] = new JArray(1, 2, 3, 4);
+        account["user"]["check_info"]["checkInDays"] = new JArray(Enumerable.Range(101, 7));
+        File.WriteAllText(file, account.ToString());
+        return file;
+    }
+
+    // Logs the kept account into the hub, then runs the touches; the output.
+    public static string InTheHub(string dir, string name, params string[] touches)
+    {
+        string[] hub = { "until CampUI/Btn_down/Btn_port 30", "wait 1s" };
+        return Run(dir, 6000, Login(name).Concat(hub).Concat(touches).ToArray());
     }
 
     private static int FreePort()
