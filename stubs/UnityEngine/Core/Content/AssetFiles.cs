@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine (Unity engine): loads assets from folders on disk, with blank placeholders for missing art (internal).
 // <name>.view.json = a prefab (ViewFile); text files = TextAssets; image files = Texture2D, or a Sprite of the whole image;
 // <name>.rendertexture = a RenderTexture ({"width","height","depth"}, each optional); font files = Font; sound files = a
-// silent AudioClip. An untyped load takes the type the file's extension names.
+// silent AudioClip; <name>.mat = a Material. An untyped load takes the type the file's extension names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -248,6 +248,10 @@ namespace UnityEngine
             if (ext == ".ogg" || ext == ".wav" || ext == ".mp3")
             {
                 return typeof(AudioClip);
+            }
+            if (ext == ".mat")
+            {
+                return typeof(Material);
             }
             return IsImage(file) ? typeof(Texture2D) : IsText(file) ? typeof(TextAsset) : null;
         }
