@@ -23,8 +23,17 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A new weapon of the account (WeaponConfig id).
+        /// </summary>
+        internal static newWeapon_info NewWeapon(Account a, int tid)
+        {
+            return new newWeapon_info { weaponid = a.NewId(), weapontid = (uint)tid };
+        }
+
+        /// <summary>
         /// A new ship of the account: full hit points, full supplies (WarshipConfig.supplyCapacity at
-        /// this level, as WarShipProfile.Ammo/Oil compute it), full energy, unlocked.
+        /// this level, as WarShipProfile.Ammo/Oil compute it), full energy, unlocked, each weapon slot
+        /// with its default weapon (WarshipConfig.weaponConfig; the array index is the slot).
         /// </summary>
         internal static warship_info NewShip(Account a, int tid, int level)
         {
@@ -39,6 +48,7 @@ namespace GameServer
             info.goods = (uint)(supply * ship.SupplyCapacityNum.goods);
             info.fuel = (uint)(supply * ship.SupplyCapacityNum.oil);
             info.shipEnergy = (uint)ship.MaxEnergy;
+            info.warshipWeapons = (ship.BindDataArray ?? new WeaponBindData[0]).Select(slot => NewWeapon(a, slot.weaponId)).ToArray();
             return info;
         }
 
@@ -51,12 +61,22 @@ namespace GameServer
         private static void SeedShips(Account a)
         {
             int[][] ships = { new[] { 1001, 12 }, new[] { 1002, 8 }, new[] { 1003, 10 }, new[] { 1004, 15 }, new[] { 1005, 20 }, new[] { 1001, 1 }, new[] { 1003, 1 } };
-            a.user.warships = ships.Where(s => Tables.Get<WarshipConfig>(s[0]) != null).Select(s => NewShip(a, s[0], s[1])).ToArray();
+            a.user.warships = a.user.warships.Concat(ships.Where(s => Tables.Get<WarshipConfig>(s[0]) != null).Select(s => NewShip(a, s[0], s[1]))).ToArray();
             warship_info ajax = a.user.warships.FirstOrDefault(w => w.warshipTid == 1003);
             if (ajax != null)
             {
                 ajax.warshipDurability = ajax.warshipDurability * 2 / 5;
             }
+        }
+
+        /// <summary>
+        /// Spare weapons in the warehouse, to refit ships with (ReformUI): a 610mm quadruple torpedo
+        /// mount (2006) and a 40mm Bofors (2007).
+        /// </summary>
+        [NewAccount]
+        private static void SeedWeapons(Account a)
+        {
+            a.user.weapon_info = a.user.weapon_info.Concat(new[] { 2006, 2007 }.Where(w => Tables.Get<WeaponConfig>(w) != null).Select(w => NewWeapon(a, w))).ToArray();
         }
 
         /// <summary>
