@@ -38,7 +38,8 @@ namespace GameServer
         /// </summary>
         public bool roleCreated;
         /// <summary>
-        /// The last id handed out by NewId.
+        /// The last id handed out by NewId; a new account's ids start at its player id × 1000000, clear
+        /// of the small numbers the battle gives the units it makes (BattleController.GetUnitIndex).
         /// </summary>
         public ulong lastId;
         /// <summary>
@@ -153,7 +154,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A new player: the next player id, created now, guide node 1 (the story, then the tutorial), the
+        /// A new player: the next player id (and the ids of its entities from there), created now, guide node 1 (the story, then the tutorial), the
         /// lowest level PlayerRiseConfig has; then each [NewAccount] method seeds its feature's state.
         /// </summary>
         internal static Account Create(string name, string token)
@@ -161,6 +162,7 @@ namespace GameServer
             Account account = new Account { name = name, token = token };
             basic_info basic = account.user.basic;
             basic.id = byName.Values.Select(a => a.user.basic.id).DefaultIfEmpty(0UL).Max() + 1;
+            account.lastId = basic.id * 1000000;
             basic.createTime = basic.creatPlayerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             basic.guide_node = new uint[] { 1 };
             basic.playerRiseLevel = (int)Tables.List<Game.Config.PlayerRiseConfig>().Select(r => r.level).DefaultIfEmpty(1U).Min();

@@ -14,7 +14,6 @@ namespace GameServer
         // The client's own texts: no diamonds to buy a fleet with, a fleet away on a commission.
         public const int NoDiamonds = 1701007;
         public const int FleetAway = 67992;
-        public const int NoSuchShip = 99191;
         public const int ShipInAnotherFleet = 99192;
         public const int AllFleetsOpen = 99193;
     }
