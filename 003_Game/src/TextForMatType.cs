@@ -2,8 +2,9 @@
 /// TranslationConfig ids of the filter, sort and quality texts CampMediator hands to the screens.
 /// Where another caller reads the same word by a literal id, that id is used: the ship-type
 /// names of CommonFunction.GetShipTypeText (73107 for "all", as ShipType.Default filters nothing)
-/// and the weapon-type names of CampMediator.GetWeaponTypeText (50903-50906). No caller names the
-/// row of the others; they are 0, which is no translation row.
+/// and the weapon-type names of CampMediator.GetWeaponTypeText (50903-50906). The quality formats
+/// (GetQualityColor, a name in its quality's colour) are rows of their own. No caller names the row
+/// of the others; they are 0, which is no translation row.
 /// </summary>
 public enum TextForMatType
 {
@@ -28,12 +29,12 @@ public enum TextForMatType
     TextFormatType_Card_Dispatch_Level = 0,
     TextFormatType_Card_Dispatch_GetOrder = 0,
 
-    TextFormatType_Quality_White = 0,
-    TextFormatType_Quality_Green = 0,
-    TextFormatType_Quality_Blue = 0,
-    TextFormatType_Quality_Purple = 0,
-    TextFormatType_Quality_Yellow = 0,
-    TextFormatType_Quality_Orange = 0,
+    TextFormatType_Quality_White = 2202101,
+    TextFormatType_Quality_Green = 2202102,
+    TextFormatType_Quality_Blue = 2202103,
+    TextFormatType_Quality_Purple = 2202104,
+    TextFormatType_Quality_Yellow = 2202105,
+    TextFormatType_Quality_Orange = 2202106,
 
     TextFormatType_Weapon_TypeAll = 0,
     TextFormatType_WeaponType_Gun = 50903,

@@ -142,6 +142,7 @@ namespace GameServer
                 return;
             }
             DateTimeOffset now = DateTimeOffset.Now;
+            Research.RefreshMakeTimes(s.Account);
             s.Send(ENetMsgId.server_time_notify, new server_time { time = now.ToUnixTimeSeconds(), timezoneoffset = (short)now.Offset.TotalHours });
             s.Send(ENetMsgId.user_data_succeed_ack, s.Account.user);
         }
