@@ -172,6 +172,9 @@ public sealed class Touches
         data.position = ScreenPoint(go);
         data.pressPosition = data.position;
         data.pointerEnter = go;
+        // The object under the pointer, as the input module's raycast reports it.
+        data.pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = data.position };
+        data.pointerPressRaycast = data.pointerCurrentRaycast;
         data.eligibleForClick = true;
         data.clickCount = 1;
         data.clickTime = Time.unscaledTime;
