@@ -58,6 +58,10 @@ namespace GameServer
             NotifyDone(a);
         }
 
+        /// <summary>
+        /// A zone's tasks; a task whose fleet is back shows no fleet (the client takes a fleet away
+        /// with no task as back, CommissionController.CheckCommissionFinish) until its reward is taken.
+        /// </summary>
         [Handler(ENetMsgId.expedition_warzone_task_req)]
         private static void ZoneTasks(Session s, byte[] body)
         {
@@ -68,7 +72,12 @@ namespace GameServer
                 s.Fail(ENetMsgId.expedition_warzone_task_failed_ack, Codes.NoSuchCommission);
                 return;
             }
-            s.Send(ENetMsgId.expedition_warzone_task_success_ack, new warzone_info { warzone_id = req.id, task_info = tasks.ToArray() });
+            long now = DateTimeOffset.Now.ToUnixTimeSeconds();
+            s.Send(ENetMsgId.expedition_warzone_task_success_ack, new warzone_info
+            {
+                warzone_id = req.id,
+                task_info = tasks.Select(t => t.team == 0 || t.time > now ? t : new warzone_task { pos = t.pos, task = t.task }).ToArray(),
+            });
         }
 
         /// <summary>
@@ -96,7 +105,7 @@ namespace GameServer
             }
             task.team = req.team;
             task.time = DateTimeOffset.Now.ToUnixTimeSeconds() + config.time;
-            team.isExpedition = true;
+            SetAway(a, team, true);
             Schedule(a, config.time);
             s.Send(ENetMsgId.expedition_execute_warzone_task_success_ack, new execute_warzone_task_success
             {
@@ -197,10 +206,22 @@ namespace GameServer
         {
             foreach (team_info team in a.user.teams.Where(t => t.teamNo == task.team))
             {
-                team.isExpedition = false;
+                SetAway(a, team, false);
             }
             task.team = 0;
             task.time = 0;
+        }
+
+        /// <summary>
+        /// A fleet and its ships leave for a task or come back (the client reads both flags at login).
+        /// </summary>
+        private static void SetAway(Account a, team_info team, bool away)
+        {
+            team.isExpedition = away;
+            foreach (warship_info ship in a.user.warships.Where(w => team.warshipConfig.Any(c => c.warshipId == w.warshipId)))
+            {
+                ship.isExpedition = away;
+            }
         }
 
         /// <summary>
