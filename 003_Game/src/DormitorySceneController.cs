@@ -1,12 +1,17 @@
+using System;
+using System.Collections.Generic;
 using Game.Event;
 using Game.UI;
+using NetProto.Proto;
 using UnityEngine;
 
 /// <summary>
 /// 场景交互: switches between the camp screen and the dormitory scene (ShowCampScene /
-/// HideCampScene, which CampUI's eye button, CampController and DormitoryMYUI send) and keeps the
-/// camera mode the dormitory screens choose (ChangeDormitoryCameraMode). The listeners live from
-/// Enter to Exit.
+/// HideCampScene, which CampUI's eye button, CampController and DormitoryMYUI send), keeps the
+/// camera mode the dormitory screens choose (ChangeDormitoryCameraMode), builds the room shown and
+/// the models of its ships (ChangeDormitoryLive2DList), and hands a tap on one of the player's own
+/// ships and the answers about a ship on to the ship's panel (DormitoryShipInter). The listeners
+/// live from Enter to Exit.
 /// </summary>
 public class DormitorySceneController : Controller
 {
@@ -14,6 +19,11 @@ public class DormitorySceneController : Controller
     /// PlayerPrefs key of the camera mode; only changes sent with save set are kept.
     /// </summary>
     private const string CameraModeKey = "DormitoryCameraMode";
+
+    /// <summary>
+    /// The room under DormitoryRoot and the ships at its spots.
+    /// </summary>
+    private readonly Live2DRoot room = new Live2DRoot();
 
     public override void Enter(IMediator mediator)
     {
@@ -25,6 +35,9 @@ public class DormitorySceneController : Controller
         EventCenter.Instance.RegisterListener(EnumEventType.ShowCampScene, OnShowCampScene);
         EventCenter.Instance.RegisterListener(EnumEventType.HideCampScene, OnHideCampScene);
         EventCenter.Instance.RegisterListener(EnumEventType.ChangeDormitoryCameraMode, OnChangeCameraMode);
+        EventCenter.Instance.RegisterListener(EnumEventType.ChangeDormitoryLive2DList, OnChangeRoom);
+        EventCenter.Instance.RegisterListener(EnumEventType.DormitoryShipInter, OnShipInter);
+        InputManager.Instance.simpleTapEvent += OnTap;
     }
 
     public override void Exit()
@@ -32,6 +45,10 @@ public class DormitorySceneController : Controller
         EventCenter.Instance.UnRegisterListener(EnumEventType.ShowCampScene, OnShowCampScene);
         EventCenter.Instance.UnRegisterListener(EnumEventType.HideCampScene, OnHideCampScene);
         EventCenter.Instance.UnRegisterListener(EnumEventType.ChangeDormitoryCameraMode, OnChangeCameraMode);
+        EventCenter.Instance.UnRegisterListener(EnumEventType.ChangeDormitoryLive2DList, OnChangeRoom);
+        EventCenter.Instance.UnRegisterListener(EnumEventType.DormitoryShipInter, OnShipInter);
+        InputManager.Instance.simpleTapEvent -= OnTap;
+        room.Destroy();
         base.Exit();
     }
 
@@ -50,7 +67,8 @@ public class DormitorySceneController : Controller
 
     /// <summary>
     /// From the camp screen into the dormitory: the scene takes the taps and the dormitory screen
-    /// replaces the camp screen.
+    /// replaces the camp screen, showing the player's default room with the player's own rooms and
+    /// fleets known, as DormitoryFriendUI's way back to the player's rooms sets them.
     /// </summary>
     private void OnShowCampScene(GameEvent e)
     {
@@ -59,6 +77,8 @@ public class DormitorySceneController : Controller
             return;
         }
         DormitoryController.DormInter = EDormInter.Scene;
+        // Hiding the camp screen turns the room off (CampUI.OnDisVisible), so it goes first.
+        UIBase<CampUI>.Instance.SetVisible(false);
         if (DormitoryController.DormitoryRoot != null)
         {
             DormitoryController.DormitoryRoot.SetActive(true);
@@ -67,8 +87,12 @@ public class DormitorySceneController : Controller
         {
             DormitoryController.CameraScene.enabled = true;
         }
-        UIBase<CampUI>.Instance.SetVisible(false);
+        DormitoryController.CurrentUserId = UserManager.Instance.UserId;
+        DormitoryController.CurrentDormId = Math.Max(1, UserManager.Instance.SelfDefaultDormId);
+        UserManager.Instance.SetDormShipDictionary(UserManager.Instance.UserId, 0, null);
+        UserManager.Instance.SetDormUnLockCount(UserManager.Instance.UserId, 0);
         UIBase<DormitoryMYUI>.Instance.Show();
+        BuildRoom();
     }
 
     /// <summary>
@@ -86,7 +110,98 @@ public class DormitorySceneController : Controller
             DormitoryController.CameraScene.enabled = false;
         }
         UIBase<DormitoryMYUI>.Instance.SetVisible(false);
+        UIBase<DormitoryInterUI>.Instance.SetVisible(false);
+        UIBase<DormitoryHUDUI>.Instance.SetVisible(false);
         UIBase<CampUI>.Instance.SetVisible(true);
+    }
+
+    private void OnChangeRoom(GameEvent e)
+    {
+        BuildRoom();
+    }
+
+    /// <summary>
+    /// The room CurrentDormId of the user CurrentUserId (Dormitory_<id>) with a model at each
+    /// ship's spot; over the player's own ships the favour markers.
+    /// </summary>
+    private void BuildRoom()
+    {
+        if (DormitoryController.DormitoryRoot == null)
+        {
+            return;
+        }
+        room.Create(DormitoryController.CurrentDormId, DormitoryController.DormitoryRoot, null);
+        DormitoryController.Cameras = new Camera[] { DormitoryController.CameraScene };
+        List<Live2DModel> models = new List<Live2DModel>();
+        Dictionary<int, freindshipinfo[]> rooms = UserManager.Instance.GetDormShipDictionary(DormitoryController.CurrentUserId);
+        freindshipinfo[] ships;
+        if (rooms != null && rooms.TryGetValue(DormitoryController.CurrentDormId, out ships) && ships != null)
+        {
+            for (int i = 0; i < ships.Length; i++)
+            {
+                Live2DPit pit = room.Live2DPitList[ships[i].posId - 1];
+                pit.CreateModel(ships[i].shipId, ships[i].shipTid);
+                models.Add(pit.Model);
+            }
+        }
+        if (DormitoryController.CurrentUserId == UserManager.Instance.UserId)
+        {
+            UIBase<DormitoryHUDUI>.Instance.CreateFavorHUD(models);
+        }
+        else
+        {
+            UIBase<DormitoryHUDUI>.Instance.DestroyFavorHUD();
+        }
+    }
+
+    /// <summary>
+    /// A tap in the room: on one of the player's own ships it picks that ship; anywhere else it
+    /// puts the picked ship down.
+    /// </summary>
+    private void OnTap(Gesture gesture)
+    {
+        if (DormitoryController.DormInter == EDormInter.None || InputManager.Instance.IsTouchOnUI || DormitoryController.CameraScene == null)
+        {
+            return;
+        }
+        RaycastHit hit;
+        Live2DPit pit = null;
+        if (Physics.Raycast(DormitoryController.CameraScene.ScreenPointToRay(gesture.position), out hit))
+        {
+            pit = Array.Find(room.Live2DPitList, p => p.Model != null && hit.transform.IsChildOf(p.Model.root.transform));
+        }
+        WarShipProfile ship = pit == null ? null : UserManager.Instance.GetShipData(pit.Model.warShipId);
+        if (ship == null)
+        {
+            DormitoryController.DormInter = EDormInter.Scene;
+            UIBase<DormitoryInterUI>.Instance.SetVisible(false);
+            return;
+        }
+        DormitoryController.CurrentPosId = pit.PointId;
+        EventCenter.Instance.SendEvent(EnumEventType.DormitoryShipInter, new GameEvent { Param = new ShipInterParam { shipInter = EShipInter.ClickMY, ship = ship } });
+    }
+
+    /// <summary>
+    /// A ship picked opens its panel; a gift given or favour taken redraws the panel.
+    /// </summary>
+    private void OnShipInter(GameEvent e)
+    {
+        ShipInterParam param = e.Param as ShipInterParam;
+        if (param == null)
+        {
+            return;
+        }
+        if (param.shipInter == EShipInter.ClickMY)
+        {
+            DormitoryController.DormInter = EDormInter.Ship;
+            DormitoryController.CurrentShipId = param.ship.InstanceId;
+            UIBase<DormitoryInterUI>.Instance.Show();
+        }
+        else if (UIBase<DormitoryInterUI>.Instance.IsVisible)
+        {
+            UIBase<DormitoryInterUI>.Instance.RefeshShipInfo(true);
+            UIBase<DormitoryInterUI>.Instance.RefeshCurrentGiftItem();
+        }
     }
 
     /// <summary>
@@ -106,3 +221,4 @@ public class DormitorySceneController : Controller
         }
     }
 }
+

@@ -143,6 +143,7 @@ namespace GameServer
             }
             DateTimeOffset now = DateTimeOffset.Now;
             Research.RefreshMakeTimes(s.Account);
+            Dormitory.RefreshFavour(s.Account);
             s.Send(ENetMsgId.server_time_notify, new server_time { time = now.ToUnixTimeSeconds(), timezoneoffset = (short)now.Offset.TotalHours });
             s.Send(ENetMsgId.user_data_succeed_ack, s.Account.user);
         }
