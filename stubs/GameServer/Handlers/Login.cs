@@ -143,6 +143,8 @@ namespace GameServer
             }
             DateTimeOffset now = DateTimeOffset.Now;
             Dock.Settle(s.Account);
+            Research.RefreshMakeTimes(s.Account);
+            Dormitory.RefreshFavour(s.Account);
             s.Send(ENetMsgId.server_time_notify, new server_time { time = now.ToUnixTimeSeconds(), timezoneoffset = (short)now.Offset.TotalHours });
             s.Send(ENetMsgId.user_data_succeed_ack, s.Account.user);
         }
