@@ -146,12 +146,6 @@ namespace GameServer
             s.Send(ENetMsgId.user_data_succeed_ack, s.Account.user);
         }
 
-        [Handler(ENetMsgId.get_construction_info_req)]
-        private static void Buildings(Session s, byte[] body)
-        {
-            s.Send(ENetMsgId.get_construction_info_success_ack, new all_construction_info { allconstrutionInof = s.Account.buildings.ToArray() });
-        }
-
         [Handler(ENetMsgId.battle_mission_task_req)]
         private static void MissionTasks(Session s, byte[] body)
         {
