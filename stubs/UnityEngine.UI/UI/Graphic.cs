@@ -1,4 +1,5 @@
 // Stand-in for Unity's UI package (com.unity.ugui): Graphic, the base of drawn UI elements; dirty marking is bookkeeping and Rebuild builds the mesh into a VertexHelper.
+// Raycast honours the CanvasGroups above it, as Unity's does.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -357,9 +358,33 @@ namespace UnityEngine.UI
         {
         }
 
+        // As Unity: a graphic takes a raycast unless an enabled CanvasGroup above it (up to one that ignores its
+        // parent groups, and up to a canvas that overrides sorting) does not block raycasts.
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
         {
-            return isActiveAndEnabled;
+            if (!isActiveAndEnabled)
+            {
+                return false;
+            }
+            bool ignoreParentGroups = false;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled && !ignoreParentGroups)
+                {
+                    if (!group.IsRaycastLocationValid(sp, eventCamera))
+                    {
+                        return false;
+                    }
+                    ignoreParentGroups = group.ignoreParentGroups;
+                }
+                Canvas canvas = t.GetComponent<Canvas>();
+                if (canvas != null && canvas.overrideSorting)
+                {
+                    break;
+                }
+            }
+            return true;
         }
 
         public Vector2 PixelAdjustPoint(Vector2 point)
