@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Game.Config;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -14,6 +16,16 @@ public class HubTests : IDisposable
     public void Dispose()
     {
         Directory.Delete(dir, true);
+    }
+
+    // Reads the named tables of player/tables into the game's DataCenter.
+    internal static void ReadTables(params string[] names)
+    {
+        string tables = Path.Combine(Installer.FindPlayerFolder(), "tables");
+        foreach (string name in names)
+        {
+            DataCenter.Instance.ReadConfig(name, File.ReadAllText(Path.Combine(tables, name + ".txt")));
+        }
     }
 
     // The touches of the account login (EditLoginUI) and the server's confirm (ServiceUI).
@@ -30,8 +42,8 @@ public class HubTests : IDisposable
         };
     }
 
-    // Logs in as a new player, creates the role, and keeps the account as past the tutorial.
-    private void NewPlayerPastTheTutorial(string name, string nickname)
+    // Logs in as a new player in dir, creates the role, and keeps the account as past the tutorial.
+    internal static void NewPlayerPastTheTutorial(string dir, string name, string nickname)
     {
         PlayerRun.Run(dir, 3000, Login(name).Concat(new[]
         {
@@ -48,19 +60,19 @@ public class HubTests : IDisposable
         File.WriteAllText(file, account.ToString());
     }
 
-    // Logs the kept account in and returns the run's output.
-    private string LogIn(string name, params string[] touches)
+    // Logs the kept account in dir into the hub, then the touches; the run's output.
+    internal static string LogIn(string dir, string name, params string[] touches)
     {
         string[] hub = { "until CampUI/Btn_down/Btn_port 30", "wait 1s" };
-        return PlayerRun.Run(dir, 6000, Login(name).Concat(hub).Concat(touches).ToArray());
+        return PlayerRun.Run(dir, 20000, Login(name).Concat(hub).Concat(touches).ToArray());
     }
 
     [Fact]
     public void PlayerPastTheTutorialLogsIntoTheHubWithNameResourcesAndButtons()
     {
-        NewPlayerPastTheTutorial("captain", "Nelson");
+        NewPlayerPastTheTutorial(dir, "captain", "Nelson");
 
-        string output = LogIn("captain", "print");
+        string output = LogIn(dir, "captain", "print", "click CampUI/Right_btn/04", "wait 5", "print");
 
         Assert.Contains("=== screen: scene CampScene", output);
         Assert.Contains("GlobalRoot/Canvas/CampUI/Head/name | text \"Nelson\"", output);
@@ -71,5 +83,40 @@ public class HubTests : IDisposable
         Assert.Contains("GlobalRoot/Canvas/CampUI/Btn_down/Btn_port", output);
         // The unread welcome mail raises the mail button's red flag.
         Assert.Contains("GlobalRoot/Canvas/CampUI/mail/Eye/tishi", output);
+        // Research opens at level 5: its button shows the lock, and a touch shows the lock's tip.
+        Assert.Contains("GlobalRoot/Canvas/CampUI/Right_btn/04/tip", output);
+        Assert.Contains("GlobalRoot/Canvas1/ShowTipsUI/0/Text | text \"指挥官等级5级开放\"", output);
+    }
+
+    [Fact]
+    public void QuickEnterHarvestAddsTheStoredGoldToTheResourcesShown()
+    {
+        NewPlayerPastTheTutorial(dir, "captain", "Nelson");
+
+        string output = LogIn(dir, "captain",
+            "click CampUI/quick/Eye", "wait 10", "print", "click QuickEnterUI/left/top/res/1", "wait 1s",
+            "click QuickEnterUI/bg1", "wait 10", "print");
+
+        Assert.Contains("GlobalRoot/Canvas/QuickEnterUI/left/top/res/1 | image quick_res_jinbi", output);
+        // The gold mine's store (150 and what it made since) is added to the 2000 the port started with.
+        string gold = output.Split('\n').Last(l => l.StartsWith("GlobalRoot/Canvas/CampUI/R_resource/Res/ResourceItemUI/0/Text_in"));
+        Assert.True(int.Parse(gold.Split('"')[1]) >= 2150, gold);
+    }
+
+    [Fact]
+    public void ALockedFeatureShowsItsTipUntilThePlayerReachesItsLevel()
+    {
+        HubTests.ReadTables("FunctionOpenConfig", "TextConfig", "TranslationConfig");
+        List<FunctionOpenConfig> camp = DataCenter.Instance.GetConfigList<FunctionOpenConfig>()
+            .Cast<FunctionOpenConfig>().Where(c => c.interfaceType == "CampUI").ToList();
+        CampMediator mediator = new CampMediator();
+
+        UserManager.Instance.PlayerLevel = 1;
+        Assert.True(mediator.ShowLockTipInfo(camp, 1, false));
+        Assert.False(mediator.ShowLockTipInfo(camp, 6, false));
+        // An id the list does not hold counts as open.
+        Assert.False(mediator.ShowLockTipInfo(camp, 99, false));
+        UserManager.Instance.PlayerLevel = 5;
+        Assert.False(mediator.ShowLockTipInfo(camp, 1, false));
     }
 }
