@@ -29,6 +29,8 @@ namespace GameServer
         public const int NotEnoughDiamonds = 99123;
         public const int NotInProgress = 99124;
         public const int Damaged = 99125;
+        public const int NoSuchBatch = 99126;
+        public const int NoSpeedItem = 99127;
     }
 
     /// <summary>
@@ -60,6 +62,11 @@ namespace GameServer
         private static readonly Dictionary<int, int> Storage = new Dictionary<int, int> { { 1, 10400 }, { 2, 10600 }, { 3, 10800 } };
         // Free diamonds are spent before bought ones.
         private static readonly uint[] Diamonds = { 5, 6 };
+        // The aircraft works' planes (res_info.bullet), the steel they cost and the item that finishes
+        // a batch at once (MakePlaneUI).
+        private const uint Planes = 18;
+        private const uint Steel = 3;
+        private const uint SpeedItem = 5006;
 
         private static long Now()
         {
@@ -97,11 +104,13 @@ namespace GameServer
         /// Brings every building up to now: finished builds, upgrades and repairs take effect and the
         /// output produced since the last count is stored (up to the harvest limit).
         /// </summary>
-        private static void Settle(Account a)
+        private static List<res_change> Settle(Account a)
         {
             long now = Now();
+            List<res_change> delivered = new List<res_change>();
             foreach (construction_info b in a.buildings)
             {
+                delivered.AddRange(DeliverPlanes(a, b, now / 1000));
                 PortClock clock = Clock(a, b);
                 if (clock.buildEnd != 0 && clock.buildEnd <= now)
                 {
@@ -126,6 +135,17 @@ namespace GameServer
                 b.constructionMaxHp = MaxHp(b);
                 b.supTime = now - clock.producedUntil;
             }
+            return delivered;
+        }
+
+        // The plane batches whose time has come go into the player's stock.
+        private static IEnumerable<res_change> DeliverPlanes(Account a, construction_info b, long nowSeconds)
+        {
+            int done = b.bulletendtimes.TakeWhile(end => end <= nowSeconds).Count();
+            int planes = b.bulletlist.Take(done).Sum();
+            b.bulletlist = b.bulletlist.Skip(done).ToArray();
+            b.bulletendtimes = b.bulletendtimes.Skip(done).ToArray();
+            return planes == 0 ? new res_change[0] : new[] { a.AddRes(Planes, planes) };
         }
 
         // One unit of output every 3600 / ItemQuantity seconds, as the client's harvest timer counts.
@@ -379,6 +399,68 @@ namespace GameServer
             clock.upgradeEnd = clock.upgradeEnd == 0 ? 0 : Now();
             Settle(a);
             Succeed(s, ENetMsgId.construction_clearcd_succeed_ack, new item_change_info { res = paid.ToArray() }, b);
+        }
+
+        /// <summary>
+        /// The aircraft works' queue (MakePlaneUI): a batch of planes costs Planecost steel each and takes
+        /// Productivity seconds each after the batch before it; a cancelled batch gives its steel back and
+        /// the later ones move up; a speed item finishes a batch now. Finished batches go into the stock.
+        /// </summary>
+        [Handler(ENetMsgId.air_bullet_req)]
+        private static void PlaneQueue(Session s, byte[] body)
+        {
+            construction_air_bullet req = construction_air_bullet.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            List<res_change> change = Settle(a);
+            construction_info b = Find(a, req.constructionid);
+            ConstructionConfig row = b == null ? null : Row(b);
+            long now = Now() / 1000;
+            int cost = (int)(Tables.Const("Planecost")?.value ?? 0);
+            int perBatch = (int)(Tables.Const("Planenum")?.value ?? 1);
+            int code = row == null || row.Productivity <= 0 ? Codes.NoSuchBuilding
+                : req.type == 1 && (req.bulletnum <= 0 || b.bulletlist.Length >= row.harvestLimit / perBatch) ? Codes.BuildingBusy
+                : req.type == 1 && a.Res(Planes) + b.bulletlist.Sum() + req.bulletnum > row.storeLimit ? Codes.StorageFull
+                : req.type == 1 && a.Res(Steel) < cost * req.bulletnum ? Codes.NotEnoughResources
+                : req.type == 2 && (req.index < 0 || req.index >= b.bulletlist.Length) ? Codes.NoSuchBatch
+                : req.type == 4 && (b.bulletlist.Length == 0 || a.Res(SpeedItem) <= 0) ? Codes.NoSpeedItem
+                : 0;
+            if (code != 0)
+            {
+                s.Fail(ENetMsgId.air_bullet_failed_ack, code);
+                return;
+            }
+            List<int> batches = b.bulletlist.ToList();
+            List<long> ends = b.bulletendtimes.ToList();
+            if (req.type == 1)
+            {
+                change.Add(a.AddRes(Steel, -cost * req.bulletnum));
+                batches.Add(req.bulletnum);
+                ends.Add(Math.Max(now, ends.LastOrDefault()) + row.Productivity * req.bulletnum);
+            }
+            else if (req.type == 2)
+            {
+                long duration = row.Productivity * batches[req.index];
+                change.Add(a.AddRes(Steel, cost * batches[req.index]));
+                batches.RemoveAt(req.index);
+                ends.RemoveAt(req.index);
+                for (int i = req.index; i < ends.Count; i++)
+                {
+                    ends[i] -= duration;
+                }
+            }
+            else if (req.type == 4)
+            {
+                int count = Math.Min(a.Res(SpeedItem), ends.Count);
+                change.Add(a.AddRes(SpeedItem, -count));
+                for (int i = 0; i < count; i++)
+                {
+                    ends[i] = now;
+                }
+            }
+            b.bulletlist = batches.ToArray();
+            b.bulletendtimes = ends.ToArray();
+            change.AddRange(DeliverPlanes(a, b, now));
+            Succeed(s, ENetMsgId.air_bullet_success_ack, new item_change_info { res = change.ToArray() }, b);
         }
 
         /// <summary>
