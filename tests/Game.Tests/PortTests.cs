@@ -72,6 +72,28 @@ public class PortTests : IDisposable
         Assert.Single(output.Split("SEND construction_upgrade_req").Skip(1));
     }
 
+    [Fact]
+    public void AFinishedDefenceInstituteOpensTheDefenceFleetWithTheSlotsItsLevelUnlocks()
+    {
+        HubTests.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
+
+        string output = HubTests.LogIn(dir, "captain",
+            "click CampUI/Btn_down/Btn_port", "until Port_UI/buildingButton/button 30", "wait 2s",
+            "click Port_UI/buildingButton/button", "wait 2s", "click BuildingListUI/classifyGroup/classify3", "wait 1s",
+            "click BuildingListUI/ScrollView/ScrollRect/ItemParent/0/itemRoot", "wait 1s",
+            "click BuildingUI/ComfirmBuild/ConfirmButton", "wait 2s", "tap 709 352", "wait 10",
+            "click BuildingUI/BuildGroupGrid/AccelerateButton", "wait 10",
+            "click BuildingDetailUI/AccelerateInfo/AccelerateButton", "wait 1s", "tap 1100 650", "wait 10", "print",
+            "click Port_UI/rightBtns/defend", "wait 2s", "print");
+
+        string[] screens = Screens(output);
+        // Miscellaneous 49 opens two of the six slots at institute level 1.
+        Assert.Contains("GlobalRoot/Canvas/Port_UI/rightBtns/defend/num | text \"0/2\"", screens[0]);
+        Assert.Contains("GuideTeamUI/BGGroup1/2/kapai_button_item/empty/add", screens[1]);
+        Assert.DoesNotContain("GuideTeamUI/BGGroup1/3/kapai_button_item/empty/add", screens[1]);
+        Assert.Contains("GuideTeamUI/BGGroup1/3/kapai_button_item/empty/lock", screens[1]);
+    }
+
     // The port of a new player as the client keeps it: the command centre, one engineering bay (one
     // build crew) and a gold mine, with the starting stock.
     private static BuildingProfile NewPort(out BuildingProfile mine)

@@ -67,6 +67,8 @@ namespace GameServer
         private const uint Planes = 18;
         private const uint Steel = 3;
         private const uint SpeedItem = 5006;
+        // The team number of the port's defence fleet.
+        private const byte DefenceFleet = 101;
 
         private static long Now()
         {
@@ -550,7 +552,8 @@ namespace GameServer
         /// A new commander takes over a port with a starting stock of each resource and some diamonds,
         /// and its first buildings round the command centre: the engineering bay, the three resource
         /// buildings with the output they had piled up, and the aircraft works. The oil well was hit in
-        /// the attack the story opens with.
+        /// the attack the story opens with. The port's defence fleet (GuideTeamController.GuideTeamIndex)
+        /// has no ships yet.
         /// </summary>
         [NewAccount]
         private static void SeedPort(Account a)
@@ -571,6 +574,8 @@ namespace GameServer
             Place(a, 10700, 13, 5, 150, 1f);
             Place(a, 15000, 4, 6, 0, 1f);
             Settle(a);
+            a.user.teams = a.user.teams.Append(Defaults.New<team_info>()).ToArray();
+            a.user.teams[a.user.teams.Length - 1].teamNo = DefenceFleet;
         }
 
         private static void Place(Account a, int type, ushort x, ushort y, uint stored, float health)
