@@ -1,6 +1,7 @@
 // The device side of the Unity player: touches read from a touch file, one command a line, and the
 // screen printed as text. Commands (a '#' starts a comment):
 //   wait <n> | wait <s>s | until <path> [s] | click <path> | hold <path> [s] | type <path> <text> | tap <x> <y> | print
+//   | drag <path> <dx> <dy>
 // A path is a full hierarchy path or any trailing part of one: the first active object whose path
 // ends with it.
 using System;
@@ -75,6 +76,9 @@ public sealed class Touches
                 break;
             case "type":
                 Type(arg, parts.Length > 2 ? parts[2] : "");
+                break;
+            case "drag":
+                Drag(arg, parts.Length > 2 ? parts[2] : "", runFrame);
                 break;
             case "tap":
                 Tap(arg, parts.Length > 2 ? parts[2] : "", runFrame);
@@ -153,6 +157,46 @@ public sealed class Touches
             Wait(seconds.ToString(CultureInfo.InvariantCulture) + "s", runFrame);
             Release(data, go);
         }
+    }
+
+    // Pointer down on the object, then the finger moves by (dx, dy) screen pixels over ten frames with
+    // begin drag, drag each frame and end drag at the end point, then pointer up (no click).
+    private static void Drag(string path, string by, Func<bool> runFrame)
+    {
+        string[] d = by.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        float dx, dy;
+        if (d.Length != 2 || !float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) || !float.TryParse(d[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+        {
+            Console.WriteLine("touch: drag needs a path and two numbers, the move in pixels ('drag Card 0 300')");
+            return;
+        }
+        GameObject go;
+        PointerEventData data = Press(path, "drag", out go);
+        if (data == null)
+        {
+            return;
+        }
+        data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(go);
+        if (data.pointerDrag == null)
+        {
+            Console.WriteLine("touch: drag " + path + ": nothing there handles a drag");
+            return;
+        }
+        Vector2 start = data.position;
+        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
+        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
+        data.dragging = true;
+        const int frames = 10;
+        for (int i = 1; i <= frames && runFrame(); i++)
+        {
+            Vector2 next = start + new Vector2(dx, dy) * i / frames;
+            data.delta = next - data.position;
+            data.position = next;
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
+        }
+        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
+        data.dragging = false;
+        ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
     }
 
     private static PointerEventData Press(string path, string command, out GameObject go)

@@ -113,7 +113,7 @@ namespace GameServer
         [Handler(ENetMsgId.prepare_attack_req)]
         private static void Prepare(Session s, byte[] body)
         {
-            bool free = s.Account.user.teams.Any(t => t.teamNo != Fleet.DefenceTeam && t.warshipConfig.Length > 0 && !t.isExpedition);
+            bool free = s.Account.user.teams.Any(t => t.teamNo < Fleet.DefenceTeam && t.warshipConfig.Length > 0 && !t.isExpedition);
             s.Send(ENetMsgId.prepare_attack_resp, new response { result = free });
         }
 

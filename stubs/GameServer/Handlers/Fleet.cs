@@ -89,7 +89,7 @@ namespace GameServer
                 {
                     return Codes.NoSuchShip;
                 }
-                if (req.teamNo != DefenceTeam && a.user.teams.Any(t => t.teamNo != req.teamNo && t.teamNo != DefenceTeam && t.warshipConfig.Any(c => c.warshipId == ship.warshipId)))
+                if (req.teamNo != DefenceTeam && a.user.teams.Any(t => t.teamNo != req.teamNo && t.teamNo < DefenceTeam && t.warshipConfig.Any(c => c.warshipId == ship.warshipId)))
                 {
                     return Codes.ShipInAnotherFleet;
                 }
@@ -128,7 +128,7 @@ namespace GameServer
         private static void BuyTeam(Session s, byte[] body)
         {
             Account a = s.Account;
-            int open = a.user.teams.Count(t => t.teamNo != DefenceTeam);
+            int open = a.user.teams.Count(t => t.teamNo < DefenceTeam);
             MiscellaneousConfig max = Tables.Get<MiscellaneousConfig>(16);
             MiscellaneousConfig prices = Tables.Get<MiscellaneousConfig>(2);
             if (max == null || prices == null || open >= max.itemId || open > prices.itemList.Count)
@@ -183,7 +183,7 @@ namespace GameServer
                 .Select((w, i) => new warship_config { warshipId = w.warshipId, position = (byte)(i + 1) }).ToArray();
             warship_info cruiser = a.user.warships.FirstOrDefault(w => w.warshipTid == 1003);
             second.warshipConfig = cruiser == null ? new warship_config[0] : new[] { new warship_config { warshipId = cruiser.warshipId, position = 1 } };
-            a.user.teams = new[] { first, second, NewTeam(DefenceTeam) };
+            a.user.teams = a.user.teams.Concat(new[] { first, second, NewTeam(DefenceTeam) }).ToArray();
         }
     }
 }

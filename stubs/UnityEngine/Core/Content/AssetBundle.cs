@@ -228,8 +228,20 @@ namespace UnityEngine
             return result;
         }
 
+        // A sprite atlas is a folder of the bundle named after it: its sub-assets are a sprite for each
+        // image in the folder, named after the image.
         public Object[] LoadAssetWithSubAssets(string name, Type type)
         {
+            string atlas = m_folder != null && name != null ? Path.Combine(m_folder, name) : null;
+            if (atlas != null && Directory.Exists(atlas) && type.IsAssignableFrom(typeof(Sprite)))
+            {
+                List<Object> sprites = new List<Object>();
+                foreach (string file in Directory.GetFiles(atlas))
+                {
+                    sprites.Add(LoadAsset(name + "/" + Path.GetFileNameWithoutExtension(file), typeof(Sprite)));
+                }
+                return sprites.ToArray();
+            }
             Object asset = LoadAsset(name, type);
             return asset != null ? new Object[] { asset } : new Object[0];
         }
