@@ -502,12 +502,6 @@ public class BattleLogUI : UIBase<BattleLogUI>
                 data.rewardResList.Add(item);
             }
 
-            GameObject playBackObj = GetUIObject(data.itemObj.transform,"PlayBackBtn");
-            // The replay button starts hidden, yet its click handler is still wired below.
-            if(playBackObj != null)
-            {
-                playBackObj.SetActive(false);
-            }
             EventTriggerListener.Get(GetUIObject(data.itemObj.transform, "PlayBackBtn")).onClick = PlayBackBtnClick;
 
             logItemDataDic.Add(realIndex, data);

@@ -101,7 +101,7 @@ public class PortUI : UIBase<PortUI>
         // The last argument is false, so this checks lock state for entry 8 without showing a tip.
         // The click handler passes true and does show it.
         var isClosed = portController.ShowLockTipInfo(openConfigList, 8, false);
-        battleLogBtn.SetActive(false);
+        battleLogBtn.SetActive(!isClosed);
         SetPvpNum();
     }
 

@@ -38,6 +38,7 @@ public class ReplayMediator : BattleMediator
 		CampGridsManager.Instance.Init();
 		BattleTool.Controller = BattleController;
 		UIBase<BattleUI>.Instance.BattleType = EnumBattleType.PVP_Replay;
+		UIBase<BattleUI>.Instance.SetController (BattleController);
 
         // If the battle UI is already on top, it is just shown again instead of being replaced.
         if (UIManager.Instance.CurrentUI == UIBase<BattleUI>.Instance)
@@ -73,5 +74,9 @@ public class ReplayMediator : BattleMediator
 		// loaded.
 		CampMediator.CampaignState = EnumCampaignState.ShowBattleLog;
 		GameSceneManager.Instance.LoadSceneAsync(GameSceneManager.CampScene, false, null, "LoadingScene");
+	}
+
+	public override void ShowDialog()
+	{
 	}
 }

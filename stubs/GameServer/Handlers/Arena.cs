@@ -234,12 +234,18 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The three arena teams, empty (PVPFormationTeamUI reads each type's team).
+        /// The three arena teams, empty (PVPFormationTeamUI reads each type's team), and two exercise
+        /// permits (the ConstArenaJoinItem) to buy actions with (PvpBuyActionUI).
         /// </summary>
         [NewAccount]
         private static void SeedTeams(Account a)
         {
             a.user.teams = a.user.teams.Concat(Enumerable.Range(FirstTeam, Types).Select(t => Defaults.Fill(new team_info { teamNo = (byte)t }))).ToArray();
+            ConstConfig permit = Tables.Const("ConstArenaJoinItem");
+            if (permit != null)
+            {
+                a.AddRes((uint)permit.value, 2);
+            }
         }
     }
 }
