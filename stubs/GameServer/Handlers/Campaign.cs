@@ -290,7 +290,15 @@ namespace GameServer
         /// </summary>
         internal static res_change[] Drops(Account a, LevelPointConfig point)
         {
-            return (point.DropOutList ?? new List<int>()).Select(id => Tables.Get<ItemRandPackageConfig>(id)).Where(p => p != null && p.ItemIdList.Count > 0)
+            return Drops(a, point.DropOutList ?? new List<int>());
+        }
+
+        /// <summary>
+        /// Of each ItemRandPackageConfig package, the item of the most weight, added to the player.
+        /// </summary>
+        internal static res_change[] Drops(Account a, IEnumerable<int> packages)
+        {
+            return packages.Select(id => Tables.Get<ItemRandPackageConfig>(id)).Where(p => p != null && p.ItemIdList.Count > 0)
                 .Select(p => p.ItemIdList.OrderByDescending(i => i.Weight).First()).Select(i => a.AddRes((uint)i.ItemId, i.ItemNum)).ToArray();
         }
 
