@@ -44,7 +44,7 @@ public class ShopTests : IClassFixture<ShopTests.Player>
     }
 
     // The screens a run printed, in order.
-    private static string[] Screens(string output)
+    internal static string[] Screens(string output)
     {
         return output.Split("=== screen:").Skip(1).Select(s => s.Split("=== end of screen")[0]).ToArray();
     }
@@ -174,7 +174,7 @@ public class ShopTests : IClassFixture<ShopTests.Player>
     }
 
     // Sends a request and waits for the reply id, unpacked.
-    private static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
+    internal static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
     {
         T reply = default(T);
         bool got = false;
