@@ -263,8 +263,8 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
 
         Singleton<EventCenter>.Instance.SendEvent(EnumEventType.GuideMoveNext);
 
-        // This always resets the buttons to only "go" and hides the run effect. The countdown may
-        // reset them again later.
+        // This resets the buttons to "go" plus start (a level with an idle auto-sortie record) or
+        // stop (one under way), and hides the run effect. The countdown may reset them again later.
         CheckZilvJiesuan();
 
         SetZilvTime1();
@@ -446,8 +446,9 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
         effectZilv = GetUIObject("Effect_zilv");
         effectZilv.SetActive(false);
         btn_go.SetActive(true);
-        btn_start_zl.SetActive(false);
-        btn_stop_zl.SetActive(false);
+        disciplineData_info record = CommonFunction.GetOlddisciplineData_info(levelId);
+        btn_start_zl.SetActive(record != null && record.DisciplineEndTime == 0);
+        btn_stop_zl.SetActive(record != null && record.DisciplineEndTime > TimeManager.Instance.GetCurServerTimeStamp());
     }
 
     /// <summary>

@@ -136,7 +136,8 @@ public class ZiLvReplaceUI : UIBase<ZiLvReplaceUI>
     }
     public void ShowUI(war_report data)
     {
-     
+        m_war_report = data;
+        SetVisible(true, 1);
     }
 
     void SetInfo()

@@ -190,7 +190,10 @@ public class ZiLvUI : UIBase<ZiLvUI>
     }
     public void ShowUI(int levelid, int teamid)
     {
-        
+        levelId = levelid;
+        teamId = teamid;
+        m_config = DataCenter.Instance.GetConfigData<LevelConfig>(levelid);
+        SetVisible(true, 1);
     }
 
     void SetInfo()

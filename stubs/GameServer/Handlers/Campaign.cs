@@ -72,7 +72,7 @@ namespace GameServer
     {
         // Experience of a won fight, for each enemy ship the point holds: the commander's and each
         // surviving ship's.
-        internal const int RoleExpPerEnemy = 10;
+        internal const int RoleExpPerEnemy = 30;
         internal const int ShipExpPerEnemy = 20;
 
         /// <summary>
@@ -396,6 +396,23 @@ namespace GameServer
             }
             s.Send(ok, report);
             s.Send(ENetMsgId.update_ship_favorability_notify, new ship_favorability { item = new favorability_info[0], warships = ships });
+        }
+
+        /// <summary>
+        /// The sortie given up (CampaignPointUI's close on the way, BattleUI's retreat): the fleet is
+        /// repaired (the client refills its HP too) and its path forgotten; the fleet and its point stay
+        /// for the lost fight a retreat reports next, and the next deployment starts afresh. No reply.
+        /// </summary>
+        [Handler(ENetMsgId.clear_mission_save_req)]
+        private static void GiveUp(Session s, byte[] body)
+        {
+            Account a = s.Account;
+            team_info team = Fleet.Team(a, a.sortie.team);
+            foreach (warship_info ship in team == null ? new warship_info[0] : Fleet.Ships(a, team))
+            {
+                ship.warshipDurability = Dock.MaxHp(ship.warshipTid, ship.shiplv);
+            }
+            a.sortie.path.Clear();
         }
 
         /// <summary>

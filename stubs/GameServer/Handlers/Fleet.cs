@@ -171,8 +171,8 @@ namespace GameServer
 
         /// <summary>
         /// Two fleets open and the defence fleet: the first fleet is the four ships strongest first
-        /// (the battlecruiser flagship, the heavy cruiser, the two destroyers), the second the light
-        /// cruiser, the rest wait in the dock.
+        /// (the battlecruiser flagship, the heavy cruiser, the two destroyers), the second is empty,
+        /// the rest wait in the dock.
         /// </summary>
         [NewAccount]
         private static void SeedTeams(Account a)
@@ -181,8 +181,6 @@ namespace GameServer
             int[] firstTids = { 1005, 1004, 1001, 1002 };
             first.warshipConfig = firstTids.Select(tid => a.user.warships.FirstOrDefault(w => w.warshipTid == tid)).Where(w => w != null)
                 .Select((w, i) => new warship_config { warshipId = w.warshipId, position = (byte)(i + 1) }).ToArray();
-            warship_info cruiser = a.user.warships.FirstOrDefault(w => w.warshipTid == 1003);
-            second.warshipConfig = cruiser == null ? new warship_config[0] : new[] { new warship_config { warshipId = cruiser.warshipId, position = 1 } };
             a.user.teams = new[] { first, second, NewTeam(DefenceTeam) };
         }
     }
