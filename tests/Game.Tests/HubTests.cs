@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Game.Config;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The hub (CampScene, CampUI) as a player past the tutorial reaches it: a new account made through the
@@ -28,51 +27,12 @@ public class HubTests : IDisposable
         }
     }
 
-    // The touches of the account login (EditLoginUI) and the server's confirm (ServiceUI).
-    private static string[] Login(string name)
-    {
-        return new[]
-        {
-            "until EditLoginUI/LoginPanel/BtnLogin 60",
-            "type EditLoginUI/LoginPanel/UserName/Input " + name,
-            "type EditLoginUI/LoginPanel/Key/Input secret",
-            "click EditLoginUI/LoginPanel/BtnLogin",
-            "wait 1s",
-            "click ServiceUI/Handle/ConfirmBtn",
-        };
-    }
-
-    // Logs in as a new player in dir, creates the role, and keeps the account as past the tutorial.
-    internal static void NewPlayerPastTheTutorial(string dir, string name, string nickname)
-    {
-        PlayerRun.Run(dir, 3000, Login(name).Concat(new[]
-        {
-            "until CreatRoleUI/Panel/SetName/ConfirmBtn 20",
-            "type CreatRoleUI/Panel/SetName/Input " + nickname,
-            "click CreatRoleUI/Panel/SetName/ConfirmBtn",
-            "wait 2s",
-        }).ToArray());
-        string file = Path.Combine(dir, "PlayerData", "Server", name + ".json");
-        JObject account = JObject.Parse(File.ReadAllText(file));
-        Assert.True((bool)account["roleCreated"]);
-        account["user"]["basic"]["guide_node"] = new JArray(1, 2, 3, 4);
-        account["user"]["check_info"]["checkInDays"] = new JArray(Enumerable.Range(101, 7));
-        File.WriteAllText(file, account.ToString());
-    }
-
-    // Logs the kept account in dir into the hub, then the touches; the run's output.
-    internal static string LogIn(string dir, string name, params string[] touches)
-    {
-        string[] hub = { "until CampUI/Btn_down/Btn_port 30", "wait 1s" };
-        return PlayerRun.Run(dir, 20000, Login(name).Concat(hub).Concat(touches).ToArray());
-    }
-
     [Fact]
     public void PlayerPastTheTutorialLogsIntoTheHubWithNameResourcesAndButtons()
     {
-        NewPlayerPastTheTutorial(dir, "captain", "Nelson");
+        PlayerRun.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
 
-        string output = LogIn(dir, "captain", "print", "click CampUI/Right_btn/04", "wait 5", "print");
+        string output = PlayerRun.InTheHub(dir, "captain", "print", "click CampUI/Right_btn/04", "wait 5", "print");
 
         Assert.Contains("=== screen: scene CampScene", output);
         Assert.Contains("GlobalRoot/Canvas/CampUI/Head/name | text \"Nelson\"", output);
@@ -91,9 +51,9 @@ public class HubTests : IDisposable
     [Fact]
     public void QuickEnterHarvestAddsTheStoredGoldToTheResourcesShown()
     {
-        NewPlayerPastTheTutorial(dir, "captain", "Nelson");
+        PlayerRun.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
 
-        string output = LogIn(dir, "captain",
+        string output = PlayerRun.InTheHub(dir, "captain",
             "click CampUI/quick/Eye", "wait 10", "print", "click QuickEnterUI/left/top/res/1", "wait 1s",
             "click QuickEnterUI/bg1", "wait 10", "print");
 
@@ -106,7 +66,7 @@ public class HubTests : IDisposable
     [Fact]
     public void ALockedFeatureShowsItsTipUntilThePlayerReachesItsLevel()
     {
-        HubTests.ReadTables("FunctionOpenConfig", "TextConfig", "TranslationConfig");
+        ReadTables("FunctionOpenConfig", "TextConfig", "TranslationConfig");
         List<FunctionOpenConfig> camp = DataCenter.Instance.GetConfigList<FunctionOpenConfig>()
             .Cast<FunctionOpenConfig>().Where(c => c.interfaceType == "CampUI").ToList();
         CampMediator mediator = new CampMediator();

@@ -26,9 +26,9 @@ public class PortTests : IDisposable
     [Fact]
     public void BuildingsAreRepairedBuiltUpgradedAndHarvested()
     {
-        HubTests.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
+        PlayerRun.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
 
-        string output = HubTests.LogIn(dir, "captain",
+        string output = PlayerRun.InTheHub(dir, "captain",
             "click CampUI/Btn_down/Btn_port", "until Port_UI/buildingButton/button 30", "wait 2s",
             // The oil well was hit: a tap picks it and it is repaired.
             "tap 530 433", "wait 10", "click BuildingUI/BuildGroupGrid/RepairButton", "wait 1s", "print",
@@ -75,9 +75,9 @@ public class PortTests : IDisposable
     [Fact]
     public void AFinishedDefenceInstituteOpensTheDefenceFleetWithTheSlotsItsLevelUnlocks()
     {
-        HubTests.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
+        PlayerRun.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
 
-        string output = HubTests.LogIn(dir, "captain",
+        string output = PlayerRun.InTheHub(dir, "captain",
             "click CampUI/Btn_down/Btn_port", "until Port_UI/buildingButton/button 30", "wait 2s",
             "click Port_UI/buildingButton/button", "wait 2s", "click BuildingListUI/classifyGroup/classify3", "wait 1s",
             "click BuildingListUI/ScrollView/ScrollRect/ItemParent/0/itemRoot", "wait 1s",
