@@ -459,7 +459,7 @@ public class FriendUI : UIBase<FriendUI>
                 {
                     for (int j = 0; j < childnum; j++)
                     {
-                        CanvasGroup canvasgroup = parentList[i].transform.GetChild(j).GetComponentInChildren<CanvasGroup>();
+                        CanvasGroup canvasgroup = parentList[i].transform.GetChild(j).GetComponentInChildren<CanvasGroup>(true);
                         // Rows on hidden tabs are set to alpha 0 so that ShowAnim can fade them in
                         // one by one the next time the tab opens.
                         canvasgroup.alpha = 0;

@@ -695,6 +695,10 @@ namespace Game.SDK.Login
                 info.generic = this.third_uid;
                 NetProto.Singleton<NetCore>.Instance.Send(ENetMsgId.cancellation_account_req, info);
             }
+            else
+            {
+                this.GameLogOut();
+            }
         }
 
         private enum GameConnectState
