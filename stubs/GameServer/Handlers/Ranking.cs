@@ -28,9 +28,10 @@ namespace GameServer
         private static void Ranks(Session s, byte[] body)
         {
             List<Account> players = Accounts.All().Where(a => a.roleCreated).ToList();
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             foreach (Account a in players)
             {
-                Raise(a, 0, (uint)Handbook.Book(a).Length);
+                Raise(a, 0, (uint)Handbook.Book(a).Length, now);
             }
             List<rank_info>[] boards = Enumerable.Range(0, 4).Select(board => Board(players, board)).ToArray();
             Func<int, rank_info> mine = board => boards[board].FirstOrDefault(r => r.uid == s.Account.user.basic.id) ?? new rank_info();
@@ -48,14 +49,14 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Sets a board's record of a player; a new value is dated now.
+        /// Sets a board's record of a player; a new value is dated at the time given (unix seconds).
         /// </summary>
-        internal static void Raise(Account a, int board, uint record)
+        internal static void Raise(Account a, int board, uint record, long time)
         {
             if (a.rankRecords[board] != record)
             {
                 a.rankRecords[board] = record;
-                a.rankTimes[board] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                a.rankTimes[board] = time;
                 Accounts.Save(a);
             }
         }

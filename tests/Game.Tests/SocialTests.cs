@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Game.Config;
+using NetProto.Proto;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// Friends, chat, the ranking, the handbook and the commander's page as two players past the tutorial
+// reach them from the hub: Nelson (captain, player 1) and Drake (mate, player 2), made once for the
+// class; each test runs on its own copy of their app and the server's accounts.
+public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
+{
+    public class Players : IDisposable
+    {
+        public readonly string Dir = PlayerRun.Install();
+
+        public Players()
+        {
+            HubTests.NewPlayerPastTheTutorial(Dir, "captain", "Nelson");
+            HubTests.NewPlayerPastTheTutorial(Dir, "mate", "Drake");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Dir, true);
+        }
+    }
+
+    private readonly string dir = Path.Combine(Path.GetTempPath(), "player-run-" + Guid.NewGuid().ToString("N"));
+
+    public SocialTests(Players players)
+    {
+        foreach (string file in Directory.GetFiles(players.Dir, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(dir, Path.GetRelativePath(players.Dir, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(dir, true);
+    }
+
+    // The nth screen print of a run.
+    private static string Screen(string output, int n)
+    {
+        string screen = output.Split("=== screen")[n + 1];
+        return screen.Substring(0, screen.IndexOf("=== end of screen", StringComparison.Ordinal));
+    }
+
+    [Fact]
+    public void AFriendFoundByNameIsAskedAcceptedAndChattedWithFromTheOtherAccount()
+    {
+        string asked = HubTests.LogIn(dir, "mate",
+            "click CampUI/Btn_down/Btn_friend", "wait 1s", "click FriendUI/Label_group/Label_item2/Button_group", "wait 1s",
+            "click FriendUI/Panel/Add/Find/FindBtn", "type FriendUI/Panel/Add/Find/InputField Nobody",
+            "click FriendUI/Panel/Add/Find/FindBtn", "wait 0.5s", "print",
+            "type FriendUI/Panel/Add/Find/InputField Nelson", "click FriendUI/Panel/Add/Find/FindBtn", "wait 0.5s",
+            "click FriendUI/Panel/Add/Viewport/ItemGroup/1/Item/Btns/Add", "wait 0.5s", "print");
+        string accepted = HubTests.LogIn(dir, "captain",
+            "click CampUI/Btn_down/Btn_friend", "wait 1s", "click FriendUI/Label_group/Label_item3/Button_group", "wait 1s", "print",
+            "click FriendUI/Panel/Apply/Viewport/ItemGroup/2/Item/Btns/Pass", "wait 0.5s",
+            "click FriendUI/Label_group/Label_item1/Button_group", "wait 1s",
+            "click FriendUI/Panel/Friend/Viewport/ItemGroup/2/Item/Btns/Talk", "wait 0.5s",
+            "type FriendChatUI/ViewRoot/InputFieldBg/InputField Meet me at the port.", "click FriendChatUI/ViewRoot/InputFieldBg/SendButton",
+            "wait 0.5s", "print");
+        string read = HubTests.LogIn(dir, "mate",
+            "click CampUI/Btn_down/Btn_friend", "wait 1s", "print", "click FriendUI/Panel/Friend/Viewport/ItemGroup/1/Item/Btns/Talk", "wait 0.5s", "print");
+
+        // An empty name is refused by the client, a name no one has by the server.
+        Assert.Contains("ShowTipsUI/0/Text | text \"请输入要搜索的提督名字\"", Screen(asked, 0));
+        Assert.Contains("ShowTipsUI/1/Text | text \"没有找到这位提督\"", Screen(asked, 0));
+        Assert.Contains("FriendUI/Panel/Add/Viewport/ItemGroup/1/Item/Name | text \"Nelson\"", Screen(asked, 1));
+        Assert.Contains("ShowTipsUI/2/Text | text \"好友申请已发送\"", Screen(asked, 1));
+        Assert.Contains("FriendUI/Panel/Apply/Viewport/ItemGroup/2/Item/Name | text \"Drake\"", Screen(accepted, 0));
+        Assert.Contains("FriendUI/Panel/Friend/Viewport/ItemGroup/2/Item/Name | text \"Drake\"", Screen(accepted, 1));
+        Assert.Contains("FriendUI/Inform/inform_warpten/Text/Num | text \"1/30\"", Screen(accepted, 1));
+        Assert.Contains("content/FriendSelfMessage/content/text | text \"Meet me at the port.\"", Screen(accepted, 1));
+        // Drake was away: the message waited for him and marks Nelson's row.
+        Assert.Contains("FriendUI/Panel/Friend/Viewport/ItemGroup/1/Item/Btns/Talk/Tip", Screen(read, 0));
+        Assert.Contains("content/FriendOtherMessage/titile/playerName | text \"Nelson\"", Screen(read, 1));
+        Assert.Contains("content/FriendOtherMessage/content/text | text \"Meet me at the port.\"", Screen(read, 1));
+    }
+
+    [Fact]
+    public void AChatMessageIsSentAndShownInTheChatAndOnTheHub()
+    {
+        string output = HubTests.LogIn(dir, "captain",
+            "click CampUI/Chat", "wait 1s", "click ChatUI/viewRoot/inputFieldBg/sendButton", "wait 0.2s",
+            "type ChatUI/viewRoot/inputFieldBg/inputField Hello, fleet!", "click ChatUI/viewRoot/inputFieldBg/sendButton", "wait 0.5s",
+            "print", "click ChatUI/closeButton", "wait 1s", "print");
+
+        Assert.Contains("ShowTipsUI/0/Text | text \"请输入聊天内容\"", Screen(output, 0));
+        Assert.Contains("ChatUI/viewRoot/messageScrollView/scrollView/content/1/titile/playerName | text \"Nelson\"", Screen(output, 0));
+        Assert.Contains("ChatUI/viewRoot/messageScrollView/scrollView/content/1/content/text | text \"Hello, fleet!\"", Screen(output, 0));
+        Assert.Contains("CampUI/ChaLine/channel/content | text \"Nelson：Hello, fleet!\"", Screen(output, 1));
+        Assert.Single(output.Split("SEND send_chat_message_req").Skip(1));
+    }
+
+    [Fact]
+    public void TheRankingListsTheAccountsByTheirHandbooks()
+    {
+        string output = HubTests.LogIn(dir, "mate", "click CampUI/rank/Eye", "wait 1s", "print");
+
+        // Both have the dock's five starting ship types (of the seven open ones); the tie goes by id.
+        Assert.Contains("RankUI/Items/title/type | text \"档案收集榜\"", output);
+        Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/0/Group/NameText | text \"Nelson\"", output);
+        Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/0/Group/DataText | text \"5/7\"", output);
+        Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/1/Group/NameText | text \"Drake\"", output);
+        Assert.Contains("RankUI/MYRank/Group/RankText | text \"第2名\"", output);
+    }
+
+    [Fact]
+    public void TheHandbookShowsTheShipsOwnedAndAGroupAwardIsTakenOnce()
+    {
+        string output = HubTests.LogIn(dir, "captain",
+            "click CampUI/Btn_down/Btn_handbook", "wait 1s", "print",
+            "click IllustratedHandbookFrameUI/BtnGroups/dangAn", "wait 1s",
+            "click IllustratedHandbookUI/PanelTwo/RewardBtns/1", "click IllustratedHandbookUI/PanelTwo/reward/frame/SureBtn", "wait 0.5s",
+            "click IllustratedHandbookUI/PanelTwo/RewardBtns/1", "print",
+            "click IllustratedHandbookUI/PanelTwo/ScrollView/ScrollRect/ItemParent/1/kapai_button_item", "wait 0.2s",
+            "click IllustratedHandbookUI/PanelTwo/RewardBtns/2", "click IllustratedHandbookUI/PanelTwo/reward/frame/SureBtn", "wait 0.2s",
+            "print", "click IllustratedHandbookUI/PanelTwo/Title_noclose/CloseBtn", "wait 0.2s",
+            "click IllustratedHandbookFrameUI/Title_noclose/CloseBtn", "wait 1s", "print");
+
+        string items = "IllustratedPersonUI/ShipItems/ScrollView/ScrollRect/ItemParent/";
+        Assert.Contains(items + "4/kapai_button_item/NameTxt | text \"胡德\"", Screen(output, 0));
+        Assert.Contains(items + "4/kapai_button_item/DB_group1/icon | image head_max_1005", Screen(output, 0));
+        Assert.DoesNotContain(items + "4/kapai_button_item/DB_group1/notget", Screen(output, 0));
+        Assert.Contains(items + "5/kapai_button_item/DB_group1/notget", Screen(output, 0));
+        Assert.Contains("IllustratedPersonUI/collection/personNum | text \"5/6\"", Screen(output, 0));
+        // The destroyer pair's first goal (both owned) is taken; its button opens nothing more.
+        Assert.Contains("PanelTwo/RewardBtns/1/get/Text | text \"已领取\"", Screen(output, 1));
+        Assert.DoesNotContain("PanelTwo/reward/frame", Screen(output, 1));
+        // The cruisers' average level (15) is short of 20: the client refuses to ask.
+        Assert.Contains("ShowTipsUI/0/Text | text \"尚未达成领取条件\"", Screen(output, 2));
+        Assert.Single(output.Split("SEND ship_book_arward_req").Skip(1));
+        Assert.Contains("CampUI/R_resource/Res/ResourceItemUI/0/Text_in | text \"2500\"", Screen(output, 3));
+        // The server keeps the goal taken and the gold it gave.
+        JObject account = JObject.Parse(File.ReadAllText(Path.Combine(dir, "PlayerData", "Server", "captain.json")));
+        JToken taken = account["user"]["basic"]["pickingStatus"].Single();
+        Assert.Equal(new[] { 1, 1 }, new[] { (int)taken["id"], (int)taken["pos"].Single() });
+        Assert.Equal(2500, (int)account["user"]["res"]["gold"]);
+    }
+
+    [Fact]
+    public void TheSecretaryAndASettingAreKeptAndLeavingReturnsToTheLoginScreen()
+    {
+        string changed = HubTests.LogIn(dir, "captain",
+            "click CampUI/Head/headBtn", "wait 1s", "click PersonalInfoUI/ChangeRoleBtn", "wait 0.5s", "print",
+            "click PersonalInfoUI/ChangeRole/ScrollView/Viewport/Content/1/Content", "click PersonalInfoUI/ChangeRole/ChangeBtn", "wait 0.5s",
+            "click PersonalInfoUI/BtnGroup/1/Button_group/But_Label", "click PersonalInfoUI/GameSetting/skipRole/Huakuai", "wait 0.2s", "print",
+            "click PersonalInfoUI/ExitBtn", "click PersonalInfoUI/fottUIDtWarn/frame/btn_ok", "until EditLoginUI/LoginPanel/BtnLogin 20", "print");
+        string again = HubTests.LogIn(dir, "captain",
+            "print", "click CampUI/Head/headBtn", "wait 1s", "click PersonalInfoUI/BtnGroup/1/Button_group/But_Label", "wait 0.2s", "print");
+
+        // The Live2D secretary first, then the ships owned by stars: Hood (5 stars) is the second.
+        Assert.Contains("ChangeRole/ScrollView/Viewport/Content/1/Content/Text | text \"胡德\"", Screen(changed, 0));
+        Assert.Contains("PersonalInfoUI/GameSetting/skipRole/OFF", Screen(changed, 1));
+        Assert.StartsWith(": scene LoginScene", Screen(changed, 2));
+        Assert.Contains("EditLoginUI/LoginPanel/BtnLogin", Screen(changed, 2));
+        Assert.Contains("CampUI/Head/Head/head | image head_max_1005", Screen(again, 0));
+        Assert.Contains("PersonalInfoUI/GameSetting/skipRole/OFF", Screen(again, 1));
+        Assert.DoesNotContain("PersonalInfoUI/GameSetting/skipRole/on", Screen(again, 1));
+    }
+
+    [Fact]
+    public void TheOwnPlaceIsAPlaceOnTheBoardAShareBelowItOrNone()
+    {
+        HubTests.ReadTables("TranslationConfig");
+        RankingController controller = new RankingController();
+        rank_info[] listed = { new rank_info { uid = 7, ranking = 1 }, new rank_info { uid = 3, ranking = 2 } };
+        string tip;
+        EMYRank place;
+
+        controller.GetMYRankTip(listed, new rank_info { uid = 3, ranking = 2, rankNum = 60 }, out tip, out place);
+        Assert.Equal(new object[] { "第2名", EMYRank.InTop }, new object[] { tip, place });
+        controller.GetMYRankTip(listed, new rank_info { uid = 9, ranking = 51, rankNum = 60 }, out tip, out place);
+        Assert.Equal(new object[] { "排名前85%", EMYRank.InSection }, new object[] { tip, place });
+        controller.GetMYRankTip(listed, new rank_info(), out tip, out place);
+        Assert.Equal(new object[] { "未上榜", EMYRank.Out }, new object[] { tip, place });
+    }
+
+    [Fact]
+    public void TheHandbookFiltersPickShipTypesAndStarsAndAllPassesEverything()
+    {
+        HubTests.ReadTables("ShipCollectionConfig");
+        List<ShipCollectionConfig> all = DataCenter.Instance.GetConfigList<ShipCollectionConfig>().Cast<ShipCollectionConfig>().ToList();
+        IllustratedPersonController controller = new IllustratedPersonController();
+        Func<IEnumerable<ShipCollectionConfig>, int[]> ids = list => list.Select(c => c.figureId).OrderBy(id => id).ToArray();
+
+        // Cruisers are the light and the heavy ones; the rarity buttons count from one star.
+        Assert.Equal(new[] { 1003, 1004 }, ids(controller.GetShipListByShipType(all, new List<EnumCollectShipType> { EnumCollectShipType.Cruiser })));
+        Assert.Equal(new[] { 1002, 1004 }, ids(controller.GetShipListByRarityType(all, new List<EnumCollectRarityType> { EnumCollectRarityType.Crack })));
+        Assert.Equal(ids(all), ids(controller.GetShipListByShipType(all, new List<EnumCollectShipType> { EnumCollectShipType.All })));
+        Assert.Empty(controller.GetShipListByPageType(all, EnumPersonType.Linkage));
+    }
+
+    [Fact]
+    public void AFriendsLastLoginShowsInMinutesHoursOrDays()
+    {
+        HubTests.ReadTables("TranslationConfig");
+        FriendController controller = new FriendController();
+
+        Assert.Equal("1分钟前", controller.TimeConvert(20));
+        Assert.Equal("59分钟前", controller.TimeConvert(3599));
+        Assert.Equal("23小时前", controller.TimeConvert(24 * 3600 - 1));
+        Assert.Equal("3天前", controller.TimeConvert(3 * 24 * 3600 + 5));
+    }
+}
