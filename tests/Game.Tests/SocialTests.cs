@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using Game.Config;
+using NetProto.Api;
 using NetProto.Proto;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -210,5 +212,180 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
         Assert.Equal("59分钟前", controller.TimeConvert(3599));
         Assert.Equal("23小时前", controller.TimeConvert(24 * 3600 - 1));
         Assert.Equal("3天前", controller.TimeConvert(3 * 24 * 3600 + 5));
+    }
+}
+
+// The server stand-in's rules for friends, chat, the handbook's awards and the head icon, with two
+// players online at once: each a link of its own to the server in this process, left in clear (no seed
+// exchange), the requests packed with the client's own message classes.
+public class SocialServerTests : IDisposable
+{
+    private readonly string dir = PlayerRun.Install();
+    private readonly GameServer.Server server;
+    private readonly Player nelson;
+    private readonly Player drake;
+
+    public SocialServerTests()
+    {
+        server = GameServer.Server.Start(Installer.FindPlayerFolder(), Path.Combine(dir, "PlayerData"));
+        nelson = new Player(server, "captain", "Nelson");
+        drake = new Player(server, "mate", "Drake");
+    }
+
+    public void Dispose()
+    {
+        nelson.Dispose();
+        drake.Dispose();
+        server.Stop();
+        Directory.Delete(dir, true);
+    }
+
+    private sealed class Player : IDisposable
+    {
+        private readonly TcpClient client;
+        private readonly NetworkStream stream;
+
+        // A new player: the login creates the account, then the role is named.
+        public Player(GameServer.Server server, string name, string nickname)
+        {
+            client = new TcpClient("127.0.0.1", server.LinkPort);
+            stream = client.GetStream();
+            stream.ReadTimeout = 5000;
+            Send(ENetMsgId.user_login_req, new user_login_info { userid = name, token = "token" });
+            Send(ENetMsgId.user_reg_req, new user_reg_info { nickname = nickname, headIcon = 1076 });
+            Id = ulong.Parse(user_snapshot.UnPack(new ByteArray(Until(ENetMsgId.user_login_succeed_ack))).uid);
+            Until(ENetMsgId.user_reg_succeed_ack);
+        }
+
+        public ulong Id { get; private set; }
+
+        public void Send(ENetMsgId id, NetBase message)
+        {
+            ByteArray w = new ByteArray();
+            GameServer.Defaults.Fill(message).Pack(w);
+            byte[] body = w.Data();
+            byte[] frame = new byte[4 + body.Length];
+            frame[0] = (byte)((body.Length + 2) >> 8);
+            frame[1] = (byte)(body.Length + 2);
+            frame[2] = (byte)((short)id >> 8);
+            frame[3] = (byte)(short)id;
+            Buffer.BlockCopy(body, 0, frame, 4, body.Length);
+            stream.Write(frame, 0, frame.Length);
+        }
+
+        // The body of the next reply or push with one of the ids (others before it are passed over),
+        // and which id it was.
+        public byte[] Until(params ENetMsgId[] ids)
+        {
+            ENetMsgId got;
+            return Until(out got, ids);
+        }
+
+        public byte[] Until(out ENetMsgId got, params ENetMsgId[] ids)
+        {
+            while (true)
+            {
+                byte[] header = new byte[2];
+                stream.ReadExactly(header, 0, 2);
+                byte[] frame = new byte[(header[0] << 8) | header[1]];
+                stream.ReadExactly(frame, 0, frame.Length);
+                got = (ENetMsgId)(short)((frame[0] << 8) | frame[1]);
+                if (ids.Contains(got))
+                {
+                    return frame.Skip(2).ToArray();
+                }
+            }
+        }
+
+        // The failure code of a reply that must be the failure (error_index or error_info).
+        public int Refused(ENetMsgId ok, ENetMsgId fail)
+        {
+            ENetMsgId got;
+            byte[] body = Until(out got, ok, fail);
+            Assert.Equal(fail, got);
+            return error_index.UnPack(new ByteArray(body)).code;
+        }
+
+        public void Dispose()
+        {
+            client.Close();
+        }
+    }
+
+    [Fact]
+    public void FriendRequestsGoBetweenTwoPlayersAndAreRefusedWhereTheRulesSay()
+    {
+        nelson.Send(ENetMsgId.send_friend_request_req, new entity_id { id = nelson.Id });
+        Assert.Equal(99102, nelson.Refused(ENetMsgId.send_friend_request_success_ask, ENetMsgId.send_friend_request_fail_ask));
+
+        // A request reaches Drake at once; taken back, it can no longer be accepted.
+        nelson.Send(ENetMsgId.send_friend_request_req, new entity_id { id = drake.Id });
+        nelson.Until(ENetMsgId.send_friend_request_success_ask);
+        Assert.Equal("Nelson", friend_info.UnPack(new ByteArray(drake.Until(ENetMsgId.friend_request_notify))).nickName);
+        nelson.Send(ENetMsgId.cancel_send_friend_request_req, new entity_id { id = drake.Id });
+        drake.Until(ENetMsgId.push_cancel_send_friend_request_notify);
+        drake.Send(ENetMsgId.accept_friend_request_req, new entity_id { id = nelson.Id });
+        Assert.Equal(99105, drake.Refused(ENetMsgId.is_accept_friend_request_success_ask, ENetMsgId.is_accept_friend_request_fail_ask));
+
+        // Asked again and accepted: friends on both lists, the asker told.
+        nelson.Send(ENetMsgId.send_friend_request_req, new entity_id { id = drake.Id });
+        drake.Until(ENetMsgId.friend_request_notify);
+        drake.Send(ENetMsgId.accept_friend_request_req, new entity_id { id = nelson.Id });
+        Assert.Equal(1, friend_info.UnPack(new ByteArray(drake.Until(ENetMsgId.is_accept_friend_request_success_ask))).friendStatus);
+        Assert.Equal("Drake", friend_info.UnPack(new ByteArray(nelson.Until(ENetMsgId.push_accept_success_info_notify))).nickName);
+        nelson.Send(ENetMsgId.send_friend_request_req, new entity_id { id = drake.Id });
+        Assert.Equal(99104, nelson.Refused(ENetMsgId.send_friend_request_success_ask, ENetMsgId.send_friend_request_fail_ask));
+
+        // Blocked, Drake is off Nelson's list and takes no request from him.
+        drake.Send(ENetMsgId.push_user_into_blacklist_req, new entity_id { id = nelson.Id });
+        nelson.Until(ENetMsgId.add_friend_blacklist_notify);
+        nelson.Send(ENetMsgId.all_friend_info_req, new null_struct());
+        Assert.Empty(all_friend_info.UnPack(new ByteArray(nelson.Until(ENetMsgId.all_friend_info_success_ask))).friendInfo);
+        nelson.Send(ENetMsgId.send_friend_request_req, new entity_id { id = drake.Id });
+        Assert.Equal(99101, nelson.Refused(ENetMsgId.send_friend_request_success_ask, ENetMsgId.send_friend_request_fail_ask));
+    }
+
+    [Fact]
+    public void AChannelMessageReachesEveryPlayerOnlineAndFriendChatOnlyAFriend()
+    {
+        nelson.Send(ENetMsgId.send_chat_message_req, new chat_message_info { type = 7, send_ctx = "Fleet, report." });
+
+        Assert.Equal(7, byte_id.UnPack(new ByteArray(nelson.Until(ENetMsgId.send_chat_message_success_ack))).id);
+        foreach (Player player in new[] { nelson, drake })
+        {
+            msg message = msg.UnPack(new ByteArray(player.Until(ENetMsgId.msg_new_notify)));
+            Assert.Equal(7, message.type);
+            Assert.Contains("\"UserName\":\"Nelson\"", message.body);
+            Assert.Contains("\"Msg\":\"Fleet, report.\"", message.body);
+        }
+        nelson.Send(ENetMsgId.send_chat_message_req, new chat_message_info { type = 100, chat_id = drake.Id, send_ctx = "Psst." });
+        Assert.Equal(99113, nelson.Refused(ENetMsgId.send_chat_message_success_ack, ENetMsgId.send_chat_message_failed_ack));
+        // The notices' channel (200) is the server's own.
+        nelson.Send(ENetMsgId.send_chat_message_req, new chat_message_info { type = 200, send_ctx = "[Android]Free diamonds" });
+        Assert.Equal(99112, nelson.Refused(ENetMsgId.send_chat_message_success_ack, ENetMsgId.send_chat_message_failed_ack));
+    }
+
+    [Fact]
+    public void AwardsAndTheHeadIconFollowWhatThePlayerOwns()
+    {
+        // The cruisers' average level (10, 15, 20) is short of 20; the destroyers' pair is owned, once.
+        nelson.Send(ENetMsgId.ship_book_arward_req, new plot_info { id = 2, num = 2 });
+        nelson.Until(ENetMsgId.ship_book_award_failed_ack);
+        nelson.Send(ENetMsgId.ship_book_arward_req, new plot_info { id = 1, num = 1 });
+        res_change gold = item_change_info.UnPack(new ByteArray(nelson.Until(ENetMsgId.ship_book_award_success_ack))).res.Single();
+        Assert.Equal(new[] { 1, 500 }, new[] { (int)gold.tid, gold.quanity });
+        nelson.Send(ENetMsgId.ship_book_arward_req, new plot_info { id = 1, num = 1 });
+        nelson.Until(ENetMsgId.ship_book_award_failed_ack);
+
+        // 海风 (1076) is only the starting head; Hood (1005) is owned, the Live2D secretary (90001) free.
+        nelson.Send(ENetMsgId.user_set_head_icon_req, new replace_ship_headicon { headicon = 1076 });
+        Assert.Equal(99141, nelson.Refused(ENetMsgId.user_set_head_icon_success_ack, ENetMsgId.user_set_head_icon_failed_ack));
+        nelson.Send(ENetMsgId.user_set_head_icon_req, new replace_ship_headicon { headicon = 1005, headiconskin = 3 });
+        Assert.Equal(99141, nelson.Refused(ENetMsgId.user_set_head_icon_success_ack, ENetMsgId.user_set_head_icon_failed_ack));
+        foreach (int head in new[] { 1005, 90001 })
+        {
+            nelson.Send(ENetMsgId.user_set_head_icon_req, new replace_ship_headicon { headicon = head });
+            Assert.Equal(head, replace_ship_headicon.UnPack(new ByteArray(nelson.Until(ENetMsgId.user_set_head_icon_success_ack))).headicon);
+        }
     }
 }
