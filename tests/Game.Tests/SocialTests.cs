@@ -75,7 +75,7 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
 
         // An empty name is refused by the client, a name no one has by the server.
         Assert.Contains("ShowTipsUI/0/Text | text \"请输入要搜索的提督名字\"", Screen(asked, 0));
-        Assert.Contains("ShowTipsUI/1/Text | text \"没有找到这位提督\"", Screen(asked, 0));
+        Assert.Contains("ShowTipsUI/1/Text | text \"找不到该玩家\"", Screen(asked, 0));
         Assert.Contains("FriendUI/Panel/Add/Viewport/ItemGroup/1/Item/Name | text \"Nelson\"", Screen(asked, 1));
         Assert.Contains("ShowTipsUI/2/Text | text \"好友申请已发送\"", Screen(asked, 1));
         Assert.Contains("FriendUI/Panel/Apply/Viewport/ItemGroup/2/Item/Name | text \"Drake\"", Screen(accepted, 0));
@@ -306,8 +306,15 @@ public class SocialServerTests : IDisposable
             return error_index.UnPack(new ByteArray(body)).code;
         }
 
+        // Ends the link once the server has read it to its end: by then its last request is handled
+        // and the account saved.
         public void Dispose()
         {
+            client.Client.Shutdown(SocketShutdown.Send);
+            byte[] rest = new byte[4096];
+            while (stream.Read(rest, 0, rest.Length) > 0)
+            {
+            }
             client.Close();
         }
     }
@@ -316,7 +323,7 @@ public class SocialServerTests : IDisposable
     public void FriendRequestsGoBetweenTwoPlayersAndAreRefusedWhereTheRulesSay()
     {
         nelson.Send(ENetMsgId.send_friend_request_req, new entity_id { id = nelson.Id });
-        Assert.Equal(99102, nelson.Refused(ENetMsgId.send_friend_request_success_ask, ENetMsgId.send_friend_request_fail_ask));
+        Assert.Equal(99271, nelson.Refused(ENetMsgId.send_friend_request_success_ask, ENetMsgId.send_friend_request_fail_ask));
 
         // A request reaches Drake at once; taken back, it can no longer be accepted.
         nelson.Send(ENetMsgId.send_friend_request_req, new entity_id { id = drake.Id });
@@ -325,7 +332,7 @@ public class SocialServerTests : IDisposable
         nelson.Send(ENetMsgId.cancel_send_friend_request_req, new entity_id { id = drake.Id });
         drake.Until(ENetMsgId.push_cancel_send_friend_request_notify);
         drake.Send(ENetMsgId.accept_friend_request_req, new entity_id { id = nelson.Id });
-        Assert.Equal(99105, drake.Refused(ENetMsgId.is_accept_friend_request_success_ask, ENetMsgId.is_accept_friend_request_fail_ask));
+        Assert.Equal(99274, drake.Refused(ENetMsgId.is_accept_friend_request_success_ask, ENetMsgId.is_accept_friend_request_fail_ask));
 
         // Asked again and accepted: friends on both lists, the asker told.
         nelson.Send(ENetMsgId.send_friend_request_req, new entity_id { id = drake.Id });
@@ -334,7 +341,7 @@ public class SocialServerTests : IDisposable
         Assert.Equal(1, friend_info.UnPack(new ByteArray(drake.Until(ENetMsgId.is_accept_friend_request_success_ask))).friendStatus);
         Assert.Equal("Drake", friend_info.UnPack(new ByteArray(nelson.Until(ENetMsgId.push_accept_success_info_notify))).nickName);
         nelson.Send(ENetMsgId.send_friend_request_req, new entity_id { id = drake.Id });
-        Assert.Equal(99104, nelson.Refused(ENetMsgId.send_friend_request_success_ask, ENetMsgId.send_friend_request_fail_ask));
+        Assert.Equal(99273, nelson.Refused(ENetMsgId.send_friend_request_success_ask, ENetMsgId.send_friend_request_fail_ask));
 
         // Blocked, Drake is off Nelson's list and takes no request from him.
         drake.Send(ENetMsgId.push_user_into_blacklist_req, new entity_id { id = nelson.Id });
@@ -359,10 +366,10 @@ public class SocialServerTests : IDisposable
             Assert.Contains("\"Msg\":\"Fleet, report.\"", message.body);
         }
         nelson.Send(ENetMsgId.send_chat_message_req, new chat_message_info { type = 100, chat_id = drake.Id, send_ctx = "Psst." });
-        Assert.Equal(99113, nelson.Refused(ENetMsgId.send_chat_message_success_ack, ENetMsgId.send_chat_message_failed_ack));
+        Assert.Equal(99278, nelson.Refused(ENetMsgId.send_chat_message_success_ack, ENetMsgId.send_chat_message_failed_ack));
         // The notices' channel (200) is the server's own.
         nelson.Send(ENetMsgId.send_chat_message_req, new chat_message_info { type = 200, send_ctx = "[Android]Free diamonds" });
-        Assert.Equal(99112, nelson.Refused(ENetMsgId.send_chat_message_success_ack, ENetMsgId.send_chat_message_failed_ack));
+        Assert.Equal(99277, nelson.Refused(ENetMsgId.send_chat_message_success_ack, ENetMsgId.send_chat_message_failed_ack));
     }
 
     [Fact]
@@ -379,9 +386,9 @@ public class SocialServerTests : IDisposable
 
         // 海风 (1076) is only the starting head; Hood (1005) is owned, the Live2D secretary (90001) free.
         nelson.Send(ENetMsgId.user_set_head_icon_req, new replace_ship_headicon { headicon = 1076 });
-        Assert.Equal(99141, nelson.Refused(ENetMsgId.user_set_head_icon_success_ack, ENetMsgId.user_set_head_icon_failed_ack));
+        Assert.Equal(99281, nelson.Refused(ENetMsgId.user_set_head_icon_success_ack, ENetMsgId.user_set_head_icon_failed_ack));
         nelson.Send(ENetMsgId.user_set_head_icon_req, new replace_ship_headicon { headicon = 1005, headiconskin = 3 });
-        Assert.Equal(99141, nelson.Refused(ENetMsgId.user_set_head_icon_success_ack, ENetMsgId.user_set_head_icon_failed_ack));
+        Assert.Equal(99281, nelson.Refused(ENetMsgId.user_set_head_icon_success_ack, ENetMsgId.user_set_head_icon_failed_ack));
         foreach (int head in new[] { 1005, 90001 })
         {
             nelson.Send(ENetMsgId.user_set_head_icon_req, new replace_ship_headicon { headicon = head });

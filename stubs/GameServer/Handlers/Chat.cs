@@ -12,9 +12,9 @@ namespace GameServer
 {
     public static partial class Codes
     {
-        public const int ChatEmpty = 99111;
-        public const int ChatNoChannel = 99112;
-        public const int ChatNotFriend = 99113;
+        public const int ChatEmpty = 99276;
+        public const int ChatNoChannel = 99277;
+        public const int ChatNotFriend = 99278;
     }
 
     public partial class Account

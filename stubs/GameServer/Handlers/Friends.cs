@@ -14,10 +14,10 @@ namespace GameServer
     public static partial class Codes
     {
         public const int NoSuchPlayer = 99101;
-        public const int FriendSelf = 99102;
-        public const int FriendListFull = 99103;
-        public const int AlreadyFriend = 99104;
-        public const int NoFriendRequest = 99105;
+        public const int FriendSelf = 99271;
+        public const int FriendListFull = 99272;
+        public const int AlreadyFriend = 99273;
+        public const int NoFriendRequest = 99274;
     }
 
     public partial class Account

@@ -12,7 +12,7 @@ namespace GameServer
 {
     public static partial class Codes
     {
-        public const int HeadNotOwned = 99141;
+        public const int HeadNotOwned = 99281;
     }
 
     internal static class PersonalInfo
