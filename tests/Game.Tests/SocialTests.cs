@@ -373,7 +373,7 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
-    public void AwardsAndTheHeadIconFollowWhatThePlayerOwns()
+    public void AwardsAndTheHeadIconFollowWhatThePlayerOwnsAndCancellingLogsOut()
     {
         // The cruisers' average level (10, 15, 20) is short of 20; the destroyers' pair is owned, once.
         nelson.Send(ENetMsgId.ship_book_arward_req, new plot_info { id = 2, num = 2 });
@@ -394,5 +394,12 @@ public class SocialServerTests : IDisposable
             nelson.Send(ENetMsgId.user_set_head_icon_req, new replace_ship_headicon { headicon = head });
             Assert.Equal(head, replace_ship_headicon.UnPack(new ByteArray(nelson.Until(ENetMsgId.user_set_head_icon_success_ack))).headicon);
         }
+
+        // A guest's cancellation logs the link out; the account stays with the head last set.
+        nelson.Send(ENetMsgId.cancellation_account_req, new Generic_info { generic = "captain" });
+        nelson.Until(ENetMsgId.cancellation_account_success_ack);
+        nelson.Send(ENetMsgId.user_set_head_icon_req, new replace_ship_headicon { headicon = 1005 });
+        Assert.Equal(99002, nelson.Refused(ENetMsgId.user_set_head_icon_success_ack, ENetMsgId.error_ack));
+        Assert.Contains("\"headIcon\": 90001", File.ReadAllText(Path.Combine(dir, "PlayerData", "Server", "captain.json")));
     }
 }
