@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Game.Config;
 using Xunit;
 
 // The hub (CampScene, CampUI) as a player past the tutorial reaches it: a new account made through the
@@ -19,7 +22,7 @@ public class HubTests : IDisposable
     {
         PlayerRun.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
 
-        string output = PlayerRun.InTheHub(dir, "captain", "print");
+        string output = PlayerRun.InTheHub(dir, "captain", "print", "click CampUI/Right_btn/04", "wait 5", "print");
 
         Assert.Contains("=== screen: scene CampScene", output);
         Assert.Contains("GlobalRoot/Canvas/CampUI/Head/name | text \"Nelson\"", output);
@@ -30,5 +33,40 @@ public class HubTests : IDisposable
         Assert.Contains("GlobalRoot/Canvas/CampUI/Btn_down/Btn_port", output);
         // The unread welcome mail raises the mail button's red flag.
         Assert.Contains("GlobalRoot/Canvas/CampUI/mail/Eye/tishi", output);
+        // Research opens at level 5: its button shows the lock, and a touch shows the lock's tip.
+        Assert.Contains("GlobalRoot/Canvas/CampUI/Right_btn/04/tip", output);
+        Assert.Contains("GlobalRoot/Canvas1/ShowTipsUI/0/Text | text \"指挥官等级5级开放\"", output);
+    }
+
+    [Fact]
+    public void QuickEnterHarvestAddsTheStoredGoldToTheResourcesShown()
+    {
+        PlayerRun.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
+
+        string output = PlayerRun.InTheHub(dir, "captain",
+            "click CampUI/quick/Eye", "wait 10", "print", "click QuickEnterUI/left/top/res/1", "wait 1s",
+            "click QuickEnterUI/bg1", "wait 10", "print");
+
+        Assert.Contains("GlobalRoot/Canvas/QuickEnterUI/left/top/res/1 | image quick_res_jinbi", output);
+        // The gold mine's store (150 and what it made since) is added to the 2000 the port started with.
+        string gold = output.Split('\n').Last(l => l.StartsWith("GlobalRoot/Canvas/CampUI/R_resource/Res/ResourceItemUI/0/Text_in"));
+        Assert.True(int.Parse(gold.Split('"')[1]) >= 2150, gold);
+    }
+
+    [Fact]
+    public void ALockedFeatureShowsItsTipUntilThePlayerReachesItsLevel()
+    {
+        PlayerRun.ReadTables("FunctionOpenConfig", "TextConfig", "TranslationConfig");
+        List<FunctionOpenConfig> camp = DataCenter.Instance.GetConfigList<FunctionOpenConfig>()
+            .Cast<FunctionOpenConfig>().Where(c => c.interfaceType == "CampUI").ToList();
+        CampMediator mediator = new CampMediator();
+
+        UserManager.Instance.PlayerLevel = 1;
+        Assert.True(mediator.ShowLockTipInfo(camp, 1, false));
+        Assert.False(mediator.ShowLockTipInfo(camp, 6, false));
+        // An id the list does not hold counts as open.
+        Assert.False(mediator.ShowLockTipInfo(camp, 99, false));
+        UserManager.Instance.PlayerLevel = 5;
+        Assert.False(mediator.ShowLockTipInfo(camp, 1, false));
     }
 }
