@@ -98,7 +98,7 @@ public class PortTests : IDisposable
     // build crew) and a gold mine, with the starting stock.
     private static BuildingProfile NewPort(out BuildingProfile mine)
     {
-        HubTests.ReadTables("ConstructionConfig", "ConstructionAttrConfig", "ConstructionCombatConfig", "ConstConfig", "TranslationConfig");
+        PlayerRun.ReadTables("ConstructionConfig", "ConstructionAttrConfig", "ConstructionCombatConfig", "ConstConfig", "TranslationConfig");
         UserManager.Instance.ClearUsersData();
         UserManager.Instance.PlayerLevel = 1;
         UserManager.Instance.AddResDic(1, 2000);
