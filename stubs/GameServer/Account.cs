@@ -52,13 +52,12 @@ namespace GameServer
         public List<construction_info> buildings = new List<construction_info>();
         /// <summary>
         /// What the login-time queries answer: battle_mission_task_req, query_plot_req, arena_basicinfo_req,
-        /// get_all_discipline_info_req, get_activity_info_req.
+        /// get_all_discipline_info_req (the events' state is in Handlers/Activity.cs).
         /// </summary>
         public battle_mission_task missionTasks = Defaults.New<battle_mission_task>();
         public List<plot_info> plots = new List<plot_info>();
         public arena_basic_info arena = Defaults.New<arena_basic_info>();
         public all_discipline_info disciplines = Defaults.New<all_discipline_info>();
-        public activityinfo activities = Defaults.New<activityinfo>();
 
         /// <summary>
         /// A new id for an entity of this account (ship, weapon, building, mail...).

@@ -205,12 +205,6 @@ namespace GameServer
             s.Send(ENetMsgId.get_all_discipline_info_success_ack, s.Account.disciplines);
         }
 
-        [Handler(ENetMsgId.get_activity_info_req)]
-        private static void Activities(Session s, byte[] body)
-        {
-            s.Send(ENetMsgId.get_activity_info_success_ack, s.Account.activities);
-        }
-
         /// <summary>
         /// The command centre at its lowest level in ConstructionConfig, at full health; no building
         /// while the table has none.
