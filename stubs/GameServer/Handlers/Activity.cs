@@ -75,10 +75,9 @@ namespace GameServer
         [Handler(ENetMsgId.get_activity_info_req)]
         private static void Events(Session s, byte[] body)
         {
-            string today = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-            if (!s.Account.loginDays.Contains(today))
+            if (!s.Account.loginDays.Contains(Today()))
             {
-                s.Account.loginDays.Add(today);
+                s.Account.loginDays.Add(Today());
             }
             List<ActivityTypeConfig> events = Tables.List<ActivityTypeConfig>();
             s.Send(ENetMsgId.get_activity_info_success_ack, new activityinfo
@@ -146,6 +145,29 @@ namespace GameServer
             s.Send(ENetMsgId.Pull_Contribution_Success_ack, new auto_id { id = Accounts.All().Sum(a => a.contribution) });
         }
 
+        /// <summary>
+        /// Today as the days come in are kept (yyyy-MM-dd, server time).
+        /// </summary>
+        internal static string Today()
+        {
+            return DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+        }
+
+        internal static bool IsRunning(int id)
+        {
+            return RunningEvent(id) != null;
+        }
+
+        /// <summary>
+        /// The days the player came in during an event (all of them for an event with no time range).
+        /// </summary>
+        internal static int LoginDays(Account a, int id)
+        {
+            ActivityTypeConfig config = Tables.Get<ActivityTypeConfig>(id);
+            ActiveDataItem window = config == null ? null : Window(config);
+            return a.loginDays.Count(d => window == null || DateTime.Parse(d, CultureInfo.InvariantCulture) >= window.startTime.Date);
+        }
+
         private static ActivityTypeConfig RunningEvent(int id)
         {
             ActivityTypeConfig config = Tables.Get<ActivityTypeConfig>(id);
@@ -205,8 +227,7 @@ namespace GameServer
             switch (goal.ParamType)
             {
                 case "login":
-                    ActiveDataItem window = Window(config);
-                    return a.loginDays.Count(d => window == null || DateTime.Parse(d, CultureInfo.InvariantCulture) >= window.startTime.Date);
+                    return LoginDays(a, (int)config.id);
                 case "level":
                     return a.user.basic.playerRiseLevel;
                 case "recharge":
