@@ -48,21 +48,20 @@ namespace GameServer
         public Dictionary<uint, int> spent = new Dictionary<uint, int>();
 
         /// <summary>
-        /// Grants the items (negative counts take them) and returns the change as the client adds it;
-        /// diamonds and spendings are counted for the "gain" and "spend" goals.
+        /// Change (Items.cs) that also counts what it grants and takes of each item for the "gain" and
+        /// "spend" goals.
         /// </summary>
-        public item_change_info Grant(IEnumerable<KeyValuePair<uint, int>> items)
+        public item_change_info Grant(IEnumerable<Item> deltas)
         {
-            List<res_change> changes = new List<res_change>();
-            foreach (KeyValuePair<uint, int> item in items)
+            List<Item> list = deltas.ToList();
+            foreach (Item delta in list)
             {
-                changes.Add(AddRes(item.Key, item.Value));
-                Dictionary<uint, int> counter = item.Value < 0 ? spent : gained;
+                Dictionary<uint, int> counter = delta.itemcnt < 0 ? spent : gained;
                 int kept;
-                counter.TryGetValue(item.Key, out kept);
-                counter[item.Key] = kept + Math.Abs(item.Value);
+                counter.TryGetValue((uint)delta.itemid, out kept);
+                counter[(uint)delta.itemid] = kept + Math.Abs(delta.itemcnt);
             }
-            return new item_change_info { res = changes.ToArray() };
+            return Change(list);
         }
     }
 
@@ -121,10 +120,10 @@ namespace GameServer
                 return;
             }
             ActivityTypeConfig.QItem3 goal = Goals(config)[req.index];
-            IEnumerable<KeyValuePair<uint, int>> items = rewards[req.index].Select(i => new KeyValuePair<uint, int>((uint)i.itemid, i.itemQuantity));
+            IEnumerable<Item> items = rewards[req.index].Select(i => new Item { itemid = i.itemid, itemcnt = i.itemQuantity });
             if (goal.ParamType == "item")
             {
-                items = new[] { new KeyValuePair<uint, int>(uint.Parse(goal.ParamId), -goal.ParamNum) }.Concat(items);
+                items = new[] { new Item { itemid = int.Parse(goal.ParamId), itemcnt = -goal.ParamNum } }.Concat(items);
             }
             taken.Add(req.index);
             s.Send(ENetMsgId.receive_activity_success_ack, s.Account.Grant(items));

@@ -82,13 +82,13 @@ namespace GameServer
                 return;
             }
             info.accumulatedcheckInSatatus = info.accumulatedcheckInSatatus.Append(req.id).ToArray();
-            s.Send(ENetMsgId.get_checkin_item_success_ack, s.Account.Grant(reward.itemList.Select(i => new KeyValuePair<uint, int>((uint)i.itemid, i.itemcnt))));
+            s.Send(ENetMsgId.get_checkin_item_success_ack, s.Account.Grant(reward.itemList));
         }
 
         private static item_change_info SignDay(Account a, CheckInConfig day)
         {
             a.user.check_info.checkInDays = a.user.check_info.checkInDays.Append((ushort)day.id).ToArray();
-            return a.Grant(day.itemList.Select(i => new KeyValuePair<uint, int>((uint)i.itemid, i.itemcnt)));
+            return a.Grant(day.itemList);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace GameServer
                 return;
             }
             s.Account.taskAwards[req.id] = Activity.Today();
-            item_change_info change = s.Account.Grant(config.AwardIdList.Select((id, i) => new KeyValuePair<uint, int>((uint)id, config.AwardNumList[i])));
+            item_change_info change = s.Account.Grant(config.AwardIdList.Select((id, i) => new Item { itemid = id, itemcnt = config.AwardNumList[i] }));
             s.Send(ENetMsgId.task_get_award_success_ack, new task_award_response { item_change = change, task_info = Book(s.Account) });
         }
 
