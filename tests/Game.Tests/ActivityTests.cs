@@ -52,7 +52,7 @@ public class ActivityTests : IDisposable
     }
 
     [Fact]
-    public void ActivityFrameShowsItsTabsGivesAnEventRewardReadsANoticeAndRefusesACode()
+    public void ActivityFrameShowsItsTabsGivesAnEventRewardReadsANoticeRefusesACodeAndLeadsToTheShop()
     {
         SignedInToday(NewPlayer("eventer"));
 
@@ -61,7 +61,10 @@ public class ActivityTests : IDisposable
             "click ShowRewardDialogUI/CloseBtn", "wait 1s", "click SevenReward0/CellBg/Button", "wait 1s", "print",
             "click Tab/2/Button_group/But_Label", "wait 1s", "click ItemParent/0", "wait 1s", "print",
             "click Tab/4/Button_group/But_Label", "wait 1s", "type ExchangePagesUI/The_input SPRING2026",
-            "click ExchangePagesUI/Change_button", "wait 0.5s", "print");
+            "click ExchangePagesUI/Change_button", "wait 0.5s", "print",
+            "click Tab/5/Button_group/But_Label", "wait 1s", "click FirstPayUI/1", "wait 2s", "print", "click PublicNoticeUI/btn",
+            "wait 1s", "click ItemContent/1/items", "wait 1s", "click PopPanel/Frame/Button/Confirm", "wait 2s",
+            "click Shop_UI/Title_noclose/But_back", "wait 2s", "print");
 
         string[] screens = Screens(output);
         Assert.Contains("Tab/1/Button_group/name | text \"每日签到\"", screens[0]);
@@ -77,7 +80,18 @@ public class ActivityTests : IDisposable
         Assert.Contains("NoticeUI/ShowItem/title | text \"停服维护公告\"", screens[3]);
         Assert.Contains("NoticeUI/ShowItem/down/bg1/Text_neirong | text \"指挥官们好：\\n本周四", screens[3]);
         Assert.Contains("ShowTipsUI/0/Text | text \"兑换码无效\"", screens[4]);
-        Assert.Equal(new[] { 0 }, Kept("eventer").activityRewards[3]);
+        // First pay: its button leads to the shop (with its purchase notice); a diamond pack bought there
+        // is not paid, so the tab still leads to the shop and no diamond came.
+        Assert.Contains("Canvas/Shop_UI/Label_group/Label_item1/Button_group/Text | text \"钻石\"", screens[5]);
+        Assert.Contains("PublicNoticeUI/text/text_title | text \"购买须知\"", screens[5]);
+        Assert.Contains("no payment is taken here; the purchase of gp.diamond.60 fails", output);
+        Assert.Contains("FirstPayUI/1 | image", screens[6]);
+        Assert.DoesNotContain("FirstPayUI/2", screens[6]);
+        Account kept = Kept("eventer");
+        Assert.Equal(new[] { 0 }, kept.activityRewards[3]);
+        Assert.Equal(0, kept.user.basic.totalRechange);
+        Assert.Equal(100, kept.Res(5));
+        Assert.Equal(0, kept.Res(6));
     }
 
     [Fact]
