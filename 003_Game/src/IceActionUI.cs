@@ -132,7 +132,7 @@ public class IceActionUI : UIBase<IceActionUI>
     }
     private void OnClickJumpToOneAction(PointerEventData data)
     {
-        
+        UIBase<ActivityChapterUI>.Instance.OpenUI(EnumChapterSetType.Additional);
     }
     private void OnClickJumpToTwoAction(PointerEventData data)
     { 

@@ -1,8 +1,6 @@
 // Stands in for the game server's events (ActivityFramUIController.cs and the event pages of ActivityFramUI):
 // which events of ActivityTypeConfig run now, each player's progress toward their reward goals and the
-// rewards taken; the player's expeditions into the running events' chapters (ActivityChapterController.cs)
-// and the science items each player gave to the research drive (ScientificResearchController.cs), kept for
-// each account.
+// rewards taken, kept for each account. The events' chapters are in ActivityChapter.cs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,13 +21,6 @@ namespace GameServer
 
     public partial class Account
     {
-        public List<expedition> activityExpeditions = new List<expedition>();
-
-        /// <summary>
-        /// How many science items the player has given to the research drive.
-        /// </summary>
-        public int contribution;
-
         /// <summary>
         /// The reward indices taken of each event (activity.activityCompleteRecord), by event id.
         /// </summary>
@@ -127,21 +118,6 @@ namespace GameServer
             }
             taken.Add(req.index);
             s.Send(ENetMsgId.receive_activity_success_ack, s.Account.Grant(items));
-        }
-
-        [Handler(ENetMsgId.get_all_activity_expedition_req)]
-        private static void Expeditions(Session s, byte[] body)
-        {
-            s.Send(ENetMsgId.get_all_activity_expedition_success_ack, new activity_expeditions { aEds = s.Account.activityExpeditions.ToArray() });
-        }
-
-        /// <summary>
-        /// The research drive's total: what all players have given.
-        /// </summary>
-        [Handler(ENetMsgId.Pull_Contribution_req)]
-        private static void ContributionTotal(Session s, byte[] body)
-        {
-            s.Send(ENetMsgId.Pull_Contribution_Success_ack, new auto_id { id = Accounts.All().Sum(a => a.contribution) });
         }
 
         /// <summary>
