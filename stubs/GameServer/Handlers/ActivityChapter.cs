@@ -78,7 +78,8 @@ namespace GameServer
 
         /// <summary>
         /// The end of the started fight, as the client computed it: a won fight is one kill more (at most
-        /// the level's limitLoot) and a kill's share of the node's strength (timeLimitShow) as damage.
+        /// the level's limitLoot), a kill's share of the node's strength (timeLimitShow) as damage, and
+        /// the drops of the level's point (as a campaign point's, Campaign.Drops).
         /// </summary>
         [Handler(ENetMsgId.Team_Fighting_Report_War_req)]
         private static void ReportFight(Session s, byte[] body)
@@ -100,6 +101,7 @@ namespace GameServer
                 int strength = level.TimeLimitShowList == null || level.TimeLimitShowList.Count == 0 ? 0 : (int)level.TimeLimitShowList[0];
                 node.zhanShaTimes = (short)System.Math.Min(node.zhanShaTimes + 1, kills);
                 node.nodeidHurt = System.Math.Min(node.nodeidHurt + strength / kills, strength);
+                change.res = Campaign.Drops(s.Account, Tables.Get<LevelPointConfig>(level.ChildrenList[0]));
             }
             s.Account.warzoneNodes[end.nodeid] = node;
             s.Send(ENetMsgId.Team_Fighting_Report_War_Success_ack, new team_war_report_info { warzoneid = end.warzoneid, node_info = node, itemChange = change });
