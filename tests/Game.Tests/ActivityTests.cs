@@ -95,6 +95,37 @@ public class ActivityTests : IDisposable
     }
 
     [Fact]
+    public void EventChapterBattleIsFoughtReportedAndItsScienceItemsGoToTheResearchDrive()
+    {
+        SignedInToday(NewPlayer("breaker"));
+
+        string output = LogIn("breaker", "click CampUI/active", "wait 1s", "click Tab/11/Button_group/But_Label", "wait 1s",
+            "click IceActionUI/Zone1/JumpKey", "wait 2s", "print", "click levelList/4010201", "wait 1s", "click btn/btnPaiQian", "wait 2s",
+            "click banmian1/ButtonBuShu", "until BattleEndingUI/closeButton 60", "wait 3s", "click BattleEndingUI/closeButton", "wait 3s", "print",
+            "click ShowRewardDialogUI/CloseBtn", "wait 8s", "print", "click ActivityBreakIceMap/sciencePoint", "wait 2s",
+            "click ScientificResearchUI/Btn/tijiao", "wait 2s", "print");
+
+        // The IceAction tab's jump opens the event chapter; the boss point's fight is won and reported,
+        // its 20 science items come, and back on the chapter they go to the research drive.
+        string[] screens = Screens(output);
+        Assert.Contains("ActivityBreakIceMap/levelList/4010101/name | text \"冰海前哨\"", screens[0]);
+        Assert.Contains("ActivityBreakIceMap/levelList/4010201/nameBoss | image", screens[0]);
+        Assert.Contains("=== screen: scene ActivityScene", screens[1]);
+        Assert.Contains("BattleEndingUI/Victory/title/userInfo/name | text \"breaker\"", screens[1]);
+        Assert.Contains("text_num_name | text \"科研资料\"", screens[1]);
+        Assert.Contains("text_num | text \"20\"", screens[1]);
+        Assert.Contains("=== screen: scene CampScene", screens[2]);
+        Assert.Contains("ActivityBreakIceMap/sciencePoint/num | text \"20\"", screens[2]);
+        Assert.Contains("ScientificResearchUI/keyanAll/pointNum | text \"20\"", screens[3]);
+        Assert.Contains("ScientificResearchUI/rank/my/ranknum/1 | image", screens[3]);
+        Assert.Single(Regex.Matches(output, "SEND Team_Fighting_Report_War_req"));
+        Account kept = Kept("breaker");
+        Assert.Equal(1, kept.warzoneNodes[40102].zhanShaTimes);
+        Assert.Equal(20, kept.contribution);
+        Assert.Equal(0, kept.Res(21));
+    }
+
+    [Fact]
     public void TaskBookGivesADoneTasksAwardOnce()
     {
         SignedInToday(NewPlayer("tasker"));
