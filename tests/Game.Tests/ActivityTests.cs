@@ -35,7 +35,8 @@ public class ActivityTests : IDisposable
         Save(player);
 
         string output = LogIn("signer", "until ActivityFramUI/BtnGroups 30", "wait 4s", "print",
-            "click ShowRewardDialogUI/CloseBtn", "wait 4s", "print", "click ShowRewardDialogUI/CloseBtn", "wait 1s", "print");
+            "click ShowRewardDialogUI/CloseBtn", "wait 4s", "print", "click ShowRewardDialogUI/CloseBtn", "wait 1s", "print",
+            "click Tab/2/Button_group/But_Label", "wait 1s", "click Tab/1/Button_group/But_Label", "wait 1s");
 
         // Today is day 7: its 50 diamonds, then, with 7 days signed, the signed-days reward's 100.
         string[] screens = Screens(output);
@@ -46,6 +47,8 @@ public class ActivityTests : IDisposable
         Assert.Contains("text_num | text \"100\"", screens[1]);
         Assert.Contains("RewardIconBg/havegetI | image", screens[2]);
         Assert.DoesNotContain("ShowRewardDialogUI", screens[2]);
+        // Back on the sign-in tab, today is signed: no second sign-in is asked for.
+        Assert.Single(Regex.Matches(output, "SEND user_check_in_req"));
         Account kept = Kept("signer");
         Assert.Contains((ushort)107, kept.user.check_info.checkInDays);
         Assert.Equal(new byte[] { 201 }, kept.user.check_info.accumulatedcheckInSatatus);
