@@ -34,7 +34,7 @@ public class ActivityTests : IDisposable
         player.user.check_info.checkInDays = new ushort[] { 101, 102, 103, 104, 105, 106 };
         Save(player);
 
-        string output = LogIn("signer", "until ActivityFramUI/BtnGroups 30", "wait 4s", "print",
+        string output = PlayerRun.InTheHub(dir, "signer", "until ActivityFramUI/BtnGroups 30", "wait 4s", "print",
             "click ShowRewardDialogUI/CloseBtn", "wait 4s", "print", "click ShowRewardDialogUI/CloseBtn", "wait 1s", "print",
             "click Tab/2/Button_group/But_Label", "wait 1s", "click Tab/1/Button_group/But_Label", "wait 1s");
 
@@ -59,7 +59,7 @@ public class ActivityTests : IDisposable
     {
         SignedInToday(NewPlayer("eventer"));
 
-        string output = LogIn("eventer", "click CampUI/active", "wait 1s", "print",
+        string output = PlayerRun.InTheHub(dir, "eventer", "click CampUI/active", "wait 1s", "print",
             "click Tab/3/Button_group/But_Label", "wait 1s", "click SevenReward0/CellBg/Button", "wait 4s", "print",
             "click ShowRewardDialogUI/CloseBtn", "wait 1s", "click SevenReward0/CellBg/Button", "wait 1s", "print",
             "click Tab/2/Button_group/But_Label", "wait 1s", "click ItemParent/0", "wait 1s", "print",
@@ -102,7 +102,7 @@ public class ActivityTests : IDisposable
     {
         SignedInToday(NewPlayer("breaker"));
 
-        string output = LogIn("breaker", "click CampUI/active", "wait 1s", "click Tab/11/Button_group/But_Label", "wait 1s",
+        string output = PlayerRun.InTheHub(dir, "breaker", "click CampUI/active", "wait 1s", "click Tab/11/Button_group/But_Label", "wait 1s",
             "click IceActionUI/Zone1/JumpKey", "wait 2s", "print", "click levelList/4010201", "wait 1s", "click btn/btnPaiQian", "wait 2s",
             "click banmian1/ButtonBuShu", "until BattleEndingUI/closeButton 60", "wait 3s", "click BattleEndingUI/closeButton", "wait 3s", "print",
             "click ShowRewardDialogUI/CloseBtn", "wait 8s", "print", "click ActivityBreakIceMap/sciencePoint", "wait 2s",
@@ -133,7 +133,7 @@ public class ActivityTests : IDisposable
     {
         SignedInToday(NewPlayer("tasker"));
 
-        string output = LogIn("tasker", "click CampUI/Btn_down/Btn_task", "wait 2s", "print",
+        string output = PlayerRun.InTheHub(dir, "tasker", "click CampUI/Btn_down/Btn_task", "wait 2s", "print",
             "click ItemParent/0/task_tiao/button_group1/button_linqu", "click ItemParent/0/task_tiao/button_group1/button_linqu",
             "wait 4s", "print", "click ShowRewardDialogUI/CloseBtn", "wait 1s", "print");
 
@@ -239,13 +239,6 @@ public class ActivityTests : IDisposable
     {
         Accounts.Save(player);
         Disconnect();
-    }
-
-    // Logs the kept player into the hub with the host and the touches; the output.
-    private string LogIn(string name, params string[] touches)
-    {
-        string[] hub = { "until CampUI/Btn_down/Btn_port 30", "wait 1s" };
-        return PlayerRun.Run(dir, 6000, HubTests.Login(name).Concat(hub).Concat(touches).Concat(new[] { "wait 1" }).ToArray());
     }
 
     // The account as the server kept it after the host's run.
