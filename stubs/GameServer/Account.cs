@@ -38,7 +38,8 @@ namespace GameServer
         /// </summary>
         public bool roleCreated;
         /// <summary>
-        /// The last id handed out by NewId.
+        /// The last id handed out by NewId; a new account's ids start at its player id × 1000000, clear
+        /// of the small numbers the battle gives the units it makes (BattleController.GetUnitIndex).
         /// </summary>
         public ulong lastId;
         /// <summary>
@@ -52,13 +53,12 @@ namespace GameServer
         public List<construction_info> buildings = new List<construction_info>();
         /// <summary>
         /// What the login-time queries answer: battle_mission_task_req, query_plot_req, arena_basicinfo_req,
-        /// get_all_discipline_info_req, get_activity_info_req.
+        /// get_all_discipline_info_req (the events' state is in Handlers/Activity.cs).
         /// </summary>
         public battle_mission_task missionTasks = Defaults.New<battle_mission_task>();
         public List<plot_info> plots = new List<plot_info>();
         public arena_basic_info arena = Defaults.New<arena_basic_info>();
         public all_discipline_info disciplines = Defaults.New<all_discipline_info>();
-        public activityinfo activities = Defaults.New<activityinfo>();
 
         /// <summary>
         /// A new id for an entity of this account (ship, weapon, building, mail...).
@@ -153,7 +153,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A new player: the next player id, created now, guide node 1 (the story, then the tutorial), the
+        /// A new player: the next player id (and the ids of its entities from there), created now, guide node 1 (the story, then the tutorial), the
         /// lowest level PlayerRiseConfig has; then each [NewAccount] method seeds its feature's state.
         /// </summary>
         internal static Account Create(string name, string token)
@@ -161,6 +161,7 @@ namespace GameServer
             Account account = new Account { name = name, token = token };
             basic_info basic = account.user.basic;
             basic.id = byName.Values.Select(a => a.user.basic.id).DefaultIfEmpty(0UL).Max() + 1;
+            account.lastId = basic.id * 1000000;
             basic.createTime = basic.creatPlayerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             basic.guide_node = new uint[] { 1 };
             basic.playerRiseLevel = (int)Tables.List<Game.Config.PlayerRiseConfig>().Select(r => r.level).DefaultIfEmpty(1U).Min();

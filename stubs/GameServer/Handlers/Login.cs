@@ -142,6 +142,9 @@ namespace GameServer
                 return;
             }
             DateTimeOffset now = DateTimeOffset.Now;
+            Dock.Settle(s.Account);
+            Research.RefreshMakeTimes(s.Account);
+            Dormitory.RefreshFavour(s.Account);
             s.Send(ENetMsgId.server_time_notify, new server_time { time = now.ToUnixTimeSeconds(), timezoneoffset = (short)now.Offset.TotalHours });
             s.Send(ENetMsgId.user_data_succeed_ack, s.Account.user);
         }
@@ -197,12 +200,6 @@ namespace GameServer
         private static void Disciplines(Session s, byte[] body)
         {
             s.Send(ENetMsgId.get_all_discipline_info_success_ack, s.Account.disciplines);
-        }
-
-        [Handler(ENetMsgId.get_activity_info_req)]
-        private static void Activities(Session s, byte[] body)
-        {
-            s.Send(ENetMsgId.get_activity_info_success_ack, s.Account.activities);
         }
 
         /// <summary>
