@@ -170,9 +170,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Two fleets open and the defence fleet: the first fleet is the four ships strongest first
-        /// (the battlecruiser flagship, the heavy cruiser, the two destroyers), the second is empty,
-        /// the rest wait in the dock.
+        /// Two fleets open (the port's seed adds the defence fleet): the first fleet is the four ships
+        /// strongest first (the battlecruiser flagship, the heavy cruiser, the two destroyers), the second
+        /// is empty, the rest wait in the dock.
         /// </summary>
         [NewAccount]
         private static void SeedTeams(Account a)
@@ -181,7 +181,7 @@ namespace GameServer
             int[] firstTids = { 1005, 1004, 1001, 1002 };
             first.warshipConfig = firstTids.Select(tid => a.user.warships.FirstOrDefault(w => w.warshipTid == tid)).Where(w => w != null)
                 .Select((w, i) => new warship_config { warshipId = w.warshipId, position = (byte)(i + 1) }).ToArray();
-            a.user.teams = new[] { first, second, NewTeam(DefenceTeam) };
+            a.user.teams = new[] { first, second }.Concat(a.user.teams.Where(t => t.teamNo > 2)).ToArray();
         }
     }
 }

@@ -1,0 +1,262 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using NetProto;
+using NetProto.Api;
+using NetProto.Proto;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// Fleets, the campaign and its battle, and the auto-sortie as a player past the tutorial meets them
+// from the hub (the host with a touch file, one account made for the class and put back before each
+// test), then the server stand-in's rules for fleets, sorties and auto-sorties, asked through the
+// client's own link in this process.
+public class CampaignTests : IClassFixture<CampaignTests.Player>
+{
+    private const string Name = "admiral";
+
+    public class Player : IDisposable
+    {
+        public readonly string Dir = PlayerRun.Install();
+        public readonly string File;
+        public readonly string Fresh;
+
+        public Player()
+        {
+            File = PlayerRun.NewPlayerPastTheTutorial(Dir, Name, "Nelson");
+            Fresh = System.IO.File.ReadAllText(File);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Dir, true);
+        }
+    }
+
+    private readonly Player player;
+
+    public CampaignTests(Player player)
+    {
+        this.player = player;
+        File.WriteAllText(player.File, player.Fresh);
+    }
+
+    private static string[] Screens(string output)
+    {
+        return output.Split("=== screen:").Skip(1).Select(s => s.Split("=== end of screen")[0]).ToArray();
+    }
+
+    [Fact]
+    public void FleetTwoTakesShipsOfNoOtherFleetAndAFormation()
+    {
+        string[] screens = Screens(PlayerRun.InTheHub(player.Dir, Name,
+            "click CampUI/Right_btn/02", "until FormationTeamUI/BGGroup1/1/kapai_button_item/Button 20", "wait 1s", "print",
+            "click Viewport/Content/2/Button_group", "wait 1s",
+            "click FormationTeamUI/BGGroup1/1/kapai_button_item/Button", "wait 2s",
+            "click ItemParent/1/kapai_button_item", "wait 1s", "print",
+            "click ItemParent/5/kapai_button_item", "wait 2s",
+            "click FormationTeamUI/BGGroup1/2/kapai_button_item/Button", "wait 2s",
+            "click ItemParent/7/kapai_button_item", "wait 2s",
+            "click ChooseFormationUI/zhenxing2", "wait 1s", "print"));
+
+        // Fleet 1 as the account starts: Hood leads.
+        Assert.Contains("FormationTeamUI/BGGroup1/1/kapai_button_item/Name_bg/NameText | text \"胡德\"", screens[0]);
+        // Hood sails in fleet 1 already.
+        Assert.Contains("ShowTipsUI/0/Text | text \"该舰船已在其他舰队中\"", screens[1]);
+
+        JObject account = JObject.Parse(File.ReadAllText(player.File));
+        JToken two = account["user"]["teams"].Single(t => (int)t["teamNo"] == 2);
+        long[] ships = two["warshipConfig"].Select(c => (long)c["warshipId"]).ToArray();
+        string[] tids = ships.Select(id => (string)account["user"]["warships"].Single(w => (long)w["warshipId"] == id)["warshipTid"]).ToArray();
+        Assert.Equal(new[] { "1003", "1001" }, tids);
+        Assert.Equal(1, (int)two["formationNo"]);
+    }
+
+    [Fact]
+    public void ASortieFightsItsBattleToVictoryThenTheLevelsRecordSailsByItself()
+    {
+        // 1-1's record as its first clear would leave it: three points in five seconds for 40 gold and
+        // 30 fuel.
+        JObject account = JObject.Parse(File.ReadAllText(player.File));
+        account["disciplines"]["disciplineinfos"] = JArray.FromObject(new[] { new
+        {
+            DisciplineLevelid = 10101, DisciplineTeamId = 1, DisciplineTime = 5,
+            DisciplineItem = new[] { new { tid = 1, quanity = 40 }, new { tid = 2, quanity = 30 } },
+            DisciplinePath = new[] { 1010101, 1010102, 1010103 }, DisciplineEndTime = 0,
+            DisciplineQiangdu = 1200.0, DisciplineShipCostEnergy = 12,
+        } });
+        File.WriteAllText(player.File, account.ToString());
+        string[] toLevel = { "click CampUI/Right_btn/01", "wait 1s", "click SallyUI/View/Campaign", "until LevelChapterUI/levelList/10101 20",
+            "click LevelChapterUI/levelList/10101" };
+
+        string output = PlayerRun.InTheHub(player.Dir, Name, toLevel.Concat(new[]
+        {
+            "until ChapterLevelInfoUI/Btns/btn_start_zl 10", "wait 1s", "print",
+            "click ChapterLevelInfoUI/Btns/btn_go", "wait 2s",
+            "click CampaignPointUI/PointParent/1010101", "until BattleFormationUI/banmian1/ButtonBuShu 10",
+            "click Viewport/Content/2/Button_group", "wait 1s", "click BattleFormationUI/banmian1/ButtonBuShu", "wait 1s", "print",
+            "click Viewport/Content/1/Button_group", "wait 1s", "click BattleFormationUI/banmian1/ButtonBuShu", "wait 2s",
+            "click CampaignPointUI/PointParent/1010102", "until BattleUI/view 30", "wait 2s", "print",
+            "until BattleEndingUI/closeButton 60", "wait 6s", "print",
+            "click BattleEndingUI/closeButton", "wait 2s", "print",
+            "click ShowRewardDialogUI/CloseBtn", "until CampaignPointUI/PointParent/1010103 30", "wait 1s",
+            "click CampaignPointUI/Close/CloseBtn", "wait 1s", "click ToolTipBoxUI/BtnGroup/2/RightBtn",
+            "until CampUI/Btn_down/Btn_port 30", "wait 1s",
+        }).Concat(toLevel).Concat(new[]
+        {
+            "until ChapterLevelInfoUI/Btns/btn_start_zl 10", "wait 1s",
+            "click ChapterLevelInfoUI/Btns/btn_start_zl", "wait 1s",
+            "click ZiLvUI/Center/btns/btn_0", "until BattleFormationUI/banmian1/ButtonBuShu 10", "wait 1s",
+            "click BattleFormationUI/banmian1/ButtonBuShu", "wait 2s", "print",
+            "click ZiLvUI/Center/btn_start_zl", "wait 1s", "print",
+            "until ZilvEndingUI/closeButton 20", "wait 4s", "print",
+        }).ToArray());
+        string[] screens = Screens(output);
+
+        // The level: its goals and the auto-sortie start offered by the record.
+        Assert.Contains("ChapterLevelInfoUI/Left/Title/text | text \"港口外海\"", screens[0]);
+        Assert.Contains("ChapterLevelInfoUI/Left/Goals/1/txt | text \"击沉任意敌舰3艘\"", screens[0]);
+        Assert.Contains("ChapterLevelInfoUI/Btns/btn_start_zl", screens[0]);
+        // Fleet 2 has no ships to sail with.
+        Assert.Contains("ShowTipsUI/0/Text | text \"舰队中没有舰船\"", screens[1]);
+        // The battle on the engine stand-in: the fleet's cards.
+        Assert.Contains("=== screen: scene PVEScene", output);
+        Assert.Contains("card_group", screens[2]);
+        // Won: the commander and the ships with what the server gave.
+        Assert.Contains("BattleEndingUI/Victory/title/userInfo/name | text \"Nelson\"", screens[3]);
+        Assert.Contains("BattleEndingUI/Victory/shipInfoList/shipInfo1/info/name | text \"胡德\"", screens[3]);
+        Assert.Contains("shipInfo1/info/under/exp/valueText | text \"+40\"", screens[3]);
+        Assert.Contains("ShowRewardDialogUI", screens[4]);
+        // The auto-sortie: the record and the fleet, then under way, then its report.
+        Assert.Contains("ZiLvUI/Center/Text/text_title | text \"港口外海  1-1\"", screens[5]);
+        Assert.Contains("ZiLvUI/Center/Text/text_wzxh | text \"40\"", screens[5]);
+        Assert.Contains("ZiLvUI/Center/btns/btn_0 | image head_max_1005", screens[5]);
+        Assert.Contains("ChapterLevelInfoUI/Btns/btn_stop_zl/btn | image campaign_btn_stop", screens[6]);
+        Assert.Contains("ZilvEndingUI/Victory/shipInfoList/shipInfo1/info/name | text \"胡德\"", screens[7]);
+        Assert.Contains("ChapterLevelInfoUI/Btns/btn_start_zl", screens[7]);
+
+        account = JObject.Parse(File.ReadAllText(player.File));
+        Assert.Equal(0, (long)account["disciplines"]["disciplineinfos"][0]["DisciplineEndTime"]);
+        Assert.False((bool)account["user"]["teams"].Single(t => (int)t["teamNo"] == 1)["IsDiscipline"]);
+        Assert.Contains(2, account["user"]["missions"].Single(m => (int)m["id"] == 10101)["pointRecord"].Select(p => (int)p));
+    }
+
+    // The rules, asked in this process by a new player of the real content (player/tables).
+    private static ServerClient NewPlayer(string name)
+    {
+        ServerClient client = new ServerClient(Installer.FindPlayerFolder());
+        // The dock's new ships take their skills through WarshipConfig.SkillList, which reads the
+        // client's SkillConfig.
+        PlayerRun.ReadTables("SkillConfig");
+        client.NewPlayer(name, name);
+        return client;
+    }
+
+    private static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
+    {
+        T reply = default(T);
+        bool got = false;
+        NetCore.Instance.RegisterHandler(replyId, data =>
+        {
+            reply = unpack(new ByteArray(data));
+            got = true;
+            return null;
+        });
+        NetCore.Instance.Send(request, body);
+        ServerClient.Run(() => got);
+        return reply;
+    }
+
+    private static int Refused(ENetMsgId request, NetBase body, ENetMsgId replyId)
+    {
+        return replyId == ENetMsgId.error_ack
+            ? Ask(request, body, replyId, error_index.UnPack).code
+            : Ask(request, body, replyId, error_info.UnPack).code;
+    }
+
+    private static team_info Fleet(byte teamNo, params ulong[] ships)
+    {
+        return new team_info
+        {
+            teamNo = teamNo,
+            warshipConfig = ships.Select((id, i) => new warship_config { warshipId = id, position = (byte)(i + 1) }).ToArray(),
+        };
+    }
+
+    [Fact]
+    public void AShipSailsInOneFleetOnlyButMayAlsoDefendThePort()
+    {
+        using (NewPlayer("fleets"))
+        {
+            Account a = Accounts.Find("fleets");
+            ulong hood = a.user.teams.Single(t => t.teamNo == 1).warshipConfig[0].warshipId;
+            ulong spare = a.user.warships.Select(w => w.warshipId).First(id => a.user.teams.All(t => t.warshipConfig.All(c => c.warshipId != id)));
+
+            Assert.Equal(Codes.ShipInAnotherFleet, Refused(ENetMsgId.team_set_req, Fleet(2, spare, hood), ENetMsgId.team_set_faild_ack));
+            Assert.Equal(Codes.NoSuchShip, Refused(ENetMsgId.team_set_req, Fleet(2, 12345), ENetMsgId.team_set_faild_ack));
+            Assert.Empty(a.user.teams.Single(t => t.teamNo == 2).warshipConfig);
+
+            Ask(ENetMsgId.team_set_req, Fleet(2, spare), ENetMsgId.team_set_succeed_ack, team_info.UnPack);
+            Ask(ENetMsgId.defend_team_set_req, Fleet(101, hood), ENetMsgId.team_set_succeed_ack, team_info.UnPack);
+            Assert.Equal(new[] { spare }, a.user.teams.Single(t => t.teamNo == 2).warshipConfig.Select(c => c.warshipId));
+            Assert.Equal(new[] { hood }, a.user.teams.Single(t => t.teamNo == 101).warshipConfig.Select(c => c.warshipId));
+        }
+    }
+
+    [Fact]
+    public void ASortieFollowsItsRouteAndAnAutoSortieNeedsARecordShipsAndSupplies()
+    {
+        using (NewPlayer("sailor"))
+        {
+            Account a = Accounts.Find("sailor");
+            NetCore.Instance.RegisterHandler(ENetMsgId.role_exp_increase, data => null);
+            NetCore.Instance.RegisterHandler(ENetMsgId.warship_exp_increase, data => null);
+            NetCore.Instance.RegisterHandler(ENetMsgId.update_ship_favorability_notify, data => null);
+
+            Assert.Equal(Codes.NoSortie, Refused(ENetMsgId.battle_attack_req, new battle_attack_info { teamNo = 1, missionId = 1010102 }, ENetMsgId.battle_attack_faild_ack));
+            // Fired off, the fleet's ships take in ammunition for gold at the start.
+            foreach (warship_config c in a.user.teams.Single(t => t.teamNo == 1).warshipConfig)
+            {
+                a.user.warships.Single(w => w.warshipId == c.warshipId).goods = 0;
+            }
+            int gold = a.Res(1);
+            item_change_info supplied = Ask(ENetMsgId.battle_group_req, new battle_group { teamId = 1, pointId = 1010101, autoSupply = true },
+                ENetMsgId.battle_group_succeed_ack, item_change_info.UnPack);
+            Assert.Equal(4, supplied.ship_res.Length);
+            Assert.True(a.Res(1) < gold);
+            // 1-1's end is two points away.
+            Assert.Equal(Codes.NotOnTheRoute, Refused(ENetMsgId.battle_attack_req, new battle_attack_info { teamNo = 1, missionId = 1010103 }, ENetMsgId.battle_attack_faild_ack));
+            Ask(ENetMsgId.battle_attack_req, new battle_attack_info { teamNo = 1, missionId = 1010102 }, ENetMsgId.battle_attack_succeed_ack, item_change_info.UnPack);
+            war_report won = Ask(ENetMsgId.battle_report_req, new battle_report_info { result = true, durability = new warship_durability_info[0], shipsWeapon = new shipweaponair[0] },
+                ENetMsgId.battle_report_succeed_ack, war_report.UnPack);
+            Assert.Equal(new uint[] { 1 }, won.itemchange.res.Select(r => r.tid));
+            Assert.Equal(new ushort[] { 2 }, a.user.missions.Single(m => m.id == 10101).pointRecord);
+
+            discipline_info one = new discipline_info { levelid = 10101, teamid = 1, qiangdu = 1000 };
+            Assert.Equal(Codes.NoSuchLevel, Refused(ENetMsgId.start_discipline_req, one, ENetMsgId.error_ack));
+            a.disciplines.disciplineinfos = new[] { new disciplineData_info
+            {
+                DisciplineLevelid = 10101, DisciplineTeamId = 1, DisciplineTime = 600,
+                DisciplineItem = new[] { new item_info { tid = 1, quanity = 40 } }, DisciplinePath = new[] { 1010101, 1010102, 1010103 },
+            } };
+            Assert.Equal(Codes.FleetEmptyText, Refused(ENetMsgId.start_discipline_req, new discipline_info { levelid = 10101, teamid = 2 }, ENetMsgId.error_ack));
+            gold = a.Res(1);
+            a.AddRes(1, 30 - gold);
+            Assert.Equal(Codes.NoSupplies, Refused(ENetMsgId.start_discipline_req, one, ENetMsgId.error_ack));
+            a.AddRes(1, gold - 30);
+
+            discipline_return started = Ask(ENetMsgId.start_discipline_req, one, ENetMsgId.start_discipline_Success_ack, discipline_return.UnPack);
+            Assert.True(started.dinfo.DisciplineEndTime > DateTimeOffset.Now.ToUnixTimeSeconds() + 500);
+            Assert.True(a.user.teams.Single(t => t.teamNo == 1).IsDiscipline);
+            Assert.Equal(gold - 40, a.Res(1));
+            Assert.Equal(Codes.FleetAway, Refused(ENetMsgId.start_discipline_req, one, ENetMsgId.error_ack));
+
+            Ask(ENetMsgId.cancel_discipline_req, one, ENetMsgId.cancel_discipline_Success_ack, discipline_return.UnPack);
+            Assert.Equal(gold, a.Res(1));
+            Assert.False(a.user.teams.Single(t => t.teamNo == 1).IsDiscipline);
+            Assert.Equal(0, a.disciplines.disciplineinfos[0].DisciplineEndTime);
+            Assert.Equal(Codes.NoSortie, Refused(ENetMsgId.cancel_discipline_req, one, ENetMsgId.error_ack));
+        }
+    }
+}
