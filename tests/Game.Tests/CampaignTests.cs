@@ -146,9 +146,6 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
     private static ServerClient NewPlayer(string name)
     {
         ServerClient client = new ServerClient(Installer.FindPlayerFolder());
-        // The dock's new ships take their skills through WarshipConfig.SkillList, which reads the
-        // client's SkillConfig.
-        PlayerRun.ReadTables("SkillConfig");
         client.NewPlayer(name, name);
         return client;
     }
