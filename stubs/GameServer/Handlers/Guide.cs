@@ -1,5 +1,6 @@
-// Stands in for the game server's new-player guide (GuideController.SendNodeEnterRequest): a guide
-// step with a reward in GuideConfig grants it the first time the client enters that step.
+// Stands in for the game server's new-player guide: the ships the tutorial battle fights with
+// (TutorialController) and the reward of a guide step (GuideController.SendNodeEnterRequest), granted the
+// first time the client enters that step.
 using System.Collections.Generic;
 using System.Linq;
 using Game.Config;
@@ -36,6 +37,16 @@ namespace GameServer
                 change.res = items.Select(i => s.Account.AddRes((uint)i.ItemId, i.ItemQuantity)).ToArray();
             }
             s.Send(ENetMsgId.new_user_guide_success_ack, change);
+        }
+
+        /// <summary>
+        /// The tutorial battle puts the destroyer Yukikaze (1011) and the light cruiser Belfast (1032) in
+        /// its first two places: a new commander has them from the start.
+        /// </summary>
+        [NewAccount]
+        private static void SeedTutorialShips(Account a)
+        {
+            a.user.warships = a.user.warships.Concat(new[] { 1011, 1032 }.Where(t => Tables.Get<WarshipConfig>(t) != null).Select(t => Dock.NewShip(a, t, 5))).ToArray();
         }
     }
 }
