@@ -17,7 +17,7 @@ public class HubTests : IDisposable
     }
 
     // The touches of the account login (EditLoginUI) and the server's confirm (ServiceUI).
-    private static string[] Login(string name)
+    internal static string[] Login(string name)
     {
         return new[]
         {

@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The new player's path: role creation and its intro (plot 801), the story scene (plot 802), the
+// tutorial battle guided step by step (GuideUI), the retreat (plot 804), the base (plot 805) and the
+// hub's guided sortie; the guide nodes the server keeps decide where a later login goes.
+public class StoryTests : IDisposable
+{
+    private const string Card = "BattleUI/combat_leftdown/CardGroup/1/card_group/card_diban1";
+
+    private readonly string dir = PlayerRun.Install();
+
+    public void Dispose()
+    {
+        Directory.Delete(dir, true);
+    }
+
+    // Lines of a story: each shown whole with a touch on the background, then the next button.
+    private static string[] Lines(int count)
+    {
+        return Enumerable.Repeat(new[] { "until StoryUI/NextButton 20", "click StoryUI/BGButton", "click StoryUI/NextButton" }, count).SelectMany(t => t).ToArray();
+    }
+
+    [Fact]
+    public void NewPlayerGoesFromTheIntroThroughTheGuidedTutorialBattleToTheHubAndLogsBackIntoIt()
+    {
+        string[] toTheBattle = HubTests.Login("cadet").Concat(new[]
+        {
+            "until CreatRoleUI/Panel/SetName/ConfirmBtn 20",
+            "type CreatRoleUI/Panel/SetName/Input Nelson",
+            "click CreatRoleUI/Panel/SetName/ConfirmBtn",
+            "until CreatRoleUI/Panel04/finger/finger 10",
+            "hold CreatRoleUI/Panel04/finger/finger 4",
+            "until StoryUI/BGButton 20",
+            "click StoryUI/BGButton",
+            "print",
+            "click StoryUI/NextButton",
+        }).Concat(Lines(5)).Concat(Lines(4)).Concat(new[]
+        {
+            // The choice: a touch on the background does not pass it; the second answer does.
+            "until StoryUI/Stage/TextBox/Choice/1 20",
+            "click StoryUI/BGButton",
+            "wait 1s",
+            "click StoryUI/Stage/TextBox/Choice/1",
+            "click StoryUI/BGButton",
+            "print",
+            "click StoryUI/NextButton",
+        }).Concat(Lines(1)).Concat(new[]
+        {
+            // The battle: the guide points at the first ship's card; the second card is not taken.
+            "until " + Card + "/ButtonHint 40",
+            "click BattleUI/combat_leftdown/CardGroup/2/card_group/card_diban1",
+            "wait 1s",
+            "print",
+            "click " + Card,
+            "wait 1s",
+            "print",
+        }).ToArray();
+        // Back after a restart, the battle goes on from the guide's last kept step: the retreat.
+        string[] toTheHub = HubTests.Login("cadet").Concat(new[]
+        {
+            "until StoryUI/Stage/TextBox/Dialog/contentText 40",
+            "wait 1.5s",
+            "print",
+            "until CampUI/Right_btn/01/ButtonHint 60",
+            "print",
+            "click CampUI/Right_btn/01",
+            "wait 1s",
+            "print",
+        }).ToArray();
+
+        string[] battle = Screens(PlayerRun.Run(dir, 6000, toTheBattle));
+        Assert.Contains("StoryUI/Stage/TextBox/VoiceOver/contentText | text \"公元2041年，一支来历不明的舰队自深海现身，切断了各大洋的航线。\"", battle[0]);
+        Assert.StartsWith("scene StoryScene", battle[1]);
+        Assert.Contains("StoryUI/Stage/TextBox/Dialog/contentText | text \"侦察机回报……是深海舰队！没有时间了，必须马上出击！\"", battle[1]);
+        Assert.StartsWith("scene PVEScene", battle[2]);
+        Assert.Contains(Card + "/ButtonHint | image guide_hand", battle[2]);
+        Assert.Contains("GuideUI/DesRoot/TalkFrame/Text | text \"指挥官，点击舰船卡片，选中雪风！\"", battle[2]);
+        Assert.DoesNotContain("ButtonHint", battle[3]);
+        Assert.Equal(new[] { 1, 2, 3 }, GuideNodes());
+
+        string[] hub = Screens(PlayerRun.Run(dir, 6000, toTheHub));
+        Assert.StartsWith("scene PVEScene", hub[0]);
+        Assert.Contains("StoryUI/Stage/TextBox/Dialog/nameText | text \"贝尔法斯特\"", hub[0]);
+        Assert.StartsWith("scene CampScene", hub[1]);
+        Assert.Contains("CampUI/Right_btn/01/ButtonHint | image guide_hand", hub[1]);
+        // The sortie opens; the step's reward (500 fuel) came from the server.
+        Assert.Contains("GlobalRoot/Canvas/SallyUI", hub[2]);
+        Assert.Contains("CampUI/R_resource/Res/ResourceItemUI/1/Text_in | text \"2500\"", hub[2]);
+        Assert.Equal(new[] { 1, 2, 3, 4 }, GuideNodes());
+
+        string again = PlayerRun.Run(dir, 3000, HubTests.Login("cadet").Concat(new[] { "until CampUI/Btn_down/Btn_port 30", "print" }).ToArray());
+
+        Assert.Contains("=== screen: scene CampScene", again);
+        Assert.DoesNotContain("StoryUI", again);
+    }
+
+    private static string[] Screens(string output)
+    {
+        return output.Split("=== screen: ").Skip(1).ToArray();
+    }
+
+    // The guide nodes the server keeps for the account.
+    private int[] GuideNodes()
+    {
+        string file = Path.Combine(dir, "PlayerData", "Server", "cadet.json");
+        return JObject.Parse(File.ReadAllText(file))["user"]["basic"]["guide_node"].Values<int>().ToArray();
+    }
+}
