@@ -27,7 +27,7 @@ public class StoryTests : IDisposable
     [Fact]
     public void NewPlayerGoesFromTheIntroThroughTheGuidedTutorialBattleToTheHubAndLogsBackIntoIt()
     {
-        string[] toTheBattle = HubTests.Login("cadet").Concat(new[]
+        string[] toTheBattle = PlayerRun.Login("cadet").Concat(new[]
         {
             "until CreatRoleUI/Panel/SetName/ConfirmBtn 20",
             "type CreatRoleUI/Panel/SetName/Input Nelson",
@@ -60,7 +60,7 @@ public class StoryTests : IDisposable
             "print",
         }).ToArray();
         // Back after a restart, the battle goes on from the guide's last kept step: the retreat.
-        string[] toTheHub = HubTests.Login("cadet").Concat(new[]
+        string[] toTheHub = PlayerRun.Login("cadet").Concat(new[]
         {
             "until StoryUI/Stage/TextBox/Dialog/contentText 40",
             "wait 1.5s",
@@ -92,7 +92,7 @@ public class StoryTests : IDisposable
         Assert.Contains("CampUI/R_resource/Res/ResourceItemUI/1/Text_in | text \"2500\"", hub[2]);
         Assert.Equal(new[] { 1, 2, 3, 4 }, GuideNodes());
 
-        string again = PlayerRun.Run(dir, 3000, HubTests.Login("cadet").Concat(new[] { "until CampUI/Btn_down/Btn_port 30", "print" }).ToArray());
+        string again = PlayerRun.Run(dir, 3000, PlayerRun.Login("cadet").Concat(new[] { "until CampUI/Btn_down/Btn_port 30", "print" }).ToArray());
 
         Assert.Contains("=== screen: scene CampScene", again);
         Assert.DoesNotContain("StoryUI", again);
