@@ -174,7 +174,7 @@ public class ShopTests : IClassFixture<ShopTests.Player>
     }
 
     // Sends a request and waits for the reply id, unpacked.
-    private static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
+    internal static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
     {
         T reply = default(T);
         bool got = false;

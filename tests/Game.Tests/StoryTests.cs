@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using GameServer;
+using NetProto;
+using NetProto.Api;
+using NetProto.Proto;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -96,6 +100,43 @@ public class StoryTests : IDisposable
 
         Assert.Contains("=== screen: scene CampScene", again);
         Assert.DoesNotContain("StoryUI", again);
+    }
+
+    private static item_change_info StepReward(int step)
+    {
+        return ShopTests.Ask(ENetMsgId.new_user_guide_req, new auto_id { id = step }, ENetMsgId.new_user_guide_success_ack, item_change_info.UnPack);
+    }
+
+    private static int[] Record(params int[] nodes)
+    {
+        return ShopTests.Ask(ENetMsgId.record_guide_node_req, new entity_array { tid = nodes }, ENetMsgId.record_guide_node_success_ack, entity_array.UnPack).tid;
+    }
+
+    // The server stand-in's rules for the guide, asked in this process by a new player of the real
+    // content: a step's reward once, nothing for a step without one, each recorded node kept once.
+    [Fact]
+    public void AStepsRewardComesOnceAndEachRecordedGuideNodeIsKeptOnceInOrder()
+    {
+        using (ServerClient client = new ServerClient(Installer.FindPlayerFolder()))
+        {
+            // A new commander's ships are made with their skills (WarshipConfig.SkillList reads the game's tables).
+            PlayerRun.ReadTables("SkillConfig");
+            client.NewPlayer("rules", "Drake");
+            Account a = Accounts.Find("rules");
+            // The tutorial battle's first two places are taken by ships a new commander has.
+            Assert.Subset(a.user.warships.Select(w => w.warshipTid).ToHashSet(), new[] { 1011, 1032 }.ToHashSet());
+
+            Assert.Equal(new[] { (2u, 500), (3u, 500) }, StepReward(33).res.Select(r => (r.tid, r.quanity)));
+            Assert.Empty(StepReward(33).res);
+            Assert.Empty(StepReward(3).res);
+            Assert.Empty(StepReward(999).res);
+            Assert.Equal((2500, 2500), (a.user.res.fuel, a.user.res.material));
+
+            // A node sent again (the client resends those it has not had confirmed) is kept once.
+            Assert.Equal(new[] { 2 }, Record(2));
+            Assert.Equal(new[] { 2, 3 }, Record(2, 3));
+            Assert.Equal(new uint[] { 1, 2, 3 }, a.user.basic.guide_node);
+        }
     }
 
     private static string[] Screens(string output)
