@@ -16,7 +16,7 @@ namespace GameServer
         public const int NotEnough = 99182;
         public const int ShipLevelTooLow = 99183;
         public const int ShipBusy = 99184;
-        public const int SkillMaxLevel = 99185;
+        public const int MaxLevel = 99185;
     }
 
     public partial class Account
@@ -166,7 +166,7 @@ namespace GameServer
                 cost = new Item((int)slot.ItemIdList.ElementAtOrDefault(level), slot.ItemQuantityList.ElementAtOrDefault(level));
             }
             int code = ship.shiplv < slot.level || config.star < slot.star ? Codes.ShipLevelTooLow
-                : level >= slot.slotMaxLevel ? Codes.SkillMaxLevel
+                : level >= slot.slotMaxLevel ? Codes.MaxLevel
                 : ship.warshipIdSkillUp != 0 ? Codes.ShipBusy
                 : 0;
             res_change[] paid = code == 0 ? Pay(s.Account, new[] { cost }) : null;
