@@ -20,7 +20,7 @@ namespace GameServer
         public const int NoFreeCrew = 99114;
         public const int PlayerLevelTooLow = 99115;
         public const int CommandCentreTooLow = 99116;
-        public const int MaxLevel = 99117;
+        public const int BuildingMaxLevel = 99117;
         public const int CannotPlace = 99118;
         public const int BuildLimit = 99119;
         public const int StorageFull = 99120;
@@ -240,7 +240,7 @@ namespace GameServer
         /// </summary>
         private static int CannotStart(Account a, ConstructionConfig next)
         {
-            return next == null ? Codes.MaxLevel
+            return next == null ? Codes.BuildingMaxLevel
                 : a.user.basic.playerRiseLevel < next.playerLv ? Codes.PlayerLevelTooLow
                 : Level(a, CommandCentre) < int.Parse(next.frontId) - CommandCentre ? Codes.CommandCentreTooLow
                 : !CanPay(a, next.BuildConsumption) ? Codes.NotEnoughResources
@@ -351,7 +351,7 @@ namespace GameServer
             int code = b == null ? Codes.NoSuchBuilding
                 : Busy(b) ? Codes.BuildingBusy
                 : b.constructionHp < b.constructionMaxHp ? Codes.Damaged
-                : b.constructionLv >= Row(b).maxLevel ? Codes.MaxLevel
+                : b.constructionLv >= Row(b).maxLevel ? Codes.BuildingMaxLevel
                 : CannotStart(a, Row(b, 1));
             if (code != 0)
             {
