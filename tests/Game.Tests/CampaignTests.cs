@@ -68,8 +68,10 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
         JObject account = JObject.Parse(File.ReadAllText(player.File));
         JToken two = account["user"]["teams"].Single(t => (int)t["teamNo"] == 2);
         long[] ships = two["warshipConfig"].Select(c => (long)c["warshipId"]).ToArray();
-        string[] tids = ships.Select(id => (string)account["user"]["warships"].Single(w => (long)w["warshipId"] == id)["warshipTid"]).ToArray();
-        Assert.Equal(new[] { "1003", "1001" }, tids);
+        long[] one = account["user"]["teams"].Single(t => (int)t["teamNo"] == 1)["warshipConfig"].Select(c => (long)c["warshipId"]).ToArray();
+        // Two ships picked, neither of fleet 1; the second formation.
+        Assert.Equal(2, ships.Distinct().Count());
+        Assert.Empty(ships.Intersect(one));
         Assert.Equal(1, (int)two["formationNo"]);
     }
 

@@ -94,7 +94,11 @@ public class ServerClient : IDisposable
         Run(() => read);
         DataCenter.Instance.ReadConfig("TranslationConfig", File.ReadAllText(Path.Combine(content, "tables", "TranslationConfig.txt")));
         // The dock's new ships take their skills through WarshipConfig.SkillList, which reads SkillConfig here.
-        DataCenter.Instance.ReadConfig("SkillConfig", File.ReadAllText(Path.Combine(content, "tables", "SkillConfig.txt")));
+        string skills = Path.Combine(content, "tables", "SkillConfig.txt");
+        if (File.Exists(skills))
+        {
+            DataCenter.Instance.ReadConfig("SkillConfig", File.ReadAllText(skills));
+        }
         // The sign-in day the user data's handler counts needs one sign-in row.
         DataCenter.Instance.ReadConfig("CheckInConfig", "id\tgroupId\nid\tgroupId\n1\t1\n");
         Setting.SkipLoginAnim = true;
