@@ -108,10 +108,10 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
     {
         string output = PlayerRun.InTheHub(dir, "mate", "click CampUI/rank/Eye", "wait 1s", "print");
 
-        // Both have the dock's five starting ship types (of the seven open ones); the tie goes by id.
+        // Both have the dock's five starting ship types and the tutorial's two (of the nine open ones); the tie goes by id.
         Assert.Contains("RankUI/Items/title/type | text \"档案收集榜\"", output);
         Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/0/Group/NameText | text \"Nelson\"", output);
-        Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/0/Group/DataText | text \"5/7\"", output);
+        Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/0/Group/DataText | text \"7/9\"", output);
         Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/1/Group/NameText | text \"Drake\"", output);
         Assert.Contains("RankUI/MYRank/Group/RankText | text \"第2名\"", output);
     }
