@@ -183,6 +183,103 @@ namespace GameServer
         }
 
         /// <summary>
+        /// accessories_fit_req (CharacterDetailsController.SendAccessoryFitReq): puts the accessory into the
+        /// ship's slot pos (the one there before comes off), or empties the slot when acs_id is 0. The
+        /// slot must be open at the ship's level (WarshipFittingConfig.fittingConfig) and of the
+        /// accessory's type (FittingConfig.type, as the picker lists them); an accessory fitted to
+        /// another ship first comes off that one. The reply carries the ship and every accessory moved.
+        /// </summary>
+        [Handler(ENetMsgId.accessories_fit_req)]
+        private static void FitAccessory(Session s, byte[] body)
+        {
+            acs_fit_payload req = acs_fit_payload.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.ship_id);
+            WarshipConfig config = ship == null ? null : Tables.Get<WarshipConfig>(ship.warshipTid);
+            WarshipFittingConfig slots = config == null ? null : Tables.Get<WarshipFittingConfig>(config.materialsInfoId);
+            accessories_info acs = a.user.accessories.FirstOrDefault(x => x.acs_id == req.acs_id);
+            FittingConfig acsConfig = acs == null ? null : Tables.Get<FittingConfig>((int)acs.acs_tid);
+            if (slots == null || req.pos < 1 || req.pos > slots.AccessoriesSlotList.Count || (req.acs_id != 0 && acsConfig == null))
+            {
+                s.Fail(ENetMsgId.accessories_fit_faild_ack, Codes.NoSuchShip);
+                return;
+            }
+            int code = ship.shiplv < slots.AccessoriesSlotList[req.pos - 1].level ? Codes.ShipLevelTooLow
+                : acsConfig != null && acsConfig.type != req.pos ? Codes.NoSuchShip
+                : 0;
+            if (code != 0)
+            {
+                s.Fail(ENetMsgId.accessories_fit_faild_ack, code);
+                return;
+            }
+            List<accessories_info> moved = new List<accessories_info>();
+            foreach (shipAccessories old in ship.warshipAccessories.Where(x => x.pos == req.pos).ToList())
+            {
+                moved.AddRange(a.user.accessories.Where(x => x.acs_id == old.acs_id));
+            }
+            if (acs != null && acs.acs_fit != 0)
+            {
+                warship_info other = a.Ship(acs.acs_fit);
+                if (other != null)
+                {
+                    other.warshipAccessories = other.warshipAccessories.Where(x => x.acs_id != acs.acs_id).ToArray();
+                }
+            }
+            moved.ForEach(x => x.acs_fit = 0);
+            ship.warshipAccessories = ship.warshipAccessories.Where(x => x.pos != req.pos).ToArray();
+            if (acs != null)
+            {
+                acs.acs_fit = ship.warshipId;
+                moved.Add(acs);
+                ship.warshipAccessories = ship.warshipAccessories.Append(new shipAccessories { pos = req.pos, acs_id = acs.acs_id }).ToArray();
+            }
+            s.Send(ENetMsgId.accessories_fit_succeed_ack, new acs_fit_response { ship_info = ship, acs_infos = moved.Distinct().ToArray() });
+        }
+
+        /// <summary>
+        /// accessories_evolution_req (WarShipFittingSlotStrUI): raises the enhancement of the ship's slot
+        /// pos one level by the client's rules (WarShipFittingSlotStrController.IsCanStrFittingSlot): the
+        /// slot open and holding an accessory, the ship level the next level needs (MiscellaneousConfig 33),
+        /// below the slot's maximum, and the slot's material for this level (WarshipFittingConfig
+        /// FittingGrid, one entry a level) paid.
+        /// </summary>
+        [Handler(ENetMsgId.accessories_evolution_req)]
+        private static void EnhanceSlot(Session s, byte[] body)
+        {
+            acs_fit_payload req = acs_fit_payload.UnPack(new ByteArray(body));
+            warship_info ship = s.Account.Ship(req.ship_id);
+            WarshipConfig config = ship == null ? null : Tables.Get<WarshipConfig>(ship.warshipTid);
+            WarshipFittingConfig slots = config == null ? null : Tables.Get<WarshipFittingConfig>(config.materialsInfoId);
+            if (slots == null || req.pos < 1 || req.pos > slots.AccessoriesSlotList.Count)
+            {
+                s.Fail(ENetMsgId.accessories_evolution_failed_ack, Codes.NoSuchShip);
+                return;
+            }
+            slotlv_info slot = ship.shipAcsSlotLv.FirstOrDefault(x => x.pos == req.pos);
+            int level = slot == null ? 0 : slot.slotlv;
+            List<int> limits = Tables.Get<MiscellaneousConfig>(33)?.Condition2List ?? new List<int>();
+            List<Item> materials = new[] { slots.MaterialsList1, slots.MaterialsList2, slots.MaterialsList3, slots.MaterialsList4, slots.MaterialsList5 }[req.pos - 1];
+            AccessoriesSlot open = slots.AccessoriesSlotList[req.pos - 1];
+            int code = ship.shiplv < open.level || (level < limits.Count && ship.shiplv < limits[level]) ? Codes.ShipLevelTooLow
+                : !ship.warshipAccessories.Any(x => x.pos == req.pos) ? Codes.NoSuchShip
+                : level >= open.maxStrLv || level >= materials.Count ? Codes.MaxLevel
+                : 0;
+            res_change[] paid = code == 0 ? Pay(s.Account, new[] { materials[level] }) : null;
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.accessories_evolution_failed_ack, code == 0 ? Codes.NotEnough : code);
+                return;
+            }
+            if (slot == null)
+            {
+                slot = new slotlv_info { pos = req.pos };
+                ship.shipAcsSlotLv = ship.shipAcsSlotLv.Append(slot).ToArray();
+            }
+            slot.slotlv++;
+            s.Send(ENetMsgId.accessories_evolution_success_ack, new warship_change_succeed { itemchange = new item_change_info { res = paid }, warship = ship });
+        }
+
+        /// <summary>
         /// A new commander's ships: the destroyers Fubuki (1001) and Laffey (1002), the light cruiser Ajax
         /// (1003, back from a fight at 40% of her hit points), the heavy cruiser Prinz Eugen (1004), the
         /// battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax) to enhance with or dismantle.
@@ -207,6 +304,18 @@ namespace GameServer
         private static void SeedWeapons(Account a)
         {
             a.user.weapon_info = a.user.weapon_info.Concat(new[] { 2006, 2007 }.Where(w => Tables.Get<WeaponConfig>(w) != null).Select(w => NewWeapon(a, w))).ToArray();
+        }
+
+        /// <summary>
+        /// Accessories in the warehouse, none fitted: two fire-control radars (3001), an improved boiler
+        /// (3002), an armour plate (3003) and armour-piercing shells (3004).
+        /// </summary>
+        [NewAccount]
+        private static void SeedAccessories(Account a)
+        {
+            a.user.accessories = a.user.accessories.Concat(new[] { 3001, 3001, 3002, 3003, 3004 }
+                .Where(t => Tables.Get<FittingConfig>(t) != null)
+                .Select(t => Defaults.Fill(new accessories_info { acs_id = a.NewId(), acs_tid = (uint)t }))).ToArray();
         }
 
         /// <summary>
