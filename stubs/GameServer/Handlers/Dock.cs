@@ -280,6 +280,98 @@ namespace GameServer
         }
 
         /// <summary>
+        /// weapon_fit_req (ReformController.SendReformWarShip): each changed slot (posid) of the ship
+        /// gets the weapon named (from the warehouse or from another ship's slot), or is emptied when
+        /// the id is 0; a weapon taken off goes to the warehouse. The slot must take the weapon
+        /// (WeaponSlot.CanEquip: size, aircraft in air slots only), the ship's weapons must stay within
+        /// its load (WarshipAttrConfig.load), and each new weapon costs its first equip consumption's
+        /// count of the reform material (ConstConfig RemouldConsumption), as ChangeWeaponSlot.Consume
+        /// counts it.
+        /// </summary>
+        [Handler(ENetMsgId.weapon_fit_req)]
+        private static void FitWeapons(Session s, byte[] body)
+        {
+            newWeapon_fit req = newWeapon_fit.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.shipid);
+            WarshipConfig config = ship == null ? null : Tables.Get<WarshipConfig>(ship.warshipTid);
+            WeaponBindData[] slots = config == null ? null : config.BindDataArray;
+            if (slots == null || req.weapons.Any(w => w.posid >= slots.Length))
+            {
+                s.Fail(ENetMsgId.weapon_fit_faild_ack, Codes.NoSuchShip);
+                return;
+            }
+            newWeapon_info[] fitted = Enumerable.Range(0, slots.Length)
+                .Select(i => i < ship.warshipWeapons.Length && ship.warshipWeapons[i] != null && ship.warshipWeapons[i].weaponid != 0 ? ship.warshipWeapons[i] : null).ToArray();
+            List<newWeapon_info> freed = new List<newWeapon_info>();
+            int cost = 0;
+            foreach (weaponinfo change in req.weapons)
+            {
+                newWeapon_info weapon = change.weaponid == 0 ? null : FindWeapon(a, change.weaponid);
+                WeaponConfig weaponConfig = weapon == null ? null : Tables.Get<WeaponConfig>((int)weapon.weapontid);
+                WeaponBindData slot = slots[change.posid];
+                bool air = weaponConfig != null && (weaponConfig.type >= 4 && weaponConfig.type <= 6);
+                if (change.weaponid != 0 && (weaponConfig == null || weaponConfig.size > slot.size || air != (slot.isAir == 1)))
+                {
+                    s.Fail(ENetMsgId.weapon_fit_faild_ack, Codes.NoSuchShip);
+                    return;
+                }
+                newWeapon_info old = fitted[change.posid];
+                if (weapon != null && (old == null || old.weaponid != weapon.weaponid) && weaponConfig.EquipConsumption != null && weaponConfig.EquipConsumption.Length > 0)
+                {
+                    cost += weaponConfig.EquipConsumption[0].itemcnt;
+                }
+                if (old != null)
+                {
+                    freed.Add(old);
+                }
+                fitted[change.posid] = weapon;
+            }
+            uint load = (uint)fitted.Where(w => w != null).Sum(w => (long)(Tables.Get<WeaponConfig>((int)w.weapontid)?.load ?? 0));
+            WarshipAttrConfig attr = Tables.Get<WarshipAttrConfig>((int)config.attrId);
+            int material = (int)(Tables.Const("RemouldConsumption")?.value ?? 0);
+            res_change[] paid = attr == null || load > attr.load ? null : Pay(a, new[] { new Item(material, cost) });
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.weapon_fit_faild_ack, attr == null || load > attr.load ? Codes.NoSuchShip : Codes.NotEnough);
+                return;
+            }
+            foreach (newWeapon_info weapon in fitted.Where(w => w != null))
+            {
+                TakeWeapon(a, weapon.weaponid);
+            }
+            a.user.weapon_info = a.user.weapon_info.Concat(freed.Where(w => !fitted.Contains(w))).ToArray();
+            ship.warshipWeapons = fitted.Select(w => w ?? new newWeapon_info()).ToArray();
+            s.Send(ENetMsgId.weapon_fit_succeed_ack, new item_change_info { res = paid });
+        }
+
+        /// <summary>
+        /// The weapon with this id, in the warehouse or in a ship's slot, or null.
+        /// </summary>
+        private static newWeapon_info FindWeapon(Account a, ulong id)
+        {
+            return a.user.weapon_info.Concat(a.user.warships.SelectMany(w => w.warshipWeapons)).FirstOrDefault(w => w != null && w.weaponid == id);
+        }
+
+        /// <summary>
+        /// Takes the weapon out of the warehouse or out of the ship slot it is in (the slot is left empty).
+        /// </summary>
+        private static void TakeWeapon(Account a, ulong id)
+        {
+            a.user.weapon_info = a.user.weapon_info.Where(w => w.weaponid != id).ToArray();
+            foreach (warship_info ship in a.user.warships)
+            {
+                for (int i = 0; i < ship.warshipWeapons.Length; i++)
+                {
+                    if (ship.warshipWeapons[i] != null && ship.warshipWeapons[i].weaponid == id)
+                    {
+                        ship.warshipWeapons[i] = new newWeapon_info();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// A new commander's ships: the destroyers Fubuki (1001) and Laffey (1002), the light cruiser Ajax
         /// (1003, back from a fight at 40% of her hit points), the heavy cruiser Prinz Eugen (1004), the
         /// battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax) to enhance with or dismantle.
