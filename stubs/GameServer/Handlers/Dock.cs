@@ -372,6 +372,36 @@ namespace GameServer
         }
 
         /// <summary>
+        /// wear_ship_skin_req (SkinController.SendShipSkinReq): each ship named wears the dress
+        /// (GirlSkinConfig) and ship skin (ShipSkinConfig) given, 0 being the ship's own look; a skin
+        /// must be the player's (user.girlskin, user.shipskin) and made for that ship. There is no
+        /// failure reply: a refusal is an error_ack.
+        /// </summary>
+        [Handler(ENetMsgId.wear_ship_skin_req)]
+        private static void WearSkin(Session s, byte[] body)
+        {
+            ship_skin_info req = ship_skin_info.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            List<warship_info> ships = req.shipid.Select(a.Ship).ToList();
+            GirlSkinConfig dress = Tables.Get<GirlSkinConfig>(req.girlskin);
+            ShipSkinConfig skin = Tables.Get<ShipSkinConfig>(req.shipskin);
+            bool owned = (req.girlskin == 0 || (dress != null && a.user.girlskin.Any(k => k.id == req.girlskin)))
+                && (req.shipskin == 0 || (skin != null && a.user.shipskin.Any(k => k.id == req.shipskin)));
+            if (ships.Count == 0 || ships.Contains(null) || !owned
+                || ships.Any(w => (dress != null && dress.shipId != w.warshipTid) || (skin != null && skin.shipId != w.warshipTid)))
+            {
+                s.Fail(ENetMsgId.error_ack, Codes.NoSuchShip);
+                return;
+            }
+            foreach (warship_info ship in ships)
+            {
+                ship.girlskin = req.girlskin;
+                ship.shipskin = req.shipskin;
+            }
+            s.Send(ENetMsgId.wear_ship_skin_success_ack, new ships_info { ships = ships.ToArray() });
+        }
+
+        /// <summary>
         /// A new commander's ships: the destroyers Fubuki (1001) and Laffey (1002), the light cruiser Ajax
         /// (1003, back from a fight at 40% of her hit points), the heavy cruiser Prinz Eugen (1004), the
         /// battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax) to enhance with or dismantle.
@@ -408,6 +438,18 @@ namespace GameServer
             a.user.accessories = a.user.accessories.Concat(new[] { 3001, 3001, 3002, 3003, 3004 }
                 .Where(t => Tables.Get<FittingConfig>(t) != null)
                 .Select(t => Defaults.Fill(new accessories_info { acs_id = a.NewId(), acs_tid = (uint)t }))).ToArray();
+        }
+
+        /// <summary>
+        /// Hood's dress uniform (GirlSkinConfig 100501) is in the wardrobe.
+        /// </summary>
+        [NewAccount]
+        private static void SeedSkins(Account a)
+        {
+            if (Tables.Get<GirlSkinConfig>(100501) != null)
+            {
+                a.user.girlskin = a.user.girlskin.Append(new skin_info { id = 100501, num = 1 }).ToArray();
+            }
         }
 
         /// <summary>
