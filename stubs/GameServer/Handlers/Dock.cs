@@ -31,6 +31,14 @@ namespace GameServer
         {
             return user.warships.FirstOrDefault(w => w.warshipId == id);
         }
+
+        /// <summary>
+        /// Whether a fleet (user.teams) holds the ship.
+        /// </summary>
+        public bool InFleet(ulong id)
+        {
+            return user.teams.Any(t => t.warshipConfig.Any(c => c.warshipId == id));
+        }
     }
 
     internal static class Dock
@@ -399,6 +407,57 @@ namespace GameServer
                 ship.shipskin = req.shipskin;
             }
             s.Send(ENetMsgId.wear_ship_skin_success_ack, new ships_info { ships = ships.ToArray() });
+        }
+
+        /// <summary>
+        /// Ships given up (upgrade stage, enhancing, dismantling): their weapons go to the warehouse and
+        /// their accessories come off, as the client does (WarShipData.RemovePeopleWarsh), and they leave
+        /// the account. Each ship given up must be the player's, unlocked, not in a fleet and not the
+        /// ship they go into.
+        /// </summary>
+        internal static bool GiveUp(Account a, IEnumerable<ulong> ids, ulong keep)
+        {
+            List<warship_info> ships = ids.Distinct().Select(a.Ship).ToList();
+            if (ships.Contains(null) || ships.Any(w => w.warshipId == keep || w.warship_lock || a.InFleet(w.warshipId)))
+            {
+                return false;
+            }
+            foreach (warship_info ship in ships)
+            {
+                a.user.weapon_info = a.user.weapon_info.Concat(ship.warshipWeapons.Where(w => w != null && w.weaponid != 0)).ToArray();
+                foreach (accessories_info acs in a.user.accessories.Where(x => x.acs_fit == ship.warshipId))
+                {
+                    acs.acs_fit = 0;
+                }
+                a.skillUpgradeEnds.Remove(ship.warshipId);
+            }
+            a.user.warships = a.user.warships.Except(ships).ToArray();
+            return true;
+        }
+
+        /// <summary>
+        /// warship_upgrade_stage_req (PeoPleActiveController): raises the ship one stage
+        /// (WarshipAdvanceConfig tid*100 + stage, as PeoPleActiveUI builds the id) when she has the level
+        /// the stage needs and the copies of her given up are as many as it consumes.
+        /// </summary>
+        [Handler(ENetMsgId.warship_upgrade_stage_req)]
+        private static void UpgradeStage(Session s, byte[] body)
+        {
+            upgrade_stage req = upgrade_stage.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.shipId);
+            WarshipAdvanceConfig next = ship == null ? null : Tables.Get<WarshipAdvanceConfig>(ship.warshipTid * 100 + ship.upstagelv + 1);
+            int code = next == null ? Codes.MaxLevel
+                : ship.shiplv < next.needLev ? Codes.ShipLevelTooLow
+                : req.reshipids.Distinct().Count() != next.consume || req.reshipids.Any(id => a.Ship(id)?.warshipTid != ship.warshipTid) ? Codes.NotEnough
+                : 0;
+            if (code != 0 || !GiveUp(a, req.reshipids, ship.warshipId))
+            {
+                s.Fail(ENetMsgId.warship_upgrade_stage_failed_ack, code == 0 ? Codes.ShipBusy : code);
+                return;
+            }
+            ship.upstagelv++;
+            s.Send(ENetMsgId.warship_upgrade_stage_success_ack, new warship_change_succeed { warship = ship });
         }
 
         /// <summary>
