@@ -91,12 +91,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Brings the account's timers up to now: a skill upgrade whose time is over raises its slot
+        /// Brings the account's timers up to now: the slips (ShipBuild.Settle); a skill upgrade whose time is over raises its slot
         /// one level (a slot not yet there starts at level 1), as the client's CharacterSkillUpgradeEvent
         /// and CompleteSlotUpgrade do; one still running gets its seconds left.
         /// </summary>
         internal static void Settle(Account a)
         {
+            ShipBuild.Settle(a);
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             foreach (KeyValuePair<ulong, long> end in a.skillUpgradeEnds.ToList())
             {
@@ -512,13 +513,15 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Materials for the dock's work: 10 accessory-slot parts (1801) and 5 skill chips (1802).
+        /// Materials for the dock's work: 10 accessory-slot parts (1801), 5 skill chips (1802) and 3
+        /// build papers (5001).
         /// </summary>
         [NewAccount]
         private static void SeedItems(Account a)
         {
             a.AddRes(1801, 10);
             a.AddRes(1802, 5);
+            a.AddRes(5001, 3);
         }
 
         /// <summary>
