@@ -64,10 +64,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A new ship of the account: full hit points, full supplies (WarshipConfig.supplyCapacity at
-        /// this level, as WarShipProfile.Ammo/Oil compute it), full energy, unlocked, each weapon slot
-        /// with its default weapon (WarshipConfig.weaponConfig; the array index is the slot) and its first
-        /// skill learnt, as the client makes a new ship (WarShipData.AddWarShipChange).
+        /// A new ship of the account at the start of her level (warshipExp counts the experience within
+        /// the level): full hit points, full supplies (WarshipConfig.supplyCapacity at this level, as
+        /// WarShipProfile.Ammo/Oil compute it), full energy, unlocked, each weapon slot with its default
+        /// weapon (WarshipConfig.weaponConfig; the array index is the slot) and its first skill learnt,
+        /// as the client makes a new ship (WarShipData.AddWarShipChange).
         /// </summary>
         internal static warship_info NewShip(Account a, int tid, int level)
         {
@@ -77,7 +78,6 @@ namespace GameServer
             info.warshipId = a.NewId();
             info.warshipTid = tid;
             info.shiplv = level;
-            info.warshipExp = (int)(Tables.Get<WarshipLevelConfig>(level)?.levelExp ?? 0);
             info.warshipDurability = MaxHp(tid, level);
             info.goods = (uint)(supply * ship.SupplyCapacityNum.goods);
             info.fuel = (uint)(supply * ship.SupplyCapacityNum.oil);
@@ -459,6 +459,48 @@ namespace GameServer
             }
             ship.upstagelv++;
             s.Send(ENetMsgId.warship_upgrade_stage_success_ack, new warship_change_succeed { warship = ship });
+        }
+
+        /// <summary>
+        /// warship_evolution_req (DockEnchanceController.StartEnhance): the ship takes in the ships given
+        /// for her, as DockEnchanceController.EnhancedValue previews it: each one (a DogShip gives none)
+        /// brings star^ConstStrNum4 * (L^-ConstStrNum1 + ConstStrNum2 / L + ConstStrNum3) enhancement
+        /// points, L being the enhancement level reached so far plus one, ConstStrNum points making a
+        /// level; the level stops at the ship's own level (WarShipProfile.NextEvolutionExp). The ships
+        /// given go as GiveUp gives them up; the reply carries the ship and the ships gone.
+        /// </summary>
+        [Handler(ENetMsgId.warship_evolution_req)]
+        private static void Enhance(Session s, byte[] body)
+        {
+            warship_evolution_info req = warship_evolution_info.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.id);
+            List<warship_info> foods = (req.type ?? new ulong[0]).Distinct().Select(a.Ship).ToList();
+            float perLevel = Tables.Const("ConstStrNum")?.value ?? 100;
+            float[] c = Enumerable.Range(1, 4).Select(i => Tables.Const("ConstStrNum" + i)?.value ?? 0).ToArray();
+            int code = ship == null || foods.Count == 0 || foods.Contains(null) ? Codes.NoSuchShip
+                : ship.warshipEvolutionExp >= ship.shiplv * perLevel ? Codes.MaxLevel
+                : 0;
+            float level = ship == null ? 0 : ship.warshipEvolutionExp / perLevel;
+            List<warship_change> gone = new List<warship_change>();
+            foreach (warship_info food in code == 0 ? foods : new List<warship_info>())
+            {
+                WarshipConfig config = Tables.Get<WarshipConfig>(food.warshipTid);
+                gone.Add(new warship_change { id = food.warshipId, tid = (uint)food.warshipTid, quanity = -1 });
+                if (config == null || config.Class == ShipType.DogShip)
+                {
+                    continue;
+                }
+                int at = (int)(level + 1);
+                level += (float)(Math.Pow(config.star, c[3]) * (Math.Pow(at, -c[0]) + c[1] / at + c[2])) / perLevel;
+            }
+            if (code != 0 || !GiveUp(a, req.type, ship.warshipId))
+            {
+                s.Fail(ENetMsgId.warship_evolution_faild_ack, code == 0 ? Codes.ShipBusy : code);
+                return;
+            }
+            ship.warshipEvolutionExp = Math.Min(level * perLevel, ship.shiplv * perLevel);
+            s.Send(ENetMsgId.warship_evolution_succeed_ack, new warship_change_succeed { itemchange = new item_change_info { warship = gone.ToArray() }, warship = ship });
         }
 
         /// <summary>
