@@ -504,6 +504,37 @@ namespace GameServer
         }
 
         /// <summary>
+        /// warship_disintegration_req (DockDismantleController.SendWarShipDismantleReq): dismantles the
+        /// ships for their returns (WarshipConfig.dismantle), as DockDismantleUI.GetRewardRes sums them;
+        /// with isremoveweapon their unlocked weapons are dismantled too, for WeaponConfig.dismantle
+        /// (DockDismantleUI.CaculateDisHarvest), and the rest of the weapons go to the warehouse as
+        /// GiveUp gives them up (none of the ships locked or in a fleet, as GetNeedDismantleList offers
+        /// them). The reply is the change: the returns and the ships gone.
+        /// </summary>
+        [Handler(ENetMsgId.warship_disintegration_req)]
+        private static void Dismantle(Session s, byte[] body)
+        {
+            remove_warship req = remove_warship.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            List<warship_info> ships = (req.ids ?? new ulong[0]).Distinct().Select(a.Ship).ToList();
+            if (ships.Count == 0 || ships.Contains(null) || !GiveUp(a, req.ids, 0))
+            {
+                s.Fail(ENetMsgId.warship_disintegration_fail_ack, ships.Count == 0 || ships.Contains(null) ? Codes.NoSuchShip : Codes.ShipBusy);
+                return;
+            }
+            List<Item> returns = ships.SelectMany(w => Tables.Get<WarshipConfig>(w.warshipTid)?.DismantleList ?? new List<Item>()).ToList();
+            if (req.isremoveweapon)
+            {
+                List<newWeapon_info> scrapped = ships.SelectMany(w => w.warshipWeapons).Where(w => w != null && w.weaponid != 0 && !w.weaponlock).ToList();
+                returns.AddRange(scrapped.SelectMany(w => Tables.Get<WeaponConfig>((int)w.weapontid)?.DismantleItem ?? new Item[0]));
+                a.user.weapon_info = a.user.weapon_info.Except(scrapped).ToArray();
+            }
+            res_change[] got = returns.GroupBy(r => r.itemid).Select(g => a.AddRes((uint)g.Key, g.Sum(r => r.itemcnt))).ToArray();
+            warship_change[] gone = ships.Select(w => new warship_change { id = w.warshipId, tid = (uint)w.warshipTid, quanity = -1 }).ToArray();
+            s.Send(ENetMsgId.warship_disintegration_success_ack, new item_change_info { res = got, warship = gone });
+        }
+
+        /// <summary>
         /// A new commander's ships: the destroyers Fubuki (1001) and Laffey (1002), the light cruiser Ajax
         /// (1003, back from a fight at 40% of her hit points), the heavy cruiser Prinz Eugen (1004), the
         /// battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax) to enhance with or dismantle.
