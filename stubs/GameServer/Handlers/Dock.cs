@@ -17,6 +17,7 @@ namespace GameServer
         public const int ShipLevelTooLow = 99183;
         public const int ShipBusy = 99184;
         public const int MaxLevel = 99185;
+        public const int NotRepairing = 99186;
     }
 
     public partial class Account
@@ -26,6 +27,12 @@ namespace GameServer
         /// warshipIdSkillUp names the slot and warshipSKillTime the seconds left.
         /// </summary>
         public Dictionary<ulong, long> skillUpgradeEnds = new Dictionary<ulong, long>();
+
+        /// <summary>
+        /// When each ship in a repair dock comes out (unix seconds, by ship id); the ship's
+        /// warshipRepairTime holds the seconds left.
+        /// </summary>
+        public Dictionary<ulong, long> repairEnds = new Dictionary<ulong, long>();
 
         public warship_info Ship(ulong id)
         {
@@ -91,7 +98,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Brings the account's timers up to now: the slips (ShipBuild.Settle); a skill upgrade whose time is over raises its slot
+        /// Brings the account's timers up to now: the slips (ShipBuild.Settle); a repair whose time is
+        /// over leaves its dock (Repaired), one still running gets its seconds left; a skill upgrade whose time is over raises its slot
         /// one level (a slot not yet there starts at level 1), as the client's CharacterSkillUpgradeEvent
         /// and CompleteSlotUpgrade do; one still running gets its seconds left.
         /// </summary>
@@ -99,6 +107,18 @@ namespace GameServer
         {
             ShipBuild.Settle(a);
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            foreach (KeyValuePair<ulong, long> end in a.repairEnds.ToList())
+            {
+                warship_info ship = a.Ship(end.Key);
+                if (ship == null || end.Value <= now)
+                {
+                    Repaired(a, ship, end.Key);
+                }
+                else
+                {
+                    ship.warshipRepairTime = end.Value - now;
+                }
+            }
             foreach (KeyValuePair<ulong, long> end in a.skillUpgradeEnds.ToList())
             {
                 warship_info ship = a.Ship(end.Key);
@@ -535,9 +555,133 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The seconds a dock repair of the ship takes and what it costs (gold, fuel, steel), as
+        /// DockRepairPopupUI.ShowUI computes them from the energy she lacks (WarshipConfig.MaxEnergy
+        /// less shipEnergy): the time gap * (max(gap / ConstRepairEnergy1, ConstRepairEnergy2) +
+        /// ConstRepairEnergy3) * (1 + level * ConstRepairlv) * repairExpend * EnergyTime[1], the
+        /// resources gap * repairExpend * (1 + level^2 * ConstEnergyRatio) times ConstReply1..3.
+        /// </summary>
+        internal static float RepairSeconds(warship_info ship, float[] cost)
+        {
+            WarshipConfig config = Tables.Get<WarshipConfig>(ship.warshipTid);
+            if (config == null)
+            {
+                return 0;
+            }
+            Func<string, float> c = key => Tables.Const(key)?.value ?? 0;
+            float gap = Math.Max(0, config.MaxEnergy - (int)ship.shipEnergy);
+            float resource = gap * config.repairExpend * (1 + ship.shiplv * ship.shiplv * c("ConstEnergyRatio"));
+            for (int i = 0; i < 3; i++)
+            {
+                cost[i] += resource * c("ConstReply" + (i + 1));
+            }
+            long total = config.EneryTimeList != null && config.EneryTimeList.Count > 1 ? config.EneryTimeList[1] : 0;
+            float divisor = c("ConstRepairEnergy1");
+            return gap * (Math.Max(divisor == 0 ? 0 : gap / divisor, c("ConstRepairEnergy2")) + c("ConstRepairEnergy3"))
+                * (1 + ship.shiplv * c("ConstRepairlv")) * config.repairExpend * total;
+        }
+
+        /// <summary>
+        /// A ship out of her repair dock: full energy and full hit points (as DockRepairEvent.Complete
+        /// and DockController's quick repair make her on the client).
+        /// </summary>
+        private static void Repaired(Account a, warship_info ship, ulong id)
+        {
+            a.repairEnds.Remove(id);
+            if (ship != null)
+            {
+                ship.shipEnergy = (uint)(Tables.Get<WarshipConfig>(ship.warshipTid)?.MaxEnergy ?? (int)ship.shipEnergy);
+                ship.warshipDurability = MaxHp(ship.warshipTid, ship.shiplv);
+                ship.warshipRepairTime = 0;
+            }
+        }
+
+        /// <summary>
+        /// warship_repair_req (DockRepairController.SendWarShipRepairReq, from DockRepairPopupUI): puts
+        /// the ships into free repair docks (user.slot.repairslotnum less the ships repairing) for the
+        /// time and cost RepairSeconds gives (as DockRepairUI offers them: lacking energy, not
+        /// repairing, not away on a commission). The reply carries the costs and the ships with their
+        /// seconds left; a quick repair then asks warship_clearcd_req for each.
+        /// </summary>
+        [Handler(ENetMsgId.warship_repair_req)]
+        private static void Repair(Session s, byte[] body)
+        {
+            entity_id_array req = entity_id_array.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            Settle(a);
+            List<warship_info> ships = (req.ids ?? new ulong[0]).Distinct().Select(a.Ship).ToList();
+            int code = ships.Count == 0 || ships.Contains(null) ? Codes.NoSuchShip
+                : ships.Any(w => a.repairEnds.ContainsKey(w.warshipId) || w.isExpedition || (int)w.shipEnergy >= (Tables.Get<WarshipConfig>(w.warshipTid)?.MaxEnergy ?? 0)) ? Codes.ShipBusy
+                : ships.Count > a.user.slot.repairslotnum - a.repairEnds.Count ? Codes.NotEnough
+                : 0;
+            float[] cost = new float[3];
+            List<long> seconds = ships.Select(w => w == null ? 0 : (long)RepairSeconds(w, cost)).ToList();
+            res_change[] paid = code == 0 ? Pay(a, Enumerable.Range(0, 3).Select(i => new Item(i + 1, (int)cost[i]))) : null;
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.warship_repair_faild_ack, code == 0 ? Codes.NotEnough : code);
+                return;
+            }
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            for (int i = 0; i < ships.Count; i++)
+            {
+                ships[i].warshipRepairTime = seconds[i];
+                a.repairEnds[ships[i].warshipId] = now + seconds[i];
+            }
+            s.Send(ENetMsgId.warship_repair_succeed_ack, new warships_change_succeed { itemchange = new item_change_info { res = paid }, warships = ships.ToArray() });
+        }
+
+        /// <summary>
+        /// warship_clearcd_req (DockController.SendWarShipClearcdReq): type 3 (EnumDockSpeedUp.Repair)
+        /// ends a ship's repair at once for one quick-repair tool (item 5005), as DockRepairUI asks for
+        /// it. The reply carries the tool used and the ship repaired.
+        /// </summary>
+        [Handler(ENetMsgId.warship_clearcd_req)]
+        private static void ClearCooldown(Session s, byte[] body)
+        {
+            warship_clearcd_info req = warship_clearcd_info.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            Settle(a);
+            warship_info ship = a.Ship(req.id);
+            int code = ship == null ? Codes.NoSuchShip : req.type != 3 || !a.repairEnds.ContainsKey(ship.warshipId) ? Codes.NotRepairing : 0;
+            res_change[] paid = code == 0 ? Pay(a, new[] { new Item(5005, 1) }) : null;
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.warship_clearcd_faild_ack, code == 0 ? Codes.NotEnough : code);
+                return;
+            }
+            Repaired(a, ship, ship.warshipId);
+            s.Send(ENetMsgId.warship_clearcd_succeed_ack, new warship_change_succeed { itemchange = new item_change_info { res = paid }, warship = ship });
+        }
+
+        /// <summary>
+        /// open_repair_by_diamon_req (DockRepairUI, a locked dock): one more repair dock, up to
+        /// MiscellaneousConfig 17's count, for the price MiscellaneousConfig 15 lists for it (the
+        /// entry at the docks open less two, as the client reads it).
+        /// </summary>
+        [Handler(ENetMsgId.open_repair_by_diamon_req)]
+        private static void BuyRepairDock(Session s, byte[] body)
+        {
+            Account a = s.Account;
+            MiscellaneousConfig limit = Tables.Get<MiscellaneousConfig>(17);
+            List<Item> prices = Tables.Get<MiscellaneousConfig>(15)?.itemList ?? new List<Item>();
+            int opened = a.user.slot.repairslotnum;
+            bool full = limit == null || opened >= limit.itemId || opened - 2 < 0 || opened - 2 >= prices.Count;
+            res_change[] paid = full ? null : Pay(a, new[] { prices[opened - 2] });
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.open_repair_by_failed_ack, full ? Codes.MaxLevel : Codes.NotEnough);
+                return;
+            }
+            a.user.slot.repairslotnum++;
+            s.Send(ENetMsgId.open_repair_success_ack, new slot_item_info { num = a.user.slot, diamond = paid[0] });
+        }
+
+        /// <summary>
         /// A new commander's ships: the destroyers Fubuki (1001) and Laffey (1002), the light cruiser Ajax
-        /// (1003, back from a fight at 40% of her hit points), the heavy cruiser Prinz Eugen (1004), the
-        /// battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax) to enhance with or dismantle.
+        /// (1003, back from a fight at 40% of her hit points and energy, for the repair docks), the heavy
+        /// cruiser Prinz Eugen (1004), the battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax)
+        /// to enhance with or dismantle.
         /// </summary>
         [NewAccount]
         private static void SeedShips(Account a)
@@ -548,6 +692,7 @@ namespace GameServer
             if (ajax != null)
             {
                 ajax.warshipDurability = ajax.warshipDurability * 2 / 5;
+                ajax.shipEnergy = ajax.shipEnergy * 2 / 5;
             }
         }
 
@@ -586,8 +731,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Materials for the dock's work: 10 accessory-slot parts (1801), 5 skill chips (1802) and 3
-        /// build papers (5001).
+        /// Materials for the dock's work: 10 accessory-slot parts (1801), 5 skill chips (1802), 3
+        /// build papers (5001) and 3 quick-repair tools (5005).
         /// </summary>
         [NewAccount]
         private static void SeedItems(Account a)
@@ -595,6 +740,7 @@ namespace GameServer
             a.AddRes(1801, 10);
             a.AddRes(1802, 5);
             a.AddRes(5001, 3);
+            a.AddRes(5005, 3);
         }
 
         /// <summary>
