@@ -201,7 +201,7 @@ namespace GameServer
         [NewAccount]
         private static void SeedAccessories(Account a)
         {
-            a.user.accessories = StartingAccessories.Select(tid => Defaults.Fill(new accessories_info { acs_id = a.NewId(), acs_tid = tid })).ToArray();
+            a.user.accessories = a.user.accessories.Concat(StartingAccessories.Select(tid => Defaults.Fill(new accessories_info { acs_id = a.NewId(), acs_tid = tid }))).ToArray();
         }
     }
 }

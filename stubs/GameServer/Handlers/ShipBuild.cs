@@ -99,15 +99,18 @@ namespace GameServer
         }
 
         /// <summary>
-        /// ship_build_time_end_req (DockBuildEvent.Complete): the client's timers ran out; the ships
-        /// named come back as the slips have them now (done, or the seconds still left).
+        /// ship_build_time_end_req (DockBuildEvent.Complete): the client's timers ran out. The reply's
+        /// ships are the ones to time again (DockBuildController.GetTimeEndSucceed starts a timer for
+        /// each): of the ships named, those whose slip still has seconds left; a ship done is not sent
+        /// back, its new timer would end at once and ask again.
         /// </summary>
         [Handler(ENetMsgId.ship_build_time_end_req)]
         private static void TimeEnd(Session s, byte[] body)
         {
             entity_id_array req = entity_id_array.UnPack(new ByteArray(body));
             Settle(s.Account);
-            warship_info[] ships = req.ids.Where(id => s.Account.slips.Any(slip => slip.id == id)).Select(s.Account.Ship).Where(w => w != null).ToArray();
+            warship_info[] ships = req.ids.Where(id => s.Account.slips.Any(slip => slip.id == id)).Select(s.Account.Ship)
+                .Where(w => w != null && w.warshipBuildTime > 0).ToArray();
             s.Send(ENetMsgId.ship_build_time_end_success_ack, new ship_array_info { ships = ships });
         }
 
