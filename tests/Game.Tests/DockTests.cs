@@ -1,29 +1,21 @@
 using System;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
+using GameServer;
+using NetProto;
+using NetProto.Api;
+using NetProto.Proto;
 using Xunit;
 
-// One new account past the tutorial, made once through the login and role creation (as HubTests makes
-// it) and copied for each dock test, so that each starts from the ships a new commander is given.
+// One new account past the tutorial, made once (PlayerRun.NewPlayerPastTheTutorial) and copied for
+// each dock test, so that each starts from the ships a new commander is given.
 public class DockAccount : IDisposable
 {
     public readonly string Dir = PlayerRun.Install();
 
     public DockAccount()
     {
-        PlayerRun.Run(Dir, 3000, DockTests.Login().Concat(new[]
-        {
-            "until CreatRoleUI/Panel/SetName/ConfirmBtn 20",
-            "type CreatRoleUI/Panel/SetName/Input Nelson",
-            "click CreatRoleUI/Panel/SetName/ConfirmBtn",
-            "wait 2s",
-        }).ToArray());
-        string file = Path.Combine(Dir, "PlayerData", "Server", "admiral.json");
-        JObject account = JObject.Parse(File.ReadAllText(file));
-        account["user"]["basic"]["guide_node"] = new JArray(1, 2, 3, 4);
-        account["user"]["check_info"]["checkInDays"] = new JArray(Enumerable.Range(101, 7));
-        File.WriteAllText(file, account.ToString());
+        PlayerRun.NewPlayerPastTheTutorial(Dir, "admiral", "Nelson");
     }
 
     public void Dispose()
@@ -63,27 +55,10 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         }
     }
 
-    // The touches of the account login (EditLoginUI) and the server's confirm (ServiceUI).
-    internal static string[] Login()
-    {
-        return new[]
-        {
-            "until EditLoginUI/LoginPanel/BtnLogin 60",
-            "type EditLoginUI/LoginPanel/UserName/Input admiral",
-            "type EditLoginUI/LoginPanel/Key/Input secret",
-            "click EditLoginUI/LoginPanel/BtnLogin",
-            "wait 1s",
-            "click ServiceUI/Handle/ConfirmBtn",
-            "until CampUI/Btn_down/Btn_port 30",
-            "wait 1s",
-        };
-    }
-
     // Logs in and plays the touches, given as one string with a '; ' between commands.
     private string Play(string touches)
     {
-        string[] commands = touches.Split(new[] { "; " }, StringSplitOptions.RemoveEmptyEntries);
-        return PlayerRun.Run(dir, 6000, Login().Concat(commands).ToArray());
+        return PlayerRun.InTheHub(dir, "admiral", touches.Split(new[] { "; " }, StringSplitOptions.RemoveEmptyEntries));
     }
 
     [Fact]
@@ -109,25 +84,30 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     }
 
     [Fact]
-    public void AnAccessoryIsFittedAndEnhancedAWeaponRefittedAndADressWorn()
+    public void AWeaponIsRefittedADressWornAndAnAccessoryFittedAndEnhanced()
     {
         string output = Play(
             "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/0/kapai_button_item; wait 2s; "
-            + "click Attachments/Items/item1/1; wait 2s; click ItemParent/1/state01; wait 2s; "
-            + "click CharacterDetailsUI/LeftBtn/accessoryEnchance; wait 2s; click BTN/BtnEnhance; wait 2s; "
-            + "click BTN/BtnEnhance; wait 2s; print; click CharacterDetailsUI/LeftBtn/reform; wait 2s; "
-            + "click WeaponPanel/Frame/Sub; wait 2s; click Viewport/Content/2/WeaponPit; wait 1s; "
-            + "click ItemParent/0/WeaponItem; wait 1s; click WeaponPit/btnFit; wait 1s; "
-            + "click WeaponPanel/Title_noclose/CloseBtn; wait 2s; click btns/btnSure; wait 2s; print; "
-            + "click WeaponPanel/Title_noclose/CloseBtn; wait 2s; click UINode/changeClothes/Image; wait 3s; "
-            + "click Items/1/raycast; wait 1s; click downBtns/com_btn2; wait 2s; print");
+            + "click CharacterDetailsUI/LeftBtn/reform; wait 2s; click WeaponPanel/Frame/Sub; wait 2s; "
+            + "click Viewport/Content/2/WeaponPit; wait 1s; click ItemParent/0/WeaponItem; wait 1s; "
+            + "click WeaponPit/btnFit; wait 1s; click WeaponPanel/Title_noclose/CloseBtn; wait 2s; "
+            + "click btns/btnSure; wait 2s; print; click WeaponPanel/Title_noclose/CloseBtn; wait 2s; "
+            + "click UINode/changeClothes/Image; wait 3s; click Items/1/raycast; wait 1s; "
+            + "click downBtns/com_btn2; wait 2s; print; click SkinUI/Title/BackBtn; wait 2s; "
+            + "click CharacterDetailsUI/Title/BackBtn; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
+            + "click Attachments/Items/item2/2; wait 2s; click ItemParent/1/state01; wait 1s; "
+            + "click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 2s; click CharacterDetailsUI/LeftBtn/accessoryEnchance; "
+            + "wait 2s; click Content/FittingGridItem1; wait 1s; click BTN/BtnEnhance; wait 2s; "
+            + "click BTN/BtnEnhance; wait 2s; print");
 
-        Assert.Contains("RECV accessories_fit_succeed_ack", output);
-        Assert.Contains("FittingGridItem0/Normal/strLvName/strLv | text \"+2\"", output);
-        Assert.Contains("WarShipFittingSlotStrUI/Res/Text_in | text \"7\"", output);
+        // Hood's 40mm Bofors into her second slot for 24 steel.
         Assert.Contains("ReformUI/WeaponPanel/Frame/resource/Text_in | text \"1976\"", output);
         Assert.Contains("SkinUI/voice/name | text \"皇家礼装\"", output);
         Assert.Contains("ShowTipsUI/0/Text | text \"换装成功\"", output);
+        // A boiler into Fubuki's engine slot, the slot enhanced twice (3 of the 10 slot parts).
+        Assert.Contains("RECV accessories_fit_succeed_ack", output);
+        Assert.Contains("FittingGridItem1/Normal/strLvName/strLv | text \"+2\"", output);
+        Assert.Contains("WarShipFittingSlotStrUI/Res/Text_in | text \"7\"", output);
     }
 
     [Fact]
@@ -137,12 +117,12 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             "click CampUI/Right_btn/03; wait 2s; click DockUI/BtnGroups/4/Button_group; wait 2s; "
             + "click diban2/Button_build; wait 0.5s; print; "
             + "click ItemParent/kapai_button_item5_Dismantle_plus(Clone)/kapai_button_item; wait 2s; "
-            + "click ItemParent/6/kapai_button_item; click select_ok/Button_ok; wait 2s; "
+            + "click ItemParent/1/kapai_button_item; click select_ok/Button_ok; wait 2s; "
             + "click DockDismantleUI/choose; wait 0.5s; click diban2/Button_build; wait 1s; "
             + "click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 2s; print; wait 2s; click ShowRewardDialogUI/CloseBtn; "
             + "wait 2s; click DockUI/BtnGroups/3/Button_group; wait 2s; click Empty/ShipBg; wait 2s; "
             + "click ItemParent/0/kapai_button_item; wait 2s; click Btns/Add; wait 2s; "
-            + "click ItemParent/2/kapai_button_item; wait 1s; click select_ok/Button_ok; wait 2s; "
+            + "click ItemParent/0/kapai_button_item; wait 1s; click select_ok/Button_ok; wait 2s; "
             + "click Btns/BtnEnhance; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 3s; print; "
             + "click DockUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Btn_down/Btn_dock; wait 2s; print");
 
@@ -182,5 +162,104 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("RECV ship_accept_succeed_ack", output);
         Assert.Contains("RecruitShipUI/ShipInfo/nameE | text \"Fubuki\"", output);
         Assert.Contains("RecruitShipUI/ShipInfo/message_left/duihuakuang/duihuakuang/jianzhong/Text_name | text \"吹雪\"", output);
+    }
+}
+
+// The server stand-in's dock rules, asked over the client's own link (ServerClient) by a new player made
+// in this process, the kept ships looked at on the server's side.
+public class DockServerTests : IDisposable
+{
+    private readonly ServerClient client = new ServerClient(Installer.FindPlayerFolder());
+    private readonly Account player;
+
+    public DockServerTests()
+    {
+        client.NewPlayer("rules", "Nelson");
+        player = Accounts.Find("rules");
+    }
+
+    public void Dispose()
+    {
+        client.Dispose();
+    }
+
+    // Sends the request and waits for one more of reply or refusal; whether it was the reply.
+    private bool Ask(ENetMsgId request, NetBase body, ENetMsgId reply, ENetMsgId refusal)
+    {
+        int before = client.Received.Count(id => id == reply || id == refusal);
+        NetCore.Instance.Send(request, body);
+        ServerClient.Run(() => client.Received.Count(id => id == reply || id == refusal) > before);
+        return client.Received.Last(id => id == reply || id == refusal) == reply;
+    }
+
+    private warship_info Ship(int tid, int level)
+    {
+        return player.user.warships.First(w => w.warshipTid == tid && w.shiplv == level);
+    }
+
+    [Fact]
+    public void ShipsGivenUpForEnhanceOrDismantleAreNeitherLockedNorInAFleetNorTheShipItselfAndLeaveTheirWeapons()
+    {
+        warship_info hood = Ship(1005, 20), fubuki = Ship(1001, 12), copy = Ship(1001, 1), ajax = Ship(1003, 1);
+        copy.warship_lock = true;
+        Assert.False(Ask(ENetMsgId.warship_disintegration_req, new remove_warship { ids = new[] { copy.warshipId, ajax.warshipId } },
+            ENetMsgId.warship_disintegration_success_ack, ENetMsgId.warship_disintegration_fail_ack));
+        Assert.False(Ask(ENetMsgId.warship_evolution_req, new warship_evolution_info { id = hood.warshipId, type = new[] { hood.warshipId } },
+            ENetMsgId.warship_evolution_succeed_ack, ENetMsgId.warship_evolution_faild_ack));
+        // Fubuki (level 12) is in the first fleet.
+        Assert.False(Ask(ENetMsgId.warship_evolution_req, new warship_evolution_info { id = hood.warshipId, type = new[] { fubuki.warshipId } },
+            ENetMsgId.warship_evolution_succeed_ack, ENetMsgId.warship_evolution_faild_ack));
+        Assert.Equal(7, player.user.warships.Length);
+        Assert.Equal(0f, hood.warshipEvolutionExp);
+
+        // Dismantled without her weapons: Fubuki's returns (36 steel), her 3 weapons to the warehouse.
+        copy.warship_lock = false;
+        int steel = player.Res(3), weapons = player.user.weapon_info.Length;
+        Assert.True(Ask(ENetMsgId.warship_disintegration_req, new remove_warship { ids = new[] { copy.warshipId } },
+            ENetMsgId.warship_disintegration_success_ack, ENetMsgId.warship_disintegration_fail_ack));
+        Assert.Null(player.Ship(copy.warshipId));
+        Assert.Equal(steel + 36, player.Res(3));
+        Assert.Equal(weapons + 3, player.user.weapon_info.Length);
+
+        // Hood takes in Ajax (3 stars): 3^2 * (1^-0.5 + 10 / 1 + 1) = 108 points; Ajax's weapons to the warehouse.
+        Assert.True(Ask(ENetMsgId.warship_evolution_req, new warship_evolution_info { id = hood.warshipId, type = new[] { ajax.warshipId } },
+            ENetMsgId.warship_evolution_succeed_ack, ENetMsgId.warship_evolution_faild_ack));
+        Assert.Equal(108f, hood.warshipEvolutionExp);
+        Assert.Null(player.Ship(ajax.warshipId));
+        Assert.Equal(weapons + 6, player.user.weapon_info.Length);
+
+        // Out of her fleet, dismantled with her weapons: 36 steel and her weapons' 10 + 12 + 6.
+        player.user.teams = new team_info[0];
+        Assert.True(Ask(ENetMsgId.warship_disintegration_req, new remove_warship { ids = new[] { fubuki.warshipId }, isremoveweapon = true },
+            ENetMsgId.warship_disintegration_success_ack, ENetMsgId.warship_disintegration_fail_ack));
+        Assert.Equal(steel + 36 + 36 + 28, player.Res(3));
+        Assert.Equal(weapons + 6, player.user.weapon_info.Length);
+    }
+
+    [Fact]
+    public void RepairsTakeTheClientsTimeAndCostOnlyShipsShortOfEnergyAndAToolEndsOne()
+    {
+        warship_info hood = Ship(1005, 20), ajax = Ship(1003, 10);
+        Assert.False(Ask(ENetMsgId.warship_repair_req, new entity_id_array { ids = new[] { hood.warshipId } },
+            ENetMsgId.warship_repair_succeed_ack, ENetMsgId.warship_repair_faild_ack));
+        Assert.False(Ask(ENetMsgId.warship_clearcd_req, new warship_clearcd_info { id = ajax.warshipId, type = 3 },
+            ENetMsgId.warship_clearcd_succeed_ack, ENetMsgId.warship_clearcd_faild_ack));
+        Assert.Equal(3, player.Res(5005));
+
+        // 60 energy short at level 10: 60 * 0.003 * 1.1 * 60 = 11.88 s; 60 * (1 + 100 * 0.01) = 120 resource.
+        int gold = player.Res(1), fuel = player.Res(2), steel = player.Res(3);
+        Assert.True(Ask(ENetMsgId.warship_repair_req, new entity_id_array { ids = new[] { ajax.warshipId } },
+            ENetMsgId.warship_repair_succeed_ack, ENetMsgId.warship_repair_faild_ack));
+        Assert.Equal(11, ajax.warshipRepairTime);
+        Assert.Equal(new[] { gold - 60, fuel - 36, steel - 24 }, new[] { player.Res(1), player.Res(2), player.Res(3) });
+        Assert.False(Ask(ENetMsgId.warship_repair_req, new entity_id_array { ids = new[] { ajax.warshipId } },
+            ENetMsgId.warship_repair_succeed_ack, ENetMsgId.warship_repair_faild_ack));
+
+        Assert.True(Ask(ENetMsgId.warship_clearcd_req, new warship_clearcd_info { id = ajax.warshipId, type = 3 },
+            ENetMsgId.warship_clearcd_succeed_ack, ENetMsgId.warship_clearcd_faild_ack));
+        Assert.Equal(2, player.Res(5005));
+        Assert.Equal(100u, ajax.shipEnergy);
+        Assert.Equal(0, ajax.warshipRepairTime);
+        Assert.Empty(player.repairEnds);
     }
 }

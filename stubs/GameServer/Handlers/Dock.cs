@@ -63,6 +63,16 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The ship's skills (WarshipConfig.skillId) from the server's own tables: WarshipConfig.SkillList
+        /// looks them up in the client's DataCenter, which a server apart from the client has not read.
+        /// </summary>
+        internal static List<SkillConfig> Skills(WarshipConfig ship)
+        {
+            string ids = ship.skillId == null || ship.skillId == "null" ? "[]" : ship.skillId.Replace("\"", string.Empty);
+            return LitJson.JsonMapper.ToObject<List<int>>(ids).Where(id => id != 0).Select(Tables.Get<SkillConfig>).Where(k => k != null).ToList();
+        }
+
+        /// <summary>
         /// A new weapon of the account (WeaponConfig id).
         /// </summary>
         internal static newWeapon_info NewWeapon(Account a, int tid)
@@ -89,9 +99,10 @@ namespace GameServer
             info.goods = (uint)(supply * ship.SupplyCapacityNum.goods);
             info.fuel = (uint)(supply * ship.SupplyCapacityNum.oil);
             info.shipEnergy = (uint)ship.MaxEnergy;
-            if (ship.SkillList != null && ship.SkillList.Count > 0)
+            SkillConfig first = Skills(ship).FirstOrDefault();
+            if (first != null)
             {
-                info.skill_infos = new[] { new skill_info { skillId = (uint)ship.SkillList[0].skillSlot, skillLv = 1 } };
+                info.skill_infos = new[] { new skill_info { skillId = (uint)first.skillSlot, skillLv = 1 } };
             }
             info.warshipWeapons = (ship.BindDataArray ?? new WeaponBindData[0]).Select(slot => NewWeapon(a, slot.weaponId)).ToArray();
             return info;
@@ -187,7 +198,7 @@ namespace GameServer
             Item cost;
             if (slot.slotType == 1 || slot.slotType == 2)
             {
-                SkillUpgradeConsumption use = config.SkillList[slot.attrType].ConsumptionList.ElementAtOrDefault(level);
+                SkillUpgradeConsumption use = Skills(config).ElementAtOrDefault(slot.attrType)?.ConsumptionList.ElementAtOrDefault(level);
                 cost = use == null ? new Item() : new Item((int)use.itemid, use.itemquantity);
             }
             else
@@ -501,7 +512,7 @@ namespace GameServer
             int code = ship == null || foods.Count == 0 || foods.Contains(null) ? Codes.NoSuchShip
                 : ship.warshipEvolutionExp >= ship.shiplv * perLevel ? Codes.MaxLevel
                 : 0;
-            float level = ship == null ? 0 : ship.warshipEvolutionExp / perLevel;
+            float level = ship == null ? 0 : ship.warshipEvolutionExp / perLevel, gained = 0;
             List<warship_change> gone = new List<warship_change>();
             foreach (warship_info food in code == 0 ? foods : new List<warship_info>())
             {
@@ -512,14 +523,16 @@ namespace GameServer
                     continue;
                 }
                 int at = (int)(level + 1);
-                level += (float)(Math.Pow(config.star, c[3]) * (Math.Pow(at, -c[0]) + c[1] / at + c[2])) / perLevel;
+                float points = (float)(Math.Pow(config.star, c[3]) * (Math.Pow(at, -c[0]) + c[1] / at + c[2]));
+                gained += points;
+                level += points / perLevel;
             }
             if (code != 0 || !GiveUp(a, req.type, ship.warshipId))
             {
                 s.Fail(ENetMsgId.warship_evolution_faild_ack, code == 0 ? Codes.ShipBusy : code);
                 return;
             }
-            ship.warshipEvolutionExp = Math.Min(level * perLevel, ship.shiplv * perLevel);
+            ship.warshipEvolutionExp = Math.Min(ship.warshipEvolutionExp + gained, ship.shiplv * perLevel);
             s.Send(ENetMsgId.warship_evolution_succeed_ack, new warship_change_succeed { itemchange = new item_change_info { warship = gone.ToArray() }, warship = ship });
         }
 
@@ -678,25 +691,6 @@ namespace GameServer
         }
 
         /// <summary>
-        /// warchip_lock_req (WarehouseController.SendLockReq and the other lock buttons): locks the ship,
-        /// or unlocks a locked one; a locked ship is given up for nothing (GiveUp). The client turns
-        /// its own lock on the reply.
-        /// </summary>
-        [Handler(ENetMsgId.warchip_lock_req)]
-        private static void Lock(Session s, byte[] body)
-        {
-            entity_id req = entity_id.UnPack(new ByteArray(body));
-            warship_info ship = s.Account.Ship(req.id);
-            if (ship == null)
-            {
-                s.Fail(ENetMsgId.warchip_lock_faild_ack, Codes.NoSuchShip);
-                return;
-            }
-            ship.warship_lock = !ship.warship_lock;
-            s.Send(ENetMsgId.warchip_lock_success_ack, req);
-        }
-
-        /// <summary>
         /// A new commander's ships: the destroyers Fubuki (1001) and Laffey (1002), the light cruiser Ajax
         /// (1003, back from a fight at 40% of her hit points and energy, for the repair docks), the heavy
         /// cruiser Prinz Eugen (1004), the battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax)
@@ -723,18 +717,6 @@ namespace GameServer
         private static void SeedWeapons(Account a)
         {
             a.user.weapon_info = a.user.weapon_info.Concat(new[] { 2006, 2007 }.Where(w => Tables.Get<WeaponConfig>(w) != null).Select(w => NewWeapon(a, w))).ToArray();
-        }
-
-        /// <summary>
-        /// Accessories in the warehouse, none fitted: two fire-control radars (3001), an improved boiler
-        /// (3002), an armour plate (3003) and armour-piercing shells (3004).
-        /// </summary>
-        [NewAccount]
-        private static void SeedAccessories(Account a)
-        {
-            a.user.accessories = a.user.accessories.Concat(new[] { 3001, 3001, 3002, 3003, 3004 }
-                .Where(t => Tables.Get<FittingConfig>(t) != null)
-                .Select(t => Defaults.Fill(new accessories_info { acs_id = a.NewId(), acs_tid = (uint)t }))).ToArray();
         }
 
         /// <summary>

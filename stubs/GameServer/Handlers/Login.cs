@@ -143,14 +143,10 @@ namespace GameServer
             }
             DateTimeOffset now = DateTimeOffset.Now;
             Dock.Settle(s.Account);
+            Research.RefreshMakeTimes(s.Account);
+            Dormitory.RefreshFavour(s.Account);
             s.Send(ENetMsgId.server_time_notify, new server_time { time = now.ToUnixTimeSeconds(), timezoneoffset = (short)now.Offset.TotalHours });
             s.Send(ENetMsgId.user_data_succeed_ack, s.Account.user);
-        }
-
-        [Handler(ENetMsgId.get_construction_info_req)]
-        private static void Buildings(Session s, byte[] body)
-        {
-            s.Send(ENetMsgId.get_construction_info_success_ack, new all_construction_info { allconstrutionInof = s.Account.buildings.ToArray() });
         }
 
         [Handler(ENetMsgId.battle_mission_task_req)]
@@ -204,12 +200,6 @@ namespace GameServer
         private static void Disciplines(Session s, byte[] body)
         {
             s.Send(ENetMsgId.get_all_discipline_info_success_ack, s.Account.disciplines);
-        }
-
-        [Handler(ENetMsgId.get_activity_info_req)]
-        private static void Activities(Session s, byte[] body)
-        {
-            s.Send(ENetMsgId.get_activity_info_success_ack, s.Account.activities);
         }
 
         /// <summary>
