@@ -26,8 +26,8 @@ public class DockAccount : IDisposable
 
 // The dock (the warehouse's ships and their details, skills, accessories, weapons, dresses and stages;
 // the dock's building, enhancing and dismantling; the repair docks) as the commander uses it from the
-// hub, with the ships seeded for a new account (Fubuki, Laffey, Ajax, Prinz Eugen, Hood and two fresh
-// copies). Each test is one run of the app.
+// hub, with the ships seeded for a new account (Fubuki, Laffey, Ajax, Prinz Eugen, Hood, two fresh
+// copies, and the tutorial's Yukikaze and Belfast). Each test is one run of the app.
 public class DockTests : IClassFixture<DockAccount>, IDisposable
 {
     private readonly string dir = Path.Combine(Path.GetTempPath(), "dock-run-" + Guid.NewGuid().ToString("N"));
@@ -72,7 +72,7 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click CharacterDetailsUI/LeftBtn/peopleActive; wait 2s; click BtnItem0/empty_add/add/add_button; "
             + "wait 2s; click item/Btn; wait 1s; hold ActiveSlider/FingterBtn/img 2s; wait 2s; print");
 
-        Assert.Contains("WarehouseUI/Capacity/TextNum | text \"7/100\"", output);
+        Assert.Contains("WarehouseUI/Capacity/TextNum | text \"9/100\"", output);
         Assert.Contains("ItemParent/0/kapai_button_item/Name_bg/NameText | text \"胡德\"", output);
         Assert.Contains("ItemParent/3/kapai_button_item/Name_bg/NameText | text \"吹雪\"", output);
         int before = output.IndexOf("skill01/state01/Name | text \"皇家荣耀 Lv.1\"");
@@ -117,12 +117,12 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             "click CampUI/Right_btn/03; wait 2s; click DockUI/BtnGroups/4/Button_group; wait 2s; "
             + "click diban2/Button_build; wait 0.5s; print; "
             + "click ItemParent/kapai_button_item5_Dismantle_plus(Clone)/kapai_button_item; wait 2s; "
-            + "click ItemParent/1/kapai_button_item; click select_ok/Button_ok; wait 2s; "
+            + "click ItemParent/4/kapai_button_item; click select_ok/Button_ok; wait 2s; "
             + "click DockDismantleUI/choose; wait 0.5s; click diban2/Button_build; wait 1s; "
             + "click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 2s; print; wait 2s; click ShowRewardDialogUI/CloseBtn; "
             + "wait 2s; click DockUI/BtnGroups/3/Button_group; wait 2s; click Empty/ShipBg; wait 2s; "
             + "click ItemParent/0/kapai_button_item; wait 2s; click Btns/Add; wait 2s; "
-            + "click ItemParent/0/kapai_button_item; wait 1s; click select_ok/Button_ok; wait 2s; "
+            + "click ItemParent/2/kapai_button_item; wait 1s; click select_ok/Button_ok; wait 2s; "
             + "click Btns/BtnEnhance; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 3s; print; "
             + "click DockUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Btn_down/Btn_dock; wait 2s; print");
 
@@ -137,7 +137,7 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("One/Selected/Up/Name | text \"胡德\"", output);
         Assert.Contains("One/Selected/Up/expUp/num1 | text \"108\"", output);
         Assert.Contains("One/Selected/Up/Info/4/CurNum | text \"181\"", output);
-        Assert.Contains("WarehouseUI/Capacity/TextNum | text \"5/100\"", output);
+        Assert.Contains("WarehouseUI/Capacity/TextNum | text \"7/100\"", output);
     }
 
     [Fact]
@@ -209,7 +209,7 @@ public class DockServerTests : IDisposable
         // Fubuki (level 12) is in the first fleet.
         Assert.False(Ask(ENetMsgId.warship_evolution_req, new warship_evolution_info { id = hood.warshipId, type = new[] { fubuki.warshipId } },
             ENetMsgId.warship_evolution_succeed_ack, ENetMsgId.warship_evolution_faild_ack));
-        Assert.Equal(7, player.user.warships.Length);
+        Assert.Equal(9, player.user.warships.Length);
         Assert.Equal(0f, hood.warshipEvolutionExp);
 
         // Dismantled without her weapons: Fubuki's returns (36 steel), her 3 weapons to the warehouse.
