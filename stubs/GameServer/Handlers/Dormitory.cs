@@ -34,13 +34,15 @@ namespace GameServer
 
     internal static class Dormitory
     {
-        // The item id of the diamonds a room is opened with, and a friend's status in friend_info.
-        private const uint Diamond = 6;
+        // The item ids of the free and the paid diamonds, and a friend's status in friend_info.
+        private const uint FreeDiamond = 5;
+        private const uint PaidDiamond = 6;
         private const byte IsFriend = 1;
 
         /// <summary>
         /// Opens the next room (MiscellaneousConfig 16 rooms at most) for its price in diamonds
-        /// (MiscellaneousConfig 37: room, price).
+        /// (MiscellaneousConfig 37: room, price), free ones if they cover it, else paid ones: the reply
+        /// carries one diamond change.
         /// </summary>
         [Handler(ENetMsgId.open_restRoom_req)]
         private static void OpenRoom(Session s, byte[] body)
@@ -49,14 +51,15 @@ namespace GameServer
             int next = a.user.slot.dormRoomnum + 1;
             int rooms = Tables.Get<MiscellaneousConfig>(16)?.itemId ?? 0;
             int price = Tables.Get<MiscellaneousConfig>(37)?.itemList.Where(i => i.itemid == next).Select(i => i.itemcnt).FirstOrDefault() ?? 0;
-            int code = next > rooms ? Codes.RoomsAllOpen : a.Res(Diamond) < price ? Codes.NoDiamonds : 0;
+            uint diamond = a.Res(FreeDiamond) >= price ? FreeDiamond : PaidDiamond;
+            int code = next > rooms ? Codes.RoomsAllOpen : a.Res(diamond) < price ? Codes.NoDiamonds : 0;
             if (code != 0)
             {
                 s.Fail(ENetMsgId.open_restRoom_failed_ack, code);
                 return;
             }
             a.user.slot.dormRoomnum = (byte)next;
-            s.Send(ENetMsgId.open_restRoom_success_ack, new slot_item_info { num = a.user.slot, diamond = a.AddRes(Diamond, -price) });
+            s.Send(ENetMsgId.open_restRoom_success_ack, new slot_item_info { num = a.user.slot, diamond = a.AddRes(diamond, -price) });
         }
 
         [Handler(ENetMsgId.set_default_dormRoom_req)]
