@@ -142,6 +142,7 @@ namespace GameServer
                 return;
             }
             DateTimeOffset now = DateTimeOffset.Now;
+            Dock.Settle(s.Account);
             Research.RefreshMakeTimes(s.Account);
             Dormitory.RefreshFavour(s.Account);
             s.Send(ENetMsgId.server_time_notify, new server_time { time = now.ToUnixTimeSeconds(), timezoneoffset = (short)now.Offset.TotalHours });
