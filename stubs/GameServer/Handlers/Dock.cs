@@ -31,6 +31,14 @@ namespace GameServer
         {
             return user.warships.FirstOrDefault(w => w.warshipId == id);
         }
+
+        /// <summary>
+        /// Whether a fleet (user.teams) holds the ship.
+        /// </summary>
+        public bool InFleet(ulong id)
+        {
+            return user.teams.Any(t => t.warshipConfig.Any(c => c.warshipId == id));
+        }
     }
 
     internal static class Dock
@@ -83,12 +91,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Brings the account's timers up to now: a skill upgrade whose time is over raises its slot
+        /// Brings the account's timers up to now: the slips (ShipBuild.Settle); a skill upgrade whose time is over raises its slot
         /// one level (a slot not yet there starts at level 1), as the client's CharacterSkillUpgradeEvent
         /// and CompleteSlotUpgrade do; one still running gets its seconds left.
         /// </summary>
         internal static void Settle(Account a)
         {
+            ShipBuild.Settle(a);
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             foreach (KeyValuePair<ulong, long> end in a.skillUpgradeEnds.ToList())
             {
@@ -183,6 +192,276 @@ namespace GameServer
         }
 
         /// <summary>
+        /// accessories_fit_req (CharacterDetailsController.SendAccessoryFitReq): puts the accessory into the
+        /// ship's slot pos (the one there before comes off), or empties the slot when acs_id is 0. The
+        /// slot must be open at the ship's level (WarshipFittingConfig.fittingConfig) and of the
+        /// accessory's type (FittingConfig.type, as the picker lists them); an accessory fitted to
+        /// another ship first comes off that one. The reply carries the ship and every accessory moved.
+        /// </summary>
+        [Handler(ENetMsgId.accessories_fit_req)]
+        private static void FitAccessory(Session s, byte[] body)
+        {
+            acs_fit_payload req = acs_fit_payload.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.ship_id);
+            WarshipConfig config = ship == null ? null : Tables.Get<WarshipConfig>(ship.warshipTid);
+            WarshipFittingConfig slots = config == null ? null : Tables.Get<WarshipFittingConfig>(config.materialsInfoId);
+            accessories_info acs = a.user.accessories.FirstOrDefault(x => x.acs_id == req.acs_id);
+            FittingConfig acsConfig = acs == null ? null : Tables.Get<FittingConfig>((int)acs.acs_tid);
+            if (slots == null || req.pos < 1 || req.pos > slots.AccessoriesSlotList.Count || (req.acs_id != 0 && acsConfig == null))
+            {
+                s.Fail(ENetMsgId.accessories_fit_faild_ack, Codes.NoSuchShip);
+                return;
+            }
+            int code = ship.shiplv < slots.AccessoriesSlotList[req.pos - 1].level ? Codes.ShipLevelTooLow
+                : acsConfig != null && acsConfig.type != req.pos ? Codes.NoSuchShip
+                : 0;
+            if (code != 0)
+            {
+                s.Fail(ENetMsgId.accessories_fit_faild_ack, code);
+                return;
+            }
+            List<accessories_info> moved = new List<accessories_info>();
+            foreach (shipAccessories old in ship.warshipAccessories.Where(x => x.pos == req.pos).ToList())
+            {
+                moved.AddRange(a.user.accessories.Where(x => x.acs_id == old.acs_id));
+            }
+            if (acs != null && acs.acs_fit != 0)
+            {
+                warship_info other = a.Ship(acs.acs_fit);
+                if (other != null)
+                {
+                    other.warshipAccessories = other.warshipAccessories.Where(x => x.acs_id != acs.acs_id).ToArray();
+                }
+            }
+            moved.ForEach(x => x.acs_fit = 0);
+            ship.warshipAccessories = ship.warshipAccessories.Where(x => x.pos != req.pos).ToArray();
+            if (acs != null)
+            {
+                acs.acs_fit = ship.warshipId;
+                moved.Add(acs);
+                ship.warshipAccessories = ship.warshipAccessories.Append(new shipAccessories { pos = req.pos, acs_id = acs.acs_id }).ToArray();
+            }
+            s.Send(ENetMsgId.accessories_fit_succeed_ack, new acs_fit_response { ship_info = ship, acs_infos = moved.Distinct().ToArray() });
+        }
+
+        /// <summary>
+        /// accessories_evolution_req (WarShipFittingSlotStrUI): raises the enhancement of the ship's slot
+        /// pos one level by the client's rules (WarShipFittingSlotStrController.IsCanStrFittingSlot): the
+        /// slot open and holding an accessory, the ship level the next level needs (MiscellaneousConfig 33),
+        /// below the slot's maximum, and the slot's material for this level (WarshipFittingConfig
+        /// FittingGrid, one entry a level) paid.
+        /// </summary>
+        [Handler(ENetMsgId.accessories_evolution_req)]
+        private static void EnhanceSlot(Session s, byte[] body)
+        {
+            acs_fit_payload req = acs_fit_payload.UnPack(new ByteArray(body));
+            warship_info ship = s.Account.Ship(req.ship_id);
+            WarshipConfig config = ship == null ? null : Tables.Get<WarshipConfig>(ship.warshipTid);
+            WarshipFittingConfig slots = config == null ? null : Tables.Get<WarshipFittingConfig>(config.materialsInfoId);
+            if (slots == null || req.pos < 1 || req.pos > slots.AccessoriesSlotList.Count)
+            {
+                s.Fail(ENetMsgId.accessories_evolution_failed_ack, Codes.NoSuchShip);
+                return;
+            }
+            slotlv_info slot = ship.shipAcsSlotLv.FirstOrDefault(x => x.pos == req.pos);
+            int level = slot == null ? 0 : slot.slotlv;
+            List<int> limits = Tables.Get<MiscellaneousConfig>(33)?.Condition2List ?? new List<int>();
+            List<Item> materials = new[] { slots.MaterialsList1, slots.MaterialsList2, slots.MaterialsList3, slots.MaterialsList4, slots.MaterialsList5 }[req.pos - 1];
+            AccessoriesSlot open = slots.AccessoriesSlotList[req.pos - 1];
+            int code = ship.shiplv < open.level || (level < limits.Count && ship.shiplv < limits[level]) ? Codes.ShipLevelTooLow
+                : !ship.warshipAccessories.Any(x => x.pos == req.pos) ? Codes.NoSuchShip
+                : level >= open.maxStrLv || level >= materials.Count ? Codes.MaxLevel
+                : 0;
+            res_change[] paid = code == 0 ? Pay(s.Account, new[] { materials[level] }) : null;
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.accessories_evolution_failed_ack, code == 0 ? Codes.NotEnough : code);
+                return;
+            }
+            if (slot == null)
+            {
+                slot = new slotlv_info { pos = req.pos };
+                ship.shipAcsSlotLv = ship.shipAcsSlotLv.Append(slot).ToArray();
+            }
+            slot.slotlv++;
+            s.Send(ENetMsgId.accessories_evolution_success_ack, new warship_change_succeed { itemchange = new item_change_info { res = paid }, warship = ship });
+        }
+
+        /// <summary>
+        /// weapon_fit_req (ReformController.SendReformWarShip): each changed slot (posid) of the ship
+        /// gets the weapon named (from the warehouse or from another ship's slot), or is emptied when
+        /// the id is 0; a weapon taken off goes to the warehouse. The slot must take the weapon
+        /// (WeaponSlot.CanEquip: size, aircraft in air slots only), the ship's weapons must stay within
+        /// its load (WarshipAttrConfig.load), and each new weapon costs its first equip consumption's
+        /// count of the reform material (ConstConfig RemouldConsumption), as ChangeWeaponSlot.Consume
+        /// counts it.
+        /// </summary>
+        [Handler(ENetMsgId.weapon_fit_req)]
+        private static void FitWeapons(Session s, byte[] body)
+        {
+            newWeapon_fit req = newWeapon_fit.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.shipid);
+            WarshipConfig config = ship == null ? null : Tables.Get<WarshipConfig>(ship.warshipTid);
+            WeaponBindData[] slots = config == null ? null : config.BindDataArray;
+            if (slots == null || req.weapons.Any(w => w.posid >= slots.Length))
+            {
+                s.Fail(ENetMsgId.weapon_fit_faild_ack, Codes.NoSuchShip);
+                return;
+            }
+            newWeapon_info[] fitted = Enumerable.Range(0, slots.Length)
+                .Select(i => i < ship.warshipWeapons.Length && ship.warshipWeapons[i] != null && ship.warshipWeapons[i].weaponid != 0 ? ship.warshipWeapons[i] : null).ToArray();
+            List<newWeapon_info> freed = new List<newWeapon_info>();
+            int cost = 0;
+            foreach (weaponinfo change in req.weapons)
+            {
+                newWeapon_info weapon = change.weaponid == 0 ? null : FindWeapon(a, change.weaponid);
+                WeaponConfig weaponConfig = weapon == null ? null : Tables.Get<WeaponConfig>((int)weapon.weapontid);
+                WeaponBindData slot = slots[change.posid];
+                bool air = weaponConfig != null && (weaponConfig.type >= 4 && weaponConfig.type <= 6);
+                if (change.weaponid != 0 && (weaponConfig == null || weaponConfig.size > slot.size || air != (slot.isAir == 1)))
+                {
+                    s.Fail(ENetMsgId.weapon_fit_faild_ack, Codes.NoSuchShip);
+                    return;
+                }
+                newWeapon_info old = fitted[change.posid];
+                if (weapon != null && (old == null || old.weaponid != weapon.weaponid) && weaponConfig.EquipConsumption != null && weaponConfig.EquipConsumption.Length > 0)
+                {
+                    cost += weaponConfig.EquipConsumption[0].itemcnt;
+                }
+                if (old != null)
+                {
+                    freed.Add(old);
+                }
+                fitted[change.posid] = weapon;
+            }
+            uint load = (uint)fitted.Where(w => w != null).Sum(w => (long)(Tables.Get<WeaponConfig>((int)w.weapontid)?.load ?? 0));
+            WarshipAttrConfig attr = Tables.Get<WarshipAttrConfig>((int)config.attrId);
+            int material = (int)(Tables.Const("RemouldConsumption")?.value ?? 0);
+            res_change[] paid = attr == null || load > attr.load ? null : Pay(a, new[] { new Item(material, cost) });
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.weapon_fit_faild_ack, attr == null || load > attr.load ? Codes.NoSuchShip : Codes.NotEnough);
+                return;
+            }
+            foreach (newWeapon_info weapon in fitted.Where(w => w != null))
+            {
+                TakeWeapon(a, weapon.weaponid);
+            }
+            a.user.weapon_info = a.user.weapon_info.Concat(freed.Where(w => !fitted.Contains(w))).ToArray();
+            ship.warshipWeapons = fitted.Select(w => w ?? new newWeapon_info()).ToArray();
+            s.Send(ENetMsgId.weapon_fit_succeed_ack, new item_change_info { res = paid });
+        }
+
+        /// <summary>
+        /// The weapon with this id, in the warehouse or in a ship's slot, or null.
+        /// </summary>
+        private static newWeapon_info FindWeapon(Account a, ulong id)
+        {
+            return a.user.weapon_info.Concat(a.user.warships.SelectMany(w => w.warshipWeapons)).FirstOrDefault(w => w != null && w.weaponid == id);
+        }
+
+        /// <summary>
+        /// Takes the weapon out of the warehouse or out of the ship slot it is in (the slot is left empty).
+        /// </summary>
+        private static void TakeWeapon(Account a, ulong id)
+        {
+            a.user.weapon_info = a.user.weapon_info.Where(w => w.weaponid != id).ToArray();
+            foreach (warship_info ship in a.user.warships)
+            {
+                for (int i = 0; i < ship.warshipWeapons.Length; i++)
+                {
+                    if (ship.warshipWeapons[i] != null && ship.warshipWeapons[i].weaponid == id)
+                    {
+                        ship.warshipWeapons[i] = new newWeapon_info();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// wear_ship_skin_req (SkinController.SendShipSkinReq): each ship named wears the dress
+        /// (GirlSkinConfig) and ship skin (ShipSkinConfig) given, 0 being the ship's own look; a skin
+        /// must be the player's (user.girlskin, user.shipskin) and made for that ship. There is no
+        /// failure reply: a refusal is an error_ack.
+        /// </summary>
+        [Handler(ENetMsgId.wear_ship_skin_req)]
+        private static void WearSkin(Session s, byte[] body)
+        {
+            ship_skin_info req = ship_skin_info.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            List<warship_info> ships = req.shipid.Select(a.Ship).ToList();
+            GirlSkinConfig dress = Tables.Get<GirlSkinConfig>(req.girlskin);
+            ShipSkinConfig skin = Tables.Get<ShipSkinConfig>(req.shipskin);
+            bool owned = (req.girlskin == 0 || (dress != null && a.user.girlskin.Any(k => k.id == req.girlskin)))
+                && (req.shipskin == 0 || (skin != null && a.user.shipskin.Any(k => k.id == req.shipskin)));
+            if (ships.Count == 0 || ships.Contains(null) || !owned
+                || ships.Any(w => (dress != null && dress.shipId != w.warshipTid) || (skin != null && skin.shipId != w.warshipTid)))
+            {
+                s.Fail(ENetMsgId.error_ack, Codes.NoSuchShip);
+                return;
+            }
+            foreach (warship_info ship in ships)
+            {
+                ship.girlskin = req.girlskin;
+                ship.shipskin = req.shipskin;
+            }
+            s.Send(ENetMsgId.wear_ship_skin_success_ack, new ships_info { ships = ships.ToArray() });
+        }
+
+        /// <summary>
+        /// Ships given up (upgrade stage, enhancing, dismantling): their weapons go to the warehouse and
+        /// their accessories come off, as the client does (WarShipData.RemovePeopleWarsh), and they leave
+        /// the account. Each ship given up must be the player's, unlocked, not in a fleet and not the
+        /// ship they go into.
+        /// </summary>
+        internal static bool GiveUp(Account a, IEnumerable<ulong> ids, ulong keep)
+        {
+            List<warship_info> ships = ids.Distinct().Select(a.Ship).ToList();
+            if (ships.Contains(null) || ships.Any(w => w.warshipId == keep || w.warship_lock || a.InFleet(w.warshipId)))
+            {
+                return false;
+            }
+            foreach (warship_info ship in ships)
+            {
+                a.user.weapon_info = a.user.weapon_info.Concat(ship.warshipWeapons.Where(w => w != null && w.weaponid != 0)).ToArray();
+                foreach (accessories_info acs in a.user.accessories.Where(x => x.acs_fit == ship.warshipId))
+                {
+                    acs.acs_fit = 0;
+                }
+                a.skillUpgradeEnds.Remove(ship.warshipId);
+            }
+            a.user.warships = a.user.warships.Except(ships).ToArray();
+            return true;
+        }
+
+        /// <summary>
+        /// warship_upgrade_stage_req (PeoPleActiveController): raises the ship one stage
+        /// (WarshipAdvanceConfig tid*100 + stage, as PeoPleActiveUI builds the id) when she has the level
+        /// the stage needs and the copies of her given up are as many as it consumes.
+        /// </summary>
+        [Handler(ENetMsgId.warship_upgrade_stage_req)]
+        private static void UpgradeStage(Session s, byte[] body)
+        {
+            upgrade_stage req = upgrade_stage.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.shipId);
+            WarshipAdvanceConfig next = ship == null ? null : Tables.Get<WarshipAdvanceConfig>(ship.warshipTid * 100 + ship.upstagelv + 1);
+            int code = next == null ? Codes.MaxLevel
+                : ship.shiplv < next.needLev ? Codes.ShipLevelTooLow
+                : req.reshipids.Distinct().Count() != next.consume || req.reshipids.Any(id => a.Ship(id)?.warshipTid != ship.warshipTid) ? Codes.NotEnough
+                : 0;
+            if (code != 0 || !GiveUp(a, req.reshipids, ship.warshipId))
+            {
+                s.Fail(ENetMsgId.warship_upgrade_stage_failed_ack, code == 0 ? Codes.ShipBusy : code);
+                return;
+            }
+            ship.upstagelv++;
+            s.Send(ENetMsgId.warship_upgrade_stage_success_ack, new warship_change_succeed { warship = ship });
+        }
+
+        /// <summary>
         /// A new commander's ships: the destroyers Fubuki (1001) and Laffey (1002), the light cruiser Ajax
         /// (1003, back from a fight at 40% of her hit points), the heavy cruiser Prinz Eugen (1004), the
         /// battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax) to enhance with or dismantle.
@@ -210,13 +489,39 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Materials for the dock's work: 10 accessory-slot parts (1801) and 5 skill chips (1802).
+        /// Accessories in the warehouse, none fitted: two fire-control radars (3001), an improved boiler
+        /// (3002), an armour plate (3003) and armour-piercing shells (3004).
+        /// </summary>
+        [NewAccount]
+        private static void SeedAccessories(Account a)
+        {
+            a.user.accessories = a.user.accessories.Concat(new[] { 3001, 3001, 3002, 3003, 3004 }
+                .Where(t => Tables.Get<FittingConfig>(t) != null)
+                .Select(t => Defaults.Fill(new accessories_info { acs_id = a.NewId(), acs_tid = (uint)t }))).ToArray();
+        }
+
+        /// <summary>
+        /// Hood's dress uniform (GirlSkinConfig 100501) is in the wardrobe.
+        /// </summary>
+        [NewAccount]
+        private static void SeedSkins(Account a)
+        {
+            if (Tables.Get<GirlSkinConfig>(100501) != null)
+            {
+                a.user.girlskin = a.user.girlskin.Append(new skin_info { id = 100501, num = 1 }).ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Materials for the dock's work: 10 accessory-slot parts (1801), 5 skill chips (1802) and 3
+        /// build papers (5001).
         /// </summary>
         [NewAccount]
         private static void SeedItems(Account a)
         {
             a.AddRes(1801, 10);
             a.AddRes(1802, 5);
+            a.AddRes(5001, 3);
         }
 
         /// <summary>
