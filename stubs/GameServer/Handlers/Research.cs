@@ -38,8 +38,8 @@ namespace GameServer
         public Dictionary<ulong, long> accessoryDone = new Dictionary<ulong, long>();
 
         /// <summary>
-        /// This player's accessory developments (acs_build_record_req shows every player's) and the
-        /// records the player collected.
+        /// This player's accessory developments (acs_build_record_req shows every player's; tid is the
+        /// accessory made, as CommonBuildRecord reads it) and the records the player collected.
         /// </summary>
         public List<build_record_info> accessoryRecords = new List<build_record_info>();
         public List<build_record_info> accessoryCollections = new List<build_record_info>();
@@ -152,7 +152,7 @@ namespace GameServer
             a.accessoryRecords.Add(Defaults.Fill(new build_record_info
             {
                 uid = made.acs_id,
-                tid = a.user.basic.headIcon,
+                tid = (uint)tid,
                 builderName = a.user.basic.nickName,
                 buildStar = (byte)(fitting == null ? 1 : fitting.quality),
                 buildTime = now,
