@@ -12,6 +12,7 @@ using Game.SDK.Login;
 using Game.SDK.Purchase;
 using NetProto;
 using NetProto.Api;
+using NetProto.Proto;
 using UnityEngine;
 using Xunit;
 
@@ -92,9 +93,22 @@ public class ServerClient : IDisposable
         bool read = false;
         GameInit.Instance.Initiallze(() => read = true);
         Run(() => read);
-        DataCenter.Instance.ReadConfig("TranslationConfig", File.ReadAllText(Path.Combine(content, "tables", "TranslationConfig.txt")));
+        // Every table of the content the client has a class for, as the game's start reads them: the
+        // server's handlers read some rows through the client's config classes, whose getters look
+        // further rows up in DataCenter (WarshipConfig.SkillList ...).
+        foreach (string file in Directory.GetFiles(Path.Combine(content, "tables"), "*.txt"))
+        {
+            string name = Path.GetFileNameWithoutExtension(file);
+            if (typeof(IConfig).Assembly.GetType("Game.Config." + name, false, true) != null)
+            {
+                DataCenter.Instance.ReadConfig(name, File.ReadAllText(file));
+            }
+        }
         // The sign-in day the user data's handler counts needs one sign-in row.
-        DataCenter.Instance.ReadConfig("CheckInConfig", "id\tgroupId\nid\tgroupId\n1\t1\n");
+        if (!File.Exists(Path.Combine(content, "tables", "CheckInConfig.txt")))
+        {
+            DataCenter.Instance.ReadConfig("CheckInConfig", "id\tgroupId\nid\tgroupId\n1\t1\n");
+        }
         Setting.SkipLoginAnim = true;
         Setting.ArrGuide = new List<uint>();
         SDKManager.Instance.Init();
@@ -145,6 +159,28 @@ public class ServerClient : IDisposable
     {
         LoginManager.Instance.ChangeToWaitState();
         AgentManager.Instance.GetAndConnRealAddr("127.0.0.1", httpPort, null);
+    }
+
+    // Sends a request and runs frames until the reply id comes; the reply, unpacked.
+    public static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
+    {
+        T reply = default(T);
+        bool got = false;
+        NetCore.Instance.RegisterHandler(replyId, data =>
+        {
+            reply = unpack(new ByteArray(data));
+            got = true;
+            return null;
+        });
+        NetCore.Instance.Send(request, body);
+        Run(() => got);
+        return reply;
+    }
+
+    // Sends a request the server should refuse and runs frames until its failure reply comes; the code.
+    public static int Refused(ENetMsgId request, NetBase body, ENetMsgId failed)
+    {
+        return Ask(request, body, failed, error_index.UnPack).code;
     }
 
     // Runs frames until done (at most 10 s).

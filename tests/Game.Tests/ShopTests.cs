@@ -173,20 +173,9 @@ public class ShopTests : IClassFixture<ShopTests.Player>
         return client;
     }
 
-    // Sends a request and waits for the reply id, unpacked.
     private static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
     {
-        T reply = default(T);
-        bool got = false;
-        NetCore.Instance.RegisterHandler(replyId, data =>
-        {
-            reply = unpack(new ByteArray(data));
-            got = true;
-            return null;
-        });
-        NetCore.Instance.Send(request, body);
-        ServerClient.Run(() => got);
-        return reply;
+        return ServerClient.Ask(request, body, replyId, unpack);
     }
 
     private static buy_resp Buy(uint good, int num)

@@ -207,6 +207,8 @@ namespace GameServer
             };
             friend.leaveMessages.Add(left);
             friend.leaveMessages.RemoveRange(0, Math.Max(0, friend.leaveMessages.Count - (int)(Tables.Const("ConstFriendMsg")?.value ?? 20)));
+            // Only the asking player's account is written after a request.
+            Accounts.Save(friend);
             s.Send(ENetMsgId.friend_leaveMessage_success_ack, new null_struct());
             foreach (Session other in s.Others.Where(o => o.Account == friend))
             {
