@@ -17,6 +17,7 @@ namespace GameServer
         public const int ShipLevelTooLow = 99183;
         public const int ShipBusy = 99184;
         public const int MaxLevel = 99185;
+        public const int NotRepairing = 99186;
     }
 
     public partial class Account
@@ -26,6 +27,12 @@ namespace GameServer
         /// warshipIdSkillUp names the slot and warshipSKillTime the seconds left.
         /// </summary>
         public Dictionary<ulong, long> skillUpgradeEnds = new Dictionary<ulong, long>();
+
+        /// <summary>
+        /// When each ship in a repair dock comes out (unix seconds, by ship id); the ship's
+        /// warshipRepairTime holds the seconds left.
+        /// </summary>
+        public Dictionary<ulong, long> repairEnds = new Dictionary<ulong, long>();
 
         public warship_info Ship(ulong id)
         {
@@ -64,10 +71,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A new ship of the account: full hit points, full supplies (WarshipConfig.supplyCapacity at
-        /// this level, as WarShipProfile.Ammo/Oil compute it), full energy, unlocked, each weapon slot
-        /// with its default weapon (WarshipConfig.weaponConfig; the array index is the slot) and its first
-        /// skill learnt, as the client makes a new ship (WarShipData.AddWarShipChange).
+        /// A new ship of the account at the start of her level (warshipExp counts the experience within
+        /// the level): full hit points, full supplies (WarshipConfig.supplyCapacity at this level, as
+        /// WarShipProfile.Ammo/Oil compute it), full energy, unlocked, each weapon slot with its default
+        /// weapon (WarshipConfig.weaponConfig; the array index is the slot) and its first skill learnt,
+        /// as the client makes a new ship (WarShipData.AddWarShipChange).
         /// </summary>
         internal static warship_info NewShip(Account a, int tid, int level)
         {
@@ -77,7 +85,6 @@ namespace GameServer
             info.warshipId = a.NewId();
             info.warshipTid = tid;
             info.shiplv = level;
-            info.warshipExp = (int)(Tables.Get<WarshipLevelConfig>(level)?.levelExp ?? 0);
             info.warshipDurability = MaxHp(tid, level);
             info.goods = (uint)(supply * ship.SupplyCapacityNum.goods);
             info.fuel = (uint)(supply * ship.SupplyCapacityNum.oil);
@@ -91,7 +98,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Brings the account's timers up to now: the slips (ShipBuild.Settle); a skill upgrade whose time is over raises its slot
+        /// Brings the account's timers up to now: the slips (ShipBuild.Settle); a repair whose time is
+        /// over leaves its dock (Repaired), one still running gets its seconds left; a skill upgrade whose time is over raises its slot
         /// one level (a slot not yet there starts at level 1), as the client's CharacterSkillUpgradeEvent
         /// and CompleteSlotUpgrade do; one still running gets its seconds left.
         /// </summary>
@@ -99,6 +107,18 @@ namespace GameServer
         {
             ShipBuild.Settle(a);
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            foreach (KeyValuePair<ulong, long> end in a.repairEnds.ToList())
+            {
+                warship_info ship = a.Ship(end.Key);
+                if (ship == null || end.Value <= now)
+                {
+                    Repaired(a, ship, end.Key);
+                }
+                else
+                {
+                    ship.warshipRepairTime = end.Value - now;
+                }
+            }
             foreach (KeyValuePair<ulong, long> end in a.skillUpgradeEnds.ToList())
             {
                 warship_info ship = a.Ship(end.Key);
@@ -462,9 +482,206 @@ namespace GameServer
         }
 
         /// <summary>
+        /// warship_evolution_req (DockEnchanceController.StartEnhance): the ship takes in the ships given
+        /// for her, as DockEnchanceController.EnhancedValue previews it: each one (a DogShip gives none)
+        /// brings star^ConstStrNum4 * (L^-ConstStrNum1 + ConstStrNum2 / L + ConstStrNum3) enhancement
+        /// points, L being the enhancement level reached so far plus one, ConstStrNum points making a
+        /// level; the level stops at the ship's own level (WarShipProfile.NextEvolutionExp). The ships
+        /// given go as GiveUp gives them up; the reply carries the ship and the ships gone.
+        /// </summary>
+        [Handler(ENetMsgId.warship_evolution_req)]
+        private static void Enhance(Session s, byte[] body)
+        {
+            warship_evolution_info req = warship_evolution_info.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.id);
+            List<warship_info> foods = (req.type ?? new ulong[0]).Distinct().Select(a.Ship).ToList();
+            float perLevel = Tables.Const("ConstStrNum")?.value ?? 100;
+            float[] c = Enumerable.Range(1, 4).Select(i => Tables.Const("ConstStrNum" + i)?.value ?? 0).ToArray();
+            int code = ship == null || foods.Count == 0 || foods.Contains(null) ? Codes.NoSuchShip
+                : ship.warshipEvolutionExp >= ship.shiplv * perLevel ? Codes.MaxLevel
+                : 0;
+            float level = ship == null ? 0 : ship.warshipEvolutionExp / perLevel;
+            List<warship_change> gone = new List<warship_change>();
+            foreach (warship_info food in code == 0 ? foods : new List<warship_info>())
+            {
+                WarshipConfig config = Tables.Get<WarshipConfig>(food.warshipTid);
+                gone.Add(new warship_change { id = food.warshipId, tid = (uint)food.warshipTid, quanity = -1 });
+                if (config == null || config.Class == ShipType.DogShip)
+                {
+                    continue;
+                }
+                int at = (int)(level + 1);
+                level += (float)(Math.Pow(config.star, c[3]) * (Math.Pow(at, -c[0]) + c[1] / at + c[2])) / perLevel;
+            }
+            if (code != 0 || !GiveUp(a, req.type, ship.warshipId))
+            {
+                s.Fail(ENetMsgId.warship_evolution_faild_ack, code == 0 ? Codes.ShipBusy : code);
+                return;
+            }
+            ship.warshipEvolutionExp = Math.Min(level * perLevel, ship.shiplv * perLevel);
+            s.Send(ENetMsgId.warship_evolution_succeed_ack, new warship_change_succeed { itemchange = new item_change_info { warship = gone.ToArray() }, warship = ship });
+        }
+
+        /// <summary>
+        /// warship_disintegration_req (DockDismantleController.SendWarShipDismantleReq): dismantles the
+        /// ships for their returns (WarshipConfig.dismantle), as DockDismantleUI.GetRewardRes sums them;
+        /// with isremoveweapon their unlocked weapons are dismantled too, for WeaponConfig.dismantle
+        /// (DockDismantleUI.CaculateDisHarvest), and the rest of the weapons go to the warehouse as
+        /// GiveUp gives them up (none of the ships locked or in a fleet, as GetNeedDismantleList offers
+        /// them). The reply is the change: the returns and the ships gone.
+        /// </summary>
+        [Handler(ENetMsgId.warship_disintegration_req)]
+        private static void Dismantle(Session s, byte[] body)
+        {
+            remove_warship req = remove_warship.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            List<warship_info> ships = (req.ids ?? new ulong[0]).Distinct().Select(a.Ship).ToList();
+            if (ships.Count == 0 || ships.Contains(null) || !GiveUp(a, req.ids, 0))
+            {
+                s.Fail(ENetMsgId.warship_disintegration_fail_ack, ships.Count == 0 || ships.Contains(null) ? Codes.NoSuchShip : Codes.ShipBusy);
+                return;
+            }
+            List<Item> returns = ships.SelectMany(w => Tables.Get<WarshipConfig>(w.warshipTid)?.DismantleList ?? new List<Item>()).ToList();
+            if (req.isremoveweapon)
+            {
+                List<newWeapon_info> scrapped = ships.SelectMany(w => w.warshipWeapons).Where(w => w != null && w.weaponid != 0 && !w.weaponlock).ToList();
+                returns.AddRange(scrapped.SelectMany(w => Tables.Get<WeaponConfig>((int)w.weapontid)?.DismantleItem ?? new Item[0]));
+                a.user.weapon_info = a.user.weapon_info.Except(scrapped).ToArray();
+            }
+            res_change[] got = returns.GroupBy(r => r.itemid).Select(g => a.AddRes((uint)g.Key, g.Sum(r => r.itemcnt))).ToArray();
+            warship_change[] gone = ships.Select(w => new warship_change { id = w.warshipId, tid = (uint)w.warshipTid, quanity = -1 }).ToArray();
+            s.Send(ENetMsgId.warship_disintegration_success_ack, new item_change_info { res = got, warship = gone });
+        }
+
+        /// <summary>
+        /// The seconds a dock repair of the ship takes and what it costs (gold, fuel, steel), as
+        /// DockRepairPopupUI.ShowUI computes them from the energy she lacks (WarshipConfig.MaxEnergy
+        /// less shipEnergy): the time gap * (max(gap / ConstRepairEnergy1, ConstRepairEnergy2) +
+        /// ConstRepairEnergy3) * (1 + level * ConstRepairlv) * repairExpend * EnergyTime[1], the
+        /// resources gap * repairExpend * (1 + level^2 * ConstEnergyRatio) times ConstReply1..3.
+        /// </summary>
+        internal static float RepairSeconds(warship_info ship, float[] cost)
+        {
+            WarshipConfig config = Tables.Get<WarshipConfig>(ship.warshipTid);
+            if (config == null)
+            {
+                return 0;
+            }
+            Func<string, float> c = key => Tables.Const(key)?.value ?? 0;
+            float gap = Math.Max(0, config.MaxEnergy - (int)ship.shipEnergy);
+            float resource = gap * config.repairExpend * (1 + ship.shiplv * ship.shiplv * c("ConstEnergyRatio"));
+            for (int i = 0; i < 3; i++)
+            {
+                cost[i] += resource * c("ConstReply" + (i + 1));
+            }
+            long total = config.EneryTimeList != null && config.EneryTimeList.Count > 1 ? config.EneryTimeList[1] : 0;
+            float divisor = c("ConstRepairEnergy1");
+            return gap * (Math.Max(divisor == 0 ? 0 : gap / divisor, c("ConstRepairEnergy2")) + c("ConstRepairEnergy3"))
+                * (1 + ship.shiplv * c("ConstRepairlv")) * config.repairExpend * total;
+        }
+
+        /// <summary>
+        /// A ship out of her repair dock: full energy and full hit points (as DockRepairEvent.Complete
+        /// and DockController's quick repair make her on the client).
+        /// </summary>
+        private static void Repaired(Account a, warship_info ship, ulong id)
+        {
+            a.repairEnds.Remove(id);
+            if (ship != null)
+            {
+                ship.shipEnergy = (uint)(Tables.Get<WarshipConfig>(ship.warshipTid)?.MaxEnergy ?? (int)ship.shipEnergy);
+                ship.warshipDurability = MaxHp(ship.warshipTid, ship.shiplv);
+                ship.warshipRepairTime = 0;
+            }
+        }
+
+        /// <summary>
+        /// warship_repair_req (DockRepairController.SendWarShipRepairReq, from DockRepairPopupUI): puts
+        /// the ships into free repair docks (user.slot.repairslotnum less the ships repairing) for the
+        /// time and cost RepairSeconds gives (as DockRepairUI offers them: lacking energy, not
+        /// repairing, not away on a commission). The reply carries the costs and the ships with their
+        /// seconds left; a quick repair then asks warship_clearcd_req for each.
+        /// </summary>
+        [Handler(ENetMsgId.warship_repair_req)]
+        private static void Repair(Session s, byte[] body)
+        {
+            entity_id_array req = entity_id_array.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            Settle(a);
+            List<warship_info> ships = (req.ids ?? new ulong[0]).Distinct().Select(a.Ship).ToList();
+            int code = ships.Count == 0 || ships.Contains(null) ? Codes.NoSuchShip
+                : ships.Any(w => a.repairEnds.ContainsKey(w.warshipId) || w.isExpedition || (int)w.shipEnergy >= (Tables.Get<WarshipConfig>(w.warshipTid)?.MaxEnergy ?? 0)) ? Codes.ShipBusy
+                : ships.Count > a.user.slot.repairslotnum - a.repairEnds.Count ? Codes.NotEnough
+                : 0;
+            float[] cost = new float[3];
+            List<long> seconds = ships.Select(w => w == null ? 0 : (long)RepairSeconds(w, cost)).ToList();
+            res_change[] paid = code == 0 ? Pay(a, Enumerable.Range(0, 3).Select(i => new Item(i + 1, (int)cost[i]))) : null;
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.warship_repair_faild_ack, code == 0 ? Codes.NotEnough : code);
+                return;
+            }
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            for (int i = 0; i < ships.Count; i++)
+            {
+                ships[i].warshipRepairTime = seconds[i];
+                a.repairEnds[ships[i].warshipId] = now + seconds[i];
+            }
+            s.Send(ENetMsgId.warship_repair_succeed_ack, new warships_change_succeed { itemchange = new item_change_info { res = paid }, warships = ships.ToArray() });
+        }
+
+        /// <summary>
+        /// warship_clearcd_req (DockController.SendWarShipClearcdReq): type 3 (EnumDockSpeedUp.Repair)
+        /// ends a ship's repair at once for one quick-repair tool (item 5005), as DockRepairUI asks for
+        /// it. The reply carries the tool used and the ship repaired.
+        /// </summary>
+        [Handler(ENetMsgId.warship_clearcd_req)]
+        private static void ClearCooldown(Session s, byte[] body)
+        {
+            warship_clearcd_info req = warship_clearcd_info.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            Settle(a);
+            warship_info ship = a.Ship(req.id);
+            int code = ship == null ? Codes.NoSuchShip : req.type != 3 || !a.repairEnds.ContainsKey(ship.warshipId) ? Codes.NotRepairing : 0;
+            res_change[] paid = code == 0 ? Pay(a, new[] { new Item(5005, 1) }) : null;
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.warship_clearcd_faild_ack, code == 0 ? Codes.NotEnough : code);
+                return;
+            }
+            Repaired(a, ship, ship.warshipId);
+            s.Send(ENetMsgId.warship_clearcd_succeed_ack, new warship_change_succeed { itemchange = new item_change_info { res = paid }, warship = ship });
+        }
+
+        /// <summary>
+        /// open_repair_by_diamon_req (DockRepairUI, a locked dock): one more repair dock, up to
+        /// MiscellaneousConfig 17's count, for the price MiscellaneousConfig 15 lists for it (the
+        /// entry at the docks open less two, as the client reads it).
+        /// </summary>
+        [Handler(ENetMsgId.open_repair_by_diamon_req)]
+        private static void BuyRepairDock(Session s, byte[] body)
+        {
+            Account a = s.Account;
+            MiscellaneousConfig limit = Tables.Get<MiscellaneousConfig>(17);
+            List<Item> prices = Tables.Get<MiscellaneousConfig>(15)?.itemList ?? new List<Item>();
+            int opened = a.user.slot.repairslotnum;
+            bool full = limit == null || opened >= limit.itemId || opened - 2 < 0 || opened - 2 >= prices.Count;
+            res_change[] paid = full ? null : Pay(a, new[] { prices[opened - 2] });
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.open_repair_by_failed_ack, full ? Codes.MaxLevel : Codes.NotEnough);
+                return;
+            }
+            a.user.slot.repairslotnum++;
+            s.Send(ENetMsgId.open_repair_success_ack, new slot_item_info { num = a.user.slot, diamond = paid[0] });
+        }
+
+        /// <summary>
         /// A new commander's ships: the destroyers Fubuki (1001) and Laffey (1002), the light cruiser Ajax
-        /// (1003, back from a fight at 40% of her hit points), the heavy cruiser Prinz Eugen (1004), the
-        /// battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax) to enhance with or dismantle.
+        /// (1003, back from a fight at 40% of her hit points and energy, for the repair docks), the heavy
+        /// cruiser Prinz Eugen (1004), the battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax)
+        /// to enhance with or dismantle.
         /// </summary>
         [NewAccount]
         private static void SeedShips(Account a)
@@ -475,6 +692,7 @@ namespace GameServer
             if (ajax != null)
             {
                 ajax.warshipDurability = ajax.warshipDurability * 2 / 5;
+                ajax.shipEnergy = ajax.shipEnergy * 2 / 5;
             }
         }
 
@@ -513,8 +731,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Materials for the dock's work: 10 accessory-slot parts (1801), 5 skill chips (1802) and 3
-        /// build papers (5001).
+        /// Materials for the dock's work: 10 accessory-slot parts (1801), 5 skill chips (1802), 3
+        /// build papers (5001) and 3 quick-repair tools (5005).
         /// </summary>
         [NewAccount]
         private static void SeedItems(Account a)
@@ -522,6 +740,7 @@ namespace GameServer
             a.AddRes(1801, 10);
             a.AddRes(1802, 5);
             a.AddRes(5001, 3);
+            a.AddRes(5005, 3);
         }
 
         /// <summary>
