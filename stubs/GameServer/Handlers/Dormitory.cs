@@ -14,13 +14,13 @@ namespace GameServer
 {
     public static partial class Codes
     {
-        public const int RoomsAllOpen = 99271;
-        public const int RoomLocked = 99272;
-        public const int NoFavourYet = 99273;
-        public const int NotFriends = 99274;
-        public const int EmptyMessage = 99275;
-        public const int NotEnoughGifts = 99276;
-        public const int ShipNotInRoom = 99277;
+        public const int RoomsAllOpen = 99291;
+        public const int RoomLocked = 99292;
+        public const int NoFavourYet = 99293;
+        public const int NotFriends = 99294;
+        public const int EmptyMessage = 99295;
+        public const int NotEnoughGifts = 99296;
+        public const int ShipNotInRoom = 99297;
     }
 
     public partial class Account
@@ -34,10 +34,9 @@ namespace GameServer
 
     internal static class Dormitory
     {
-        // The item ids of the free and the paid diamonds, and a friend's status in friend_info.
+        // The item ids of the free and the paid diamonds.
         private const uint FreeDiamond = 5;
         private const uint PaidDiamond = 6;
-        private const byte IsFriend = 1;
 
         /// <summary>
         /// Opens the next room (MiscellaneousConfig 16 rooms at most) for its price in diamonds
@@ -251,7 +250,7 @@ namespace GameServer
                 s.Fail(failed, Codes.NoSuchPlayer);
                 return null;
             }
-            if (!s.Account.friends.Any(f => f.id == id && f.friendStatus == IsFriend))
+            if (!s.Account.friends.Any(f => f.id == id && f.friendStatus == Friends.Friend))
             {
                 s.Fail(failed, Codes.NotFriends);
                 return null;
