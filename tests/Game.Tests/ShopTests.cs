@@ -173,7 +173,8 @@ public class ShopTests : IClassFixture<ShopTests.Player>
         return client;
     }
 
-    private static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
+    // Sends a request and waits for the reply id, unpacked.
+    internal static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
     {
         return ServerClient.Ask(request, body, replyId, unpack);
     }
