@@ -22,6 +22,7 @@ public class Commanders : IDisposable
         files = new[] { PlayerRun.NewPlayerPastTheTutorial(Dir, "ada", "Ada"), PlayerRun.NewPlayerPastTheTutorial(Dir, "bob", "Bob") };
         JObject[] accounts = files.Select(f => JObject.Parse(File.ReadAllText(f))).ToArray();
         accounts[0]["user"]["basic"]["playerRiseLevel"] = 5;
+        SecondFleet(accounts[0]);
         for (int i = 0; i < 2; i++)
         {
             JObject other = (JObject)accounts[1 - i]["user"]["basic"];
@@ -32,6 +33,20 @@ public class Commanders : IDisposable
             });
         }
         fresh = accounts.Select(a => a.ToString()).ToArray();
+    }
+
+    // A new commander's second fleet is empty: Ajax (the first light cruiser) sails in it.
+    public static void SecondFleet(JObject account)
+    {
+        JToken ajax = account["user"]["warships"].First(w => (int)w["warshipTid"] == 1003);
+        JToken second = account["user"]["teams"].Single(t => (int)t["teamNo"] == 2);
+        second["warshipConfig"] = new JArray(new JObject { ["warshipId"] = ajax["warshipId"], ["position"] = 1 });
+    }
+
+    public static void SecondFleet(Account account)
+    {
+        warship_info ajax = account.user.warships.First(w => w.warshipTid == 1003);
+        account.user.teams.Single(t => t.teamNo == 2).warshipConfig = new[] { new warship_config { warshipId = ajax.warshipId, position = 1 } };
     }
 
     // Puts the accounts back as they were made, then logs Ada into the hub and runs the touches; the
@@ -144,6 +159,7 @@ public class CommissionTests(Commanders commanders)
         {
             client.NewPlayer("planner", "Drake");
             Account a = Accounts.Find("planner");
+            Commanders.SecondFleet(a);
 
             // Level 1 opens the first zone only; its positions hold the first task of each list.
             Assert.Equal(new uint[] { 1 }, ServerClient.Ask(ENetMsgId.expedition_unlock_info_req, new null_struct(),

@@ -85,6 +85,7 @@ public class DormitoryTests(Commanders commanders)
         {
             client.NewPlayer("keeper", "Kay");
             Account a = Accounts.Find("keeper");
+            Commanders.SecondFleet(a);
 
             // Rooms: free diamonds pay while they cover the price, then paid ones; eight rooms at most.
             a.AddRes(5, 150 - a.Res(5));

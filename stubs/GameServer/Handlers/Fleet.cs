@@ -147,23 +147,6 @@ namespace GameServer
             s.Send(ENetMsgId.open_team_success_ack, new Active_team_return { teamINfo = team, Diamond = a.AddRes((uint)price.itemid, -price.itemcnt) });
         }
 
-        /// <summary>
-        /// Locks a ship against dismantling, or unlocks it (FormationTeamUI, WarehouseUI).
-        /// </summary>
-        [Handler(ENetMsgId.warchip_lock_req)]
-        private static void Lock(Session s, byte[] body)
-        {
-            entity_id req = entity_id.UnPack(new ByteArray(body));
-            warship_info ship = s.Account.user.warships.FirstOrDefault(w => w.warshipId == req.id);
-            if (ship == null)
-            {
-                s.Fail(ENetMsgId.warchip_lock_faild_ack, Codes.NoSuchShip);
-                return;
-            }
-            ship.warship_lock = !ship.warship_lock;
-            s.Send(ENetMsgId.warchip_lock_success_ack, req);
-        }
-
         private static team_info NewTeam(byte teamNo)
         {
             return Defaults.Fill(new team_info { teamNo = teamNo });
