@@ -93,22 +93,15 @@ public class ServerClient : IDisposable
         bool read = false;
         GameInit.Instance.Initiallze(() => read = true);
         Run(() => read);
-        // Every table of the content the client has a class for, as the game's start reads them: the
-        // server's handlers read some rows through the client's config classes, whose getters look
-        // further rows up in DataCenter (WarshipConfig.SkillList ...).
-        foreach (string file in Directory.GetFiles(Path.Combine(content, "tables"), "*.txt"))
+        DataCenter.Instance.ReadConfig("TranslationConfig", File.ReadAllText(Path.Combine(content, "tables", "TranslationConfig.txt")));
+        // The dock's new ships take their skills through WarshipConfig.SkillList, which reads SkillConfig here.
+        string skills = Path.Combine(content, "tables", "SkillConfig.txt");
+        if (File.Exists(skills))
         {
-            string name = Path.GetFileNameWithoutExtension(file);
-            if (typeof(IConfig).Assembly.GetType("Game.Config." + name, false, true) != null)
-            {
-                DataCenter.Instance.ReadConfig(name, File.ReadAllText(file));
-            }
+            DataCenter.Instance.ReadConfig("SkillConfig", File.ReadAllText(skills));
         }
         // The sign-in day the user data's handler counts needs one sign-in row.
-        if (!File.Exists(Path.Combine(content, "tables", "CheckInConfig.txt")))
-        {
-            DataCenter.Instance.ReadConfig("CheckInConfig", "id\tgroupId\nid\tgroupId\n1\t1\n");
-        }
+        DataCenter.Instance.ReadConfig("CheckInConfig", "id\tgroupId\nid\tgroupId\n1\t1\n");
         Setting.SkipLoginAnim = true;
         Setting.ArrGuide = new List<uint>();
         SDKManager.Instance.Init();
