@@ -12,6 +12,7 @@ using Game.SDK.Login;
 using Game.SDK.Purchase;
 using NetProto;
 using NetProto.Api;
+using NetProto.Proto;
 using UnityEngine;
 using Xunit;
 
@@ -151,6 +152,28 @@ public class ServerClient : IDisposable
     {
         LoginManager.Instance.ChangeToWaitState();
         AgentManager.Instance.GetAndConnRealAddr("127.0.0.1", httpPort, null);
+    }
+
+    // Sends a request and runs frames until the reply id comes; the reply, unpacked.
+    public static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
+    {
+        T reply = default(T);
+        bool got = false;
+        NetCore.Instance.RegisterHandler(replyId, data =>
+        {
+            reply = unpack(new ByteArray(data));
+            got = true;
+            return null;
+        });
+        NetCore.Instance.Send(request, body);
+        Run(() => got);
+        return reply;
+    }
+
+    // Sends a request the server should refuse and runs frames until its failure reply comes; the code.
+    public static int Refused(ENetMsgId request, NetBase body, ENetMsgId failed)
+    {
+        return Ask(request, body, failed, error_index.UnPack).code;
     }
 
     // Runs frames until done (at most 10 s).
