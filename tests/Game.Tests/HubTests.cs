@@ -17,16 +17,6 @@ public class HubTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    // Reads the named tables of player/tables into the game's DataCenter.
-    internal static void ReadTables(params string[] names)
-    {
-        string tables = Path.Combine(Installer.FindPlayerFolder(), "tables");
-        foreach (string name in names)
-        {
-            DataCenter.Instance.ReadConfig(name, File.ReadAllText(Path.Combine(tables, name + ".txt")));
-        }
-    }
-
     [Fact]
     public void PlayerPastTheTutorialLogsIntoTheHubWithNameResourcesAndButtons()
     {
@@ -66,7 +56,7 @@ public class HubTests : IDisposable
     [Fact]
     public void ALockedFeatureShowsItsTipUntilThePlayerReachesItsLevel()
     {
-        HubTests.ReadTables("FunctionOpenConfig", "TextConfig", "TranslationConfig");
+        PlayerRun.ReadTables("FunctionOpenConfig", "TextConfig", "TranslationConfig");
         List<FunctionOpenConfig> camp = DataCenter.Instance.GetConfigList<FunctionOpenConfig>()
             .Cast<FunctionOpenConfig>().Where(c => c.interfaceType == "CampUI").ToList();
         CampMediator mediator = new CampMediator();

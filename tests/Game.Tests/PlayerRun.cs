@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using Game.Config;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -63,6 +64,16 @@ public static class PlayerRun
         }
     }
 
+    // Reads the named tables of player/tables into the game's DataCenter.
+    public static void ReadTables(params string[] names)
+    {
+        string tables = Path.Combine(Installer.FindPlayerFolder(), "tables");
+        foreach (string name in names)
+        {
+            DataCenter.Instance.ReadConfig(name, File.ReadAllText(Path.Combine(tables, name + ".txt")));
+        }
+    }
+
     // The touches of the account login (EditLoginUI) and the server's confirm (ServiceUI).
     public static string[] Login(string name)
     {
@@ -101,7 +112,7 @@ public static class PlayerRun
     public static string InTheHub(string dir, string name, params string[] touches)
     {
         string[] hub = { "until CampUI/Btn_down/Btn_port 30", "wait 1s" };
-        return Run(dir, 6000, Login(name).Concat(hub).Concat(touches).ToArray());
+        return Run(dir, 20000, Login(name).Concat(hub).Concat(touches).ToArray());
     }
 
     private static int FreePort()

@@ -12,6 +12,7 @@ using Game.SDK.Login;
 using Game.SDK.Purchase;
 using NetProto;
 using NetProto.Api;
+using NetProto.Proto;
 using UnityEngine;
 using Xunit;
 
@@ -93,8 +94,12 @@ public class ServerClient : IDisposable
         GameInit.Instance.Initiallze(() => read = true);
         Run(() => read);
         DataCenter.Instance.ReadConfig("TranslationConfig", File.ReadAllText(Path.Combine(content, "tables", "TranslationConfig.txt")));
-        // WarshipConfig.SkillList, which the server reads for a new ship's skills, finds them here.
-        DataCenter.Instance.ReadConfig("SkillConfig", File.ReadAllText(Path.Combine(content, "tables", "SkillConfig.txt")));
+        // The dock's new ships take their skills through WarshipConfig.SkillList, which reads SkillConfig here.
+        string skills = Path.Combine(content, "tables", "SkillConfig.txt");
+        if (File.Exists(skills))
+        {
+            DataCenter.Instance.ReadConfig("SkillConfig", File.ReadAllText(skills));
+        }
         // The sign-in day the user data's handler counts needs one sign-in row.
         DataCenter.Instance.ReadConfig("CheckInConfig", "id\tgroupId\nid\tgroupId\n1\t1\n");
         Setting.SkipLoginAnim = true;
@@ -147,6 +152,28 @@ public class ServerClient : IDisposable
     {
         LoginManager.Instance.ChangeToWaitState();
         AgentManager.Instance.GetAndConnRealAddr("127.0.0.1", httpPort, null);
+    }
+
+    // Sends a request and runs frames until the reply id comes; the reply, unpacked.
+    public static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
+    {
+        T reply = default(T);
+        bool got = false;
+        NetCore.Instance.RegisterHandler(replyId, data =>
+        {
+            reply = unpack(new ByteArray(data));
+            got = true;
+            return null;
+        });
+        NetCore.Instance.Send(request, body);
+        Run(() => got);
+        return reply;
+    }
+
+    // Sends a request the server should refuse and runs frames until its failure reply comes; the code.
+    public static int Refused(ENetMsgId request, NetBase body, ENetMsgId failed)
+    {
+        return Ask(request, body, failed, error_index.UnPack).code;
     }
 
     // Runs frames until done (at most 10 s).

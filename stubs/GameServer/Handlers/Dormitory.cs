@@ -14,13 +14,13 @@ namespace GameServer
 {
     public static partial class Codes
     {
-        public const int RoomsAllOpen = 99271;
-        public const int RoomLocked = 99272;
-        public const int NoFavourYet = 99273;
-        public const int NotFriends = 99274;
-        public const int EmptyMessage = 99275;
-        public const int NotEnoughGifts = 99276;
-        public const int ShipNotInRoom = 99277;
+        public const int RoomsAllOpen = 99291;
+        public const int RoomLocked = 99292;
+        public const int NoFavourYet = 99293;
+        public const int NotFriends = 99294;
+        public const int EmptyMessage = 99295;
+        public const int NotEnoughGifts = 99296;
+        public const int ShipNotInRoom = 99297;
     }
 
     public partial class Account
@@ -34,13 +34,14 @@ namespace GameServer
 
     internal static class Dormitory
     {
-        // The item id of the diamonds a room is opened with, and a friend's status in friend_info.
-        private const uint Diamond = 6;
-        private const byte IsFriend = 1;
+        // The item ids of the free and the paid diamonds.
+        private const uint FreeDiamond = 5;
+        private const uint PaidDiamond = 6;
 
         /// <summary>
         /// Opens the next room (MiscellaneousConfig 16 rooms at most) for its price in diamonds
-        /// (MiscellaneousConfig 37: room, price).
+        /// (MiscellaneousConfig 37: room, price), free ones if they cover it, else paid ones: the reply
+        /// carries one diamond change.
         /// </summary>
         [Handler(ENetMsgId.open_restRoom_req)]
         private static void OpenRoom(Session s, byte[] body)
@@ -49,14 +50,15 @@ namespace GameServer
             int next = a.user.slot.dormRoomnum + 1;
             int rooms = Tables.Get<MiscellaneousConfig>(16)?.itemId ?? 0;
             int price = Tables.Get<MiscellaneousConfig>(37)?.itemList.Where(i => i.itemid == next).Select(i => i.itemcnt).FirstOrDefault() ?? 0;
-            int code = next > rooms ? Codes.RoomsAllOpen : a.Res(Diamond) < price ? Codes.NoDiamonds : 0;
+            uint diamond = a.Res(FreeDiamond) >= price ? FreeDiamond : PaidDiamond;
+            int code = next > rooms ? Codes.RoomsAllOpen : a.Res(diamond) < price ? Codes.NoDiamonds : 0;
             if (code != 0)
             {
                 s.Fail(ENetMsgId.open_restRoom_failed_ack, code);
                 return;
             }
             a.user.slot.dormRoomnum = (byte)next;
-            s.Send(ENetMsgId.open_restRoom_success_ack, new slot_item_info { num = a.user.slot, diamond = a.AddRes(Diamond, -price) });
+            s.Send(ENetMsgId.open_restRoom_success_ack, new slot_item_info { num = a.user.slot, diamond = a.AddRes(diamond, -price) });
         }
 
         [Handler(ENetMsgId.set_default_dormRoom_req)]
@@ -204,6 +206,8 @@ namespace GameServer
             };
             friend.leaveMessages.Add(left);
             friend.leaveMessages.RemoveRange(0, Math.Max(0, friend.leaveMessages.Count - (int)(Tables.Const("ConstFriendMsg")?.value ?? 20)));
+            // Only the asking player's account is written after a request.
+            Accounts.Save(friend);
             s.Send(ENetMsgId.friend_leaveMessage_success_ack, new null_struct());
             foreach (Session other in s.Others.Where(o => o.Account == friend))
             {
@@ -246,7 +250,7 @@ namespace GameServer
                 s.Fail(failed, Codes.NoSuchPlayer);
                 return null;
             }
-            if (!s.Account.friends.Any(f => f.id == id && f.friendStatus == IsFriend))
+            if (!s.Account.friends.Any(f => f.id == id && f.friendStatus == Friends.Friend))
             {
                 s.Fail(failed, Codes.NotFriends);
                 return null;

@@ -89,7 +89,7 @@ namespace GameServer
                 {
                     return Codes.NoSuchShip;
                 }
-                if (req.teamNo != DefenceTeam && a.user.teams.Any(t => t.teamNo != req.teamNo && t.teamNo < DefenceTeam && t.warshipConfig.Any(c => c.warshipId == ship.warshipId)))
+                if (req.teamNo != DefenceTeam && a.user.teams.Any(t => t.teamNo != req.teamNo && t.teamNo != DefenceTeam && t.warshipConfig.Any(c => c.warshipId == ship.warshipId)))
                 {
                     return Codes.ShipInAnotherFleet;
                 }
@@ -128,7 +128,7 @@ namespace GameServer
         private static void BuyTeam(Session s, byte[] body)
         {
             Account a = s.Account;
-            int open = a.user.teams.Count(t => t.teamNo < DefenceTeam);
+            int open = a.user.teams.Count(t => t.teamNo != DefenceTeam);
             MiscellaneousConfig max = Tables.Get<MiscellaneousConfig>(16);
             MiscellaneousConfig prices = Tables.Get<MiscellaneousConfig>(2);
             if (max == null || prices == null || open >= max.itemId || open > prices.itemList.Count)
@@ -147,32 +147,15 @@ namespace GameServer
             s.Send(ENetMsgId.open_team_success_ack, new Active_team_return { teamINfo = team, Diamond = a.AddRes((uint)price.itemid, -price.itemcnt) });
         }
 
-        /// <summary>
-        /// Locks a ship against dismantling, or unlocks it (FormationTeamUI, WarehouseUI).
-        /// </summary>
-        [Handler(ENetMsgId.warchip_lock_req)]
-        private static void Lock(Session s, byte[] body)
-        {
-            entity_id req = entity_id.UnPack(new ByteArray(body));
-            warship_info ship = s.Account.user.warships.FirstOrDefault(w => w.warshipId == req.id);
-            if (ship == null)
-            {
-                s.Fail(ENetMsgId.warchip_lock_faild_ack, Codes.NoSuchShip);
-                return;
-            }
-            ship.warship_lock = !ship.warship_lock;
-            s.Send(ENetMsgId.warchip_lock_success_ack, req);
-        }
-
         private static team_info NewTeam(byte teamNo)
         {
             return Defaults.Fill(new team_info { teamNo = teamNo });
         }
 
         /// <summary>
-        /// Two fleets open and the defence fleet: the first fleet is the four ships strongest first
-        /// (the battlecruiser flagship, the heavy cruiser, the two destroyers), the second the light
-        /// cruiser, the rest wait in the dock.
+        /// Two fleets open (the port's seed adds the defence fleet): the first fleet is the four ships
+        /// strongest first (the battlecruiser flagship, the heavy cruiser, the two destroyers), the second
+        /// is empty, the rest wait in the dock.
         /// </summary>
         [NewAccount]
         private static void SeedTeams(Account a)
@@ -181,9 +164,7 @@ namespace GameServer
             int[] firstTids = { 1005, 1004, 1001, 1002 };
             first.warshipConfig = firstTids.Select(tid => a.user.warships.FirstOrDefault(w => w.warshipTid == tid)).Where(w => w != null)
                 .Select((w, i) => new warship_config { warshipId = w.warshipId, position = (byte)(i + 1) }).ToArray();
-            warship_info cruiser = a.user.warships.FirstOrDefault(w => w.warshipTid == 1003);
-            second.warshipConfig = cruiser == null ? new warship_config[0] : new[] { new warship_config { warshipId = cruiser.warshipId, position = 1 } };
-            a.user.teams = a.user.teams.Concat(new[] { first, second, NewTeam(DefenceTeam) }).ToArray();
+            a.user.teams = new[] { first, second }.Concat(a.user.teams.Where(t => t.teamNo > 2)).ToArray();
         }
     }
 }

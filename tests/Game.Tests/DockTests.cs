@@ -1,0 +1,265 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using NetProto;
+using NetProto.Api;
+using NetProto.Proto;
+using Xunit;
+
+// One new account past the tutorial, made once (PlayerRun.NewPlayerPastTheTutorial) and copied for
+// each dock test, so that each starts from the ships a new commander is given.
+public class DockAccount : IDisposable
+{
+    public readonly string Dir = PlayerRun.Install();
+
+    public DockAccount()
+    {
+        PlayerRun.NewPlayerPastTheTutorial(Dir, "admiral", "Nelson");
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(Dir, true);
+    }
+}
+
+// The dock (the warehouse's ships and their details, skills, accessories, weapons, dresses and stages;
+// the dock's building, enhancing and dismantling; the repair docks) as the commander uses it from the
+// hub, with the ships seeded for a new account (Fubuki, Laffey, Ajax, Prinz Eugen, Hood, two fresh
+// copies, and the tutorial's Yukikaze and Belfast). Each test is one run of the app.
+public class DockTests : IClassFixture<DockAccount>, IDisposable
+{
+    private readonly string dir = Path.Combine(Path.GetTempPath(), "dock-run-" + Guid.NewGuid().ToString("N"));
+
+    public DockTests(DockAccount account)
+    {
+        Copy(account.Dir, dir);
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(dir, true);
+    }
+
+    private static void Copy(string from, string to)
+    {
+        Directory.CreateDirectory(to);
+        foreach (string file in Directory.GetFiles(from))
+        {
+            File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+        }
+        foreach (string sub in Directory.GetDirectories(from))
+        {
+            Copy(sub, Path.Combine(to, Path.GetFileName(sub)));
+        }
+    }
+
+    // Logs in and plays the touches, given as one string with a '; ' between commands.
+    private string Play(string touches)
+    {
+        return PlayerRun.InTheHub(dir, "admiral", touches.Split(new[] { "; " }, StringSplitOptions.RemoveEmptyEntries));
+    }
+
+    [Fact]
+    public void ShipsAreListedWithTheirDetailsAndASkillAndAStageAreRaised()
+    {
+        string output = Play(
+            "click CampUI/Btn_down/Btn_dock; wait 2s; print; click ItemParent/0/kapai_button_item; wait 2s; "
+            + "print; click CharacterDetailsUI/LeftBtn/skill; wait 2s; click 40101/slotRoot/slot; wait 1s; "
+            + "click upgrade/affirmButton; wait 7s; click CharacterSkillUpgradeUI/title/BackBtn; wait 2s; print; "
+            + "click CharacterDetailsUI/Title/BackBtn; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
+            + "click CharacterDetailsUI/LeftBtn/peopleActive; wait 2s; click BtnItem0/empty_add/add/add_button; "
+            + "wait 2s; click item/Btn; wait 1s; hold ActiveSlider/FingterBtn/img 2s; wait 2s; print");
+
+        Assert.Contains("WarehouseUI/Capacity/TextNum | text \"9/100\"", output);
+        Assert.Contains("ItemParent/0/kapai_button_item/Name_bg/NameText | text \"胡德\"", output);
+        Assert.Contains("ItemParent/3/kapai_button_item/Name_bg/NameText | text \"吹雪\"", output);
+        int before = output.IndexOf("skill01/state01/Name | text \"皇家荣耀 Lv.1\"");
+        int after = output.IndexOf("skill01/state01/Name | text \"皇家荣耀 Lv.2\"");
+        Assert.True(before > 0 && after > before, "the skill went from Lv.1 to Lv.2");
+        Assert.Contains("PeoPleActiveUI/Left/name | text \"吹雪\"", output);
+        Assert.Contains("PeoPleActiveUI/Left/curJie | text \"1阶\"", output);
+        Assert.Contains("PeoPleActiveUI/Left/AttriGroup/101/curvalue | text \"406\"", output);
+    }
+
+    [Fact]
+    public void AWeaponIsRefittedADressWornAndAnAccessoryFittedAndEnhanced()
+    {
+        string output = Play(
+            "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/0/kapai_button_item; wait 2s; "
+            + "click CharacterDetailsUI/LeftBtn/reform; wait 2s; click WeaponPanel/Frame/Sub; wait 2s; "
+            + "click Viewport/Content/2/WeaponPit; wait 1s; click ItemParent/0/WeaponItem; wait 1s; "
+            + "click WeaponPit/btnFit; wait 1s; click WeaponPanel/Title_noclose/CloseBtn; wait 2s; "
+            + "click btns/btnSure; wait 2s; print; click WeaponPanel/Title_noclose/CloseBtn; wait 2s; "
+            + "click UINode/changeClothes/Image; wait 3s; click Items/1/raycast; wait 1s; "
+            + "click downBtns/com_btn2; wait 2s; print; click SkinUI/Title/BackBtn; wait 2s; "
+            + "click CharacterDetailsUI/Title/BackBtn; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
+            + "click Attachments/Items/item2/2; wait 2s; click ItemParent/1/state01; wait 1s; "
+            + "click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 2s; click CharacterDetailsUI/LeftBtn/accessoryEnchance; "
+            + "wait 2s; click Content/FittingGridItem1; wait 1s; click BTN/BtnEnhance; wait 2s; "
+            + "click BTN/BtnEnhance; wait 2s; print");
+
+        // Hood's 40mm Bofors into her second slot for 24 steel.
+        Assert.Contains("ReformUI/WeaponPanel/Frame/resource/Text_in | text \"1976\"", output);
+        Assert.Contains("SkinUI/voice/name | text \"皇家礼装\"", output);
+        Assert.Contains("ShowTipsUI/0/Text | text \"换装成功\"", output);
+        // A boiler into Fubuki's engine slot, the slot enhanced twice (3 of the 10 slot parts).
+        Assert.Contains("RECV accessories_fit_succeed_ack", output);
+        Assert.Contains("FittingGridItem1/Normal/strLvName/strLv | text \"+2\"", output);
+        Assert.Contains("WarShipFittingSlotStrUI/Res/Text_in | text \"7\"", output);
+    }
+
+    [Fact]
+    public void AShipIsDismantledAnotherEnhancedWithOneAndAnEmptyDismantleRefused()
+    {
+        string output = Play(
+            "click CampUI/Right_btn/03; wait 2s; click DockUI/BtnGroups/4/Button_group; wait 2s; "
+            + "click diban2/Button_build; wait 0.5s; print; "
+            + "click ItemParent/kapai_button_item5_Dismantle_plus(Clone)/kapai_button_item; wait 2s; "
+            + "click ItemParent/4/kapai_button_item; click select_ok/Button_ok; wait 2s; "
+            + "click DockDismantleUI/choose; wait 0.5s; click diban2/Button_build; wait 1s; "
+            + "click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 2s; print; wait 2s; click ShowRewardDialogUI/CloseBtn; "
+            + "wait 2s; click DockUI/BtnGroups/3/Button_group; wait 2s; click Empty/ShipBg; wait 2s; "
+            + "click ItemParent/0/kapai_button_item; wait 2s; click Btns/Add; wait 2s; "
+            + "click ItemParent/2/kapai_button_item; wait 1s; click select_ok/Button_ok; wait 2s; "
+            + "click Btns/BtnEnhance; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 3s; print; "
+            + "click DockUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Btn_down/Btn_dock; wait 2s; print");
+
+        // The empty dismantle is refused by the client's own check, before any request.
+        int refused = output.IndexOf("ShowTipsUI/0/Text | text \"请先选择要拆解的舰船\"");
+        Assert.True(refused > 0 && refused < output.IndexOf("SEND warship_disintegration_req"));
+        // Fubuki (level 1) with her weapons: 30 gold, 24 fuel, 36 + 28 steel.
+        Assert.Contains("CostRes/icon_resource3/Text | text \"64\"", output);
+        Assert.Contains("RECV warship_disintegration_success_ack", output);
+        Assert.Contains("ShowRewardDialogUI/Cards/cards_Single/05/items(Clone)/text_num | text \"64\"", output);
+        // Hood takes in Ajax (level 1, 3 stars): 108 enhancement points, her armour up.
+        Assert.Contains("One/Selected/Up/Name | text \"胡德\"", output);
+        Assert.Contains("One/Selected/Up/expUp/num1 | text \"108\"", output);
+        Assert.Contains("One/Selected/Up/Info/4/CurNum | text \"181\"", output);
+        Assert.Contains("WarehouseUI/Capacity/TextNum | text \"7/100\"", output);
+    }
+
+    [Fact]
+    public void AShipIsBuiltAndAcceptedWhileADamagedOneIsRepaired()
+    {
+        string output = Play(
+            "click CampUI/Right_btn/03; wait 2s; click ScrollRect/ItemParent/0; wait 1s; "
+            + "click PutIntoInfo/Button_build; wait 1s; print; click DockUI/Title_noclose/CloseBtn; wait 2s; "
+            + "click CampUI/Right_btn/05; wait 2s; click ItemParent/0/Bigkapai_group2/new_item; wait 2s; "
+            + "click ItemParent/0/kapai_button_item; click select_ok/Button_ok; wait 1s; print; "
+            + "click item/Button_group1; wait 13s; print; click ItemParent/1/Bigkapai_group2/new_item; wait 1s; "
+            + "print; click DockRepairUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Right_btn/03; wait 2s; "
+            + "click ScrollRect/ItemParent/0; wait 3s; print");
+
+        Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/0/normal/time | text \"00:00:10\"", output);
+        // Ajax, short of 60 energy: 11 seconds in a repair dock.
+        Assert.Contains("DockShipItemRepairUI/ScrollView/ScrollRect/ItemParent/0/kapai_button_item/Name/NameTxt | text \"阿贾克斯\"", output);
+        Assert.Contains("DockRepairPopupUI/item/message_group_up/right/Text_right1 | text \"00:00:11\"", output);
+        Assert.Contains("FinishPromptEffectUI/Text_prompt | text \"修理完成\"", output);
+        // No ship is short of energy now: the client's own check refuses the empty dock.
+        Assert.Contains("ShowTipsUI/0/Text | text \"没有需要修理的舰船\"", output);
+        Assert.Contains("RECV ship_accept_succeed_ack", output);
+        Assert.Contains("RecruitShipUI/ShipInfo/nameE | text \"Fubuki\"", output);
+        Assert.Contains("RecruitShipUI/ShipInfo/message_left/duihuakuang/duihuakuang/jianzhong/Text_name | text \"吹雪\"", output);
+    }
+}
+
+// The server stand-in's dock rules, asked over the client's own link (ServerClient) by a new player made
+// in this process, the kept ships looked at on the server's side.
+public class DockServerTests : IDisposable
+{
+    private readonly ServerClient client = new ServerClient(Installer.FindPlayerFolder());
+    private readonly Account player;
+
+    public DockServerTests()
+    {
+        client.NewPlayer("rules", "Nelson");
+        player = Accounts.Find("rules");
+    }
+
+    public void Dispose()
+    {
+        client.Dispose();
+    }
+
+    // Sends the request and waits for one more of reply or refusal; whether it was the reply.
+    private bool Ask(ENetMsgId request, NetBase body, ENetMsgId reply, ENetMsgId refusal)
+    {
+        int before = client.Received.Count(id => id == reply || id == refusal);
+        NetCore.Instance.Send(request, body);
+        ServerClient.Run(() => client.Received.Count(id => id == reply || id == refusal) > before);
+        return client.Received.Last(id => id == reply || id == refusal) == reply;
+    }
+
+    private warship_info Ship(int tid, int level)
+    {
+        return player.user.warships.First(w => w.warshipTid == tid && w.shiplv == level);
+    }
+
+    [Fact]
+    public void ShipsGivenUpForEnhanceOrDismantleAreNeitherLockedNorInAFleetNorTheShipItselfAndLeaveTheirWeapons()
+    {
+        warship_info hood = Ship(1005, 20), fubuki = Ship(1001, 12), copy = Ship(1001, 1), ajax = Ship(1003, 1);
+        copy.warship_lock = true;
+        Assert.False(Ask(ENetMsgId.warship_disintegration_req, new remove_warship { ids = new[] { copy.warshipId, ajax.warshipId } },
+            ENetMsgId.warship_disintegration_success_ack, ENetMsgId.warship_disintegration_fail_ack));
+        Assert.False(Ask(ENetMsgId.warship_evolution_req, new warship_evolution_info { id = hood.warshipId, type = new[] { hood.warshipId } },
+            ENetMsgId.warship_evolution_succeed_ack, ENetMsgId.warship_evolution_faild_ack));
+        // Fubuki (level 12) is in the first fleet.
+        Assert.False(Ask(ENetMsgId.warship_evolution_req, new warship_evolution_info { id = hood.warshipId, type = new[] { fubuki.warshipId } },
+            ENetMsgId.warship_evolution_succeed_ack, ENetMsgId.warship_evolution_faild_ack));
+        Assert.Equal(9, player.user.warships.Length);
+        Assert.Equal(0f, hood.warshipEvolutionExp);
+
+        // Dismantled without her weapons: Fubuki's returns (36 steel), her 3 weapons to the warehouse.
+        copy.warship_lock = false;
+        int steel = player.Res(3), weapons = player.user.weapon_info.Length;
+        Assert.True(Ask(ENetMsgId.warship_disintegration_req, new remove_warship { ids = new[] { copy.warshipId } },
+            ENetMsgId.warship_disintegration_success_ack, ENetMsgId.warship_disintegration_fail_ack));
+        Assert.Null(player.Ship(copy.warshipId));
+        Assert.Equal(steel + 36, player.Res(3));
+        Assert.Equal(weapons + 3, player.user.weapon_info.Length);
+
+        // Hood takes in Ajax (3 stars): 3^2 * (1^-0.5 + 10 / 1 + 1) = 108 points; Ajax's weapons to the warehouse.
+        Assert.True(Ask(ENetMsgId.warship_evolution_req, new warship_evolution_info { id = hood.warshipId, type = new[] { ajax.warshipId } },
+            ENetMsgId.warship_evolution_succeed_ack, ENetMsgId.warship_evolution_faild_ack));
+        Assert.Equal(108f, hood.warshipEvolutionExp);
+        Assert.Null(player.Ship(ajax.warshipId));
+        Assert.Equal(weapons + 6, player.user.weapon_info.Length);
+
+        // Out of her fleet, dismantled with her weapons: 36 steel and her weapons' 10 + 12 + 6.
+        player.user.teams = new team_info[0];
+        Assert.True(Ask(ENetMsgId.warship_disintegration_req, new remove_warship { ids = new[] { fubuki.warshipId }, isremoveweapon = true },
+            ENetMsgId.warship_disintegration_success_ack, ENetMsgId.warship_disintegration_fail_ack));
+        Assert.Equal(steel + 36 + 36 + 28, player.Res(3));
+        Assert.Equal(weapons + 6, player.user.weapon_info.Length);
+    }
+
+    [Fact]
+    public void RepairsTakeTheClientsTimeAndCostOnlyShipsShortOfEnergyAndAToolEndsOne()
+    {
+        warship_info hood = Ship(1005, 20), ajax = Ship(1003, 10);
+        Assert.False(Ask(ENetMsgId.warship_repair_req, new entity_id_array { ids = new[] { hood.warshipId } },
+            ENetMsgId.warship_repair_succeed_ack, ENetMsgId.warship_repair_faild_ack));
+        Assert.False(Ask(ENetMsgId.warship_clearcd_req, new warship_clearcd_info { id = ajax.warshipId, type = 3 },
+            ENetMsgId.warship_clearcd_succeed_ack, ENetMsgId.warship_clearcd_faild_ack));
+        Assert.Equal(3, player.Res(5005));
+
+        // 60 energy short at level 10: 60 * 0.003 * 1.1 * 60 = 11.88 s; 60 * (1 + 100 * 0.01) = 120 resource.
+        int gold = player.Res(1), fuel = player.Res(2), steel = player.Res(3);
+        Assert.True(Ask(ENetMsgId.warship_repair_req, new entity_id_array { ids = new[] { ajax.warshipId } },
+            ENetMsgId.warship_repair_succeed_ack, ENetMsgId.warship_repair_faild_ack));
+        Assert.Equal(11, ajax.warshipRepairTime);
+        Assert.Equal(new[] { gold - 60, fuel - 36, steel - 24 }, new[] { player.Res(1), player.Res(2), player.Res(3) });
+        Assert.False(Ask(ENetMsgId.warship_repair_req, new entity_id_array { ids = new[] { ajax.warshipId } },
+            ENetMsgId.warship_repair_succeed_ack, ENetMsgId.warship_repair_faild_ack));
+
+        Assert.True(Ask(ENetMsgId.warship_clearcd_req, new warship_clearcd_info { id = ajax.warshipId, type = 3 },
+            ENetMsgId.warship_clearcd_succeed_ack, ENetMsgId.warship_clearcd_faild_ack));
+        Assert.Equal(2, player.Res(5005));
+        Assert.Equal(100u, ajax.shipEnergy);
+        Assert.Equal(0, ajax.warshipRepairTime);
+        Assert.Empty(player.repairEnds);
+    }
+}
