@@ -70,6 +70,7 @@ namespace GameServer
         {
             http.Stop();
             link.Stop();
+            Discipline.Stop();
         }
 
         internal static void Log(string line)

@@ -625,6 +625,21 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// The server stops: auto-sorties still out report when the player next opens a level.
+        /// </summary>
+        internal static void Stop()
+        {
+            lock (Server.Gate)
+            {
+                foreach (Timer timer in Timers)
+                {
+                    timer.Dispose();
+                }
+                Timers.Clear();
+            }
+        }
+
         private static void Schedule(Account a, long endTime)
         {
             Timer timer = null;
