@@ -42,15 +42,10 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
         File.WriteAllText(player.File, player.Fresh);
     }
 
-    private static string[] Screens(string output)
-    {
-        return output.Split("=== screen:").Skip(1).Select(s => s.Split("=== end of screen")[0]).ToArray();
-    }
-
     [Fact]
     public void FleetTwoTakesShipsOfNoOtherFleetAndAFormation()
     {
-        string[] screens = Screens(PlayerRun.InTheHub(player.Dir, Name,
+        string[] screens = PlayerRun.Screens(PlayerRun.InTheHub(player.Dir, Name,
             "click CampUI/Right_btn/02", "until FormationTeamUI/BGGroup1/1/kapai_button_item/Button 20", "wait 1s", "print",
             "click Viewport/Content/2/Button_group", "wait 1s",
             "click FormationTeamUI/BGGroup1/1/kapai_button_item/Button", "wait 2s",
@@ -114,7 +109,7 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
             "click ZiLvUI/Center/btn_start_zl", "wait 1s", "print",
             "until ZilvEndingUI/closeButton 20", "wait 4s", "print",
         }).ToArray());
-        string[] screens = Screens(output);
+        string[] screens = PlayerRun.Screens(output);
 
         // The level: its goals and the auto-sortie start offered by the record.
         Assert.Contains("ChapterLevelInfoUI/Left/Title/text | text \"港口外海\"", screens[0]);
@@ -152,26 +147,11 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
         return client;
     }
 
-    private static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
-    {
-        T reply = default(T);
-        bool got = false;
-        NetCore.Instance.RegisterHandler(replyId, data =>
-        {
-            reply = unpack(new ByteArray(data));
-            got = true;
-            return null;
-        });
-        NetCore.Instance.Send(request, body);
-        ServerClient.Run(() => got);
-        return reply;
-    }
-
     private static int Refused(ENetMsgId request, NetBase body, ENetMsgId replyId)
     {
         return replyId == ENetMsgId.error_ack
-            ? Ask(request, body, replyId, error_index.UnPack).code
-            : Ask(request, body, replyId, error_info.UnPack).code;
+            ? ServerClient.Ask(request, body, replyId, error_index.UnPack).code
+            : ServerClient.Ask(request, body, replyId, error_info.UnPack).code;
     }
 
     private static team_info Fleet(byte teamNo, params ulong[] ships)
@@ -196,8 +176,8 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
             Assert.Equal(Codes.NoSuchShip, Refused(ENetMsgId.team_set_req, Fleet(2, 12345), ENetMsgId.team_set_faild_ack));
             Assert.Empty(a.user.teams.Single(t => t.teamNo == 2).warshipConfig);
 
-            Ask(ENetMsgId.team_set_req, Fleet(2, spare), ENetMsgId.team_set_succeed_ack, team_info.UnPack);
-            Ask(ENetMsgId.defend_team_set_req, Fleet(101, hood), ENetMsgId.team_set_succeed_ack, team_info.UnPack);
+            ServerClient.Ask(ENetMsgId.team_set_req, Fleet(2, spare), ENetMsgId.team_set_succeed_ack, team_info.UnPack);
+            ServerClient.Ask(ENetMsgId.defend_team_set_req, Fleet(101, hood), ENetMsgId.team_set_succeed_ack, team_info.UnPack);
             Assert.Equal(new[] { spare }, a.user.teams.Single(t => t.teamNo == 2).warshipConfig.Select(c => c.warshipId));
             Assert.Equal(new[] { hood }, a.user.teams.Single(t => t.teamNo == 101).warshipConfig.Select(c => c.warshipId));
         }
@@ -220,14 +200,14 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
                 a.user.warships.Single(w => w.warshipId == c.warshipId).goods = 0;
             }
             int gold = a.Res(1);
-            item_change_info supplied = Ask(ENetMsgId.battle_group_req, new battle_group { teamId = 1, pointId = 1010101, autoSupply = true },
+            item_change_info supplied = ServerClient.Ask(ENetMsgId.battle_group_req, new battle_group { teamId = 1, pointId = 1010101, autoSupply = true },
                 ENetMsgId.battle_group_succeed_ack, item_change_info.UnPack);
             Assert.Equal(4, supplied.ship_res.Length);
             Assert.True(a.Res(1) < gold);
             // 1-1's end is two points away.
             Assert.Equal(Codes.NotOnTheRoute, Refused(ENetMsgId.battle_attack_req, new battle_attack_info { teamNo = 1, missionId = 1010103 }, ENetMsgId.battle_attack_faild_ack));
-            Ask(ENetMsgId.battle_attack_req, new battle_attack_info { teamNo = 1, missionId = 1010102 }, ENetMsgId.battle_attack_succeed_ack, item_change_info.UnPack);
-            war_report won = Ask(ENetMsgId.battle_report_req, new battle_report_info { result = true, durability = new warship_durability_info[0], shipsWeapon = new shipweaponair[0] },
+            ServerClient.Ask(ENetMsgId.battle_attack_req, new battle_attack_info { teamNo = 1, missionId = 1010102 }, ENetMsgId.battle_attack_succeed_ack, item_change_info.UnPack);
+            war_report won = ServerClient.Ask(ENetMsgId.battle_report_req, new battle_report_info { result = true, durability = new warship_durability_info[0], shipsWeapon = new shipweaponair[0] },
                 ENetMsgId.battle_report_succeed_ack, war_report.UnPack);
             Assert.Equal(new uint[] { 1 }, won.itemchange.res.Select(r => r.tid));
             Assert.Equal(new ushort[] { 2 }, a.user.missions.Single(m => m.id == 10101).pointRecord);
@@ -245,13 +225,13 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
             Assert.Equal(Codes.NoSupplies, Refused(ENetMsgId.start_discipline_req, one, ENetMsgId.error_ack));
             a.AddRes(1, gold - 30);
 
-            discipline_return started = Ask(ENetMsgId.start_discipline_req, one, ENetMsgId.start_discipline_Success_ack, discipline_return.UnPack);
+            discipline_return started = ServerClient.Ask(ENetMsgId.start_discipline_req, one, ENetMsgId.start_discipline_Success_ack, discipline_return.UnPack);
             Assert.True(started.dinfo.DisciplineEndTime > DateTimeOffset.Now.ToUnixTimeSeconds() + 500);
             Assert.True(a.user.teams.Single(t => t.teamNo == 1).IsDiscipline);
             Assert.Equal(gold - 40, a.Res(1));
             Assert.Equal(Codes.FleetAway, Refused(ENetMsgId.start_discipline_req, one, ENetMsgId.error_ack));
 
-            Ask(ENetMsgId.cancel_discipline_req, one, ENetMsgId.cancel_discipline_Success_ack, discipline_return.UnPack);
+            ServerClient.Ask(ENetMsgId.cancel_discipline_req, one, ENetMsgId.cancel_discipline_Success_ack, discipline_return.UnPack);
             Assert.Equal(gold, a.Res(1));
             Assert.False(a.user.teams.Single(t => t.teamNo == 1).IsDiscipline);
             Assert.Equal(0, a.disciplines.disciplineinfos[0].DisciplineEndTime);

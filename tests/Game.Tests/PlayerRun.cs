@@ -115,6 +115,12 @@ public static class PlayerRun
         return Run(dir, 20000, Login(name).Concat(hub).Concat(touches).ToArray());
     }
 
+    // The screens a run printed, in order.
+    public static string[] Screens(string output)
+    {
+        return output.Split("=== screen:").Skip(1).Select(s => s.Split("=== end of screen")[0]).ToArray();
+    }
+
     private static int FreePort()
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);

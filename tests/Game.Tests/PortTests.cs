@@ -17,12 +17,6 @@ public class PortTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    // The screen prints of a run, in order.
-    private static string[] Screens(string output)
-    {
-        return output.Split("=== screen").Skip(1).Select(s => s.Substring(0, s.IndexOf("=== end of screen", StringComparison.Ordinal))).ToArray();
-    }
-
     [Fact]
     public void BuildingsAreRepairedBuiltUpgradedAndHarvested()
     {
@@ -62,7 +56,7 @@ public class PortTests : IDisposable
             new[] { "BubbleResourceGet/root/Text | text \"+" },
             new[] { "GlobalRoot/Canvas1/ShowTipsUI/0/Text | text \"资源不足\"" },
         };
-        string[] screens = Screens(output);
+        string[] screens = PlayerRun.Screens(output);
         Assert.Equal(shown.Length, screens.Length);
         for (int i = 0; i < shown.Length; i++)
         {
@@ -86,7 +80,7 @@ public class PortTests : IDisposable
             "click BuildingDetailUI/AccelerateInfo/AccelerateButton", "wait 1s", "tap 1100 650", "wait 10", "print",
             "click Port_UI/rightBtns/defend", "wait 2s", "print");
 
-        string[] screens = Screens(output);
+        string[] screens = PlayerRun.Screens(output);
         // Miscellaneous 49 opens two of the six slots at institute level 1.
         Assert.Contains("GlobalRoot/Canvas/Port_UI/rightBtns/defend/num | text \"0/2\"", screens[0]);
         Assert.Contains("GuideTeamUI/BGGroup1/2/kapai_button_item/empty/add", screens[1]);

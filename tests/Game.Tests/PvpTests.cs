@@ -63,7 +63,7 @@ public class PvpTests : IClassFixture<PvpTests.Players>
         QuarryFieldsHisWeakestShip();
         const string pool = "PVPFormationTeam/BGGroup2/ScrollView/ScrollRect/ItemParent/";
         const string cards = "BattleUI/combat_leftdown/CardGroup/";
-        string[] screens = ShopTests.Screens(PlayerRun.InTheHub(players.Dir, Hunter,
+        string[] screens = PlayerRun.Screens(PlayerRun.InTheHub(players.Dir, Hunter,
             "click CampUI/Right_btn/01", "wait 2s", "click SallyUI/View/Arena", "wait 3s",
             "click PVPChoose/xingdongdian/clip/clipmain/add", "wait 1s", "click AddActionPanel/warn/useup/Button2", "wait 1s", "print",
             "click PVPChoose/rightBtns/btnIn", "wait 2s", "click PVPFormationTeam/rightBtns/btnMatch", "wait 1s", "print",
@@ -94,7 +94,7 @@ public class PvpTests : IClassFixture<PvpTests.Players>
     public void RaidOnAnotherPortIsFoughtReportedAndLoggedAndItsReplayPlays()
     {
         const string log = "BattleLogUI/AttackLogPanel/ScrollView/Viewport/Content/0/AttackLogItem/";
-        string[] raid = ShopTests.Screens(PlayerRun.InTheHub(players.Dir, Hunter,
+        string[] raid = PlayerRun.Screens(PlayerRun.InTheHub(players.Dir, Hunter,
             "click CampUI/Btn_down/Btn_port", "until Port_UI/battleButton/icon 30", "wait 2s",
             "click Port_UI/battleButton/icon", "wait 1s", "click MatchUI/matchInfo/Btn/BattleButton01",
             "until EnemyPortUI/RightBtnGrid/StartBattleBtn 30", "wait 2s", "print",
@@ -103,7 +103,7 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             "click PortBattleEndingUI/closeButton", "until CampUI/Btn_down/Btn_port 30", "wait 2s",
             "click CampUI/Btn_down/Btn_port", "until Port_UI/rightBtns/battleLogBtn 30", "wait 2s",
             "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "print"));
-        string[] replay = ShopTests.Screens(PlayerRun.InTheHub(players.Dir, Quarry,
+        string[] replay = PlayerRun.Screens(PlayerRun.InTheHub(players.Dir, Quarry,
             "click CampUI/Btn_down/Btn_port", "until Port_UI/rightBtns/battleLogBtn 30", "wait 2s",
             "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "click BattleLogUI/BtnGroups/2/Button_group", "wait 2s", "print",
             "click " + log + "PlayBackBtn", "until BattleUI 30", "wait 3s", "print",
@@ -130,7 +130,7 @@ public class PvpTests : IClassFixture<PvpTests.Players>
     [Fact]
     public void SimulationRunIsFoughtAndReportedAndAnEmptyFleetIsRefused()
     {
-        string[] screens = ShopTests.Screens(PlayerRun.InTheHub(players.Dir, Hunter,
+        string[] screens = PlayerRun.Screens(PlayerRun.InTheHub(players.Dir, Hunter,
             "click CampUI/Right_btn/01", "wait 2s", "click SallyUI/View/Simulation", "wait 3s",
             "click sciamachyUI/level/1/props", "wait 1s", "print",
             "click sciamachyUI/billbord/3/open", "wait 3s", "click sciamachyUI/level/1/props", "wait 3s",
@@ -158,20 +158,15 @@ public class PvpTests : IClassFixture<PvpTests.Players>
         return client;
     }
 
-    private static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId reply, Func<ByteArray, T> unpack)
-    {
-        return ShopTests.Ask(request, body, reply, unpack);
-    }
-
     private static int Refused(ENetMsgId request, NetBase body, ENetMsgId reply)
     {
-        return Ask(request, body, reply, error_info.UnPack).code;
+        return ServerClient.Ask(request, body, reply, error_info.UnPack).code;
     }
 
     private static arena_settlement_return_info ArenaFight(ulong rival, bool won)
     {
-        Ask(ENetMsgId.arena_start_war_req, new arena_war_start { arenaType = 0, enemyid = rival }, ENetMsgId.arena_start_war_success_ack, b => 0);
-        return Ask(ENetMsgId.arena_war_report_req, new arena_settlement { arenatype = 0, result = won },
+        ServerClient.Ask(ENetMsgId.arena_start_war_req, new arena_war_start { arenaType = 0, enemyid = rival }, ENetMsgId.arena_start_war_success_ack, b => 0);
+        return ServerClient.Ask(ENetMsgId.arena_war_report_req, new arena_settlement { arenatype = 0, result = won },
             ENetMsgId.arena_war_report_success_ack, arena_settlement_return_info.UnPack);
     }
 
@@ -184,12 +179,12 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             Account rival = Accounts.Find(Quarry);
             warship_info laffey = me.user.warships.First(w => w.warshipTid == 1002);
             team_info team = new team_info { teamNo = 201, warshipConfig = new[] { new warship_config { warshipId = laffey.warshipId, position = 1 } } };
-            Ask(ENetMsgId.arena_team_req, team, ENetMsgId.arena_team_success_ack, team_info.UnPack);
+            ServerClient.Ask(ENetMsgId.arena_team_req, team, ENetMsgId.arena_team_success_ack, team_info.UnPack);
             team.teamNo = 202;
             Assert.Equal(Codes.ShipInAnotherArena, Refused(ENetMsgId.arena_team_req, team, ENetMsgId.arena_team_failed_ack));
 
             // The rival is the other player, who fields his first fleet while he has no arena team.
-            arena_match_info match = Ask(ENetMsgId.arena_match_req, new arena_match_req_info { arenaType = 0, team = team },
+            arena_match_info match = ServerClient.Ask(ENetMsgId.arena_match_req, new arena_match_req_info { arenaType = 0, team = team },
                 ENetMsgId.arena_match_success_ack, arena_match_info.UnPack);
             Assert.Equal(("Tromp", 4), (match.enemys.Single().enemyrolename, match.enemys.Single().enemyships.Length));
 
@@ -226,15 +221,15 @@ public class PvpTests : IClassFixture<PvpTests.Players>
         {
             Account me = Accounts.Find(Hunter);
             Account rival = Accounts.Find(Quarry);
-            npvp_match_info port = Ask(ENetMsgId.npvp_match_req, new null_struct(), ENetMsgId.npvp_match_success_ack, npvp_match_info.UnPack);
+            npvp_match_info port = ServerClient.Ask(ENetMsgId.npvp_match_req, new null_struct(), ENetMsgId.npvp_match_success_ack, npvp_match_info.UnPack);
             Assert.Equal(("Tromp", 4, 3, rival.buildings.Count), (port.nickname, port.nPvPTicket, port.nPvPTimes, port.constructions.Length));
             Assert.Equal(new[] { 150, 150, 150 }, port.items.Select(i => i.quanity));
             // Leaving port again goes back to the raid under way; a search for another port takes one
             // of the three (there is only Tromp's).
-            Assert.Equal("Tromp", Ask(ENetMsgId.npvp_query_enemy_req, new null_struct(), ENetMsgId.npvp_query_enemy_success_ack, npvp_match_info.UnPack).nickname);
-            Assert.Equal(2, Ask(ENetMsgId.npvp_refresh_enemy_req, new null_struct(), ENetMsgId.npvp_refresh_enemy_success_ack, npvp_match_info.UnPack).nPvPTimes);
+            Assert.Equal("Tromp", ServerClient.Ask(ENetMsgId.npvp_query_enemy_req, new null_struct(), ENetMsgId.npvp_query_enemy_success_ack, npvp_match_info.UnPack).nickname);
+            Assert.Equal(2, ServerClient.Ask(ENetMsgId.npvp_refresh_enemy_req, new null_struct(), ENetMsgId.npvp_refresh_enemy_success_ack, npvp_match_info.UnPack).nPvPTimes);
 
-            Ask(ENetMsgId.npvp_fight_enemy_req, new npvp_fight_enemy { teamId = 1 }, ENetMsgId.npvp_fight_enemy_success_ack, teamId.UnPack);
+            ServerClient.Ask(ENetMsgId.npvp_fight_enemy_req, new npvp_fight_enemy { teamId = 1 }, ENetMsgId.npvp_fight_enemy_success_ack, teamId.UnPack);
             int gold = me.user.res.gold, hisGold = rival.user.res.gold;
             // Half the buildings destroyed wins; each gives its score and 30% of what it stores.
             fight_enemy_report report = new fight_enemy_report
@@ -245,7 +240,7 @@ public class PvpTests : IClassFixture<PvpTests.Players>
                 info_con = rival.buildings.Select((b, i) => new fight_construction { constructionId = b.constructionId, constructionHp = i % 2 == 0 ? 0 : 100 }).ToArray(),
                 record = "{}",
             };
-            npvp_result result = Ask(ENetMsgId.npvp_fight_enemy_report_req, report, ENetMsgId.npvp_fight_enemy_report_success_ack, npvp_result.UnPack);
+            npvp_result result = ServerClient.Ask(ENetMsgId.npvp_fight_enemy_report_req, report, ENetMsgId.npvp_fight_enemy_report_success_ack, npvp_result.UnPack);
             Assert.Equal((true, 30f, 0.5f), (result.win, result.score, result.npvpscores[0]));
             Assert.Equal((30, 1), (me.user.basic.nPvpScore, me.attackRecords.Count));
             int taken = me.user.res.gold - gold;
@@ -253,15 +248,15 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             Assert.Equal(me.attackRecords.Single().id, rival.defenseRecords.Single().id);
             Assert.Equal((byte)1, rival.defenseRecords.Single().star);
 
-            npvp_playback replay = Ask(ENetMsgId.npvp_playback_req, new npvp_playback_id { time = me.attackRecords.Single().id },
+            npvp_playback replay = ServerClient.Ask(ENetMsgId.npvp_playback_req, new npvp_playback_id { time = me.attackRecords.Single().id },
                 ENetMsgId.npvp_playback_success_ack, npvp_playback.UnPack);
             Assert.Equal(("{}", 4, rival.buildings.Count), (replay.record, replay.ships.Length, replay.constructions.Length));
-            Assert.Equal(Codes.NoSuchRecord, Ask(ENetMsgId.npvp_playback_req, new npvp_playback_id { time = 1 }, ENetMsgId.npvp_playback_failed_ack, error_index.UnPack).code);
+            Assert.Equal(Codes.NoSuchRecord, ServerClient.Ask(ENetMsgId.npvp_playback_req, new npvp_playback_id { time = 1 }, ENetMsgId.npvp_playback_failed_ack, error_index.UnPack).code);
             Assert.Equal(Codes.NoRaid, Refused(ENetMsgId.npvp_fight_enemy_report_req, report, ENetMsgId.npvp_fight_enemy_report_failed_ack));
 
             me.user.basic.nPvPTicket = 0;
             me.user.basic.nPvPTicketRestore = 0;
-            Assert.Equal(Codes.NoRaidTickets, Ask(ENetMsgId.npvp_match_req, new null_struct(), ENetMsgId.npvp_match_failed_ack, error_index.UnPack).code);
+            Assert.Equal(Codes.NoRaidTickets, ServerClient.Ask(ENetMsgId.npvp_match_req, new null_struct(), ENetMsgId.npvp_match_failed_ack, error_index.UnPack).code);
         }
     }
 
@@ -272,19 +267,19 @@ public class PvpTests : IClassFixture<PvpTests.Players>
         {
             Account me = Accounts.Find(Hunter);
             sciamachy_start_info run = new sciamachy_start_info { sciamachytype = 2, sciamachyclass = 1, teamNo = 101 };
-            Assert.Equal(Codes.EmptyFleet, Ask(ENetMsgId.start_sciamachy_req, run, ENetMsgId.error_ack, error_index.UnPack).code);
+            Assert.Equal(Codes.EmptyFleet, ServerClient.Ask(ENetMsgId.start_sciamachy_req, run, ENetMsgId.error_ack, error_index.UnPack).code);
             run.teamNo = 1;
             run.sciamachyclass = 2;
-            Assert.Equal(Codes.NoSuchSimulation, Ask(ENetMsgId.start_sciamachy_req, run, ENetMsgId.error_ack, error_index.UnPack).code);
+            Assert.Equal(Codes.NoSuchSimulation, ServerClient.Ask(ENetMsgId.start_sciamachy_req, run, ENetMsgId.error_ack, error_index.UnPack).code);
             run.sciamachyclass = 1;
             Assert.Equal(Codes.NoSimulation, Refused(ENetMsgId.report_sciamachy_req, run, ENetMsgId.report_sciamachy_failed_ack));
 
             warship_info hood = me.user.warships.First(w => w.warshipTid == 1005);
             (int, int) before = (hood.shiplv, hood.warshipExp);
             int gold = me.user.res.gold;
-            Ask(ENetMsgId.start_sciamachy_req, run, ENetMsgId.start_sciamachy_success_ack, b => 0);
+            ServerClient.Ask(ENetMsgId.start_sciamachy_req, run, ENetMsgId.start_sciamachy_success_ack, b => 0);
             run.result = true;
-            sciamachy_report_info report = Ask(ENetMsgId.report_sciamachy_req, run, ENetMsgId.report_sciamachy_success_ack, sciamachy_report_info.UnPack);
+            sciamachy_report_info report = ServerClient.Ask(ENetMsgId.report_sciamachy_req, run, ENetMsgId.report_sciamachy_success_ack, sciamachy_report_info.UnPack);
             // One of the flagship drill's runs; the fleet's experience; the award package's heaviest item.
             Assert.Equal(new ushort[] { 0, 0, 1 }, report.sciamachytimes);
             Assert.Equal(4, report.warships.Length);
@@ -292,7 +287,7 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             Assert.Equal((1u, 120, 120), (report.itemchanges.res.Single().tid, report.itemchanges.res.Single().quanity, me.user.res.gold - gold));
 
             me.user.basic.sciamachyTimes[2] = 3;
-            Assert.Equal(Codes.NoSimulationRuns, Ask(ENetMsgId.start_sciamachy_req, run, ENetMsgId.error_ack, error_index.UnPack).code);
+            Assert.Equal(Codes.NoSimulationRuns, ServerClient.Ask(ENetMsgId.start_sciamachy_req, run, ENetMsgId.error_ack, error_index.UnPack).code);
         }
     }
 }

@@ -43,15 +43,9 @@ public class ShopTests : IClassFixture<ShopTests.Player>
         File.WriteAllText(player.File, player.Fresh);
     }
 
-    // The screens a run printed, in order.
-    internal static string[] Screens(string output)
-    {
-        return output.Split("=== screen:").Skip(1).Select(s => s.Split("=== end of screen")[0]).ToArray();
-    }
-
     private string[] Screens(params string[] touches)
     {
-        return Screens(PlayerRun.InTheHub(player.Dir, Name, touches));
+        return PlayerRun.Screens(PlayerRun.InTheHub(player.Dir, Name, touches));
     }
 
     [Fact]
@@ -143,7 +137,7 @@ public class ShopTests : IClassFixture<ShopTests.Player>
             "click " + goods + "2/items", "wait 2", "click Shop_UI/PopPanel/Frame/Button/Confirm", "wait 3s",
             "click ShowRewardDialogUI/CloseBtn", "wait 1s",
             "click " + goods + "1/items", "wait 2", "click Shop_UI/PopPanel/Frame/Button/Confirm", "wait 2", "print");
-        string[] screens = Screens(output);
+        string[] screens = PlayerRun.Screens(output);
 
         // The real-money tab: the month card and the diamond packs in yuan.
         Assert.Contains(goods + "0/items/1/message/num | text \"300\"", screens[0]);
@@ -173,21 +167,15 @@ public class ShopTests : IClassFixture<ShopTests.Player>
         return client;
     }
 
-    // Sends a request and waits for the reply id, unpacked.
-    internal static T Ask<T>(ENetMsgId request, NetBase body, ENetMsgId replyId, Func<ByteArray, T> unpack)
-    {
-        return ServerClient.Ask(request, body, replyId, unpack);
-    }
-
     private static buy_resp Buy(uint good, int num)
     {
         NetCore.Instance.RegisterHandler(ENetMsgId.buy_shop_failed_ack, data => null);
-        return Ask(ENetMsgId.buy_shop_req, new buy_info { id = good, num = num }, ENetMsgId.buy_shop_success_ack, buy_resp.UnPack);
+        return ServerClient.Ask(ENetMsgId.buy_shop_req, new buy_info { id = good, num = num }, ENetMsgId.buy_shop_success_ack, buy_resp.UnPack);
     }
 
     private static int BuyRefused(uint good, int num)
     {
-        return Ask(ENetMsgId.buy_shop_req, new buy_info { id = good, num = num }, ENetMsgId.buy_shop_failed_ack, error_index.UnPack).code;
+        return ServerClient.Ask(ENetMsgId.buy_shop_req, new buy_info { id = good, num = num }, ENetMsgId.buy_shop_failed_ack, error_index.UnPack).code;
     }
 
     [Fact]
@@ -218,7 +206,7 @@ public class ShopTests : IClassFixture<ShopTests.Player>
 
     private static open_box_info Use(uint item, int num, uint arena = 0)
     {
-        return Ask(ENetMsgId.use_item_req, new use_item { itemid = item, itemnum = num, specialExtend = new[] { arena } },
+        return ServerClient.Ask(ENetMsgId.use_item_req, new use_item { itemid = item, itemnum = num, specialExtend = new[] { arena } },
             ENetMsgId.use_box_succuess_ack, open_box_info.UnPack);
     }
 
@@ -247,7 +235,7 @@ public class ShopTests : IClassFixture<ShopTests.Player>
 
             // Tickets (ExpItemConfig) add their value to the arena specialExtend names.
             int[] before = a.arena.executions.ToArray();
-            item_change_info used = Ask(ENetMsgId.use_item_req, new use_item { itemid = 23006, itemnum = 2, specialExtend = new uint[] { 1 } },
+            item_change_info used = ServerClient.Ask(ENetMsgId.use_item_req, new use_item { itemid = 23006, itemnum = 2, specialExtend = new uint[] { 1 } },
                 ENetMsgId.use_item_success_ack, item_change_info.UnPack);
             Assert.Equal((23006u, -2), (used.item[0].tid, used.item[0].quanity));
             Assert.Equal(new[] { before[0], before[1] + 10, before[2] }, a.arena.executions);
@@ -264,14 +252,14 @@ public class ShopTests : IClassFixture<ShopTests.Player>
             Assert.Equal(new uint[] { 23101, 23101, 23102 }, a.user.accessories.Select(x => x.acs_tid));
 
             NetCore.Instance.Send(ENetMsgId.accessories_lock_req, new entity_id { id = ids[2] });
-            error_info refused = Ask(ENetMsgId.accessories_disintegration_req, new entity_id_array { ids = new[] { ids[0], ids[2] } },
+            error_info refused = ServerClient.Ask(ENetMsgId.accessories_disintegration_req, new entity_id_array { ids = new[] { ids[0], ids[2] } },
                 ENetMsgId.accessories_disintegration_failed_ack, error_info.UnPack);
             Assert.Equal(Codes.AccessoryInUse, refused.code);
             Assert.Equal(3, a.user.accessories.Length);
-            Assert.Equal(Codes.NoSuchAccessory, Ask(ENetMsgId.accessories_disintegration_req, new entity_id_array { ids = new[] { ids[0], 999UL } },
+            Assert.Equal(Codes.NoSuchAccessory, ServerClient.Ask(ENetMsgId.accessories_disintegration_req, new entity_id_array { ids = new[] { ids[0], 999UL } },
                 ENetMsgId.accessories_disintegration_failed_ack, error_info.UnPack).code);
 
-            item_change_info gained = Ask(ENetMsgId.accessories_disintegration_req, new entity_id_array { ids = new[] { ids[0], ids[1] } },
+            item_change_info gained = ServerClient.Ask(ENetMsgId.accessories_disintegration_req, new entity_id_array { ids = new[] { ids[0], ids[1] } },
                 ENetMsgId.accessories_disintegration_success_ack, item_change_info.UnPack);
             // Each boiler gives 2 parts and 100 gold.
             Assert.Equal(new[] { (23004u, 2), (23004u, 2) }, gained.item.Select(i => (i.tid, i.quanity)));
@@ -280,7 +268,7 @@ public class ShopTests : IClassFixture<ShopTests.Player>
             Assert.Equal(ids[2], a.user.accessories.Single().acs_id);
 
             NetCore.Instance.Send(ENetMsgId.accessories_lock_req, new entity_id { id = ids[2] });
-            Ask(ENetMsgId.accessories_disintegration_req, new entity_id_array { ids = new[] { ids[2] } },
+            ServerClient.Ask(ENetMsgId.accessories_disintegration_req, new entity_id_array { ids = new[] { ids[2] } },
                 ENetMsgId.accessories_disintegration_success_ack, item_change_info.UnPack);
             Assert.Empty(a.user.accessories);
         }
@@ -295,18 +283,18 @@ public class ShopTests : IClassFixture<ShopTests.Player>
             Assert.Equal(new uint[] { 1703001, 1723001 }, a.mails.Select(m => m.titleId));
 
             NetCore.Instance.Send(ENetMsgId.mail_read_req, new auto_id { id = 1 });
-            Assert.Equal(Codes.NoSuchMail, Ask(ENetMsgId.mail_handle_req, new auto_id { id = 2 }, ENetMsgId.mail_handle_faild_ack, error_info.UnPack).code);
+            Assert.Equal(Codes.NoSuchMail, ServerClient.Ask(ENetMsgId.mail_handle_req, new auto_id { id = 2 }, ENetMsgId.mail_handle_faild_ack, error_info.UnPack).code);
             Assert.True(a.mails[1].status);
             Assert.False(a.mails[0].status);
 
-            mail_info taken = Ask(ENetMsgId.mail_handle_req, new auto_id { id = 1 }, ENetMsgId.mail_handle_succeed_ack, mail_info.UnPack);
+            mail_info taken = ServerClient.Ask(ENetMsgId.mail_handle_req, new auto_id { id = 1 }, ENetMsgId.mail_handle_succeed_ack, mail_info.UnPack);
             Assert.True(taken.isok);
             Assert.Equal(new[] { (2u, 500), (3u, 500) }, taken.items.res.Select(r => (r.tid, r.quanity)));
             Assert.Equal(new[] { (23001u, 3), (23003u, 1) }, taken.items.item.Select(i => (i.tid, i.quanity)));
             Assert.Equal((2500, 3), (a.user.res.fuel, a.Res(23001)));
             // The welcome mail is the only one left, now at place 0; taking it just deletes it.
             Assert.Equal(1703001u, a.mails.Single().titleId);
-            mail_info deleted = Ask(ENetMsgId.mail_handle_req, new auto_id { id = 0 }, ENetMsgId.mail_handle_succeed_ack, mail_info.UnPack);
+            mail_info deleted = ServerClient.Ask(ENetMsgId.mail_handle_req, new auto_id { id = 0 }, ENetMsgId.mail_handle_succeed_ack, mail_info.UnPack);
             Assert.Empty(deleted.items.res);
             Assert.Empty(a.mails);
         }

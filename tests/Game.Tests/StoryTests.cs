@@ -104,12 +104,12 @@ public class StoryTests : IDisposable
 
     private static item_change_info StepReward(int step)
     {
-        return ShopTests.Ask(ENetMsgId.new_user_guide_req, new auto_id { id = step }, ENetMsgId.new_user_guide_success_ack, item_change_info.UnPack);
+        return ServerClient.Ask(ENetMsgId.new_user_guide_req, new auto_id { id = step }, ENetMsgId.new_user_guide_success_ack, item_change_info.UnPack);
     }
 
     private static int[] Record(params int[] nodes)
     {
-        return ShopTests.Ask(ENetMsgId.record_guide_node_req, new entity_array { tid = nodes }, ENetMsgId.record_guide_node_success_ack, entity_array.UnPack).tid;
+        return ServerClient.Ask(ENetMsgId.record_guide_node_req, new entity_array { tid = nodes }, ENetMsgId.record_guide_node_success_ack, entity_array.UnPack).tid;
     }
 
     // The server stand-in's rules for the guide, asked in this process by a new player of the real
