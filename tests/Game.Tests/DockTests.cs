@@ -114,8 +114,8 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     public void AShipIsDismantledAnotherEnhancedWithOneAndAnEmptyDismantleRefused()
     {
         string output = Play(
-            "click CampUI/Right_btn/03; wait 2s; click DockUI/BtnGroups/4/Button_group; wait 2s; "
-            + "click diban2/Button_build; wait 0.5s; print; "
+            "click CampUI/Right_btn/03; wait 2s; until DockUI/BtnGroups/4/Button_group 20; click DockUI/BtnGroups/4/Button_group; wait 2s; "
+            + "until diban2/Button_build 20; click diban2/Button_build; wait 0.5s; print; "
             + "click ItemParent/kapai_button_item5_Dismantle_plus(Clone)/kapai_button_item; wait 2s; "
             + "click ItemParent/4/kapai_button_item; click select_ok/Button_ok; wait 2s; "
             + "click DockDismantleUI/choose; wait 0.5s; click diban2/Button_build; wait 1s; "
