@@ -27,7 +27,7 @@ public class EditLoginUI : UIBase<EditLoginUI>
     EditLoginManager log_manager;
     //注册账号信息
     string password;
-    string Url = "http://passport.example/commonlogin/UserRegHandler.ashx";
+    string Url { get { return GameInit.Instance.GetCurrentServerInfo().serverURL + "commonlogin/UserRegHandler.ashx"; } }
 
     public override string ComponentName
     {
