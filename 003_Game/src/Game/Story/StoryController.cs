@@ -732,7 +732,7 @@ namespace Game.Story
             {
                 string text = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(((StoryNode)node.childNodeList[i]).textId).text;
                 Transform child = story.Choice.transform.GetChild(i);
-                font_ChooseBox.SetText(child.GetComponentInChildren<Text>(), text);
+                font_ChooseBox.SetText(child.GetComponentInChildren<Text>(true), text);
                 Image component = child.gameObject.GetComponent<Image>();
                 component.color = Color.clear;
                 child.gameObject.SetActive(value: true);
