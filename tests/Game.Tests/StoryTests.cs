@@ -48,6 +48,7 @@ public class StoryTests : IDisposable
             "until StoryUI/Stage/TextBox/Choice/1 20",
             "click StoryUI/BGButton",
             "wait 1s",
+            "print",
             "click StoryUI/Stage/TextBox/Choice/1",
             "click StoryUI/BGButton",
             "print",
@@ -76,14 +77,21 @@ public class StoryTests : IDisposable
             "print",
         }).ToArray();
 
-        string[] battle = Screens(PlayerRun.Run(dir, 6000, toTheBattle));
+        string output = PlayerRun.Run(dir, 6000, toTheBattle);
+        string[] battle = Screens(output);
         Assert.Contains("StoryUI/Stage/TextBox/VoiceOver/contentText | text \"公元2041年，一支来历不明的舰队自深海现身，切断了各大洋的航线。\"", battle[0]);
-        Assert.StartsWith("scene StoryScene", battle[1]);
-        Assert.Contains("StoryUI/Stage/TextBox/Dialog/contentText | text \"侦察机回报……是深海舰队！没有时间了，必须马上出击！\"", battle[1]);
-        Assert.StartsWith("scene PVEScene", battle[2]);
-        Assert.Contains(Card + "/ButtonHint | image guide_hand", battle[2]);
-        Assert.Contains("GuideUI/DesRoot/TalkFrame/Text | text \"指挥官，点击舰船卡片，选中雪风！\"", battle[2]);
-        Assert.DoesNotContain("ButtonHint", battle[3]);
+        // Each option shows its text.
+        Assert.Contains("StoryUI/Stage/TextBox/Choice/0/Text | text \"全舰出击，迎击敌舰！\"", battle[1]);
+        Assert.Contains("StoryUI/Stage/TextBox/Choice/1/Text | text \"先派侦察机确认敌情。\"", battle[1]);
+        Assert.StartsWith("scene StoryScene", battle[2]);
+        Assert.Contains("StoryUI/Stage/TextBox/Dialog/contentText | text \"侦察机回报……是深海舰队！没有时间了，必须马上出击！\"", battle[2]);
+        Assert.StartsWith("scene PVEScene", battle[3]);
+        Assert.Contains(Card + "/ButtonHint | image guide_hand", battle[3]);
+        Assert.Contains("GuideUI/DesRoot/TalkFrame/Text | text \"指挥官，点击舰船卡片，选中雪风！\"", battle[3]);
+        // The tapped card's ship is selected, and no tap throws.
+        Assert.DoesNotContain("ButtonHint", battle[4]);
+        Assert.Contains("CardGroup/1/card_group/choose | image battle_card_choose", battle[4]);
+        Assert.DoesNotContain("Exception", output);
         Assert.Equal(new[] { 1, 2, 3 }, GuideNodes());
 
         string[] hub = Screens(PlayerRun.Run(dir, 6000, toTheHub));
