@@ -154,7 +154,7 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
     {
         string changed = PlayerRun.InTheHub(dir, "captain",
             "click CampUI/Head/headBtn", "wait 1s", "click PersonalInfoUI/ChangeRoleBtn", "wait 0.5s", "print",
-            "click PersonalInfoUI/ChangeRole/ScrollView/Viewport/Content/1/Content", "click PersonalInfoUI/ChangeRole/ChangeBtn", "wait 0.5s",
+            "click PersonalInfoUI/ChangeRole/ScrollView/Viewport/Content/0/Content", "click PersonalInfoUI/ChangeRole/ChangeBtn", "wait 2s",
             "click PersonalInfoUI/BtnGroup/1/Button_group/But_Label", "click PersonalInfoUI/GameSetting/skipRole/Huakuai", "wait 0.2s", "print",
             "click PersonalInfoUI/ExitBtn", "click PersonalInfoUI/fottUIDtWarn/frame/btn_ok", "until EditLoginUI/LoginPanel/BtnLogin 20", "print");
         string again = PlayerRun.InTheHub(dir, "captain",
@@ -163,9 +163,11 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
         // The Live2D secretary first, then the ships owned by stars: Hood (5 stars) is the second.
         Assert.Contains("ChangeRole/ScrollView/Viewport/Content/1/Content/Text | text \"胡德\"", Screen(changed, 0));
         Assert.Contains("PersonalInfoUI/GameSetting/skipRole/OFF", Screen(changed, 1));
+        // The Live2D secretary's model and motions load and play without a fault.
+        Assert.DoesNotContain("Exception", changed);
         Assert.StartsWith(": scene LoginScene", Screen(changed, 2));
         Assert.Contains("EditLoginUI/LoginPanel/BtnLogin", Screen(changed, 2));
-        Assert.Contains("CampUI/Head/Head/head | image head_max_1005", Screen(again, 0));
+        Assert.Contains("CampUI/Head/Head/head | image head_max_90001", Screen(again, 0));
         Assert.Contains("PersonalInfoUI/GameSetting/skipRole/OFF", Screen(again, 1));
         Assert.DoesNotContain("PersonalInfoUI/GameSetting/skipRole/on", Screen(again, 1));
     }

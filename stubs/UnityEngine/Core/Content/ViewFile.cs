@@ -495,7 +495,7 @@ namespace UnityEngine
                     SetMembers(so, fields);
                 });
             }
-            object value = Activator.CreateInstance(t, true);
+            object value = ObjectCopier.NewSerialized(t);
             if (value is Object && obj["name"] != null)
             {
                 ((Object)value).name = (string)obj["name"];

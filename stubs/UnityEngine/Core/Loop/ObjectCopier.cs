@@ -194,7 +194,15 @@ namespace UnityEngine
             {
                 return false;
             }
-            return (t.Namespace == null || !t.Namespace.StartsWith("System")) && t.GetConstructor(Type.EmptyTypes) != null;
+            return t.Namespace == null || !t.Namespace.StartsWith("System");
+        }
+
+        // A new [Serializable] value as Unity's serializer makes one: by its parameterless constructor, else (a class
+        // with constructors that take arguments only) without running one.
+        internal static object NewSerialized(Type t)
+        {
+            return t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         }
 
         // Values Unity would serialize are copied (collections and [Serializable] classes deeply, references into
@@ -251,7 +259,7 @@ namespace UnityEngine
                 result = copy;
                 return true;
             }
-            object clone = Activator.CreateInstance(type);
+            object clone = NewSerialized(type);
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(FieldFlags))
