@@ -22,6 +22,8 @@ public class Commanders : IDisposable
         files = new[] { PlayerRun.NewPlayerPastTheTutorial(Dir, "ada", "Ada"), PlayerRun.NewPlayerPastTheTutorial(Dir, "bob", "Bob") };
         JObject[] accounts = files.Select(f => JObject.Parse(File.ReadAllText(f))).ToArray();
         accounts[0]["user"]["basic"]["playerRiseLevel"] = 5;
+        // She has seen research's unlock popup (UnlockEffectConfig 1, bit 1), which would cover the hub.
+        accounts[0]["user"]["basic"]["functionunlock"] = 2;
         SecondFleet(accounts[0]);
         for (int i = 0; i < 2; i++)
         {

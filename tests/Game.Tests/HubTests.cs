@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Game.Config;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The hub (CampScene, CampUI) as a player past the tutorial reaches it: a new account made through the
@@ -39,18 +40,27 @@ public class HubTests : IDisposable
     }
 
     [Fact]
-    public void QuickEnterHarvestAddsTheStoredGoldToTheResourcesShown()
+    public void ACommanderAtLevel5SeesResearchUnlockedOnceAndTheQuickEnterHarvestAddsTheStoredGold()
     {
-        PlayerRun.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
+        string file = PlayerRun.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
+        JObject account = JObject.Parse(File.ReadAllText(file));
+        account["user"]["basic"]["playerRiseLevel"] = 5;
+        account["user"]["basic"]["playerRiseExp"] = 700;
+        File.WriteAllText(file, account.ToString());
 
-        string output = PlayerRun.InTheHub(dir, "captain",
-            "click CampUI/quick/Eye", "wait 10", "print", "click QuickEnterUI/left/top/res/1", "wait 1s",
-            "click QuickEnterUI/bg1", "wait 10", "print");
+        // The unlock popup closes itself after 5 s.
+        string[] screens = PlayerRun.Screens(PlayerRun.InTheHub(dir, "captain",
+            "print", "wait 6s", "click CampUI/quick/Eye", "wait 10", "print", "click QuickEnterUI/left/top/res/1", "wait 1s",
+            "click QuickEnterUI/bg1", "wait 10", "print"));
 
-        Assert.Contains("GlobalRoot/Canvas/QuickEnterUI/left/top/res/1 | image quick_res_jinbi", output);
+        Assert.Contains("GlobalRoot/Canvas/ShowFunctionToUnlockUI/message01/name | text \"研究所\"", screens[0]);
+        Assert.DoesNotContain("ShowFunctionToUnlockUI", screens[1]);
+        Assert.Contains("GlobalRoot/Canvas/QuickEnterUI/left/top/res/1 | image quick_res_jinbi", screens[1]);
         // The gold mine's store (150 and what it made since) is added to the 2000 the port started with.
-        string gold = output.Split('\n').Last(l => l.StartsWith("GlobalRoot/Canvas/CampUI/R_resource/Res/ResourceItemUI/0/Text_in"));
+        string gold = screens[2].Split('\n').Single(l => l.StartsWith("GlobalRoot/Canvas/CampUI/R_resource/Res/ResourceItemUI/0/Text_in"));
         Assert.True(int.Parse(gold.Split('"')[1]) >= 2150, gold);
+        // The unlock was kept as seen: the next login shows no popup.
+        Assert.DoesNotContain("ShowFunctionToUnlockUI", PlayerRun.Screens(PlayerRun.InTheHub(dir, "captain", "print"))[0]);
     }
 
     [Fact]
