@@ -164,6 +164,9 @@ public class CampMediator : IMediator
 
         private BattleReadyNetController battleReadyNetController = new BattleReadyNetController();
 
+        // The auto-sortie's report (ZilvEndingUI) opens in the hub: it reads its ships' figures from here.
+        private Game.Battle.BattleEndingController battleEndingController = new Game.Battle.BattleEndingController();
+
         private IllustratedPersonController illPersonController = new IllustratedPersonController();
 
         private QuickEnterController quickEnterController = new QuickEnterController();
@@ -185,6 +188,7 @@ public class CampMediator : IMediator
             // Battle-ready net controller enters first and exits last, wrapping all other panels.
             battleReadyNetController.Enter(this);
             campaignPointController.Enter(this);
+            battleEndingController.Enter(this);
             resourceItemController.Enter(this);
             campController.Enter(this);
             waitingController.Enter(this);
@@ -371,6 +375,7 @@ public class CampMediator : IMediator
 
             scientificResearchController.Exit();
 
+            battleEndingController.Exit();
             battleReadyNetController.Exit();
         }
 

@@ -662,7 +662,8 @@ namespace GameServer
 
         /// <summary>
         /// Each auto-sortie whose time is up comes back, while the player is online: the drops of the
-        /// record's points and the experience of their fights (as a won fight gives them), told to the
+        /// record's points and the experience of their fights (as a won fight gives them: each ship's
+        /// gain in warship_exp_increase, then the report with the ships' new state), told to the
         /// player's open links.
         /// </summary>
         internal static void ReportDue(Account a)
@@ -681,14 +682,15 @@ namespace GameServer
                 int enemies = points.Sum(p => Campaign.Enemies(p).Count());
                 item_change_info change = Defaults.New<item_change_info>();
                 change.res = points.SelectMany(p => Campaign.Drops(a, p)).ToArray();
-                foreach (warship_info ship in ships)
+                warship_exp_increase gained = new warship_exp_increase
                 {
-                    Campaign.AddShipExp(ship, enemies * Campaign.ShipExpPerEnemy);
-                }
+                    item = ships.Select(w => new exp_increase { warship_id = w.warshipId, expinc = (uint)Campaign.AddShipExp(w, enemies * Campaign.ShipExpPerEnemy) }).ToArray(),
+                };
                 Free(a, record);
                 report_discipline report = new report_discipline { dinfo = record, itemchange = change, ships = ships };
                 foreach (Session session in sessions)
                 {
+                    session.Send(ENetMsgId.warship_exp_increase, gained);
                     session.Send(ENetMsgId.report_discipline_Success_ack, report);
                 }
             }

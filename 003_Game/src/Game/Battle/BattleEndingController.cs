@@ -117,6 +117,9 @@ namespace Game.Battle
         /// </summary>
         public override void Enter(IMediator m) {
             base.Enter(m);
+            // The hub's and the battle scenes' ending controllers answer the same messages: the one
+            // entered last takes them over, as it takes the two result screens.
+            OnRegisterNetHandler();
             BattleEndingUI.Instance.SetController(this);
             ZilvEndingUI.Instance.SetController(this);
 
@@ -677,11 +680,21 @@ namespace Game.Battle
             warship_exp_increase expIncInfo = warship_exp_increase.UnPack(ba);
             // Rebuilt from each message; a repeated warship ID in one message would throw on Add.
             increaseExp.Clear();
+            // Experience comes only with a won fight. One without kill statistics, as an auto-sortie
+            // reported in the hub (ZilvEndingUI), has its first ship as MVP, as MvpID picks one.
+            isWin = true;
+            if (statisticsDictionary.Count == 0 && expIncInfo.item.Length > 0)
+            {
+                mvpID = expIncInfo.item[0].warship_id;
+            }
             exp_increase expInc = null;
             for (int i = 0; i < expIncInfo.item.Length; i++)
             {
                 expInc = expIncInfo.item[i];
                 WarShipProfile warshipData = UserManager.Instance.GetShipData(expInc.warship_id);
+                // The level and experience before the gain, as BattleEnd keeps them before a fight.
+                origLevel[expInc.warship_id] = (uint)warshipData.Level;
+                origExp[expInc.warship_id] = (uint)warshipData.CurrentExp;
                 // Experience is added to the cached ship profile, while origExp keeps the
                 // pre-battle value for display.
                 warshipData.CurrentExp += (int)expInc.expinc; // 更新战船经验
