@@ -623,8 +623,10 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 		uint oldExp = 0;
 		if (origExp >= increaseExp)
 		{
-			oldLv = origLv;
-			oldExp = origExp - increaseExp;
+			// The table and the player's experience are cumulative: the level before the gain is the
+			// one its total reached, and the bar's experience is what lies above that level's row.
+			oldLv = UserManager.Instance.GetLevelByExp(origExp - increaseExp);
+			oldExp = origExp - increaseExp - explist[(int)oldLv - 1];
 		}
 		else
 		{
@@ -645,16 +647,16 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 		uint lastLv = nowLv;
 		uint tempExp1 = oldExp + increaseExp;
 		Debug.Log(nowLv + ":::" + lastLv + ":::" + tempExp1);
-		// Replays the gain forward from the rewound start. lastLv ends as the final level and
-		// tempExp1 as the exp left inside it. Stopping at maxLv stops the walk from running past
-		// the table, and it leaves extra exp in tempExp1.
-		while (explist[(int)lastLv - 1] <= tempExp1)
+		// Replays the gain forward from the rewound start: a level is left when the exp inside it
+		// reaches the gap to the next row. lastLv ends as the final level and tempExp1 as the exp
+		// left inside it. Stopping at maxLv or the table's last row leaves extra exp in tempExp1.
+		while ((int)lastLv < explist.Count && explist[(int)lastLv] - explist[(int)lastLv - 1] <= tempExp1)
 		{
 			if ((int)lastLv >= maxLv)
 			{
 				break;
 			}
-			tempExp1 -= explist[(int)lastLv - 1];
+			tempExp1 -= explist[(int)lastLv] - explist[(int)lastLv - 1];
 			lastLv++;
 		}
 		uint nowNum = 0;
@@ -703,7 +705,7 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 					}
 					else
 					{
-						expImage.fillAmount = exp1 / explist[(int)(nowLv - 1 + nowNum)];
+						expImage.fillAmount = exp1 / (explist[(int)(nowLv + nowNum)] - explist[(int)(nowLv - 1 + nowNum)]);
 					}
 					Text levelText = GetUIObject(resultTransform, "title/userInfo/level/valueText").GetComponent<Text>();
 					TranslationConfig levelConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(11022025);
@@ -717,11 +719,11 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 			{
 				// On a crossed level the bar runs until it passes the requirement. The level-up
 				// badge is shown and restarted once per run while its object is inactive.
-				while (exp1 <= explist[(int)(nowLv - 1 + nowNum)])
+				while (exp1 <= (explist[(int)(nowLv + nowNum)] - explist[(int)(nowLv - 1 + nowNum)]))
 				{
 					yield return StaticCoroutine.waitForFrame;
 					exp1 += upValue;
-					expImage.fillAmount = exp1 / explist[(int)(nowLv - 1 + nowNum)];
+					expImage.fillAmount = exp1 / (explist[(int)(nowLv + nowNum)] - explist[(int)(nowLv - 1 + nowNum)]);
 					Text levelText = GetUIObject(resultTransform, "title/userInfo/level/valueText").GetComponent<Text>();
 					TranslationConfig levelConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(11022025);
 					if (levelConfig != null)
