@@ -210,6 +210,12 @@ public class ResourceItemUI : UIBase<ResourceItemUI>
         {
             cur = Singleton<UserManager>.Instance.GetResouceAmount(EnumItemType.Money);
         }
+
+        // Only gold, fuel and steel have an item here; the new amount rolls up against the limit.
+        if (resItem != null)
+        {
+            InitResData(max, cur, true, resItem, addNum);
+        }
     }
 
     public void UpdateResource()
