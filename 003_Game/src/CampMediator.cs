@@ -525,13 +525,13 @@ public class CampMediator : IMediator
                     str = translationConfig.text;
                     break;
                 case 1:
-                    str = DataCenter.Instance.GetConfigData<TranslationConfig>((int)(TextForMatType.TextFormatType_Entertainment_Guns_Fitting)).text;
+                    str = DataCenter.Instance.GetConfigData<TranslationConfig>((int)(TextForMatType.TextFormatType_Entertainment_Guns_Fitting))?.text;
                     break;
                 case 2:
-                    str = DataCenter.Instance.GetConfigData<TranslationConfig>((int)(TextForMatType.TextFormatType_Entertainment_Armor_Fitting)).text;
+                    str = DataCenter.Instance.GetConfigData<TranslationConfig>((int)(TextForMatType.TextFormatType_Entertainment_Armor_Fitting))?.text;
                     break;
                 case 3:
-                    str = DataCenter.Instance.GetConfigData<TranslationConfig>((int)(TextForMatType.TextFormatType_Entertainment_Fitting)).text;
+                    str = DataCenter.Instance.GetConfigData<TranslationConfig>((int)(TextForMatType.TextFormatType_Entertainment_Fitting))?.text;
                     break;
 
             }

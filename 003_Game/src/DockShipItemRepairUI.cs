@@ -267,7 +267,7 @@ public class DockShipItemRepairUI : UIBase<DockShipItemRepairUI>
         }
         //显示当前舰船分类和排序
         this.controller.GetShipTypeText(shipType, this.displayNameText);
-        this.controller.GetOrderTypeText(sortType).SetText(this.rankNameText);
+        this.controller.GetOrderTypeText(sortType)?.SetText(this.rankNameText);
         //重新根据选中条件生成item
         List<WarShipProfile> shipProfileList = CommonFunction.GetShipProfileByDisplayType(this.shipDataList, shipType);
         // This sorts the filtered list in place. It is then copied into curShipDataList, which the

@@ -427,7 +427,7 @@ public class DockShipItemUI : UIBase<DockShipItemUI>
 
         //开始 当前选取的 title 
         controller.GetShipTypeText(shipType, displayNameText);
-        controller.GetOrderTypeText(sortType).SetText(rankNameText);//排序设置
+        controller.GetOrderTypeText(sortType)?.SetText(rankNameText);//排序设置
         //endregion
 
         //开始 检索符合条件的船只

@@ -2719,7 +2719,7 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
     private void ShowShipTypeInPool(ShipType shipType, CardOrderType sortType)
     {
         controller.GetShipTypeText(shipType, displayNameText);
-        controller.GetOrderTypeText(sortType).SetText(rankNameText);
+        controller.GetOrderTypeText(sortType)?.SetText(rankNameText);
         // The pool lists the current formation's ships first, then the ships not in it. Each group
         // is filtered by type and sorted separately.
         List<WarShipProfile> noFormationList = controller.GetNoFormationList(tempWarshipProfile);

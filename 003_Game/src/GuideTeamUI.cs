@@ -1953,7 +1953,7 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 	private void ShowShipTypeInPool(ShipType shipType, CardOrderType sortType)
 	{
 		controller.GetShipTypeText(shipType, displayNameText);
-		controller.GetOrderTypeText(sortType).SetText(rankNameText);
+		controller.GetOrderTypeText(sortType)?.SetText(rankNameText);
 		var noFormationList = controller.GetNoFormationList(tempWarshipProfile);
 
 		var typeFormationList = CommonFunction.GetShipProfileByDisplayType(tempWarshipProfile, shipType);

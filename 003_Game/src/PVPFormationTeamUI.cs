@@ -1695,7 +1695,7 @@ public partial class PVPFormationTeamUI : UIBase<PVPFormationTeamUI>
     private void ShowShipTypeInPool(ShipType shipType, CardOrderType sortType)
     {
         controller.GetShipTypeText(shipType, displayNameText);
-        controller.GetOrderTypeText(sortType).SetText(rankNameText);
+        controller.GetOrderTypeText(sortType)?.SetText(rankNameText);
 
         var noFormation = controller.GetNoFormationList(tempWarshipProfile);
 

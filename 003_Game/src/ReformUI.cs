@@ -403,7 +403,7 @@ public class ReformUI : UIBase<ReformUI>
                     return;
                 }
                 orderType = (CardOrderType)warShipSlotButton.sortType;
-                controller.GetOrderTypeText(orderType).SetText(warShipSortTexts[1]);
+                controller.GetOrderTypeText(orderType)?.SetText(warShipSortTexts[1]);
                 ChangeWarShipItemList();
             };
         }
@@ -1293,7 +1293,7 @@ public class ReformUI : UIBase<ReformUI>
         {
             weaponContent.Init(weapons.Count);
         }
-        controller.GetWeaponTypeText(weaponShowType).SetText(weaponSortText);
+        controller.GetWeaponTypeText(weaponShowType)?.SetText(weaponSortText);
         for (int j = 0; j < weaponSortButtons.Length; j++)
         {
             if (weaponSortButtons[j].sortType == (int)weaponShowType)

@@ -1643,7 +1643,7 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
 
         // The sort value is cast to CardOrderType to fetch its label, so the numbering of the two
         // enums must line up.
-        controller.Mediator.GetOrderTypeText((CardOrderType)curSortType).SetText(OrderText);
+        controller.Mediator.GetOrderTypeText((CardOrderType)curSortType)?.SetText(OrderText);
     }
 
     //Initialize the sorting method

@@ -112,7 +112,7 @@ public class WarehouseUI : UIBase<WarehouseUI>
         storeShipMax = controller.GetStoreShipNumMax();
 
         controller.GetShipTypeText((ShipType)cardShowType, mShowTypeText);
-        controller.GetOrderTypeText((CardOrderType)cardOrderType).SetText(mOrderTypeText);
+        controller.GetOrderTypeText((CardOrderType)cardOrderType)?.SetText(mOrderTypeText);
         UpdateCardPanel(cardShowType, cardOrderType);
     }
 
@@ -432,7 +432,7 @@ public class WarehouseUI : UIBase<WarehouseUI>
         if (type == (int)cardOrderType)
             return;
         cardOrderType = (CardOrderType)type;
-        controller.GetOrderTypeText(cardOrderType).SetText(mOrderTypeText);
+        controller.GetOrderTypeText(cardOrderType)?.SetText(mOrderTypeText);
         typeMask.SetActive(false);
         isSelectType = true;
 
