@@ -71,7 +71,7 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
     }
 
     [Fact]
-    public void ASortieFightsItsBattleToVictoryThenTheLevelsRecordSailsByItself()
+    public void TheLevelsRecordSailsByItselfThenASortieFightsItsBattleToVictory()
     {
         // 1-1's record as its first clear would leave it: three points in five seconds for 40 gold and
         // 30 fuel.
@@ -87,27 +87,27 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
         string[] toLevel = { "click CampUI/Right_btn/01", "wait 1s", "click SallyUI/View/Campaign", "until LevelChapterUI/levelList/10101 20",
             "click LevelChapterUI/levelList/10101" };
 
+        // The auto-sortie comes first, with no battle before it in this run of the program.
         string output = PlayerRun.InTheHub(player.Dir, Name, toLevel.Concat(new[]
         {
             "until ChapterLevelInfoUI/Btns/btn_start_zl 10", "wait 1s", "print",
-            "click ChapterLevelInfoUI/Btns/btn_go", "wait 2s",
-            "click CampaignPointUI/PointParent/1010101", "until BattleFormationUI/banmian1/ButtonBuShu 10",
-            "click Viewport/Content/2/Button_group", "wait 1s", "click BattleFormationUI/banmian1/ButtonBuShu", "wait 1s", "print",
-            "click Viewport/Content/1/Button_group", "wait 1s", "click BattleFormationUI/banmian1/ButtonBuShu", "wait 2s",
-            "click CampaignPointUI/PointParent/1010102", "until BattleUI/view 30", "wait 2s", "print",
-            "until BattleEndingUI/closeButton 60", "wait 6s", "print",
-            "click BattleEndingUI/closeButton", "wait 2s", "print",
-            "click ShowRewardDialogUI/CloseBtn", "until CampaignPointUI/PointParent/1010103 30", "wait 1s",
-            "click CampaignPointUI/Close/CloseBtn", "wait 1s", "click ToolTipBoxUI/BtnGroup/2/RightBtn",
-            "until CampUI/Btn_down/Btn_port 30", "wait 1s",
-        }).Concat(toLevel).Concat(new[]
-        {
-            "until ChapterLevelInfoUI/Btns/btn_start_zl 10", "wait 1s",
             "click ChapterLevelInfoUI/Btns/btn_start_zl", "wait 1s",
             "click ZiLvUI/Center/btns/btn_0", "until BattleFormationUI/banmian1/ButtonBuShu 10", "wait 1s",
             "click BattleFormationUI/banmian1/ButtonBuShu", "wait 2s", "print",
             "click ZiLvUI/Center/btn_start_zl", "wait 1s", "print",
             "until ZilvEndingUI/closeButton 20", "wait 4s", "print",
+            "click ZilvEndingUI/closeButton", "wait 1s", "click ChapterLevelInfoUI/Title/CloseBtn", "wait 1s",
+            "click LevelChapterUI/title/closeButton", "until CampUI/Btn_down/Btn_port 30", "wait 1s",
+        }).Concat(toLevel).Concat(new[]
+        {
+            "until ChapterLevelInfoUI/Btns/btn_go 10", "wait 1s",
+            "click ChapterLevelInfoUI/Btns/btn_go", "wait 2s",
+            "click CampaignPointUI/PointParent/1010101", "until BattleFormationUI/banmian1/ButtonBuShu 10",
+            "click Viewport/Content/2/Button_group", "wait 1s", "click BattleFormationUI/banmian1/ButtonBuShu", "wait 1s", "print",
+            "click Viewport/Content/1/Button_group", "wait 1s", "click BattleFormationUI/banmian1/ButtonBuShu", "wait 2s", "print",
+            "click CampaignPointUI/PointParent/1010102", "until BattleUI/view 30", "wait 2s", "print",
+            "until BattleEndingUI/closeButton 60", "wait 6s", "print",
+            "click BattleEndingUI/closeButton", "wait 2s", "print",
         }).ToArray());
         string[] screens = PlayerRun.Screens(output);
 
@@ -115,28 +115,45 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
         Assert.Contains("ChapterLevelInfoUI/Left/Title/text | text \"港口外海\"", screens[0]);
         Assert.Contains("ChapterLevelInfoUI/Left/Goals/1/txt | text \"击沉任意敌舰3艘\"", screens[0]);
         Assert.Contains("ChapterLevelInfoUI/Btns/btn_start_zl", screens[0]);
-        // Fleet 2 has no ships to sail with.
-        Assert.Contains("ShowTipsUI/0/Text | text \"舰队中没有舰船\"", screens[1]);
+        // The auto-sortie: the record and the fleet, then under way, then its report: each ship's level
+        // and the experience its three points' four enemies gave, as the server keeps them.
+        Assert.Contains("ZiLvUI/Center/Text/text_title | text \"港口外海  1-1\"", screens[1]);
+        Assert.Contains("ZiLvUI/Center/Text/text_wzxh | text \"40\"", screens[1]);
+        Assert.Contains("ZiLvUI/Center/btns/btn_0 | image head_max_1005", screens[1]);
+        Assert.Contains("ChapterLevelInfoUI/Btns/btn_stop_zl/btn | image campaign_btn_stop", screens[2]);
+        string report = "ZilvEndingUI/Victory/shipInfoList/";
+        Assert.Contains(report + "shipInfo1/info/name | text \"胡德\"", screens[3]);
+        Assert.Contains(report + "shipInfo1/info/levelText | text \"Lv.20\"", screens[3]);
+        Assert.Contains(report + "shipInfo1/info/under/exp/valueText | text \"+80\"", screens[3]);
+        Assert.Contains(report + "shipInfo4/info/name | text \"拉菲\"", screens[3]);
+        Assert.Contains(report + "shipInfo4/info/under/exp/valueText | text \"+80\"", screens[3]);
+        Assert.Contains("ChapterLevelInfoUI/Btns/btn_start_zl", screens[3]);
+        // Fleet 2 has no ships to sail with; no box stands over the map.
+        Assert.Contains("ShowTipsUI/0/Text | text \"舰队中没有舰船\"", screens[4]);
+        Assert.DoesNotContain("ToolTipBoxUI", screens[4]);
+        // The resource bar rolls up to what the auto-sortie brought back: 200 gold and 50 fuel.
+        Assert.Contains("CampaignPointUI/Res/CloneRes/ResourceItemUI/0/Text_in | text \"2200\"", screens[5]);
+        Assert.Contains("CampaignPointUI/Res/CloneRes/ResourceItemUI/0/Text_out | text \"+200\"", screens[5]);
+        Assert.Contains("CampaignPointUI/Res/CloneRes/ResourceItemUI/1/Text_max | text \"/5000\"", screens[5]);
         // The battle on the engine stand-in: the fleet's cards.
         Assert.Contains("=== screen: scene PVEScene", output);
-        Assert.Contains("card_group", screens[2]);
-        // Won: the commander and the ships with what the server gave.
-        Assert.Contains("BattleEndingUI/Victory/title/userInfo/name | text \"Nelson\"", screens[3]);
-        Assert.Contains("BattleEndingUI/Victory/shipInfoList/shipInfo1/info/name | text \"胡德\"", screens[3]);
-        Assert.Contains("shipInfo1/info/under/exp/valueText | text \"+40\"", screens[3]);
-        Assert.Contains("ShowRewardDialogUI", screens[4]);
-        // The auto-sortie: the record and the fleet, then under way, then its report.
-        Assert.Contains("ZiLvUI/Center/Text/text_title | text \"港口外海  1-1\"", screens[5]);
-        Assert.Contains("ZiLvUI/Center/Text/text_wzxh | text \"40\"", screens[5]);
-        Assert.Contains("ZiLvUI/Center/btns/btn_0 | image head_max_1005", screens[5]);
-        Assert.Contains("ChapterLevelInfoUI/Btns/btn_stop_zl/btn | image campaign_btn_stop", screens[6]);
-        Assert.Contains("ZilvEndingUI/Victory/shipInfoList/shipInfo1/info/name | text \"胡德\"", screens[7]);
-        Assert.Contains("ChapterLevelInfoUI/Btns/btn_start_zl", screens[7]);
+        Assert.Contains("card_group", screens[6]);
+        // Won: the commander at level 1 with 60 of the 100 the next level needs, no level-up; the ships
+        // with what the server gave.
+        Assert.Contains("BattleEndingUI/Victory/title/userInfo/name | text \"Nelson\"", screens[7]);
+        Assert.Contains("BattleEndingUI/Victory/title/userInfo/level/valueText | text \"Lv.1\"", screens[7]);
+        Assert.Contains("BattleEndingUI/Victory/title/userInfo/exp/valueText | text \"+60\"", screens[7]);
+        Assert.DoesNotContain("userInfo/levelUp", screens[7]);
+        Assert.Contains("BattleEndingUI/Victory/shipInfoList/shipInfo1/info/name | text \"胡德\"", screens[7]);
+        Assert.Contains("shipInfo1/info/under/exp/valueText | text \"+40\"", screens[7]);
+        Assert.Contains("ShowRewardDialogUI", screens[8]);
 
         account = JObject.Parse(File.ReadAllText(player.File));
         Assert.Equal(0, (long)account["disciplines"]["disciplineinfos"][0]["DisciplineEndTime"]);
         Assert.False((bool)account["user"]["teams"].Single(t => (int)t["teamNo"] == 1)["IsDiscipline"]);
         Assert.Contains(2, account["user"]["missions"].Single(m => (int)m["id"] == 10101)["pointRecord"].Select(p => (int)p));
+        Assert.Equal(60, (int)account["user"]["basic"]["playerRiseExp"]);
+        Assert.Equal(120, (int)account["user"]["warships"].Single(w => (int)w["warshipTid"] == 1005)["warshipExp"]);
     }
 
     // The rules, asked in this process by a new player of the real content (player/tables).
