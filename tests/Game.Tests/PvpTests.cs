@@ -102,7 +102,9 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             "click BattleFormationUI/banmian1/ButtonBuShu", "until PortBattleEndingUI/closeButton 120", "wait 2s", "print",
             "click PortBattleEndingUI/closeButton", "until CampUI/Btn_down/Btn_port 30", "wait 2s",
             "click CampUI/Btn_down/Btn_port", "until Port_UI/rightBtns/battleLogBtn 30", "wait 2s",
-            "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "print"));
+            "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "print",
+            "click " + log + "PlayBackBtn", "until BattleUI 30", "wait 3s", "print",
+            "until BattleLogUI/AttackLogPanel 60", "wait 2s", "print"));
         string[] replay = PlayerRun.Screens(PlayerRun.InTheHub(players.Dir, Quarry,
             "click CampUI/Btn_down/Btn_port", "until Port_UI/rightBtns/battleLogBtn 30", "wait 2s",
             "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "click BattleLogUI/BtnGroups/2/Button_group", "wait 2s", "print",
@@ -118,6 +120,12 @@ public class PvpTests : IClassFixture<PvpTests.Players>
         // The raid in Nelson's attack log, with what it took.
         Assert.Contains(log + "DestroyRate | text \"100%\"", raid[2]);
         Assert.Contains(log + "RewardParent/1/NumText | text \"45\"", raid[2]);
+        // Its replay, opened by Nelson, plays with his own ships to its end (all buildings destroyed,
+        // well before the battle time's 300 s) and returns to his attack log.
+        Assert.StartsWith(" scene ReplayScene", raid[3]);
+        Assert.Contains("BattleUI/BloodNode/Blood2D(Clone)/shipblood/message_group/name | text \"胡德\"", raid[3]);
+        Assert.StartsWith(" scene CampScene", raid[4]);
+        Assert.Contains(log + "DestroyRate | text \"100%\"", raid[4]);
         // And in Tromp's defence log, with what he lost; its replay plays in ReplayScene and ends in
         // the battle log again.
         Assert.Contains(log + "RewardParent/1/NumText | text \"-45\"", replay[0]);
