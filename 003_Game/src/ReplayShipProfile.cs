@@ -36,21 +36,6 @@ public class ReplayShipProfile : WarShipProfile
             }
         }
         SetWeaponData(warshipInfo);
-        // In the raider's replay of his own raid the record's weapons are his own: SetWeaponData
-        // finds them in the store, still fitted to his ships in the dock, and leaves this ship
-        // unarmed. It is armed with copies from the record, and the store keeps his own.
-        Proto.newWeapon_info[] weapons = warshipInfo.warshipWeapons;
-        for (int i = 0; weapons != null && i < weapons.Length; i++)
-        {
-            WeaponProfile own = weapons[i] == null ? null : Singleton<UserManager>.Instance.GetWeaponProfileByID(weapons[i].weaponid);
-            if (own != null && own.Slot != null && own.Slot.Owner != this)
-            {
-                WeaponProfile copy = new WeaponProfile(weapons[i]);
-                copy.SkinId = own.SkinId;
-                EquipWeapon(i, copy, false, weapons[i].weaponbullet);
-                Singleton<UserManager>.Instance.AddWeapon(own);
-            }
-        }
     }
 
   

@@ -326,12 +326,29 @@ namespace GameServer
         {
             return new npvp_playback
             {
-                ships = Fleet.Ships(a, team),
-                shipsEnemy = DefenceShips(rival),
+                ships = Fleet.Ships(a, team).Select(w => Snapshot(a, w)).ToArray(),
+                shipsEnemy = DefenceShips(rival).Select(w => Snapshot(a, w)).ToArray(),
                 constructions = rival.buildings.ToArray(),
                 record = record,
                 formation = team.formationNo,
             };
+        }
+
+        /// <summary>
+        /// A ship as the record keeps it: a copy that later changes to the ship leave alone, its weapons
+        /// under the record's own ids, so that no player's store holds them (ReplayShipProfile fits a
+        /// weapon found in the viewer's store to the ship that holds it there, not to the replay's).
+        /// </summary>
+        private static warship_info Snapshot(Account a, warship_info ship)
+        {
+            ByteArray w = new ByteArray();
+            Defaults.Fill(ship).Pack(w);
+            warship_info copy = warship_info.UnPack(new ByteArray(w.Data()));
+            foreach (newWeapon_info weapon in (copy.warshipWeapons ?? new newWeapon_info[0]).Where(x => x != null && x.weaponid != 0))
+            {
+                weapon.weaponid = a.NewId();
+            }
+            return copy;
         }
 
         private static npvp_record Record(long id, Account other, npvp_ship_record[] ships, res_change[] res, bool win, float buildingRate, float shipRate)
