@@ -691,6 +691,25 @@ namespace GameServer
         }
 
         /// <summary>
+        /// warchip_lock_req (WarehouseController.SendLockReq and the other lock buttons): locks the ship,
+        /// or unlocks a locked one; a locked ship is never given up (GiveUp). The client turns
+        /// its own lock on the reply.
+        /// </summary>
+        [Handler(ENetMsgId.warchip_lock_req)]
+        private static void Lock(Session s, byte[] body)
+        {
+            entity_id req = entity_id.UnPack(new ByteArray(body));
+            warship_info ship = s.Account.Ship(req.id);
+            if (ship == null)
+            {
+                s.Fail(ENetMsgId.warchip_lock_faild_ack, Codes.NoSuchShip);
+                return;
+            }
+            ship.warship_lock = !ship.warship_lock;
+            s.Send(ENetMsgId.warchip_lock_success_ack, req);
+        }
+
+        /// <summary>
         /// A new commander's ships: the destroyers Fubuki (1001) and Laffey (1002), the light cruiser Ajax
         /// (1003, back from a fight at 40% of her hit points and energy, for the repair docks), the heavy
         /// cruiser Prinz Eugen (1004), the battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax)
