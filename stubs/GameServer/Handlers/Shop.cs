@@ -31,7 +31,8 @@ namespace GameServer
         /// <summary>
         /// num of a good for price (priceoff applied to the unit price as the client does, or the rate
         /// of the coupon used, one coupon spent), paid in the good's priceType (diamonds: free, then
-        /// paid); the commodities go to the player and the good's purchase count rises by num.
+        /// paid); the commodities go to the player (a dress, GirlSkinConfig, into the wardrobe) and
+        /// the good's purchase count rises by num.
         /// </summary>
         [Handler(ENetMsgId.buy_shop_req)]
         private static void Buy(Session s, byte[] body)
@@ -65,9 +66,13 @@ namespace GameServer
             {
                 cost.Add(new Item(coupon.Value.ItemId, -1));
             }
-            cost.AddRange(good.CommodityList.Select(c => new Item(c.ItemId, c.ItemQuantity * buy.num)));
+            cost.AddRange(good.CommodityList.Where(c => Tables.Get<GirlSkinConfig>(c.ItemId) == null).Select(c => new Item(c.ItemId, c.ItemQuantity * buy.num)));
+            skin_info[] dresses = good.CommodityList.Where(c => Tables.Get<GirlSkinConfig>(c.ItemId) != null).Select(c => new skin_info { id = (uint)c.ItemId, num = 1 }).ToArray();
+            a.user.girlskin = a.user.girlskin.Concat(dresses).ToArray();
             shop_info count = Count(a, buy.id, bought + buy.num);
-            s.Send(ENetMsgId.buy_shop_success_ack, new buy_resp { itemChange = a.Change(cost), shopInfo = count });
+            item_change_info change = a.Change(cost);
+            change.girlskin = dresses;
+            s.Send(ENetMsgId.buy_shop_success_ack, new buy_resp { itemChange = change, shopInfo = count });
         }
 
         /// <summary>
