@@ -10,15 +10,17 @@ using UnityEngine.UI;
 /// Build tab of the dock. Panel one lists the build slots: the open slots (slot_info.shipslotnum)
 /// hold the ships being built or waiting for confirmation, then come empty slots, then locked
 /// slots up to Miscellaneous 18. An empty slot opens ResearchBuild in dock mode on panel two, a
-/// finished ship is confirmed, a locked slot is bought. sendState is 1 while a request waits for
-/// its reply, so taps in between are ignored; every reply sets it back to 0.
+/// ship being built is offered the speed-up, a finished ship is confirmed, a locked slot is bought.
+/// Panel one also opens the batch build (DockBuildNumUI) and finishes every ship being built at
+/// once (batch completion). sendState is 1 while a request waits for its reply, so taps in between
+/// are ignored; every reply sets it back to 0.
 /// </summary>
 public class DockBuildUI : UIBase<DockBuildUI>
 {
     /// <summary>
     /// Cell prefab of one build slot, laid out like the dock's other slot cards: "new_item" for
-    /// an empty slot, "normal" for a ship (with "time" and "confirm"), "lock_item" for a locked
-    /// slot.
+    /// an empty slot, "normal" for a ship (with "time", "speedup" and "confirm"), "lock_item" for
+    /// a locked slot.
     /// </summary>
     private const string SlotPrefab = "Bigkapai_group1_build";
 
@@ -32,6 +34,7 @@ public class DockBuildUI : UIBase<DockBuildUI>
     private readonly List<WarShipProfile> slotShips = new List<WarShipProfile>();
     private int openSlotNum;
     private int maxSlotNum;
+    private ulong speedUpShipId;
 
     public override string ComponentName
     {
@@ -64,6 +67,8 @@ public class DockBuildUI : UIBase<DockBuildUI>
             {
                 uiWarpContent = scroll.GetComponent<UIWarpContent>();
             }
+            EventTriggerListener.Get(GetUIObject(panelOneParent.transform, "Button_buildNum")).onClick = OnClickBuildNum;
+            EventTriggerListener.Get(GetUIObject(panelOneParent.transform, "Button_complete")).onClick = OnClickComplete;
         }
         if (uiWarpContent != null)
         {
@@ -114,12 +119,17 @@ public class DockBuildUI : UIBase<DockBuildUI>
     }
 
     /// <summary>
-    /// A build was accepted (or the resource input was cancelled): back to the slot list.
+    /// A build was accepted (or the resource input was cancelled): back to the slot list, the
+    /// batch build's screen closed.
     /// </summary>
     public void BuildSuccess()
     {
         sendState = 0;
         ShowSlotPanel();
+        if (UIBase<DockBuildNumUI>.Instance.IsVisible)
+        {
+            UIBase<DockBuildNumUI>.Instance.BuildSuccess();
+        }
     }
 
     /// <summary>
@@ -234,6 +244,7 @@ public class DockBuildUI : UIBase<DockBuildUI>
                 timeText.text = string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds / 60 % 60, seconds % 60);
             }
             SetChildActive(go, "normal/confirm", ship.CurrentState == EnumWarshipState.Confirm);
+            SetChildActive(go, "normal/speedup", ship.CurrentState == EnumWarshipState.Building);
         }
 
         EventTriggerListener.Get(go).onClick = OnClickSlot;
@@ -273,6 +284,36 @@ public class DockBuildUI : UIBase<DockBuildUI>
             sendState = 1;
             controller.SendWarShipAcceptReq(ship.warshipInfo.warshipId);
         }
+        else if (ship.CurrentState == EnumWarshipState.Building)
+        {
+            // The speed-up: one quick-build item finishes the ship, once confirmed.
+            speedUpShipId = ship.warshipInfo.warshipId;
+            string[] text = DataCenter.Instance.GetConfigData<TranslationConfig>(2203213).text.Split(',');
+            ToolTipBoxUI.Instance.Show(EnumContentTipsType.BigCharaImg, EnumBtnTipsType.TwoBtn, text[0], text[1],
+                DataCenter.Instance.GetConfigData<TranslationConfig>(73178).text, DataCenter.Instance.GetConfigData<TranslationConfig>(73177).text, null, SureSpeedUp);
+            ToolTipBoxUI.Instance.SetIconAndNum(DataCenter.Instance.GetConfigData<ItemConfig>(5004).icon, 1, "material");
+        }
+    }
+
+    private void SureSpeedUp()
+    {
+        UIBase<DockUI>.Instance.Controller.SendWarShipClearcdReq(speedUpShipId, (byte)EnumDockSpeedUp.Build);
+    }
+
+    private void OnClickBuildNum(PointerEventData data)
+    {
+        UIManager.Instance.Forward(UIBase<DockBuildNumUI>.Instance);
+    }
+
+    /// <summary>
+    /// Batch completion: every ship being built, finished at once for the quick-build item.
+    /// </summary>
+    private void OnClickComplete(PointerEventData data)
+    {
+        batch_complete_sendinfo info = new batch_complete_sendinfo();
+        info.shipids = slotShips.FindAll(s => s.CurrentState == EnumWarshipState.Building).ConvertAll(s => s.warshipInfo.warshipId).ToArray();
+        info.completenum = (short)info.shipids.Length;
+        controller.PiliangComplete(info);
     }
 
     private static GameObject FindChild(GameObject go, string path)

@@ -111,21 +111,33 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     }
 
     [Fact]
-    public void AShipIsDismantledAnotherEnhancedWithOneAndAnEmptyDismantleRefused()
+    public void ALockedShipIsNotOfferedForDismantlingAnotherIsDismantledOneEnhancedAndAnEmptyDismantleRefused()
     {
         string output = Play(
-            "click CampUI/Right_btn/03; wait 2s; until DockUI/BtnGroups/4/Button_group 20; click DockUI/BtnGroups/4/Button_group; wait 2s; "
+            "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/6/kapai_button_item/LockImg; wait 1s; "
+            + "click WarehouseUI/Top/Close; wait 2s; "
+            + "click CampUI/Right_btn/03; wait 2s; until DockUI/BtnGroups/4/Button_group 20; click DockUI/BtnGroups/4/Button_group; wait 2s; "
             + "until diban2/Button_build 20; click diban2/Button_build; wait 0.5s; print; "
-            + "click ItemParent/kapai_button_item5_Dismantle_plus(Clone)/kapai_button_item; wait 2s; "
-            + "click ItemParent/4/kapai_button_item; click select_ok/Button_ok; wait 2s; "
+            + "click ItemParent/kapai_button_item5_Dismantle_plus(Clone)/kapai_button_item; wait 2s; print; "
+            + "click ItemParent/3/kapai_button_item; click select_ok/Button_ok; wait 2s; "
             + "click DockDismantleUI/choose; wait 0.5s; click diban2/Button_build; wait 1s; "
             + "click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 2s; print; wait 2s; click ShowRewardDialogUI/CloseBtn; "
+            + "wait 2s; click DockUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Btn_down/Btn_dock; wait 2s; print; "
+            + "click ItemParent/6/kapai_button_item/LockImg; wait 1s; click WarehouseUI/Top/Close; wait 2s; click CampUI/Right_btn/03; "
             + "wait 2s; click DockUI/BtnGroups/3/Button_group; wait 2s; click Empty/ShipBg; wait 2s; "
             + "click ItemParent/0/kapai_button_item; wait 2s; click Btns/Add; wait 2s; "
             + "click ItemParent/2/kapai_button_item; wait 1s; click select_ok/Button_ok; wait 2s; "
             + "click Btns/BtnEnhance; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 3s; print; "
             + "click DockUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Btn_down/Btn_dock; wait 2s; print");
 
+        // Belfast, locked from the warehouse, is not offered for dismantling (Fubuki moves up); she is
+        // unlocked from the warehouse before the enhancement.
+        string[] screens = PlayerRun.Screens(output);
+        Assert.DoesNotContain("贝尔法斯特", screens[1]);
+        Assert.Contains("DockShipItemUI/ScrollView/ScrollRect/ItemParent/3/kapai_button_item/Name/NameTxt | text \"吹雪\"", screens[1]);
+        Assert.Contains("ItemParent/6/kapai_button_item/Name_bg/NameText | text \"贝尔法斯特\"", screens[3]);
+        Assert.Equal(2, output.Split("RECV warchip_lock_success_ack").Length - 1);
+        Assert.DoesNotContain("\"warship_lock\": true", File.ReadAllText(Path.Combine(dir, "PlayerData", "Server", "admiral.json")));
         // The empty dismantle is refused by the client's own check, before any request.
         int refused = output.IndexOf("ShowTipsUI/0/Text | text \"请先选择要拆解的舰船\"");
         Assert.True(refused > 0 && refused < output.IndexOf("SEND warship_disintegration_req"));
@@ -141,18 +153,23 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     }
 
     [Fact]
-    public void AShipIsBuiltAndAcceptedWhileADamagedOneIsRepaired()
+    public void AShipIsBuiltSpedUpAndAcceptedAndADamagedOneIsRepaired()
     {
         string output = Play(
             "click CampUI/Right_btn/03; wait 2s; click ScrollRect/ItemParent/0; wait 1s; "
-            + "click PutIntoInfo/Button_build; wait 1s; print; click DockUI/Title_noclose/CloseBtn; wait 2s; "
+            + "click PutIntoInfo/Button_build; wait 1s; print; click ScrollRect/ItemParent/0; wait 1s; "
+            + "click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 1s; print; click DockUI/Title_noclose/CloseBtn; wait 2s; "
             + "click CampUI/Right_btn/05; wait 2s; click ItemParent/0/Bigkapai_group2/new_item; wait 2s; "
             + "click ItemParent/0/kapai_button_item; click select_ok/Button_ok; wait 1s; print; "
             + "click item/Button_group1; wait 13s; print; click ItemParent/1/Bigkapai_group2/new_item; wait 1s; "
             + "print; click DockRepairUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Right_btn/03; wait 2s; "
-            + "click ScrollRect/ItemParent/0; wait 3s; print");
+            + "click ScrollRect/ItemParent/0; wait 3s; print; click DockUI/BtnGroups/5/Button_group; wait 2s; print");
 
-        Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/0/normal/time | text \"00:00:10\"", output);
+        string[] screens = PlayerRun.Screens(output);
+        Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/0/normal/time | text \"00:00:10\"", screens[0]);
+        // Sped up two seconds into her ten for one of the two quick-build items: done at once.
+        Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/0/normal/confirm | text \"建造完成\"", screens[1]);
+        Assert.Contains("ResearchBuild/inform_item/Text_CreateNum | text \"1\"", screens[screens.Length - 1]);
         // Ajax, short of 60 energy: 11 seconds in a repair dock.
         Assert.Contains("DockShipItemRepairUI/ScrollView/ScrollRect/ItemParent/0/kapai_button_item/Name/NameTxt | text \"阿贾克斯\"", output);
         Assert.Contains("DockRepairPopupUI/item/message_group_up/right/Text_right1 | text \"00:00:11\"", output);

@@ -647,7 +647,9 @@ namespace GameServer
         /// <summary>
         /// warship_clearcd_req (DockController.SendWarShipClearcdReq): type 3 (EnumDockSpeedUp.Repair)
         /// ends a ship's repair at once for one quick-repair tool (item 5005), as DockRepairUI asks for
-        /// it. The reply carries the tool used and the ship repaired.
+        /// it; type 5 (EnumDockSpeedUp.Build) ends a ship's build for one quick-build item (5004), as
+        /// DockBuildUI asks for it, and she waits for acceptance. The reply carries the item used and
+        /// the ship.
         /// </summary>
         [Handler(ENetMsgId.warship_clearcd_req)]
         private static void ClearCooldown(Session s, byte[] body)
@@ -656,14 +658,24 @@ namespace GameServer
             Account a = s.Account;
             Settle(a);
             warship_info ship = a.Ship(req.id);
-            int code = ship == null ? Codes.NoSuchShip : req.type != 3 || !a.repairEnds.ContainsKey(ship.warshipId) ? Codes.NotRepairing : 0;
-            res_change[] paid = code == 0 ? Pay(a, new[] { new Item(5005, 1) }) : null;
+            bool build = req.type == (byte)EnumDockSpeedUp.Build;
+            ShipOnSlip slip = ShipBuild.Building(a, ship);
+            int code = ship == null || build && slip == null ? Codes.NoSuchShip
+                : !build && (req.type != 3 || !a.repairEnds.ContainsKey(ship.warshipId)) ? Codes.NotRepairing : 0;
+            res_change[] paid = code == 0 ? Pay(a, new[] { new Item(build ? ShipBuild.QuickBuild : 5005, 1) }) : null;
             if (paid == null)
             {
-                s.Fail(ENetMsgId.warship_clearcd_faild_ack, code == 0 ? Codes.NotEnough : code);
+                s.Fail(ENetMsgId.warship_clearcd_faild_ack, code != 0 ? code : build ? Codes.NoSpeedUp : Codes.NotEnough);
                 return;
             }
-            Repaired(a, ship, ship.warshipId);
+            if (build)
+            {
+                ShipBuild.Finish(slip, ship);
+            }
+            else
+            {
+                Repaired(a, ship, ship.warshipId);
+            }
             s.Send(ENetMsgId.warship_clearcd_succeed_ack, new warship_change_succeed { itemchange = new item_change_info { res = paid }, warship = ship });
         }
 

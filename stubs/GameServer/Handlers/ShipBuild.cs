@@ -1,6 +1,7 @@
 // Stands in for the game server's shipyard (DockBuildController.cs, DockBuildNumController.cs): ships
-// built on the slips from the resources put in (BuildPackConfig), each hidden until its time
-// (BuildTimeConfig) is over and the player accepts it, and the class of the best ship a build may give.
+// built on the slips from the resources put in (BuildPackConfig), one or several at once, each hidden
+// until its time (BuildTimeConfig) is over or the quick-build item ends it and the player accepts it,
+// and the class of the best ship a build may give.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +31,9 @@ namespace GameServer
     {
         // The build paper one build takes (ResearchBuild.OnClickBuildBtn checks for it).
         private const uint Paper = 5001;
+
+        // The quick-build item that ends a build at once (DockBuildUI's speed-up and batch completion).
+        internal const int QuickBuild = 5004;
 
         // The least of each resource a build takes (ResearchBuild.IsEnough).
         private const int LeastResource = 30;
@@ -67,9 +71,8 @@ namespace GameServer
 
         /// <summary>
         /// ship_build_req (ResearchBuild in dock mode): takes the resources put in (at least 30 each) and
-        /// one build paper, and lays a hidden ship on a free slip (slot.shipslotnum slips) for the
-        /// build time of her class (BuildTimeConfig by ship type). The reply carries the ship as the
-        /// client shows it while building (tid 0) and the costs.
+        /// one build paper, and lays a hidden ship on the lowest free slip (slot.shipslotnum slips).
+        /// The reply carries the ship as the client shows it while building (tid 0) and the costs.
         /// </summary>
         [Handler(ENetMsgId.ship_build_req)]
         private static void Build(Session s, byte[] body)
@@ -89,13 +92,71 @@ namespace GameServer
                 s.Fail(ENetMsgId.ship_build_faild_ack, code == 0 ? Codes.NotEnough : code);
                 return;
             }
-            int time = Tables.List<BuildTimeConfig>().Where(t => t.type == ship.type).Select(t => t.cdTime).FirstOrDefault();
+            short slot = (short)Enumerable.Range(1, a.user.slot.shipslotnum).First(n => a.slips.All(x => a.Ship(x.id).slotNo != n));
+            warship_info building = Lay(a, tid, slot);
+            s.Send(ENetMsgId.ship_build_succeed_ack, new warship_change_succeed { itemchange = new item_change_info { res = paid }, warship = building });
+        }
+
+        /// <summary>
+        /// ship_build_list_req (DockBuildNumUI): one build on each slip the request numbers, the
+        /// resources put in shared evenly among them (at least 30 of each a ship), one build paper
+        /// each, as many builds as slips are free. All are of the class the share gives (Outcome);
+        /// the reply carries them as building (tid 0) and the costs, and no build waits in a queue.
+        /// </summary>
+        [Handler(ENetMsgId.ship_build_list_req)]
+        private static void BuildList(Session s, byte[] body)
+        {
+            ship_build_req_info req = ship_build_req_info.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            Settle(a);
+            int count = req.slotNolist.Length;
+            int tid = count == 0 ? 0 : Outcome(req.gold / count, req.fuel / count, req.material / count);
+            int code = Tables.Get<WarshipConfig>(tid) == null ? Codes.NoSuchShip
+                : new[] { req.gold, req.fuel, req.material }.Any(n => n < LeastResource * count) ? Codes.NotEnough
+                : a.slips.Count + count > a.user.slot.shipslotnum ? Codes.ShipBusy
+                : 0;
+            res_change[] paid = code == 0 ? Dock.Pay(a, new[] { new Item(1, req.gold), new Item(2, req.fuel), new Item(3, req.material), new Item((int)Paper, count) }) : null;
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.ship_build_faild_ack, code == 0 ? Codes.NotEnough : code);
+                return;
+            }
+            warship_info[] ships = req.slotNolist.Select(slot => Lay(a, tid, slot)).ToArray();
+            s.Send(ENetMsgId.ship_build_list_success_ack, new ship_build_ack_info { itemchange = new item_change_info { res = paid }, warships = ships, waitingQueue = new short[0] });
+        }
+
+        /// <summary>
+        /// Lays a hidden ship of class tid on the slip numbered slotNo (the number screen marks the
+        /// slips taken by it) for the build time of her class (BuildTimeConfig by ship type).
+        /// </summary>
+        private static warship_info Lay(Account a, int tid, short slotNo)
+        {
+            int type = Tables.Get<WarshipConfig>(tid).type;
+            int time = Tables.List<BuildTimeConfig>().Where(t => t.type == type).Select(t => t.cdTime).FirstOrDefault();
             warship_info building = Defaults.New<warship_info>();
             building.warshipId = a.NewId();
             building.warshipBuildTime = time > 0 ? time : -1;
+            building.slotNo = slotNo;
             a.user.warships = a.user.warships.Append(building).ToArray();
             a.slips.Add(new ShipOnSlip { id = building.warshipId, tid = tid, end = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + time });
-            s.Send(ENetMsgId.ship_build_succeed_ack, new warship_change_succeed { itemchange = new item_change_info { res = paid }, warship = building });
+            return building;
+        }
+
+        /// <summary>
+        /// The slip of a ship still being built (after Settle), or null.
+        /// </summary>
+        internal static ShipOnSlip Building(Account a, warship_info ship)
+        {
+            return ship == null || ship.warshipBuildTime <= 0 ? null : a.slips.FirstOrDefault(x => x.id == ship.warshipId);
+        }
+
+        /// <summary>
+        /// Ends a build now (the speed-up): the ship waits for acceptance.
+        /// </summary>
+        internal static void Finish(ShipOnSlip slip, warship_info ship)
+        {
+            slip.end = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            ship.warshipBuildTime = -1;
         }
 
         /// <summary>
@@ -115,8 +176,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// ship_accept_req (DockBuildUI): a ship whose time is over leaves her slip as the ship she was
-        /// built as, new (Dock.NewShip: level 1, her weapons and first skill).
+        /// ship_accept_req (DockBuildUI): a ship whose time is over leaves her slip (Launch).
         /// </summary>
         [Handler(ENetMsgId.ship_accept_req)]
         private static void Accept(Session s, byte[] body)
@@ -131,11 +191,52 @@ namespace GameServer
                 s.Fail(ENetMsgId.ship_accept_faild_ack, slip == null || ship == null ? Codes.NoSuchShip : Codes.ShipBusy);
                 return;
             }
+            s.Send(ENetMsgId.ship_accept_succeed_ack, Launch(a, slip, ship));
+        }
+
+        /// <summary>
+        /// A ship leaves her slip as the ship she was built as, new (Dock.NewShip: level 1, her
+        /// weapons and first skill).
+        /// </summary>
+        private static warship_info Launch(Account a, ShipOnSlip slip, warship_info ship)
+        {
             warship_info built = Dock.NewShip(a, slip.tid, 1);
             built.warshipId = ship.warshipId;
             a.user.warships = a.user.warships.Select(w => w == ship ? built : w).ToArray();
             a.slips.Remove(slip);
-            s.Send(ENetMsgId.ship_accept_succeed_ack, built);
+            return built;
+        }
+
+        /// <summary>
+        /// batch_complete_req (DockBuildUI's batch completion): the first completenum ships named,
+        /// each still being built, are finished at once for one quick-build item and leave their
+        /// slips as new ships (Launch), as the client takes them in (DockBuildController.
+        /// GetPiliangCompleteSucceed); no queued build moves up.
+        /// </summary>
+        [Handler(ENetMsgId.batch_complete_req)]
+        private static void BatchComplete(Session s, byte[] body)
+        {
+            batch_complete_sendinfo req = batch_complete_sendinfo.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            Settle(a);
+            List<warship_info> ships = req.shipids.Take(req.completenum).Distinct().Select(a.Ship).ToList();
+            int code = a.Res(QuickBuild) < 1 ? Codes.NoSpeedUp
+                : ships.Count == 0 || ships.Any(w => Building(a, w) == null) ? Codes.NoSuchShip
+                : 0;
+            if (code != 0)
+            {
+                s.Fail(ENetMsgId.batch_complete_failed_ack, code);
+                return;
+            }
+            res_change[] paid = Dock.Pay(a, new[] { new Item(QuickBuild, 1) });
+            warship_info[] built = ships.Select(w => Launch(a, Building(a, w), w)).ToArray();
+            s.Send(ENetMsgId.batch_complete_success_ack, new batch_complete_recvinfo
+            {
+                buildwarships = new warship_info[0],
+                completewarships = built,
+                itemchange = new item_change_info { res = paid },
+                waitingQueue = new short[0],
+            });
         }
 
         /// <summary>
