@@ -777,6 +777,7 @@ public class RecruitShipUI : UIBase<RecruitShipUI>
             }
         }
         UIObjDic["letter_yz_anim"].SetActive(true);
+        UIObjDic["letter_yz_anim"].GetComponent<AnimationCallUI>().onItemPlayAnimationComplete = (GameObject g) => LetterComplete();
         UIObjDic["letter_yz_anim"].GetComponent<Animator>().Play("letter_yanzheng", -1, 0.0f);
     }
     /// <summary>

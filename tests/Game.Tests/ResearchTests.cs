@@ -53,9 +53,12 @@ public class ResearchTests(Commanders commanders)
             "click consume_group1/number_group2/down", "click BuildInfo/PutIntoInfo/Button_build", "wait 0.5s", "print",
             "click consume_group1/number_group2/up", "click BuildInfo/PutIntoInfo/Button_build", "wait 1.5s", "print",
             "click ItemParent/0/Bigkapai_group1", "wait 0.5s", "print",
-            "click ToolTipBoxUI/BtnGroup/2/RightBtn", "wait 2s", "print",
+            "click ToolTipBoxUI/BtnGroup/2/RightBtn", "wait 0.5s", "print",
+            "until RecruitShipUI/ShipInfo/message_left/duihuakuang2/duihuakuang/Text_name 10", "print",
             "click ItemParent/1/Bigkapai_group1", "wait 0.5s", "click BuildInfo/PutIntoInfo/Button_data", "wait 1s",
-            "click Content/0/Content/icon_shoucang", "wait 0.5s", "click biaoqian_group/Toggle2", "wait 0.5s", "print");
+            "click Content/0/Content/icon_shoucang", "wait 0.5s", "click biaoqian_group/Toggle2", "wait 0.5s", "print",
+            "click DockUI/Title_noclose/CloseBtn", "wait 2s", "click CampUI/Btn_down/Btn_dock", "wait 2s",
+            "click ItemParent/0/kapai_button_item", "wait 2s", "print");
 
         const string slip = "ResearchBuild/BuildList/ScrollView/ScrollRect/ItemParent/0/Bigkapai_group1/";
         // 20 fuel is under the least; 30 of each goes: 30 s on the first slip.
@@ -65,12 +68,20 @@ public class ResearchTests(Commanders commanders)
         // A speed-up asked for on the slip, then the accessory received.
         Assert.Contains("ToolTipBoxUI/BtnGroup/2/RightBtn/Text | text \"确定\"", screens[2]);
         Assert.Contains("RecruitShipUI/LetterAni/letter_yz_anim/letter_open2/Text_name | text \"高压锅炉\"", screens[3]);
+        // The letter's clip ends by itself: the letter is gone and the info panel shows the boiler.
+        Assert.DoesNotContain("letter_yz_anim", screens[4]);
+        Assert.Contains("RecruitShipUI/ShipInfo/message_left/duihuakuang2/duihuakuang/Text_name | text \"<color=#B0EDF6>高压锅炉</color>\"", screens[4]);
         // The record (Ada's 30/30/30, the boiler), collected and shown under the collections.
-        Assert.Contains("CommonBuildRecord/Table/ScrollView/Viewport/Content/0/BuilderName | text \"Ada\"", screens[4]);
-        Assert.Contains("Content/0/Resources/icon_ranliao/Text_number2 | text \"30\"", screens[4]);
-        Assert.Contains("Content/0/Content/Ship/Name | text \"高压锅炉\"", screens[4]);
-        Assert.Contains("Content/0/Content/icon_shoucang_active | image record_collect_on", screens[4]);
+        Assert.Contains("CommonBuildRecord/Table/ScrollView/Viewport/Content/0/BuilderName | text \"Ada\"", screens[5]);
+        Assert.Contains("Content/0/Resources/icon_ranliao/Text_number2 | text \"30\"", screens[5]);
+        Assert.Contains("Content/0/Content/Ship/Name | text \"高压锅炉\"", screens[5]);
+        Assert.Contains("Content/0/Content/icon_shoucang_active | image record_collect_on", screens[5]);
         Assert.Single(commanders.Kept(0)["accessoryCollections"]);
+        // With the boiler in her store, a ship's details page still shows the ship.
+        Assert.Contains("CharacterDetailsUI/UINode/TitleUp/Name | text \"胡德\"", screens[6]);
+        Assert.Contains("CharacterDetailsUI/UINode/TitleUp/Type | text \"战列\"", screens[6]);
+        Assert.Matches("CharacterDetailsUI/UINode/TitleUp/Battle/FigthtCapacityText \\(1\\) \\| text \"[1-9][0-9]*\"", screens[6]);
+        Assert.Contains("CharacterDetailsUI/UINode/TitleUp/Blood/Text | text \"Lv.20\"", screens[6]);
     }
 
     private static int RefitRefused(uint tid, params ulong[] weapons)

@@ -2,7 +2,8 @@
 // (RuntimeAnimatorController, AnimatorStateInfo). Nothing is drawn. An Animation's clips (named, with a length, from a
 // view file's "clips" or AddClip) play over frames as Unity's do: the player loop moves each playing state on after
 // Update, fires the clip's events it passes and stops a clip that does not loop at its end; playAutomatically plays
-// the default clip when the object becomes active. The Animator keeps its parameters and a state clock.
+// the default clip when the object becomes active. The Animator keeps its parameters and a state clock, and fires the
+// events of a played state's clip (its controller's clip of the state's name, as a view file's "clips" give them).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -462,12 +463,12 @@ namespace UnityEngine
             bool fresh = s.m_Fresh;
             s.m_Fresh = false;
             s.time = to;
-            if (s.clip != null) FireEvents(s.clip, from, to, fresh, !once && mode != WrapMode.ClampForever);
+            if (s.clip != null) FireEvents(m_gameObject, s.clip, from, to, fresh, !once && mode != WrapMode.ClampForever);
             if (ends && s.enabled && s.time == to) StopState(s);
         }
 
         // Sends each event whose time lies between from and to (both ways; every cycle when looping) to the object.
-        private void FireEvents(AnimationClip clip, float from, float to, bool fromStart, bool looping)
+        internal static void FireEvents(GameObject go, AnimationClip clip, float from, float to, bool fromStart, bool looping)
         {
             AnimationEvent[] events = clip.events;
             if (events.Length == 0) return;
@@ -480,7 +481,7 @@ namespace UnityEngine
                 {
                     float t = e.time + k * length;
                     bool inside = from <= to ? (t > from || (fromStart && t == from)) && t <= to : t < from && t >= to;
-                    if (inside && Object.IsAlive(m_gameObject)) m_gameObject.SendMessage(e.functionName, null, e.messageOptions);
+                    if (inside && Object.IsAlive(go)) go.SendMessage(e.functionName, null, e.messageOptions);
                 }
             }
         }
@@ -543,6 +544,7 @@ namespace UnityEngine
             public float startTime;
             public float startNormalized;
             public float weight;
+            public float eventTime = float.NaN;
         }
 
         // No state machine data: a state played here is taken to last this long.
@@ -553,6 +555,19 @@ namespace UnityEngine
         private readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
         private readonly HashSet<int> m_Triggers = new HashSet<int>();
         private readonly Dictionary<int, LayerState> m_Layers = new Dictionary<int, LayerState>();
+
+        // Every Animator made; the player loop steps the live ones once a frame (StepAll), after the Animations.
+        private static readonly List<Animator> s_all = new List<Animator>();
+
+        public Animator()
+        {
+            s_all.Add(this);
+        }
+
+        internal override void OnDestroying()
+        {
+            s_all.Remove(this);
+        }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
@@ -650,6 +665,32 @@ namespace UnityEngine
             {
                 s.startTime = Time.time;
                 s.startNormalized = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+                s.eventTime = float.NaN;
+            }
+        }
+
+        // One frame of every live Animator: each layer's played state fires the events of its controller's clip of
+        // the state's name that its time passed (up to the clip's end, or every cycle when the clip loops).
+        internal static void StepAll()
+        {
+            foreach (Animator a in s_all.ToArray())
+            {
+                if (a.isActiveAndEnabled && a.m_gameObject.IsLive && a.runtimeAnimatorController != null) a.Step();
+            }
+        }
+
+        private void Step()
+        {
+            foreach (LayerState s in new List<LayerState>(m_Layers.Values))
+            {
+                AnimationClip clip = Array.Find(runtimeAnimatorController.animationClips, c => c != null && StringToHash(c.name) == s.hash);
+                if (clip == null) continue;
+                float to = s.startNormalized * clip.length + (Time.time - s.startTime) * speed;
+                if (!clip.isLooping) to = Mathf.Clamp(to, 0f, clip.length);
+                bool fresh = float.IsNaN(s.eventTime);
+                float from = fresh ? s.startNormalized * clip.length : s.eventTime;
+                s.eventTime = to;
+                Animation.FireEvents(m_gameObject, clip, from, to, fresh, clip.isLooping);
             }
         }
 

@@ -4,7 +4,8 @@
 //                "scale":[x,y,z],"components":[component,...],"children":[node,...]}   (position/rotation/scale local)
 //   component = "Full.Type.Name" | {"type":"Full.Type.Name","fields":{"name":value,...},"clips":[clip,...]}
 //   clip      = {"name":"Open","length":0.5,"wrapMode":"Loop","events":[{"time":0.5,"functionName":"F"}]}
-//               (on UnityEngine.Animation; the first is the default clip; wrapMode and events optional)
+//               (on UnityEngine.Animation; the first is the default clip; wrapMode and events optional. On
+//               UnityEngine.Animator: its controller's clips, a state playing the clip of its name)
 //   value     = number | bool | string (enums by name, LayerMask by layer names) | [numbers] (Vector2/3/4, Vector2Int/3Int,
 //               Color, Color32, Quaternion as x,y,z,w or euler x,y,z, Rect x,y,w,h, Bounds centre+size)
 //             | {"ref":"Child/Path"} a node by path from the file's root ("" = the root), as the field's type: GameObject,
@@ -202,7 +203,7 @@ namespace UnityEngine
                 }
                 if (spec["clips"] != null)
                 {
-                    AddClips(c as Animation, spec["clips"]);
+                    AddClips(c, spec["clips"]);
                 }
             }
             foreach (JToken child in Items(node["children"]))
@@ -220,13 +221,16 @@ namespace UnityEngine
             return list is JArray ? (IEnumerable<JToken>)list : new JToken[0];
         }
 
-        private void AddClips(Animation animation, JToken clips)
+        private void AddClips(Component owner, JToken clips)
         {
-            if (animation == null)
+            Animation animation = owner as Animation;
+            Animator animator = owner as Animator;
+            if (animation == null && animator == null)
             {
-                Warn("\"clips\" belong on UnityEngine.Animation");
+                Warn("\"clips\" belong on UnityEngine.Animation or UnityEngine.Animator");
                 return;
             }
+            List<AnimationClip> made = new List<AnimationClip>();
             foreach (JToken entry in Items(clips))
             {
                 JObject c = entry as JObject;
@@ -248,8 +252,10 @@ namespace UnityEngine
                     evt.functionName = (string)e["functionName"] ?? "";
                     clip.AddEvent(evt);
                 }
-                animation.AddClip(clip, clip.name);
+                made.Add(clip);
+                if (animation != null) animation.AddClip(clip, clip.name);
             }
+            if (animator != null) animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = made.ToArray() };
         }
 
         // Sets the fields and transform values of every node, parents before children.

@@ -86,6 +86,7 @@ namespace UnityEngine
             Invoker.Run();
             Coroutines.Run(Coroutines.Phase.Update);
             Animation.StepAll();
+            Animator.StepAll();
             Send("LateUpdate");
             Coroutines.Run(Coroutines.Phase.EndOfFrame);
             DestroyQueue.Flush();
