@@ -115,8 +115,16 @@ public class DormitorySceneController : Controller
         UIBase<CampUI>.Instance.SetVisible(true);
     }
 
+    /// <summary>
+    /// Rebuilds the room only once one was entered (CurrentDormId set, as OnShowCampScene does):
+    /// a dress changed before that leaves the dormitory alone.
+    /// </summary>
     private void OnChangeRoom(GameEvent e)
     {
+        if (DormitoryController.CurrentDormId == 0)
+        {
+            return;
+        }
         BuildRoom();
     }
 

@@ -47,7 +47,7 @@ namespace NetProto
         public Action<ENetMsgId> _afterRecvHook;
 
         private readonly NetHandle handle;
-        private readonly Dictionary<ENetMsgId, MsgHandler> handlers = new Dictionary<ENetMsgId, MsgHandler>();
+        private readonly Dictionary<ENetMsgId, List<MsgHandler>> handlers = new Dictionary<ENetMsgId, List<MsgHandler>>();
         private readonly Queue<Received> received = new Queue<Received>();
         private readonly object sendLock = new object();
 
@@ -149,22 +149,29 @@ namespace NetProto
         }
 
         /// <summary>
-        /// One handler per id; registering again replaces the previous one.
+        /// A stack of handlers per id, the last registered answering; registering a handler again
+        /// moves it to the top instead of stacking it twice.
         /// </summary>
         public void RegisterHandler(ENetMsgId msgId, MsgHandler handler)
         {
-            handlers[msgId] = handler;
+            List<MsgHandler> stack;
+            if (!handlers.TryGetValue(msgId, out stack))
+            {
+                handlers[msgId] = stack = new List<MsgHandler>();
+            }
+            stack.Remove(handler);
+            stack.Add(handler);
         }
 
         /// <summary>
-        /// Removes the handler of msgId only if it is the one given.
+        /// Removes the handler given from msgId's stack, so the one registered before it answers again.
         /// </summary>
         public void UnRegisterHandler(ENetMsgId msgId, MsgHandler handler)
         {
-            MsgHandler current;
-            if (handlers.TryGetValue(msgId, out current) && current == handler)
+            List<MsgHandler> stack;
+            if (handlers.TryGetValue(msgId, out stack))
             {
-                handlers.Remove(msgId);
+                stack.Remove(handler);
             }
         }
 
@@ -354,8 +361,9 @@ namespace NetProto
             {
                 _afterRecvHook(msgId);
             }
-            MsgHandler handler;
-            if (handlers.TryGetValue(msgId, out handler) && handler != null)
+            List<MsgHandler> stack;
+            MsgHandler handler = handlers.TryGetValue(msgId, out stack) && stack.Count > 0 ? stack[stack.Count - 1] : null;
+            if (handler != null)
             {
                 try
                 {
