@@ -12,8 +12,10 @@ using UnityEngine.UI;
 /// slots up to Miscellaneous 18. An empty slot opens ResearchBuild in dock mode on panel two, a
 /// ship being built is offered the speed-up, a finished ship is confirmed, a locked slot is bought.
 /// Panel one also opens the batch build (DockBuildNumUI) and finishes every ship being built at
-/// once (batch completion). sendState is 1 while a request waits for its reply, so taps in between
-/// are ignored; every reply sets it back to 0.
+/// once (batch completion). sendState is 1 while a slot's request (acceptance, a slot bought) waits
+/// for its reply, so taps in between are ignored; its replies set it back to 0. A build leaves it
+/// alone: its own screen (ResearchBuild, DockBuildNumUI) waits for it, and a refused build is told
+/// to those screens only (DockBuildController.GetWarShipBuildFailed).
 /// </summary>
 public class DockBuildUI : UIBase<DockBuildUI>
 {
@@ -104,7 +106,6 @@ public class DockBuildUI : UIBase<DockBuildUI>
         {
             return;
         }
-        sendState = 1;
         controller.SendWarShipBuildReq(glodNum, fuelNum, materialNum, itemID);
     }
 
@@ -114,7 +115,6 @@ public class DockBuildUI : UIBase<DockBuildUI>
         {
             return;
         }
-        sendState = 1;
         controller.SendWarShipBuildListReq(info);
     }
 

@@ -153,12 +153,20 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     }
 
     [Fact]
-    public void AShipIsBuiltSpedUpAndAcceptedAndADamagedOneIsRepaired()
+    public void ShipsAreBuiltByBatchAndAloneRecordedSpedUpAndAcceptedAndADamagedOneIsRepaired()
     {
         string output = Play(
-            "click CampUI/Right_btn/03; wait 2s; click ScrollRect/ItemParent/0; wait 1s; "
-            + "click PutIntoInfo/Button_build; wait 1s; print; click ScrollRect/ItemParent/0; wait 1s; "
-            + "click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 1s; print; click DockUI/Title_noclose/CloseBtn; wait 2s; "
+            "click CampUI/Right_btn/03; wait 2s; click DockBuildUI/PanelOneParent/Button_buildNum; wait 1s; "
+            + "drag right/resource/icon1/slide/Slider 35 0; wait 1s; drag right/resource/icon1/slide/Slider 4 0; wait 1s; "
+            + "click right/choose/3; wait 1s; "
+            + "click right/btn1/btnCreat; wait 1s; print; click right/choose/2; wait 1s; print; "
+            + "click right/btn1/btnCreat; wait 1s; print; click DockBuildUI/PanelOneParent/Button_complete; wait 1s; "
+            + "click ScrollRect/ItemParent/0; wait 1s; click PutIntoInfo/Button_build; wait 1s; print; "
+            + "click ScrollRect/ItemParent/0; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 1s; print; "
+            + "click DockBuildUI/PanelOneParent/Button_buildNum; wait 1s; click right/btn2/btnRecord; wait 1s; print; "
+            + "click Content/0/Content/icon_shoucang; wait 0.5s; click biaoqian_group/Toggle2; wait 0.5s; print; "
+            + "click Content/0/Content/icon_shoucang; wait 0.5s; print; click biaoqian_group/close_item; wait 0.5s; "
+            + "click DockBuildNumUI/Title_noclose/CloseBtn; wait 1s; click DockUI/Title_noclose/CloseBtn; wait 2s; "
             + "click CampUI/Right_btn/05; wait 2s; click ItemParent/0/Bigkapai_group2/new_item; wait 2s; "
             + "click ItemParent/0/kapai_button_item; click select_ok/Button_ok; wait 1s; print; "
             + "click item/Button_group1; wait 13s; print; click ItemParent/1/Bigkapai_group2/new_item; wait 1s; "
@@ -166,16 +174,36 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click ScrollRect/ItemParent/0; wait 3s; print; click DockUI/BtnGroups/5/Button_group; wait 2s; print");
 
         string[] screens = PlayerRun.Screens(output);
-        Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/0/normal/time | text \"00:00:10\"", screens[0]);
-        // Sped up two seconds into her ten for one of the two quick-build items: done at once.
-        Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/0/normal/confirm | text \"建造完成\"", screens[1]);
-        Assert.Contains("ResearchBuild/inform_item/Text_CreateNum | text \"1\"", screens[screens.Length - 1]);
+        // The gold slider dragged to its fifth step (450 a ship; the screen takes no step while its arrows still
+        // move, so the finger moves on once they stand). Three slips of the four offered, two open: the server
+        // refuses the batch, and two then go.
+        Assert.Contains("DockBuildNumUI/left/num1 | text \"1350\"", screens[0]);
+        Assert.Contains("ShowTipsUI/0/Text | text \"舰船正在进行其他工作\"", screens[0]);
+        Assert.Contains("DockBuildNumUI/left/num1 | text \"900\"", screens[1]);
+        Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/1/normal/time | text \"00:00:10\"", screens[2]);
+        // Both finished for one quick-build item, then one built alone on a slip of her own.
+        Assert.Contains("RECV batch_complete_success_ack", output);
+        Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/0/normal/time | text \"00:00:10\"", screens[3]);
+        // Sped up two seconds into her ten for the other quick-build item: done at once.
+        Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/0/normal/confirm | text \"建造完成\"", screens[4]);
+        // The records, newest first: hers (30 of each), then the batch's two; 900 + 30 gold gone.
+        Assert.Contains("DockBuildNumUI/R_resource/Res/ResourceItemUI/0/Text_in | text \"1070\"", screens[5]);
+        Assert.Contains("Content/0/Resources/icon_jinbi/Text_number1 | text \"30\"", screens[5]);
+        Assert.Contains("Content/2/BuilderName | text \"Nelson\"", screens[5]);
+        Assert.Contains("Content/2/Resources/icon_jinbi/Text_number1 | text \"450\"", screens[5]);
+        Assert.Contains("Content/2/Content/Ship/Name | text \"吹雪\"", screens[5]);
+        // Hers collected shows alone under the collections, then leaves them.
+        Assert.Contains("Content/0/Content/icon_shoucang_active | image record_collect_on", screens[6]);
+        Assert.DoesNotContain("Content/1/BuilderName", screens[6]);
+        Assert.DoesNotContain("Content/0/BuilderName", screens[7]);
+        // Both quick-build items used, the batch's and hers.
+        Assert.Contains("ResearchBuild/inform_item/Text_CreateNum | text \"0\"", screens[screens.Length - 1]);
         // Ajax, short of 60 energy: 11 seconds in a repair dock.
         Assert.Contains("DockShipItemRepairUI/ScrollView/ScrollRect/ItemParent/0/kapai_button_item/Name/NameTxt | text \"阿贾克斯\"", output);
         Assert.Contains("DockRepairPopupUI/item/message_group_up/right/Text_right1 | text \"00:00:11\"", output);
         Assert.Contains("FinishPromptEffectUI/Text_prompt | text \"修理完成\"", output);
         // No ship is short of energy now: the client's own check refuses the empty dock.
-        Assert.Contains("ShowTipsUI/0/Text | text \"没有需要修理的舰船\"", output);
+        Assert.Matches("ShowTipsUI/\\d/Text \\| text \"没有需要修理的舰船\"", output);
         Assert.Contains("RECV ship_accept_succeed_ack", output);
         Assert.Contains("RecruitShipUI/ShipInfo/nameE | text \"Fubuki\"", output);
         Assert.Contains("RecruitShipUI/ShipInfo/message_left/duihuakuang/duihuakuang/jianzhong/Text_name | text \"吹雪\"", output);

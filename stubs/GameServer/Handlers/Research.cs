@@ -1,7 +1,8 @@
 // Stands in for the game server's research: weapon refits (WeaponReformDetailController.cs), taking a
 // weapon off a ship (WeaponInfoController.cs) and accessory development (ResearchController.cs,
-// ResearchBuild.cs) with its build records and collections, computed from the request, the kept weapons
-// and accessories and the client's own tables (WeaponReformConfig, BuildFittConfig, ConstConfig).
+// ResearchBuild.cs) with its build records and collections, and the ship builds' records and collections
+// (ShipBuild keeps them), computed from the request, the kept weapons and accessories and the client's own
+// tables (WeaponReformConfig, BuildFittConfig, ConstConfig).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,6 +44,13 @@ namespace GameServer
         /// </summary>
         public List<build_record_info> accessoryRecords = new List<build_record_info>();
         public List<build_record_info> accessoryCollections = new List<build_record_info>();
+
+        /// <summary>
+        /// This player's ship builds, single and batch, one a ship (ship_build_record_req shows every player's;
+        /// tid is the ship built, as CommonBuildRecord reads it) and the records the player collected.
+        /// </summary>
+        public List<build_record_info> shipRecords = new List<build_record_info>();
+        public List<build_record_info> shipCollections = new List<build_record_info>();
     }
 
     internal static class Research
@@ -244,6 +252,42 @@ namespace GameServer
             entity_id req = entity_id.UnPack(new ByteArray(body));
             s.Account.accessoryCollections.RemoveAll(r => r.uid == req.id);
             s.Send(ENetMsgId.remove_acs_collect_success_ack, null);
+        }
+
+        /// <summary>
+        /// The latest ship builds of every player, newest first.
+        /// </summary>
+        [Handler(ENetMsgId.ship_build_record_req)]
+        private static void ShipRecords(Session s, byte[] body)
+        {
+            build_record_info[] records = Accounts.All().SelectMany(a => a.shipRecords)
+                .OrderByDescending(r => r.buildTime).Take(RecordsShown).ToArray();
+            s.Send(ENetMsgId.ship_build_record_success_ack, new build_records { record = records });
+        }
+
+        [Handler(ENetMsgId.get_collect_list_req)]
+        private static void ShipCollections(Session s, byte[] body)
+        {
+            s.Send(ENetMsgId.get_collect_list_success_ack, new build_records { record = s.Account.shipCollections.ToArray() });
+        }
+
+        [Handler(ENetMsgId.collect_ship_info_req)]
+        private static void CollectShip(Session s, byte[] body)
+        {
+            build_record_info record = build_record_info.UnPack(new ByteArray(body));
+            if (!s.Account.shipCollections.Any(r => r.uid == record.uid))
+            {
+                s.Account.shipCollections.Add(record);
+            }
+            s.Send(ENetMsgId.collect_ship_info_success_ack, null);
+        }
+
+        [Handler(ENetMsgId.remove_collect_req)]
+        private static void RemoveShipCollection(Session s, byte[] body)
+        {
+            entity_id req = entity_id.UnPack(new ByteArray(body));
+            s.Account.shipCollections.RemoveAll(r => r.uid == req.id);
+            s.Send(ENetMsgId.remove_collect_success_ack, null);
         }
 
         /// <summary>

@@ -1,7 +1,8 @@
 // Stands in for the game server's shipyard (DockBuildController.cs, DockBuildNumController.cs): ships
 // built on the slips from the resources put in (BuildPackConfig), one or several at once, each hidden
 // until its time (BuildTimeConfig) is over or the quick-build item ends it and the player accepts it,
-// and the class of the best ship a build may give.
+// each build kept as a build record (Research answers the records), and the class of the best ship a build
+// may give.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -93,7 +94,7 @@ namespace GameServer
                 return;
             }
             short slot = (short)Enumerable.Range(1, a.user.slot.shipslotnum).First(n => a.slips.All(x => a.Ship(x.id).slotNo != n));
-            warship_info building = Lay(a, tid, slot);
+            warship_info building = Lay(a, tid, slot, req.gold, req.fuel, req.material);
             s.Send(ENetMsgId.ship_build_succeed_ack, new warship_change_succeed { itemchange = new item_change_info { res = paid }, warship = building });
         }
 
@@ -121,17 +122,19 @@ namespace GameServer
                 s.Fail(ENetMsgId.ship_build_faild_ack, code == 0 ? Codes.NotEnough : code);
                 return;
             }
-            warship_info[] ships = req.slotNolist.Select(slot => Lay(a, tid, slot)).ToArray();
+            warship_info[] ships = req.slotNolist.Select(slot => Lay(a, tid, slot, req.gold / count, req.fuel / count, req.material / count)).ToArray();
             s.Send(ENetMsgId.ship_build_list_success_ack, new ship_build_ack_info { itemchange = new item_change_info { res = paid }, warships = ships, waitingQueue = new short[0] });
         }
 
         /// <summary>
         /// Lays a hidden ship of class tid on the slip numbered slotNo (the number screen marks the
-        /// slips taken by it) for the build time of her class (BuildTimeConfig by ship type).
+        /// slips taken by it) for the build time of her class (BuildTimeConfig by ship type), and keeps
+        /// her build record: the ship's class and stars, the builder, the time and the resources she took.
         /// </summary>
-        private static warship_info Lay(Account a, int tid, short slotNo)
+        private static warship_info Lay(Account a, int tid, short slotNo, int gold, int fuel, int steel)
         {
-            int type = Tables.Get<WarshipConfig>(tid).type;
+            WarshipConfig config = Tables.Get<WarshipConfig>(tid);
+            int type = config.type;
             int time = Tables.List<BuildTimeConfig>().Where(t => t.type == type).Select(t => t.cdTime).FirstOrDefault();
             warship_info building = Defaults.New<warship_info>();
             building.warshipId = a.NewId();
@@ -139,6 +142,15 @@ namespace GameServer
             building.slotNo = slotNo;
             a.user.warships = a.user.warships.Append(building).ToArray();
             a.slips.Add(new ShipOnSlip { id = building.warshipId, tid = tid, end = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + time });
+            a.shipRecords.Add(Defaults.Fill(new build_record_info
+            {
+                uid = building.warshipId,
+                tid = (uint)tid,
+                builderName = a.user.basic.nickName,
+                buildStar = config.star,
+                buildTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                costRes = new[] { gold, fuel, steel }.Select((n, i) => new item_info { tid = (uint)i + 1, quanity = n }).ToArray(),
+            }));
             return building;
         }
 

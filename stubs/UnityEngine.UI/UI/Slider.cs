@@ -1,4 +1,5 @@
-// Stand-in for Unity's UI package (com.unity.ugui): Slider, a value kept within min/max (rounded with wholeNumbers) that fires onValueChanged when it changes.
+// Stand-in for Unity's UI package (com.unity.ugui): Slider, a value kept within min/max (rounded with wholeNumbers) that fires onValueChanged when it changes;
+// a drag moves it with the finger along the handle's slide area (or the fill's).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -43,6 +44,9 @@ namespace UnityEngine.UI
 
         [SerializeField]
         private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        // Where along the rect the finger holds the handle, from the value's place (set on pointer down).
+        private Vector2 m_Offset = Vector2.zero;
 
         protected Slider()
         {
@@ -283,10 +287,56 @@ namespace UnityEngine.UI
                 return;
             }
             base.OnPointerDown(eventData);
+            // Unity keeps where on the handle the finger came down and moves the value with the finger from
+            // there (a press beside the handle first jumps the value to it). The stand-ins' screen points and
+            // canvas rects don't line up (no canvas is laid out in front of its camera), so every press takes
+            // the handle where the value stands: only the finger's moves count, as on Unity's handle.
+            m_Offset = Vector2.zero;
+            RectTransform clickRect = ClickRect;
+            Vector2 localCursor;
+            if (clickRect != null && RectTransformUtility.ScreenPointToLocalPointInRectangle(clickRect, eventData.pointerPressRaycast.screenPosition, eventData.pressEventCamera, out localCursor))
+            {
+                float v = reverseValue ? 1f - normalizedValue : normalizedValue;
+                m_Offset = localCursor - clickRect.rect.position - clickRect.rect.size * v;
+            }
         }
 
         public virtual void OnDrag(PointerEventData eventData)
         {
+            if (!MayDrag(eventData))
+            {
+                return;
+            }
+            UpdateDrag(eventData, eventData.pressEventCamera);
+        }
+
+        // The rect the finger moves over, as Unity takes it: the handle's parent, else the fill's.
+        private RectTransform ClickRect
+        {
+            get
+            {
+                Transform container = m_HandleRect != null ? m_HandleRect.parent : m_FillRect != null ? m_FillRect.parent : null;
+                return container as RectTransform;
+            }
+        }
+
+        // The finger's place along the click rect, less the offset it holds the handle by, is the new value
+        // (minValue to maxValue over the rect; Set keeps wholeNumbers and fires onValueChanged).
+        private void UpdateDrag(PointerEventData eventData, Camera cam)
+        {
+            RectTransform clickRect = ClickRect;
+            if (clickRect == null || clickRect.rect.size[axis] <= 0)
+            {
+                return;
+            }
+            Vector2 localCursor;
+            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(clickRect, eventData.position, cam, out localCursor))
+            {
+                return;
+            }
+            localCursor -= clickRect.rect.position;
+            float val = Mathf.Clamp01((localCursor - m_Offset)[axis] / clickRect.rect.size[axis]);
+            normalizedValue = reverseValue ? 1f - val : val;
         }
 
         public override void OnMove(AxisEventData eventData)
