@@ -4,7 +4,7 @@ using Game.UI;
 using Game.StateMachine;
 
 /// <summary>
-/// Opens the battle log. ReplayMediator sets ShowBattleLog when a replay ends.
+/// Opens the battle log when the camp scene enters with ShowBattleLog.
 /// </summary>
 public class BattleLogState : StateBase {
 	

@@ -40,10 +40,10 @@ public class ReplayMediator : BattleMediator
 		UIBase<BattleUI>.Instance.BattleType = EnumBattleType.PVP_Replay;
 		UIBase<BattleUI>.Instance.SetController (BattleController);
 
-        // If the battle UI is already on top, it is just shown again instead of being replaced.
-        if (UIManager.Instance.CurrentUI == UIBase<BattleUI>.Instance)
+        // An earlier replay's battle UI still on the stack is gone back to instead of being replaced.
+        if (UIManager.Instance.HasUI(UIBase<BattleUI>.Instance))
         {
-            UIBase<BattleUI>.Instance.SetVisible(true);
+            UIManager.Instance.Backward(true, UIBase<BattleUI>.Instance);
         }
         else
         {
@@ -70,10 +70,12 @@ public class ReplayMediator : BattleMediator
 	public override void BattleEnd (int resultType)
 	{
 		UIBase<BattleUI>.Instance.SetVisible (false);
-		// ShowBattleLog makes the camp state machine open the battle log once the camp scene has
-		// loaded.
-		CampMediator.CampaignState = EnumCampaignState.ShowBattleLog;
-		GameSceneManager.Instance.LoadSceneAsync(GameSceneManager.CampScene, false, null, "LoadingScene");
+		// Back to the port the log was opened from, in its view, with the log open over it again.
+		GameSceneManager.Instance.LoadSceneAsync(GameSceneManager.BuildingPortScene, false, () =>
+		{
+			CameraController.Instance.ResetCampCameraPos();
+			UIManager.Instance.Forward(UIBase<BattleLogUI>.Instance);
+		}, "LoadingScene");
 	}
 
 	public override void ShowDialog()

@@ -214,6 +214,11 @@ public class ResourceItemUI : UIBase<ResourceItemUI>
         // Only gold, fuel and steel have an item here; the new amount rolls up against the limit.
         if (resItem != null)
         {
+            // A bar built new shows no numbers yet: they are set before the change rolls.
+            if (resItem.inText.text == "")
+            {
+                UpdateResource();
+            }
             InitResData(max, cur, true, resItem, addNum);
         }
     }

@@ -108,6 +108,25 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
             "click CampaignPointUI/PointParent/1010102", "until BattleUI/view 30", "wait 2s", "print",
             "until BattleEndingUI/closeButton 60", "wait 6s", "print",
             "click BattleEndingUI/closeButton", "wait 2s", "print",
+            // After the battle: the fleet comes home, the level's map is left for the level list (the
+            // bar goes with the map), and an auto-sortie's report comes before the hub is seen again.
+            "click ShowRewardDialogUI/CloseBtn", "until CampaignPointUI/Close/CloseBtn 30", "wait 1s",
+            "click CampaignPointUI/Close/CloseBtn", "until ToolTipBoxUI/BtnGroup/2/RightBtn 5",
+            "click ToolTipBoxUI/BtnGroup/2/RightBtn", "until CampUI/Btn_down/Btn_port 30",
+        }).Concat(toLevel).Concat(new[]
+        {
+            "until ChapterLevelInfoUI/Btns/btn_go 10", "wait 1s", "click ChapterLevelInfoUI/Btns/btn_go",
+            "until CampaignPointUI/Close/CloseBtn 10", "wait 1s", "click CampaignPointUI/Close/CloseBtn",
+            "until LevelChapterUI/levelList/10101 10", "click LevelChapterUI/levelList/10101",
+            "until ChapterLevelInfoUI/Btns/btn_start_zl 10", "wait 1s",
+            "click ChapterLevelInfoUI/Btns/btn_start_zl", "wait 1s",
+            "click ZiLvUI/Center/btns/btn_0", "until BattleFormationUI/banmian1/ButtonBuShu 10", "wait 1s",
+            "click BattleFormationUI/banmian1/ButtonBuShu", "wait 2s",
+            "click ZiLvUI/Center/btn_start_zl", "until ZilvEndingUI/closeButton 20", "wait 4s",
+            "click ZilvEndingUI/closeButton", "wait 1s", "click ChapterLevelInfoUI/Title/CloseBtn", "wait 1s",
+            "click LevelChapterUI/title/closeButton", "until CampUI/Btn_down/Btn_port 30", "wait 2s", "print",
+            "click CampUI/Right_btn/02", "until FormationTeamUI/Title_noclose/CloseBtn 20", "wait 1s",
+            "click FormationTeamUI/Title_noclose/CloseBtn", "until CampUI/Btn_down/Btn_port 20", "wait 2s", "print",
         }).ToArray());
         string[] screens = PlayerRun.Screens(output);
 
@@ -153,7 +172,22 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
         Assert.False((bool)account["user"]["teams"].Single(t => (int)t["teamNo"] == 1)["IsDiscipline"]);
         Assert.Contains(2, account["user"]["missions"].Single(m => (int)m["id"] == 10101)["pointRecord"].Select(p => (int)p));
         Assert.Equal(60, (int)account["user"]["basic"]["playerRiseExp"]);
-        Assert.Equal(120, (int)account["user"]["warships"].Single(w => (int)w["warshipTid"] == 1005)["warshipExp"]);
+        // Hood: 80 from each of the run's two auto-sorties and 40 from the battle.
+        Assert.Equal(200, (int)account["user"]["warships"].Single(w => (int)w["warshipTid"] == 1005)["warshipExp"]);
+        // Back in the hub after the battle and that auto-sortie, and again after the fleet screen: the
+        // bar, built new, shows gold, fuel and steel as the account keeps them, with their icons.
+        JToken res = account["user"]["res"];
+        string bar = "CampUI/R_resource/Res/ResourceItemUI/";
+        foreach (string hub in new[] { screens[9], screens[10] })
+        {
+            Assert.Contains(bar + "0/icon_resource | image jinbi_s", hub);
+            Assert.Contains(bar + "0/Text_in | text \"" + (int)res["gold"] + "\"", hub);
+            Assert.Contains(bar + "1/icon_resource | image ranyou_s", hub);
+            Assert.Contains(bar + "1/Text_in | text \"" + (int)res["fuel"] + "\"", hub);
+            Assert.Contains(bar + "2/icon_resource | image gangcai_s", hub);
+            Assert.Contains(bar + "2/Text_in | text \"" + (int)res["material"] + "\"", hub);
+        }
+        Assert.DoesNotContain("FormatException", output);
     }
 
     // The rules, asked in this process by a new player of the real content (player/tables).

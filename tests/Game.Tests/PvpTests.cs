@@ -109,7 +109,13 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             "click CampUI/Btn_down/Btn_port", "until Port_UI/rightBtns/battleLogBtn 30", "wait 2s",
             "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "click BattleLogUI/BtnGroups/2/Button_group", "wait 2s", "print",
             "click " + log + "PlayBackBtn", "until BattleUI 30", "wait 3s", "print",
-            "until BattleLogUI/AttackLogPanel 120", "wait 2s", "print"));
+            "until BattleLogUI/AttackLogPanel 120", "wait 2s", "print",
+            // The log closes to the port, a second replay plays from it, and the port goes back to the hub.
+            "click BattleLogUI/Title_noclose/CloseBtn", "until Port_UI/rightBtns/battleLogBtn 10", "wait 1s", "print",
+            "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "click BattleLogUI/BtnGroups/2/Button_group", "wait 2s",
+            "click " + log + "PlayBackBtn", "until BattleUI 30", "until BattleLogUI/AttackLogPanel 60", "wait 2s", "print",
+            "click BattleLogUI/Title_noclose/CloseBtn", "until Port_UI/Title_noclose/CloseBtn 10", "wait 1s",
+            "click Port_UI/Title_noclose/CloseBtn", "until CampUI/Btn_down/Btn_port 30", "wait 1s", "print"));
 
         // Tromp's port: what its three resource buildings store, of which a raid takes 30%.
         Assert.Contains("EnemyPortUI/R_resource/1/Text_in | text \"45\"", raid[0]);
@@ -124,15 +130,24 @@ public class PvpTests : IClassFixture<PvpTests.Players>
         // well before the battle time's 300 s) and returns to his attack log.
         Assert.StartsWith(" scene ReplayScene", raid[3]);
         Assert.Contains("BattleUI/BloodNode/Blood2D(Clone)/shipblood/message_group/name | text \"胡德\"", raid[3]);
-        Assert.StartsWith(" scene CampScene", raid[4]);
+        Assert.StartsWith(" scene BuildingPortScene", raid[4]);
         Assert.Contains(log + "DestroyRate | text \"100%\"", raid[4]);
         // And in Tromp's defence log, with what he lost; its replay plays in ReplayScene and ends in
-        // the battle log again.
+        // the battle log again, over the port it was opened from.
         Assert.Contains(log + "RewardParent/1/NumText | text \"-45\"", replay[0]);
         Assert.StartsWith(" scene ReplayScene", replay[1]);
         Assert.Contains("BattleUI/BloodNode/Blood2D(Clone)/buildingblood/name | text \"指挥中心\"", replay[1]);
-        Assert.StartsWith(" scene CampScene", replay[2]);
+        Assert.StartsWith(" scene BuildingPortScene", replay[2]);
         Assert.Contains("BattleLogUI/BtnGroups/2/Button_group", replay[2]);
+        // Closed, the log leaves the port; a second replay plays to its end and returns there too; the
+        // port goes back to the hub.
+        Assert.StartsWith(" scene BuildingPortScene", replay[3]);
+        Assert.Contains("Port_UI/rightBtns/battleLogBtn", replay[3]);
+        Assert.DoesNotContain("Canvas/BattleUI/", replay[3]);
+        Assert.StartsWith(" scene BuildingPortScene", replay[4]);
+        Assert.Contains("BattleLogUI/BtnGroups/2/Button_group", replay[4]);
+        Assert.StartsWith(" scene CampScene", replay[5]);
+        Assert.Contains("CampUI/Btn_down/Btn_port", replay[5]);
     }
 
     [Fact]
