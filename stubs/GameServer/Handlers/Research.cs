@@ -224,9 +224,7 @@ namespace GameServer
         [Handler(ENetMsgId.acs_build_record_req)]
         private static void Records(Session s, byte[] body)
         {
-            build_record_info[] records = Accounts.All().SelectMany(a => a.accessoryRecords)
-                .OrderByDescending(r => r.buildTime).Take(RecordsShown).ToArray();
-            s.Send(ENetMsgId.acs_build_record_success_ack, new build_records { record = records });
+            SendLatest(s, a => a.accessoryRecords, ENetMsgId.acs_build_record_success_ack);
         }
 
         [Handler(ENetMsgId.get_collect_acs_info_req)]
@@ -238,19 +236,14 @@ namespace GameServer
         [Handler(ENetMsgId.collect_acs_info_req)]
         private static void Collect(Session s, byte[] body)
         {
-            build_record_info record = build_record_info.UnPack(new ByteArray(body));
-            if (!s.Account.accessoryCollections.Any(r => r.uid == record.uid))
-            {
-                s.Account.accessoryCollections.Add(record);
-            }
+            Keep(s.Account.accessoryCollections, body);
             s.Send(ENetMsgId.collect_acs_info_success_ack, null);
         }
 
         [Handler(ENetMsgId.remove_acs_collect_req)]
         private static void RemoveCollection(Session s, byte[] body)
         {
-            entity_id req = entity_id.UnPack(new ByteArray(body));
-            s.Account.accessoryCollections.RemoveAll(r => r.uid == req.id);
+            Drop(s.Account.accessoryCollections, body);
             s.Send(ENetMsgId.remove_acs_collect_success_ack, null);
         }
 
@@ -260,9 +253,7 @@ namespace GameServer
         [Handler(ENetMsgId.ship_build_record_req)]
         private static void ShipRecords(Session s, byte[] body)
         {
-            build_record_info[] records = Accounts.All().SelectMany(a => a.shipRecords)
-                .OrderByDescending(r => r.buildTime).Take(RecordsShown).ToArray();
-            s.Send(ENetMsgId.ship_build_record_success_ack, new build_records { record = records });
+            SendLatest(s, a => a.shipRecords, ENetMsgId.ship_build_record_success_ack);
         }
 
         [Handler(ENetMsgId.get_collect_list_req)]
@@ -274,20 +265,46 @@ namespace GameServer
         [Handler(ENetMsgId.collect_ship_info_req)]
         private static void CollectShip(Session s, byte[] body)
         {
-            build_record_info record = build_record_info.UnPack(new ByteArray(body));
-            if (!s.Account.shipCollections.Any(r => r.uid == record.uid))
-            {
-                s.Account.shipCollections.Add(record);
-            }
+            Keep(s.Account.shipCollections, body);
             s.Send(ENetMsgId.collect_ship_info_success_ack, null);
         }
 
         [Handler(ENetMsgId.remove_collect_req)]
         private static void RemoveShipCollection(Session s, byte[] body)
         {
-            entity_id req = entity_id.UnPack(new ByteArray(body));
-            s.Account.shipCollections.RemoveAll(r => r.uid == req.id);
+            Drop(s.Account.shipCollections, body);
             s.Send(ENetMsgId.remove_collect_success_ack, null);
+        }
+
+        /// <summary>
+        /// The latest records of every player's list (accessories or ships), newest first, sent with ack.
+        /// </summary>
+        private static void SendLatest(Session s, Func<Account, List<build_record_info>> list, ENetMsgId ack)
+        {
+            build_record_info[] records = Accounts.All().SelectMany(list)
+                .OrderByDescending(r => r.buildTime).Take(RecordsShown).ToArray();
+            s.Send(ack, new build_records { record = records });
+        }
+
+        /// <summary>
+        /// The record of the request is collected, once.
+        /// </summary>
+        private static void Keep(List<build_record_info> collections, byte[] body)
+        {
+            build_record_info record = build_record_info.UnPack(new ByteArray(body));
+            if (!collections.Any(r => r.uid == record.uid))
+            {
+                collections.Add(record);
+            }
+        }
+
+        /// <summary>
+        /// The record the request names (entity_id) leaves the collection.
+        /// </summary>
+        private static void Drop(List<build_record_info> collections, byte[] body)
+        {
+            entity_id req = entity_id.UnPack(new ByteArray(body));
+            collections.RemoveAll(r => r.uid == req.id);
         }
 
         /// <summary>
