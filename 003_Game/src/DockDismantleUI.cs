@@ -744,7 +744,7 @@ public class DockDismantleUI : UIBase<DockDismantleUI>
 	{
 		RecycleUI();
 		RemoveAllWeapon(chang_info);
-		List<PropData> itemDataList = PropIconHandle.Instance.GetItemDataList(chang_info);
+		List<PropData> itemDataList = PropIconHandle.Instance.GetItemDataList(chang_info, true);
 		List<int> newItemList = PropIconHandle.Instance.NewItemList;
 		UIBase<ShowRewardDialogUI>.Instance.ShowUI(itemDataList, newItemList, CloseUICall, EnumShowRewardTitle.CJCG);
 		sureSelectShipList.Clear();

@@ -462,7 +462,7 @@ public class IllustrateCharacterDetailUI : UIBase<IllustrateCharacterDetailUI>
 
 	void EnlargedRoleBtnClick(PointerEventData data)
 	{
-		CharacterDetailsViewUI.Instance.ShowUI(warshipConfig, shipModel, ModelCamera.gameObject);
+		CharacterDetailsViewUI.Instance.ShowUI(warshipConfig, shipModel, ModelCamera.gameObject, true);
 	}
 
 	/// <summary>

@@ -66,7 +66,9 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     {
         string output = Play(
             "click CampUI/Btn_down/Btn_dock; wait 2s; print; click ItemParent/0/kapai_button_item; wait 2s; "
-            + "print; click CharacterDetailsUI/LeftBtn/skill; wait 2s; click 40101/slotRoot/slot; wait 1s; "
+            + "click CharacterDetailsUI/left_item/renwu/Btn; wait 0.5s; print; click CharacterDetailsUI/LeftBtn/zoom_but; wait 1s; "
+            + "print; click CharacterDetailsViewUI/zoom_but; wait 1s; "
+            + "click CharacterDetailsUI/LeftBtn/skill; wait 2s; click 40101/slotRoot/slot; wait 1s; "
             + "click upgrade/affirmButton; wait 7s; click CharacterSkillUpgradeUI/title/BackBtn; wait 2s; print; "
             + "click CharacterDetailsUI/Title/BackBtn; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
             + "click CharacterDetailsUI/LeftBtn/peopleActive; wait 2s; click BtnItem0/empty_add/add/add_button; "
@@ -75,6 +77,10 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("WarehouseUI/Capacity/TextNum | text \"9/100\"", output);
         Assert.Contains("ItemParent/0/kapai_button_item/Name_bg/NameText | text \"胡德\"", output);
         Assert.Contains("ItemParent/3/kapai_button_item/Name_bg/NameText | text \"吹雪\"", output);
+        // A tap on Hood says one of her lines; the zoom shows her large with her description, and its
+        // close returns to her details, where the skill is raised.
+        Assert.Matches("CharacterDetailsUI/UINode/Voice/Text \\| text \"(胡德在此，为您效劳。|指挥官，来一杯红茶吗？)\"", output);
+        Assert.Contains("CharacterDetailsViewUI/info/Info/info1 | text \"海军上将级战列巡洋舰胡德，皇家海军的荣耀。\"", output);
         int before = output.IndexOf("skill01/state01/Name | text \"皇家荣耀 Lv.1\"");
         int after = output.IndexOf("skill01/state01/Name | text \"皇家荣耀 Lv.2\"");
         Assert.True(before > 0 && after > before, "the skill went from Lv.1 to Lv.2");

@@ -120,7 +120,10 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
     public void TheHandbookShowsTheShipsOwnedAndAGroupAwardIsTakenOnce()
     {
         string output = PlayerRun.InTheHub(dir, "captain",
-            "click CampUI/Btn_down/Btn_handbook", "wait 1s", "print",
+            "click CampUI/Btn_down/Btn_handbook", "wait 1s",
+            "click IllustratedPersonUI/ShipItems/ScrollView/ScrollRect/ItemParent/5/kapai_button_item", "wait 0.5s", "print",
+            "click IllustratedPersonUI/roleInfo", "click IllustratedPersonUI/ShipItems/ScrollView/ScrollRect/ItemParent/4/kapai_button_item",
+            "wait 1s", "print", "click IllustrateCharacterDetailUI/Title/BackBtn", "wait 1s",
             "click IllustratedHandbookFrameUI/BtnGroups/dangAn", "wait 1s",
             "click IllustratedHandbookUI/PanelTwo/RewardBtns/1", "click IllustratedHandbookUI/PanelTwo/reward/frame/SureBtn", "wait 0.5s",
             "click IllustratedHandbookUI/PanelTwo/RewardBtns/1", "print",
@@ -134,14 +137,22 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
         Assert.Contains(items + "4/kapai_button_item/DB_group1/icon | image head_max_1005", Screen(output, 0));
         Assert.DoesNotContain(items + "4/kapai_button_item/DB_group1/notget", Screen(output, 0));
         Assert.Contains(items + "5/kapai_button_item/DB_group1/notget", Screen(output, 0));
-        Assert.Contains("IllustratedPersonUI/collection/personNum | text \"5/6\"", Screen(output, 0));
+        Assert.Contains("IllustratedPersonUI/collection/personNum | text \"7/8\"", Screen(output, 0));
+        // Haifeng, not owned, says how she is had.
+        Assert.Contains("IllustratedPersonUI/roleInfo/frame/name | text \"海风\"", Screen(output, 0));
+        Assert.Contains("IllustratedPersonUI/roleInfo/frame/info | text \"活动奖励\\n\"", Screen(output, 0));
+        // Hood's page: her names, her endurance graded against the fleet's average, her skill.
+        Assert.Contains("IllustrateCharacterDetailUI/TitleUp/Name | text \"胡德\"", Screen(output, 1));
+        Assert.Contains("IllustrateCharacterDetailUI/TitleUp/NameE | text \"Hood\"", Screen(output, 1));
+        Assert.Contains("InfoPanel/Items/item1/lv | image collection_S", Screen(output, 1));
+        Assert.Contains("HuaJalvelor02 (1)/skill01/state01/Name | text \"皇家荣耀Lv.1\"", Screen(output, 1));
         // The destroyer pair's first goal (both owned) is taken; its button opens nothing more.
-        Assert.Contains("PanelTwo/RewardBtns/1/get/Text | text \"已领取\"", Screen(output, 1));
-        Assert.DoesNotContain("PanelTwo/reward/frame", Screen(output, 1));
+        Assert.Contains("PanelTwo/RewardBtns/1/get/Text | text \"已领取\"", Screen(output, 2));
+        Assert.DoesNotContain("PanelTwo/reward/frame", Screen(output, 2));
         // The cruisers' average level (15) is short of 20: the client refuses to ask.
-        Assert.Contains("ShowTipsUI/0/Text | text \"尚未达成领取条件\"", Screen(output, 2));
+        Assert.Contains("ShowTipsUI/0/Text | text \"尚未达成领取条件\"", Screen(output, 3));
         Assert.Single(output.Split("SEND ship_book_arward_req").Skip(1));
-        Assert.Contains("CampUI/R_resource/Res/ResourceItemUI/0/Text_in | text \"2500\"", Screen(output, 3));
+        Assert.Contains("CampUI/R_resource/Res/ResourceItemUI/0/Text_in | text \"2500\"", Screen(output, 4));
         // The server keeps the goal taken and the gold it gave.
         JObject account = JObject.Parse(File.ReadAllText(Path.Combine(dir, "PlayerData", "Server", "captain.json")));
         JToken taken = account["user"]["basic"]["pickingStatus"].Single();
@@ -198,8 +209,8 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
         Func<IEnumerable<ShipCollectionConfig>, int[]> ids = list => list.Select(c => c.figureId).OrderBy(id => id).ToArray();
 
         // Cruisers are the light and the heavy ones; the rarity buttons count from one star.
-        Assert.Equal(new[] { 1003, 1004 }, ids(controller.GetShipListByShipType(all, new List<EnumCollectShipType> { EnumCollectShipType.Cruiser })));
-        Assert.Equal(new[] { 1002, 1004 }, ids(controller.GetShipListByRarityType(all, new List<EnumCollectRarityType> { EnumCollectRarityType.Crack })));
+        Assert.Equal(new[] { 1003, 1004, 1032 }, ids(controller.GetShipListByShipType(all, new List<EnumCollectShipType> { EnumCollectShipType.Cruiser })));
+        Assert.Equal(new[] { 1002, 1004, 1011 }, ids(controller.GetShipListByRarityType(all, new List<EnumCollectRarityType> { EnumCollectRarityType.Crack })));
         Assert.Equal(ids(all), ids(controller.GetShipListByShipType(all, new List<EnumCollectShipType> { EnumCollectShipType.All })));
         Assert.Empty(controller.GetShipListByPageType(all, EnumPersonType.Linkage));
     }
