@@ -1,6 +1,8 @@
 using Game.Config;
 using Game.Event;
 using Game.UI;
+using NetProto;
+using NetProto.Api;
 using NetProto.Proto;
 using System;
 using System.Collections.Generic;
@@ -65,6 +67,10 @@ public class ResearchDismantle : UIBase<ResearchDismantle>
     }
 
     protected override void OnVisible() {
+        // The dismantle's replies are the research controller's while this screen shows; the
+        // warehouse's handler of the same replies answers again once it is hidden.
+        NetCore.Instance.RegisterHandler(ENetMsgId.accessories_disintegration_success_ack, controller.GetAccessoriesDismantleSucceed);
+        NetCore.Instance.RegisterHandler(ENetMsgId.accessories_disintegration_failed_ack, controller.GetAccessoriesDismantleFailed);
         // Shares the controller's list instead of copying it, so removals and the Clear on hide
         // also empty the controller's selection.
         selectedList = controller.SelectedList;
@@ -72,6 +78,8 @@ public class ResearchDismantle : UIBase<ResearchDismantle>
     }
 
     protected override void OnDisVisible() {
+        NetCore.Instance.UnRegisterHandler(ENetMsgId.accessories_disintegration_success_ack, controller.GetAccessoriesDismantleSucceed);
+        NetCore.Instance.UnRegisterHandler(ENetMsgId.accessories_disintegration_failed_ack, controller.GetAccessoriesDismantleFailed);
         RecycleItemUI();
         selectedList.Clear();
     }

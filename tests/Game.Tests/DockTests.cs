@@ -5,6 +5,7 @@ using GameServer;
 using NetProto;
 using NetProto.Api;
 using NetProto.Proto;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // One new account past the tutorial, made once (PlayerRun.NewPlayerPastTheTutorial) and copied for
@@ -134,6 +135,12 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click ItemParent/0/kapai_button_item; wait 2s; click Btns/Add; wait 2s; "
             + "click ItemParent/2/kapai_button_item; wait 1s; click select_ok/Button_ok; wait 2s; "
             + "click Btns/BtnEnhance; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 3s; print; "
+            + "click DockUI/BtnGroups/6/Button_group; wait 2s; click ResearchDismantle/banmian1_dismantle/diban2/Button_build; "
+            + "click ResearchDismantle/banmian1_dismantle/help_but/help_but; wait 0.5s; print; click HelpTipsUI/close_button; "
+            + "click ResearchDismantle/banmian1_dismantle/diban2/ScrollView/ScrollRect/ItemParent/0/state03; wait 1.5s; "
+            + "print; click ResearchShowAllAccessoriesUI/ScrollView/ScrollRect/ItemParent/0/state01; click select_OK/Button_ok; "
+            + "wait 1s; click ResearchDismantle/banmian1_dismantle/diban2/Button_build; wait 2s; print; "
+            + "click ShowRewardDialogUI/CloseBtn; wait 1s; "
             + "click DockUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Btn_down/Btn_dock; wait 2s; print");
 
         // Belfast, locked from the warehouse, is not offered for dismantling (Fubuki moves up); she is
@@ -156,6 +163,17 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("One/Selected/Up/expUp/num1 | text \"108\"", output);
         Assert.Contains("One/Selected/Up/Info/4/CurNum | text \"181\"", output);
         Assert.Contains("WarehouseUI/Capacity/TextNum | text \"7/100\"", output);
+        // The accessory dismantle tab: its help, the accessories not fitted to pick from, and a boiler
+        // dismantled: the client's own check refuses the empty one, then it leaves the store for its
+        // return (2 parts, 100 gold).
+        Assert.Contains("ResearchDismantle/HelpTipsUI/Scroll View/Viewport/Content/Text_wenben | text \"拆解配件回收资源，已装备的配件不能拆解\"", output);
+        Assert.Matches("ShowTipsUI/\\d/Text \\| text \"请先选择要拆解的配件\"", output);
+        Assert.Contains("ResearchShowAllAccessoriesUI/ScrollView/ScrollRect/ItemParent/2/state01/name/txt | text \"九一式穿甲弹\"", output);
+        Assert.Contains("RECV accessories_disintegration_success_ack", output);
+        Assert.Contains("items(Clone)/text_num_name | text \"舰装零件\"", output);
+        JObject kept = JObject.Parse(File.ReadAllText(Path.Combine(dir, "PlayerData", "Server", "admiral.json")));
+        Assert.Equal(new[] { 23101, 23102 }, kept["user"]["accessories"].Select(a => (int)a["acs_tid"]).ToArray());
+        Assert.Equal(2, (int)kept["user"]["items"].Single(i => (int)i["tid"] == 23004)["quanity"]);
     }
 
     [Fact]
