@@ -5,6 +5,7 @@ using GameServer;
 using NetProto;
 using NetProto.Api;
 using NetProto.Proto;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // One new account past the tutorial, made once (PlayerRun.NewPlayerPastTheTutorial) and copied for
@@ -66,7 +67,9 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     {
         string output = Play(
             "click CampUI/Btn_down/Btn_dock; wait 2s; print; click ItemParent/0/kapai_button_item; wait 2s; "
-            + "print; click CharacterDetailsUI/LeftBtn/skill; wait 2s; click 40101/slotRoot/slot; wait 1s; "
+            + "click CharacterDetailsUI/left_item/renwu/Btn; wait 0.5s; print; click CharacterDetailsUI/LeftBtn/zoom_but; wait 1s; "
+            + "print; click CharacterDetailsViewUI/zoom_but; wait 1s; "
+            + "click CharacterDetailsUI/LeftBtn/skill; wait 2s; click 40101/slotRoot/slot; wait 1s; "
             + "click upgrade/affirmButton; wait 7s; click CharacterSkillUpgradeUI/title/BackBtn; wait 2s; print; "
             + "click CharacterDetailsUI/Title/BackBtn; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
             + "click CharacterDetailsUI/LeftBtn/peopleActive; wait 2s; click BtnItem0/empty_add/add/add_button; "
@@ -75,6 +78,10 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("WarehouseUI/Capacity/TextNum | text \"9/100\"", output);
         Assert.Contains("ItemParent/0/kapai_button_item/Name_bg/NameText | text \"胡德\"", output);
         Assert.Contains("ItemParent/3/kapai_button_item/Name_bg/NameText | text \"吹雪\"", output);
+        // A tap on Hood says one of her lines; the zoom shows her large with her description, and its
+        // close returns to her details, where the skill is raised.
+        Assert.Matches("CharacterDetailsUI/UINode/Voice/Text \\| text \"(胡德在此，为您效劳。|指挥官，来一杯红茶吗？)\"", output);
+        Assert.Contains("CharacterDetailsViewUI/info/Info/info1 | text \"海军上将级战列巡洋舰胡德，皇家海军的荣耀。\"", output);
         int before = output.IndexOf("skill01/state01/Name | text \"皇家荣耀 Lv.1\"");
         int after = output.IndexOf("skill01/state01/Name | text \"皇家荣耀 Lv.2\"");
         Assert.True(before > 0 && after > before, "the skill went from Lv.1 to Lv.2");
@@ -128,6 +135,12 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click ItemParent/0/kapai_button_item; wait 2s; click Btns/Add; wait 2s; "
             + "click ItemParent/2/kapai_button_item; wait 1s; click select_ok/Button_ok; wait 2s; "
             + "click Btns/BtnEnhance; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 3s; print; "
+            + "click DockUI/BtnGroups/6/Button_group; wait 2s; click ResearchDismantle/banmian1_dismantle/diban2/Button_build; "
+            + "click ResearchDismantle/banmian1_dismantle/help_but/help_but; wait 0.5s; print; click HelpTipsUI/close_button; "
+            + "click ResearchDismantle/banmian1_dismantle/diban2/ScrollView/ScrollRect/ItemParent/0/state03; wait 1.5s; "
+            + "print; click ResearchShowAllAccessoriesUI/ScrollView/ScrollRect/ItemParent/0/state01; click select_OK/Button_ok; "
+            + "wait 1s; click ResearchDismantle/banmian1_dismantle/diban2/Button_build; wait 2s; print; "
+            + "click ShowRewardDialogUI/CloseBtn; wait 1s; "
             + "click DockUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Btn_down/Btn_dock; wait 2s; print");
 
         // Belfast, locked from the warehouse, is not offered for dismantling (Fubuki moves up); she is
@@ -150,6 +163,17 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("One/Selected/Up/expUp/num1 | text \"108\"", output);
         Assert.Contains("One/Selected/Up/Info/4/CurNum | text \"181\"", output);
         Assert.Contains("WarehouseUI/Capacity/TextNum | text \"7/100\"", output);
+        // The accessory dismantle tab: its help, the accessories not fitted to pick from, and a boiler
+        // dismantled: the client's own check refuses the empty one, then it leaves the store for its
+        // return (2 parts, 100 gold).
+        Assert.Contains("ResearchDismantle/HelpTipsUI/Scroll View/Viewport/Content/Text_wenben | text \"拆解配件回收资源，已装备的配件不能拆解\"", output);
+        Assert.Matches("ShowTipsUI/\\d/Text \\| text \"请先选择要拆解的配件\"", output);
+        Assert.Contains("ResearchShowAllAccessoriesUI/ScrollView/ScrollRect/ItemParent/2/state01/name/txt | text \"九一式穿甲弹\"", output);
+        Assert.Contains("RECV accessories_disintegration_success_ack", output);
+        Assert.Contains("items(Clone)/text_num_name | text \"舰装零件\"", output);
+        JObject kept = JObject.Parse(File.ReadAllText(Path.Combine(dir, "PlayerData", "Server", "admiral.json")));
+        Assert.Equal(new[] { 23101, 23102 }, kept["user"]["accessories"].Select(a => (int)a["acs_tid"]).ToArray());
+        Assert.Equal(2, (int)kept["user"]["items"].Single(i => (int)i["tid"] == 23004)["quanity"]);
     }
 
     [Fact]
