@@ -52,6 +52,8 @@ public class ResearchTests(Commanders commanders)
             "click ItemParent/0/Bigkapai_group1", "wait 0.5s",
             "click consume_group1/number_group2/down", "click BuildInfo/PutIntoInfo/Button_build", "wait 0.5s", "print",
             "click consume_group1/number_group2/up", "click BuildInfo/PutIntoInfo/Button_build", "wait 1.5s", "print",
+            "click ItemParent/2/Bigkapai_group1/all_shadow", "wait 0.5s", "click ToolTipBoxUI/BtnGroup/2/RightBtn", "wait 1s",
+            "click ItemParent/3/Bigkapai_group1/all_shadow", "wait 0.5s", "click ToolTipBoxUI/BtnGroup/2/RightBtn", "wait 1s",
             "click ItemParent/0/Bigkapai_group1", "wait 0.5s", "print",
             "click ToolTipBoxUI/BtnGroup/2/RightBtn", "wait 0.5s", "print",
             "until RecruitShipUI/ShipInfo/message_left/duihuakuang2/duihuakuang/Text_name 10", "print",
@@ -65,6 +67,11 @@ public class ResearchTests(Commanders commanders)
         Assert.Contains("ShowTipsUI/0/Text | text \"每种资源至少投入30，且不能超过现有数量\"", screens[0]);
         Assert.Matches("xianshi_group2/kp_view_9/Text \\| text \"00:00:(29|28)\"", screens[1]);
         Assert.Contains(slip + "But_group2/0/Image/resource_di/Text_numb | text \"x1\"", screens[1]);
+        // The third slip bought for the 100 diamonds, the fourth (200) refused.
+        Assert.Contains("ItemParent/2/Bigkapai_group1/But_group1/2/Image/Text | text \"开始开发\"", screens[2]);
+        Assert.Contains("ItemParent/3/Bigkapai_group1/all_shadow/Text | text \"槽位未解锁\"", screens[2]);
+        Assert.Matches("ShowTipsUI/\\d/Text \\| text \"钻石不足\"", screens[2]);
+        Assert.Equal((3, 0), ((int)commanders.Kept(0)["user"]["slot"]["fitslotnum"], (int)commanders.Kept(0)["user"]["res"]["diamondtoken"]));
         // A speed-up asked for on the slip, then the accessory received.
         Assert.Contains("ToolTipBoxUI/BtnGroup/2/RightBtn/Text | text \"确定\"", screens[2]);
         Assert.Contains("RecruitShipUI/LetterAni/letter_yz_anim/letter_open2/Text_name | text \"高压锅炉\"", screens[3]);

@@ -1,8 +1,8 @@
 // Stands in for the game server's research: weapon refits (WeaponReformDetailController.cs), taking a
 // weapon off a ship (WeaponInfoController.cs) and accessory development (ResearchController.cs,
-// ResearchBuild.cs) with its build records and collections, and the ship builds' records and collections
+// ResearchBuild.cs) with its build records, collections and slips, and the ship builds' records and collections
 // (ShipBuild keeps them), computed from the request, the kept weapons and accessories and the client's own
-// tables (WeaponReformConfig, BuildFittConfig, ConstConfig).
+// tables (WeaponReformConfig, BuildFittConfig, ConstConfig, MiscellaneousConfig).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,6 +58,8 @@ namespace GameServer
         // The item ids of the accessory drawing and the speed-up (ResearchBuild).
         private const uint Drawing = 5002;
         private const uint SpeedUp = 5004;
+        // The diamonds a slip is bought with, as the build slips' and repair docks' prices name them.
+        private const int Diamond = 5;
 
         // How many build records acs_build_record_req shows.
         private const int RecordsShown = 20;
@@ -169,6 +171,29 @@ namespace GameServer
             List<res_change> spent = put.Select((n, i) => a.AddRes((uint)i + 1, -n)).ToList();
             spent.Add(a.AddRes(Drawing, -1));
             s.Send(ENetMsgId.accessories_make_success_ack, new item_change_info { res = spent.ToArray(), accessories = new[] { made } });
+        }
+
+        /// <summary>
+        /// open_fit_by_diamon_req (ResearchBuild, a locked slip): one more accessory slip, up to the count
+        /// MiscellaneousConfig 10 gives (its first condition2 entry, as ResearchBuild reads it), for the
+        /// diamonds MiscellaneousConfig 14 lists for that slip (slip, diamonds).
+        /// </summary>
+        [Handler(ENetMsgId.open_fit_by_diamon_req)]
+        private static void BuySlip(Session s, byte[] body)
+        {
+            Account a = s.Account;
+            int next = a.user.slot.fitslotnum + 1;
+            int slips = Tables.Get<MiscellaneousConfig>(10)?.Condition2List.FirstOrDefault() ?? 0;
+            int price = Tables.Get<MiscellaneousConfig>(14)?.itemList.Where(i => i.itemid == next).Select(i => i.itemcnt).FirstOrDefault() ?? 0;
+            bool full = next > slips || price == 0;
+            res_change[] paid = full ? null : Dock.Pay(a, new[] { new Item(Diamond, price) });
+            if (paid == null)
+            {
+                s.Fail(ENetMsgId.open_fit_by_failed_ack, full ? Codes.MaxLevel : Codes.NoDiamonds);
+                return;
+            }
+            a.user.slot.fitslotnum = (byte)next;
+            s.Send(ENetMsgId.open_fit_success_ack, new slot_item_info { num = a.user.slot, diamond = paid[0] });
         }
 
         /// <summary>
