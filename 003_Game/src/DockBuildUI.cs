@@ -10,7 +10,8 @@ using UnityEngine.UI;
 /// Build tab of the dock. Panel one lists the build slots: the open slots (slot_info.shipslotnum)
 /// hold the ships being built or waiting for confirmation, then come empty slots, then locked
 /// slots up to Miscellaneous 18. An empty slot opens ResearchBuild in dock mode on panel two, a
-/// ship being built is offered the speed-up, a finished ship is confirmed, a locked slot is bought.
+/// ship being built is offered the speed-up, a finished ship is confirmed, a locked slot is bought
+/// once its price is confirmed.
 /// Panel one also opens the batch build (DockBuildNumUI) and finishes every ship being built at
 /// once (batch completion). sendState is 1 while a slot's request (acceptance, a slot bought) waits
 /// for its reply, so taps in between are ignored; its replies set it back to 0. A build leaves it
@@ -268,8 +269,12 @@ public class DockBuildUI : UIBase<DockBuildUI>
         int index = go.GetComponent<UIWarpContentItem>().Index;
         if (index >= openSlotNum)
         {
-            sendState = 1;
-            controller.SendBuyPitReq();
+            // A locked slot is bought once its price (Miscellaneous 18, the entry at the slots open
+            // less two, as the server takes it) is confirmed.
+            string ask = string.Format(DataCenter.Instance.GetConfigData<TranslationConfig>(2203211).text,
+                DataCenter.Instance.GetConfigData<MiscellaneousConfig>(18).itemList[openSlotNum - 2].itemcnt);
+            ToolTipBoxUI.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, ask, string.Empty,
+                DataCenter.Instance.GetConfigData<TranslationConfig>(73178).text, DataCenter.Instance.GetConfigData<TranslationConfig>(73177).text, null, SureBuyPit);
             return;
         }
         WarShipProfile ship = index < slotShips.Count ? slotShips[index] : null;
@@ -293,6 +298,12 @@ public class DockBuildUI : UIBase<DockBuildUI>
                 DataCenter.Instance.GetConfigData<TranslationConfig>(73178).text, DataCenter.Instance.GetConfigData<TranslationConfig>(73177).text, null, SureSpeedUp);
             ToolTipBoxUI.Instance.SetIconAndNum(DataCenter.Instance.GetConfigData<ItemConfig>(5004).icon, 1, "material");
         }
+    }
+
+    private void SureBuyPit()
+    {
+        sendState = 1;
+        controller.SendBuyPitReq();
     }
 
     private void SureSpeedUp()

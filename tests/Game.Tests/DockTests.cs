@@ -162,7 +162,8 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click right/btn1/btnCreat; wait 1s; print; click right/choose/2; wait 1s; print; "
             + "click right/btn1/btnCreat; wait 1s; print; click DockBuildUI/PanelOneParent/Button_complete; wait 1s; "
             + "click ScrollRect/ItemParent/0; wait 1s; click PutIntoInfo/Button_build; wait 1s; print; "
-            + "click ScrollRect/ItemParent/0; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 1s; print; "
+            + "click ScrollRect/ItemParent/0; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 1s; "
+            + "click ScrollRect/ItemParent/2; wait 0.5s; print; click ToolTipBoxUI/BtnGroup/2/LeftBtn; wait 0.5s; "
             + "click DockBuildUI/PanelOneParent/Button_buildNum; wait 1s; click right/btn2/btnRecord; wait 1s; print; "
             + "click Content/0/Content/icon_shoucang; wait 0.5s; click biaoqian_group/Toggle2; wait 0.5s; print; "
             + "click Content/0/Content/icon_shoucang; wait 0.5s; print; click biaoqian_group/close_item; wait 0.5s; "
@@ -186,6 +187,11 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/0/normal/time | text \"00:00:10\"", screens[3]);
         // Sped up two seconds into her ten for the other quick-build item: done at once.
         Assert.Contains("DockBuildUI/PanelOneParent/ScrollView/ScrollRect/ItemParent/0/normal/confirm | text \"建造完成\"", screens[4]);
+        // A locked slip asks for its 100 diamonds first; cancelled, nothing is spent.
+        Assert.Contains("ToolTipBoxUI/MessageGroup/2/Text | text \"花费100钻石解锁槽位？\"", screens[4]);
+        string kept = File.ReadAllText(Path.Combine(dir, "PlayerData", "Server", "admiral.json"));
+        Assert.Contains("\"shipslotnum\": 2", kept);
+        Assert.Contains("\"diamondtoken\": 100", kept);
         // The records, newest first: hers (30 of each), then the batch's two; 900 + 30 gold gone.
         Assert.Contains("DockBuildNumUI/R_resource/Res/ResourceItemUI/0/Text_in | text \"1070\"", screens[5]);
         Assert.Contains("Content/0/Resources/icon_jinbi/Text_number1 | text \"30\"", screens[5]);
