@@ -22,7 +22,9 @@ public class ResearchTests(Commanders commanders)
             "click WeaponReformDetailUI/creat/useup/icons/2", "wait 1s",
             "click WeaponSelectUI/diban_group/ScrollView/ScrollRect/ItemParent/0/items/BtnFrame", "wait 0.5s", "print",
             "click WeaponInfoUI/warn/useup/Button2", "wait 1s", "print",
-            "click WeaponReformDetailUI/creat/useup/cancelButton", "wait 3s", "print");
+            "click WeaponReformDetailUI/creat/useup/cancelButton", "wait 3s", "print",
+            "click ShowRewardDialogUI/CloseBtn", "wait 1s", "click WeaponReformUI/Main/Labels/2", "wait 2s",
+            "click 21002/weapon_item", "wait 0.5s", "click WeaponReformDetailUI/creat/useup/cancelButton", "wait 3s", "print");
 
         // The refit tree of the small guns; the two single 120mm guns make the twin 120mm.
         Assert.Contains("leftLabels/Scroll View/Viewport/Content/90110/label/Text | text \"小口径主炮\"", screens[0]);
@@ -42,6 +44,9 @@ public class ResearchTests(Commanders commanders)
         Assert.Contains("WeaponReformDetailUI/creat/useup/icons/2/T | image weapon_t_bg", screens[3]);
         Assert.Contains("WeaponReformDetailUI/creat/useup/cancelButton/Text | text \"改造\"", screens[3]);
         Assert.Contains("ShowRewardDialogUI/Cards/cards_Single/04/items(Clone)/text_num_name | text \"双联127m...\"", screens[4]);
+        // The AA tab: the single 25mm AA gun and 100 steel make the triple mount.
+        Assert.Contains("leftLabels/Scroll View/Viewport/Content/90210/label/Text | text \"防空炮\"", screens[5]);
+        Assert.Contains("ShowRewardDialogUI/Cards/cards_Single/04/items(Clone)/text_num_name | text \"三联25mm...\"", screens[5]);
     }
 
     [Fact]

@@ -351,13 +351,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A new commander's weapons to refit (two single 120mm guns, a quadruple torpedo mount), three
-        /// accessory drawings and two speed-ups.
+        /// A new commander's weapons to refit (two single 120mm guns, a quadruple torpedo mount, a single
+        /// 25mm AA gun, a carrier fighter), three accessory drawings and two speed-ups.
         /// </summary>
         [NewAccount]
         private static void SeedResearch(Account a)
         {
-            uint[] weapons = { 11001, 11001, 31001 };
+            uint[] weapons = { 11001, 11001, 31001, 21001, 41001 };
             a.user.weapon_info = a.user.weapon_info.Concat(weapons.Where(t => Tables.Get<WeaponConfig>((int)t) != null)
                 .Select(t => new newWeapon_info { weaponid = a.NewId(), weapontid = t })).ToArray();
             a.AddRes(Drawing, 3);
