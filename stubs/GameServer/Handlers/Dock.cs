@@ -493,6 +493,35 @@ namespace GameServer
         }
 
         /// <summary>
+        /// wear_weapon_skin_req (SkinController.SendWeaponSkinReq): the ship wears the weapon skin
+        /// (WeaponSkinConfig) in the slot of its weapon type (subscript, the type less one), 0 being the
+        /// weapons' own look; a skin must be the player's (user.weaponskin) and made for that type. The
+        /// reply is the ship, as wear_ship_skin_req's; a refusal is an error_ack.
+        /// </summary>
+        [Handler(ENetMsgId.wear_weapon_skin_req)]
+        private static void WearWeaponSkin(Session s, byte[] body)
+        {
+            weapon_skin_info req = weapon_skin_info.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.shipid);
+            WeaponSkinConfig skin = Tables.Get<WeaponSkinConfig>(req.weaponskin);
+            bool owned = req.weaponskin == 0
+                || (skin != null && skin.weaponType == req.subscript + 1 && a.user.weaponskin.Any(k => k.id == req.weaponskin));
+            if (ship == null || req.subscript < 0 || req.subscript > 3 || !owned)
+            {
+                s.Fail(ENetMsgId.error_ack, Codes.NoSuchShip);
+                return;
+            }
+            // A ship not dressed yet has no slots: one for each of the four weapon types.
+            if (ship.weaponskin.Length < 4)
+            {
+                ship.weaponskin = ship.weaponskin.Concat(new int[4 - ship.weaponskin.Length]).ToArray();
+            }
+            ship.weaponskin[req.subscript] = req.weaponskin;
+            s.Send(ENetMsgId.wear_weapon_skin_success_ack, new ships_info { ships = new[] { ship } });
+        }
+
+        /// <summary>
         /// warship_evolution_req (DockEnchanceController.StartEnhance): the ship takes in the ships given
         /// for her, as DockEnchanceController.EnhancedValue previews it: each one (a DogShip gives none)
         /// brings star^ConstStrNum4 * (L^-ConstStrNum1 + ConstStrNum2 / L + ConstStrNum3) enhancement
@@ -751,7 +780,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Hood's dress uniform (GirlSkinConfig 100501) is in the wardrobe.
+        /// Hood's dress uniform (GirlSkinConfig 100501) and hull paint (ShipSkinConfig 100501) and a gun
+        /// skin (WeaponSkinConfig 300001) are in the wardrobe.
         /// </summary>
         [NewAccount]
         private static void SeedSkins(Account a)
@@ -759,6 +789,14 @@ namespace GameServer
             if (Tables.Get<GirlSkinConfig>(100501) != null)
             {
                 a.user.girlskin = a.user.girlskin.Append(new skin_info { id = 100501, num = 1 }).ToArray();
+            }
+            if (Tables.Get<ShipSkinConfig>(100501) != null)
+            {
+                a.user.shipskin = a.user.shipskin.Append(new skin_info { id = 100501, num = 1 }).ToArray();
+            }
+            if (Tables.Get<WeaponSkinConfig>(300001) != null)
+            {
+                a.user.weaponskin = a.user.weaponskin.Append(new skin_info { id = 300001, num = 1 }).ToArray();
             }
         }
 
