@@ -18,6 +18,9 @@ namespace GameServer
         public const int ShipBusy = 99184;
         public const int MaxLevel = 99185;
         public const int NotRepairing = 99186;
+        // The client's own texts for a resupply: no plane held, the hangars full.
+        public const int NoPlanes = 79007;
+        public const int HangarsFull = 79008;
     }
 
     public partial class Account
@@ -386,6 +389,55 @@ namespace GameServer
         }
 
         /// <summary>
+        /// manual_supply_weapon_bullet_req (ReformUI's resupply): each fitted air slot of the carrier is
+        /// filled up to its hangar (WarshipAttrConfig.garage shared out over the air slots as
+        /// WarshipConfig.GetWeaponSlots does) from the planes in stock, one for one, as far as they go.
+        /// Refused as the client refuses it, with its texts: the hangars full, no plane held. There is no
+        /// failure reply: a refusal is an error_ack.
+        /// </summary>
+        [Handler(ENetMsgId.manual_supply_weapon_bullet_req)]
+        private static void SupplyPlanes(Session s, byte[] body)
+        {
+            entity_id req = entity_id.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.id);
+            WarshipConfig config = ship == null ? null : Tables.Get<WarshipConfig>(ship.warshipTid);
+            WarshipAttrConfig attr = config == null ? null : Tables.Get<WarshipAttrConfig>((int)config.attrId);
+            if (attr == null)
+            {
+                s.Fail(ENetMsgId.error_ack, Codes.NoSuchShip);
+                return;
+            }
+            WeaponBindData[] slots = config.BindDataArray ?? new WeaponBindData[0];
+            newWeapon_info[] air = Enumerable.Range(0, slots.Length).Where(i => slots[i].isAir == 1)
+                .Select(i => i < ship.warshipWeapons.Length ? ship.warshipWeapons[i] : null).ToArray();
+            int[] room = air.Select((w, n) => w == null || w.weaponid == 0 ? 0
+                : attr.garage / air.Length + (n < attr.garage % air.Length ? 1 : 0) - w.weaponbullet).ToArray();
+            int held = a.Res(Port.Planes);
+            int code = room.Sum() <= 0 ? Codes.HangarsFull : held <= 0 ? Codes.NoPlanes : 0;
+            if (code != 0)
+            {
+                s.Fail(ENetMsgId.error_ack, code);
+                return;
+            }
+            int used = 0;
+            for (int n = 0; n < air.Length; n++)
+            {
+                int fill = Math.Max(0, Math.Min(room[n], held - used));
+                if (fill > 0)
+                {
+                    air[n].weaponbullet += fill;
+                    used += fill;
+                }
+            }
+            s.Send(ENetMsgId.manual_supply_weapon_bullet_success_ack, new warship_change_succeed
+            {
+                itemchange = new item_change_info { res = new[] { a.AddRes(Port.Planes, -used) } },
+                warship = ship,
+            });
+        }
+
+        /// <summary>
         /// The weapon with this id, in the warehouse or in a ship's slot, or null.
         /// </summary>
         private static newWeapon_info FindWeapon(Account a, ulong id)
@@ -442,6 +494,35 @@ namespace GameServer
         }
 
         /// <summary>
+        /// wear_weapon_skin_req (SkinController.SendWeaponSkinReq): the ship wears the weapon skin
+        /// (WeaponSkinConfig) in the slot of its weapon type (subscript, the type less one), 0 being the
+        /// weapons' own look; a skin must be the player's (user.weaponskin) and made for that type. The
+        /// reply is the ship, as wear_ship_skin_req's; a refusal is an error_ack.
+        /// </summary>
+        [Handler(ENetMsgId.wear_weapon_skin_req)]
+        private static void WearWeaponSkin(Session s, byte[] body)
+        {
+            weapon_skin_info req = weapon_skin_info.UnPack(new ByteArray(body));
+            Account a = s.Account;
+            warship_info ship = a.Ship(req.shipid);
+            WeaponSkinConfig skin = Tables.Get<WeaponSkinConfig>(req.weaponskin);
+            bool owned = req.weaponskin == 0
+                || (skin != null && skin.weaponType == req.subscript + 1 && a.user.weaponskin.Any(k => k.id == req.weaponskin));
+            if (ship == null || req.subscript < 0 || req.subscript > 3 || !owned)
+            {
+                s.Fail(ENetMsgId.error_ack, Codes.NoSuchShip);
+                return;
+            }
+            // A ship not dressed yet has no slots: one for each of the four weapon types.
+            if (ship.weaponskin.Length < 4)
+            {
+                ship.weaponskin = ship.weaponskin.Concat(new int[4 - ship.weaponskin.Length]).ToArray();
+            }
+            ship.weaponskin[req.subscript] = req.weaponskin;
+            s.Send(ENetMsgId.wear_weapon_skin_success_ack, new ships_info { ships = new[] { ship } });
+        }
+
+        /// <summary>
         /// Ships given up (upgrade stage, enhancing, dismantling): their weapons go to the warehouse and
         /// their accessories come off, as the client does (WarShipData.RemovePeopleWarsh), and they leave
         /// the account. Each ship given up must be the player's, unlocked, not in a fleet and not the
@@ -490,35 +571,6 @@ namespace GameServer
             }
             ship.upstagelv++;
             s.Send(ENetMsgId.warship_upgrade_stage_success_ack, new warship_change_succeed { warship = ship });
-        }
-
-        /// <summary>
-        /// wear_weapon_skin_req (SkinController.SendWeaponSkinReq): the ship wears the weapon skin
-        /// (WeaponSkinConfig) in the slot of its weapon type (subscript, the type less one), 0 being the
-        /// weapons' own look; a skin must be the player's (user.weaponskin) and made for that type. The
-        /// reply is the ship, as wear_ship_skin_req's; a refusal is an error_ack.
-        /// </summary>
-        [Handler(ENetMsgId.wear_weapon_skin_req)]
-        private static void WearWeaponSkin(Session s, byte[] body)
-        {
-            weapon_skin_info req = weapon_skin_info.UnPack(new ByteArray(body));
-            Account a = s.Account;
-            warship_info ship = a.Ship(req.shipid);
-            WeaponSkinConfig skin = Tables.Get<WeaponSkinConfig>(req.weaponskin);
-            bool owned = req.weaponskin == 0
-                || (skin != null && skin.weaponType == req.subscript + 1 && a.user.weaponskin.Any(k => k.id == req.weaponskin));
-            if (ship == null || req.subscript < 0 || req.subscript > 3 || !owned)
-            {
-                s.Fail(ENetMsgId.error_ack, Codes.NoSuchShip);
-                return;
-            }
-            // A ship not dressed yet has no slots: one for each of the four weapon types.
-            if (ship.weaponskin.Length < 4)
-            {
-                ship.weaponskin = ship.weaponskin.Concat(new int[4 - ship.weaponskin.Length]).ToArray();
-            }
-            ship.weaponskin[req.subscript] = req.weaponskin;
-            s.Send(ENetMsgId.wear_weapon_skin_success_ack, new ships_info { ships = new[] { ship } });
         }
 
         /// <summary>

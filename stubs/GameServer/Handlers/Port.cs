@@ -64,7 +64,7 @@ namespace GameServer
         private static readonly uint[] Diamonds = { 5, 6 };
         // The aircraft works' planes (res_info.bullet), the steel they cost and the item that finishes
         // a batch at once (MakePlaneUI).
-        private const uint Planes = 18;
+        internal const uint Planes = 18;
         private const uint Steel = 3;
         private const uint SpeedItem = 5006;
         // The team number of the port's defence fleet.
