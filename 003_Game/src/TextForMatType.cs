@@ -4,8 +4,9 @@
 /// names of CommonFunction.GetShipTypeText (73107 for "all", as ShipType.Default filters nothing),
 /// the weapon-type names of CampMediator.GetWeaponTypeText (50903-50906) and the star order that
 /// ResWareHouseUI.InitUI shows as its starting sort (50026). The quality formats (GetQualityColor,
-/// a name in its quality's colour) are rows of their own. No caller names the row of the others;
-/// they are 0, which is no translation row.
+/// a name in its quality's colour), the level and getting sorts (50027, 50028) and the weapon type
+/// "all" (50902) are rows of their own. No caller names the row of the others; they are 0, which is
+/// no translation row.
 /// </summary>
 public enum TextForMatType
 {
@@ -27,8 +28,8 @@ public enum TextForMatType
     TextFormatType_Entertainment_Fitting = 0,
 
     TextFormatType_Card_Dispatch_Star = 50026,
-    TextFormatType_Card_Dispatch_Level = 0,
-    TextFormatType_Card_Dispatch_GetOrder = 0,
+    TextFormatType_Card_Dispatch_Level = 50027,
+    TextFormatType_Card_Dispatch_GetOrder = 50028,
 
     TextFormatType_Quality_White = 2202101,
     TextFormatType_Quality_Green = 2202102,
@@ -37,7 +38,7 @@ public enum TextForMatType
     TextFormatType_Quality_Yellow = 2202105,
     TextFormatType_Quality_Orange = 2202106,
 
-    TextFormatType_Weapon_TypeAll = 0,
+    TextFormatType_Weapon_TypeAll = 50902,
     TextFormatType_WeaponType_Gun = 50903,
     TextFormatType_WeaponType_Torpedo = 50904,
     TextFormatType_WeaponType_PD = 50905,
