@@ -224,7 +224,7 @@ public class ActivityTests : IDisposable
     {
         Account player = Connect(name);
         Expect(ENetMsgId.user_reg_req, new user_reg_info { nickname = name, headIcon = 1076 }, ENetMsgId.user_reg_succeed_ack);
-        player.user.basic.guide_node = new uint[] { 1, 2, 3, 4 };
+        player.user.basic.guide_node = new uint[] { 1, 2, 3, 119 };
         return player;
     }
 

@@ -102,7 +102,7 @@ public static class PlayerRun
         string file = Path.Combine(dir, "PlayerData", "Server", name + ".json");
         JObject account = JObject.Parse(File.ReadAllText(file));
         Assert.True((bool)account["roleCreated"]);
-        account["user"]["basic"]["guide_node"] = new JArray(1, 2, 3, 4);
+        account["user"]["basic"]["guide_node"] = new JArray(1, 2, 3, 119);
         account["user"]["check_info"]["checkInDays"] = new JArray(Enumerable.Range(101, 7));
         File.WriteAllText(file, account.ToString());
         return file;

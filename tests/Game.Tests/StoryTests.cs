@@ -102,7 +102,9 @@ public class StoryTests : IDisposable
         // The sortie opens; the step's reward (500 fuel) came from the server.
         Assert.Contains("GlobalRoot/Canvas/SallyUI", hub[2]);
         Assert.Contains("CampUI/R_resource/Res/ResourceItemUI/1/Text_in | text \"2500\"", hub[2]);
-        Assert.Equal(new[] { 1, 2, 3, 4 }, GuideNodes());
+        // The sortie step ends the tutorial at node 119, past the nodes up to which a battle hides
+        // its pause and auto (BattleUI: 113) and a battle's break is the guide's (118).
+        Assert.Equal(new[] { 1, 2, 3, 119 }, GuideNodes());
 
         string again = PlayerRun.Run(dir, 3000, PlayerRun.Login("cadet").Concat(new[] { "until CampUI/Btn_down/Btn_port 30", "print" }).ToArray());
 
