@@ -106,6 +106,9 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
             "click Viewport/Content/2/Button_group", "wait 1s", "click BattleFormationUI/banmian1/ButtonBuShu", "wait 1s", "print",
             "click Viewport/Content/1/Button_group", "wait 1s", "click BattleFormationUI/banmian1/ButtonBuShu", "wait 2s", "print",
             "click CampaignPointUI/PointParent/1010102", "until BattleUI/view 30", "wait 2s", "print",
+            // Paused, the battle's clock stands while its dialog is up; going on starts it again.
+            "click BattleUI/combat_rightup/Pause/pauseBtn", "wait 2s", "print",
+            "click ToolTipBoxUI/BtnGroup/2/RightBtn", "wait 2s", "print",
             "until BattleEndingUI/closeButton 60", "wait 6s", "print",
             "click BattleEndingUI/closeButton", "wait 2s", "print",
             // After the battle: the fleet comes home, the level's map is left for the level list (the
@@ -157,15 +160,24 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
         // The battle on the engine stand-in: the fleet's cards.
         Assert.Contains("=== screen: scene PVEScene", output);
         Assert.Contains("card_group", screens[6]);
+        // The top right panel and auto after the tutorial; the pause dialog and its buttons.
+        Assert.Contains("BattleUI/combat_rightup/Pause/pauseBtn | image battle_btn_pause", screens[6]);
+        Assert.Contains("BattleUI/automateBattle/Pause/automateBtn | image battle_btn_auto", screens[6]);
+        Assert.Contains("ToolTipBoxUI/MessageGroup/2/Text | text \"战斗已暂停。撤退将结束本场战斗并判定为失败，是否撤退？\"", screens[7]);
+        Assert.Contains("ToolTipBoxUI/BtnGroup/2/LeftBtn/Text | text \"撤退\"", screens[7]);
+        Assert.Contains("ToolTipBoxUI/BtnGroup/2/RightBtn/Text | text \"继续\"", screens[7]);
+        Assert.Equal(Clock(screens[6]), Clock(screens[7]));
+        Assert.DoesNotContain("ToolTipBoxUI", screens[8]);
+        Assert.NotEqual(Clock(screens[7]), Clock(screens[8]));
         // Won: the commander at level 1 with 60 of the 100 the next level needs, no level-up; the ships
         // with what the server gave.
-        Assert.Contains("BattleEndingUI/Victory/title/userInfo/name | text \"Nelson\"", screens[7]);
-        Assert.Contains("BattleEndingUI/Victory/title/userInfo/level/valueText | text \"Lv.1\"", screens[7]);
-        Assert.Contains("BattleEndingUI/Victory/title/userInfo/exp/valueText | text \"+60\"", screens[7]);
-        Assert.DoesNotContain("userInfo/levelUp", screens[7]);
-        Assert.Contains("BattleEndingUI/Victory/shipInfoList/shipInfo1/info/name | text \"胡德\"", screens[7]);
-        Assert.Contains("shipInfo1/info/under/exp/valueText | text \"+40\"", screens[7]);
-        Assert.Contains("ShowRewardDialogUI", screens[8]);
+        Assert.Contains("BattleEndingUI/Victory/title/userInfo/name | text \"Nelson\"", screens[9]);
+        Assert.Contains("BattleEndingUI/Victory/title/userInfo/level/valueText | text \"Lv.1\"", screens[9]);
+        Assert.Contains("BattleEndingUI/Victory/title/userInfo/exp/valueText | text \"+60\"", screens[9]);
+        Assert.DoesNotContain("userInfo/levelUp", screens[9]);
+        Assert.Contains("BattleEndingUI/Victory/shipInfoList/shipInfo1/info/name | text \"胡德\"", screens[9]);
+        Assert.Contains("shipInfo1/info/under/exp/valueText | text \"+40\"", screens[9]);
+        Assert.Contains("ShowRewardDialogUI", screens[10]);
 
         account = JObject.Parse(File.ReadAllText(player.File));
         Assert.Equal(0, (long)account["disciplines"]["disciplineinfos"][0]["DisciplineEndTime"]);
@@ -178,7 +190,7 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
         // bar, built new, shows gold, fuel and steel as the account keeps them, with their icons.
         JToken res = account["user"]["res"];
         string bar = "CampUI/R_resource/Res/ResourceItemUI/";
-        foreach (string hub in new[] { screens[9], screens[10] })
+        foreach (string hub in new[] { screens[11], screens[12] })
         {
             Assert.Contains(bar + "0/icon_resource | image jinbi_s", hub);
             Assert.Contains(bar + "0/Text_in | text \"" + (int)res["gold"] + "\"", hub);
@@ -188,6 +200,12 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
             Assert.Contains(bar + "2/Text_in | text \"" + (int)res["material"] + "\"", hub);
         }
         Assert.DoesNotContain("FormatException", output);
+    }
+
+    // The battle's clock on a printed screen: the lines of BattleUI's countdown digits.
+    private static string Clock(string screen)
+    {
+        return string.Join("\n", screen.Split('\n').Where(line => line.Contains("countdown/Text")));
     }
 
     // The rules, asked in this process by a new player of the real content (player/tables).
