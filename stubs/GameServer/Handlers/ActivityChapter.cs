@@ -79,7 +79,8 @@ namespace GameServer
         /// <summary>
         /// The end of the started fight, as the client computed it: a won fight is one kill more (at most
         /// the level's limitLoot), a kill's share of the node's strength (timeLimitShow) as damage, and
-        /// the drops of the level's point (as a campaign point's, Campaign.Drops).
+        /// the drops and experience of the level's point (as a campaign point's, Campaign.Drops and
+        /// Campaign.PayExp: the commander's, and each ship of the fleet that came back afloat).
         /// </summary>
         [Handler(ENetMsgId.Team_Fighting_Report_War_req)]
         private static void ReportFight(Session s, byte[] body)
@@ -101,7 +102,12 @@ namespace GameServer
                 int strength = level.TimeLimitShowList == null || level.TimeLimitShowList.Count == 0 ? 0 : (int)level.TimeLimitShowList[0];
                 node.zhanShaTimes = (short)System.Math.Min(node.zhanShaTimes + 1, kills);
                 node.nodeidHurt = System.Math.Min(node.nodeidHurt + strength / kills, strength);
-                change.res = Campaign.Drops(s.Account, Tables.Get<LevelPointConfig>(level.ChildrenList[0]));
+                LevelPointConfig point = Tables.Get<LevelPointConfig>(level.ChildrenList[0]);
+                change.res = Campaign.Drops(s.Account, point);
+                team_info team = Fleet.Team(s.Account, fight.teamid);
+                IEnumerable<warship_info> afloat = (team == null ? new warship_info[0] : Fleet.Ships(s.Account, team))
+                    .Where(w => end.durability.Any(d => d.warshipId == w.warshipId && d.durability > 0));
+                Campaign.PayExp(s, point, afloat);
             }
             s.Account.warzoneNodes[end.nodeid] = node;
             s.Send(ENetMsgId.Team_Fighting_Report_War_Success_ack, new team_war_report_info { warzoneid = end.warzoneid, node_info = node, itemChange = change });

@@ -371,12 +371,7 @@ namespace GameServer
             {
                 Pass(a, point.id);
                 report.itemchange.res = Drops(a, point);
-                int enemies = Enemies(point).Count();
-                s.Send(ENetMsgId.role_exp_increase, AddRoleExp(a, enemies * RoleExpPerEnemy));
-                s.Send(ENetMsgId.warship_exp_increase, new warship_exp_increase
-                {
-                    item = ships.Where(w => w.warshipDurability > 0).Select(w => new exp_increase { warship_id = w.warshipId, expinc = (uint)AddShipExp(w, enemies * ShipExpPerEnemy) }).ToArray(),
-                });
+                PayExp(s, point, ships.Where(w => w.warshipDurability > 0));
                 report.currentData = new currentData_info
                 {
                     TongGuanLevelid = a.sortie.level,
@@ -421,6 +416,20 @@ namespace GameServer
                 ship.warshipDurability = Dock.MaxHp(ship.warshipTid, ship.shiplv);
             }
             a.sortie.path.Clear();
+        }
+
+        /// <summary>
+        /// A won fight's experience at a point, for each of its enemy ships: the commander's and each
+        /// given ship's (role_exp_increase, warship_exp_increase), sent before the fight's report.
+        /// </summary>
+        internal static void PayExp(Session s, LevelPointConfig point, IEnumerable<warship_info> ships)
+        {
+            int enemies = Enemies(point).Count();
+            s.Send(ENetMsgId.role_exp_increase, AddRoleExp(s.Account, enemies * RoleExpPerEnemy));
+            s.Send(ENetMsgId.warship_exp_increase, new warship_exp_increase
+            {
+                item = ships.Select(w => new exp_increase { warship_id = w.warshipId, expinc = (uint)AddShipExp(w, enemies * ShipExpPerEnemy) }).ToArray(),
+            });
         }
 
         /// <summary>
