@@ -137,8 +137,7 @@ public class BattleLogController : Controller
         Proto.ByteArray array = new Proto.ByteArray(data);
         Proto.npvp_playback info = Proto.npvp_playback.UnPack(array);
         // The lists are cleared before the refill so a second replay does not carry ships or
-        // buildings from the first; the first's ships take their weapons off first (the record's,
-        // kept in the store fitted to them), so that this replay's ships are armed with them.
+        // buildings from the first; the first's ships take their weapons (the record's) off first.
         replayInfo.shipList.ForEach(ship => ship.RemoveAllWeapon());
         replayInfo.shipEnemyList.ForEach(ship => ship.RemoveAllWeapon());
         replayInfo.shipList.Clear();

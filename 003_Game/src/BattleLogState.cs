@@ -4,13 +4,15 @@ using Game.UI;
 using Game.StateMachine;
 
 /// <summary>
-/// Opens the battle log when the camp scene enters with ShowBattleLog.
+/// Opens the battle log. ReplayMediator sets ShowBattleLog when a replay ends.
 /// </summary>
 public class BattleLogState : StateBase {
 	
 	protected override void OnEnter ()
 	{
 		GuideController.Instance.Enter(null);
+		// The log opens over the camp screen, not over the replay's battle UI left on the stack.
+		UIManager.Instance.Backward (true,UIBase<CampUI>.Instance);
 		UIManager.Instance.Forward (UIBase<BattleLogUI>.Instance);
 	}
 	

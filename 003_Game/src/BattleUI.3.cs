@@ -52,7 +52,9 @@ public partial class BattleUI : UIBase<BattleUI>
         List<IUnitController> enemyList;
         bool isOpen = true;
         bool isBoss = false;
-        if (IsDragShipBattle == false)
+        // With no enemy yet (a replay opens before its record's ships are spawned) there is no boss
+        // dialogue, and the opening animations play.
+        if (IsDragShipBattle == false && controller.GetEnemyList(1, 1).Count > 0)
         {
             enemyList = controller.GetEnemyList(1, 1);
 
@@ -64,8 +66,6 @@ public partial class BattleUI : UIBase<BattleUI>
             else
                 isBoss = true;
             BattleDialogueConfig cof1 = DataCenter.Instance.GetConfigData<BattleDialogueConfig>(enemyList[0].ConfigID);
-            // The count check runs after enemyList[0] was already read above, so an empty list
-            // fails before reaching it.
             if (cof1 != null && enemyList.Count > 0 && enemyList[0].CurrentHp > 0)
             {
                 if (isBoss)

@@ -40,10 +40,10 @@ public class ReplayMediator : BattleMediator
 		UIBase<BattleUI>.Instance.BattleType = EnumBattleType.PVP_Replay;
 		UIBase<BattleUI>.Instance.SetController (BattleController);
 
-        // An earlier replay's battle UI still on the stack is gone back to instead of being replaced.
-        if (UIManager.Instance.HasUI(UIBase<BattleUI>.Instance))
+        // If the battle UI is already on top, it is just shown again instead of being replaced.
+        if (UIManager.Instance.CurrentUI == UIBase<BattleUI>.Instance)
         {
-            UIManager.Instance.Backward(true, UIBase<BattleUI>.Instance);
+            UIBase<BattleUI>.Instance.SetVisible(true);
         }
         else
         {
@@ -63,6 +63,9 @@ public class ReplayMediator : BattleMediator
 	public override void Exit ()
 	{
 		BattleController.Exit ();
+		// The record's weapons, fitted to the replay's ships, leave the viewer's store with them.
+		UserManager.Instance.GetWeaponProfileList ().FindAll (w => w.Slot != null && w.Slot.Owner is ReplayShipProfile)
+			.ForEach (w => UserManager.Instance.RemoveWeapon (w.InstanceId));
 		enemyPortController.Exit ();
 		FrameEventCenter.Instance.Clear (); 
 	}
@@ -70,15 +73,9 @@ public class ReplayMediator : BattleMediator
 	public override void BattleEnd (int resultType)
 	{
 		UIBase<BattleUI>.Instance.SetVisible (false);
-		// Back to the port the log was opened from, in its view, with the log open over it again.
-		GameSceneManager.Instance.LoadSceneAsync(GameSceneManager.BuildingPortScene, false, () =>
-		{
-			CameraController.Instance.ResetCampCameraPos();
-			UIManager.Instance.Forward(UIBase<BattleLogUI>.Instance);
-		}, "LoadingScene");
-	}
-
-	public override void ShowDialog()
-	{
+		// ShowBattleLog makes the camp state machine open the battle log once the camp scene has
+		// loaded.
+		CampMediator.CampaignState = EnumCampaignState.ShowBattleLog;
+		GameSceneManager.Instance.LoadSceneAsync(GameSceneManager.CampScene, false, null, "LoadingScene");
 	}
 }

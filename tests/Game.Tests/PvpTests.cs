@@ -105,17 +105,23 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "print",
             "click " + log + "PlayBackBtn", "until BattleUI 30", "wait 3s", "print",
             "until BattleLogUI/AttackLogPanel 60", "wait 2s", "print"));
+        // Tromp has research open (level 5, its unlock popup seen): its refits list the guns in his store.
+        JObject tromp = JObject.Parse(File.ReadAllText(players.Files[0]));
+        tromp["user"]["basic"]["playerRiseLevel"] = 5;
+        tromp["user"]["basic"]["functionunlock"] = 2;
+        File.WriteAllText(players.Files[0], tromp.ToString());
         string[] replay = PlayerRun.Screens(PlayerRun.InTheHub(players.Dir, Quarry,
             "click CampUI/Btn_down/Btn_port", "until Port_UI/rightBtns/battleLogBtn 30", "wait 2s",
             "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "click BattleLogUI/BtnGroups/2/Button_group", "wait 2s", "print",
             "click " + log + "PlayBackBtn", "until BattleUI 30", "wait 3s", "print",
             "until BattleLogUI/AttackLogPanel 120", "wait 2s", "print",
-            // The log closes to the port, a second replay plays from it, and the port goes back to the hub.
-            "click BattleLogUI/Title_noclose/CloseBtn", "until Port_UI/rightBtns/battleLogBtn 10", "wait 1s", "print",
-            "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "click BattleLogUI/BtnGroups/2/Button_group", "wait 2s",
-            "click " + log + "PlayBackBtn", "until BattleUI 30", "until BattleLogUI/AttackLogPanel 60", "wait 2s", "print",
-            "click BattleLogUI/Title_noclose/CloseBtn", "until Port_UI/Title_noclose/CloseBtn 10", "wait 1s",
-            "click Port_UI/Title_noclose/CloseBtn", "until CampUI/Btn_down/Btn_port 30", "wait 1s", "print"));
+            // A second replay plays from the log in the hub, the log closes to the hub, and the twin
+            // 127mm refit lists the single 127mm guns.
+            "click BattleLogUI/BtnGroups/2/Button_group", "wait 2s",
+            "click " + log + "PlayBackBtn", "until BattleUI 30", "until BattleLogUI/AttackLogPanel 120", "wait 2s", "print",
+            "click BattleLogUI/Title_noclose/CloseBtn", "until CampUI/Btn_down/Btn_port 10", "wait 1s", "print",
+            "click CampUI/Right_btn/04", "wait 1.5s", "click WeaponReformUI/btns/1", "wait 2s", "click 11003/weapon_item", "wait 0.5s",
+            "click WeaponReformDetailUI/creat/useup/icons/2", "wait 1s", "print"));
 
         // Tromp's port: what its three resource buildings store, of which a raid takes 30%.
         Assert.Contains("EnemyPortUI/R_resource/1/Text_in | text \"45\"", raid[0]);
@@ -130,24 +136,27 @@ public class PvpTests : IClassFixture<PvpTests.Players>
         // well before the battle time's 300 s) and returns to his attack log.
         Assert.StartsWith(" scene ReplayScene", raid[3]);
         Assert.Contains("BattleUI/BloodNode/Blood2D(Clone)/shipblood/message_group/name | text \"胡德\"", raid[3]);
-        Assert.StartsWith(" scene BuildingPortScene", raid[4]);
+        Assert.StartsWith(" scene CampScene", raid[4]);
         Assert.Contains(log + "DestroyRate | text \"100%\"", raid[4]);
-        // And in Tromp's defence log, with what he lost; its replay plays in ReplayScene and ends in
-        // the battle log again, over the port it was opened from.
+        // And in Tromp's defence log, with what he lost; its replay plays in ReplayScene, its back
+        // button shown, and ends in the battle log again, in the hub.
         Assert.Contains(log + "RewardParent/1/NumText | text \"-45\"", replay[0]);
         Assert.StartsWith(" scene ReplayScene", replay[1]);
         Assert.Contains("BattleUI/BloodNode/Blood2D(Clone)/buildingblood/name | text \"指挥中心\"", replay[1]);
-        Assert.StartsWith(" scene BuildingPortScene", replay[2]);
+        Assert.Contains("BattleUI/backReplay/Pause/automateBtn", replay[1]);
+        Assert.StartsWith(" scene CampScene", replay[2]);
         Assert.Contains("BattleLogUI/BtnGroups/2/Button_group", replay[2]);
-        // Closed, the log leaves the port; a second replay plays to its end and returns there too; the
-        // port goes back to the hub.
-        Assert.StartsWith(" scene BuildingPortScene", replay[3]);
-        Assert.Contains("Port_UI/rightBtns/battleLogBtn", replay[3]);
-        Assert.DoesNotContain("Canvas/BattleUI/", replay[3]);
-        Assert.StartsWith(" scene BuildingPortScene", replay[4]);
-        Assert.Contains("BattleLogUI/BtnGroups/2/Button_group", replay[4]);
-        Assert.StartsWith(" scene CampScene", replay[5]);
-        Assert.Contains("CampUI/Btn_down/Btn_port", replay[5]);
+        // A second replay plays to its end and returns there too; closed, the log shows the hub, with
+        // no battle screen left under it.
+        Assert.StartsWith(" scene CampScene", replay[3]);
+        Assert.Contains("BattleLogUI/BtnGroups/2/Button_group", replay[3]);
+        Assert.StartsWith(" scene CampScene", replay[4]);
+        Assert.Contains("CampUI/Btn_down/Btn_port", replay[4]);
+        Assert.DoesNotContain("Canvas/BattleUI/", replay[4]);
+        // The replays' ships leave with their weapons: the list holds his own guns, each on his ship.
+        int own = tromp["user"]["warships"].SelectMany(w => w["warshipWeapons"]).Count(g => g.Type == JTokenType.Object && (int)g["weapontid"] == 2001);
+        Assert.Equal(own, replay[5].Split("items/NameText | text \"127mm单...\"").Length - 1);
+        Assert.Equal(own, replay[5].Split("items/haveEquip").Length - 1);
     }
 
     [Fact]
