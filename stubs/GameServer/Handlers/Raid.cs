@@ -12,6 +12,8 @@ using System.Linq;
 using Game.Config;
 using NetProto.Api;
 using NetProto.Proto;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
@@ -324,31 +326,52 @@ namespace GameServer
 
         private static npvp_playback Playback(Account a, Account rival, team_info team, string record)
         {
+            Dictionary<ulong, ulong> copies = new Dictionary<ulong, ulong>();
             return new npvp_playback
             {
-                ships = Fleet.Ships(a, team).Select(w => Snapshot(a, w)).ToArray(),
-                shipsEnemy = DefenceShips(rival).Select(w => Snapshot(a, w)).ToArray(),
+                ships = Fleet.Ships(a, team).Select(w => Snapshot(a, w, copies)).ToArray(),
+                shipsEnemy = DefenceShips(rival).Select(w => Snapshot(a, w, copies)).ToArray(),
                 constructions = rival.buildings.ToArray(),
-                record = record,
+                record = Renumber(record, copies),
                 formation = team.formationNo,
             };
         }
 
         /// <summary>
-        /// A ship as the record keeps it: a copy that later changes to the ship leave alone, its weapons
-        /// under the record's own ids, so that no player's store holds them (ReplayShipProfile fits a
-        /// weapon found in the viewer's store to the ship that holds it there, not to the replay's).
+        /// A ship as the record keeps it: a copy that later changes to the ship leave alone, the copy and
+        /// its weapons under the record's own ids (copies maps the ship's id to its copy's), so that no
+        /// player's store holds them and no request about a copy reaches a real ship (ReplayShipProfile
+        /// fits a weapon found in the viewer's store to the ship that holds it there, not to the replay's).
         /// </summary>
-        private static warship_info Snapshot(Account a, warship_info ship)
+        private static warship_info Snapshot(Account a, warship_info ship, Dictionary<ulong, ulong> copies)
         {
             ByteArray w = new ByteArray();
             Defaults.Fill(ship).Pack(w);
             warship_info copy = warship_info.UnPack(new ByteArray(w.Data()));
+            copy.warshipId = copies[ship.warshipId] = a.NewId();
             foreach (newWeapon_info weapon in (copy.warshipWeapons ?? new newWeapon_info[0]).Where(x => x != null && x.weaponid != 0))
             {
                 weapon.weaponid = a.NewId();
             }
             return copy;
+        }
+
+        /// <summary>
+        /// The fight's record (FrameRecorder) with its orders' ships (a retreat's or a skill's ship, a
+        /// skill's aim) renamed to their copies, so that the replay finds them.
+        /// </summary>
+        private static string Renumber(string record, Dictionary<ulong, ulong> copies)
+        {
+            JObject json = JObject.Parse(record);
+            foreach (JProperty id in json.Descendants().OfType<JProperty>().Where(p => p.Name == "TargetId" || p.Name == "aimTargetId").ToList())
+            {
+                ulong copy;
+                if (copies.TryGetValue((ulong)(long)id.Value, out copy))
+                {
+                    id.Value = copy;
+                }
+            }
+            return json.ToString(Formatting.None);
         }
 
         private static npvp_record Record(long id, Account other, npvp_ship_record[] ships, res_change[] res, bool win, float buildingRate, float shipRate)
