@@ -176,14 +176,12 @@ public sealed class Touches
         {
             return;
         }
-        data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(go);
         if (data.pointerDrag == null)
         {
             Console.WriteLine("touch: drag " + path + ": nothing there handles a drag");
             return;
         }
         Vector2 start = data.position;
-        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
         ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
         data.dragging = true;
         const int frames = 10;
@@ -234,6 +232,12 @@ public sealed class Touches
         }
         data.pointerPress = pressed;
         data.rawPointerPress = go;
+        // The drag handler under the pointer, as the input module keeps it from the press on.
+        data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(go);
+        if (data.pointerDrag != null)
+        {
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
+        }
         return data;
     }
 
