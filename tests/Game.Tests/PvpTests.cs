@@ -74,7 +74,8 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             "click pvpSelect/main/0/item/bg", "until BattleUI 30", "wait 2s",
             "drag " + cards + "1/card_group/card_diban1 0 400", "wait 5s", "drag " + cards + "2/card_group/card_diban1 0 400",
             "until PvpEndingUI 120", "wait 2s", "print",
-            "click PvpEndingUI/closeButton", "wait 2s", "click ShowRewardDialogUI/CloseBtn", "until PVPChoose 30", "wait 2s", "print"));
+            "click PvpEndingUI/closeButton", "wait 2s", "click ShowRewardDialogUI/CloseBtn", "until PVPChoose 30", "wait 2s", "print",
+            "click Content/Light/0", "wait 1s", "click PVPChoose/pvp_anniuquyu/btnAdd", "wait 1s", "print"));
 
         // An exercise permit buys 5 more actions for the first arena.
         Assert.Contains("PVPChoose/xingdongdian/clip/clipmain/num | text \"10/5\"", screens[0]);
@@ -82,12 +83,23 @@ public class PvpTests : IClassFixture<PvpTests.Players>
         Assert.Contains("ShowTipsUI/0/Text | text \"请先在1号位设置旗舰\"", screens[1]);
         // The rival is the other account.
         Assert.Contains("pvpSelect/main/0/item/name/name | text \"Tromp\"", screens[2]);
-        Assert.Contains("PvpEndingUI/Victory/title/userInfo/pt/add | text \"+20\"", screens[3]);
+        // Laffey is one of the season's bonus ships (BounsShipConfig): 10% more than the 20 of a win.
+        Assert.Contains("PvpEndingUI/Victory/title/userInfo/pt/add | text \"+22\"", screens[3]);
         Assert.Contains("PvpEndingUI/Victory/lineImage2/img/lv | text \"新兵竞技场\"", screens[3]);
-        // Back at the arenas: 20 points, rank 1, and the fight's 5 actions spent.
-        Assert.Contains("Content/Light/score/Present/Number | text \"20\"", screens[4]);
+        // Back at the arenas: 22 points, rank 1, and the fight's 5 actions spent.
+        Assert.Contains("Content/Light/score/Present/Number | text \"22\"", screens[4]);
         Assert.Contains("Content/Light/score/Rank/Number | text \"1\"", screens[4]);
         Assert.Contains("PVPChoose/xingdongdian/clip/clipmain/num | text \"5/5\"", screens[4]);
+        // The season's end counts down, the first arena's steps list their rewards (the step held is
+        // marked), and the season's bonus ships show with their bonus.
+        Assert.Matches("PVPChoose/pvp_anniuquyu/time/num \\| text \"[0-6]天", screens[5]);
+        Assert.Contains("ScrollRect/Content/0/num | text \"3阶\"", screens[5]);
+        Assert.Contains("ScrollRect/Content/0/cards/16/WeaponItem/num | text \"x300\"", screens[5]);
+        Assert.Contains("ScrollRect/Content/2/now", screens[5]);
+        Assert.Contains("ScrollRect/Content/2/cards/6/WeaponItem/num | text \"x10\"", screens[5]);
+        Assert.Contains("AddRole/frame/cards/0/kapai_button_item/name/NameTxt | text \"拉菲\"", screens[5]);
+        Assert.Contains("AddRole/frame/cards/0/kapai_button_item/DB_group1/ptbg/pt | text \"+10%\"", screens[5]);
+        Assert.Contains("AddRole/frame/cards/1/kapai_button_item/name/NameTxt | text \"阿贾克斯\"", screens[5]);
     }
 
     [Fact]
@@ -212,9 +224,10 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             Assert.Equal(("Tromp", 4), (match.enemys.Single().enemyrolename, match.enemys.Single().enemyships.Length));
 
             // A fight takes the team's cost (Laffey's 3) of the 5 actions; a win scores ArenaRankConfig's
-            // 20 for type 0 at step 1, its 20 merit, and binds the ship to the first arena.
+            // 20 for type 0 at step 1 and Laffey's season bonus of 10% (BounsShipConfig), its 20 merit,
+            // and binds the ship to the first arena.
             arena_settlement_return_info won = ArenaFight(rival.user.basic.id, true);
-            Assert.Equal((2, 20, 20, 1, 1f), (me.arena.executions[0], won.scorechange, won.arenainfo.score, won.arenainfo.rankNum, won.arenainfo.rankPercent));
+            Assert.Equal((2, 22, 22, 1, 1f), (me.arena.executions[0], won.scorechange, won.arenainfo.score, won.arenainfo.rankNum, won.arenainfo.rankPercent));
             Assert.Equal((16u, 20), (won.itemchange.res.Single().tid, won.itemchange.res.Single().quanity));
             Assert.Equal(201, laffey.arenaship);
             Assert.Equal(Codes.NoArenaActions, Refused(ENetMsgId.arena_start_war_req, new arena_war_start { arenaType = 0, enemyid = rival.user.basic.id }, ENetMsgId.arena_start_war_failed_ack));
@@ -222,12 +235,12 @@ public class PvpTests : IClassFixture<PvpTests.Players>
 
             // A loss takes losePoint (10) and no more than the score; five fights make a round.
             me.arena.executions[0] = 20;
-            Assert.Equal((-10, 10, 0), Tuple(ArenaFight(rival.user.basic.id, false)));
-            Assert.Equal((-10, 0, 0), Tuple(ArenaFight(rival.user.basic.id, false)));
-            ArenaFight(rival.user.basic.id, true);
+            Assert.Equal((-10, 12, 0), Tuple(ArenaFight(rival.user.basic.id, false)));
+            Assert.Equal((-10, 2, 0), Tuple(ArenaFight(rival.user.basic.id, false)));
+            Assert.Equal((-2, 0, 0), Tuple(ArenaFight(rival.user.basic.id, false)));
             ArenaFight(rival.user.basic.id, true);
             Assert.Equal(new sbyte[] { 1, 2, 3, 4, 5 }, me.arena.arenaInfo.Single().fightResult.Select(f => f.fightnum));
-            Assert.Equal(2, me.arena.arenaInfo.Single().victory);
+            Assert.Equal(1, me.arena.arenaInfo.Single().victory);
             Assert.Equal(new sbyte[] { 1 }, ArenaFight(rival.user.basic.id, false).arenainfo.fightResult.Select(f => f.fightnum));
         }
     }

@@ -1,8 +1,8 @@
 // Stands in for the game server's arena (PVPFormationTeamController.cs, PvpSelectEnemyController.cs,
 // AreanEndingController.cs): each arena type's team (teams 201, 202, 203), the rivals, who are the
 // other players the server keeps with the team they field, and the fight's score by the client's own
-// ArenaRankConfig (winPoint, losePoint, battleReward of the player's type and step) and
-// WarshipConfig.cost for the actions a fight takes.
+// ArenaRankConfig (winPoint, losePoint, battleReward of the player's type and step), WarshipConfig.cost
+// for the actions a fight takes, and the season (PvpUI, PvpSeanEnd.cs): a plan of BounsShipConfig.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +28,11 @@ namespace GameServer
         /// The arena fight begun (arena_start_war_req) and not reported yet; null when there is none.
         /// </summary>
         public ArenaFight arenaFight;
+        /// <summary>
+        /// When the arena season the player is in (arena.seasonid) ends, in Unix seconds; 0 before the
+        /// first season.
+        /// </summary>
+        public long arenaSeasonEnd;
     }
 
     public class ArenaFight
@@ -165,8 +170,8 @@ namespace GameServer
 
         /// <summary>
         /// The fight's end as the client fought it: the score moves by the ArenaRankConfig row of the
-        /// player's type and step (winPoint up, losePoint down, not below 0), a win brings its
-        /// battleReward, the round's results and the win streak are kept, the team's ships are bound to
+        /// player's type and step (winPoint up, more by the season's bonus of each of the team's ships,
+        /// losePoint down, not below 0), a win brings its battleReward, the round's results and the win streak are kept, the team's ships are bound to
         /// this arena, and the rank is counted among the players of the type.
         /// </summary>
         [Handler(ENetMsgId.arena_war_report_req)]
@@ -183,7 +188,9 @@ namespace GameServer
             team_info team = Team(a, req.arenatype);
             arena_basic_type_info info = Standing(a, req.arenatype);
             ArenaRankConfig rank = Tables.List<ArenaRankConfig>().FirstOrDefault(r => r.type == req.arenatype && r.lev == info.step);
-            int change = rank == null ? 0 : req.result ? rank.winPoint : -Math.Min(rank.losePoint, info.score);
+            float bonus = Fleet.Ships(a, team).Sum(w => Tables.List<BounsShipConfig>()
+                .Where(b => b.planId == a.arena.seasonid && b.shipId == w.warshipTid).Sum(b => b.bounsValue));
+            int change = rank == null ? 0 : req.result ? (int)Math.Round(rank.winPoint * (1 + bonus)) : -Math.Min(rank.losePoint, info.score);
             info.score += change;
             info.maxscore = Math.Max(info.maxscore, info.score);
             info.victory = req.result ? (sbyte)(info.victory + 1) : (sbyte)0;
@@ -206,6 +213,61 @@ namespace GameServer
                 arenainfo = info,
                 itemchange = a.Change(reward),
             });
+        }
+
+        /// <summary>
+        /// The season: a plan of BounsShipConfig (its ships bring their bonus), ending at the first Monday
+        /// midnight after it began, and the seconds left of it (seasontime). A season ended gives way to
+        /// the next plan; in each arena type ranked, the step moves by the rank's cut-offs as PvpUI's
+        /// arrow shows them (ArenaRankConfig upInterval, downInterval), the rank's rankreward is paid, the
+        /// score and round start again, and the change is marked for the season-end screen (changestatus,
+        /// stepchange).
+        /// </summary>
+        internal static void Season(Account a)
+        {
+            DateTimeOffset now = DateTimeOffset.Now;
+            List<int> plans = Tables.List<BounsShipConfig>().Select(b => b.planId).Distinct().OrderBy(p => p).ToList();
+            if (now.ToUnixTimeSeconds() >= a.arenaSeasonEnd)
+            {
+                if (a.arenaSeasonEnd != 0)
+                {
+                    a.arena.seasonid = plans.SkipWhile(p => p <= a.arena.seasonid).DefaultIfEmpty(plans.FirstOrDefault()).First();
+                    foreach (arena_basic_type_info info in a.arena.arenaInfo.Where(i => i.rankNum > 0))
+                    {
+                        NewSeason(a, info);
+                    }
+                }
+                else
+                {
+                    a.arena.seasonid = plans.FirstOrDefault();
+                }
+                DateTimeOffset midnight = new DateTimeOffset(now.Date, now.Offset);
+                a.arenaSeasonEnd = midnight.AddDays(7 - ((int)now.DayOfWeek + 6) % 7).ToUnixTimeSeconds();
+            }
+            a.arena.seasontime = a.arenaSeasonEnd - now.ToUnixTimeSeconds();
+        }
+
+        private static void NewSeason(Account a, arena_basic_type_info info)
+        {
+            List<ArenaRankConfig> rows = Tables.List<ArenaRankConfig>().Where(r => r.type == info.arenatype).ToList();
+            ArenaRankConfig rank = rows.FirstOrDefault(r => r.lev == info.step);
+            int players = (int)info.rankPercent;
+            int step = info.step;
+            if (rank != null && info.rankNum <= Math.Ceiling(players * rank.upInterval) && rows.Any(r => r.lev == step + 1))
+            {
+                step++;
+            }
+            else if (rank != null && rank.downInterval != 0 && info.rankNum > Math.Ceiling(players * rank.downInterval) && step > 1)
+            {
+                step--;
+            }
+            a.Change(Reward(rank?.rankreward));
+            info.stepchange = (sbyte)(step - info.step);
+            info.step = (sbyte)step;
+            info.score = 0;
+            info.victory = 0;
+            info.fightResult = new fight_info[0];
+            info.changestatus = true;
         }
 
         /// <summary>

@@ -145,6 +145,7 @@ namespace GameServer
             Dock.Settle(s.Account);
             Research.RefreshMakeTimes(s.Account);
             Dormitory.RefreshFavour(s.Account);
+            Arena.Season(s.Account);
             s.Send(ENetMsgId.server_time_notify, new server_time { time = now.ToUnixTimeSeconds(), timezoneoffset = (short)now.Offset.TotalHours });
             s.Send(ENetMsgId.user_data_succeed_ack, s.Account.user);
         }
@@ -190,10 +191,18 @@ namespace GameServer
             s.Send(ENetMsgId.record_guide_node_success_ack, nodes);
         }
 
+        /// <summary>
+        /// The arena standing in the season now; a season change is marked in one answer only.
+        /// </summary>
         [Handler(ENetMsgId.arena_basicinfo_req)]
-        private static void Arena(Session s, byte[] body)
+        private static void ArenaInfo(Session s, byte[] body)
         {
+            Arena.Season(s.Account);
             s.Send(ENetMsgId.arena_basicinfo_success_ack, s.Account.arena);
+            foreach (arena_basic_type_info info in s.Account.arena.arenaInfo)
+            {
+                info.changestatus = false;
+            }
         }
 
         [Handler(ENetMsgId.get_all_discipline_info_req)]
