@@ -2,7 +2,8 @@
 // (RuntimeAnimatorController, AnimatorStateInfo). Nothing is drawn. An Animation's clips (named, with a length, from a
 // view file's "clips" or AddClip) play over frames as Unity's do: the player loop moves each playing state on after
 // Update, fires the clip's events it passes and stops a clip that does not loop at its end; playAutomatically plays
-// the default clip when the object becomes active. The Animator keeps its parameters and a state clock, and fires the
+// the default clip when the object becomes active. A clip played shows and hides the objects it names (the other way
+// round when played backwards). The Animator keeps its parameters and a state clock, and fires the
 // events of a played state's clip (its controller's clip of the state's name, as a view file's "clips" give them).
 using System;
 using System.Collections;
@@ -99,6 +100,18 @@ namespace UnityEngine
         public void AddEvent(AnimationEvent evt)
         {
             if (evt != null) m_Events.Add(evt);
+        }
+
+        // The objects the clip switches on and off (its m_IsActive curves), by path from the animated object, as a
+        // view file's "shows" and "hides" give them.
+        internal string[] m_Shows = new string[0];
+        internal string[] m_Hides = new string[0];
+
+        // Played forwards the clip shows its shown objects and hides its hidden ones; backwards the other way round.
+        internal void SetSides(Transform root, bool forwards)
+        {
+            foreach (string path in m_Shows) root.Find(path)?.gameObject.SetActive(forwards);
+            foreach (string path in m_Hides) root.Find(path)?.gameObject.SetActive(!forwards);
         }
 
         public void SampleAnimation(GameObject go, float time)
@@ -305,6 +318,7 @@ namespace UnityEngine
             }
             state.enabled = true;
             state.weight = 1f;
+            if (state.clip != null) state.clip.SetSides(m_gameObject.transform, state.speed >= 0f);
             return true;
         }
 

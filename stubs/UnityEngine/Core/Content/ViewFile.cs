@@ -3,9 +3,12 @@
 //   node      = {"name":"X","active":true,"tag":"MainCamera","layer":"Water","position":[x,y,z],"rotation":[ex,ey,ez],
 //                "scale":[x,y,z],"components":[component,...],"children":[node,...]}   (position/rotation/scale local)
 //   component = "Full.Type.Name" | {"type":"Full.Type.Name","fields":{"name":value,...},"clips":[clip,...]}
-//   clip      = {"name":"Open","length":0.5,"wrapMode":"Loop","events":[{"time":0.5,"functionName":"F"}]}
-//               (on UnityEngine.Animation; the first is the default clip; wrapMode and events optional. On
-//               UnityEngine.Animator: its controller's clips, a state playing the clip of its name)
+//   clip      = {"name":"Open","length":0.5,"wrapMode":"Loop","events":[{"time":0.5,"functionName":"F"}],
+//                "shows":["Child/Path"],"hides":["Child/Path"]}
+//               (on UnityEngine.Animation; the first is the default clip; wrapMode, events, shows and hides optional;
+//               shows/hides: objects by path from the animated node, switched on/off when the clip is played, off/on
+//               when it is played backwards. On UnityEngine.Animator: its controller's clips, a state playing the clip
+//               of its name)
 //   value     = number | bool | string (enums by name, LayerMask by layer names) | [numbers] (Vector2/3/4, Vector2Int/3Int,
 //               Color, Color32, Quaternion as x,y,z,w or euler x,y,z, Rect x,y,w,h, Bounds centre+size)
 //             | {"ref":"Child/Path"} a node by path from the file's root ("" = the root), as the field's type: GameObject,
@@ -24,6 +27,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -245,6 +249,8 @@ namespace UnityEngine
                 {
                     clip.wrapMode = (WrapMode)Convert(c["wrapMode"], typeof(WrapMode));
                 }
+                clip.m_Shows = Items(c["shows"]).Select(t => (string)t).ToArray();
+                clip.m_Hides = Items(c["hides"]).Select(t => (string)t).ToArray();
                 foreach (JToken e in Items(c["events"]))
                 {
                     AnimationEvent evt = new AnimationEvent();
