@@ -397,6 +397,16 @@ public class FriendUI : UIBase<FriendUI>
         ShowLeftBtn(curLeftBtnIndex);
 
         #region 友谊上限
+        Singleton<CoroutineManager>.Instance.StartCoroutine(ShowFriendNum());
+        #endregion
+    }
+
+    /// <summary>
+    /// The rows are counted a frame later: a row deleted this frame leaves the list only at its end.
+    /// </summary>
+    private IEnumerator ShowFriendNum()
+    {
+        yield return null;
         //根据父节点下有多少个好友
         friendNum = parentList[0].transform.childCount;
         if (friendNumText != null)
@@ -406,7 +416,6 @@ public class FriendUI : UIBase<FriendUI>
         }
         else
             friendNumText.text = friendNum + "/" + friendLimit;
-        #endregion
     }
 
     /// <summary>

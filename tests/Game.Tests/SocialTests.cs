@@ -71,7 +71,9 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
             "type FriendChatUI/ViewRoot/InputFieldBg/InputField Meet me at the port.", "click FriendChatUI/ViewRoot/InputFieldBg/SendButton",
             "wait 0.5s", "print");
         string read = PlayerRun.InTheHub(dir, "mate",
-            "click CampUI/Btn_down/Btn_friend", "wait 1s", "print", "click FriendUI/Panel/Friend/Viewport/ItemGroup/1/Item/Btns/Talk", "wait 0.5s", "print");
+            "click CampUI/Btn_down/Btn_friend", "wait 1s", "print", "click FriendUI/Panel/Friend/Viewport/ItemGroup/1/Item/Btns/Talk", "wait 0.5s", "print",
+            "click FriendChatUI/closeButton", "wait 1s", "click FriendUI/Panel/Friend/Viewport/ItemGroup/1/Item/Btns/Delect", "wait 0.5s",
+            "click ToolTipBoxUI/BtnGroup/2/RightBtn", "wait 0.5s", "print");
 
         // An empty name is refused by the client, a name no one has by the server.
         Assert.Contains("ShowTipsUI/0/Text | text \"请输入要搜索的提督名字\"", Screen(asked, 0));
@@ -86,6 +88,9 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
         Assert.Contains("FriendUI/Panel/Friend/Viewport/ItemGroup/1/Item/Btns/Talk/Tip", Screen(read, 0));
         Assert.Contains("content/FriendOtherMessage/titile/playerName | text \"Nelson\"", Screen(read, 1));
         Assert.Contains("content/FriendOtherMessage/content/text | text \"Meet me at the port.\"", Screen(read, 1));
+        // Drake deletes Nelson: the row goes and the count follows at once.
+        Assert.DoesNotContain("FriendUI/Panel/Friend/Viewport/ItemGroup/1/Item", Screen(read, 2));
+        Assert.Contains("FriendUI/Inform/inform_warpten/Text/Num | text \"0/30\"", Screen(read, 2));
     }
 
     [Fact]
