@@ -7,6 +7,8 @@ public class PvpSeanEndState : StateBase {
 
 	protected override void OnEnter(){
 		
+		// CampUI listens for the event only while it is shown, and shows the hub under the screen.
+		UIManager.Instance.Backward (true, UIBase<CampUI>.Instance);
 		EventCenter.Instance.SendEvent(EnumEventType.PvpSeanEnd);
 	}
 	
