@@ -58,7 +58,8 @@ public class ResearchTests(Commanders commanders)
             "click ItemParent/1/Bigkapai_group1", "wait 0.5s", "click BuildInfo/PutIntoInfo/Button_data", "wait 1s",
             "click Content/0/Content/icon_shoucang", "wait 0.5s", "click biaoqian_group/Toggle2", "wait 0.5s", "print",
             "click DockUI/Title_noclose/CloseBtn", "wait 2s", "click CampUI/Btn_down/Btn_dock", "wait 2s",
-            "click ItemParent/0/kapai_button_item", "wait 2s", "print");
+            "click ItemParent/0/kapai_button_item", "wait 2s", "print",
+            "click Attachments/Items/item1/1", "wait 2s", "print");
 
         const string slip = "ResearchBuild/BuildList/ScrollView/ScrollRect/ItemParent/0/Bigkapai_group1/";
         // 20 fuel is under the least; 30 of each goes: 30 s on the first slip.
@@ -82,6 +83,14 @@ public class ResearchTests(Commanders commanders)
         Assert.Contains("CharacterDetailsUI/UINode/TitleUp/Type | text \"战列\"", screens[6]);
         Assert.Matches("CharacterDetailsUI/UINode/TitleUp/Battle/FigthtCapacityText \\(1\\) \\| text \"[1-9][0-9]*\"", screens[6]);
         Assert.Contains("CharacterDetailsUI/UINode/TitleUp/Blood/Text | text \"Lv.20\"", screens[6]);
+        // Her fire-control slot's picker lists the boiler with its attribute, masked for a battleship.
+        const string boiler = "ResearchShowAllAccessoriesUI/ScrollView/ScrollRect/ItemParent/1/state01/";
+        Assert.Contains("ResearchShowAllAccessoriesUI/screen_group/ButtonGroup/accessNumObj/accessNum | text \"1\"", screens[7]);
+        Assert.Contains(boiler + "name/txt | text \"高压锅炉\"", screens[7]);
+        Assert.Contains(boiler + "Info/01 | text \"闪避\"", screens[7]);
+        Assert.Contains(boiler + "Info/01/txt | text \"+5\"", screens[7]);
+        Assert.Contains(boiler + "mask | image", screens[7]);
+        Assert.DoesNotContain("button_Cancel", screens[7]);
     }
 
     private static int RefitRefused(uint tid, params ulong[] weapons)
