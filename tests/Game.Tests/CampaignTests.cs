@@ -73,19 +73,23 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
     [Fact]
     public void TheLevelsRecordSailsByItselfThenASortieFightsItsBattleToVictory()
     {
-        // 1-1's record as its first clear would leave it: three points in five seconds for 40 gold and
-        // 30 fuel.
+        // 1-2's record as its first clear would leave it: three points in five seconds for 40 gold and
+        // 30 fuel. 1-1's goals are met, which opens 1-2, but 1-1 has no record yet.
         JObject account = JObject.Parse(File.ReadAllText(player.File));
         account["disciplines"]["disciplineinfos"] = JArray.FromObject(new[] { new
         {
-            DisciplineLevelid = 10101, DisciplineTeamId = 1, DisciplineTime = 5,
+            DisciplineLevelid = 10102, DisciplineTeamId = 1, DisciplineTime = 5,
             DisciplineItem = new[] { new { tid = 1, quanity = 40 }, new { tid = 2, quanity = 30 } },
-            DisciplinePath = new[] { 1010101, 1010102, 1010103 }, DisciplineEndTime = 0,
+            DisciplinePath = new[] { 1010201, 1010202, 1010203 }, DisciplineEndTime = 0,
             DisciplineQiangdu = 1200.0, DisciplineShipCostEnergy = 12,
         } });
+        account["missionTasks"]["type"] = JArray.FromObject(new[] { new
+        {
+            id = 10101, type = new[] { new { id = 1010101, progress = 3 }, new { id = 1010102, progress = 1 } },
+        } });
         File.WriteAllText(player.File, account.ToString());
-        string[] toLevel = { "click CampUI/Right_btn/01", "wait 1s", "click SallyUI/View/Campaign", "until LevelChapterUI/levelList/10101 20",
-            "click LevelChapterUI/levelList/10101" };
+        string[] campaign = { "click CampUI/Right_btn/01", "wait 1s", "click SallyUI/View/Campaign", "until LevelChapterUI/levelList/10101 20" };
+        string[] toLevel = campaign.Append("click LevelChapterUI/levelList/10102").ToArray();
 
         // The auto-sortie comes first, with no battle before it in this run of the program.
         string output = PlayerRun.InTheHub(player.Dir, Name, toLevel.Concat(new[]
@@ -98,9 +102,9 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
             "until ZilvEndingUI/closeButton 20", "wait 4s", "print",
             "click ZilvEndingUI/closeButton", "wait 1s", "click ChapterLevelInfoUI/Title/CloseBtn", "wait 1s",
             "click LevelChapterUI/title/closeButton", "until CampUI/Btn_down/Btn_port 30", "wait 1s",
-        }).Concat(toLevel).Concat(new[]
+        }).Concat(campaign).Concat(new[]
         {
-            "until ChapterLevelInfoUI/Btns/btn_go 10", "wait 1s",
+            "click LevelChapterUI/levelList/10101", "until ChapterLevelInfoUI/Btns/btn_go 10", "wait 1s",
             "click ChapterLevelInfoUI/Btns/btn_go", "wait 2s",
             "click CampaignPointUI/PointParent/1010101", "until BattleFormationUI/banmian1/ButtonBuShu 10",
             "click Viewport/Content/2/Button_group", "wait 1s", "click BattleFormationUI/banmian1/ButtonBuShu", "wait 1s", "print",
@@ -108,16 +112,21 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
             "click CampaignPointUI/PointParent/1010102", "until BattleUI/view 30", "wait 2s", "print",
             "until BattleEndingUI/closeButton 60", "wait 6s", "print",
             "click BattleEndingUI/closeButton", "wait 2s", "print",
-            // After the battle: the fleet comes home, the level's map is left for the level list (the
-            // bar goes with the map), and an auto-sortie's report comes before the hub is seen again.
+            // On to the level's end, its first clear: the fleet comes home to the level list, and the
+            // level offers its auto-sortie at once; it is started, then called back.
             "click ShowRewardDialogUI/CloseBtn", "until CampaignPointUI/Close/CloseBtn 30", "wait 1s",
-            "click CampaignPointUI/Close/CloseBtn", "until ToolTipBoxUI/BtnGroup/2/RightBtn 5",
-            "click ToolTipBoxUI/BtnGroup/2/RightBtn", "until CampUI/Btn_down/Btn_port 30",
-        }).Concat(toLevel).Concat(new[]
-        {
-            "until ChapterLevelInfoUI/Btns/btn_go 10", "wait 1s", "click ChapterLevelInfoUI/Btns/btn_go",
+            "click CampaignPointUI/PointParent/1010103", "until BattleUI/view 30", "until BattleEndingUI/closeButton 60", "wait 2s",
+            "click BattleEndingUI/closeButton", "wait 2s", "click ShowRewardDialogUI/CloseBtn",
+            "until LevelChapterUI/levelList/10101 30", "click LevelChapterUI/levelList/10101",
+            "until ChapterLevelInfoUI/Btns/btn_start_zl 10", "wait 1s", "print",
+            "click ChapterLevelInfoUI/Btns/btn_start_zl", "wait 1s",
+            "click ZiLvUI/Center/btns/btn_0", "until BattleFormationUI/banmian1/ButtonBuShu 10", "wait 1s",
+            "click BattleFormationUI/banmian1/ButtonBuShu", "wait 2s", "click ZiLvUI/Center/btn_start_zl", "wait 1s", "print",
+            "click ChapterLevelInfoUI/Btns/btn_stop_zl/btn", "wait 1s", "click ChapterLevelInfoUI/Title/CloseBtn", "wait 1s",
+            // Then 1-2's record sails, and its report comes before the hub is seen again.
+            "click LevelChapterUI/levelList/10102", "until ChapterLevelInfoUI/Btns/btn_go 10", "wait 1s", "click ChapterLevelInfoUI/Btns/btn_go",
             "until CampaignPointUI/Close/CloseBtn 10", "wait 1s", "click CampaignPointUI/Close/CloseBtn",
-            "until LevelChapterUI/levelList/10101 10", "click LevelChapterUI/levelList/10101",
+            "until LevelChapterUI/levelList/10102 10", "wait 1s", "click LevelChapterUI/levelList/10102",
             "until ChapterLevelInfoUI/Btns/btn_start_zl 10", "wait 1s",
             "click ChapterLevelInfoUI/Btns/btn_start_zl", "wait 1s",
             "click ZiLvUI/Center/btns/btn_0", "until BattleFormationUI/banmian1/ButtonBuShu 10", "wait 1s",
@@ -131,28 +140,28 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
         string[] screens = PlayerRun.Screens(output);
 
         // The level: its goals and the auto-sortie start offered by the record.
-        Assert.Contains("ChapterLevelInfoUI/Left/Title/text | text \"港口外海\"", screens[0]);
-        Assert.Contains("ChapterLevelInfoUI/Left/Goals/1/txt | text \"击沉任意敌舰3艘\"", screens[0]);
+        Assert.Contains("ChapterLevelInfoUI/Left/Title/text | text \"群岛水道\"", screens[0]);
+        Assert.Contains("ChapterLevelInfoUI/Left/Goals/1/txt | text \"击沉任意敌舰4艘\"", screens[0]);
         Assert.Contains("ChapterLevelInfoUI/Btns/btn_start_zl", screens[0]);
         // The auto-sortie: the record and the fleet, then under way, then its report: each ship's level
-        // and the experience its three points' four enemies gave, as the server keeps them.
-        Assert.Contains("ZiLvUI/Center/Text/text_title | text \"港口外海  1-1\"", screens[1]);
+        // and the experience its three points' five enemies gave, as the server keeps them.
+        Assert.Contains("ZiLvUI/Center/Text/text_title | text \"群岛水道  1-2\"", screens[1]);
         Assert.Contains("ZiLvUI/Center/Text/text_wzxh | text \"40\"", screens[1]);
         Assert.Contains("ZiLvUI/Center/btns/btn_0 | image head_max_1005", screens[1]);
         Assert.Contains("ChapterLevelInfoUI/Btns/btn_stop_zl/btn | image campaign_btn_stop", screens[2]);
         string report = "ZilvEndingUI/Victory/shipInfoList/";
         Assert.Contains(report + "shipInfo1/info/name | text \"胡德\"", screens[3]);
         Assert.Contains(report + "shipInfo1/info/levelText | text \"Lv.20\"", screens[3]);
-        Assert.Contains(report + "shipInfo1/info/under/exp/valueText | text \"+80\"", screens[3]);
+        Assert.Contains(report + "shipInfo1/info/under/exp/valueText | text \"+100\"", screens[3]);
         Assert.Contains(report + "shipInfo4/info/name | text \"拉菲\"", screens[3]);
-        Assert.Contains(report + "shipInfo4/info/under/exp/valueText | text \"+80\"", screens[3]);
+        Assert.Contains(report + "shipInfo4/info/under/exp/valueText | text \"+100\"", screens[3]);
         Assert.Contains("ChapterLevelInfoUI/Btns/btn_start_zl", screens[3]);
         // Fleet 2 has no ships to sail with; no box stands over the map.
         Assert.Contains("ShowTipsUI/0/Text | text \"舰队中没有舰船\"", screens[4]);
         Assert.DoesNotContain("ToolTipBoxUI", screens[4]);
-        // The resource bar rolls up to what the auto-sortie brought back: 200 gold and 50 fuel.
-        Assert.Contains("CampaignPointUI/Res/CloneRes/ResourceItemUI/0/Text_in | text \"2200\"", screens[5]);
-        Assert.Contains("CampaignPointUI/Res/CloneRes/ResourceItemUI/0/Text_out | text \"+200\"", screens[5]);
+        // The resource bar rolls up to what the auto-sortie brought back: 80 gold and 50 fuel.
+        Assert.Contains("CampaignPointUI/Res/CloneRes/ResourceItemUI/0/Text_in | text \"2080\"", screens[5]);
+        Assert.Contains("CampaignPointUI/Res/CloneRes/ResourceItemUI/0/Text_out | text \"+80\"", screens[5]);
         Assert.Contains("CampaignPointUI/Res/CloneRes/ResourceItemUI/1/Text_max | text \"/5000\"", screens[5]);
         // The battle on the engine stand-in: the fleet's cards.
         Assert.Contains("=== screen: scene PVEScene", output);
@@ -166,19 +175,26 @@ public class CampaignTests : IClassFixture<CampaignTests.Player>
         Assert.Contains("BattleEndingUI/Victory/shipInfoList/shipInfo1/info/name | text \"胡德\"", screens[7]);
         Assert.Contains("shipInfo1/info/under/exp/valueText | text \"+40\"", screens[7]);
         Assert.Contains("ShowRewardDialogUI", screens[8]);
+        // Right after 1-1's first clear its level offers the auto-sortie, which starts.
+        Assert.Contains("ChapterLevelInfoUI/Left/Title/text | text \"港口外海\"", screens[9]);
+        Assert.Contains("ChapterLevelInfoUI/Btns/btn_start_zl", screens[9]);
+        Assert.Contains("ChapterLevelInfoUI/Btns/btn_stop_zl/btn | image campaign_btn_stop", screens[10]);
 
         account = JObject.Parse(File.ReadAllText(player.File));
-        Assert.Equal(0, (long)account["disciplines"]["disciplineinfos"][0]["DisciplineEndTime"]);
+        JToken[] records = account["disciplines"]["disciplineinfos"].ToArray();
+        Assert.Equal(new[] { 10102, 10101 }, records.Select(r => (int)r["DisciplineLevelid"]));
+        Assert.All(records, r => Assert.Equal(0, (long)r["DisciplineEndTime"]));
+        Assert.Equal(new[] { 1010101, 1010102, 1010103 }, records[1]["DisciplinePath"].Select(p => (int)p));
         Assert.False((bool)account["user"]["teams"].Single(t => (int)t["teamNo"] == 1)["IsDiscipline"]);
-        Assert.Contains(2, account["user"]["missions"].Single(m => (int)m["id"] == 10101)["pointRecord"].Select(p => (int)p));
-        Assert.Equal(60, (int)account["user"]["basic"]["playerRiseExp"]);
-        // Hood: 80 from each of the run's two auto-sorties and 40 from the battle.
-        Assert.Equal(200, (int)account["user"]["warships"].Single(w => (int)w["warshipTid"] == 1005)["warshipExp"]);
+        Assert.Contains(3, account["user"]["missions"].Single(m => (int)m["id"] == 10101)["pointRecord"].Select(p => (int)p));
+        Assert.Equal(120, (int)account["user"]["basic"]["playerRiseExp"]);
+        // Hood: 100 from each of the run's two auto-sorties of 1-2 and 40 from each battle.
+        Assert.Equal(280, (int)account["user"]["warships"].Single(w => (int)w["warshipTid"] == 1005)["warshipExp"]);
         // Back in the hub after the battle and that auto-sortie, and again after the fleet screen: the
         // bar, built new, shows gold, fuel and steel as the account keeps them, with their icons.
         JToken res = account["user"]["res"];
         string bar = "CampUI/R_resource/Res/ResourceItemUI/";
-        foreach (string hub in new[] { screens[9], screens[10] })
+        foreach (string hub in new[] { screens[11], screens[12] })
         {
             Assert.Contains(bar + "0/icon_resource | image jinbi_s", hub);
             Assert.Contains(bar + "0/Text_in | text \"" + (int)res["gold"] + "\"", hub);

@@ -56,7 +56,7 @@ public static class PlayerRun
         {
             var output = host.StandardOutput.ReadToEndAsync();
             var errors = host.StandardError.ReadToEndAsync();
-            if (!host.WaitForExit(120000))
+            if (!host.WaitForExit(240000))
             {
                 host.Kill(true);
             }

@@ -330,7 +330,8 @@ namespace GameServer
         /// (role_exp_increase, warship_exp_increase; the ships' new state follows in
         /// update_ship_favorability_notify); a lost fight or the level's last point ends the sortie,
         /// and the fleet is repaired as the client repairs it (UserManager.RechargeBattleGroupHp). The
-        /// first clear of a level's last point is kept as its auto-sortie record.
+        /// first clear of a level's last point is kept as its auto-sortie record, and the client told
+        /// (replace_discipline_data_Success_ack).
         /// </summary>
         [Handler(ENetMsgId.battle_report_req)]
         private static void Report(Session s, byte[] body)
@@ -397,7 +398,7 @@ namespace GameServer
                     a.lastClear = Discipline.FromClear(a.sortie.team, report.currentData, req.qiangdu);
                     if (Discipline.Record(a, a.sortie.level) == null)
                     {
-                        Discipline.Keep(a, a.lastClear);
+                        Discipline.KeepLastClear(s);
                     }
                 }
                 a.sortie = new Sortie();
@@ -528,11 +529,6 @@ namespace GameServer
             return a.disciplines.disciplineinfos.FirstOrDefault(d => d.DisciplineLevelid == level);
         }
 
-        internal static void Keep(Account a, disciplineData_info record)
-        {
-            a.disciplines.disciplineinfos = a.disciplines.disciplineinfos.Where(d => d.DisciplineLevelid != record.DisciplineLevelid).Append(record).ToArray();
-        }
-
         internal static disciplineData_info FromClear(byte team, currentData_info clear, float strength)
         {
             return Defaults.Fill(new disciplineData_info
@@ -611,8 +607,18 @@ namespace GameServer
                 s.Fail(ENetMsgId.error_ack, Codes.NoSortie);
                 return;
             }
-            Keep(a, a.lastClear);
-            s.Send(ENetMsgId.replace_discipline_data_Success_ack, new discipline_return { dinfo = a.lastClear, itemchange = Defaults.New<item_change_info>() });
+            KeepLastClear(s);
+        }
+
+        /// <summary>
+        /// Keeps the last clear as its level's record and tells the client, which adds or replaces the
+        /// level's record (BattleEndingController.Get_replace_discipline_data_Success).
+        /// </summary>
+        internal static void KeepLastClear(Session s)
+        {
+            disciplineData_info record = s.Account.lastClear;
+            s.Account.disciplines.disciplineinfos = s.Account.disciplines.disciplineinfos.Where(d => d.DisciplineLevelid != record.DisciplineLevelid).Append(record).ToArray();
+            s.Send(ENetMsgId.replace_discipline_data_Success_ack, new discipline_return { dinfo = record, itemchange = Defaults.New<item_change_info>() });
         }
 
         private static void Free(Account a, disciplineData_info record)
