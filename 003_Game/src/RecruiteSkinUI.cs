@@ -411,9 +411,6 @@ public class RecruiteSkinUI
         shipImg.gameObject.SetActive(true);
         skeletonAnim.gameObject.SetActive(true);
         OnDisvisiable();
-        // Closing unloads the screen, so its wear handler is unregistered and the one registered
-        // before it (SkinUI's) answers again; the next showing loads it again.
-        OnUnLoad();
         UIBase<RecruitShipUI>.Instance.SetVisible(false, 0);
     }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Game.Config;
 using NetProto.Proto;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The home port (BuildingPortScene) reached from the hub's port button: buildings picked by a tap on
@@ -20,7 +21,7 @@ public class PortTests : IDisposable
     [Fact]
     public void BuildingsAreRepairedBuiltUpgradedAndHarvested()
     {
-        PlayerRun.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
+        string file = PlayerRun.NewPlayerPastTheTutorial(dir, "captain", "Nelson");
 
         string output = PlayerRun.InTheHub(dir, "captain",
             "click CampUI/Btn_down/Btn_port", "until Port_UI/buildingButton/button 30", "wait 2s",
@@ -40,11 +41,15 @@ public class PortTests : IDisposable
             "tap 1100 650", "wait 10", "click BuildingUI/BubbleRoot/BubbleGrid/BubbleResource", "wait 10", "print",
             // The command centre's upgrade costs more than the port has.
             "tap 812 396", "wait 10", "click BuildingUI/BuildGroupGrid/UpgradeButton", "wait 10",
-            "click BuildingDetailUI/UpgradeInfo/UpgradeButton", "wait 10", "print");
+            "click BuildingDetailUI/UpgradeInfo/UpgradeButton", "wait 10", "print",
+            // Back in the hub, the quick harvest of the fuel and the steel.
+            "tap 1100 650", "wait 10", "click Port_UI/Title_noclose/CloseBtn", "wait 3s", "click CampUI/quick/Eye", "wait 10",
+            "click QuickEnterUI/left/top/res/2", "wait 1s", "click QuickEnterUI/left/top/res/3", "wait 1s",
+            "click QuickEnterUI/bg1", "wait 10", "print");
 
         // What each screen print shows, in order: the repair runs for 23 s; the new gold store takes
         // 45 s, 2 diamonds to finish now; the gold mine's upgrade runs, then it is at level 2; the
-        // harvest's gain; the refusal's tip.
+        // harvest's gain; the refusal's tip; the hub's bar after the quick harvest (below).
         string[][] shown =
         {
             new[] { "InfoPlane(Clone)/Name | text \"油井\"", "InfoPlane(Clone)/TimeText | text \"00:00:23\"" },
@@ -55,6 +60,7 @@ public class PortTests : IDisposable
             new[] { "InfoPlane(Clone)/Name/LVText | text \"Lv.2\"" },
             new[] { "BubbleResourceGet/root/Text | text \"+" },
             new[] { "GlobalRoot/Canvas1/ShowTipsUI/0/Text | text \"资源不足\"" },
+            new[] { "GlobalRoot/Canvas/CampUI/R_resource/Res/ResourceItemUI/0/Text_in" },
         };
         string[] screens = PlayerRun.Screens(output);
         Assert.Equal(shown.Length, screens.Length);
@@ -64,6 +70,14 @@ public class PortTests : IDisposable
         }
         // The refused upgrade never reaches the server.
         Assert.Single(output.Split("SEND construction_upgrade_req").Skip(1));
+        // The hub's bar shows what the port's and the quick harvest left in the kept account.
+        Assert.Equal(3, output.Split("RECV construction_harvest_succeed_ack").Length - 1);
+        JObject res = (JObject)JObject.Parse(File.ReadAllText(file))["user"]["res"];
+        string[] kept = { "gold", "fuel", "material" };
+        for (int i = 0; i < kept.Length; i++)
+        {
+            Assert.Contains("CampUI/R_resource/Res/ResourceItemUI/" + i + "/Text_in | text \"" + res[kept[i]] + "\"", screens[8]);
+        }
     }
 
     [Fact]

@@ -149,29 +149,31 @@ namespace NetProto
         }
 
         /// <summary>
-        /// A stack of handlers per id, the last registered answering; registering a handler again
-        /// moves it to the top instead of stacking it twice.
+        /// Every handler registered for an id answers it, in registration order; a handler
+        /// registered again keeps its place and answers once.
         /// </summary>
         public void RegisterHandler(ENetMsgId msgId, MsgHandler handler)
         {
-            List<MsgHandler> stack;
-            if (!handlers.TryGetValue(msgId, out stack))
+            List<MsgHandler> list;
+            if (!handlers.TryGetValue(msgId, out list))
             {
-                handlers[msgId] = stack = new List<MsgHandler>();
+                handlers[msgId] = list = new List<MsgHandler>();
             }
-            stack.Remove(handler);
-            stack.Add(handler);
+            if (!list.Contains(handler))
+            {
+                list.Add(handler);
+            }
         }
 
         /// <summary>
-        /// Removes the handler given from msgId's stack, so the one registered before it answers again.
+        /// Removes the handler given from msgId's handlers; the others still answer.
         /// </summary>
         public void UnRegisterHandler(ENetMsgId msgId, MsgHandler handler)
         {
-            List<MsgHandler> stack;
-            if (handlers.TryGetValue(msgId, out stack))
+            List<MsgHandler> list;
+            if (handlers.TryGetValue(msgId, out list))
             {
-                stack.Remove(handler);
+                list.Remove(handler);
             }
         }
 
@@ -361,9 +363,14 @@ namespace NetProto
             {
                 _afterRecvHook(msgId);
             }
-            List<MsgHandler> stack;
-            MsgHandler handler = handlers.TryGetValue(msgId, out stack) && stack.Count > 0 ? stack[stack.Count - 1] : null;
-            if (handler != null)
+            List<MsgHandler> list;
+            if (!handlers.TryGetValue(msgId, out list) || list.Count == 0)
+            {
+                UDebug.LogWarning("NetCore: no handler for " + msgId);
+                return;
+            }
+            // A copy, as a handler may register or unregister handlers while it runs.
+            foreach (MsgHandler handler in list.ToArray())
             {
                 try
                 {
@@ -373,10 +380,6 @@ namespace NetProto
                 {
                     UDebug.LogError("NetCore: handler of " + msgId + " failed: " + e);
                 }
-            }
-            else
-            {
-                UDebug.LogWarning("NetCore: no handler for " + msgId);
             }
         }
 
