@@ -135,11 +135,12 @@ public class ShopTests : IClassFixture<ShopTests.Player>
             "click CampUI/Btn_down/Btn_shop", "wait 2s", "click PublicNoticeUI/btn", "wait 1s",
             "click Shop_UI/Label_group/Label_item4/Button_group", "until " + goods + "0/items/4/name/Text_name 10",
             "click " + goods + "0/items", "wait 2", "click Shop_UI/PopPanel/Frame/Button/Confirm",
-            "until RecruitShipUI/changeClothes 10", "click RecruitShipUI/ShipInfo/Background_group/background", "wait 1s",
+            "until RecruitShipUI/changeClothes 10", "click RecruitShipUI/changeClothes", "wait 1s",
+            "click ChangeRole/ScrollView/ScrollRect/ItemParent/0/kapai_button_item", "wait 2", "print",
+            "click RecruitShipUI/ChangeRole/ChangeBtn", "wait 1s", "print",
             "click Shop_UI/Title_noclose/But_back", "wait 2s", "click CampUI/Btn_down/Btn_dock", "wait 2s",
             "click ItemParent/3/kapai_button_item", "wait 2s", "click UINode/changeClothes/Image",
-            "until SkinUI/down/Items/1/raycast 10", "click SkinUI/down/Items/1/raycast", "wait 1s",
-            "click SkinUI/downBtns/com_btn2", "wait 2s", "print",
+            "until SkinUI/down/Items/1/raycast 10", "wait 1s", "print",
             "click SkinUI/Title/BackBtn", "wait 2s", "click CharacterDetailsUI/Title/BackBtn", "wait 2s",
             "click WarehouseUI/Top/Close", "wait 2s",
             "click CampUI/Btn_down/Btn_shop", "wait 2s", "click PublicNoticeUI/btn", "wait 1s", "print",
@@ -153,29 +154,35 @@ public class ShopTests : IClassFixture<ShopTests.Player>
             "click " + goods + "1/items", "wait 2", "click Shop_UI/PopPanel/Frame/Button/Confirm", "wait 2", "print");
         string[] screens = PlayerRun.Screens(output);
 
-        // The dress bought in the dress shop is worn at once from her dresses: in use, with the tip.
-        Assert.Contains("SkinUI/voice/name | text \"夏日泳装\"", screens[0]);
-        Assert.Contains("SkinUI/down/Items/1/shiyong", screens[0]);
-        Assert.Contains("SkinUI/downBtns/com_btn2/use | text \"使用中\"", screens[0]);
-        Assert.Contains("ShowTipsUI/0/Text | text \"换装成功\"", screens[0]);
+        // The dress bought in the dress shop is worn from its reveal by the Fubuki picked there (the
+        // cards name each ship with its level): the reveal closes with the tip, and her dresses show
+        // it in use.
+        Assert.Contains("ItemParent/0/kapai_button_item/text | text \"Lv.12\"", screens[0]);
+        Assert.Contains("ItemParent/1/kapai_button_item/Text | text \"吹雪\"", screens[0]);
+        Assert.Contains("ItemParent/0/kapai_button_item/select", screens[0]);
+        Assert.DoesNotContain("RecruitShipUI", screens[1]);
+        Assert.Contains("ShowTipsUI/0/Text | text \"换装成功\"", screens[1]);
+        Assert.Contains("SkinUI/voice/name | text \"夏日泳装\"", screens[2]);
+        Assert.Contains("SkinUI/down/Items/1/shiyong", screens[2]);
+        Assert.Contains("SkinUI/downBtns/com_btn2/use | text \"使用中\"", screens[2]);
         // The real-money tab: the month card and the diamond packs in yuan.
-        Assert.Contains(goods + "0/items/1/message/num | text \"300\"", screens[1]);
-        Assert.Contains(goods + "1/items/price/num/num1/ChargeNum | text \"¥6\"", screens[1]);
-        Assert.Contains("Shop_UI/Res/Diamond/Text | text \"100\"", screens[1]);
+        Assert.Contains(goods + "0/items/1/message/num | text \"300\"", screens[3]);
+        Assert.Contains(goods + "1/items/price/num/num1/ChargeNum | text \"¥6\"", screens[3]);
+        Assert.Contains("Shop_UI/Res/Diamond/Text | text \"100\"", screens[3]);
         // The store took no payment: the offer stays open and nothing was granted.
         Assert.Contains("Unity IAP stand-in: no payment is taken here; the purchase of gp.diamond.60 fails", output);
-        Assert.Contains("Shop_UI/PopPanel/Frame/1/name/num | text \"60\"", screens[2]);
-        Assert.DoesNotContain("buyMask", screens[2]);
-        Assert.Contains("Shop_UI/Res/Diamond/Text | text \"100\"", screens[2]);
+        Assert.Contains("Shop_UI/PopPanel/Frame/1/name/num | text \"60\"", screens[4]);
+        Assert.DoesNotContain("buyMask", screens[4]);
+        Assert.Contains("Shop_UI/Res/Diamond/Text | text \"100\"", screens[4]);
         // 1000 fuel for 30 diamonds.
-        Assert.Contains("items(Clone)/text_num | text \"1000\"", screens[3]);
-        Assert.Contains("Res/CloneRes/ResourceItemUI/1/Text_in | text \"3000\"", screens[3]);
-        Assert.Contains("Shop_UI/Res/Diamond/Text | text \"70\"", screens[3]);
+        Assert.Contains("items(Clone)/text_num | text \"1000\"", screens[5]);
+        Assert.Contains("Res/CloneRes/ResourceItemUI/1/Text_in | text \"3000\"", screens[5]);
+        Assert.Contains("Shop_UI/Res/Diamond/Text | text \"70\"", screens[5]);
         // Five crates for 50 more; then 80 for the resource pack is more than the 20 left (the run's
         // second tip).
-        Assert.Contains("Shop_UI/Res/Diamond/Text | text \"20\"", screens[4]);
-        Assert.Contains("ShowTipsUI/1/Text | text \"钻石不足\"", screens[4]);
-        Assert.Contains("Shop_UI/PopPanel/Frame/price/ChargeNum | text \"80\"", screens[4]);
+        Assert.Contains("Shop_UI/Res/Diamond/Text | text \"20\"", screens[6]);
+        Assert.Contains("ShowTipsUI/1/Text | text \"钻石不足\"", screens[6]);
+        Assert.Contains("Shop_UI/PopPanel/Frame/price/ChargeNum | text \"80\"", screens[6]);
     }
 
     // The rules of the server stand-in's shop, warehouse and mail, asked in this process by a new
