@@ -116,12 +116,12 @@ public class DormitorySceneController : Controller
     }
 
     /// <summary>
-    /// Rebuilds the room only once one was entered (CurrentDormId set, as OnShowCampScene does):
-    /// a dress changed before that leaves the dormitory alone.
+    /// Rebuilds the room only while the dormitory is shown: a dress changed from the hub leaves
+    /// the dormitory alone.
     /// </summary>
     private void OnChangeRoom(GameEvent e)
     {
-        if (DormitoryController.CurrentDormId == 0)
+        if (DormitoryController.DormInter == EDormInter.None)
         {
             return;
         }
