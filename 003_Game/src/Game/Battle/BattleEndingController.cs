@@ -5,6 +5,7 @@ using Game.UI;
 using Manager;
 using NetProto;
 using NetProto.Api;
+using NetProto.Dispatcher;
 using NetProto.Proto;
 using System;
 using System.Collections;
@@ -111,6 +112,9 @@ namespace Game.Battle
         public uint OrigPlayerExp { get { return origPlayerExp; } }
         public item_change_info ItemChangeInfo { get { return item_change_info; } }
 
+        // The ending controller entered last, which answers the ending's messages.
+        private static BattleEndingController answering;
+
         /// <summary>
         /// Statistics listeners are registered here and removed in Exit; per-battle state is
         /// cleared so an earlier battle's MVP, grade and counts never carry over.
@@ -118,7 +122,12 @@ namespace Game.Battle
         public override void Enter(IMediator m) {
             base.Enter(m);
             // The hub's and the battle scenes' ending controllers answer the same messages: the one
-            // entered last takes them over, as it takes the two result screens.
+            // entered last takes them over from the one before, as it takes the two result screens.
+            if (answering != null && answering != this)
+            {
+                answering.SetNetHandlers(NetCore.Instance.UnRegisterHandler);
+            }
+            answering = this;
             OnRegisterNetHandler();
             BattleEndingUI.Instance.SetController(this);
             ZilvEndingUI.Instance.SetController(this);
@@ -185,17 +194,22 @@ namespace Game.Battle
         }
 
         protected override void OnRegisterNetHandler() {
-            NetCore.Instance.RegisterHandler(ENetMsgId.battle_report_succeed_ack, GetBattleReportSucceed);
-            NetCore.Instance.RegisterHandler(ENetMsgId.battle_report_faild_ack, GetBattleReportFailed);
+            SetNetHandlers(NetCore.Instance.RegisterHandler);
+        }
 
-            NetCore.Instance.RegisterHandler(ENetMsgId.cycle_mission_report_success_ack, EXReportSucceed);
-            NetCore.Instance.RegisterHandler(ENetMsgId.cycle_mission_report_failed_ack, EXReportFailed);
+        // Registers (or unregisters) the ending's handlers with set.
+        private void SetNetHandlers(Action<ENetMsgId, MsgHandler> set) {
+            set(ENetMsgId.battle_report_succeed_ack, GetBattleReportSucceed);
+            set(ENetMsgId.battle_report_faild_ack, GetBattleReportFailed);
 
-            NetCore.Instance.RegisterHandler(ENetMsgId.role_exp_increase, GetRoleExpIncrease);
-            NetCore.Instance.RegisterHandler(ENetMsgId.warship_exp_increase, GetWarshipExpIncrease);
-            NetCore.Instance.RegisterHandler(ENetMsgId.push_warship_info, GetWarshipInfoChange);
-            NetCore.Instance.RegisterHandler(ENetMsgId.update_ship_favorability_notify, GetWarshipFavorableChange);
-            NetCore.Instance.RegisterHandler(ENetMsgId.replace_discipline_data_Success_ack, Get_replace_discipline_data_Success);
+            set(ENetMsgId.cycle_mission_report_success_ack, EXReportSucceed);
+            set(ENetMsgId.cycle_mission_report_failed_ack, EXReportFailed);
+
+            set(ENetMsgId.role_exp_increase, GetRoleExpIncrease);
+            set(ENetMsgId.warship_exp_increase, GetWarshipExpIncrease);
+            set(ENetMsgId.push_warship_info, GetWarshipInfoChange);
+            set(ENetMsgId.update_ship_favorability_notify, GetWarshipFavorableChange);
+            set(ENetMsgId.replace_discipline_data_Success_ack, Get_replace_discipline_data_Success);
         }
 
         /// <summary>
