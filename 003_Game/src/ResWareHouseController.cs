@@ -355,6 +355,11 @@ public class ResWareHouseController : Controller
     /// <returns></returns>
     public object GetAccessoriesDismantleSucceed(byte[] data)
     {
+        // A dismantle from the dock's accessory tab is that tab's own reply.
+        if (!UIBase<ResWareHouseUI>.Instance.IsVisible)
+        {
+            return null;
+        }
         ByteArray readBuff = new ByteArray(data);
         item_change_info info = item_change_info.UnPack(readBuff);
         // User data is updated before the UI is told, so the UI reads the post-dismantle amounts.
@@ -370,6 +375,10 @@ public class ResWareHouseController : Controller
     /// <returns></returns>
     public object GetAccessoriesDismantleFailed(byte[] data)
     {
+        if (!UIBase<ResWareHouseUI>.Instance.IsVisible)
+        {
+            return null;
+        }
         ByteArray readBuff = new ByteArray(data);
         error_info info = error_info.UnPack(readBuff);
         // The error code is looked up as a TranslationConfig key to get the tip text shown to the

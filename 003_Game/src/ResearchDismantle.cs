@@ -67,8 +67,8 @@ public class ResearchDismantle : UIBase<ResearchDismantle>
     }
 
     protected override void OnVisible() {
-        // The dismantle's replies are the research controller's while this screen shows; the
-        // warehouse's handler of the same replies answers again once it is hidden.
+        // The dismantle's replies are the research controller's while this screen shows (the
+        // warehouse's handler of the same replies reads them only while the warehouse shows).
         NetCore.Instance.RegisterHandler(ENetMsgId.accessories_disintegration_success_ack, controller.GetAccessoriesDismantleSucceed);
         NetCore.Instance.RegisterHandler(ENetMsgId.accessories_disintegration_failed_ack, controller.GetAccessoriesDismantleFailed);
         // Shares the controller's list instead of copying it, so removals and the Clear on hide
