@@ -128,18 +128,19 @@ public class ShopTests : IClassFixture<ShopTests.Player>
         Assert.Contains("items(Clone)/text_num | text \"4\"", screens[4]);
         Assert.Contains(accessories + "0/items/name/txt | text \"九一式穿甲弹\"", screens[5]);
         Assert.DoesNotContain("高温高压锅炉", screens[5]);
-        // The weapons off the ships, best first: the 40mm gun is locked, and the lowest, the single
-        // 533mm torpedoes, dismantled for their steel.
+        // The weapons off the ships, best first: the 40mm gun is locked, and the lowest, the carrier
+        // fighters, dismantled for their steel.
         Assert.Contains(props + "0/items/NameText | text \"610mm四联装鱼雷\"", screens[6]);
         Assert.Contains(props + "1/items/NameText | text \"40mm博福斯机炮\"", screens[6]);
-        Assert.Contains(props + "2/items/NameText | text \"四联装533mm鱼雷\"", screens[6]);
-        Assert.Contains(props + "4/items/NameText | text \"单装120mm炮\"", screens[6]);
+        Assert.Contains(props + "2/items/NameText | text \"舰载战斗机\"", screens[6]);
+        Assert.Contains(props + "3/items/NameText | text \"四联装533mm鱼雷\"", screens[6]);
+        Assert.Contains(props + "5/items/NameText | text \"单装120mm炮\"", screens[6]);
         Assert.Contains("items(Clone)/text_num_name | text \"钢材\"", screens[7]);
         Assert.Contains("items(Clone)/text_num | text \"10\"", screens[7]);
         Assert.Contains(props + "1/items/NameText | text \"40mm博福斯机炮\"", screens[8]);
-        Assert.DoesNotContain("四联装533mm鱼雷", screens[8]);
+        Assert.DoesNotContain("舰载战斗机", screens[8]);
         JToken weapons = JObject.Parse(File.ReadAllText(player.File))["user"]["weapon_info"];
-        Assert.DoesNotContain(weapons, w => (int)w["weapontid"] == 31001);
+        Assert.DoesNotContain(weapons, w => (int)w["weapontid"] == 41001);
         Assert.True((bool)weapons.Single(w => (int)w["weapontid"] == 2007)["weaponlock"]);
     }
 
