@@ -117,6 +117,8 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             "click Port_UI/rightBtns/battleLogBtn", "wait 3s", "print",
             "click " + log + "PlayBackBtn", "until BattleUI 30", "wait 3s", "print",
             "until BattleLogUI/AttackLogPanel 60", "wait 2s", "print"));
+        JObject nelson = JObject.Parse(File.ReadAllText(players.Files[1]));
+        Func<string, int> kept = res => (int)nelson["user"]["res"][res] - (int)JObject.Parse(players.Fresh[1])["user"]["res"][res];
         // Tromp has research open (level 5, its unlock popup seen): its refits list the guns in his store.
         JObject tromp = JObject.Parse(File.ReadAllText(players.Files[0]));
         tromp["user"]["basic"]["playerRiseLevel"] = 5;
@@ -141,6 +143,11 @@ public class PvpTests : IClassFixture<PvpTests.Players>
         // All six buildings destroyed: the raid is won for their scores.
         Assert.Contains("PortBattleEndingUI/Victory/title/userInfo/num | text \"60.PT\"", raid[1]);
         Assert.Contains("PortBattleEndingUI/shipInfoList/shipInfo5/destoryNum | text \"100%\"", raid[1]);
+        // Its loot rows: beside the gold and the fuel icons, what Nelson's account kept of each.
+        Assert.Contains("PortBattleEndingUI/shipInfoList/shipInfo5/icon3 | image jinbi_s", raid[1]);
+        Assert.Contains("PortBattleEndingUI/shipInfoList/shipInfo5/num3 | text \"x" + kept("gold") + "\"", raid[1]);
+        Assert.Contains("PortBattleEndingUI/shipInfoList/shipInfo6/icon3 | image ranyou_s", raid[1]);
+        Assert.Contains("PortBattleEndingUI/shipInfoList/shipInfo6/num3 | text \"x" + kept("fuel") + "\"", raid[1]);
         // The raid in Nelson's attack log, with what it took.
         Assert.Contains(log + "DestroyRate | text \"100%\"", raid[2]);
         Assert.Contains(log + "RewardParent/1/NumText | text \"45\"", raid[2]);

@@ -222,8 +222,8 @@ namespace GameServer
                 score = points,
                 npvpbuild = new[]
                 {
-                    new npvp_result_buildline { tid = (ushort)(loot.Select(i => i.itemid).FirstOrDefault()), destoryRate = buildingRate, num = destroyed.Count },
-                    new npvp_result_buildline { tid = (ushort)(loot.Select(i => i.itemid).Skip(1).FirstOrDefault()), destoryRate = shipRate, num = sunk },
+                    new npvp_result_buildline { tid = (ushort)(loot.Select(i => i.itemid).FirstOrDefault()), destoryRate = buildingRate, num = loot.Select(i => i.itemcnt).FirstOrDefault() },
+                    new npvp_result_buildline { tid = (ushort)(loot.Select(i => i.itemid).Skip(1).FirstOrDefault()), destoryRate = shipRate, num = loot.Select(i => i.itemcnt).Skip(1).FirstOrDefault() },
                 },
                 npvpscores = new float[] { buildingRate, points, shipRate, 0, points },
             });
