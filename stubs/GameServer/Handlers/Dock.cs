@@ -776,7 +776,7 @@ namespace GameServer
             res_change[] paid = full ? null : Pay(a, new[] { prices[opened - 2] });
             if (paid == null)
             {
-                s.Fail(ENetMsgId.open_repair_by_failed_ack, full ? Codes.MaxLevel : Codes.NotEnough);
+                s.Fail(ENetMsgId.open_repair_by_failed_ack, full ? Codes.MaxLevel : Codes.NoDiamonds);
                 return;
             }
             a.user.slot.repairslotnum++;

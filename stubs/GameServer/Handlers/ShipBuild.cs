@@ -266,7 +266,7 @@ namespace GameServer
             res_change[] paid = limit == null || opened >= limit.itemId || extra >= prices.Count ? null : Dock.Pay(a, new[] { prices[extra] });
             if (paid == null)
             {
-                s.Fail(ENetMsgId.open_ship_by_failed_ack, limit == null || opened >= limit.itemId ? Codes.MaxLevel : Codes.NotEnough);
+                s.Fail(ENetMsgId.open_ship_by_failed_ack, limit == null || opened >= limit.itemId ? Codes.MaxLevel : Codes.NoDiamonds);
                 return;
             }
             a.user.slot.shipslotnum++;
