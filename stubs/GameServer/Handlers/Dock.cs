@@ -37,6 +37,12 @@ namespace GameServer
         /// </summary>
         public Dictionary<ulong, long> repairEnds = new Dictionary<ulong, long>();
 
+        /// <summary>
+        /// When each ship short of energy and out of the repair docks regains her next one (unix
+        /// seconds, by ship id); the ship's energyRestoreTime holds the seconds left.
+        /// </summary>
+        public Dictionary<ulong, long> energyNext = new Dictionary<ulong, long>();
+
         public warship_info Ship(ulong id)
         {
             return user.warships.FirstOrDefault(w => w.warshipId == id);
@@ -115,7 +121,9 @@ namespace GameServer
         /// Brings the account's timers up to now: the slips (ShipBuild.Settle); a repair whose time is
         /// over leaves its dock (Repaired), one still running gets its seconds left; a skill upgrade whose time is over raises its slot
         /// one level (a slot not yet there starts at level 1), as the client's CharacterSkillUpgradeEvent
-        /// and CompleteSlotUpgrade do; one still running gets its seconds left.
+        /// and CompleteSlotUpgrade do; one still running gets its seconds left. A ship short of energy
+        /// and not repairing regains one every EnergyTime[0] seconds, as the client's EnergyRepairEvent
+        /// counts down her energyRestoreTime from the login (a ship repairing gets -1, the client's pause).
         /// </summary>
         internal static void Settle(Account a)
         {
@@ -159,6 +167,24 @@ namespace GameServer
                 {
                     ship.warshipSKillTime = end.Value - now;
                 }
+            }
+            foreach (warship_info ship in a.user.warships)
+            {
+                WarshipConfig config = Tables.Get<WarshipConfig>(ship.warshipTid);
+                if (config == null || a.repairEnds.ContainsKey(ship.warshipId) || (int)ship.shipEnergy >= config.MaxEnergy)
+                {
+                    a.energyNext.Remove(ship.warshipId);
+                    ship.energyRestoreTime = a.repairEnds.ContainsKey(ship.warshipId) ? -1 : 0;
+                    continue;
+                }
+                long step = config.EneryTimeList[0];
+                long next = a.energyNext.GetValueOrDefault(ship.warshipId, now + step);
+                for (; next <= now && (int)ship.shipEnergy < config.MaxEnergy; next += step)
+                {
+                    ship.shipEnergy++;
+                }
+                a.energyNext[ship.warshipId] = next;
+                ship.energyRestoreTime = next - now;
             }
         }
 
