@@ -4,6 +4,7 @@ using GameServer;
 using NetProto;
 using NetProto.Api;
 using NetProto.Proto;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // Research from the hub: weapon refits (WeaponReformUI, WeaponReformDetailUI, WeaponSelectUI,
@@ -24,7 +25,13 @@ public class ResearchTests(Commanders commanders)
             "click WeaponInfoUI/warn/useup/Button2", "wait 1s", "print",
             "click WeaponReformDetailUI/creat/useup/cancelButton", "wait 3s", "print",
             "click ShowRewardDialogUI/CloseBtn", "wait 1s", "click WeaponReformUI/Main/Labels/2", "wait 2s",
-            "click 21002/weapon_item", "wait 0.5s", "click WeaponReformDetailUI/creat/useup/cancelButton", "wait 3s", "print");
+            "click 21002/weapon_item", "wait 0.5s", "click WeaponReformDetailUI/creat/useup/cancelButton", "wait 3s", "print",
+            "click ShowRewardDialogUI/CloseBtn", "wait 1s", "click WeaponReformUI/Title_noclose/But_back", "wait 2s",
+            "click CampUI/Btn_down/Btn_dock", "wait 2s", "click ItemParent/0/kapai_button_item", "wait 2s",
+            "click CharacterDetailsUI/LeftBtn/reform", "wait 2s", "click WeaponPanel/Frame/Sub", "wait 2s",
+            "click Viewport/Content/2/WeaponPit", "wait 1s", "click ItemParent/1/WeaponItem", "wait 1s",
+            "click WeaponPit/btnFit", "wait 1s", "click WeaponPanel/Title_noclose/CloseBtn", "wait 2s", "print",
+            "click btns/btnSure", "wait 2s");
 
         // The refit tree of the small guns; the two single 120mm guns make the twin 120mm.
         Assert.Contains("leftLabels/Scroll View/Viewport/Content/90110/label/Text | text \"小口径主炮\"", screens[0]);
@@ -47,6 +54,11 @@ public class ResearchTests(Commanders commanders)
         // The AA tab: the single 25mm AA gun and 100 steel make the triple mount.
         Assert.Contains("leftLabels/Scroll View/Viewport/Content/90210/label/Text | text \"防空炮\"", screens[5]);
         Assert.Contains("ShowRewardDialogUI/Cards/cards_Single/04/items(Clone)/text_num_name | text \"三联25mm...\"", screens[5]);
+        // The triple mount (second in her AA slot's list, after the twin 127mm) fitted to Hood for
+        // 60 steel, and kept in that slot.
+        Assert.Contains("ReformUI/ReformListPanel/Panel/AccelerateInfo/ResNum | text \"60\"", screens[6]);
+        JToken hood = commanders.Kept(0)["user"]["warships"].First(w => (int)w["warshipTid"] == 1005);
+        Assert.Equal(21002, (int)hood["warshipWeapons"][2]["weapontid"]);
     }
 
     [Fact]
