@@ -28,7 +28,7 @@ public class DockAccount : IDisposable
 // The dock (the warehouse's ships and their details, skills, accessories, weapons, dresses and stages;
 // the dock's building, enhancing and dismantling; the repair docks) as the commander uses it from the
 // hub, with the ships seeded for a new account (Fubuki, Laffey, Ajax, Prinz Eugen, Hood, two fresh
-// copies, and the tutorial's Yukikaze and Belfast). Each test is one run of the app.
+// copies, the carrier Ark Royal, and the tutorial's Yukikaze and Belfast). Each test is one run of the app.
 public class DockTests : IClassFixture<DockAccount>, IDisposable
 {
     private readonly string dir = Path.Combine(Path.GetTempPath(), "dock-run-" + Guid.NewGuid().ToString("N"));
@@ -75,7 +75,7 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click CharacterDetailsUI/LeftBtn/peopleActive; wait 2s; click BtnItem0/empty_add/add/add_button; "
             + "wait 2s; click item/Btn; wait 1s; hold ActiveSlider/FingterBtn/img 2s; wait 2s; print");
 
-        Assert.Contains("WarehouseUI/Capacity/TextNum | text \"9/100\"", output);
+        Assert.Contains("WarehouseUI/Capacity/TextNum | text \"10/100\"", output);
         Assert.Contains("ItemParent/0/kapai_button_item/Name_bg/NameText | text \"胡德\"", output);
         Assert.Contains("ItemParent/3/kapai_button_item/Name_bg/NameText | text \"吹雪\"", output);
         // A tap on Hood says one of her lines; the zoom shows her large with her description, and its
@@ -93,6 +93,12 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     [Fact]
     public void AWeaponIsRefittedADressWornAndAnAccessoryFittedAndEnhanced()
     {
+        // Five planes from the aircraft works in stock, for the carrier's resupply.
+        string kept = Path.Combine(dir, "PlayerData", "Server", "admiral.json");
+        JObject account = JObject.Parse(File.ReadAllText(kept));
+        account["user"]["res"]["bullet"] = 5;
+        File.WriteAllText(kept, account.ToString());
+        ulong fighters = account["user"]["weapon_info"].Where(w => (int)w["weapontid"] == 41001).Select(w => (ulong)w["weaponid"]).Single();
         string output = Play(
             "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/0/kapai_button_item; wait 2s; "
             + "click CharacterDetailsUI/LeftBtn/reform; wait 2s; click WeaponPanel/Frame/Sub; wait 2s; "
@@ -101,6 +107,12 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click btns/btnSure; wait 2s; print; click WeaponPanel/Title_noclose/CloseBtn; wait 2s; "
             + "click UINode/changeClothes/Image; wait 3s; click Items/1/raycast; wait 1s; "
             + "click downBtns/com_btn2; wait 2s; print; click SkinUI/Title/BackBtn; wait 2s; "
+            + "click CharacterDetailsUI/Title/BackBtn; wait 2s; click ItemParent/7/kapai_button_item; wait 2s; "
+            + "click CharacterDetailsUI/LeftBtn/reform; wait 2s; click WeaponPanel/Frame/Main; wait 2s; "
+            + "click Viewport/Content/1/WeaponPit; wait 1s; click ItemParent/0/WeaponItem; wait 1s; "
+            + "click WeaponPit/btnFit; wait 1s; click WeaponPanel/Title_noclose/CloseBtn; wait 2s; "
+            + "click btns/btnSure; wait 2s; click WeaponPanel/Frame/Main; wait 2s; click Viewport/btn_buch; wait 2s; print; "
+            + "click Viewport/btn_buch; wait 1s; print; click WeaponPanel/Title_noclose/CloseBtn; wait 2s; "
             + "click CharacterDetailsUI/Title/BackBtn; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
             + "click Attachments/Items/item2/2; wait 2s; click ItemParent/1/state01; wait 1s; "
             + "click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 2s; click CharacterDetailsUI/LeftBtn/accessoryEnchance; "
@@ -111,6 +123,15 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("ReformUI/WeaponPanel/Frame/resource/Text_in | text \"1976\"", output);
         Assert.Contains("SkinUI/voice/name | text \"皇家礼装\"", output);
         Assert.Contains("ShowTipsUI/0/Text | text \"换装成功\"", output);
+        // The new commander's carrier fighters into Ark Royal's air slot for 30 steel; her resupply
+        // takes the five planes in stock into her hangar of 20, then, with none left, is refused.
+        Assert.Contains("ReformUI/WeaponPanel/Frame/resource/Text_in | text \"1946\"", output);
+        Assert.Contains("Content/1/WeaponPit/many_planes/txt/num | text \"5\"", output);
+        Assert.Matches("ShowTipsUI/\\d/Text \\| text \"舰载机不足\"", output);
+        account = JObject.Parse(File.ReadAllText(kept));
+        JToken air = account["user"]["warships"].Single(w => (int)w["warshipTid"] == 1006)["warshipWeapons"][0];
+        Assert.Equal((fighters, 5), ((ulong)air["weaponid"], (int)air["weaponbullet"]));
+        Assert.Equal(0, (int)account["user"]["res"]["bullet"]);
         // A boiler into Fubuki's engine slot, the slot enhanced twice (3 of the 10 slot parts).
         Assert.Contains("RECV accessories_fit_succeed_ack", output);
         Assert.Contains("FittingGridItem1/Normal/strLvName/strLv | text \"+2\"", output);
@@ -126,14 +147,14 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click CampUI/Right_btn/03; wait 2s; until DockUI/BtnGroups/4/Button_group 20; click DockUI/BtnGroups/4/Button_group; wait 2s; "
             + "until diban2/Button_build 20; click diban2/Button_build; wait 0.5s; print; "
             + "click ItemParent/kapai_button_item5_Dismantle_plus(Clone)/kapai_button_item; wait 2s; print; "
-            + "click ItemParent/3/kapai_button_item; click select_ok/Button_ok; wait 2s; "
+            + "click ItemParent/4/kapai_button_item; click select_ok/Button_ok; wait 2s; "
             + "click DockDismantleUI/choose; wait 0.5s; click diban2/Button_build; wait 1s; "
             + "click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 2s; print; wait 2s; click ShowRewardDialogUI/CloseBtn; "
             + "wait 2s; click DockUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Btn_down/Btn_dock; wait 2s; print; "
             + "click ItemParent/6/kapai_button_item/LockImg; wait 1s; click WarehouseUI/Top/Close; wait 2s; click CampUI/Right_btn/03; "
             + "wait 2s; click DockUI/BtnGroups/3/Button_group; wait 2s; click Empty/ShipBg; wait 2s; "
             + "click ItemParent/0/kapai_button_item; wait 2s; click Btns/Add; wait 2s; "
-            + "click ItemParent/2/kapai_button_item; wait 1s; click select_ok/Button_ok; wait 2s; "
+            + "click ItemParent/3/kapai_button_item; wait 1s; click select_ok/Button_ok; wait 2s; "
             + "click Btns/BtnEnhance; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 3s; print; "
             + "click DockUI/BtnGroups/6/Button_group; wait 2s; click ResearchDismantle/banmian1_dismantle/diban2/Button_build; "
             + "click ResearchDismantle/banmian1_dismantle/help_but/help_but; wait 0.5s; print; click HelpTipsUI/close_button; "
@@ -147,7 +168,7 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         // unlocked from the warehouse before the enhancement.
         string[] screens = PlayerRun.Screens(output);
         Assert.DoesNotContain("贝尔法斯特", screens[1]);
-        Assert.Contains("DockShipItemUI/ScrollView/ScrollRect/ItemParent/3/kapai_button_item/Name/NameTxt | text \"吹雪\"", screens[1]);
+        Assert.Contains("DockShipItemUI/ScrollView/ScrollRect/ItemParent/4/kapai_button_item/Name/NameTxt | text \"吹雪\"", screens[1]);
         Assert.Contains("ItemParent/6/kapai_button_item/Name_bg/NameText | text \"贝尔法斯特\"", screens[3]);
         Assert.Equal(2, output.Split("RECV warchip_lock_success_ack").Length - 1);
         Assert.DoesNotContain("\"warship_lock\": true", File.ReadAllText(Path.Combine(dir, "PlayerData", "Server", "admiral.json")));
@@ -162,7 +183,7 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("One/Selected/Up/Name | text \"胡德\"", output);
         Assert.Contains("One/Selected/Up/expUp/num1 | text \"108\"", output);
         Assert.Contains("One/Selected/Up/Info/4/CurNum | text \"181\"", output);
-        Assert.Contains("WarehouseUI/Capacity/TextNum | text \"7/100\"", output);
+        Assert.Contains("WarehouseUI/Capacity/TextNum | text \"8/100\"", output);
         // The accessory dismantle tab: its help, the accessories not fitted to pick from, and a boiler
         // dismantled: the client's own check refuses the empty one, then it leaves the store for its
         // return (2 parts, 100 gold).
@@ -284,7 +305,7 @@ public class DockServerTests : IDisposable
         // Fubuki (level 12) is in the first fleet.
         Assert.False(Ask(ENetMsgId.warship_evolution_req, new warship_evolution_info { id = hood.warshipId, type = new[] { fubuki.warshipId } },
             ENetMsgId.warship_evolution_succeed_ack, ENetMsgId.warship_evolution_faild_ack));
-        Assert.Equal(9, player.user.warships.Length);
+        Assert.Equal(10, player.user.warships.Length);
         Assert.Equal(0f, hood.warshipEvolutionExp);
 
         // Dismantled without her weapons: Fubuki's returns (36 steel), her 3 weapons to the warehouse.

@@ -113,10 +113,10 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
     {
         string output = PlayerRun.InTheHub(dir, "mate", "click CampUI/rank/Eye", "wait 1s", "print");
 
-        // Both have the dock's five starting ship types and the tutorial's two (of the nine open ones); the tie goes by id.
+        // Both have the dock's six starting ship types and the tutorial's two (of the ten open ones); the tie goes by id.
         Assert.Contains("RankUI/Items/title/type | text \"档案收集榜\"", output);
         Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/0/Group/NameText | text \"Nelson\"", output);
-        Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/0/Group/DataText | text \"7/9\"", output);
+        Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/0/Group/DataText | text \"8/10\"", output);
         Assert.Contains("RankUI/Items/Scroll View/Viewport/Content/1/Group/NameText | text \"Drake\"", output);
         Assert.Contains("RankUI/MYRank/Group/RankText | text \"第2名\"", output);
     }
@@ -142,7 +142,7 @@ public class SocialTests : IClassFixture<SocialTests.Players>, IDisposable
         Assert.Contains(items + "4/kapai_button_item/DB_group1/icon | image head_max_1005", Screen(output, 0));
         Assert.DoesNotContain(items + "4/kapai_button_item/DB_group1/notget", Screen(output, 0));
         Assert.Contains(items + "5/kapai_button_item/DB_group1/notget", Screen(output, 0));
-        Assert.Contains("IllustratedPersonUI/collection/personNum | text \"7/8\"", Screen(output, 0));
+        Assert.Contains("IllustratedPersonUI/collection/personNum | text \"8/9\"", Screen(output, 0));
         // Haifeng, not owned, says how she is had.
         Assert.Contains("IllustratedPersonUI/roleInfo/frame/name | text \"海风\"", Screen(output, 0));
         Assert.Contains("IllustratedPersonUI/roleInfo/frame/info | text \"活动奖励\\n\"", Screen(output, 0));

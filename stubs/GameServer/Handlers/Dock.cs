@@ -805,13 +805,13 @@ namespace GameServer
         /// <summary>
         /// A new commander's ships: the destroyers Fubuki (1001) and Laffey (1002), the light cruiser Ajax
         /// (1003, back from a fight at 40% of her hit points and energy, for the repair docks), the heavy
-        /// cruiser Prinz Eugen (1004), the battlecruiser Hood (1005), and two fresh ships (Fubuki, Ajax)
-        /// to enhance with or dismantle.
+        /// cruiser Prinz Eugen (1004), the battlecruiser Hood (1005), two fresh ships (Fubuki, Ajax)
+        /// to enhance with or dismantle, and the carrier Ark Royal (1006).
         /// </summary>
         [NewAccount]
         private static void SeedShips(Account a)
         {
-            int[][] ships = { new[] { 1001, 12 }, new[] { 1002, 8 }, new[] { 1003, 10 }, new[] { 1004, 15 }, new[] { 1005, 20 }, new[] { 1001, 1 }, new[] { 1003, 1 } };
+            int[][] ships = { new[] { 1001, 12 }, new[] { 1002, 8 }, new[] { 1003, 10 }, new[] { 1004, 15 }, new[] { 1005, 20 }, new[] { 1001, 1 }, new[] { 1003, 1 }, new[] { 1006, 1 } };
             a.user.warships = a.user.warships.Concat(ships.Where(s => Tables.Get<WarshipConfig>(s[0]) != null).Select(s => NewShip(a, s[0], s[1]))).ToArray();
             warship_info ajax = a.user.warships.FirstOrDefault(w => w.warshipTid == 1003);
             if (ajax != null)
