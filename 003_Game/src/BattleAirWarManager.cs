@@ -232,8 +232,6 @@ public class BattleAirWarManager : Singleton<BattleAirWarManager> {
             foreach (var weapon in weapons)
             {
                 HangarController hanger = weapon as HangarController;
-                // A carrier's guns and AA are among her weapons too: only her hangars launch.
-                if(hanger == null) continue;
                 //判断消耗类型
                 if(!BattleTool.Controller.IsRealConsumeAir){
                     if(hanger.WeaponProfile != null && hanger.WeaponProfile.Slot != null && hanger.WeaponProfile.Slot.CurrentPlaneNumEx > 0){
