@@ -171,10 +171,11 @@ namespace GameServer
             foreach (warship_info ship in a.user.warships)
             {
                 WarshipConfig config = Tables.Get<WarshipConfig>(ship.warshipTid);
-                if (config == null || a.repairEnds.ContainsKey(ship.warshipId) || (int)ship.shipEnergy >= config.MaxEnergy)
+                bool repairing = a.repairEnds.ContainsKey(ship.warshipId);
+                if (config == null || repairing || (int)ship.shipEnergy >= config.MaxEnergy)
                 {
                     a.energyNext.Remove(ship.warshipId);
-                    ship.energyRestoreTime = a.repairEnds.ContainsKey(ship.warshipId) ? -1 : 0;
+                    ship.energyRestoreTime = repairing ? -1 : 0;
                     continue;
                 }
                 long step = config.EneryTimeList[0];
