@@ -93,10 +93,12 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     [Fact]
     public void AWeaponIsRefittedADressWornAndAnAccessoryFittedAndEnhanced()
     {
-        // Five planes from the aircraft works in stock, for the carrier's resupply.
+        // A batch of five planes that the aircraft works finished before this login, for the carrier's resupply.
         string kept = Path.Combine(dir, "PlayerData", "Server", "admiral.json");
         JObject account = JObject.Parse(File.ReadAllText(kept));
-        account["user"]["res"]["bullet"] = 5;
+        JToken works = account["buildings"].Single(b => (int)b["constructionTid"] == 15000);
+        works["bulletlist"] = new JArray(5);
+        works["bulletendtimes"] = new JArray(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60);
         File.WriteAllText(kept, account.ToString());
         ulong fighters = account["user"]["weapon_info"].Where(w => (int)w["weapontid"] == 41001).Select(w => (ulong)w["weaponid"]).Single();
         string output = Play(
@@ -124,7 +126,7 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("SkinUI/voice/name | text \"皇家礼装\"", output);
         Assert.Contains("ShowTipsUI/0/Text | text \"换装成功\"", output);
         // The new commander's carrier fighters into Ark Royal's air slot for 30 steel; her resupply
-        // takes the five planes in stock into her hangar of 20, then, with none left, is refused.
+        // takes the five planes the works finished into her hangar of 20, then, with none left, is refused.
         Assert.Contains("ReformUI/WeaponPanel/Frame/resource/Text_in | text \"1946\"", output);
         Assert.Contains("Content/1/WeaponPit/many_planes/txt/num | text \"5\"", output);
         Assert.Matches("ShowTipsUI/\\d/Text \\| text \"舰载机不足\"", output);

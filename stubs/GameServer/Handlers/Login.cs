@@ -143,6 +143,7 @@ namespace GameServer
             }
             DateTimeOffset now = DateTimeOffset.Now;
             Dock.Settle(s.Account);
+            Port.Settle(s.Account);
             Research.RefreshMakeTimes(s.Account);
             Dormitory.RefreshFavour(s.Account);
             Arena.Season(s.Account);

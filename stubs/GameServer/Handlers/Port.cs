@@ -106,7 +106,7 @@ namespace GameServer
         /// Brings every building up to now: finished builds, upgrades and repairs take effect and the
         /// output produced since the last count is stored (up to the harvest limit).
         /// </summary>
-        private static List<res_change> Settle(Account a)
+        internal static List<res_change> Settle(Account a)
         {
             long now = Now();
             List<res_change> delivered = new List<res_change>();
