@@ -491,10 +491,11 @@ namespace LogToScreen
             scenceTargetInfo = null;
             scenceScriptOpen.Clear();
             transSenceInfo.Clear();
-            Transform[] ts = FindObjectsOfType<Transform>();
+            Transform[] ts = Resources.FindObjectsOfTypeAll<Transform>();
             for (int i = 0; i < ts.Length; i++)
             {
                 Transform t = ts[i];
+                if (!t.gameObject.scene.IsValid()) continue;
                 // Only root Transforms start a branch; children are reached through recursion, so
                 // no node is listed twice.
                 if (t.parent != null) continue;
@@ -540,6 +541,7 @@ namespace LogToScreen
 
         void RefreshDrawSenceInfo(SenceInfo info)
         {
+            if (info.trans == null) return;
             GUILayout.BeginHorizontal();
             if (info.trans != null) if (GUILayout.Button(info.trans.gameObject.activeSelf ? "√" : " ", GUILayout.Width(smallButtonWidth))) info.trans.gameObject.SetActive(!info.trans.gameObject.activeSelf);
             if (info == scenceTargetInfo) GUI.contentColor = Color.yellow;
