@@ -111,7 +111,7 @@ public sealed class ZipManager
             // Unpacks on a worker thread while the coroutine yields each frame.
             Thread loadThread = new Thread(ExtractFile);
             loadThread.Start(param);
-            while (loadThread.ThreadState == ThreadState.Running)
+            while (loadThread.IsAlive)
             {
                 yield return null;
             }
@@ -231,15 +231,15 @@ public sealed class ZipManager
             {
                 if (entry.Name.Equals(fileName))
                 {
-                    // The buffer is sized from the entry header before any data is read.
-                    file = new byte[entry.Size];
-                    using (MemoryStream ms = new MemoryStream(file))
+                    // The data is collected in a growable stream, since the header size may be unknown.
+                    using (MemoryStream ms = new MemoryStream())
                     {
                         int size;
                         while ((size = zis.Read(data, 0, BUFFER_SIZE)) > 0)
                         {
                             ms.Write(data, 0, size);
                         }
+                        file = ms.ToArray();
                     }
                     break;
                 }
