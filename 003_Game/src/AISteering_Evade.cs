@@ -123,7 +123,7 @@ public class AISteering_Evade : MonoBehaviour
             if (infiniteRange || _distance <= range)
             {
                 // Without range the last _d_velocity is kept and reapplied below.
-                _d_velocity = -GetTurningVector(_position - (_previousTargetPosition * predictionFactor) - (_targetP * (1f + predictionFactor)));
+                _d_velocity = -GetTurningVector(_position + (_previousTargetPosition * predictionFactor) - (_targetP * (1f + predictionFactor)));
             }
             // Saved after use so the next frame compares against this frame's target.
             _previousTargetPosition = _targetP;
