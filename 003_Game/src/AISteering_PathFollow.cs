@@ -80,7 +80,7 @@ public class AISteering_PathFollow : MonoBehaviour
                     _d_velocity = _d_velocity * _dist / arrivalDistance;
                 }
             }
-            else if (Vector3.Distance(_pathNodes[_currentNode], _position) <= path.pathRadius)
+            else if (Vector3.Distance(_targetNode, _position) <= path.pathRadius)
             {
                 _currentNode = path.GetNextPathNode(_currentNode, _direction);
             }
