@@ -77,13 +77,16 @@ public class AISteering_Vision : MonoBehaviour
                 TestObstacles(unit.UnitTransform.gameObject);
             }
         }
+
+        TestNeighbour(gameObject);
+        TestObstacles(gameObject);
     }
 
     private void Start()
     {
         // These assignments replace any masks set in the inspector.
-        _neighbourLayer = LayerMask.NameToLayer("Ship");
-        _obstacleLayer = LayerMask.NameToLayer("Build");
+        _neighbourLayer = LayerMask.GetMask("Ship");
+        _obstacleLayer = LayerMask.GetMask("Build");
         StartCoroutine(UpdateNeighbours());
     }
 
