@@ -87,6 +87,7 @@ public class ActivityChapterUI : BaseLevelUI<ActivityChapterUI>
             if (item.config.PointType == EnumLevelPointType.Random)
             {
                 battleNetController.SendActivityBattleAttackReq(Singleton<UserManager>.Instance.CurrentSelectChapterId, Singleton<UserManager>.Instance.CurrentSelectLevelId, chooseTeamID);
+                goBattle = false;
                 return;
             }
             else
