@@ -114,14 +114,17 @@ public class ActivityFramUIController : Controller {
     }
 
     /// <summary>
-    /// Decides per template whether at least one reward can be claimed now. The config lookup is
-    /// used before any null check, so an id with no ActivityTypeConfig fails at the switch.
+    /// Decides per template whether at least one reward can be claimed now. An id with no
+    /// ActivityTypeConfig gives false.
     /// Templates not listed always give false.
     /// </summary>
     public static bool CheckActivityIsCanDraw(int activityId) {
         bool isCanDraw = false;
         activity ac_info = GetActivityInfo(activityId);
         ActivityTypeConfig config = DataCenter.Instance.GetConfigData<ActivityTypeConfig>(activityId);
+        if (config == null) {
+            return false;
+        }
 
         switch ((EnumBtnType)config.template) {
             case EnumBtnType.LimitActivity_Type:
@@ -452,14 +455,14 @@ public class ActivityFramUIController : Controller {
     }
 
     /// <summary>
-    /// Returns the first running event whose template matches, or -1. Every running id must have a
-    /// config, or the lookup throws.
+    /// Returns the first running event whose template matches, or -1. Running ids without a
+    /// config are skipped.
     /// </summary>
     public static int GetActicityIdByType(EnumBtnType type) {
         ActivityTypeConfig _Config = null;
         for (int i = 0; i < runningList.Count; i++) {
             _Config = DataCenter.Instance.GetConfigData<ActivityTypeConfig>((int)runningList[i].activityId);
-            if (_Config.template == (int)type) {
+            if (_Config != null && _Config.template == (int)type) {
                 return (int)runningList[i].activityId;
             }
         }
