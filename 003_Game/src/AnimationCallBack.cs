@@ -17,6 +17,9 @@ public class AnimationCallBack : MonoBehaviour
 		evt.time = clip.length;
 
 		evt.functionName = "OnEvent";
+		foreach (AnimationEvent existing in clip.events)
+			if (existing.functionName == evt.functionName && existing.time == evt.time)
+				return;
 		clip.AddEvent (evt);
 	}
 	//直接给方法的
