@@ -91,10 +91,12 @@ public class AssetBundleManager : MonoBehaviour {
         assetBundleDic.TryGetValue(bundleName, out ab);
         if (ab == null) {
             ab = AssetBundle.LoadFromFile(AssetConfig.runningPath + bundleName);
-            // If LoadFromFile returns null, a null entry is stored and later lookups treat it as
-            // not loaded, so Add would throw on the same key.
-            assetBundleDic.Add(bundleName, ab);
-            assetCountDic.Add(bundleName, 1);
+            // If LoadFromFile returns null, nothing is stored, so a later load tries the file
+            // again.
+            if (ab != null) {
+                assetBundleDic.Add(bundleName, ab);
+                assetCountDic.Add(bundleName, 1);
+            }
         } else {
             // The count is a ushort, so more than 65535 outstanding loads of one bundle wrap to
             // zero.
