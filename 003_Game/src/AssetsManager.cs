@@ -256,8 +256,8 @@ public class AssetsManager : MonoBehaviour
             ZipManager.ZipNumber = 0;
             string groupZipName = "AssetBundle_";
             current_index = 0;
-            // Zips are named AssetBundle_0.zip up to zip_count - 1. A failed read only logs, and
-            // the loop moves on to the next zip.
+            // Zips are named AssetBundle_0.zip up to zip_count - 1. A failed read logs and leaves the
+            // asset version unsaved, and the loop moves on to the next zip.
             while (current_index < streaming_asset_info.zip_count)
             {
                 string zip_name = groupZipName + current_index+ ".zip";
@@ -271,6 +271,7 @@ public class AssetsManager : MonoBehaviour
                 else
                 {
                     Debug.LogError("asset zip error!");
+                    copy_assets = false;
                 }
                 current_index++;
             }
@@ -293,6 +294,7 @@ public class AssetsManager : MonoBehaviour
         else
         {
             Debug.LogError("config copy error!");
+            copy_configs = false;
         }
     }
 
