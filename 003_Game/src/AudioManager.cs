@@ -471,6 +471,7 @@ public class AudioManager : Singleton<AudioManager>, Manager.IManager
             }
             else
             {
+                activeMusicData.volume = isReduceMusic ? musicVolume * reduceMusicPercent : musicVolume;
                 // The old track is only stopped once the fade completes. A new PlayMusic during a
                 // fade replaces oldActiveMusicData with the current track instead.
                 if (oldActiveMusicData != null)
@@ -771,7 +772,20 @@ public class AudioManager : Singleton<AudioManager>, Manager.IManager
     //获取目标上的3D声源
     private AudioData Get3DVoiceAudioSource(GameObject target)
     {
-        AudioSource audioSource = target.GetComponent<AudioSource>();
+        AudioSource audioSource = null;
+        AudioSource[] sources = target.GetComponents<AudioSource>();
+        for (int i = 0; i < sources.Length && audioSource == null; ++i)
+        {
+            audioSource = sources[i];
+            for (int j = 0; j < voice3DList.Count; ++j)
+            {
+                if (voice3DList[j].isPlaying && voice3DList[j].source == audioSource)
+                {
+                    audioSource = null;
+                    break;
+                }
+            }
+        }
         if (audioSource == null)
         {
             audioSource = target.AddComponent<AudioSource>();
