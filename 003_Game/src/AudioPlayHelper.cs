@@ -37,8 +37,7 @@ public class AudioPlayHelper : MonoBehaviour
     /// </summary>
     public void RegisterAudioPlayEvent()
     {
-        // Each registration here should be paired with one in UnRegisterAudioPlayEvent. Only the
-        // first four and StopMusic are removed there.
+        // Each registration here is paired with one in UnRegisterAudioPlayEvent.
         EventCenter.Instance.RegisterListener(EnumEventType.NoHitEffect, PlayNoHitVoice);
         EventCenter.Instance.RegisterListener(EnumEventType.HitVoice, PlayVoiceByType);
         EventCenter.Instance.RegisterListener(EnumEventType.FireVoice, PlayFireVoiceByType);
@@ -60,6 +59,10 @@ public class AudioPlayHelper : MonoBehaviour
         EventCenter.Instance.UnRegisterListener(EnumEventType.HitVoice, PlayVoiceByType);
         EventCenter.Instance.UnRegisterListener(EnumEventType.FireVoice, PlayFireVoiceByType);
         EventCenter.Instance.UnRegisterListener(EnumEventType.EffectPortVoice, PlayEffectPortVoice);
+        EventCenter.Instance.UnRegisterListener(EnumEventType.OldVersionVoice, PlayOldVersionVoice);
+        EventCenter.Instance.UnRegisterListener(EnumEventType.NewVersionVoice, PlayNewVersionVoice);
+        EventCenter.Instance.UnRegisterListener(EnumEventType.PlayVoiceLines, PlayVoiceLine);
+        EventCenter.Instance.UnRegisterListener(EnumEventType.PlayBGM, PlayMusic);
         EventCenter.Instance.UnRegisterListener(EnumEventType.StopMusic, StopMusic);
     }
 
