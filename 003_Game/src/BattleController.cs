@@ -2213,7 +2213,7 @@ public class BattleController : Controller
                         break;
                 }
                 
-                sc = victim as ShipController;
+                sc = attacker as ShipController;
 
                 switch (sc.Class)
                 {
