@@ -31,6 +31,7 @@ public class BattleDialogueUI
         public IUnitController ship;
         public bool isHaveRestrain = false;
         public bool isShowRestrain = false;
+        public DialogueState state = DialogueState.None;
         public DialogueMessage(IUnitController unit)
         {
             this.ship = unit;
@@ -393,6 +394,24 @@ public class BattleDialogueUI
         {
             SetDialogueUI(ship, dialogName, id, isRestrain, dialogueState);
         }
+        else
+        {
+            dialogue_queue.Dequeue();
+            if (dialogue_queue.Count > 0)
+            {
+                DialogueMessage next = dialogue_queue.Peek();
+                ShowShipDialog(next, false, next.state);
+            }
+            else
+            {
+                isPlaying = false;
+                // As after a shown line, the end of a normal chain starts the opening animations.
+                if (dialogueState != DialogueState.AriBattle)
+                {
+                    Singleton<EventCenter>.Instance.SendEvent(EnumEventType.BattleDialogAni);
+                }
+            }
+        }
     }
 
     /// <summary>
@@ -502,7 +521,7 @@ public class BattleDialogueUI
                     if (dialogue_queue.Count > 0)
                     {
                         DialogueMessage dialogueMessage = dialogue_queue.Peek();
-                        ShowShipDialog(dialogueMessage, false);
+                        ShowShipDialog(dialogueMessage, false, dialogueMessage.state);
                     }
                     else
                     {
@@ -546,12 +565,13 @@ public class BattleDialogueUI
     public void ReciveDialogue(IUnitController ship, DialogueState state = DialogueState.None)
     {
         DialogueMessage message = new DialogueMessage(ship);
+        message.state = state;
         dialogue_queue.Enqueue(message);
         if (isPlaying == false && dialogue_queue.Count > 0)
         {
             DialogueMessage p = dialogue_queue.Peek();
             isPlaying = true;
-            ShowShipDialog(p, false, state);
+            ShowShipDialog(p, false, p.state);
         }
     }
 
