@@ -713,6 +713,10 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 					{
 						levelConfig.SetText(levelText, (nowLv + nowNum).ToString());
 					}
+					if (exp1 >= tempExp1)
+					{
+						break;
+					}
 				}
 			}
 			else
@@ -775,7 +779,7 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 		{
 			// Same forward walk as the player's, but the ship table has no max-level guard here.
 			// Only the table length limits it.
-			while (explist[(int)lastLv - 1] <= tempExp)
+			while ((int)lastLv < explist.Count && explist[(int)lastLv - 1] <= tempExp)
 			{
 				tempExp -= explist[(int)lastLv - 1];
 				lastLv++;
@@ -792,7 +796,8 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 				yield return StaticCoroutine.waitForFrame;
 				// The speed is based on the difference between adjacent table entries. This
 				// differs from the player bar, which uses a third of the raw entry.
-				float upValue = 2 * Time.deltaTime * (explist[(int)(nowLv + nowNum)] - explist[(int)(nowLv + nowNum) - 1]);
+				int speedIdx = Mathf.Min((int)(nowLv + nowNum), explist.Count - 1);
+				float upValue = 2 * Time.deltaTime * (explist[speedIdx] - explist[speedIdx - 1]);
 				float exp1 = origExp;
 				if ((nowLv + nowNum) >= lastLv)
 				{
@@ -804,7 +809,7 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 					{
 						yield return StaticCoroutine.waitForFrame;
 						exp1 += upValue;
-						if (exp1 > tempExp)
+						if (exp1 >= tempExp)
 						{
 							exp1 = tempExp;
 							// A ship counts as finished once its bar reaches the target. When
@@ -828,6 +833,10 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
                         {
                             levelConfig.SetText(levelText, (nowLv + nowNum).ToString());
                         }
+						if (exp1 >= tempExp)
+						{
+							break;
+						}
 					}
 				}
 				else
@@ -1104,11 +1113,14 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 		if (controller.IsWin)
 		{
 			WarShipProfile shipProfile = UserManager.Instance.GetShipData(controller.MvpID);
-			ShipFigureConfig shipFigureConfig = DataCenter.Instance.GetConfigData<ShipFigureConfig>(shipProfile.ConfigId);
-			BattleLinesConfig battleLinesConfig = DataCenter.Instance.GetConfigData<BattleLinesConfig>(shipFigureConfig.winText);
-			if (battleLinesConfig != null)
+			if (shipProfile != null)
 			{
-				AudioManager.Instance.Stop2DVoice(battleLinesConfig.cuename);
+				ShipFigureConfig shipFigureConfig = DataCenter.Instance.GetConfigData<ShipFigureConfig>(shipProfile.ConfigId);
+				BattleLinesConfig battleLinesConfig = DataCenter.Instance.GetConfigData<BattleLinesConfig>(shipFigureConfig.winText);
+				if (battleLinesConfig != null)
+				{
+					AudioManager.Instance.Stop2DVoice(battleLinesConfig.cuename);
+				}
 			}
 		}
 		SetVisible(false);
