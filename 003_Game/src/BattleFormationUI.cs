@@ -883,7 +883,7 @@ public class BattleFormationUI : UIBase<BattleFormationUI>
     /// </summary>
     public void CancelTipState()
     {
-        manualSupply.SetActive(false);
+        manualSupply.SetActive(pointConfig.PointType == EnumLevelPointType.Start || pointConfig.PointType == EnumLevelPointType.Supply);
         SetSupplyState(EnumFormationSupplyState.HandSupply);
         onSupplyObj.SetActive(false);
         offSupplyObj.SetActive(true);
