@@ -304,11 +304,12 @@ public class BattleReadyNetController : Controller
         Singleton<UserManager>.Instance.CurrentSelectChapterId = chapterID;
         Singleton<UserManager>.Instance.CurrentSelectLevelId = levelID;
 
-        // This check only logs. If MakeTeamNum is larger than ChildrenList.Count, or is 0, the
-        // index on the next line throws.
-        if (data.ChildrenList.Count < Singleton<UserManager>.Instance.MakeTeamNum)
+        // If MakeTeamNum is larger than ChildrenList.Count, or is 0, no child node matches, so
+        // the error is logged and no request is sent.
+        if (data.ChildrenList.Count < Singleton<UserManager>.Instance.MakeTeamNum || Singleton<UserManager>.Instance.MakeTeamNum <= 0)
         {
             UnityEngine.Debug.LogError("没有组队人数为" + (Singleton<UserManager>.Instance.MakeTeamNum - 1) + "的节点关卡");
+            return;
         }
 
         // Picks the child node by team size. For example, with MakeTeamNum 2 it takes
