@@ -505,10 +505,11 @@ public partial class BattleUI : UIBase<BattleUI>
     }
     private void OnDragStart(PointerEventData data)
     {
-        // During auto battle or PVP replay, a drag starts nothing, but curDragParent keeps its
-        // last value for OnDrag and OnDragEnd.
+        // During auto battle or PVP replay, a drag starts nothing, and curDragParent is cleared
+        // so OnDrag and OnDragEnd do nothing.
         if(BattleController.AutoBattle || battleType == EnumBattleType.PVP_Replay)
         {
+            curDragParent = null;
             return;
         }
 
@@ -552,7 +553,7 @@ public partial class BattleUI : UIBase<BattleUI>
 
     private void OnDrag(PointerEventData data)
     {
-        if (!IsDragShipBattle)
+        if (!IsDragShipBattle || curDragParent == null)
         {
             return;
         }
@@ -566,7 +567,7 @@ public partial class BattleUI : UIBase<BattleUI>
 
     private void OnDragEnd(PointerEventData data)
     {
-        if (!IsDragShipBattle)
+        if (!IsDragShipBattle || curDragParent == null)
         {
             return;
         }
