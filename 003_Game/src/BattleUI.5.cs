@@ -418,9 +418,9 @@ public partial class BattleUI : UIBase<BattleUI>
         BattleShipCard bs = null;
         if (shipControllerDic.TryGetValue(ship.InstanceID, out bs))
         {
-            // Only the seconds part is shown. For example, a CD of 75 displays 15, and a CD of 60
-            // displays 0 and counts as ready here.
-            long second = cd % 60;
+            // The whole remaining CD is shown. For example, a CD of 75 displays 75, and only a CD
+            // of 0 or less counts as ready here.
+            long second = cd;
             TranslationConfig config = DataCenter.Instance.GetConfigData<TranslationConfig>(11014066);
             config.SetText(bs.skillCD, second);
             bs.time_count.SetActive(cd > 0);
