@@ -205,9 +205,10 @@ public partial class BattleUI : UIBase<BattleUI>
             for (int i = 0; i < list.Count; i++)
             {
                 Debug.Log("list:::"+list.Count);
-                // isHaveboss is overwritten on each pass, so after the loop it reflects only the
-                // last unit in the list.
-                DoWithBornUI(list[i],out isHaveboss);
+                // isHaveboss stays true once any unit in the list is a boss.
+                bool unitIsBoss;
+                DoWithBornUI(list[i],out unitIsBoss);
+                isHaveboss |= unitIsBoss;
             }
 
             if (!isHaveboss && IsSupportShipMarking() && isAddMarkingByEvent)
