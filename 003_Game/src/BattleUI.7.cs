@@ -330,18 +330,17 @@ public partial class BattleUI : UIBase<BattleUI>
             text_chuji.text = str;
             duihuakuang.SetActive(true);
             
-            // The zero-length tween is used only as a timer. SetDelay and OnComplete each replace
-            // the earlier value, so only the last delay of time/2 and the last callback, which
-            // hides the bubble, take effect.
+            // The zero-length tweens are used only as timers. After time/2 the close animation
+            // plays, and after a further time/2 the bubble hides.
             duihuakuang.transform.DOScaleX(1, 0f).SetDelay(time / 2f)
                 .OnComplete(() =>
                 {
                     CommonFunction.PlayStartOrBackAnimation(duihuakuang.GetComponent<Animation>(),"Battle_HanHua",true);
-                })
-                .SetDelay(time / 2f)
-                .OnComplete(() =>
-                {
-                    duihuakuang.SetActive(false);
+                    duihuakuang.transform.DOScaleX(1, 0f).SetDelay(time / 2f)
+                        .OnComplete(() =>
+                        {
+                            duihuakuang.SetActive(false);
+                        });
                 });
         }
         
