@@ -370,8 +370,8 @@ public class BattleUITools
     {
         GameObject Fxprefab = AssetManager.LoadGameObjectPooledSync("FX_UI_Yazhi_01", true);
         Fxprefab.transform.SetParent(parent);
-        // An all-zero quaternion is not a unit rotation.
-        Fxprefab.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        // Identity keeps the effect aligned with its parent.
+        Fxprefab.transform.localRotation = Quaternion.identity;
         Fxprefab.transform.localScale = Vector3.one;
         Fxprefab.transform.localPosition = Vector3.zero;
         Fxprefab.name = "FX_UI_Yazhi_01";
