@@ -651,11 +651,12 @@ public class BuildingController : Controller
             }
             else
             {
-                // Dropped on the same cell: nothing is sent, and movingBuilding stays set.
+                // Dropped on the same cell: nothing is sent, and the building goes back to its cells.
                 if (newGrid.X == movingBuilding.GridPos.X)
                 {
                     if (newGrid.Y == movingBuilding.GridPos.Y)
                     {
+                        CancelMove();
                         return;
                     }
                 }
@@ -1571,6 +1572,12 @@ public class BuildingController : Controller
     // 判断还没建好的建筑的下一级是否满足升级条件
     public bool IsMeetUpdateCondition(BuildingProfile currentBuilding)
     {
+        // 资源是否充足
+        ConstructionConfig nextData = Singleton<DataCenter>.Instance.GetConfigData<ConstructionConfig>(currentBuilding.ConfigId + 1);
+
+        // 最大等级时，nextData会返回null
+        if (nextData == null) { return false; }
+
         // 先判断母港等级
         if (IsNextBuildingMeetPlayerLV(currentBuilding) == false)
         {
@@ -1578,12 +1585,6 @@ public class BuildingController : Controller
             UIBase<ShowTipsUI>.Instance.ShowTips(temp.text);
             return false;
         }
-
-        // 资源是否充足
-        ConstructionConfig nextData = Singleton<DataCenter>.Instance.GetConfigData<ConstructionConfig>(currentBuilding.ConfigId + 1);
-
-        // 最大等级时，nextData会返回null
-        if (nextData == null) { return false; }
 
         for (int i = 0; i < nextData.BuildConsumption.Count; i++)
         {
