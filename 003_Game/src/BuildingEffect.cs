@@ -613,16 +613,18 @@ public class BuildingEffect : IDisposable
 			string resName = "build_injured_" + strLevel;
 			GameObject smoke = Summoner.AssetManager.LoadGameObjectPooledSync(resName);
 			smoke.name = resName;
-			// Each hurt event adds another smoke object, while the full-HP path removes only the
-			// first child.
+			// Each hurt event adds another smoke object, and the full-HP path removes all of them.
 			smoke.transform.SetParent(smokeNode);
 			smoke.transform.localPosition = Vector3.zero;
 		}
 		else
 		{
 			Transform smokeNode = building.UnitTransform.Find("smoke");
-			GameObject go = smokeNode.GetChild(0).gameObject;
-			Summoner.AssetManager.DeleteAsset(go);
+			for (int i = smokeNode.childCount - 1; i >= 0; i--)
+			{
+				GameObject go = smokeNode.GetChild(i).gameObject;
+				Summoner.AssetManager.DeleteAsset(go);
+			}
 		}
 	}
 
