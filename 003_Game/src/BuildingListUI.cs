@@ -171,6 +171,7 @@ public class BuildingListUI : UIBase<BuildingListUI>
                     biaojiObj.SetActive(false);
                 else
                 {
+                    biaojiObj.SetActive(true);
                     var num = GetUIObject(string.Format("{0}/Button_group/biaoji/Text_biaoji", path)).GetComponent<Text>();
                     if (num != null)
                     {
@@ -394,6 +395,7 @@ public class BuildingListUI : UIBase<BuildingListUI>
             var item = GetUIObject(go.transform, string.Format("itemRoot/content/resource/cost{0}/num", i)).GetComponent<Text>();
             if (i < config.BuildConsumption.Count)
             {
+                item.transform.parent.gameObject.SetActive(true);
                 var cost = config.BuildConsumption[i];
                 var resource = Singleton<DataCenter>.Instance.GetConfigData<ItemConfig>(cost.ItemId);
                 if (item != null)
