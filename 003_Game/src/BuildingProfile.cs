@@ -172,9 +172,9 @@ public class BuildingProfile : IUnitProfile
         this.mConstructionInfo = info;
         this.mConfig = Singleton<DataCenter>.Instance.GetConfigData<ConstructionConfig>(this.ConfigId);
         // Building add-ons are applied to ships as soon as the record carries no remaining build
-        // time; this runs before the null-config check below, and SetShipAttrAddOn reads the
+        // time; this is skipped when no config is found, since SetShipAttrAddOn reads the
         // config without checking it.
-        if (BuildTLeftime <= 0)
+        if (BuildTLeftime <= 0 && this.mConfig != null)
         {
             SetShipAttrAddOn();
         }
