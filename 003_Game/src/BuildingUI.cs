@@ -352,6 +352,7 @@ public class BuildingUI : UIBase<BuildingUI>
         GameObject grid = GetGrid(building);
         if (building == null || building.UnitController == null || building.UnitController.UnitTransform == null)
         {
+            RemoveGrid(building);
             return;
         }
         Transform rootBubble = building.UnitController.UnitTransform.Find("IsStartBuildNode");
@@ -364,6 +365,7 @@ public class BuildingUI : UIBase<BuildingUI>
         // events do not add a second icon.
         if (grid.transform.Find("BubbleResource") != null)
         {
+            RemoveGrid(building);
             return;
         }
 
@@ -437,17 +439,22 @@ public class BuildingUI : UIBase<BuildingUI>
 
         // Grid following is set before the duplicate check, so an existing icon still tracks the
         // model.
-        Transform rootBubble = building.UnitController.UnitTransform.Find("IsStartBuildNode");
-        Follow3DObject follow = Follow3DObject.Get(grid);
-        follow.SetTarget(rootBubble, false, true);
+        if (building.UnitController.UnitTransform != null)
+        {
+            Transform rootBubble = building.UnitController.UnitTransform.Find("IsStartBuildNode");
+            Follow3DObject follow = Follow3DObject.Get(grid);
+            follow.SetTarget(rootBubble, false, true);
+        }
 
         if (commandIcon != null)
         {
+            RemoveGrid(building);
             return;
         }
         if (building.UnitController.UnitTransform == null)
         {
             UDebug.Log(building.ConfigId + " model not exist!");
+            RemoveGrid(building);
             return;
         }
 
@@ -534,6 +541,7 @@ public class BuildingUI : UIBase<BuildingUI>
 
         if (upgradeIcon != null)
         {
+            RemoveGrid(building);
             return;
         }
         upgradeIcon = Summoner.AssetManager.LoadGameObjectPooledSync("BubbleLvUp");
@@ -541,6 +549,7 @@ public class BuildingUI : UIBase<BuildingUI>
         if (building.UnitController.UnitTransform == null)
         {
             UDebug.Log(building.ConfigId + " model not exist!");
+            RemoveGrid(building);
             return;
         }
 
@@ -645,7 +654,7 @@ public class BuildingUI : UIBase<BuildingUI>
         bubbleRes.transform.SetParent(grid.transform);
         bubbleRes.transform.localScale = Vector3.one;
         // The effect returns to the pool after 0.5 s under its prefab name.
-        Manager.CoroutineManager.Instance.StartCoroutine(RecycleObject(0.5f, bubbleName, bubbleRes));
+        Manager.CoroutineManager.Instance.StartCoroutine(RecycleGridEffect(0.5f, bubbleName, bubbleRes, building, grid));
         resIconDic.Remove(currentHarvestIcon);
         RemoveGrid(building);
         currentHarvestIcon.name = "BubbleResource";
@@ -658,6 +667,18 @@ public class BuildingUI : UIBase<BuildingUI>
 
         obj.name = name;
         Summoner.AssetManager.DeleteAsset(obj);
+    }
+    private IEnumerator RecycleGridEffect(float delay, string name, GameObject obj, BuildingProfile building, GameObject grid)
+    {
+        yield return StaticCoroutine.WaitForSecond(delay);
+
+        obj.name = name;
+        Summoner.AssetManager.DeleteAsset(obj);
+        GameObject current = null;
+        if (gridDic.TryGetValue(building, out current) && current == grid)
+        {
+            RemoveGrid(building);
+        }
     }
     /// <summary>
     /// Drops one holder. The grid goes back to the pool only at zero, after both maps forget it.
@@ -1132,11 +1153,14 @@ public class BuildingUI : UIBase<BuildingUI>
         GameObject slider = null;
         timeLineObjDic.TryGetValue(building, out slider);
 
-        if (slider != null && building.UnitController.UnitTransform != null)
+        if (slider != null)
         {
-            Transform rootBubble2 = building.UnitController.UnitTransform.Find("IsStartBuildNode");
-            Follow3DObject follow2 = Follow3DObject.Get(slider);
-            follow2.SetTarget(rootBubble2, false, true);
+            if (building.UnitController.UnitTransform != null)
+            {
+                Transform rootBubble2 = building.UnitController.UnitTransform.Find("IsStartBuildNode");
+                Follow3DObject follow2 = Follow3DObject.Get(slider);
+                follow2.SetTarget(rootBubble2, false, true);
+            }
             return;
         }
 
