@@ -16,6 +16,7 @@ public class CacheWeaponSlot
     private WarShipProfile warShip;
     private GameObject[] slotGOs;
     private WeaponProfile selectWeapon;
+    private bool isSelecting;
     public CacheWeaponSlot(int slotId,WeaponSlot weaponSlot, GameObject warShipGO,WarShipProfile warShip)
     {
         this.warShipGO = warShipGO;
@@ -202,9 +203,8 @@ public class CacheWeaponSlot
     private void UnLoadWeaponMaterial(int weaponFigureId,WarShipProfile profile)
     {
         WeaponFigureConfig config = DataCenter.Instance.GetConfigData<WeaponFigureConfig>(weaponFigureId);
-        // Builds the unload path from the same two parts as LoadWeaponMaterial but in a different
-        // form.
-        string path = profile.ShipSkinHModel + "/" + config.weaponModel.Substring(0, 5)+"_" + profile.ShipSkinHModel;
+        // Builds the unload path in the same form as LoadWeaponMaterial.
+        string path = config.weaponModel.Substring(0, 5) + profile.ShipSkinHModel;
         Summoner.AssetManager.Unload(path);
     }
 
@@ -335,6 +335,7 @@ public class CacheWeaponSlot
         DeSelect();
 
         selectWeapon = weapon;
+        isSelecting = true;
         Material mat = Summoner.AssetManager.LoadMaterialSync("centre_uv");
         List<GameObject> objs = LoadWeapon(weapon,this.slotGOs.Length);
        
@@ -374,7 +375,7 @@ public class CacheWeaponSlot
     /// </summary>
     public void DeSelect()
     {
-        if(selectWeapon!=null)
+        if(isSelecting)
         {
             for (int i = 0; i < slotGOs.Length; i++)
             {
@@ -394,6 +395,7 @@ public class CacheWeaponSlot
             UnLoadWeapon(selectWeapon);
             Summoner.AssetManager.Unload("centre_uv");
             selectWeapon = null;
+            isSelecting = false;
         }
       
 
