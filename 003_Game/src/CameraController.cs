@@ -170,9 +170,9 @@ public class CameraController : MonoBehaviour {
 
     void OnSwipe(Gesture gesture)
     {
-        // Dragging also needs UnLocked, IsAllowMove and no LockInput, and the touch must not be on
-        // UI.
-        if (InputManager.Instance.IsTouchOnUI || !IsAllowMove || !UnLocked || LockInput) return;
+        // Dragging also needs UnLocked and no LockInput (panning also needs IsAllowMove), and the
+        // touch must not be on UI.
+        if (InputManager.Instance.IsTouchOnUI || (!IsAllowMove && followTarget == null) || !UnLocked || LockInput) return;
         var v = new Vector3(gesture.position.x, gesture.position.y, 0);
         var offset = v - tempMousePosition;
         tempMousePosition = v;
@@ -388,6 +388,7 @@ public class CameraController : MonoBehaviour {
             }
             else
             {
+                if (followTarget == null) return;
                 float distance = 0.73f * pveScenePos.y;
                 Vector3 endPos;
                 var org = followTarget.position;
