@@ -287,9 +287,9 @@ public class CameraView : MonoBehaviour
         // These calls also write XAngle and YAngle, so the camera angles follow whatever object
         // was last measured.
         Vector3 vector = go.transform.TransformDirection(go.transform.InverseTransformDirection(this._xDir, this._yDir, 0f));
-        // Pitch is taken as 360 minus the computed x and wrapped, e.g. an x of 30 becomes 330 and
-        // then -30.
-        this.XAngle = this.WrapAngle(360f - vector.x);
+        // Pitch is the computed x wrapped, e.g. an x of 390 becomes 30, so a positive pitch looks
+        // down from above.
+        this.XAngle = this.WrapAngle(vector.x);
         this.YAngle = this.WrapAngle(this._yDir + vector.y);
         Quaternion rotation = Quaternion.Euler(this.XAngle, this.YAngle, 0f);
         // Distance is never below MinValue, so a tiny model still keeps the camera outside the
