@@ -1644,6 +1644,10 @@ public class CampMediator : IMediator
                 // States 0 and 1 share the first text, lines and sprite; state 5 reuses the fourth
                 // sprite.
                 case 0:
+                    if (favor == null)
+                    {
+                        goto default;
+                    }
                     text = DataCenter.Instance.GetConfigData<TranslationConfig>(100029);
                     lineList = favor.LineList1;
                     sprite = AssetManager.FetchSpriteSync("dorm", "close01");
