@@ -166,7 +166,14 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
         if (chapterConfig != null)
         {
             selectChapterIndex = chapterConfig.chapterId - 1;
-            selectDifficultyIndex = chapterConfig.chapterId - 1;
+            for (int d = 0; d < kDifficultyCount; ++d)
+            {
+                if (controller.GetChapterId(chapterConfig.chapterId, d) == chapterID)
+                {
+                    selectDifficultyIndex = d;
+                    break;
+                }
+            }
         }
         isFormTask = formTask;
     }
@@ -241,7 +248,7 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
                 // The request uses the item's name, which RefreshMap sets to the level id.
                 item_id param = new item_id();
                 param.id = uint.Parse(obj.name);
-                controller.ExWaitResetDic[tempLevelID] = true;
+                controller.ExWaitResetDic[int.Parse(obj.name)] = true;
                 NetCore.Instance.Send(ENetMsgId.mission_ex_award_req, param);
 
                 break;
@@ -272,14 +279,19 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
     }
 
     /// <summary>
-    /// Stops the running animation so it does not touch hidden objects. isPlaying is not cleared
-    /// here.
+    /// Stops the running animation so it does not touch hidden objects. isPlaying is cleared and
+    /// the shown chapter is reset, so OnVisible rebuilds the map and replays the animation.
     /// </summary>
     protected override void OnDisVisible()
     {
         base.OnDisVisible();
         if(coroutine!=null)
             CoroutineManager.Instance.StopCoroutine(coroutine); 
+        if (isPlaying)
+        {
+            isPlaying = false;
+            currentChapterIndex = -1;
+        }
     }
 
     /// <summary>
