@@ -641,7 +641,7 @@ public class CampaignData
 		{
 				pointCompleteDic.Clear();
 				levelTaskDic.Clear();
-				// Claimed chests are kept.
+				cashBoxList.Clear();
 				cacheRateDic.Clear();
 		}
 
