@@ -1253,7 +1253,7 @@ public class CampaignPointUI : UIBase<CampaignPointUI>
 	{
 		HideEntryInfoObj();
 		// Team id 0 means the fleet was withdrawn: its marker is removed and selection moves to
-		// the first other start node. If none is found, curStartId keeps the removed id.
+		// the first other start node with a fleet. If none is found, curStartId keeps the removed id.
 		if(teamId == 0)
 		{
 			SetCondition(true);
@@ -1267,11 +1267,11 @@ public class CampaignPointUI : UIBase<CampaignPointUI>
 				GameObject.Destroy(movePointDic[curStartId].obj);
 				pointItemDic[movePointDic[curStartId].curPosId].obj.SetActive(true);
 				movePointDic.Remove(curStartId);
-				// Picks the first start id that differs from the current one, even if no fleet
-				// stands on it.
+				// Picks the first start id that differs from the current one and has a fleet on
+				// it.
 				for(int i = 0; i < startIdList.Count; i++)
 				{
-					if(curStartId != startIdList[i])
+					if(curStartId != startIdList[i] && movePointDic.ContainsKey(startIdList[i]))
 					{
 						curStartId = startIdList[i];
 						break;
