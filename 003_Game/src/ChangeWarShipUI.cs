@@ -113,6 +113,7 @@ public class ChangeWarShipUI : Game.UI.UIBase<ChangeWarShipUI>
                     currentWarShipItem.pitImage.gameObject.SetActive(currentWarShipItem.isInPit);
                 }
                 currentWarShipItem = shipItem;
+                currentWarShipId = shipItem.warShipId;
                 currentWarShipItem.hlImage.gameObject.SetActive(true);
                 currentWarShipItem.pitImage.gameObject.SetActive(false);
             });
