@@ -209,6 +209,8 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
     bool isRefreshStrInfo = false;
 
     WarShipProfile preFigure = null;
+    GameObject dogShipObj;
+    bool isDogLayoutMoved = false;
 
     #endregion
     public override void SetController(Controller c)
@@ -365,6 +367,7 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
         UnloadSpine();
         isStrFitting = false;
         isRefreshStrInfo = false;
+        isDogLayoutMoved = false;
 
         state = attstate.Up;
         attributeItemInfoList.Clear();
@@ -753,7 +756,10 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
         {
             shipIcon.gameObject.SetActive(false);
             skeletonAnim.transform.parent.gameObject.SetActive(false);
+            if (dogShipObj != null)
+                UnityEngine.Object.Destroy(dogShipObj);
             GameObject dogShip = AssetManager.LoadGameObjectSync(figureConfig.SkillPathList[0]);
+            dogShipObj = dogShip;
             dogShip.transform.SetParent(thisTransform);
             dogShip.transform.localScale = Vector3.one;
             dogShip.transform.localPosition = new Vector3(0, 80, 0);
@@ -762,9 +768,14 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
             RoleDialogClick(null);
 
             UINode.SetActive(true);
-            GameObject tempObj = UINode.transform.GetChild(0).gameObject;
-            tempObj.transform.SetParent(UINode.transform.parent);
-            tempObj.transform.localPosition = new Vector3(50, -280, 0);
+            GameObject tempObj;
+            if (!isDogLayoutMoved)
+            {
+                tempObj = UINode.transform.GetChild(0).gameObject;
+                tempObj.transform.SetParent(UINode.transform.parent);
+                tempObj.transform.localPosition = new Vector3(50, -280, 0);
+                isDogLayoutMoved = true;
+            }
 
             int uiChildCount = UINode.transform.childCount;
             for (int i = 0; i < uiChildCount; i++)
@@ -902,10 +913,9 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
     private string GetSubSkillDes(SkillConfig config, int level)
     {
         string des = string.Empty;
-        for (int i = 0; i < config.SubSkills.Length; i++)
+        for (int i = 0; config.SubSkills != null && i < config.SubSkills.Length; i++)
         {
-            // The null check sits inside the loop, so it does not guard the Length read in the
-            // loop header.
+            // The loop header checks for null before reading Length.
             if (config.SubSkills != null && config.SubSkills.Length > 0)
                 des += GetSkillDes(config.SubSkills[i], level);
         }
@@ -964,27 +974,32 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
     /// <param name="curShipProfile"></param>
     private void ShowModuleSkills(WarShipProfile curShipProfile)
     {
-        List<SkillProfile> skillList = curShipProfile.SkillList;
+        List<SkillProfile> skillList = new List<SkillProfile>(curShipProfile.SkillList);
         
         // Skills listed as sub-skills of another skill are removed so that only the parent fills a
         // module card. Both loops walk backwards so that Remove does not shift entries that have
-        // not been visited yet. The list removed from is curShipProfile.SkillList itself.
+        // not been visited yet. The list removed from is a copy of curShipProfile.SkillList.
         for (int i = skillList.Count - 1; i >= 0; i--)
         {
-            if (skillList[i].SubSkills == null || skillList[i].SubSkills.Length == 0)
+            if (i >= skillList.Count)
+            {
+                continue;
+            }
+            SkillProfile parent = skillList[i];
+            if (parent.SubSkills == null || parent.SubSkills.Length == 0)
             {
                 continue;
             }
 
-            for (int j = 0; j < skillList[i].SubSkills.Length; j++)
+            for (int j = 0; j < parent.SubSkills.Length; j++)
             {
                 for (int z = skillList.Count - 1; z >= 0; z--)
                 {
-                    if (skillList[i].SubSkills == null || skillList[i].SubSkills.Length == 0)
+                    if (parent.SubSkills == null || parent.SubSkills.Length == 0)
                     {
                         continue;
                     }
-                    if (skillList[z].SkillID == skillList[i].SubSkills[j].SkillID)
+                    if (skillList[z].SkillID == parent.SubSkills[j].SkillID)
                     {
                         skillList.Remove(skillList[z]);
                     }

@@ -829,7 +829,7 @@ public class IllustrateCharacterDetailUI : UIBase<IllustrateCharacterDetailUI>
 	public string GetSubSkillDes(SkillConfig config,int level)
 	{
 		string res=string.Empty;
-		for (int i = 0; i < config.SubSkills.Length; i++)
+		for (int i = 0; config.SubSkills != null && i < config.SubSkills.Length; i++)
 		{
 			if(config.SubSkills==null || config.SubSkills.Length==0)
 			{ 
