@@ -59,7 +59,7 @@ public class CharacterSkillUpgradePanelController : Controller
     {
         string des = string.Empty;
         // Sub-skill texts are joined with no separator, in array order.
-        for (int i = 0; i < config.SubSkills.Length; i++)
+        for (int i = 0; config.SubSkills != null && i < config.SubSkills.Length; i++)
         {
             if (config.SubSkills != null && config.SubSkills.Length > 0)
             {
@@ -78,7 +78,7 @@ public class CharacterSkillUpgradePanelController : Controller
         for (int i = 0; i < skillProfile.BuffList.Count; i++)
         {
             // Entries that are not Buff cast to null and are skipped.
-            Buff buff = (Buff)skillProfile.BuffList[i];
+            Buff buff = skillProfile.BuffList[i] as Buff;
             if (buff == null)
             {
                 continue;
