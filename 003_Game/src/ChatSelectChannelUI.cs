@@ -74,6 +74,7 @@ public class ChatSelectChannelUI : UIBase<ChatSelectChannelUI>
     {
         // Clears the displayed text each time the screen opens, so a previously entered channel is
         // not shown again.
+        inputField.text = string.Empty;
         font_Input.SetText(inputField.textComponent, string.Empty);
     }
 
