@@ -165,6 +165,7 @@ public class CommissionTeamUI : UIBase<CommissionTeamUI>
                 SetActive(false);
                 font_ShipName.SetText(nameText, string.Empty);
                 tip.SetActive(false);
+                cannotFight.SetActive(false);
                 repairingText.color = new Color(1f, 1f, 1f, 1f);
                 font_State.SetText(repairingText, string.Empty);
                 font_FightValue.SetText(frightText, string.Empty);
@@ -714,10 +715,12 @@ public class CommissionTeamUI : UIBase<CommissionTeamUI>
             contentHeight = teamToggleParentLayoutGroup.spacing * formationIds.Count + teamToggles[0].Transform.sizeDelta.y;
         }
         teamToggleParentTransform.sizeDelta = new Vector2(teamToggleParentTransform.sizeDelta.x, contentHeight);
-        // This indexes formationIds[0] without checking the count. If no formation has any ships,
-        // the list is empty and this line throws, even though the height calculation above allows
-        // for zero.
-        SwitchTeam(formationIds[0]);
+        // The first team is selected only when at least one formation has ships, matching the
+        // height calculation above, which allows for zero.
+        if (formationIds.Count > 0)
+        {
+            SwitchTeam(formationIds[0]);
+        }
         Game.Event.EventCenter.Instance.SendEvent(Game.Event.EnumEventType.GetWarZoneTaskRewardInfo, new Game.Event.GameEvent());
     }
     protected override void OnDisVisible()

@@ -360,6 +360,7 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 				warShipPitItem.stateText.color = new Color(1f, 1f, 1f, 1f);
 				warShipPitItem.stateTextBG.SetActive(false);
 				warShipPitItem.state.SetActive(false);
+				warShipPitItem.cannotFight.SetActive(false);
 			}
 			else
 			{
