@@ -291,10 +291,9 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 			List<WarShipProfile> warshipGroup = formationProfile.WarshipGroup;
 			for (int l = 0; l < warshipGroup.Count; l++)
 			{
-				// PitNum is used directly as the slot index, so every ship's PitNum must be 0 to
-				// 5. Any other value throws IndexOutOfRangeException while the screen loads. Two
-				// ships with the same PitNum leave only the later one in that slot.
-				allTeamWarShips[k][warshipGroup[l].PitNum] = warshipGroup[l];
+				// PitNum runs 1 to 6 and picks slot PitNum - 1, so the flagship (pit 1) is the
+				// first card. Two ships with the same PitNum leave only the later one in that slot.
+				allTeamWarShips[k][warshipGroup[l].PitNum - 1] = warshipGroup[l];
 			}
 		}
 	}
@@ -485,9 +484,12 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 					warShipPitItem.lockImage.sprite = Summoner.AssetManager.FetchSpriteSync("OutCombat_all", "comm_btn_t_suo_open");
 				}
 			}
-			font_ShipName.SetText(warShipPitItem.nameText, string.Empty);
-			font_Level.SetText(warShipPitItem.levelText, string.Empty);
-			font_Fight.SetText(warShipPitItem.frightText, string.Empty);
+			if (array[i] == null)
+			{
+				font_ShipName.SetText(warShipPitItem.nameText, string.Empty);
+				font_Level.SetText(warShipPitItem.levelText, string.Empty);
+				font_Fight.SetText(warShipPitItem.frightText, string.Empty);
+			}
 		}
 	}
 }
