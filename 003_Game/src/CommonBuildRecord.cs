@@ -741,8 +741,11 @@ public class CommonBuildRecord : UIBase<CommonBuildRecord>
                 }
             }
             // curClickObject is cleared in OnDisVisible. A reply that arrives after the screen is
-            // hidden would dereference null here.
-            curClickObject.gameObject.SetActive(true);
+            // hidden skips the icon update.
+            if (curClickObject != null)
+            {
+                curClickObject.gameObject.SetActive(true);
+            }
         }
         else
         {
@@ -753,7 +756,10 @@ public class CommonBuildRecord : UIBase<CommonBuildRecord>
                     RemoveCollectRecord(curClickCollect);
                 }
             }
-            curClickObject.gameObject.SetActive(false);
+            if (curClickObject != null)
+            {
+                curClickObject.gameObject.SetActive(false);
+            }
             // Only a removal re-lays out the list, because on the bookmark tab the row count
             // shrinks. An add just lights the icon.
             RefreshScrollView();
