@@ -604,9 +604,9 @@ public class CommonFunction
                         // limitLoot[0] is the divisor, so it must be present and non-zero.
                         int limitLootTime = Convert.ToInt32(chapterTypeConfig.limitLoot[0]);
                         float maxKillRate = condition[i].value;
-                        // zhanShaTimes / limitLootTime is integer division and truncates before
-                        // the compare. For example, 3 kills over a limit of 4 gives 0, not 0.75.
-                        if (zhanShaTimes / limitLootTime < maxKillRate)
+                        // zhanShaTimes / limitLootTime is computed in floating point before the
+                        // compare. For example, 3 kills over a limit of 4 gives 0.75.
+                        if ((float)zhanShaTimes / limitLootTime < maxKillRate)
                         {
                             if (showTip)
                             {
@@ -670,8 +670,8 @@ public class CommonFunction
                         }
                         int limitLootTime = Convert.ToInt32(chapterTypeConfig.limitLoot[0]);
                         float maxKillRate = condition[i].value;
-                        // Uses the same truncating integer division as MeetAllCondition.
-                        if (zhanShaTimes / limitLootTime >= maxKillRate)
+                        // Uses the same floating-point division as MeetAllCondition.
+                        if ((float)zhanShaTimes / limitLootTime >= maxKillRate)
                         {
                             return true;
                         }
