@@ -131,7 +131,7 @@ public class ConstructionShipController : Controller
         for (int i = 0; i < constructionShipDestoryList.Count; i++)
         {
             ConstructionShip item = constructionShipDestoryList[i];
-            if(constructionShipDictionary.ContainsKey(item.TargetBuildingId))
+            if(constructionShipDictionary.ContainsKey(item.TargetBuildingId) && ReferenceEquals(constructionShipDictionary[item.TargetBuildingId], item))
             {
                 constructionShipDictionary.Remove(item.TargetBuildingId);
             }
