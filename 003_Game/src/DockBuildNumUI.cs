@@ -403,6 +403,7 @@ public class DockBuildNumUI : UIBase<DockBuildNumUI>
 	}
 
 	int m_nowClick;
+	bool imgArrDone;
 
 	/// <summary>
 	/// Occupied slots ignore clicks. A click is also dropped while a fill animation is still
@@ -420,7 +421,10 @@ public class DockBuildNumUI : UIBase<DockBuildNumUI>
 			return;
 		}
 
-		imgArrCoroutine = CoroutineManager.Instance.StartCoroutine (ImgArrCoroutine ());
+		imgArrDone = false;
+		Coroutine started = CoroutineManager.Instance.StartCoroutine (ImgArrCoroutine ());
+		if (!imgArrDone)
+			imgArrCoroutine = started;
 	}
 
 	/// <summary>
@@ -466,6 +470,8 @@ public class DockBuildNumUI : UIBase<DockBuildNumUI>
 		// This line is reached only when the loop finishes without StopImgArrCoroutine, which ends
 		// the coroutine early.
 		m_oldClick = m_nowClick;
+		imgArrDone = true;
+		imgArrCoroutine = null;
 	}
 
 	void StopImgArrCoroutine()
@@ -836,6 +842,7 @@ public class DockBuildNumUI : UIBase<DockBuildNumUI>
 			if (isHasResource && isResourceOk || GuideController.Instance.IsInForceGuide)
             {
 				textAnim2Obj.SetActive(false);
+				isPlayText2Anim = true;
 
 				ship_build_req_info shipInfo = new ship_build_req_info();
 				shipInfo.gold = controller.GoodNum * tNum;
