@@ -326,8 +326,8 @@ public class DockEnchanceController : Controller
 		float shipRatio = shipStrengthenConfig.ratio;
 		float maxLevel = shipProfile.ConstMaxLevel;
 		// Ceiling is the current value plus attrValue × ratio, which is the growth at level
-		// ConstMaxLevel.
-		float value = curProfileValue + attrValue * shipRatio;
+		// ConstMaxLevel, minus the truncated growth already applied at the current strengthen level.
+		float value = curProfileValue + attrValue * shipRatio - (int)(attrValue * shipProfile.CurrentEvolutionLv * shipRatio / maxLevel);
 		return (int)value;
 	}
 	public int GetAttrConfigValue(WarShipProfile shipProfile, int attrId, float level)
