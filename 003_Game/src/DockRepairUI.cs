@@ -644,6 +644,7 @@ public class DockRepairUI : UIBase<DockRepairUI>
         InitItemData(go, dataIndex, realIndex);
         RepairShipData repairData = repairShipDataDic[dataIndex];
         ItemData itemData = itemDataDic[realIndex];
+        StopCorotine(itemData);
         if (repairData.curPitState == EnumPitState.StartRep)
         {
             itemData.startRepTrans.gameObject.SetActive(true);
