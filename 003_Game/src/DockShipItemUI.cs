@@ -784,6 +784,7 @@ public class DockShipItemUI : UIBase<DockShipItemUI>
             int attrId = curWarShipProfile.SkillUpPropertyList[index];
             Game.Config.ShipAttrIdConfig ShipAttrConfig = DataCenter.Instance.GetConfigData<Game.Config.ShipAttrIdConfig>(attrId);
             ShowInfo info = showInfoList[index];
+            info.obj.SetActive(true);
 
             if (name != null)
             {
@@ -843,7 +844,7 @@ public class DockShipItemUI : UIBase<DockShipItemUI>
             }
         }
 
-        // Rows past the ship's property count are hidden. Rows below it are not reactivated here.
+        // Rows past the ship's property count are hidden. Rows below it are activated in the loop above.
         if (showInfoList.Count > curWarShipProfile.SkillUpPropertyList.Count)
         {
             for (int index = curWarShipProfile.SkillUpPropertyList.Count; index < showInfoList.Count; index++)
