@@ -63,9 +63,12 @@ public class EnergyRepairController : Controller
         // -1 marks a paused ship; it is not timed again until its restore time is reset elsewhere.
         if (ship.EnergyRestoreTime == -1)
             return;
-        // Keyed by instance id so one ship never gets two timers.
+        // Keyed by instance id so one ship never gets two timers; an earlier timer is replaced.
         if (mAutoDic.ContainsKey(ship.InstanceId))
-            return;
+        {
+            TimeManager.Instance.RemoveTimeEvent(mAutoDic[ship.InstanceId]);
+            mAutoDic.Remove(ship.InstanceId);
+        }
         EnergyRepairEvent energyRepairEvent = new EnergyRepairEvent();
         energyRepairEvent.ship = ship;
         // Ticks every second after a one-second delay; each tick counts down EnergyRestoreTime by
