@@ -42,6 +42,7 @@ public class FanShapeArea : MonoBehaviour
             if (_material == null)
             {
                 _material = new Material(Shader.Find("Mobile/Particles/Alpha Blended"));
+                _meshRenderer.sharedMaterial = _material;
             }
         }
 
@@ -57,6 +58,10 @@ public class FanShapeArea : MonoBehaviour
     {
         // Both old meshes are destroyed before building a new one, so repeated rebuilds do not
         // pile up meshes. DestroyImmediate is used because this also runs in edit mode.
+        if (_meshFilter == null)
+        {
+            _meshFilter = GetComponent<MeshFilter>();
+        }
         if (_meshFilter.sharedMesh != null)
         {
             DestroyImmediate(_meshFilter.sharedMesh);
@@ -90,7 +95,7 @@ public class FanShapeArea : MonoBehaviour
             uvs.Add(Vector2.zero);
             normals.Add(Vector3.up);
         }
-        _innerArcAngle = Mathf.Clamp(_innerArcAngle, 0.1f, _visibleArc / 2f);
+        _innerArcAngle = Mathf.Max(Mathf.Clamp(_innerArcAngle, 0.1f, _visibleArc / 2f), 0.1f);
         float startAngle = -1f * _visibleArc / 2f;
         // Sampling runs from -arc/2 to +arc/2, including the end. For example, an arc of 90 and a
         // step of 15 give 7 angles, so 14 vertices and 12 triangles with an inner radius.
