@@ -73,7 +73,7 @@ public class FormationProfile {
             WarShipProfile warShip = UserManager.Instance.GetShipData(teamInfo.warshipConfig[i].warshipId);
             if (warShip != null) {
                 //设置阵位
-                if (info.teamNo > 200)
+                if (info.teamNo >= 200)
                 {
                     warShip.PvpPitNum = teamInfo.warshipConfig[i].position;
                 }
