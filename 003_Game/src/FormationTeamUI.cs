@@ -1556,11 +1556,10 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
                         #region 点击编队中的其他船
                         // Moving a ship within the formation: the ship in this slot is dropped
                         // from the selection, and the clicked ship's old slot is then cleared.
-                        // GetFormationPitDataIndex runs after RemoveAndChangeData, so it must skip
-                        // curSelectIndex. It returns the first occupied slot holding the ship,
-                        // which is why the old slot is expected to come first.
-                        RemoveAndChangeData(selectShipPro,curSelectPitData);
+                        // GetFormationPitDataIndex runs before RemoveAndChangeData, so the old
+                        // slot is found before this slot is given the ship.
                         int changePitDataIndex = GetFormationPitDataIndex(selectShipPro);
+                        RemoveAndChangeData(selectShipPro,curSelectPitData);
                         formationPitDataDic[changePitDataIndex].curPitState = 0;
                         SureFormationClick(selecedWarShipList);
                         #endregion 
@@ -1618,12 +1617,12 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
                 {
                     #region 选择的船在当前编队中，并且切换位置
                     curSelectShip = selectShipPro;
-                    // An empty slot receives a ship already in the formation. The ship is written
-                    // here first, then its previous slot is found and cleared.
+                    // An empty slot receives a ship already in the formation. Its previous slot
+                    // is found first, then the ship is written here and the previous slot cleared.
+                    int changePitDataIndex = GetFormationPitDataIndex(selectShipPro);
                     selectShipPro.PitNum = curSelectIndex;
                     formationPitDataDic[curSelectIndex].shipProfile = selectShipPro;
                     formationPitDataDic[curSelectIndex].curPitState = 1;
-                    int changePitDataIndex = GetFormationPitDataIndex(selectShipPro);
                     formationPitDataDic[changePitDataIndex].curPitState = 0;
                     SureFormationClick(selecedWarShipList);
                     #endregion
@@ -2033,6 +2032,10 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
         {
             curFormationState = EnumFormationState.FormationInfoPool;
             SetInitState();
+            if (UIManager.Instance.HasUI(UIBase<Sciamachy_entranceUI>.Instance))
+            {
+                UIBase<Sciamachy_entranceUI>.Instance.SetVisible(true,0);
+            }
         }
         else
         {

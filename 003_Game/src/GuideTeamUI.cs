@@ -959,10 +959,10 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 					}
 					else
 					{
-						RemoveAndChangeData(shipProfile, pitProfile);
 						int pitIndex = GetFormationPitDataIndex(shipProfile);
-						// The ship is already in this formation in another pit, so that old pit is
-						// emptied after the ship moves into the selected pit.
+						RemoveAndChangeData(shipProfile, pitProfile);
+						// The ship is already in this formation in another pit, so that old pit, found
+						// before the move, is emptied after the ship moves into the selected pit.
 						formationPitDataDic[pitIndex].curPitState = 0;
 						SureFormationClick(selecedWarShipList);
 					}
