@@ -71,6 +71,7 @@ public class FrameTestLog
 		{
 			string data = File.ReadAllText(path);
 			recorder = JsonMapper.ToObject<FrameRecorder>(data);
+			FrameEventCenter.Instance.SetRecord(recorder);
 			UnityEngine.Random.InitState(recorder.randomSeed);
 			UDebug.Log("Seed Inited:" + recorder.randomSeed);
 		}
