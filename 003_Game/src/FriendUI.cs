@@ -524,7 +524,7 @@ public class FriendUI : UIBase<FriendUI>
     public void RefreshFriendSignNum(int type,int num)
     {
         // Badge updates can come in before OnLoad has built the tab list, and those are ignored.
-        if (leftBtnObjList == null) return;
+        if (leftBtnObjList == null || leftBtnObjList.Count == 0) return;
         if (num > 0)
         {
             leftBtnObjList[type - 1].numBg.SetActive(true);
