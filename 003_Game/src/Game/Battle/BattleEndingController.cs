@@ -281,10 +281,9 @@ namespace Game.Battle
                     }
                 }
             }
-            // Outside the ship-only check: every event whose victim is an enemy aircraft counts,
-            // even if not shot down and even if the attacker is not a ship, and each hit on it
-            // adds one.
-            if (victim is AircraftController && victim.TeamID == 1)
+            // Outside the ship-only check: an enemy aircraft counts when it is shot down, whatever
+            // the attacker.
+            if (victim is AircraftController && victim.TeamID == 1 && victim.CurrentHp <= 0)
             {
                 destroyAirPlaneCount++;
             }
