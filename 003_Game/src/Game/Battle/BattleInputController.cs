@@ -442,7 +442,8 @@ namespace Game.Battle
                 MoveSkillRange(gesture.position);
                 // Temporary target highlights are cleared before the skill is used.
                 EventCenter.Instance.SendEvent(EnumEventType.OnSkillHasTempTarget, null, 0f);
-                selectSkill.Use();
+                if (IsUseSkill)
+                    selectSkill.Use();
                 OnCancelSkill();
             }
         }
@@ -812,6 +813,7 @@ namespace Game.Battle
             EventCenter.Instance.UnRegisterListener(EnumEventType.ShipBorn, ShipBornListener);
             EventCenter.Instance.UnRegisterListener(EnumEventType.FreezeMove, OnFreezeMove);
             EventCenter.Instance.UnRegisterListener(EnumEventType.FreezeBattleInput, OnBossSpawn);
+            EventCenter.Instance.UnRegisterListener(Game.Event.EnumEventType.BattleFreezeDrag, FreezeDragInput);
             EventCenter.Instance.UnRegisterListener(EnumEventType.BattleCameraMode, FirstPerson);
             EventCenter.Instance.UnRegisterListener(EnumEventType.BattleShipRange, ShowShipRangeEvent);
             EventCenter.Instance.UnRegisterListener(EnumEventType.BattleMoveFree, MoveFleetHandler);
@@ -851,12 +853,13 @@ namespace Game.Battle
 
             // On the unit's death, the shared effect is unparented and hidden so it does not stay
             // attached to the dead unit.
+            unit.onDeath -= OnUnitDeath;
             unit.onDeath += OnUnitDeath;
         }
 
         void OnUnitDeath(IUnitController unit)
         {
-            if (selectFx != null)
+            if (selectFx != null && selectFx.transform.parent == unit.UnitTransform)
             {
                 selectFx.transform.SetParent(null);
                 selectFx.SetActive(false);
