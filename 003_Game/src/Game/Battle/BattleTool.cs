@@ -170,6 +170,7 @@ namespace Game.Battle
                 {
                     return true;
                 }
+                return false;
             }
 
             return IsHit(target.Dodge, weapon.Hit);
