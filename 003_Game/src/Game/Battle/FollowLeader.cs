@@ -29,7 +29,7 @@ namespace Game.Battle
         {
             // The leader is looked up again once it has lost leader status or sunk. With no leader
             // left, the ship leaves the formation.
-            if (!leader.IsLeader || leader.CurrentHp <= 0)
+            if (leader == null || !leader.IsLeader || leader.CurrentHp <= 0)
             {
                 leader = BattleTool.Controller.GetLeader(mUnit.TeamID);
                 if (leader == null)
