@@ -84,7 +84,7 @@ namespace Game.Battle
                 // centre, and the speed is the formation's speed.
                 float vision = BattleTool.Controller.GetFormationVision(mUnit.TeamID);
                 mUnit.CurrentSpeed = BattleTool.Controller.GetFormationSpeed(mUnit.TeamID);
-                float dis = BattleTool.Controller.GetFormationDis();
+                float dis = Mathf.Sqrt(BattleTool.Controller.GetFormationDis());
                 float angle = Mathf.Acos(vision / dis) * Mathf.Rad2Deg;
                 int enemyTeamId = 1;
                 if (mUnit.TeamID == 1)
