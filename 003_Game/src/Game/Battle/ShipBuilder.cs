@@ -73,8 +73,8 @@ namespace Game.Battle
             // Expects a nested child named prefab/prefab; the born effect behaviour is added only
             // when missing.
             Transform cloudTF = prefab.transform.Find(prefab.name + "/" + prefab.name);
-            ShipBornEffectBehaviour behavoiur =cloudTF.GetComponent<ShipBornEffectBehaviour>();
-            if(behavoiur == null)
+            ShipBornEffectBehaviour behavoiur = cloudTF != null ? cloudTF.GetComponent<ShipBornEffectBehaviour>() : null;
+            if(cloudTF != null && behavoiur == null)
             cloudTF.gameObject.AddComponent<ShipBornEffectBehaviour>();
 
             prefab.transform.localScale = Vector3.one;
@@ -196,7 +196,7 @@ namespace Game.Battle
                     case EnumWeaponType.Gun:
                         if (isMain)
                         {
-                            string prefix = controller.UnitTransform.name + "/" + "centre/arms_m_00";
+                            string prefix = controller.UnitTransform.name + "/" + (slot.Pos < 10 ? "centre/arms_m_00" : "centre/arms_m_0");
                             var t = controller.UnitTransform.Find(prefix + slot.Pos);
                             if (t == null)
                             {
