@@ -19,16 +19,20 @@ namespace Game.Battle
             {
                 return false;
             }
-            // The event parameter is only type-checked and never used afterwards.
+            // The event parameter is the ship whose team is excluded from the scan.
             if (!(ev.param is ShipController))
             {
                 return false;
             }
             ShipController controller = ev.param as ShipController;
-            // Every unit on every team is scanned, so a ship of the configured ID on any side
-            // triggers the skill, not only on the enemy side.
+            // Only units on teams other than the owner's are scanned, so only a ship of the
+            // configured ID on the enemy side triggers the skill.
             foreach (List<IUnitController> seaList in BattleTool.Controller.teamSeaLists)
             {
+                if (seaList.Contains(controller))
+                {
+                    continue;
+                }
                 foreach (IUnitController unit in seaList)
                 {
                     if (!(unit is ShipController))
