@@ -1102,7 +1102,7 @@ namespace Game.Battle
             else
             {
                 count = Mathf.Min(tempTargetList0.Count, TargetNum);
-                if (TargetNum != count)
+                if (tempTargetList0.Count != count)
                 {
                     this.tempTargetList0.Shuffle();
                 }
@@ -1190,7 +1190,7 @@ namespace Game.Battle
             else
             {
                 count = Mathf.Min(tempList.Count, TargetNum);
-                if (TargetNum != count)
+                if (tempList.Count != count)
                 {
                     tempList.Shuffle();
                 }
