@@ -121,7 +121,8 @@ namespace Game.Battle
                 if (skill.IsSkip) {
                     PushQueue();
                 } else if (skill.IsLock() && skill.TargetList.Count <= 0) {
-                    DoSkill(skill);
+                    skill.DoSkill();
+                    skillEffect.DoSkillEffect(skill);
                     Singleton<EventCenter>.Instance.SendEvent(EnumEventType.SkillClose, skill);
                 } else {
                     skillEffect.doSkillHuanEffect(skill);
