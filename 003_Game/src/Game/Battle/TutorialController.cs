@@ -91,9 +91,11 @@ namespace Game.Battle
             }
 
             SetTeamPosition(playerUnits, 0, true);
-            // The camera assumes three ships were spawned; if one with zero HP is skipped, index 2
-            // may be out of range.
-            CameraController.Instance.FocusTarget = playerUnits[2].UnitTransform;
+            // The camera focuses on the last spawned ship; ships with zero HP are skipped.
+            if (playerUnits.Count > 0)
+            {
+                CameraController.Instance.FocusTarget = playerUnits[playerUnits.Count - 1].UnitTransform;
+            }
             playerUnits.Clear();
         }
 
