@@ -910,7 +910,7 @@ namespace Game.Battle
 
             // Skills with range type All show no range indicator; they are only launched by the
             // later Use.
-            if (skill.RangeType != EnumSkillRangeType.All)
+            if (skill != null && skill.RangeType != EnumSkillRangeType.All)
             {
                 selectSkill.LaunchSkill(false);
             }

@@ -30,11 +30,13 @@ namespace Game.Battle {
 
             // Skills that do not cover the whole field lower the camera to a height of 55 for
             // aiming.
-            if (skill.RangeType != EnumSkillRangeType.All) {
+            if (skill != null && skill.RangeType != EnumSkillRangeType.All) {
                 CameraController.Instance.SetHeight(55f);
             }
 
-            this.selectSkill.LaunchSkill(false);
+            if (this.selectSkill != null) {
+                this.selectSkill.LaunchSkill(false);
+            }
         }
 
         public override void OnSelectShip(IUnitController unit) {
