@@ -65,7 +65,7 @@ namespace Game.Command {
             item.name = bulletConfig.ResourcePathList[0];
             item.transform.SetParent(bulletParent);
             item.transform.localScale = Vector3.one;
-            item.transform.localPosition = Vector3.one;
+            item.transform.localPosition = Vector3.zero;
             item.transform.forward = (points[0] - item.transform.position).normalized;
             item.SetActive(true);
 
