@@ -58,9 +58,9 @@ namespace Game.Command {
                     SetSpeedBased(false).
                     SetEase(Ease.Linear).
                     OnComplete(() => {
-                        BattleEffect.SpawnHitEffect(0, isHit, bullet.position, bulletConfig);
-                        bullet.gameObject.name = bulletConfig.ResourcePathList[0];
-                        Summoner.AssetManager.DeleteAsset(bullet.gameObject);
+                        BattleEffect.SpawnHitEffect(0, hit, mBullet.position, mBulletConfig);
+                        mBullet.gameObject.name = mBulletConfig.ResourcePathList[0];
+                        Summoner.AssetManager.DeleteAsset(mBullet.gameObject);
                     });
             }
             this.battleController = c;
