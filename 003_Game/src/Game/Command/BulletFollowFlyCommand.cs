@@ -109,6 +109,7 @@ namespace Game.Command {
             this.isHit = hit;
             this.bulletConfig = mBulletConfig;
             this.lockTarget = target;
+            this.pointLast = (points != null && points.Length > 0) ? points[points.Length - 1] : Vector3.zero;
             this.DelayTime = delayTime;
             this.changeSpeeds = changeSpeeds;
             this.changeSpeedTimes = changeSpeedTimes;
@@ -130,11 +131,11 @@ namespace Game.Command {
 
         public override void Exit() {
             if (bullet != null) {
+                // Runs before the asset is handed back, only while bullet is still valid.
+                BattleEffect.SpawnHitEffect(0, isHit, bullet.position, bulletConfig, null, bullet.rotation);
                 clear();
                 Summoner.AssetManager.DeleteAsset(bullet.gameObject);
             }
-            // Runs after the asset is handed back, and reads bullet even when it was null.
-            BattleEffect.SpawnHitEffect(0, isHit, bullet.position, bulletConfig, null, bullet.rotation);
         }
 
         void RecycleObj() {
