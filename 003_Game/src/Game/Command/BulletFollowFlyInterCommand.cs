@@ -160,6 +160,7 @@ namespace Game.Command
             isHit = hit;
             bulletConfig = mBulletConfig;
             lockTarget = target;
+            pointLast = target != null ? target.position : Vector3.zero;
             DelayTime = delayTime;
             this.changeSpeeds = changeSpeeds;
             this.changeSpeedTimes = changeSpeedTimes;
@@ -188,13 +189,16 @@ namespace Game.Command
                 Summoner.AssetManager.DeleteAsset(bullet.gameObject);
 			}
             //生成爆炸特效
-            BattleEffect.SpawnHitEffect(
+            if (bullet != null)
+            {
+                BattleEffect.SpawnHitEffect(
 				0,
                 isHit,
                 bullet.position,
 				bulletConfig,
                 null,
                 bullet.rotation);
+            }
 		}
 
         private void RecycleObj()
