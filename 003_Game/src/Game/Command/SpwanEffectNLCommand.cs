@@ -119,13 +119,13 @@ namespace Game.Command
 			fxName = mFxName;
 			rotation = rota;
             this.isHasBoxClider=isHasBoxClider;
+            needSetScale = false;
 		}
 
         public void SetParamWithScale(float delay, bool mIsHit, Vector3 mHitPos, ISkill skill, Vector3 scale,BulletConfig mBulletConfig = null,string mFxName = null, Quaternion rota = default(Quaternion), bool isHasBoxClider = true)
         {
             SetParam(delay, mIsHit, mHitPos, skill, mBulletConfig, mFxName, rota, isHasBoxClider);
-            // The scale flag is never cleared in Reset, so a pooled instance keeps it for later
-            // plain SetParam calls.
+            // SetParam clears the scale flag, so it is set here after that call.
             needSetScale = true;
             this.scale = scale;
         }
