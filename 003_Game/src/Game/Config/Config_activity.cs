@@ -174,8 +174,8 @@ namespace Game.Config
                         List<TimeItem> tmpList = LitJson.JsonMapper.ToObject<List<TimeItem>>(tmp);
                         for (int i = 0; i < tmpList.Count; i++)
                         {
-                            DateTime startTime = DateTime.ParseExact(tmpList[i].start, "yyyy/MM/dd/HH/mm", System.Globalization.CultureInfo.CurrentCulture);
-                            DateTime endTime = DateTime.ParseExact(tmpList[i].end, "yyyy/MM/dd/HH/mm", System.Globalization.CultureInfo.CurrentCulture);
+                            DateTime startTime = DateTime.ParseExact(tmpList[i].start, "yyyy/MM/dd/HH/mm", System.Globalization.CultureInfo.InvariantCulture);
+                            DateTime endTime = DateTime.ParseExact(tmpList[i].end, "yyyy/MM/dd/HH/mm", System.Globalization.CultureInfo.InvariantCulture);
                             activeDataItemList.Add(new ActiveDataItem(startTime, endTime));
                         }
 
@@ -240,7 +240,7 @@ namespace Game.Config
                         string[] itemArray = tmp2.Split(',');
                         foreach (var item in itemArray)
                         {
-                            float score = float.Parse(item.Split(':')[1]);
+                            float score = float.Parse(item.Split(':')[1], CultureInfo.InvariantCulture);
                             warshipScore.Add(score);
                         }
                     }
