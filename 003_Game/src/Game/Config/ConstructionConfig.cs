@@ -117,10 +117,9 @@ private BuildConsumptionData resours;
 				if(buildCharacteristic == null){
 					buildCharacteristic = new List<string>();
 					if(character != "null"){
-						// The Replace result is discarded, so character is split unchanged and
-						// brackets stay in the first and last entries.
-						character.Replace("[]",string.Empty);
-						string [] datas =character.Split(new char[]{','});
+						// Brackets are stripped from character before it is split.
+						string list = character.Replace("[",string.Empty).Replace("]",string.Empty);
+						string [] datas =list.Split(new char[]{','});
 						for(int i=0;i<datas.Length;i++){
 							buildCharacteristic.Add (datas[i]);
 						}
