@@ -127,7 +127,7 @@ namespace Game.Config
 
 
             // A second Init stops the first load part-way; tables it had already read stay until
-            // the new pass clears them.
+            // the new pass replaces them.
             if (InitCoroutine != null)
             {
                 CoroutineManager.Instance.StopCoroutine(InitCoroutine);
@@ -139,11 +139,12 @@ namespace Game.Config
         private IEnumerator InitIEnumerator()
         {
             float time = Time.realtimeSinceStartup;
-            // The tables are cleared in place and not rebuilt, so until each file is read again,
-            // lookups for that type find nothing.
+            // Old tables stay in use until each file is read again; any old table not read again
+            // is dropped once the pass ends.
+            Dictionary<Type, Dictionary<int, IConfig>> previous = null;
             if (configDic != null)
             {
-                configDic.Clear();
+                previous = new Dictionary<Type, Dictionary<int, IConfig>>(configDic);
             }
             for (int i = 0; i < filesToRead.Length; i++)
             {
@@ -152,6 +153,22 @@ namespace Game.Config
                 // One file per frame keeps each frame's work small; with about ninety files,
                 // loading takes about ninety frames.
                 yield return new WaitForEndOfFrame();
+            }
+
+            if (previous != null)
+            {
+                foreach (var pair in previous)
+                {
+                    Dictionary<int, IConfig> current;
+                    if (configDic.TryGetValue(pair.Key, out current) && current == pair.Value)
+                    {
+                        configDic.Remove(pair.Key);
+                        if (configListDic != null)
+                        {
+                            configListDic.Remove(pair.Key);
+                        }
+                    }
+                }
             }
 
             Debug.Log("加载表格元数据 耗时:" + (Time.realtimeSinceStartup - time).ToString("F2"));
@@ -180,6 +197,10 @@ namespace Game.Config
                 configDic.Remove(type);
             }
             configDic.Add(type, temp);
+            if (configListDic != null)
+            {
+                configListDic.Remove(type);
+            }
         }
         /// <summary>
         /// 配置热更新替换使用
@@ -204,6 +225,10 @@ namespace Game.Config
                 configDic.Remove(type);
             }
             configDic.Add(type, temp);
+            if (configListDic != null)
+            {
+                configListDic.Remove(type);
+            }
         }
 
         /// <summary>
@@ -237,7 +262,7 @@ namespace Game.Config
         }
 
         /// <summary>
-        /// The list is built once per type and kept; later table replacement does not refresh it.
+        /// The list is built once per type and kept until that table is replaced.
         /// Throws if the type was never read.
         /// </summary>
         public List<IConfig> GetConfigList<T>() where T : class, IConfig
