@@ -183,15 +183,17 @@ namespace Game.Config
                     if (!string.IsNullOrEmpty(coordinateMiddle))
                     {
                         coordinateMiddleList = new List<Vector2>();
-                        // Drops two characters at each end. "[[1,2]]" becomes "1,2", and
-                        // "[[1,2],[3,4]]" becomes "[1,2],[3,4]", which is then trimmed again and
-                        // split on ';'.
-                        string str = coordinateMiddle.Substring(2, coordinateMiddle.Length - 4);
+                        // Drops the outer brackets, then one more character at each end. "[[1,2]]"
+                        // becomes "1,2", and "[[1,2],[3,4]]" becomes "[1,2],[3,4]", which is then
+                        // trimmed again and split on ';'.
+                        string str = coordinateMiddle.Substring(1, coordinateMiddle.Length - 2);
                         if (str.Contains("],["))
                         {
                             str = str.Substring(1, str.Length - 2);
                             str = str.Replace("],[", ";");
                         }
+                        else
+                            str = str.Substring(1, str.Length - 2);
                         string[] strValues = str.Split(';');
                         for (int i = 0; i < strValues.Length; i++)
                         {
