@@ -185,7 +185,7 @@ namespace Game.Config
                 if (conditionDoubleList == null)
                 {
                     conditionDoubleList = new List<List<long>>();
-                    if (!string.IsNullOrEmpty(this.condition))
+                    if (!string.IsNullOrEmpty(this.condition) && this.condition != "null")
                     {
 						// Removes the outer quotes and un-doubles the inner quotes before
 						// Newtonsoft parses the nested long arrays.
