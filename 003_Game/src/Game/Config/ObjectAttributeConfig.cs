@@ -118,7 +118,7 @@ namespace Game.Config
                         {
                             // Every element must parse as a float. An empty cell fails here
                             // because only "null" is special-cased.
-                            _effectTimeList.Add(float.Parse(effTimeStr[i]));
+                            _effectTimeList.Add(float.Parse(effTimeStr[i], System.Globalization.CultureInfo.InvariantCulture));
                         }
                     }
                     else
