@@ -224,11 +224,19 @@ namespace Game.Config
 
         /// <summary>
         /// Touches the lazy lists so parsing happens at load time and bad rows fail early. Both
-        /// time readings run on every row, including date-form rows.
+        /// time readings run on every row; a time cell that is not date-form is left to the week reading.
         /// </summary>
         public void AfterInit()
         {
-            object v = this.TimeStringList;
+            object v = null;
+            try
+            {
+                v = this.TimeStringList;
+            }
+            catch (FormatException)
+            {
+                timeStringList = null;
+            }
             v = this.CommodityList;
             v = this.TimeWeekStringList;
         }
