@@ -192,7 +192,7 @@ namespace Game.Config
                     _control.font = f_font;
                 }
                 AddTranslationID(_control);
-                return _control.DOText(txt, _time);
+                return _control.DOText(txt.Replace("\\n", "\n"), _time);
             }
             else
             {
