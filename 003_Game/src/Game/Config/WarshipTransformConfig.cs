@@ -185,10 +185,9 @@ namespace Game.Config
                     // Dropping two characters at each end removes the outer quote and the outer
                     // bracket. For example "[[1,2,3,4],[5,6,7,8]]" becomes [1,2,3,4],[5,6,7,8].
                     string stringt = transformAttr1.Substring(2, transformAttr1.Length - 4);
-                    // With more than one group, the leftover outer brackets are stripped and each
-                    // group boundary becomes ';', giving 1,2,3,4;5,6,7,8. A single group [1,2,3,4]
-                    // keeps its brackets after the first trim, so int.Parse would fail on "[1".
-                    if (stringt.Contains("],["))
+                    // The leftover outer brackets are stripped and each group boundary becomes
+                    // ';', giving 1,2,3,4;5,6,7,8. A single group [1,2,3,4] becomes 1,2,3,4.
+                    if (stringt.Contains("],[") || stringt.StartsWith("["))
                     {
                         stringt = stringt.Substring(1, stringt.Length - 2).Replace("],[", ";");
                     }
@@ -216,7 +215,7 @@ namespace Game.Config
                     // Same trimming as Transform1List. Each group here has three ints: ItemId,
                     // ItemValue, ChangeLevel.
                     string stringt = consume1.Substring(2, consume1.Length - 4);
-                    if (stringt.Contains("],["))
+                    if (stringt.Contains("],[") || stringt.StartsWith("["))
                     {
                         stringt = stringt.Substring(1, stringt.Length - 2).Replace("],[", ";");
                     }
@@ -242,7 +241,7 @@ namespace Game.Config
                     // Same trimming as Transform1List. Each group here has three ints: AttriId,
                     // AddType, AttriValue.
                     string stringt = extraAttr1.Substring(2, extraAttr1.Length - 4);
-                    if (stringt.Contains("],["))
+                    if (stringt.Contains("],[") || stringt.StartsWith("["))
                     {
                         stringt = stringt.Substring(1, stringt.Length - 2).Replace("],[", ";");
                     }
@@ -280,7 +279,7 @@ namespace Game.Config
                     transform2List = new List<AttriInfo>();
                     // Same packed format and trimming as Transform1List, with four ints per group.
                     string stringt = transformAttr2.Substring(2, transformAttr2.Length - 4);
-                    if (stringt.Contains("],["))
+                    if (stringt.Contains("],[") || stringt.StartsWith("["))
                     {
                         stringt = stringt.Substring(1, stringt.Length - 2).Replace("],[", ";");
                     }
@@ -305,7 +304,7 @@ namespace Game.Config
                     consume2List = new List<ItemInfo>();
                     // Same packed format as Consume1List, with three ints per group.
                     string stringt = consume2.Substring(2, consume2.Length - 4);
-                    if (stringt.Contains("],["))
+                    if (stringt.Contains("],[") || stringt.StartsWith("["))
                     {
                         stringt = stringt.Substring(1, stringt.Length - 2).Replace("],[", ";");
                     }
@@ -330,7 +329,7 @@ namespace Game.Config
                     extraAttr2List = new List<AttriInfoChange>();
                     // Same packed format as ExtraAttr1List, with three ints per group.
                     string stringt = extraAttr2.Substring(2, extraAttr2.Length - 4);
-                    if (stringt.Contains("],["))
+                    if (stringt.Contains("],[") || stringt.StartsWith("["))
                     {
                         stringt = stringt.Substring(1, stringt.Length - 2).Replace("],[", ";");
                     }
@@ -369,7 +368,7 @@ namespace Game.Config
                     transform3List = new List<AttriInfo>();
                     // Same packed format and trimming as Transform1List, with four ints per group.
                     string stringt = transformAttr3.Substring(2, transformAttr3.Length - 4);
-                    if (stringt.Contains("],["))
+                    if (stringt.Contains("],[") || stringt.StartsWith("["))
                     {
                         stringt = stringt.Substring(1, stringt.Length - 2).Replace("],[", ";");
                     }
@@ -394,7 +393,7 @@ namespace Game.Config
                     consume3List = new List<ItemInfo>();
                     // Same packed format as Consume1List, with three ints per group.
                     string stringt = consume3.Substring(2, consume3.Length - 4);
-                    if (stringt.Contains("],["))
+                    if (stringt.Contains("],[") || stringt.StartsWith("["))
                     {
                         stringt = stringt.Substring(1, stringt.Length - 2).Replace("],[", ";");
                     }
@@ -419,7 +418,7 @@ namespace Game.Config
                     extraAttr3List = new List<AttriInfoChange>();
                     // Same packed format as ExtraAttr1List, with three ints per group.
                     string stringt = extraAttr3.Substring(2, extraAttr3.Length - 4);
-                    if (stringt.Contains("],["))
+                    if (stringt.Contains("],[") || stringt.StartsWith("["))
                     {
                         stringt = stringt.Substring(1, stringt.Length - 2).Replace("],[", ";");
                     }
