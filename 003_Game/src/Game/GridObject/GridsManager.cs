@@ -249,6 +249,7 @@ namespace Game.GridObject
             openList.Clear();
             closeList.Clear();
             openList.Add(start);
+            closeList.Add(start);
             // Breadth-first: openList grows while it is iterated, so cells are tried in discovery
             // order. Steps are one object width or height, so only that lattice around start is
             // tried. Returns null when no spot on it fits.
@@ -260,27 +261,27 @@ namespace Game.GridObject
                     return tempGrid;
                 }
                 Grid leftGrid = GetGridByIndex(tempGrid.X - obj.Size.X, tempGrid.Y);
-                if (leftGrid != null && (!closeList.Contains(leftGrid)))
+                if (leftGrid != null && closeList.Add(leftGrid))
                 {
                     openList.Add(leftGrid);
                 }
                 Grid rightGrid = GetGridByIndex(tempGrid.X + obj.Size.X, tempGrid.Y);
-                if (rightGrid != null && (!closeList.Contains(rightGrid)))
+                if (rightGrid != null && closeList.Add(rightGrid))
                 {
                     openList.Add(rightGrid);
                 }
                 Grid upGrid = GetGridByIndex(tempGrid.X, tempGrid.Y + obj.Size.Y);
-                if (upGrid != null && (!closeList.Contains(upGrid)))
+                if (upGrid != null && closeList.Add(upGrid))
                 {
                     openList.Add(upGrid);
                 }
                 Grid downGrid = GetGridByIndex(tempGrid.X, tempGrid.Y - obj.Size.Y);
-                if (downGrid != null && (!closeList.Contains(downGrid)))
+                if (downGrid != null && closeList.Add(downGrid))
                 {
                     openList.Add(downGrid);
                 }
-                // A cell is closed only after expansion, so it can enter openList more than once
-                // before then. The grid is finite, so the search ends.
+                // A cell is closed when it is queued, so it enters openList at most once. The
+                // grid is finite, so the search ends.
                 closeList.Add(tempGrid);
             }
             return null;
