@@ -110,8 +110,8 @@ namespace Game.Guide
                 if (allUnits[i] is ShipController)
                 {
                     ShipController controller = allUnits[i] as ShipController;
-                    // Only boss ships have their health unlocked.
-                    if (controller != null && controller.IsBoss)
+                    // Team 1 ships have their health unlocked.
+                    if (controller != null && controller.TeamID == 1)
                     {
                         controller.LockHp(false);
                     }
