@@ -50,6 +50,7 @@ namespace Game.Guide
 
         protected override void OnClear()
         {
+            EventCenter.Instance.UnRegisterListener(EnumEventType.FormationGuideEnd, OnEndDragClick);
             UIBase<GuideUI>.Instance.SetUIState(false);
             button = UIBase<GuideUI>.Instance.SetObjectHighlight(config.content, false, 0);
             if (button == null)
