@@ -144,6 +144,10 @@ namespace Game.Guide
             else
             {
                 InputManager.Instance.simpleTapEvent -= OnClicked;
+                if (button != null)
+                {
+                    EventTriggerListener.Get(button).onClick -= OnClick;
+                }
             }
         }
 
