@@ -102,6 +102,7 @@ namespace Game.Http
                     {
                         //请求失败
                         handler.ErrorHandle(currentRequset, EnumHttpResponseStatus.Other, www.error, www.responseCode);
+                        break;
                     }
                 }
             }
