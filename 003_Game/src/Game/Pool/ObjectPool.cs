@@ -111,10 +111,20 @@ namespace Game.Pool
             Stack<GameObject> stack = null;
             if (gameobjDic.TryGetValue(path, out stack))
             {
+                while (stack.Count > 0 && stack.Peek() == null)
+                {
+                    stack.Pop();
+                }
                 if (stack.Count == 0)
                 {
                     try
                     {
+                        if (prepooledGoDic.ContainsKey(path) && prepooledGoDic[path] == null)
+                        {
+                            int limit = go2limit.ContainsKey(path) ? go2limit[path] : 0;
+                            prepooledGoDic.Remove(path);
+                            Store(path, AssetManager.LoadGameObjectSync(path), limit);
+                        }
                         if (!prepooledGoDic.ContainsKey(path))
                         {
                             Store(path, AssetManager.LoadGameObjectSync(path));
