@@ -54,9 +54,9 @@ namespace Game.ScriptEvent
         public void AddEvent(ScriptEventInfo info)
         {
             eventQueue.Enqueue(info);
-            // The runner starts only when this add makes the queue hold exactly one event;
+            // The runner starts only when none is running;
             // otherwise the running loop reaches it in order.
-            if (eventQueue.Count == 1)
+            if (currentCoroutine == null)
             {
                 currentCoroutine = RunEventQueue();
                 Manager.CoroutineManager.Instance.StartCoroutine(currentCoroutine);
@@ -74,13 +74,13 @@ namespace Game.ScriptEvent
 
         public void Clear()
         {
+            StopEventQueue();
             eventQueue.Clear();
-            currentCoroutine = null;
         }
 
         private IEnumerator RunEventQueue()
         {
-            // Each event stays in the queue while it waits and runs, so Count stays above zero and
+            // Each event stays in the queue while it waits and runs, and currentCoroutine stays set, so
             // AddEvent cannot start a second loop meanwhile.
             while (eventQueue.Count > 0)
             {
