@@ -191,6 +191,7 @@ namespace Game.StateMachine
         public void Clear()
         {
             mCurrentState = null;
+            mCurrentStateType = EnumStateType.Default;
             globalState = null;
             mStateDictionary.Clear();
             mStateList.Clear();
