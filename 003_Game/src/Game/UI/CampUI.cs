@@ -1362,7 +1362,7 @@ namespace Game.UI
         private void SetActiveImg()
         {
             clickCount++;
-            if (clickCount == maxADCount)
+            if (clickCount >= maxADCount)
             {
                 clickCount = 0;
             }
