@@ -250,6 +250,9 @@ public class GameInit : MonoBehaviour {
         // An empty body keeps the previous init data but still runs the callback.
         if (!string.IsNullOrEmpty(result))
         {
+            BaseServerInitData previous_init_data = server_init_data;
+            try
+            {
             // 解析json
             JsonData jsonData = JsonMapper.ToObject(result);
 
@@ -268,6 +271,12 @@ public class GameInit : MonoBehaviour {
             }
 
             Debug.Log(server_init_data.resVersion + " " + server_init_data.cfgVersion);
+            }
+            catch (Exception e)
+            {
+                server_init_data = previous_init_data;
+                Debug.LogError("Parse server init data error: " + e.Message);
+            }
         }
 
         this.InitDataCallback();
