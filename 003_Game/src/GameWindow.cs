@@ -6,7 +6,7 @@ public class GameWindow : Game.UI.IWindow
 {
     GameObject thisRoot;
     /// <summary>
-    /// Tries the tooltip box first, loading it if needed. Only if loading fails does it build the
+    /// When buttonNum is above 1, tries the tooltip box first, loading it if needed. Otherwise, or if loading fails, it builds the
     /// window from the "UI/Window" prefab under the object named "Canvas". The tooltip path always
     /// reads buttonString and callBackArray at indexes 0 and 1.
     /// </summary>
@@ -14,11 +14,11 @@ public class GameWindow : Game.UI.IWindow
     {
         // Stored before branching so the prefab buttons can reach the callbacks later.
         actionArray = callBackArray;
-        if (Game.UI.UIBase<ToolTipBoxUI>.Instance.IsLoad == true)
+        if (buttonNum > 1 && Game.UI.UIBase<ToolTipBoxUI>.Instance.IsLoad == true)
         {
             Game.UI.UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.BigChara, EnumBtnTipsType.TwoBtn, description, null, buttonString[0], buttonString[1], callBackArray[0], callBackArray[1], false, false, string.Empty, 1);
         }
-        else if (Game.UI.UIBase<ToolTipBoxUI>.Instance.Load(1))
+        else if (buttonNum > 1 && Game.UI.UIBase<ToolTipBoxUI>.Instance.Load(1))
         {
             Game.UI.UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.BigChara, EnumBtnTipsType.TwoBtn, description, null, buttonString[0], buttonString[1], callBackArray[0], callBackArray[1], false, false, string.Empty, 1);
         }
