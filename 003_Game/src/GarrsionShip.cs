@@ -67,8 +67,11 @@ public class GarrsionShip
     /// </summary>
     private void RecycleGarrsionShip()
     {
-        garrsionObj.name = modelName;
-        Summoner.AssetManager.DeleteAsset(garrsionObj);
+        if (garrsionObj != null)
+        {
+            garrsionObj.name = modelName;
+            Summoner.AssetManager.DeleteAsset(garrsionObj);
+        }
 
         garrsionObj = null;
 
