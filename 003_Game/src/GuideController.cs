@@ -119,7 +119,7 @@ public class GuideController:Controller
                     for (int i = 0; i < arr.Length; i++)
                     {
                         // Ids listed in Setting.ArrGuide are never queued as candidates.
-                        if (!Setting.ArrGuide.Contains(uint.Parse(arr[i])))
+                        if (!Setting.ArrGuide.Contains(uint.Parse(arr[i])) && !nextNodeList.Contains(int.Parse(arr[i])))
                         {
                             nextNodeList.Add(int.Parse(arr[i]));
                         }
@@ -214,7 +214,7 @@ public class GuideController:Controller
         }
         else
         {
-            arr1 = id.Substring(1, id.Length - 2).Split(',');
+            arr1 = id.Trim('[', ']').Split(',');
         }
         
         var str = string.Join(",", arr1);
@@ -494,6 +494,7 @@ public class GuideController:Controller
     #region 测试接口
     public void ZhuceShijian()
     {
+        Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.Test_checkNowNode, OnTest1);
         Singleton<EventCenter>.Instance.RegisterListener(EnumEventType.Test_checkNowNode, OnTest1); 
     }
     private void OnTest1(GameEvent mEvent)
@@ -539,6 +540,7 @@ public class GuideController:Controller
                         node.Enter();
                     }
                     Singleton<EventCenter>.Instance.SendEvent(EnumEventType.CheckGuideCondition, mEvent);
+                    break;
                 }
             }
         }
