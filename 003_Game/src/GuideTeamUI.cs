@@ -959,10 +959,10 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 					}
 					else
 					{
+						// The ship is already in this formation in another pit, so that old pit is
+						// found before the ship moves into the selected pit, and emptied after.
 						int pitIndex = GetFormationPitDataIndex(shipProfile);
 						RemoveAndChangeData(shipProfile, pitProfile);
-						// The ship is already in this formation in another pit, so that old pit, found
-						// before the move, is emptied after the ship moves into the selected pit.
 						formationPitDataDic[pitIndex].curPitState = 0;
 						SureFormationClick(selecedWarShipList);
 					}
@@ -1010,11 +1010,11 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 				if (hadInCurFormation)
 				{
 					curSelectShip = shipProfile;
+					//取消原位置数据
+					int pitIndex = GetFormationPitDataIndex(shipProfile);
 					shipProfile.PitNum = curSelectIndex;
 					formationPitDataDic[curSelectIndex].shipProfile = shipProfile;
 					formationPitDataDic[curSelectIndex].curPitState = 1;
-					//取消原位置数据
-					int pitIndex = GetFormationPitDataIndex(shipProfile);
 					// Same reason as above: the ship keeps its place in the selection lists but
 					// leaves its old pit.
 					formationPitDataDic[pitIndex].curPitState = 0;
@@ -1389,9 +1389,8 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 
 	private int GetFormationPitDataIndex(WarShipProfile shipProfile)
 	{
-		// The loop starts at 1 with "<" against a count of 6, so pit 6 is never matched; a ship
-		// found nowhere returns -1, and callers then index formationPitDataDic with -1.
-		for (int i = 1; i < formationPitDataDic.Count; i++)
+		// The loop checks pits 1..6; a ship found nowhere returns -1.
+		for (int i = 1; i <= formationPitDataDic.Count; i++)
 		{
 			if (formationPitDataDic[i].curPitState == 1 && shipProfile.InstanceId == formationPitDataDic[i].shipProfile.InstanceId)
 			{
@@ -1983,7 +1982,7 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 		}
 		for (int i = 0; i < unSelectOrderList.Count; i++)
 		{
-			if (noFormationList[i].ConfigId != 0 )
+			if (unSelectOrderList[i].ConfigId != 0 )
 			{
 				curWarshipGroupProfile.Add(unSelectOrderList[i]);
 			}
