@@ -377,6 +377,7 @@ public class GuideUI : UIBase<GuideUI>
 				// Unhighlighting briefly re-parents the target under an active layer root, then
 				// restores both its parent and that root's previous active state.
 				bool isActy = UIManager.Instance.GetUIRoot(layer).gameObject.activeSelf;
+				int siblingIndex = obj.transform.GetSiblingIndex();
 				UIManager.Instance.SetCanvasActive(true, layer);
 				obj.transform.SetParent(UIManager.Instance.GetUIRoot(layer));
 				SetParent(thisTransform, buttonHint);
@@ -390,6 +391,7 @@ public class GuideUI : UIBase<GuideUI>
 				}
 
 				obj.transform.SetParent(parent);
+				obj.transform.SetSiblingIndex(siblingIndex);
 				UIManager.Instance.SetCanvasActive(isActy, layer);
 			}
 
@@ -543,6 +545,13 @@ public class GuideUI : UIBase<GuideUI>
 		// but returns null.
 		buttonHint.gameObject.SetActive(isHint);
 
+		if (!isHint && objName == null)
+		{
+			SetParent(thisTransform, buttonHint);
+			SetDescriptionVisible(false);
+			return null;
+		}
+
 		Transform t = UIManager.Instance.GetUIRoot(layer).Find(objName);
 		if (t == null)
 		{
@@ -618,6 +627,12 @@ public class GuideUI : UIBase<GuideUI>
 			pCanvas.overrideSorting = true;
 			pCanvas.sortingLayerName = "UI";
 			pCanvas.sortingOrder = 200;
+		}
+		else if (pCanvas != null)
+		{
+			pCanvas.overrideSorting = false;
+			pCanvas.sortingLayerName = "UI";
+			pCanvas.sortingOrder = 1;
 		}
 	}
 
