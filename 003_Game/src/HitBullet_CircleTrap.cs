@@ -19,6 +19,7 @@ public class HitBullet_CircleTrap : IShape2DObj, Game.Pool.IManagedObj
     private float lastHitTime;
 
     private Dictionary<IShape2DObj, int> intersects = new Dictionary<IShape2DObj, int>();
+    private Dictionary<IShape2DObj, float> lastHitTimes = new Dictionary<IShape2DObj, float>();
 
     public HitBullet_CircleTrap()
     {
@@ -33,11 +34,12 @@ public class HitBullet_CircleTrap : IShape2DObj, Game.Pool.IManagedObj
             circle = new Circle();
         }
         circle.radius = radius;
-        // Pooled reuse resets the per-object counts and the hit timer. A timer of 0 lets the first
+        // Pooled reuse resets the per-object counts and the per-object hit timers. A timer of 0 lets the first
         // contact apply at once, provided BattleTime is at least ShootingSpeed.
         circle.SetParam(center, Vector3.forward);
         hitMax = skill.GetProfile().HitCount;
         intersects.Clear();
+        lastHitTimes.Clear();
         lastHitTime = 0;
     }
 
@@ -49,9 +51,12 @@ public class HitBullet_CircleTrap : IShape2DObj, Game.Pool.IManagedObj
     public virtual void OnIntersect(IShape2DObj obj)
     {
         //上一次的伤害过去的时间(持续伤害技能的伤害间隔)
-        if (TimeManager.Instance.BattleTime - lastHitTime >= skill.GetProfile().ShootingSpeed)
+        float objLastHitTime;
+        lastHitTimes.TryGetValue(obj, out objLastHitTime);
+        if (TimeManager.Instance.BattleTime - objLastHitTime >= skill.GetProfile().ShootingSpeed)
         {
             lastHitTime = TimeManager.Instance.BattleTime;
+            lastHitTimes[obj] = lastHitTime;
             if (intersects.ContainsKey(obj))
             {
                 intersects[obj]++;
@@ -91,6 +96,10 @@ public class HitBullet_CircleTrap : IShape2DObj, Game.Pool.IManagedObj
         if (intersects != null)
         {
             intersects.Clear();
+        }
+        if (lastHitTimes != null)
+        {
+            lastHitTimes.Clear();
         }
     }
 
