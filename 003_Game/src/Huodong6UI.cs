@@ -193,11 +193,10 @@ public class Huodong6UI : UIBase<Huodong6UI> {
     }
     if (config != null && serverData != null) {
       SetTime();
-      // The grid always holds the "Temp" template, so one child or fewer means rows have not been
-      // cloned yet. Clones are made only once and then reused.
-      if (contentGrid.transform.childCount <= 1) {
-        creatTemp(statusList.Count);
-      }
+      // The grid always holds the "Temp" template. Rows are cloned as needed for the current
+      // status list, reused when already there, and extra rows are hidden.
+      creatTemp(statusList.Count);
+      SevenItemList.Clear();
       UnityEngine.Debug.Log("个数1：：：" + statusList.Count);
       UnityEngine.Debug.Log("个数2：：：" + mConfig.ItemList.Count);
       UnityEngine.Debug.Log("个数3：：：" + mConfig.RewardInfoList.Count);
@@ -235,8 +234,7 @@ public class Huodong6UI : UIBase<Huodong6UI> {
                   statusList[0].status);
         Transform btnNode = contentGrid.transform.Find(i.ToString());
         Huodong6Item node = new Huodong6Item(btnNode);
-        // Every call adds new wrappers, so SevenItemList[i] is the row from the first run. Later
-        // runs append duplicates after it.
+        // The list is rebuilt on every call, so SevenItemList[i] wraps row i.
         SevenItemList.Add(node);
 
         CommonFunction.SetItemTransform(SevenItemList[i].IconBgInfo.transform,
@@ -381,18 +379,29 @@ public class Huodong6UI : UIBase<Huodong6UI> {
   }
 
   /// <summary>
-  /// Clones the hidden "Temp" row num times and names each clone by its index. Those names are what
+  /// Makes sure rows 0 to num-1 exist and are shown, cloning the hidden "Temp" row where needed and
+  /// naming each clone by its index, and hides rows beyond them. Those names are what
   /// Find and the click handlers rely on.
   /// </summary>
   private void creatTemp(int num) {
     GameObject temp = contentGrid.transform.Find("Temp").gameObject;
     int i = 0;
     for (i = 0; i < num; i++) {
+      Transform existing = contentGrid.transform.Find(i.ToString());
+      if (existing != null) {
+        existing.gameObject.SetActive(true);
+        continue;
+      }
       GameObject obj = (GameObject)GameObject.Instantiate(temp);
       obj.name = i.ToString();
       obj.transform.SetParent(contentGrid.transform);
       obj.SetActive(true);
       obj.transform.localScale = Vector3.one;
+    }
+    Transform extra;
+    while ((extra = contentGrid.transform.Find(i.ToString())) != null) {
+      extra.gameObject.SetActive(false);
+      i++;
     }
   }
 }
