@@ -106,7 +106,7 @@ public class ImageFourColor : Image
 
         // Padding becomes a fraction of the sprite size. A 100 px wide sprite with 10 px left
         // padding gives x = 0.1.
-        var v = new Vector4(
+        var v = (spriteW == 0 || spriteH == 0) ? new Vector4(0, 0, 1, 1) : new Vector4(
                 padding.x / spriteW,
                 padding.y / spriteH,
                 (spriteW - padding.z) / spriteW,
