@@ -86,12 +86,12 @@ public class LevelChapterController : Controller
     }
 
     /// <summary>
-    /// Flattens mode to chapters to levels to points. The chapter list comes from GetChapterList,
-    /// and this method clears and refills that same list.
+    /// Flattens mode to chapters to levels to points. The chapter list is copied from GetChapterList,
+    /// and this method clears and refills that copy.
     /// </summary>
     public List<int> GetPointsList(int modelId)
     {
-        List<int> list = GetChapterList(modelId);
+        List<int> list = new List<int>(GetChapterList(modelId));
         List<int> tmp = new List<int>();
 
         for (int i = 0; i < list.Count; i++)
@@ -99,8 +99,8 @@ public class LevelChapterController : Controller
             tmp.AddRange(GetLevelList(list[i]));
         }
 
-        // Clearing here empties the ChapterSetConfig's ChildrenList in place. The point ids
-        // written after it become that config's children for every later caller.
+        // Clearing here empties only the local copy of the chapter list, which is then
+        // refilled with point ids.
         list.Clear();
 
         for (int i = 0; i < tmp.Count; i++)
