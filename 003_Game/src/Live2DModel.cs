@@ -49,12 +49,8 @@ public class Live2DModel
         shadow.transform.localScale = new Vector3(shipFigureConfig.scaleX, shipFigureConfig.scaleY, 1.0f);
         shadow.transform.localPosition = new Vector3(shipFigureConfig.spineX, shipFigureConfig.spineY, 0.03f);
 
-        // Only the first model registers the shared listener, because registration is skipped
-        // whenever the event already has one.
-        if (!Singleton<EventCenter>.Instance.ContainEvent(EnumEventType.SpineAnimState))
-        {
-            Singleton<EventCenter>.Instance.RegisterListener(EnumEventType.SpineAnimState, OnSetSpineAnimState);
-        }
+        // Every model registers its own listener for the shared event.
+        Singleton<EventCenter>.Instance.RegisterListener(EnumEventType.SpineAnimState, OnSetSpineAnimState);
     }
 
     public void RefreshSpine(ulong id, int tid)
@@ -119,10 +115,12 @@ public class Live2DModel
             var iconWarShipTid = (int)UserManager.Instance.IconId;
             WarshipConfig shipConfig = DataCenter.Instance.GetConfigData<WarshipConfig>(warShipTId);
             ShipFigureConfig shipFigureConfig = DataCenter.Instance.GetConfigData<ShipFigureConfig>(shipConfig.figureId);
-            // The icon character unloads the second skill path and every other character the
-            // first.
-            string paths = warShipTId != iconWarShipTid ? shipFigureConfig.SkillPathList[0] : shipFigureConfig.SkillPathList[1];
-            Summoner.AssetManager.Unload(paths);
+            // Unloads the skeleton path that RefreshSpine applied.
+            string paths = _skeletonPath;
+            if (!string.IsNullOrEmpty(paths))
+            {
+                Summoner.AssetManager.Unload(paths);
+            }
         }
 
         if (root != null)
@@ -131,8 +129,7 @@ public class Live2DModel
             root = null;
         }
 
-        // Unregisters the shared listener as soon as any one model is destroyed, even if other
-        // models are still alive.
+        // Unregisters this model's own listener for the shared event.
         if (Singleton<EventCenter>.Instance.ContainEvent(EnumEventType.SpineAnimState))
         {
             Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.SpineAnimState, OnSetSpineAnimState);
