@@ -24,6 +24,7 @@ public class LronGullSevenLoginUI : UIBase<LronGullSevenLoginUI>
     private Text startTimeText;
     private List<SevenRewardItem> SevenItemList = new List<SevenRewardItem>();
     private byte curSelectIndex = 0;
+    private bool drawPending = false;
     /// <summary>
     /// This default is used until OpenUI sets the id; OnVisible reads it to load the config.
     /// </summary>
@@ -312,6 +313,7 @@ public class LronGullSevenLoginUI : UIBase<LronGullSevenLoginUI>
         {
             return;
         }
+        drawPending = true;
         controller.NET_OverActivityTask(Convert.ToUInt32(activityId), index);
     }
     /// <summary>
@@ -322,13 +324,17 @@ public class LronGullSevenLoginUI : UIBase<LronGullSevenLoginUI>
         controller.NET_GetActivityInfo(Convert.ToInt32(activityId));
     }
     /// <summary>
-    /// Any activity reply marks the last selected day as claimed on the client, then updates the
-    /// red dot and redraws.
+    /// An activity reply that follows a sent claim marks the last selected day as claimed on the
+    /// client, then updates the red dot and redraws.
     /// </summary>
     public void RefreshUIReceive(activity _serverdata)
     {
         List<ActivityFramUIController.DrawStatus> drawList = ActivityFramUIController.GetActivityDrawStatusList(activityId);
-        drawList[curSelectIndex].status = true;
+        if (drawPending)
+        {
+            drawList[curSelectIndex].status = true;
+            drawPending = false;
+        }
         UIBase<ActivityFramUI>.Instance.SetBtnRedPot(activityId);
         InitUI();
     }

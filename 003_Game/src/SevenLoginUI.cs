@@ -25,6 +25,7 @@ public class SevenLoginUI : UIBase<SevenLoginUI>
     private List<SevenRewardItem> SevenItemList = new List<SevenRewardItem>();
     ActivityTypeConfig mConfig;
     private byte curSelectIndex;
+    private bool drawPending = false;
     private List<uint> shipIdList = new List<uint>();
 
     public class SevenRewardItem
@@ -343,6 +344,7 @@ public class SevenLoginUI : UIBase<SevenLoginUI>
         // Checks the saved selection rather than the index argument; DrawReward always sets both
         // to the same value just before calling this.
         if (drawList[curSelectIndex].status) return;
+        drawPending = true;
         controller.NET_OverActivityTask(Convert.ToUInt32(activityId), index);
     }
 
@@ -353,9 +355,13 @@ public class SevenLoginUI : UIBase<SevenLoginUI>
     public void RefreshUIReceive(activity _serverdata)
     {
         List<ActivityFramUIController.DrawStatus> drawList = ActivityFramUIController.GetActivityDrawStatusList(activityId);
-        // Marks the day locally from curSelectIndex instead of reading it from the server data, so
-        // it relies on the last request being the one this reply belongs to.
-        drawList[curSelectIndex].status = true;
+        // A reply that follows a sent claim marks the day locally from curSelectIndex instead of
+        // reading it from the server data.
+        if (drawPending)
+        {
+            drawList[curSelectIndex].status = true;
+            drawPending = false;
+        }
         UIBase<ActivityFramUI>.Instance.SetBtnRedPot(activityId);
         InitUI();
     }
