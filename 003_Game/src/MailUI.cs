@@ -500,8 +500,8 @@ public class MailUI : UIBase<MailUI>
 
         PointerEventTrigger.Get(cellinfo.list_Di).onClick = OnClickItemEvent;
         // The attachment marker on a row shows only when the mail has at least one attachment.
-        // This reads attachment.Length, so attachment must not be null.
-        cellinfo.num_Group.gameObject.SetActive(mails.attachment.Length > 0);
+        // A null attachment array counts as no attachment.
+        cellinfo.num_Group.gameObject.SetActive(mails.attachment != null && mails.attachment.Length > 0);
     }
 
     public void RefreshAtkLogItem(MailCellItemInfo cellinfo, npvp_mail mails, int nRealIndex)
@@ -578,7 +578,7 @@ public class MailUI : UIBase<MailUI>
         }
         else if (curMailType == EnumMailTye.PVPResult)
         {
-            GameObject mailObj = uiNodeDic["AtkLog"];
+            GameObject mailObj = uiNodeDic["Mail"];
             GameObject parent = controller.GetUIChildByObject(mailObj, "left_diban/list_group");
             List<npvp_mail> norMails = controller.GetAtkLogList();
             // For reports the count is capped at the number of reports, so no more items are
