@@ -726,10 +726,15 @@ namespace NetProto.Proto
 
         public override void Pack(ByteArray w)
         {
+            if (this.context.Length > ushort.MaxValue)
+            {
+                throw new System.ArgumentOutOfRangeException("context");
+            }
+
             w.WriteUTF(id);
             // context is framed by a UInt16 count and written one byte at a time. Data longer than
-            // 65535 bytes gets a wrapped count but all of its bytes, which desynchronises the
-            // reader. This is not the same format as WriteBytes.
+            // 65535 bytes cannot be framed this way and is rejected before anything is written.
+            // This is not the same format as WriteBytes.
             w.WriteUnsignedInt16((ushort)this.context.Length);
             for (int i = 0; i < this.context.Length; i++)
             {
