@@ -155,7 +155,7 @@ public class NumberArabicToChinese
             }
         }
         // A trailing zero is dropped, so "2300" reads "二千三百" and not "二千三百零".
-        if (temp.EndsWith("零"))
+        if (temp.EndsWith("零") && doWith.Length > 1)
         {
             temp = temp.Substring(0, temp.Length - 1);
         }
