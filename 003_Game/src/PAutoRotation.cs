@@ -74,6 +74,7 @@ public class PAutoRotation : MonoBehaviour {
                 if (RoateNum > 0 && mRotateAngle > (RoateNum * 360))
                 {
                     mRotateAngle = 0;
+                    SwitchPlay = false;
                     if (ReceiveTarge != null)
                     {
                         ReceiveTarge.SendMessage(ReceiveFunction, SendMessageOptions.DontRequireReceiver);
