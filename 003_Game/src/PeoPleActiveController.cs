@@ -57,9 +57,10 @@ public class PeoPleActiveController : Controller
         Proto.error_info info = Proto.error_info.UnPack(array);
         UDebug.Log(info.code);
         // The error code doubles as the TranslationConfig key; a code with no entry leaves config
-        // null and the next line throws.
+        // null and no tip is shown.
         Game.Config.TranslationConfig config = Game.Config.DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(info.code);
-        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(config.text, 1);
+        if (config != null)
+            Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(config.text, 1);
         // Lets the UI leave its waiting state, since no ships were used up.
         Game.UI.UIBase<PeoPleActiveUI>.Instance.LevelUpFailed();
         return null;
