@@ -302,9 +302,17 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
                 {
                     return -2;
                 }
+                else if (left.LockState && !right.LockState)
+                {
+                    return 1;
+                }
 				else if (left.CurrentSelfState != EnumOwnedShipState.Repairing && right.CurrentSelfState == EnumOwnedShipState.Repairing)
                 {
                     return -3;
+                }
+                else if (left.CurrentSelfState == EnumOwnedShipState.Repairing && right.CurrentSelfState != EnumOwnedShipState.Repairing)
+                {
+                    return 1;
                 }
                 else if (Singleton<UserManager>.Instance.IsInFormation(left.WarshUnId) == Singleton<UserManager>.Instance.IsInFormation(right.WarshUnId))
                 {
