@@ -6,7 +6,7 @@ using Game.Event;
 /// Implements the handler interfaces directly, so the event system sends it only the events of the
 /// listed interfaces. Click plays the same click sound as EventTriggerListener.
 /// </summary>
-public class PointerEventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler, IPointerUpHandler, ISelectHandler
+public class PointerEventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler, IPointerUpHandler, ISelectHandler, IUpdateSelectedHandler
 {
     public delegate void VoidDelegate(PointerEventData go);
     public delegate void VoidDelegateBase(BaseEventData go);
