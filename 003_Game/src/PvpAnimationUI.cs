@@ -79,9 +79,9 @@ public class PvpAnimationUI : UIBase<PvpAnimationUI>
 
         GameObject rightobj = GetUIObject("root/right");
 
-        // The config is looked up through enemyship.ConfigId before the null check below, so a
-        // null enemyship throws here rather than skipping the right panel.
-        MonsterInfoConfig enemynameconfig = DataCenter.Instance.GetConfigData<MonsterInfoConfig>(this.enemyship.ConfigId);
+        // The config is looked up through enemyship.ConfigId only when enemyship is set; with no
+        // enemyship the right panel is skipped.
+        MonsterInfoConfig enemynameconfig = this.enemyship != null ? DataCenter.Instance.GetConfigData<MonsterInfoConfig>(this.enemyship.ConfigId) : null;
 
         if (enemyship != null)
         {
