@@ -470,8 +470,9 @@ public class PvpEndingUI: UIBase<PvpEndingUI>
 
     private void Close()
     {
-        // Resetting the flag lets the reward sequence run again the next time this screen is used.
+        // Resetting the flag and index lets the reward sequence run again the next time this screen is used.
         isShowItem = true;
+        shipRewardIndex = 0;
         CampMediator.CampaignState = EnumCampaignState.AreanExit;
         Singleton<UserManager>.Instance.RechargeBattleGroupHpByPvp();
         resultTransform.gameObject.SetActive(false);
