@@ -46,17 +46,18 @@ public class PvpLoadingUI : MonoBehaviour
             weijie = "--";
         }
         TranslationConfig morentc3 = DataCenter.Instance.GetConfigData<TranslationConfig>(11014078);
-        SetPlayerInfo(left, data._self, Singleton<UserManager>.Instance.NickName, weijie, morentc3);
+        if (data != null)
+            SetPlayerInfo(left, data._self, Singleton<UserManager>.Instance.NickName, weijie, morentc3);
 
         TranslationConfig morentc2 = DataCenter.Instance.GetConfigData<TranslationConfig>(11014077);
         GameObject right = GameObject.Find("right");
 
-        if (data._enemy.ConfigId > 99999)
+        if (data != null && data._enemy.ConfigId > 99999)
         {
             var monsterConfig = DataCenter.Instance.GetConfigData<MonsterInfoConfig>(data._enemy.ConfigId);
             SetPlayerInfo(right, data._enemy, data._enemyinfo.enemyrolename, data._enemyinfo.enemystep.ToString(), morentc2);
         }
-        else
+        else if (data != null)
         {
             SetPlayerInfo(right, data._enemy, data._enemyinfo.enemyrolename, data._enemyinfo.enemystep.ToString(), morentc2);
         }
