@@ -448,6 +448,11 @@ public class PvpUI : UIBase<PvpUI>
             }
         }
 
+        if (arenaDta.AremaInfo == null)
+        {
+            TimeObj.SetActive(false);
+            return;
+        }
         for (int i = 0; i < arenaDta.AremaInfo.arenaInfo.Length; i++)
         {
             Transform btn = null;
