@@ -230,6 +230,8 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
     {
         //游戏表里拿到总的飞机数
         int maxAirNum = (int)DataCenter.Instance.GetConfigData<ConstConfig>("Planenum").value;
+        if (AirBuild == null)
+            return;
         //游戏表里拿到飞机建造厂的配表
         ConstructionConfig AirConfig = DataCenter.Instance.GetConfigData<ConstructionConfig>(AirBuild.ConfigId);
         //当前持有的子弹数
@@ -290,9 +292,9 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
             //飞机不大于0使用以下方式显示
             else
             {
-                // This branch is also reached when bulletendtimes is null, and Length is read here
-                // without a null check.
-                if (i<AirInfo.bulletendtimes.Length)
+                // This branch is also reached when bulletendtimes is null, so it is checked before
+                // its Length is read.
+                if (AirInfo.bulletendtimes != null && i<AirInfo.bulletendtimes.Length)
                 {
                     air.gameObject.SetActive(true);
                     air.GetComponent<Image>().sprite = Summoner.AssetManager.FetchSpriteSync("mainSlideUI", "plane2");
@@ -360,6 +362,11 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
     public bool IsShowTips()
     {
         GetData();
+        // GetData replaces ExpedList, so the expedition slots and their texts are rebuilt from it.
+        if (isLoaded)
+        {
+            FreshExpeditionUI();
+        }
         bool getRes = isGetRes();
         bool isAir=IsFreePlane();
         bool dlFree = isFree();
@@ -489,14 +496,17 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
     /// <param name="text">Text.</param>
     void UpdateTimeAndSlider(Text text)
     {
+        if (AirBuild == null)
+            return;
         Proto.construction_info AirInfo = AirBuild.Getconstruction_info();
+        int curLength = AirInfo.bulletendtimes == null ? 0 : AirInfo.bulletendtimes.Length;
         // length starts at 0 and tracks the queue size seen last; when the server adds or finishes
         // a batch the whole aircraft area is rebuilt once, then the new size is stored.
-        if (AirInfo.bulletendtimes.Length!=length)
+        if (curLength!=length)
         {
             AirBuild = UserManager.Instance.GetBuildingByType(15000);
             FreshAirUI();
-            length = AirInfo.bulletendtimes.Length;
+            length = curLength;
         }
         if (AirInfo.bulletendtimes != null && AirInfo.bulletendtimes.Length != 0)
         {
@@ -530,9 +540,8 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
 
         System.TimeSpan temp;
         TranslationConfig tc = DataCenter.Instance.GetConfigData<TranslationConfig>(13071095);
-        // Removing an entry inside this forward loop shifts later entries down one place, so the
-        // element after a removed one is not checked until the next tick, while allComm keeps its
-        // old indexes and stays paired with the old slots.
+        // An expired entry is removed together with its text slot, so allComm stays paired with
+        // ExpedList, and the index steps back so the shifted entry is checked in the same tick.
         for (int i = 0; i < ExpedList.Count; i++)
         {
             // Expedition Time is read as seconds since 1970-01-01; the countdown is that moment
@@ -552,6 +561,8 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
                 // allComm[i] is the "entrust/time" Text, so parent.parent is the expedition slot
                 // root holding the entrust and notentrust nodes.
                 Timecompted(allComm[i].transform.parent.parent);
+                allComm.RemoveAt(i);
+                i--;
             }
         }
     }
