@@ -284,9 +284,28 @@ public class RefreshMonsterManager : Singleton<RefreshMonsterManager>
         {
             config = m_enemySpawnList[0];
             Spawn(config);
-            // Drops the earliest pending time too, even when this wave has no time condition.
-            RemoveTime();
+            // Drops the earliest pending time only when no remaining wave still waits on it.
+            if (game_times.Count > 0 && !HasPendingTime(game_times[0]))
+            {
+                RemoveTime();
+            }
         }
+    }
+
+    private bool HasPendingTime(float time)
+    {
+        Dictionary<MonsterFormationCondition, MonsterFormationConfig> conditions;
+        if (m_consitions.TryGetValue(ConditionType.ConditionType_GameTime, out conditions))
+        {
+            foreach (MonsterFormationConditionGameTime condition in conditions.Keys)
+            {
+                if (condition.GameTime == time)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
     }
 
     /// <summary>
