@@ -166,6 +166,12 @@ public class RenderTrail : MonoBehaviour
 
 	private void OnEnable()
 	{
+		if (selfList != null)
+		{
+			selfList.Add(this);
+			renderIndex = selfList.Count;
+			isON = true;
+		}
 	}
 
 	private void OnDisable()
