@@ -1236,6 +1236,8 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
         if (isClick == false || isDis == false)
             return;
         GameObject btnObj = data.pointerPress;
+        if (btnObj.transform.IsChildOf(disItemParent.transform))
+            return;
         int index = int.Parse(btnObj.transform.parent.parent.name);
         // The UIWarpContentItem realIndex is zero-based, and slot dictionaries are keyed from 1,
         // hence the +1 below.
@@ -1509,7 +1511,7 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
                 if (a.InstanceId > b.InstanceId)
                     return 1;
                 else
-                    return 0;
+                    return a.InstanceId < b.InstanceId ? -1 : 0;
             }
             else
             {
@@ -1539,17 +1541,17 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
                 if (a.InstanceId > b.InstanceId)
                     return 1;
                 else
-                    return 0;
+                    return a.InstanceId < b.InstanceId ? -1 : 0;
             }
             else
             {
                 if (a.itemConfig.id > b.itemConfig.id)
                     return -1;
                 else
-                    return 0;
+                    return 1;
             }
         }
-        return 0;
+        return 1;
     }
     /// <summary>
     /// Orders by instance id, lowest first, as the acquisition order.
@@ -1559,7 +1561,7 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
         if (a.InstanceId > b.InstanceId)
             return 1;
         else
-            return 0;
+            return a.InstanceId < b.InstanceId ? -1 : 0;
     }
     #endregion
 
@@ -1612,6 +1614,7 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
             if (resourceDataList[i].itemConfig.quality == num)
             {
                 selectIdList.Add(resourceDataList[i].InstanceId);
+                selectIdListByDis.Add(resourceDataList[i]);
             }
         }
         if (selectIdList.Count < 1)

@@ -89,14 +89,14 @@ public class ShopTests : IClassFixture<ShopTests.Player>
 
         string[] screens = Screens(
             "click CampUI/Btn_down/Btn_warehouse", "wait 1s", "print",
-            "click " + props + "0/items/BtnFrame", "wait 2",
+            "click " + props + "1/items/BtnFrame", "wait 2",
             "click ResWareHouseUI/DismantleHarvestDialog/4/Bth/middleBtn", "wait 3s", "print",
             "click ShowRewardDialogUI/CloseBtn", "wait 1s",
             "click " + props + "0/items/BtnFrame", "wait 2",
             "click ResWareHouseUI/DismantleHarvestDialog/4/Bth/LetlBtn", "wait 3s", "print",
             "click ShowRewardDialogUI/CloseBtn", "wait 1s",
             "click ResWareHouseUI/PageTable/4", "wait 1s",
-            "click " + accessories + "2/items/imageLock", "wait 2",
+            "click " + accessories + "0/items/imageLock", "wait 2",
             "click ResWareHouseUI/diban_mian/RightButton/btnDisassemby", "wait 1s",
             "click ResWareHouseUI/diban_mian/RightButton/btnSure", "wait 2", "print",
             "click " + accessories + "0/items/BtnFrame", "click " + accessories + "1/items/BtnFrame",
@@ -112,9 +112,9 @@ public class ShopTests : IClassFixture<ShopTests.Player>
             "click ShowRewardDialogUI/CloseBtn", "wait 1s",
             "click ResWareHouseUI/diban_mian/RightButton/btnCancel", "wait 1s", "print");
 
-        Assert.Contains(props + "0/items/NameText | text \"燃油补给箱\"", screens[0]);
-        Assert.Contains(props + "0/items/NumText | text \"×3\"", screens[0]);
-        Assert.Contains(props + "1/items/NameText | text \"随机补给箱\"", screens[0]);
+        Assert.Contains(props + "1/items/NameText | text \"燃油补给箱\"", screens[0]);
+        Assert.Contains(props + "1/items/NumText | text \"×3\"", screens[0]);
+        Assert.Contains(props + "0/items/NameText | text \"随机补给箱\"", screens[0]);
         // Three crates used at once, then the box opened: what each gave.
         Assert.Contains("items(Clone)/text_num | text \"1500\"", screens[1]);
         Assert.Contains("items(Clone)/text_num_name | text \"金币\"", screens[2]);
