@@ -185,9 +185,9 @@ public class ResearchDismantle : UIBase<ResearchDismantle>
         {
             selectedList.Remove(item);
         }
-        // The reward totals are not recomputed here, so they keep showing the removed item until
-        // ShowDismantleRewardRes runs again.
+        // The reward totals are recomputed here so they match the remaining selection.
         RefreshScrollView();
+        ShowDismantleRewardRes();
     }
 
     /// <summary>
