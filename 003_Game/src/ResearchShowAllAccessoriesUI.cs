@@ -704,9 +704,9 @@ public class ResearchShowAllAccessoriesUI : UIBase<ResearchShowAllAccessoriesUI>
             {
                 return -1;
             }
-            else if ((a.AccessorStar == b.AccessorStar) && (a1 == b1) && (a.InstanceID > b.InstanceID))
+            else if ((a.AccessorStar == b.AccessorStar) && (a1 == b1) && (a.InstanceID < b.InstanceID))
             {
-                return 1;
+                return -1;
             }
             else
             {
