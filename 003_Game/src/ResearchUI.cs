@@ -217,9 +217,9 @@ public class ResearchUI : UIBase<ResearchUI>
             return;
         }
 
-        // Tabs 3 and 4 (WeaponArm, ShipFix) only show a not-available tip and never become the
-        // current tab.
-        if (newIndex == 2 || newIndex == 3)
+        // Tabs 3 to 6 (WeaponArm, ShipFix and the two tabs without an enum value) only show a
+        // not-available tip and never become the current tab.
+        if (newIndex >= (int)EnumResearchType.WeaponArm)
         {
             TranslationConfig config = DataCenter.Instance.GetConfigData<TranslationConfig>(7112);
             UIBase<ShowTipsUI>.Instance.ShowTips(config.text, 1);
