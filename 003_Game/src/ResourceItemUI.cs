@@ -360,7 +360,7 @@ public class ResourceItemUI : UIBase<ResourceItemUI>
     {
         // The tip is reparented under the held button and placed at a fixed local offset. Its slot
         // number is read from the grandparent's name ("0".."2").
-        Transform parent = eventData.selectedObject.transform;
+        Transform parent = ExecuteEvents.GetEventHandler<IPointerDownHandler>(eventData.pointerCurrentRaycast.gameObject).transform;
         resourceTipPare.SetParent(parent);
         resourceTipPare.localPosition = new Vector3(-415f, -225f, 0f);
         resourceTipPare.gameObject.SetActive(true);
