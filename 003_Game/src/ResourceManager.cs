@@ -23,7 +23,9 @@ public class ResourceManager
         // asset is actually released.
         if (assetObjDic.TryGetValue(path, out obj))
 		{
-			assetNumDic[path] += 1;
+			int num;
+			assetNumDic.TryGetValue(path, out num);
+			assetNumDic[path] = num + 1;
 			return obj;
 		}
 
@@ -272,6 +274,7 @@ public class ResourceManager
             {
                 AssetBundleManager.Instance.UnLoad(path, unloadAll);
             }
+            assetObjDic.Remove(path);
             return;
         }
 
