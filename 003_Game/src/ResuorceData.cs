@@ -91,9 +91,8 @@ public class ResuorceData
         for (int i = 0; i < binlist.Count; i++)
         {
             ItemConfig item = DataCenter.Instance.GetConfigData<ItemConfig>((int)binlist[i]);
-            // This loop has no null check, unlike GetItemWarehouse. An ID without an ItemConfig
-            // throws here.
-            if (item.itemType == "DormGift")
+            // As in GetItemWarehouse, IDs without an ItemConfig are skipped.
+            if (item != null && item.itemType == "DormGift")
             {
                 if (resourceDic[binlist[i]] > 0)
                     belist.Add(binlist[i]);
