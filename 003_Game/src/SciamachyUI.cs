@@ -628,6 +628,20 @@ public class SciamachyUI : UIBase<SciamachyUI>
     /// </summary>
     void OnStartClick()
     {
+        var typeConfig = DataCenter.Instance.GetConfigData<SciamachyTypeConfig>((int)selectState);
+        bool isOpen = false;
+        for (int j = 0; j < typeConfig.OpenTimeList.Count; j++)
+        {
+            if ((int)DateTime.Now.DayOfWeek == typeConfig.OpenTimeList[j])
+            {
+                isOpen = true;
+                break;
+            }
+        }
+        if (!isOpen)
+        {
+            return;
+        }
         
         switch (selectState)
         {
