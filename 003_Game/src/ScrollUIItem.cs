@@ -81,14 +81,13 @@ public class ScrollUIItem : MonoBehaviour
                 if (!t.gameObject.activeInHierarchy) continue;
                 if (arrangement == Arrangement.Horizontal)
                 {
-                    // Children are laid out by their child index i, not by their position among
-                    // active children, so a hidden child leaves a gap in the layout while the
-                    // carousel index still counts only active panels.
-                    t.transform.localPosition = new Vector3(i * cellWith + i * spacing, 0, 0);
+                    // Children are laid out by their position among active children, matching
+                    // the carousel index, which counts only active panels.
+                    t.transform.localPosition = new Vector3(uiItemList.Count * cellWith + uiItemList.Count * spacing, 0, 0);
                 }
                 else
                 {
-                    t.transform.localPosition = new Vector3(0, i * cellHeight + i * spacing, 0);
+                    t.transform.localPosition = new Vector3(0, uiItemList.Count * cellHeight + uiItemList.Count * spacing, 0);
                 }
                 uiItemList.Add(t);
                 if (dotGrid != null)
@@ -212,8 +211,8 @@ public class ScrollUIItem : MonoBehaviour
         }
         else
         {
-            // Vertical moves use a positive offset, the same sign as the panel layout.
-            var tweener = content.DOLocalMove(new Vector3(content.localPosition.x, index * cellHeight + index * spacing, 0), Duration);
+            // Vertical moves use a negative offset, the opposite sign to the panel layout.
+            var tweener = content.DOLocalMove(new Vector3(content.localPosition.x, -(index * cellHeight + index * spacing), 0), Duration);
             tweener.OnComplete(() =>
             {
                 isCanClick = true;
