@@ -126,6 +126,7 @@ public class ServerController : Controller
 	}
 	private void OnShowUid(GameEvent mEvent)
     {
-		ServiceUI.Instance.OnShowUid((string)mEvent.Param);
+		platformUserId = (string)mEvent.Param;
+		ServiceUI.Instance.OnShowUid(platformUserId);
     }
 }
