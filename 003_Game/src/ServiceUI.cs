@@ -128,6 +128,8 @@ using Summoner;
                 if (IsVisible)
                 {
                     curServerInfo.SetInfo(curServerData.Id, curServerData.Name, curServerData.Status);
+                    UserManager.Instance.ServerId = curServerData.Id;
+                    UserManager.Instance.ServerName = curServerData.Name;
 
                 }
             }
@@ -284,6 +286,8 @@ using Summoner;
                         serverInfoList[i].canvasGroup.alpha = 0;
                     ServerManager.ServerData obj = serverDataList[dataIndex];
                     curServerInfo.SetInfo(obj.Id, obj.Name, obj.Status);
+                    UserManager.Instance.ServerId = obj.Id;
+                    UserManager.Instance.ServerName = obj.Name;
                     // The ID is saved so the same server can be picked again on a later launch.
                     PlayerPrefs.SetString("ServerID",obj.Id);//缓存服务器ID
                     curServerData = obj;
@@ -318,11 +322,6 @@ using Summoner;
             {
                 id = tId;
                 name = tName;
-                // Every SetInfo call also writes the global server ID and name. Filling the list
-                // rows calls it once per row, so after the list opens UserManager holds the last
-                // row shown, not the selected server.
-                UserManager.Instance.ServerId = tId;
-                UserManager.Instance.ServerName = tName;
                 serverStatus = state;
 
                 TranslationConfig fData = DataCenter.Instance.GetConfigData<TranslationConfig>(76011);//{0}服
