@@ -215,6 +215,7 @@ public class ShipAddExpAni : MonoBehaviour
 
 		WarShipProfile wsp = Singleton<UserManager>.Instance.GetShipData(shipInsID);
 		m_fCurLevelMaxValue = wsp.GetThisLevelMaxExp((uint)curLevel);
+		m_fLastLevelMaxValue = curLevel > 1 ? wsp.GetThisLevelMaxExp((uint)(curLevel - 1)) : 0f;
 
 		//本级使用
 		m_fTotalValue = fTotalNum - m_fLastLevelMaxValue;
