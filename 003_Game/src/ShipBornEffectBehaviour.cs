@@ -82,14 +82,20 @@ public class ShipBornEffectBehaviour : MonoBehaviour {
             }
             else if (bornTime >= 3f && bornTime < 5f)
             {
-                if (mArray.Length == 1)
+                if (mArray[0] != originalMaterial)
                 {
-                    mArray = new Material[2];
+                    mArray = new Material[shineMaterial != null ? 2 : 1];
                     // shineMaterial may be null when the mesh had a single material.
-                    mArray[1] = shineMaterial;
+                    if (shineMaterial != null)
+                    {
+                        mArray[1] = shineMaterial;
+                    }
                     mArray[0] = originalMaterial;
                     mRenderer.materials = mArray;
-                    mRenderer.materials[1].SetFloat("_growValue", 6f);
+                    if (shineMaterial != null)
+                    {
+                        mRenderer.materials[1].SetFloat("_growValue", 6f);
+                    }
                 }
                 bornTime += 2f * TimeManager.DeltaTime;
             }
