@@ -870,7 +870,7 @@ public class ShopController : Controller
                             if (nowHour >= list[i].hour && nowHour <= list[i].endHour)
                             {
                                 isPass = true;
-                                remainDay2 = (list[i].endHour - list[i].hour) / 24.0;
+                                remainDay2 = (list[i].endHour - nowHour) / 24.0;
                                 break;
                             }
 
@@ -896,7 +896,7 @@ public class ShopController : Controller
                         if (nowDayOfWeek == list[i].endWeek && nowHour < list[i].endHour)
                         {
                             isPass = true;
-                            remainDay2 = (list[i].endHour - list[i].hour) / 24.0;
+                            remainDay2 = (list[i].endHour - nowHour) / 24.0;
                             break;
                         }
                     }
