@@ -2068,7 +2068,28 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
     {
         numInput.text = buyNum.ToString();
 
-        int num = (int)curProductData.config.price * buyNum;
+        int unitPrice = (int)curProductData.config.price;
+        int cfgId = curProductData.config.id;
+        if (curProductData.config.sortType == 3 && cfgId >= 1003 && cfgId <= 1008)
+        {
+            unitPrice = curProductData.funcItemCostPrice;
+        }
+        else if (curProductData.config.priceoff < 1f)
+        {
+            unitPrice = (int)(curProductData.config.price * curProductData.config.priceoff);
+        }
+        else if (isCoupon)
+        {
+            for (int j = 0; j < curProductData.config.CouponList.Count; j++)
+            {
+                if (UserManager.Instance.GetResouceAmount((uint)curProductData.config.CouponList[j].ItemId) > 0)
+                {
+                    unitPrice = (int)(curProductData.config.price * curProductData.config.CouponList[j].coupon);
+                    break;
+                }
+            }
+        }
+        int num = unitPrice * buyNum;
 
         if (costNum != null)
         {
@@ -2358,8 +2379,8 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
         bool isMax = IsMax(buyNum);
         if (isMax)
         {
-            // MaxNum is used when the cap is hit, even when the cap came from affordability or the
-            // remaining limit and is lower than MaxNum.
+            // MaxNum is the cap itself: it already takes affordability and the remaining limit
+            // into account.
             buyNum = curProductData.MaxNum;
         }
         else if (buyNum < 1)
