@@ -183,6 +183,10 @@ public class SkillEffect
         Vector2 vertical = new Vector2(-1.0f * skillDirH.y, skillDirH.x);
         int lineNumber = 0;
         float gapRadius = particleSize;
+        if (gapRadius <= 0)
+        {
+            return;
+        }
         // Counts how many effect circles fit across the width. The step is then stretched so that
         // num steps cover the width exactly. Example: width 10 and size 3 give num 3 and a step of
         // 3.33.
@@ -318,6 +322,10 @@ public class SkillEffect
 
         // Rings are placed at whole-number multiples of the effect size, because the cast
         // truncates it. Example: a size of 2.6 gives rings every 2 units.
+        if ((int)particleSize <= 0)
+        {
+            return;
+        }
         for (int length = (int)particleSize; length < sector.radius; length += (int)particleSize)
         {
             //越是往外，圆越密集，因此攻击时间越稀疏
