@@ -703,6 +703,10 @@ public class SkillTestUI : UIBase<SkillTestUI> {
     {
         this.shipIndex = (int)objs[0];
         this.chooseShipID = shipList[shipIndex];
+        weaponMainIndex = 0;
+        chooseMainWeaponID = weaponMainList.ContainsKey(chooseShipID) && weaponMainList[chooseShipID].Count > 0 ? weaponMainList[chooseShipID][0] : 0;
+        weaponSubIndex = 0;
+        chooseSubWeaponID = weaponSubList.ContainsKey(chooseShipID) && weaponSubList[chooseShipID].Count > 0 ? weaponSubList[chooseShipID][0] : 0;
         RefreshAll();
     }
 
