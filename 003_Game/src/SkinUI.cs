@@ -265,6 +265,7 @@ public class SkinUI : Game.UI.UIBase<SkinUI>
 
     public void ShowUI (WarShipProfile curShip, GameObject ship, Camera mCamera)
 	{
+		DelectShipModel (shipModelDic);
 		curShipProfile = curShip;
 		// Models cached for the previous warship no longer match, so the cache starts empty for
 		// this one.
