@@ -86,8 +86,8 @@ namespace Summoner
 
             foreach (var dependency in dependencies)
             {
-                if (m_DownloadingErrors.TryGetValue(assetBundleName, out error))
-                    return bundle;
+                if (m_DownloadingErrors.TryGetValue(dependency, out error))
+                    return null;
 
                 LoadedAssetBundle dependentBundle;
                 m_LoadedAssetBundles.TryGetValue(dependency, out dependentBundle);
@@ -189,6 +189,7 @@ namespace Summoner
                 return true;
             
             string path = GetLoadPathAsync(assetBundleName);
+            m_DownloadingErrors.Remove(assetBundleName);
             var www = UnityWebRequest.GetAssetBundle(path);
             // Send only starts the request. Completion is polled in Update.
             www.Send();
@@ -351,6 +352,7 @@ namespace Summoner
                 b.m_AssetBundle.Unload(false);
             }
             m_LoadedAssetBundles.Clear();
+            m_Dependencies.Clear();
         }
 
         #endregion
@@ -435,6 +437,7 @@ namespace Summoner
                 Instance.m_LoadedAssetBundles[lst[i]].m_AssetBundle.Unload(false);
             }
             Instance.m_LoadedAssetBundles.Clear();
+            Instance.m_Dependencies.Clear();
         }
         private void OnApplicationQuit()
         {
