@@ -27,7 +27,7 @@ namespace Summoner
             if (obj is GameObject)
                 return (GameObject)obj;
 
-            Debug.LogWarning(name + " - " + obj.GetType());
+            Debug.LogWarning(name + " - " + (obj == null ? "null" : obj.GetType().ToString()));
             return null;
         }
         //对象池化加载GameObject
@@ -301,9 +301,8 @@ namespace Summoner
                 if (Singleton<AssetManager>.Instance._name2atlas[keyList[i]] != null)
                 {
                     GameObject.Destroy(Singleton<AssetManager>.Instance._name2atlas[keyList[i]]);
-                    // Destroy takes effect at the end of the frame, so .name is still readable
-                    // right after it.
-                    AssetObtainer.instance.Unload(Singleton<AssetManager>.Instance._name2atlas[keyList[i]].name, true);
+                    // The bundle is unloaded under the same name the atlas was loaded with.
+                    AssetObtainer.instance.Unload(keyList[i], true);
                 }
             }
             Singleton<AssetManager>.Instance._name2atlas.Clear();
