@@ -106,13 +106,15 @@ namespace Summoner
     {
       get
       {
-        // The getter reorders before reading, so a missing key lands in the list and then throws
-        // KeyNotFoundException, leaving the list and the dictionary out of step.
+        // The getter reads before reordering, so a missing key throws KeyNotFoundException
+        // without touching the list.
+        TValue value = _dictionary[key];
         _linkedList.Remove(key);
         _linkedList.AddFirst(key);
-        return _dictionary[key];
+        return value;
       }
-      // Unlike Set, the indexer never evicts, so the count can exceed capacity.
+      // Unlike Set, the indexer never evicts, so the count can exceed capacity: AssetObtainer
+      // keeps live reference counts through it, and an evicted count would be lost.
       set
       {
         _linkedList.Remove(key);
