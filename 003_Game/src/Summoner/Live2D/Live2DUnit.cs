@@ -80,6 +80,8 @@ namespace Summoner.Live2D
         private float _canvasWidth;
         private float _canvasHeight;
         private bool _ispressed;
+        private bool _motionFinHandled;
+        private bool _expressionFinHandled;
         public bool folderTextures;
         public bool folderMotions;
         public bool folderExpressions;
@@ -434,8 +436,9 @@ namespace Summoner.Live2D
                 // after it, with the index possibly changed by a callback that played another
                 // motion.
                 _mainMotionMgr.updateParam(_live2DModel);
-                if (_mainMotionMgr.isFinished())
+                if (_mainMotionMgr.isFinished() && !_motionFinHandled)
                 {
+                    _motionFinHandled = true;
                     // Callbacks are looked up by the currently selected name, so a callback
                     // registered for a motion only fires when that motion is the current selection
                     // as it ends.
@@ -457,8 +460,9 @@ namespace Summoner.Live2D
             if (expressionList.Count > 0)
             {
                 _expressionMgr.updateParam(_live2DModel);
-                if (_expressionMgr.isFinished())
+                if (_expressionMgr.isFinished() && !_expressionFinHandled)
                 {
+                    _expressionFinHandled = true;
                     if (_express2finback.ContainsKey(expressionList[curExpressionSelect].Name))
                     {
                         _express2finback[expressionList[curExpressionSelect].Name]();
@@ -555,11 +559,12 @@ namespace Summoner.Live2D
                         default:
                             continue;
                     }
-                    // A tap report hit-tests the raw screen position here, unlike the drag path,
-                    // which converts to world coordinates first.
-                    if (_hitArea2Name.Count > 0)
+                    // A tap report converts the screen position to world coordinates before the
+                    // hit test, like the mouse path.
+                    if (_hitArea2Name.Count > 0 && CurCam != null)
                     {
-                        string pname = GetHitAreaName(touch.position.x, touch.position.y);
+                        Vector3 tapInWorldCoordinate = CurCam.ScreenToWorldPoint(touch.position);
+                        string pname = GetHitAreaName(tapInWorldCoordinate.x, tapInWorldCoordinate.y);
                         if (!string.IsNullOrEmpty(pname) && onClickPart != null)
                         {
                             onClickPart(pname);
@@ -729,6 +734,7 @@ namespace Summoner.Live2D
                 }
                 // The int result is the motion manager's return value; 0 means the name was not
                 // found.
+                _motionFinHandled = false;
                 return _mainMotionMgr.startMotion(Name2MainMotion[name], false);
             }
             return 0;
@@ -745,6 +751,7 @@ namespace Summoner.Live2D
                         _curExpressionSelect = i;
                     }
                 }
+                _expressionFinHandled = false;
                 return _expressionMgr.startMotion(Name2Expression[name], false);
             }
             return 0;
@@ -910,7 +917,7 @@ namespace Summoner.Live2D
             {
                 // A new Action wrapper is used for removal; Delegate.Remove matches on target and
                 // method, so this removes the wrapper added in OnActiveMotion.
-                UnregisterMotionFinished(mainMotionList[motionIndex].Name, new Action(interactList[index].OnMotionFin));
+                UnregisterMotionFinished(mainMotionList[curMotionSelect].Name, new Action(interactList[index].OnMotionFin));
                 PlayMainMotion(mainMotionList[motionIndex].Name);
             }
         }
