@@ -34,7 +34,7 @@ namespace Summoner{
             for (int i = 0; i < hash.Length; i++)
             {
                 // Each hash byte is appended in lowercase base 16.
-                result += System.Convert.ToString(hash[i], 16);
+                result += hash[i].ToString("x2");
             }
 
             return result;
