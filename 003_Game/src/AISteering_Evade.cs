@@ -122,8 +122,12 @@ public class AISteering_Evade : MonoBehaviour
 
             if (infiniteRange || _distance <= range)
             {
-                // Without range the last _d_velocity is kept and reapplied below.
                 _d_velocity = -GetTurningVector(_position + (_previousTargetPosition * predictionFactor) - (_targetP * (1f + predictionFactor)));
+            }
+            else
+            {
+                // Out of range, _d_velocity is cleared, so no evade force is applied.
+                _d_velocity = Vector3.zero;
             }
             // Saved after use so the next frame compares against this frame's target.
             _previousTargetPosition = _targetP;

@@ -43,12 +43,15 @@ namespace Summoner
                     num = 0;
                 }
 
-                // Outside range, _velocity keeps its last value, so the previous flee force keeps
-                // being applied.
+                // Outside range, _velocity is cleared, so no flee force is applied.
                 if (infiniteRange || _distance <= range)
                 {
                     var vector = _targetPos * (1 + num) - _previousTargetPosition * num - _position;
                     _velocity = -vector.normalized * Vehicle.max_velocity;
+                }
+                else
+                {
+                    _velocity = Vector3.zero;
                 }
 
                 // Stored every frame, even out of range, so the next step estimate is one frame
