@@ -125,8 +125,8 @@ public class AISteering_FollowDynamicFormation : MonoBehaviour
         if (formation != null)
         {
             // The slot point is read every frame, so it follows the formation as the formation
-            // moves or reorders.
-            _targetP = formation.GetFormationPoint(formationIndex);
+            // moves or reorders. It is passed through the fixing vector, as the own position is.
+            _targetP = Vector3.Scale(formation.GetFormationPoint(formationIndex), _vehicle.fixingVector);
 
             // set up values
             _position = Vector3.Scale(transform.position, _vehicle.fixingVector);

@@ -64,8 +64,8 @@ namespace Summoner
         {
             if (Formation != null)
             {
-                var a = Formation.GetFormationPoint(formationIndex);
-                // The slot point is not passed through the fixing vector, while the unit's own
+                var a = Vector3.Scale(Formation.GetFormationPoint(formationIndex), Vehicle.fixingVector);
+                // The slot point is passed through the fixing vector, as the unit's own
                 // position is.
                 var b = Vector3.Scale(Self.SelfPosition, Vehicle.fixingVector);
                 var num = Vector3.Distance(a, b);
