@@ -81,6 +81,7 @@ namespace Summoner
 
             // Pushes toward the side away from the object. The push is stronger when closer: at
             // dist equal to offset it is max_velocity, and at half that it is double.
+            if (dist <= 0f) return Vector3.zero;
             if (num2 > 0f) return Self.Right * -Vehicle.max_velocity * offset / dist;
             return Self.Right * Vehicle.max_velocity * offset / dist;
         }
