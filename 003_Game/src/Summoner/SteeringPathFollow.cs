@@ -68,7 +68,7 @@ namespace Summoner
                 }
                 else
                 {
-                    if (Vector3.Distance(_pathNodes[_currentNode], _position) <= path.pathRadius)
+                    if (Vector3.Distance(_targetNode, _position) <= path.pathRadius)
                     {
                         _currentNode = path.GetNextPathNode(_currentNode, _direction);
                     }
