@@ -115,7 +115,7 @@ public class AISteering_Evade : MonoBehaviour
             float predictionFactor = _distance * predictionFrames;
             // Prediction is dropped when the predicted point lies behind the direction to the
             // target.
-            if (Vector3.Dot(_targetP - _position, (_targetP * (1f + predictionFactor)) - (_previousTargetPosition * predictionFactor)) < 0f)
+            if (Vector3.Dot(_targetP - _position, (_targetP * (1f + predictionFactor)) - (_previousTargetPosition * predictionFactor) - _position) < 0f)
             {
                 predictionFactor = 0f;
             }

@@ -81,7 +81,7 @@ public class AISteering_Pursuit : MonoBehaviour
             float time = _distance*predictionFrames;
 
             //if I'm facing away from the target just go straight at it
-            if (Vector3.Dot((_targetP - _position), (_targetP*(1 + time) - _previousTargetPosition*time)) < 0)
+            if (Vector3.Dot((_targetP - _position), (_targetP*(1 + time) - _previousTargetPosition*time - _position)) < 0)
             {
                 time = 0f;
             }

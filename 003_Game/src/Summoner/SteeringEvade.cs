@@ -38,7 +38,7 @@ namespace Summoner
                 var num = _distance * predictionFrames;
                 // Drops the prediction when the extrapolated point would fall behind the direction
                 // to the target.
-                if (Vector3.Dot(_targetPos - _position, _targetPos * (1 + num) - _previousTargetPosition * num) < 0f)
+                if (Vector3.Dot(_targetPos - _position, _targetPos * (1 + num) - _previousTargetPosition * num - _position) < 0f)
                 {
                     num = 0;
                 }

@@ -35,7 +35,7 @@ namespace Summoner
 
                 // Falls back to the target's current position when the prediction would point away
                 // from it.
-                if (Vector3.Dot(targetPos - position, targetPos * (1 + pf) - _previousTargetPosition * pf) < 0f)
+                if (Vector3.Dot(targetPos - position, targetPos * (1 + pf) - _previousTargetPosition * pf - position) < 0f)
                 {
                     pf = 0;
                 }
