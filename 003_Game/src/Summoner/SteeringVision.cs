@@ -65,9 +65,9 @@ namespace Summoner
             {
                 // determine whether neighbour is within our vision field
                 Vector3 diff = steerObj.SelfPosition - _actor.SelfPosition;
-                // The dot uses the neighbour's vehicleForward against the direction from the owner
+                // The dot uses the owner's vehicleForward against the direction from the owner
                 // to the neighbour.
-                if (Vector3.Dot(steerObj.Vechicle.vehicleForward, diff.normalized) > _sinVisionAngle) neighbourList.Add(steerObj);
+                if (Vector3.Dot(_actor.Vechicle.vehicleForward, diff.normalized) > _sinVisionAngle) neighbourList.Add(steerObj);
             }
         }
 
