@@ -94,7 +94,7 @@ namespace Summoner
         /// </summary>
         public static long GetSystemTimeLong()
         {
-            var flag = (long)(m_ServerTime + Time.realtimeSinceStartup - m_ValidStartGameTime);
+            var flag = (long)(m_ServerTime + (Time.realtimeSinceStartup - m_ValidStartGameTime) * 1000.0);
             return flag;
         }
         /// <summary>
