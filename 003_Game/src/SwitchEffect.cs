@@ -102,10 +102,10 @@ public class SwitchEffect : MonoBehaviour
             }
             render.material.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, 0.5f));
         }
-        // Disabling triggers OnDisable, which calls Stop again; by then fx is null so the effect
-        // is not returned twice.
-        enabled = false;
+        // Disabling triggers OnDisable, which skips Stop once the state is End, so EndAction runs
+        // once.
         state = SwitchState.SwitchState_End;
+        enabled = false;
         if (EndAction != null)
         {
             EndAction();
@@ -114,7 +114,10 @@ public class SwitchEffect : MonoBehaviour
 
     void OnDisable()
     {
-        Stop();
+        if (state != SwitchState.SwitchState_End)
+        {
+            Stop();
+        }
         gameObject.layer = LayerMask.NameToLayer("Default");
     }
 
