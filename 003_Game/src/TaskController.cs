@@ -480,7 +480,7 @@ public class TaskController : Controller
             // id / 100 gives the chapter, e.g. 305 opens chapter 3, stage 305.
             Game.UI.UIBase<LevelChapterUI>.Instance.OpenUI(EnumChapterSetType.Campaign, id / 100, id, false);
         }
-        else if (jumpId > 100)//进入对应关卡   
+        else if (jumpId > 100 && jumpId != 362 && jumpId != 1000 && jumpId != 3000)//进入对应关卡   
         {
             Game.UI.UIBase<TaskUI>.Instance.SetVisible(false);
             Game.UI.UIBase<LevelChapterUI>.Instance.OpenUI(EnumChapterSetType.Campaign, jumpId / 100, jumpId, false);
