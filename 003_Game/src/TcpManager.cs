@@ -177,6 +177,9 @@ public class TcpManager
     public void CloseSocket()
     {
         NetCore.Instance.Close();
+        isHeart = false;
+        heartTime = 0f;
+        tipsbol = 0;
     }
     public void ReConnect()
     {
