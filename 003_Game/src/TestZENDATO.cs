@@ -121,12 +121,12 @@ public class UdpHandle
     }
 
     /// <summary>
-    /// Expected to be called every frame. Nothing runs while bStopUdp is true, and it starts true,
-    /// so a caller must clear it before the socket is polled.
+    /// Expected to be called every frame. The socket is not polled while bStopUdp is true (a closed
+    /// handle still releases its socket), and it starts true, so a caller must clear it before the socket is polled.
     /// </summary>
     public void UdpUpDate()
     {
-        if (UdpHandle.bStopUdp)
+        if (UdpHandle.bStopUdp && mbUpdate)
         {
             return;
         }
