@@ -89,7 +89,7 @@ public class TextConverter
                     catch (Exception e)
                     {
                         UDebug.LogError(e);
-                        UDebug.LogError(fileName + ":" + firstContent[j] + ":" + lineContent[j]);
+                        UDebug.LogError(fileName + ":" + firstContent.ElementAtOrDefault(j) + ":" + lineContent[j]);
                     }
                 }
                 try
