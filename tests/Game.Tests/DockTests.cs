@@ -205,7 +205,7 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         string output = Play(
             "click CampUI/Right_btn/03; wait 2s; click DockBuildUI/PanelOneParent/Button_buildNum; wait 1s; "
             + "drag right/resource/icon1/slide/Slider 35 0; wait 1s; drag right/resource/icon1/slide/Slider 4 0; wait 1s; "
-            + "click right/choose/3; wait 1s; "
+            + "click right/choose/3; wait 1s; click right/choose/3; wait 1s; "
             + "click right/btn1/btnCreat; wait 1s; print; click right/choose/2; wait 1s; print; "
             + "click right/btn1/btnCreat; wait 1s; print; click DockBuildUI/PanelOneParent/Button_complete; wait 1s; "
             + "click ScrollRect/ItemParent/0; wait 1s; click PutIntoInfo/Button_build; wait 1s; print; "
@@ -224,7 +224,8 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         string[] screens = PlayerRun.Screens(output);
         // The gold slider dragged to its fifth step (450 a ship; the screen takes no step while its arrows still
         // move, so the finger moves on once they stand). Three slips of the four offered, two open: the server
-        // refuses the batch, and two then go.
+        // refuses the batch, and two then go. A second tap on the chosen slip changes nothing and
+        // leaves the slips and the build button answering.
         Assert.Contains("DockBuildNumUI/left/num1 | text \"1350\"", screens[0]);
         Assert.Contains("ShowTipsUI/0/Text | text \"舰船正在进行其他工作\"", screens[0]);
         Assert.Contains("DockBuildNumUI/left/num1 | text \"900\"", screens[1]);
