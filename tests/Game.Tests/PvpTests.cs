@@ -185,12 +185,14 @@ public class PvpTests : IClassFixture<PvpTests.Players>
             "click CampUI/Right_btn/01", "wait 2s", "click SallyUI/View/Simulation", "wait 3s",
             "click sciamachyUI/level/1/props", "wait 1s", "print",
             "click sciamachyUI/billbord/3/open", "wait 3s", "click sciamachyUI/level/1/props", "wait 3s",
+            "click FormationTeamUI/BGGroup1/1/kapai_button_item/Button", "wait 2s", "click ItemParent/1/kapai_button_item", "wait 2s",
             "click Sciamachy_Entrance/Image", "until BattleEndingUI 120", "wait 4s", "print",
             "click BattleEndingUI/closeButton", "wait 2s", "click ShowRewardDialogUI/CloseBtn", "until sciamachyUI 30", "wait 2s", "print"));
 
         // The defence drill needs the defence fleet, which has no ships yet.
         Assert.Contains("ShowTipsUI/0/Text | text \"该舰队没有舰船，无法出击\"", screens[0]);
-        // The flagship drill with the first fleet, won: each ship's experience.
+        // The flagship drill with the first fleet, its flagship put back in her place first (the drill's
+        // entrance shows again once the fleet is kept), won: each ship's experience.
         Assert.Contains("BattleEndingUI/Victory/shipInfoList/shipInfo1/info/name | text \"胡德\"", screens[1]);
         Assert.Contains("BattleEndingUI/Victory/shipInfoList/shipInfo1/info/under/exp/valueText | text \"+30\"", screens[1]);
         // Back at the drills: one of the three runs of the day spent.
