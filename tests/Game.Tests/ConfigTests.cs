@@ -54,11 +54,14 @@ public class ConfigTests
         PlayerLoop.Reset();
         DataCenter dataCenter = new DataCenter();
         dataCenter.ReadConfig("TranslationConfig", TranslationHeader + "1\ta\told one\t1\n" + "2\tb\ttwo\t2\n");
+        Assert.Equal(2, dataCenter.GetConfigList<TranslationConfig>().Count);
 
         dataCenter.ReadConfig("TranslationConfig", TranslationHeader + "1\ta\tnew one\t1\n");
 
         Assert.Equal("new one", dataCenter.GetConfigData<TranslationConfig>(1).text);
         Assert.Null(dataCenter.GetConfigData<TranslationConfig>(2));
+        // The row list is rebuilt from the new table too.
+        Assert.Equal("new one", ((TranslationConfig)Assert.Single(dataCenter.GetConfigList<TranslationConfig>())).text);
 
         // Empty text still names the table, which is then empty rather than missing.
         dataCenter.ReadConfig("ShopConfig", string.Empty);
