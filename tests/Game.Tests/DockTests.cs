@@ -162,6 +162,9 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click ResearchDismantle/banmian1_dismantle/help_but/help_but; wait 0.5s; print; click HelpTipsUI/close_button; "
             + "click ResearchDismantle/banmian1_dismantle/diban2/ScrollView/ScrollRect/ItemParent/0/state03; wait 1.5s; "
             + "print; click ResearchShowAllAccessoriesUI/ScrollView/ScrollRect/ItemParent/0/state01; click select_OK/Button_ok; "
+            + "wait 1s; click ResearchDismantle/banmian1_dismantle/diban2/ScrollView/ScrollRect/ItemParent/1/state01; wait 1s; print; "
+            + "click ResearchDismantle/banmian1_dismantle/diban2/ScrollView/ScrollRect/ItemParent/0/state03; wait 1.5s; "
+            + "click ResearchShowAllAccessoriesUI/ScrollView/ScrollRect/ItemParent/0/state01; click select_OK/Button_ok; "
             + "wait 1s; click ResearchDismantle/banmian1_dismantle/diban2/Button_build; wait 2s; print; "
             + "click ShowRewardDialogUI/CloseBtn; wait 1s; "
             + "click DockUI/Title_noclose/CloseBtn; wait 2s; click CampUI/Btn_down/Btn_dock; wait 2s; print");
@@ -192,6 +195,8 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("ResearchDismantle/HelpTipsUI/Scroll View/Viewport/Content/Text_wenben | text \"拆解配件回收资源，已装备的配件不能拆解\"", output);
         Assert.Matches("ShowTipsUI/\\d/Text \\| text \"请先选择要拆解的配件\"", output);
         Assert.Contains("ResearchShowAllAccessoriesUI/ScrollView/ScrollRect/ItemParent/2/state01/name/txt | text \"九一式穿甲弹\"", output);
+        // The boiler picked, then taken off again: its yield is no longer counted.
+        Assert.Contains("CostRes/icon_resource2/resNum2 | text \"_ _\"", screens[7]);
         Assert.Contains("RECV accessories_disintegration_success_ack", output);
         Assert.Contains("items(Clone)/text_num_name | text \"舰装零件\"", output);
         JObject kept = JObject.Parse(File.ReadAllText(Path.Combine(dir, "PlayerData", "Server", "admiral.json")));
