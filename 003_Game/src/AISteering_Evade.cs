@@ -115,15 +115,19 @@ public class AISteering_Evade : MonoBehaviour
             float predictionFactor = _distance * predictionFrames;
             // Prediction is dropped when the predicted point lies behind the direction to the
             // target.
-            if (Vector3.Dot(_targetP - _position, (_targetP * (1f + predictionFactor)) - (_previousTargetPosition * predictionFactor)) < 0f)
+            if (Vector3.Dot(_targetP - _position, (_targetP * (1f + predictionFactor)) - (_previousTargetPosition * predictionFactor) - _position) < 0f)
             {
                 predictionFactor = 0f;
             }
 
             if (infiniteRange || _distance <= range)
             {
-                // Without range the last _d_velocity is kept and reapplied below.
-                _d_velocity = -GetTurningVector(_position - (_previousTargetPosition * predictionFactor) - (_targetP * (1f + predictionFactor)));
+                _d_velocity = -GetTurningVector(_position + (_previousTargetPosition * predictionFactor) - (_targetP * (1f + predictionFactor)));
+            }
+            else
+            {
+                // Out of range, _d_velocity is cleared, so no evade force is applied.
+                _d_velocity = Vector3.zero;
             }
             // Saved after use so the next frame compares against this frame's target.
             _previousTargetPosition = _targetP;
