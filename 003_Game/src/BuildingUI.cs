@@ -670,10 +670,7 @@ public class BuildingUI : UIBase<BuildingUI>
     }
     private IEnumerator RecycleGridEffect(float delay, string name, GameObject obj, BuildingProfile building, GameObject grid)
     {
-        yield return StaticCoroutine.WaitForSecond(delay);
-
-        obj.name = name;
-        Summoner.AssetManager.DeleteAsset(obj);
+        yield return RecycleObject(delay, name, obj);
         GameObject current = null;
         if (gridDic.TryGetValue(building, out current) && current == grid)
         {

@@ -543,7 +543,7 @@ namespace LogToScreen
         {
             if (info.trans == null) return;
             GUILayout.BeginHorizontal();
-            if (info.trans != null) if (GUILayout.Button(info.trans.gameObject.activeSelf ? "√" : " ", GUILayout.Width(smallButtonWidth))) info.trans.gameObject.SetActive(!info.trans.gameObject.activeSelf);
+            if (GUILayout.Button(info.trans.gameObject.activeSelf ? "√" : " ", GUILayout.Width(smallButtonWidth))) info.trans.gameObject.SetActive(!info.trans.gameObject.activeSelf);
             if (info == scenceTargetInfo) GUI.contentColor = Color.yellow;
             if (GUILayout.Button("查看", GUILayout.Width(smallButtonWidth)))
             {
