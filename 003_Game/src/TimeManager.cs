@@ -208,9 +208,9 @@ public class TimeManager
                 if (airProduct != null)
                 {
                     construction_info info = airProduct.Getconstruction_info();
-                    // Completion is requested only in the second whose stamp equals the first
+                    // Completion is requested once the current stamp reaches the first
                     // queued end time.
-                    if (info.bulletendtimes != null && info.bulletendtimes.Length > 0 && info.bulletendtimes[0] == TimeManager.Instance.GetCurServerTimeStamp())
+                    if (info.bulletendtimes != null && info.bulletendtimes.Length > 0 && info.bulletendtimes[0] <= TimeManager.Instance.GetCurServerTimeStamp())
                     {
                         construction_air_bullet bullet = new construction_air_bullet();
                         bullet.type = (int)airCreatType.complete;
@@ -272,7 +272,7 @@ public class TimeManager
                 }
                 continue;
             }
-            else
+            else if (mEvent.RepeatInterval != 0f)
             {
                 // Do runs once per elapsed interval. For example, with a 1 s interval and curTime
                 // 3.5 s past RepeatTime, it runs 4 times in one frame.
