@@ -69,7 +69,13 @@ public class ToggleGroupExtend : MonoBehaviour {
     /// </summary>
     public void RemoveToggle(Toggle toggle) {
         if (toggleMembers.Contains(toggle)) {
+            int index = toggleMembers.IndexOf(toggle);
             toggleMembers.Remove(toggle);
+            if (index == currentIndex) {
+                currentIndex = kNA;
+            } else if (index < currentIndex) {
+                currentIndex--;
+            }
             toggleGroup.UnregisterToggle(toggle);
             toggle.onValueChanged.RemoveListener(OnValueChanged);
         }
