@@ -44,6 +44,7 @@ namespace UnityEngine.UI
             set
             {
                 m_FillAmount = value;
+                SetVerticesDirty();
             }
         }
 
@@ -56,6 +57,7 @@ namespace UnityEngine.UI
             set
             {
                 m_edge_type = value;
+                SetVerticesDirty();
             }
         }
 
@@ -71,6 +73,7 @@ namespace UnityEngine.UI
                 // The slant offset is half the rect height times this tangent; at 45 degrees on a
                 // 100-high rect the edge leans 50 units across its height.
                 angle_tan = Mathf.Tan(m_degrees * Mathf.Deg2Rad);
+                SetVerticesDirty();
             }
         }
 
@@ -103,10 +106,10 @@ namespace UnityEngine.UI
                         {
                             vh.AddVert(new Vector3(v.x, v.y), color32, new Vector2(uvRect.xMin * scaleX, uvRect.yMin * scaleY));
                             vh.AddVert(new Vector3 (v.x, v.w), color32, new Vector2 (uvRect.xMin * scaleX, uvRect.yMax * scaleY));
-                            // The fill edge is v.z times the fill, not r.x plus width times fill,
-                            // so it only matches the fraction when the rect starts at x = 0.
-                            vh.AddVert(new Vector3 (v.z * m_FillAmount, v.w), color32, new Vector2 (uvRect.xMax * scaleX * m_FillAmount, uvRect.yMax * scaleY));
-                            vh.AddVert(new Vector3 (v.z * m_FillAmount, v.y), color32, new Vector2 (uvRect.xMax * scaleX * m_FillAmount, uvRect.yMin * scaleY));
+                            // The fill edge is r.x plus width times fill, so it matches the
+                            // fraction wherever the rect starts.
+                            vh.AddVert(new Vector3 (v.x + r.width * m_FillAmount, v.w), color32, new Vector2 (uvRect.xMax * scaleX * m_FillAmount, uvRect.yMax * scaleY));
+                            vh.AddVert(new Vector3 (v.x + r.width * m_FillAmount, v.y), color32, new Vector2 (uvRect.xMax * scaleX * m_FillAmount, uvRect.yMin * scaleY));
 
                             vh.AddTriangle (0, 1, 2);
                             vh.AddTriangle (2, 3, 0);
