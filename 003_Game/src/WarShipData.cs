@@ -87,10 +87,11 @@ public class WarShipData
         m_DicWarShipInfo.TryGetValue(warShipInfo.warshipId, out warShip);
         if (warShip == null)
         {
-            // A new ship is added to the dictionary, but warShip stays null, so the event below
-            // carries null for new ships and the existing profile only on updates.
+            // A new ship is added to the dictionary, and the event below carries the new profile
+            // for new ships and the existing profile on updates.
             WarShipProfile profile = new WarShipProfile(warShipInfo);
             m_DicWarShipInfo.Add(warShipInfo.warshipId, profile);
+            warShip = profile;
         }
         else
         {
@@ -428,9 +429,8 @@ public class WarShipData
         {
             for (int j = 0; j < mis.Condition2List.Count; j++)
             {
-                // A ship can be added twice if it matches both this rule and the same-type rule
-                // below.
-                if (item.Value.WarshId == mis.Condition2List[j]
+                // Ships of the requested type are left to the same-type rule below.
+                if (item.Value.WarshId == mis.Condition2List[j] && item.Value.WarshId != warshipId
                     && DataCenter.Instance.GetConfigData<WarshipConfig>(mis.Condition2List[j]).star >= DataCenter.Instance.GetConfigData<WarshipConfig>((int)warshipId).star)
                 {
                     tempUnitList.Add(item.Value);
