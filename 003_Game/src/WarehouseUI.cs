@@ -126,6 +126,7 @@ public class WarehouseUI : UIBase<WarehouseUI>
     protected override void OnVisible()
     {
         base.OnVisible();
+        uint lastOwnNum = ownShipNum;
         ownShipList = controller.GetOwnShipList();
         ownShipNum = (uint)ownShipList.Count;
         TranslationConfig configData = DataCenter.Instance.GetConfigData<TranslationConfig>(11014112);
@@ -147,8 +148,8 @@ public class WarehouseUI : UIBase<WarehouseUI>
         ships = CommonFunction.GetShipProfileByDisplayType(curOwnShipList, (ShipType)cardShowType);
         ships = CommonFunction.GetShipProfileByOrderType(ships, (CardOrderType)cardOrderType);
         // Rebuild the grid only when the owned count or the filtered count changed while the
-        // screen was hidden; otherwise the existing items and their state are kept as they were.
-        if (ownShipList.Count != curOwnShipList.Count || showShipList.Count != ships.Count)
+        // screen was hidden; otherwise the existing items are kept and refreshed in place.
+        if (lastOwnNum != curOwnShipList.Count || showShipList.Count != ships.Count)
         {
             bPlayShipAni = false;
             ownShipList = controller.GetOwnShipList();
@@ -157,6 +158,10 @@ public class WarehouseUI : UIBase<WarehouseUI>
             warpContent.Recycle();
             warpContent.Init(showShipList.Count);
             bPlayShipAni = true;
+        }
+        else
+        {
+            warpContent.RefreshShowItemData();
         }
     }
 
@@ -267,6 +272,13 @@ public class WarehouseUI : UIBase<WarehouseUI>
 
         GameObject skillUpObj = GetUIObject(go.transform, "kapai_button_item/skillUp");
         skillUpObj.SetActive(profile.IsSkillSlotUpping);
+        int itemKey = go.GetInstanceID();
+        Coroutine oldCor;
+        if (skillUpCorDic != null && skillUpCorDic.TryGetValue(itemKey, out oldCor))
+        {
+            CoroutineManager.Instance.StopCoroutine(oldCor);
+            skillUpCorDic.Remove(itemKey);
+        }
         if (profile.IsSkillSlotUpping)
         {
             PointerEventTrigger.Get(skillUpObj).onClick = SkillUpClick;
@@ -274,15 +286,11 @@ public class WarehouseUI : UIBase<WarehouseUI>
             {
                 skillUpCorDic = new Dictionary<int, Coroutine>();
             }
-            // One progress coroutine runs per ship instance; a recycled item showing the same ship
-            // again does not start a second one. Entries are stopped and cleared only in Clear
-            // when the screen hides.
-            if (!skillUpCorDic.ContainsKey((int)profile.InstanceId))
-            {
-                Image progress = GetUIObject(skillUpObj.transform, "jindu").GetComponent<Image>();
-                Coroutine lastCor = CoroutineManager.Instance.StartCoroutine(SkillUpProgress(profile, progress));
-                skillUpCorDic[(int)profile.InstanceId] = lastCor;
-            }
+            // One progress coroutine runs per pooled item; the item's previous one is stopped above
+            // before this starts. All entries are stopped and cleared in Clear when the screen hides.
+            Image progress = GetUIObject(skillUpObj.transform, "jindu").GetComponent<Image>();
+            Coroutine lastCor = CoroutineManager.Instance.StartCoroutine(SkillUpProgress(profile, progress));
+            skillUpCorDic[itemKey] = lastCor;
         }
     }
 
@@ -328,9 +336,9 @@ public class WarehouseUI : UIBase<WarehouseUI>
             }
         }
 
-        // Without animation the loop never reaches the finish call, so it is made here; this also
-        // releases the mask and clicks when the list is empty.
-        if (!bPlayShipAni)
+        // Without animation, or with an empty list, the loop never reaches the finish call, so it
+        // is made here and releases the mask and clicks.
+        if (!bPlayShipAni || showShipList.Count == 0)
             PlayAnimationFinish(null);
         yield return null;
     }

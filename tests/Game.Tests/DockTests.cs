@@ -66,7 +66,8 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     public void ShipsAreListedWithTheirDetailsAndASkillAndAStageAreRaised()
     {
         string output = Play(
-            "click CampUI/Btn_down/Btn_dock; wait 2s; print; click ItemParent/0/kapai_button_item; wait 2s; "
+            "click CampUI/Btn_down/Btn_dock; wait 2s; print; click ShowType/Button; wait 0.5s; click ShowTypePanel/5; wait 1s; print; "
+            + "click ShowType/Button; wait 0.5s; click ShowTypePanel/0; wait 2s; click ItemParent/0/kapai_button_item; wait 2s; "
             + "click CharacterDetailsUI/left_item/renwu/Btn; wait 0.5s; print; click CharacterDetailsUI/LeftBtn/zoom_but; wait 1s; "
             + "print; click CharacterDetailsViewUI/zoom_but; wait 1s; "
             + "click CharacterDetailsUI/LeftBtn/skill; wait 2s; click 40101/slotRoot/slot; wait 1s; "
@@ -78,6 +79,10 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("WarehouseUI/Capacity/TextNum | text \"10/100\"", output);
         Assert.Contains("ItemParent/0/kapai_button_item/Name_bg/NameText | text \"胡德\"", output);
         Assert.Contains("ItemParent/3/kapai_button_item/Name_bg/NameText | text \"吹雪\"", output);
+        // A filter with no ships (light carriers) shows no card and drops the mask, so clicks pass.
+        string filtered = PlayerRun.Screens(output)[1];
+        Assert.DoesNotContain("ItemParent/0/kapai_button_item", filtered);
+        Assert.DoesNotContain("WarehouseUI/Mask", filtered);
         // A tap on Hood says one of her lines; the zoom shows her large with her description, and its
         // close returns to her details, where the skill is raised.
         Assert.Matches("CharacterDetailsUI/UINode/Voice/Text \\| text \"(胡德在此，为您效劳。|指挥官，来一杯红茶吗？)\"", output);
