@@ -437,9 +437,9 @@ public class WeaponReformDetailUI : UIBase<WeaponReformDetailUI>
                 expendMat[i].icon.sprite = AssetManager.LoadSpriteSync(figureCfg.icon);
                 controller.GetShipBGSpriteNameByStarts(expendMat[i].bg, 1);
 
-                // weaponAndNum is indexed by slot here. That matches only when each weapon entry
-                // requires one piece, since SetSlotState gives an entry with Right = 2 two slots.
-                if (_currentReform.weaponAndNum[i].Right > num)
+                // The requirement is looked up by the slot's config id, since SetSlotState gives an
+                // entry with Right = 2 two slots.
+                if (_currentReform.weaponAndNum.First(w => w.Left == expendMat[i].configID).Right > num)
                 {
                     expendMat[i].useNum.color = new Color32(212, 100, 100, 255);
                 }
@@ -669,13 +669,13 @@ public class WeaponReformDetailUI : UIBase<WeaponReformDetailUI>
         }
 
         controller.SendShipReform(choosedWeapon.ToArray());
+        System.Action action = callback;
         reset();
 
-        // The callback is cleared after use so a later reuse of this panel cannot fire it twice.
-        if (callback != null)
+        // The callback is cleared by reset before use so a later reuse of this panel cannot fire it twice.
+        if (action != null)
         {
-            callback();
-            callback = null;
+            action();
         }
 
         UnLoad();    
