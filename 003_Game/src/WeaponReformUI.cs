@@ -325,9 +325,11 @@ public class WeaponReformUI : UIBase<WeaponReformUI>
         {
             return;
         }
-        // Reads lastLabels without a null check, unlike OnClickTabBtn. It relies on a tab having
-        // been created for an earlier category.
-        ResetAnim(lastLabels.gameObject, "research_yeqian");
+        // lastLabels is null until a tab has been created for an earlier category.
+        if (lastLabels != null)
+        {
+            ResetAnim(lastLabels.gameObject, "research_yeqian");
+        }
         // 清除已经创建的武器卡
         RemoveWeaponItemCard();
         // 获取当前按下的标题按钮
@@ -366,6 +368,7 @@ public class WeaponReformUI : UIBase<WeaponReformUI>
         lastLabels.Play("research_yeqian");
         // 获取当前按下的TAB
         CurrentTab = data.pointerPress.name;
+        SetColorAreaWidth(dictionary[CurrentTab]);
         CreateItemCard(dictionary[data.pointerPress.name].GetAllItemData());
         FlushItemState();
 
