@@ -407,7 +407,7 @@ public class ZilvEndingUI : UIBase<ZilvEndingUI>
             // explist[n-1] is the experience needed to leave level n; for example, with origLv 3,
             // origExp 50, a gain of 300, explist[2] = 200 and explist[3] = 400, the total of 350
             // becomes 150 and the final level is 4.
-            while (explist[(int)lastLv - 1] <= tempExp)  //如果比之前积攒的经验大，就减掉等级所对应的经验，等级加1
+            while ((int)lastLv < explist.Count && explist[(int)lastLv - 1] <= tempExp)  //如果比之前积攒的经验大，就减掉等级所对应的经验，等级加1
             {
                 tempExp -= explist[(int)lastLv - 1];
                 lastLv++;
@@ -430,7 +430,8 @@ public class ZilvEndingUI : UIBase<ZilvEndingUI>
                 yield return StaticCoroutine.waitForFrame;
                 // The fill per frame is twice deltaTime times the gap between neighbouring table
                 // entries, so larger level steps fill faster in absolute experience.
-                float upValue = 2 * Time.deltaTime * (explist[(int)(nowLv + nowNum)] - explist[(int)(nowLv + nowNum) - 1]);
+                int upIndex = Mathf.Min((int)(nowLv + nowNum), explist.Count - 1);
+                float upValue = 2 * Time.deltaTime * (explist[upIndex] - explist[upIndex - 1]);
                 float exp = origExp;
                 // On the final pass the bar starts at 0 if the ship levelled up, otherwise at the
                 // pre-battle experience, and it stops at the leftover amount.
@@ -444,7 +445,7 @@ public class ZilvEndingUI : UIBase<ZilvEndingUI>
                     {
                         yield return StaticCoroutine.waitForFrame;
                         exp += upValue;
-                        if (exp > tempExp)
+                        if (exp >= tempExp)
                         {
                             exp = tempExp;
                             // This is reached once per ship, on the frame where the bar is clamped
@@ -462,6 +463,10 @@ public class ZilvEndingUI : UIBase<ZilvEndingUI>
                         if (levelConfig != null)
                         {
                             levelConfig.SetText(levelText, (nowLv + nowNum).ToString());
+                        }
+                        if (exp >= tempExp)
+                        {
+                            break;
                         }
                     }
                 }
