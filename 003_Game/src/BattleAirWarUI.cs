@@ -128,9 +128,6 @@ public class BattleAirWarUI : UIBase<BattleAirWarUI>
             {
                 float tt = move_percent * delta_time;
                 left_custom_raw_image.FillAmount += tt;
-                // Fill changes alter the mesh, so vertices must be rebuilt for the new fill to
-                // show.
-                left_custom_raw_image.SetVerticesDirty();
 
                 Vector3 pos = mid_line_image.transform.localPosition;
                 pos.x += canvas_size.x * tt;
