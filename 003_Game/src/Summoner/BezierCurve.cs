@@ -1,130 +1,71 @@
+using System.Collections.Generic;
 using UnityEngine;
+
 namespace Summoner
 {
-    public enum PlayDirection
-    {
-        None,
-        Forward,
-        Reverse,
-    }
-
-    public enum LoopStyle
-    {
-        None,
-        Once,
-        Loop,
-        PingPong,
-    }
-
     /// <summary>
-    /// Moves the object along curve each frame and turns it to face its direction of travel;
-    /// duration is seconds per pass from 0 to 1.
+    /// One Bezier curve through its control points, given in this object's local space: it starts
+    /// at the first point, ends at the last and is pulled towards the ones between (three points
+    /// make a quadratic curve, four a cubic one). t runs from 0 at the start to 1 at the end;
+    /// values outside 0..1 continue the curve beyond its ends.
     /// </summary>
-    public class MoveAlongCurve : MonoBehaviour
+    public class BezierCurve : MonoBehaviour
     {
+        public Vector3[] points = new Vector3[0];
 
-        public float duration = 1f;
-
-        public BezierCurve curve;
-
-        public LoopStyle loopStyle;
-
-        private float _factor;
-
-        private PlayDirection _dir = PlayDirection.Forward;
-
-        private bool _isRun;
-
-        void Start()
+        /// <summary>
+        /// World position at t; this object's position when there are no points.
+        /// </summary>
+        public Vector3 GetPoint(float t)
         {
+            if (points == null || points.Length == 0)
+            {
+                return transform.position;
+            }
+            return transform.TransformPoint(GetPoint(points, t));
         }
 
-        // Update is called once per frame
-        void Update()
+        /// <summary>
+        /// World direction of travel at t, normalized; this object's forward where the curve has
+        /// no direction (fewer than two distinct points).
+        /// </summary>
+        public Vector3 GetTangent(float t)
         {
-            if (_dir == PlayDirection.Forward)
+            Vector3 derivative = Vector3.zero;
+            if (points != null && points.Length > 1)
             {
-                // Duration must be above zero. With duration 2 at 60 frames per second, this adds
-                // about 0.0083 per frame.
-                _factor += Time.deltaTime / duration;
+                // The derivative of a degree-n curve is n times the degree-(n-1) curve through
+                // the differences of neighbouring points.
+                Vector3[] differences = new Vector3[points.Length - 1];
+                for (int i = 0; i < differences.Length; i++)
+                {
+                    differences[i] = (points[i + 1] - points[i]) * differences.Length;
+                }
+                derivative = transform.TransformDirection(GetPoint(differences, t));
             }
-            else if (_dir == PlayDirection.Reverse)
+            if (derivative.sqrMagnitude < 1e-12f)
             {
-                _factor -= Time.deltaTime / duration;
+                return transform.forward;
             }
-            switch (loopStyle)
-            {
-                // With None the factor is never bounded and keeps moving past 1 or below 0.
-                case LoopStyle.None:
-                    break;
-                case LoopStyle.Once:
-                    if (_dir == PlayDirection.Forward)
-                    {
-                        if (_factor >= 1)
-                        {
-                            _isRun = false;
-                        }
-                    }
-                    else
-                    {
-                        if (_factor <= 0)
-                        {
-                            _isRun = false;
-                        }
-                    }
-                    break;
-                case LoopStyle.Loop:
-                    if (_dir == PlayDirection.Forward)
-                    {
-                        if (_factor >= 1)
-                        {
-                            // Jumps to the start and drops the overshoot, so 1.02 becomes 0.
-                            _factor = 0;
-                        }
-                    }
-                    else
-                    {
-                        if (_factor <= 0)
-                        {
-                            _factor = 1;
-                        }
-                    }
-                    break;
-                case LoopStyle.PingPong:
-                    if (_dir == PlayDirection.Forward)
-                    {
-                        if (_factor >= 1)
-                        {
-                            // Only the direction flips here. The overshooting factor is still
-                            // sampled this frame and walks back from the next frame.
-                            _dir = PlayDirection.Reverse;
-                        }
-                    }
-                    else
-                    {
-                        if (_factor <= 0)
-                        {
-                            _dir = PlayDirection.Forward;
-                        }
-                    }
-                    break;
-            }
+            return derivative.normalized;
+        }
 
-            var targetPoint = curve.GetPoint(_factor);
-            Vector3 targetForward = Vector3.forward;
-
-
-            if (_dir == PlayDirection.Forward)
+        /// <summary>
+        /// Point at t on the Bezier curve with these control points, by de Casteljau's repeated
+        /// interpolation. Needs at least one point.
+        /// </summary>
+        public static Vector3 GetPoint(IList<Vector3> controlPoints, float t)
+        {
+            Vector3[] work = new Vector3[controlPoints.Count];
+            controlPoints.CopyTo(work, 0);
+            for (int level = work.Length - 1; level > 0; level--)
             {
-                targetForward = curve.GetTangent(_factor);
+                for (int i = 0; i < level; i++)
+                {
+                    work[i] = work[i] + (work[i + 1] - work[i]) * t;
+                }
             }
-            else
-            {
-                // Reversed tangent so the object faces the way it moves when going backward.
-                targetForward = curve.GetTangent(_factor) * -1;
-            }
-            transform.position = targetPoint;
-            transform.forward = targetForward;
+            return work[0];
         }
     }
 }
