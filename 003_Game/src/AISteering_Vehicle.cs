@@ -1,164 +1,124 @@
-using System;
 using UnityEngine;
 
-/// <summary>
-/// This class is gonna be added to every object that you want to move, it's designed as simple as possible so you will have to extend it to work properly with all behaviours AIS has to offer.
-/// </summary>
+[AddComponentMenu("AISteering/Vehicle")]
+public class AISteering_Vehicle : MonoBehaviour
+{
+    public Vector3 currentForce;
+    public bool fixX;
+    public Vector3 fixingVector;
 
-[RequireComponent(typeof(Rigidbody))]
-public class AISteering_Vehicle : MonoBehaviour {
-
-    #region Public variables
-
-    [Tooltip("Maximum velocity for your vehicle.")]
-    [Range(0,1000)]
-    public float max_velocity = 100;
-
-    [Tooltip("Maximun force that can be used by your behaciours.")]
-    [Range(0, 1000)]
-    public float max_force = 100;
-
-    [Tooltip("Constraints on movement.")]
-    public Vector3 fixingVector = new Vector3(1, 1, 1);
-
-    [Tooltip("Determines if the vehicle needs to look forward.")]
-    public bool LookDirection = false;
-
-    [Tooltip("Radius of Vehicle")]
-    public float Radius = 10f;
-
-    #endregion
-
-    #region Private variables
-
-    [Tooltip("Current Vector being applyed via velocity.")]
-    public Vector3 currentForce = new Vector3();
-
-    [Tooltip("While Flocking and Aligning : Weightings of the forces applied.")]
-    public float flockAlignTotalForce = 0;
-
-    [Tooltip("2 Vectors (vehicles)")]
-    protected Rigidbody _rigidbody;
-
-    [Tooltip("Debug Mode")]
-    protected Vector3 effector;
-
-    [Tooltip("Priorities while Flocking and Aligning")]
+    public bool fixY;
+    public bool fixZ = true;
+    public bool is2D = true;
+    public float mass = 1f;
+    public float max_BrakingForce = 0.005f;
+    public float max_force = 1f;
+    public float max_TurningForce = 0.33f;
+    public float max_TurningSpeed = 1f;
     public Vector3 priorityForce;
+    private float _radius = 1f;
+    private Vector3 _steeringForce;
+    public Vector3 vehicleForward = Vector3.forward;
+    public Vector3 vehicleRight = Vector3.right;
+    public Vector3 velocity;
 
-    [Tooltip("Stores position which -->Sees<--.")]
-    protected Vector3 vehiclePosition;
+    public float Radius
+    {
+        get { return _radius; }
+        set { _radius = value; }
+    }
 
-    #endregion
+    public float currentSpeed
+    {
+        get { return velocity.magnitude; }
+    }
 
-    #region Functions
     public Vector3 GetVehiclePosition()
     {
-        return vehiclePosition;
+        return transform.position;
     }
 
-    void Start()
+    /// <summary>
+    /// Behaviours add to currentForce during Update; this LateUpdate consumes it and resets it to
+    /// zero at the end, so forces never carry over between frames. A priorityForce above 0.001
+    /// replaces currentForce for one frame and is then cleared.
+    /// </summary>
+    private void LateUpdate()
     {
-        _rigidbody = GetComponent<Rigidbody>();
-        _rigidbody.freezeRotation = true;
+        Vector3 perp, par;
+
+        if (priorityForce.magnitude < 0.001f)
+        {
+            perp = truncate(currentForce.perpendicularComponent(transform.TransformDirection(vehicleForward)),
+                max_TurningForce);
+            par = currentForce.parallelComponent(transform.TransformDirection(vehicleForward));
+        }
+        else
+        {
+            perp = truncate(priorityForce.perpendicularComponent(transform.TransformDirection(vehicleForward)),
+                max_TurningForce);
+            par = priorityForce.parallelComponent(transform.TransformDirection(vehicleForward));
+            priorityForce = Vector3.zero;
+        }
+
+        // The forward part of the force is capped at max_force. A backward (braking) part is
+        // capped at max_BrakingForce, so slowing down is far gentler than speeding up by default.
+        if (Vector3.Dot(transform.TransformDirection(vehicleForward), par) > 0)
+        {
+            par = truncate(par, max_force);
+        }
+        else
+        {
+            par = truncate(par, max_BrakingForce);
+        }
+
+        _steeringForce = truncate(perp + par, max_force);
+        _steeringForce = Vector3.Scale(_steeringForce, fixingVector);
+
+        // The velocity is capped at max_force as well, so max_force also sets the top speed in
+        // units per second.
+        velocity = truncate(velocity + _steeringForce, max_force);
+        transform.position = transform.position + velocity * Time.deltaTime;
+
+        // The turn is skipped below 0.001 because a near-zero velocity gives no usable heading.
+        // Only the yaw of the look rotation is kept.
+        if (velocity.magnitude > 0.001)
+        {
+            var look = Quaternion.FromToRotation(vehicleForward, velocity);
+            transform.rotation = Quaternion.Lerp(transform.rotation,
+                Quaternion.Euler(Vector3.Scale(look.eulerAngles, new Vector3(0, 1, 0))),
+                Time.deltaTime*max_TurningSpeed);
+        }
 
         currentForce = Vector3.zero;
-
-        _rigidbody.velocity = Vector3.zero;
-        _rigidbody.angularVelocity = Vector3.zero;
     }
 
     /// <summary>
-    /// Returns vehicle velocity
+    /// The first locked axis in the order X, Y, Z wins. If is2D is set with no axis locked,
+    /// fixingVector keeps its serialized value.
     /// </summary>
-    public virtual Vector3 velocity {
-        get {
-            return _rigidbody.velocity;
-        }
-        set {
-            _rigidbody.velocity = value;
-        }
-    }
-
-    /// <summary>
-    /// Gets Wandering steering force. This requires at least version ^1.2 AIS_Wandering
-    /// </summary>
-    public virtual Vector3 wanderingForce {
-        get {
-            return priorityForce;
-        }
-    }
-
-    /// <summary>
-    /// Vehicle move function, with caps to the vector.
-    /// </summary>
-    public virtual void Move() {
-        // At 1 or more, priorityForce is left out and only the clamped currentForce sets the
-        // target velocity.
-        if (flockAlignTotalForce >= 1)
+    private void Start()
+    {
+        if (is2D)
         {
-            // SmoothDamp with a 0.01 s smoothing time reaches the target velocity within a few
-            // frames; effector carries its velocity between frames.
-            _rigidbody.velocity = Vector3.SmoothDamp(_rigidbody.velocity, Vector3.ClampMagnitude(currentForce, max_velocity), ref effector, 0.01f);
+            if (fixX) fixingVector = new Vector3(0f, 1f, 1f);
+            else
+                if (fixY) fixingVector = new Vector3(1f, 0f, 1f);
+                else
+                    if (fixZ) fixingVector = new Vector3(1f, 1f, 0f);
         }
         else
-        {
-            // priorityForce is added after the clamp, so the target velocity can exceed
-            // max_velocity by up to its magnitude.
-            _rigidbody.velocity = Vector3.SmoothDamp(_rigidbody.velocity, priorityForce + Vector3.ClampMagnitude(currentForce, max_velocity), ref effector, 0.01f);
-        }
-
-        // Keeps the longest force seen so far, so a frame with zero force never leaves
-        // LookRotation a zero vector once any force has been applied.
-        if (currentForce.sqrMagnitude > vehiclePosition.sqrMagnitude)
-        {
-            vehiclePosition = currentForce;
-        }
-        if (LookDirection)
-        {
-            this.transform.rotation = Quaternion.LookRotation(vehiclePosition);
-        }
-        else
-        {
-            _rigidbody.rotation = Quaternion.identity;
-        }
+            fixingVector = Vector3.one;
     }
+
 
     /// <summary>
-    /// Move runs first so the facing below follows the velocity it has just set.
+    /// Example: (3,4,0) with max 2 has length 5 and becomes (1.2,1.6,0). Vectors already within max
+    /// are returned unchanged.
     /// </summary>
-    protected virtual void Update() {
-        Move();
-        // Skipped at zero speed, since a zero forward vector cannot be turned into a rotation.
-        if (_rigidbody.velocity.sqrMagnitude > 0)
-        {
-            transform.forward = _rigidbody.velocity;
-        }
+    public Vector3 truncate(Vector3 v, float max)
+    {
+        if (v.magnitude > max) v = v.normalized*max;
+        return v;
     }
-
-    /// <summary>
-    /// Sets vehicle velocity as priority.
-    /// </summary>
-    public virtual void SetAsPriority() {
-        priorityForce = currentForce;
-    }
-
-    /// <summary>
-    /// Gets vehicle forward.
-    /// </summary>
-    public Vector3 vehicleForward {
-        get {
-        return _rigidbody.transform.forward;
-        }
-    }
-
-    /// <summary>
-    /// Gets vehicle right.
-    /// </summary>
-    public Vector3 vehicleRight {
-        get {
-        return _rigidbody.transform.right;
-        }
-    }
-    #endregion
 }
