@@ -784,8 +784,8 @@ namespace Summoner.Live2D
         /// <returns></returns>
         public bool GetSimpleRect(string drawID, out float left, out float right, out float top, out float bottom)
         {
-            int num = _live2DModel.getDrawDataIndex(drawID);
-            if (num < 0)
+            int drawIndex = _live2DModel.getDrawDataIndex(drawID);
+            if (drawIndex < 0)
             {
                 left = 0f;
                 right = 0f;
@@ -793,65 +793,65 @@ namespace Summoner.Live2D
                 bottom = 0f;
                 return false;
             }
-            float[] transformedPoints = _live2DModel.getTransformedPoints(num);
-            float num2 = _live2DModel.getCanvasWidth();
-            float num3 = _live2DModel.getCanvasHeight();
-            float num4 = _live2DModel.getCanvasWidth();
+            float[] transformedPoints = _live2DModel.getTransformedPoints(drawIndex);
+            float canvasWidth = _live2DModel.getCanvasWidth();
+            float canvasHeight = _live2DModel.getCanvasHeight();
+            float minX = _live2DModel.getCanvasWidth();
             // Min trackers start at the canvas size and max trackers at 0, so points outside the
             // canvas clamp the box to the canvas edges.
-            float num5 = 0f;
-            float num6 = _live2DModel.getCanvasHeight();
-            float num7 = 0f;
+            float maxX = 0f;
+            float minY = _live2DModel.getCanvasHeight();
+            float maxY = 0f;
             // Transformed points are interleaved x,y pairs, so the loop steps by 2.
             for (int i = 0; i < transformedPoints.Length; i += 2)
             {
-                float num8 = transformedPoints[i];
-                float num9 = transformedPoints[i + 1];
-                if (num8 < num4)
+                float x = transformedPoints[i];
+                float y = transformedPoints[i + 1];
+                if (x < minX)
                 {
-                    num4 = num8;
+                    minX = x;
                 }
-                if (num8 > num5)
+                if (x > maxX)
                 {
-                    num5 = num8;
+                    maxX = x;
                 }
-                if (num9 < num6)
+                if (y < minY)
                 {
-                    num6 = num9;
+                    minY = y;
                 }
-                if (num9 > num7)
+                if (y > maxY)
                 {
-                    num7 = num9;
+                    maxY = y;
                 }
             }
             // Canvas pixels are re-centred on the canvas middle and scaled by the model matrix; Y
-            // is flipped so larger pixel Y gives a smaller result. The num2/num3 factor makes the
+            // is flipped so larger pixel Y gives a smaller result. The canvasWidth/canvasHeight factor makes the
             // Y origin canvasWidth/2, matching the square Ortho projection built from the width in
             // CreateModel.
-            left = (-num2 * 0.5f + num4) * _modelMatrix.getScaleX() * 1f;
-            right = (-num2 * 0.5f + num5) * _modelMatrix.getScaleX() * 1f;
-            top = ((num3 * 0.5f) * (num2 / num3) - num6) * _modelMatrix.getScaleX() * 1f;
-            bottom = ((num3 * 0.5f) * (num2 / num3) - num7) * _modelMatrix.getScaleX() * 1f;
+            left = (-canvasWidth * 0.5f + minX) * _modelMatrix.getScaleX() * 1f;
+            right = (-canvasWidth * 0.5f + maxX) * _modelMatrix.getScaleX() * 1f;
+            top = ((canvasHeight * 0.5f) * (canvasWidth / canvasHeight) - minY) * _modelMatrix.getScaleX() * 1f;
+            bottom = ((canvasHeight * 0.5f) * (canvasWidth / canvasHeight) - maxY) * _modelMatrix.getScaleX() * 1f;
             return true;
         }
 
         private bool CheckHitSimple(string drawID, float posX, float posY)
         {
-            float num;
-            float num2;
-            float num3;
-            float num4;
-            if (!GetSimpleRect(drawID, out num, out num2, out num3, out num4))
+            float left;
+            float right;
+            float top;
+            float bottom;
+            if (!GetSimpleRect(drawID, out left, out right, out top, out bottom))
             {
                 return false;
             }
             // Maps a world point into the model rectangle space: subtract Offset, then undo the
             // transform scale. X is divided by scale.x twice and Y by scale.y and the constant
             // 0.62, so hit boxes only line up under the scales these constants fit.
-            float num5 = (posX - Offset.x) / transform.localScale.x / transform.localScale.x;
-            float num6 = (posY - Offset.y) / transform.localScale.y / 0.62f;
+            float localX = (posX - Offset.x) / transform.localScale.x / transform.localScale.x;
+            float localY = (posY - Offset.y) / transform.localScale.y / 0.62f;
             // top holds the larger Y value here, so the Y test is top ≥ y ≥ bottom.
-            return num <= num5 && num5 <= num2 && num3 >= num6 && num6 >= num4;
+            return left <= localX && localX <= right && top >= localY && localY >= bottom;
         }
 
         private string GetHitAreaName(float posX, float posY)
@@ -928,47 +928,47 @@ namespace Summoner.Live2D
             {
                 foreach (KeyValuePair<string, string> current in _hitArea2Name)
                 {
-                    float num;
-                    float num2;
-                    float num3;
-                    float num4;
-                    if (GetSimpleRect(current.Key, out num, out num2, out num3, out num4))
+                    float left;
+                    float right;
+                    float top;
+                    float bottom;
+                    if (GetSimpleRect(current.Key, out left, out right, out top, out bottom))
                     {
-                        Vector3[] array = new Vector3[5];
-                        array[0].x = num;
-                        array[0].y = num3;
-                        array[1].x = num2;
-                        array[1].y = num3;
-                        array[2].x = num2;
-                        array[2].y = num4;
-                        array[3].x = num;
-                        array[3].y = num4;
-                        array[4].x = num;
-                        array[4].y = num3;
-                        for (int i = 1; i < array.Length; i++)
+                        Vector3[] corners = new Vector3[5];
+                        corners[0].x = left;
+                        corners[0].y = top;
+                        corners[1].x = right;
+                        corners[1].y = top;
+                        corners[2].x = right;
+                        corners[2].y = bottom;
+                        corners[3].x = left;
+                        corners[3].y = bottom;
+                        corners[4].x = left;
+                        corners[4].y = top;
+                        for (int i = 1; i < corners.Length; i++)
                         {
                             // Corner X is scaled by localScale.x and Y by localScale.y before
                             // Offset is added; this differs from the double X division in
                             // CheckHitSimple.
-                            Gizmos.DrawLine(array[i - 1] * transform.localScale.x + Offset, array[i] * transform.localScale.y + Offset);
+                            Gizmos.DrawLine(corners[i - 1] * transform.localScale.x + Offset, corners[i] * transform.localScale.y + Offset);
                         }
                     }
                 }
             }
             // The canvas outline uses getScaleX for both sides, matching GetSimpleRect.
-            float num5 = _live2DModel.getCanvasWidth() * _modelMatrix.getScaleX() * 1f;
-            float num6 = _live2DModel.getCanvasHeight() * _modelMatrix.getScaleX() * 1f;
-            Vector2[] array2 = new Vector2[]
+            float canvasWidth = _live2DModel.getCanvasWidth() * _modelMatrix.getScaleX() * 1f;
+            float canvasHeight = _live2DModel.getCanvasHeight() * _modelMatrix.getScaleX() * 1f;
+            Vector2[] outline = new Vector2[]
 			{
-				new Vector2(-num5 / 2f, num6 / 2f),
-				new Vector2(num5 / 2f, num6 / 2f),
-				new Vector2(num5 / 2f, -num6 / 2f),
-				new Vector2(-num5 / 2f, -num6 / 2f),
-				new Vector2(-num5 / 2f, num6 / 2f)
+				new Vector2(-canvasWidth / 2f, canvasHeight / 2f),
+				new Vector2(canvasWidth / 2f, canvasHeight / 2f),
+				new Vector2(canvasWidth / 2f, -canvasHeight / 2f),
+				new Vector2(-canvasWidth / 2f, -canvasHeight / 2f),
+				new Vector2(-canvasWidth / 2f, canvasHeight / 2f)
 			};
-            for (int j = 1; j < array2.Length; j++)
+            for (int j = 1; j < outline.Length; j++)
             {
-                Gizmos.DrawLine((Vector3)array2[j - 1] + Offset, (Vector3)array2[j] + Offset);
+                Gizmos.DrawLine((Vector3)outline[j - 1] + Offset, (Vector3)outline[j] + Offset);
             }
         }
 
