@@ -101,12 +101,12 @@ public class FormationProfile {
     {
         get
         {
-            int num = 0;
+            int total = 0;
             for (int i=0; i<this.warshipGroup.Count; i++)
             {
-                num += this.warshipGroup[i].CurrentHp;
+                total += this.warshipGroup[i].CurrentHp;
             }
-            return num;
+            return total;
         }
     }
 
@@ -117,12 +117,12 @@ public class FormationProfile {
     {
         get
         {
-            int num = 0;
+            int total = 0;
             for (int i = 0; i < this.warshipGroup.Count; i++)
             {
-                num += this.warshipGroup[i].MaxHp;
+                total += this.warshipGroup[i].MaxHp;
             }
-            return num;
+            return total;
         }
     }
     /// <summary>
@@ -174,12 +174,12 @@ public class FormationProfile {
     {
         get
         {
-            int num = 0;
+            int total = 0;
             for (int i = 0; i < this.warshipGroup.Count; i++)
             {
-                num += this.warshipGroup[i].GetFightingCapacity();
+                total += this.warshipGroup[i].GetFightingCapacity();
             }
-            return num;
+            return total;
         }
     }
 
@@ -190,12 +190,12 @@ public class FormationProfile {
     {
         get
         {
-            int num = 0;
+            int total = 0;
             for (int i = 0; i < this.warshipGroup.Count; i++)
             {
-                num += this.warshipGroup[i].Ammo;
+                total += this.warshipGroup[i].Ammo;
             }
-            return num;
+            return total;
         }
     }
 
@@ -206,12 +206,12 @@ public class FormationProfile {
     {
         get
         {
-            int num = 0;
+            int total = 0;
             for (int i = 0; i < this.warshipGroup.Count; i++)
             {
-                num += (int)(this.warshipGroup[i].CurAmmo);
+                total += (int)(this.warshipGroup[i].CurAmmo);
             }
-            return num;
+            return total;
         }
     }
 
@@ -222,12 +222,12 @@ public class FormationProfile {
     {
         get
         {
-            int num = 0;
+            int total = 0;
             for (int i = 0; i < this.warshipGroup.Count; i++)
             {
-                num += this.warshipGroup[i].Oil;
+                total += this.warshipGroup[i].Oil;
             }
-            return num;
+            return total;
         }
     }
 
@@ -238,12 +238,12 @@ public class FormationProfile {
     {
         get
         {
-            int num = 0;
+            int total = 0;
             for (int i = 0; i < this.warshipGroup.Count; i++)
             {
-                num += (int)(this.warshipGroup[i].CurOil);
+                total += (int)(this.warshipGroup[i].CurOil);
             }
-            return num;
+            return total;
         }
     }
 
@@ -254,12 +254,12 @@ public class FormationProfile {
     {
         get
         {
-            int num = 0;
+            int total = 0;
             for (int i = 0; i < this.warshipGroup.Count; i++)
             {
-                num += this.warshipGroup[i].CurrentShipMaxPlane;
+                total += this.warshipGroup[i].CurrentShipMaxPlane;
             }
-            return num;
+            return total;
         }
     }
 
@@ -270,12 +270,12 @@ public class FormationProfile {
     {
         get
         {
-            int num = 0;
+            int total = 0;
             for (int i = 0; i < this.warshipGroup.Count; i++)
             {
-                num += this.warshipGroup[i].CurrentPlaneNum;
+                total += this.warshipGroup[i].CurrentPlaneNum;
             }
-            return num;
+            return total;
         }
     }
 
