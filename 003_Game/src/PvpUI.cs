@@ -431,14 +431,14 @@ public class PvpUI : UIBase<PvpUI>
         text.SetText(A2Limit, Limit2);
         text.SetText(A3Limit, Limit3);
 
-        TranslationConfig text2 = DataCenter.Instance.GetConfigData<TranslationConfig>(78836);
+        TranslationConfig placeholderText = DataCenter.Instance.GetConfigData<TranslationConfig>(78836);
         for (int i = 0; i < 3; i++)
         {
-            text2.SetText(RewardWarpContent.GetChild(i).Find("score/Total/Number").GetComponent<Text>());
-            text2.SetText(RewardWarpContent.GetChild(i).Find("score/Rank/Number").GetComponent<Text>());
-            text2.SetText(RewardWarpContent.GetChild(i).Find("score/Present/Number").GetComponent<Text>());
-            text2.SetText(RewardWarpContent.GetChild(i).Find("score/Ranklevel/Number").GetComponent<Text>());
-            text2.SetText(RewardWarpContent.GetChild(i).Find("score/Rank/Percent").GetComponent<Text>());
+            placeholderText.SetText(RewardWarpContent.GetChild(i).Find("score/Total/Number").GetComponent<Text>());
+            placeholderText.SetText(RewardWarpContent.GetChild(i).Find("score/Rank/Number").GetComponent<Text>());
+            placeholderText.SetText(RewardWarpContent.GetChild(i).Find("score/Present/Number").GetComponent<Text>());
+            placeholderText.SetText(RewardWarpContent.GetChild(i).Find("score/Ranklevel/Number").GetComponent<Text>());
+            placeholderText.SetText(RewardWarpContent.GetChild(i).Find("score/Rank/Percent").GetComponent<Text>());
             RewardWarpContent.GetChild(i).Find("score/Ranklevel/state").GetComponent<Image>().color = new Color(0, 0, 0, 0);
             // Clears combo slots 1 to 5 only. Slot 0 of the Combo container is never touched here.
             for (int j = 1; j < 6; j++)
@@ -475,8 +475,8 @@ public class PvpUI : UIBase<PvpUI>
                 type = 2;
             }
             //等级
-            TranslationConfig text5 = DataCenter.Instance.GetConfigData<TranslationConfig>(78840);
-            text5.SetText(btn.Find("score/Ranklevel/Number").GetComponent<Text>(), currinfo.step);
+            TranslationConfig levelText = DataCenter.Instance.GetConfigData<TranslationConfig>(78840);
+            levelText.SetText(btn.Find("score/Ranklevel/Number").GetComponent<Text>(), currinfo.step);
             btn.Find("score/Ranklevel/state").GetComponent<Image>().color = new Color(1, 1, 1, 1);
             //段位升级状态
             if (controller.IsUp((int)currinfo.rankPercent, type, currinfo.step, currinfo.rankNum))
@@ -496,19 +496,19 @@ public class PvpUI : UIBase<PvpUI>
             }
 
             //胜点
-            TranslationConfig text4 = DataCenter.Instance.GetConfigData<TranslationConfig>(78838);
-            text4.SetText(btn.Find("score/Total/Number").GetComponent<Text>(), currinfo.maxscore);
-            TranslationConfig text6 = DataCenter.Instance.GetConfigData<TranslationConfig>(78839);
-            text6.SetText(btn.Find("score/Present/Number").GetComponent<Text>(), currinfo.score);
+            TranslationConfig maxScoreText = DataCenter.Instance.GetConfigData<TranslationConfig>(78838);
+            maxScoreText.SetText(btn.Find("score/Total/Number").GetComponent<Text>(), currinfo.maxscore);
+            TranslationConfig scoreText = DataCenter.Instance.GetConfigData<TranslationConfig>(78839);
+            scoreText.SetText(btn.Find("score/Present/Number").GetComponent<Text>(), currinfo.score);
 
             // A rankNum of 0 means no rank, so the placeholder text is shown instead of a number.
             if (currinfo.rankNum == 0)
             {
-                text6.SetText(btn.Find("score/Rank/Number").GetComponent<Text>(), text2.text);
+                scoreText.SetText(btn.Find("score/Rank/Number").GetComponent<Text>(), placeholderText.text);
             }
             else
             {
-                text6.SetText(btn.Find("score/Rank/Number").GetComponent<Text>(), currinfo.rankNum);
+                scoreText.SetText(btn.Find("score/Rank/Number").GetComponent<Text>(), currinfo.rankNum);
             }
 
             //排名
@@ -517,23 +517,23 @@ public class PvpUI : UIBase<PvpUI>
             // percentage. For example, 0.12345 becomes "0.12" and then 12.
             var temp = controller.ChangeStep(currinfo.rankPercent, currinfo.rankNum);
             strtemp = temp.ToString("0.00");
-            var num = float.Parse(strtemp);
-            TranslationConfig text3 = DataCenter.Instance.GetConfigData<TranslationConfig>(78841);
+            var ratio = float.Parse(strtemp);
+            TranslationConfig percentText = DataCenter.Instance.GetConfigData<TranslationConfig>(78841);
             if (currinfo.rankNum == 0)
             {
-                text3.SetText(btn.Find("score/Rank/Percent").GetComponent<Text>(), num * 100);
+                percentText.SetText(btn.Find("score/Rank/Percent").GetComponent<Text>(), ratio * 100);
             }
             else
             {
-                text3.SetText(btn.Find("score/Rank/Percent").GetComponent<Text>(), num * 100);
+                percentText.SetText(btn.Find("score/Rank/Percent").GetComponent<Text>(), ratio * 100);
             }
 
             // This runs after the rank texts are written, so a card with zero max score always
             // ends up showing the placeholder for rank and percent.
             if (currinfo.maxscore == 0)
             {
-                text2.SetText(btn.Find("score/Rank/Number").GetComponent<Text>());
-                text2.SetText(btn.Find("score/Rank/Percent").GetComponent<Text>());
+                placeholderText.SetText(btn.Find("score/Rank/Number").GetComponent<Text>());
+                placeholderText.SetText(btn.Find("score/Rank/Percent").GetComponent<Text>());
             }
             //连胜-荣誉结算
             for (int j = 0; j < currinfo.fightResult.Length; j++)
@@ -702,8 +702,8 @@ public class PvpUI : UIBase<PvpUI>
             default:
                 break;
         }
-        TranslationConfig text2 = DataCenter.Instance.GetConfigData<TranslationConfig>(78842);
-        text2.SetText(AcitonText, CurAction, MaxJionNum);
+        TranslationConfig actionText = DataCenter.Instance.GetConfigData<TranslationConfig>(78842);
+        actionText.SetText(AcitonText, CurAction, MaxJionNum);
     }
 
     /// <summary>
@@ -991,15 +991,15 @@ public class PvpUI : UIBase<PvpUI>
             Image bg = trans.Find("kapai_button_item/DB_group1/small_diban1").GetComponent<Image>();
             controller.GetShipBGSpriteNameByStarts(bg, ship.star);
             trans.Find("kapai_button_item/DB_group1/icon_shadow").GetComponent<Image>().sprite = Summoner.AssetManager.LoadSpriteSync(shipFigure.iconMax);
-            TranslationConfig text0 = DataCenter.Instance.GetConfigData<TranslationConfig>(11014127);
-            text0.SetText(trans.Find("kapai_button_item/action/num").GetComponent<Text>(), ship.cost);
-            TranslationConfig text1 = DataCenter.Instance.GetConfigData<TranslationConfig>(11014128);
-            text1.SetText(trans.Find("kapai_button_item/name/NameTxt").GetComponent<Text>(), ship.name);
+            TranslationConfig costText = DataCenter.Instance.GetConfigData<TranslationConfig>(11014127);
+            costText.SetText(trans.Find("kapai_button_item/action/num").GetComponent<Text>(), ship.cost);
+            TranslationConfig nameText = DataCenter.Instance.GetConfigData<TranslationConfig>(11014128);
+            nameText.SetText(trans.Find("kapai_button_item/name/NameTxt").GetComponent<Text>(), ship.name);
             CommonFunction.GetShipTypeIconNameByType(trans.Find("kapai_button_item/icon_jianzhong").GetComponent<Image>(),
                 ship.Class);
-            TranslationConfig text2 = DataCenter.Instance.GetConfigData<TranslationConfig>(11014121);
+            TranslationConfig bonusText = DataCenter.Instance.GetConfigData<TranslationConfig>(11014121);
             // values are fractions shown as percentages. For example, 0.15 is shown as 15.
-            text2.SetText(trans.Find("kapai_button_item/DB_group1/ptbg/pt").GetComponent<Text>(), values[i] * 100);
+            bonusText.SetText(trans.Find("kapai_button_item/DB_group1/ptbg/pt").GetComponent<Text>(), values[i] * 100);
             // The star strip keeps a width of 34 and grows 34 per star. For example, 3 stars give
             // a height of 102.
             trans.Find("kapai_button_item/DB_group1/kapaiview1_diban/star1").GetComponent<RectTransform>().sizeDelta = new Vector2(34, 34 * ship.star);
@@ -1137,8 +1137,8 @@ public class PvpUI : UIBase<PvpUI>
                 Image img1 = item.Find("WeaponItem/iconbg").GetComponent<Image>();
                 controller.Mediator.GetSmallBGSpriteNameByStarts(img1, info.quality);
 
-                TranslationConfig text1 = DataCenter.Instance.GetConfigData<TranslationConfig>(78844);
-                text1.SetText(item.Find("WeaponItem/num").GetComponent<Text>(), data.ItemList[i].count);
+                TranslationConfig countText = DataCenter.Instance.GetConfigData<TranslationConfig>(78844);
+                countText.SetText(item.Find("WeaponItem/num").GetComponent<Text>(), data.ItemList[i].count);
                 item.Find("WeaponItem/stars").gameObject.SetActive(false);
             }
             else
@@ -1228,8 +1228,8 @@ public class PvpUI : UIBase<PvpUI>
                 {
                     TimeObj.SetActive(true);
                 }
-                TranslationConfig text1 = DataCenter.Instance.GetConfigData<TranslationConfig>(78845);
-                text1.SetText(TiemText, ts.Days, ts.Hours, ts.Minutes, ts.Seconds);
+                TranslationConfig timeText = DataCenter.Instance.GetConfigData<TranslationConfig>(78845);
+                timeText.SetText(TiemText, ts.Days, ts.Hours, ts.Minutes, ts.Seconds);
             }
             else
             {
