@@ -38,34 +38,34 @@ public class SlicedAndFillImage : Image
     private Vector4 GetDrawingDimensions(bool shouldPreserveAspect)
     {
         var padding = overrideSprite == null ? Vector4.zero : DataUtility.GetPadding(overrideSprite);
-        Vector2 vector2 = overrideSprite == null ? Vector2.zero : new Vector2(overrideSprite.rect.width, overrideSprite.rect.height);
+        Vector2 spriteSize = overrideSprite == null ? Vector2.zero : new Vector2(overrideSprite.rect.width, overrideSprite.rect.height);
         Rect lPixelAdjustedRect = GetPixelAdjustedRect();
-        int roundToInt1 = (int)Mathf.RoundToInt(vector2.x);
-        int roundToInt2 = (int)Mathf.RoundToInt(vector2.y);
+        int spriteWidth = Mathf.RoundToInt(spriteSize.x);
+        int spriteHeight = Mathf.RoundToInt(spriteSize.y);
         // Padding becomes a fraction of the sprite size. Example: sprite 100 wide, left padding
         // 10, gives 0.1; with a rect at x -50 and width 200 the left edge lands at -30.
-        Vector4 vector4 = new Vector4(padding.x / roundToInt1, padding.y / roundToInt2, (roundToInt1 - padding.z) / roundToInt1, (roundToInt2 - padding.w) / roundToInt2);
-        if (shouldPreserveAspect && vector2.sqrMagnitude > 0.0f)
+        Vector4 edges = new Vector4(padding.x / spriteWidth, padding.y / spriteHeight, (spriteWidth - padding.z) / spriteWidth, (spriteHeight - padding.w) / spriteHeight);
+        if (shouldPreserveAspect && spriteSize.sqrMagnitude > 0.0f)
         {
-            float num1 = vector2.x / vector2.y;
-            float num2 = lPixelAdjustedRect.width / lPixelAdjustedRect.height;
+            float spriteRatio = spriteSize.x / spriteSize.y;
+            float rectRatio = lPixelAdjustedRect.width / lPixelAdjustedRect.height;
             // The longer side is shrunk to the sprite's ratio and shifted by the pivot, so the
             // pivot point stays where it was.
-            if (num1 > (double)num2)
+            if (spriteRatio > (double)rectRatio)
             {
                 float height = lPixelAdjustedRect.height;
-                lPixelAdjustedRect.height = lPixelAdjustedRect.width * (1f / num1);
+                lPixelAdjustedRect.height = lPixelAdjustedRect.width * (1f / spriteRatio);
                 lPixelAdjustedRect.y += (height - lPixelAdjustedRect.height) * rectTransform.pivot.y;
             }
             else
             {
                 float width = lPixelAdjustedRect.width;
-                lPixelAdjustedRect.width = lPixelAdjustedRect.height * num1;
+                lPixelAdjustedRect.width = lPixelAdjustedRect.height * spriteRatio;
                 lPixelAdjustedRect.x += (width - lPixelAdjustedRect.width) * rectTransform.pivot.x;
             }
         }
-        vector4 = new Vector4(lPixelAdjustedRect.x + lPixelAdjustedRect.width * vector4.x, lPixelAdjustedRect.y + lPixelAdjustedRect.height * vector4.y, lPixelAdjustedRect.x + lPixelAdjustedRect.width * vector4.z, lPixelAdjustedRect.y + lPixelAdjustedRect.height * vector4.w);
-        return vector4;
+        edges = new Vector4(lPixelAdjustedRect.x + lPixelAdjustedRect.width * edges.x, lPixelAdjustedRect.y + lPixelAdjustedRect.height * edges.y, lPixelAdjustedRect.x + lPixelAdjustedRect.width * edges.z, lPixelAdjustedRect.y + lPixelAdjustedRect.height * edges.w);
+        return edges;
     }
 
     /// <summary>
@@ -74,13 +74,13 @@ public class SlicedAndFillImage : Image
     private void GenerateSimpleSprite(VertexHelper vh, bool lPreserveAspect)
     {
         Vector4 drawingDimensions = GetDrawingDimensions(lPreserveAspect);
-        Vector4 vector4 = overrideSprite != null ? DataUtility.GetOuterUV(overrideSprite) : Vector4.zero;
+        Vector4 uv = overrideSprite != null ? DataUtility.GetOuterUV(overrideSprite) : Vector4.zero;
         Color color1 = color;
         vh.Clear();
-        vh.AddVert(new Vector3(drawingDimensions.x, drawingDimensions.y), color1, new Vector2(vector4.x, vector4.y));
-        vh.AddVert(new Vector3(drawingDimensions.x, drawingDimensions.w), color1, new Vector2(vector4.x, vector4.w));
-        vh.AddVert(new Vector3(drawingDimensions.z, drawingDimensions.w), color1, new Vector2(vector4.z, vector4.w));
-        vh.AddVert(new Vector3(drawingDimensions.z, drawingDimensions.y), color1, new Vector2(vector4.z, vector4.y));
+        vh.AddVert(new Vector3(drawingDimensions.x, drawingDimensions.y), color1, new Vector2(uv.x, uv.y));
+        vh.AddVert(new Vector3(drawingDimensions.x, drawingDimensions.w), color1, new Vector2(uv.x, uv.w));
+        vh.AddVert(new Vector3(drawingDimensions.z, drawingDimensions.w), color1, new Vector2(uv.z, uv.w));
+        vh.AddVert(new Vector3(drawingDimensions.z, drawingDimensions.y), color1, new Vector2(uv.z, uv.y));
         // Corners are 0 bottom-left, 1 top-left, 2 top-right, 3 bottom-right.
         vh.AddTriangle(0, 1, 2);
         vh.AddTriangle(2, 3, 0);
@@ -267,17 +267,17 @@ public class SlicedAndFillImage : Image
             // the center cell when fillCenter is off.
             for (int index = 0; index < 3; ++index)
             {
-                int num = index + 1;
-                if (s_VertScratch[index].x != (double)s_VertScratch[num].x)
+                int xEnd = index + 1;
+                if (s_VertScratch[index].x != (double)s_VertScratch[xEnd].x)
                 {
                     for (int index1 = 0; index1 < 3; ++index1)
                     {
                         if (fillCenter || index != 1 || index1 != 1)
                         {
-                            int num1 = index1 + 1;
-                            if (s_VertScratch[index1].y != (double)s_VertScratch[num1].y)
+                            int yEnd = index1 + 1;
+                            if (s_VertScratch[index1].y != (double)s_VertScratch[yEnd].y)
                             {
-                                AddQuad(toFill, new Vector2(s_VertScratch[index].x, s_VertScratch[index1].y), new Vector2(s_VertScratch[num].x, s_VertScratch[num1].y), color, new Vector2(s_UVScratch[index].x, s_UVScratch[index1].y), new Vector2(s_UVScratch[num].x, s_UVScratch[num1].y));
+                                AddQuad(toFill, new Vector2(s_VertScratch[index].x, s_VertScratch[index1].y), new Vector2(s_VertScratch[xEnd].x, s_VertScratch[yEnd].y), color, new Vector2(s_UVScratch[index].x, s_UVScratch[index1].y), new Vector2(s_UVScratch[xEnd].x, s_UVScratch[yEnd].y));
                             }
                         }
                     }
@@ -295,12 +295,12 @@ public class SlicedAndFillImage : Image
     {
         for (int index = 0; index <= 1; ++index)
         {
-            float num = border[index] + border[index + 2];
-            if (rect.size[index] < (double)num && num != 0.0)
+            float total = border[index] + border[index + 2];
+            if (rect.size[index] < (double)total && total != 0.0)
             {
-                float num1 = rect.size[index] / num;
-                border[index] *= num1;
-                border[index + 2] *= num1;
+                float scale = rect.size[index] / total;
+                border[index] *= scale;
+                border[index + 2] *= scale;
             }
         }
         return border;
