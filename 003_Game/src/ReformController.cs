@@ -61,10 +61,10 @@ public class ReformController : Controller
         {
             // ShipFlushSlots carries an array of weapon instance ids, each refreshed as if
             // unfitted.
-            ulong[] array = obj.Param as ulong[];
-            for (int i = 0; i < array.Length; i++)
+            ulong[] ids = obj.Param as ulong[];
+            for (int i = 0; i < ids.Length; i++)
             {
-                ulong id = array[i];
+                ulong id = ids[i];
                 UIBase<ReformUI>.Instance.UnFitWeaponRefeshWeaponPitList(id);
             }
         }
@@ -121,16 +121,16 @@ public class ReformController : Controller
         // Walks backwards so RemoveAt does not skip the next element.
         for (int i = weaponList.Count - 1; i >= 0; i--)
         {
-            bool flag = false;
+            bool fitted = false;
             for (int j = 0; j < this.cacheWarShip.cacheWeaponSlots.Count; j++)
             {
                 if (this.cacheWarShip.cacheWeaponSlots[j].Weapon != null && weaponList[i].InstanceId == this.cacheWarShip.cacheWeaponSlots[j].Weapon.InstanceId)
                 {
-                    flag = true;
+                    fitted = true;
                     break;
                 }
             }
-            if (flag)
+            if (fitted)
             {
                 weaponList.RemoveAt(i);
             }
@@ -145,7 +145,7 @@ public class ReformController : Controller
     public List<WeaponProfile> SortWeapon(List<WeaponProfile> weaponList)
     {
         List<WeaponProfile> list = new List<WeaponProfile>();
-        List<List<WeaponProfile>> list2 = new List<List<WeaponProfile>>();
+        List<List<WeaponProfile>> groups = new List<List<WeaponProfile>>();
         for (int i = 0; i < 2; i++)
         {
             for (int j = 0; j < 5; j++)
@@ -153,42 +153,42 @@ public class ReformController : Controller
                 // Weapons with a size outside 1 to 5 fall in no group and are left out of the
                 // result.
                 List<WeaponProfile> item = this.FilterWeapon(weaponList, i == 1, j + 1);
-                list2.Add(item);
+                groups.Add(item);
             }
         }
-        for (int k = 0; k < list2.Count; k++)
+        for (int k = 0; k < groups.Count; k++)
         {
-            List<WeaponProfile> list3 = list2[k];
-            for (int l = 0; l < list3.Count - 1; l++)
+            List<WeaponProfile> group = groups[k];
+            for (int l = 0; l < group.Count - 1; l++)
             {
-                for (int m = 0; m < list3.Count - 1 - l; m++)
+                for (int m = 0; m < group.Count - 1 - l; m++)
                 {
-                    if (list3[m].ConfigId > list3[m + 1].ConfigId)
+                    if (group[m].ConfigId > group[m + 1].ConfigId)
                     {
-                        WeaponProfile value = list3[m];
-                        list3[m] = list3[m + 1];
-                        list3[m + 1] = value;
+                        WeaponProfile value = group[m];
+                        group[m] = group[m + 1];
+                        group[m + 1] = value;
                     }
                 }
             }
         }
-        for (int n = 0; n < list2.Count; n++)
+        for (int n = 0; n < groups.Count; n++)
         {
-            list.AddRange(list2[n]);
+            list.AddRange(groups[n]);
         }
         // Bubble pass that only swaps an outside weapon with a following one fitted to this ship,
         // so each side keeps its group order.
-        for (int num = 0; num < list.Count - 1; num++)
+        for (int pass = 0; pass < list.Count - 1; pass++)
         {
-            for (int num2 = 0; num2 < list.Count - 1 - num; num2++)
+            for (int index = 0; index < list.Count - 1 - pass; index++)
             {
-                if (list[num2].Slot == null || (list[num2].Slot != null && list[num2].Slot.Owner != this.cacheWarShip.WarShip))
+                if (list[index].Slot == null || (list[index].Slot != null && list[index].Slot.Owner != this.cacheWarShip.WarShip))
                 {
-                    if (list[num2 + 1].Slot != null && list[num2 + 1].Slot.Owner == this.cacheWarShip.WarShip)
+                    if (list[index + 1].Slot != null && list[index + 1].Slot.Owner == this.cacheWarShip.WarShip)
                     {
-                        WeaponProfile value2 = list[num2];
-                        list[num2] = list[num2 + 1];
-                        list[num2 + 1] = value2;
+                        WeaponProfile value2 = list[index];
+                        list[index] = list[index + 1];
+                        list[index + 1] = value2;
                     }
                 }
             }
@@ -220,40 +220,40 @@ public class ReformController : Controller
     {
         for (int i = weaponList.Count - 1; i >= 0; i--)
         {
-            bool flag = false;
+            bool matches = false;
             switch (showType)
             {
                 case WeaponShowType.All:
-                    flag = true;
+                    matches = true;
                     break;
                 case WeaponShowType.Gun:
                     // Laser and Center weapons are listed under the Gun tab.
                     if (weaponList[i].Type == EnumWeaponType.Gun || weaponList[i].Type == EnumWeaponType.Laser || weaponList[i].Type == EnumWeaponType.Center)
                     {
-                        flag = true;
+                        matches = true;
                     }
                     break;
                 case WeaponShowType.Torpedo:
                     if (weaponList[i].Type == EnumWeaponType.Torpedo)
                     {
-                        flag = true;
+                        matches = true;
                     }
                     break;
                 case WeaponShowType.AA:
                     if (weaponList[i].Type == EnumWeaponType.AA)
                     {
-                        flag = true;
+                        matches = true;
                     }
                     break;
                 case WeaponShowType.Fighter:
                     // All aircraft kinds share the Fighter tab.
                     if (weaponList[i].Type == EnumWeaponType.Fighter || weaponList[i].Type == EnumWeaponType.Bomber || weaponList[i].Type == EnumWeaponType.TorpedoPlane)
                     {
-                        flag = true;
+                        matches = true;
                     }
                     break;
             }
-            if (!flag)
+            if (!matches)
             {
                 weaponList.RemoveAt(i);
             }
