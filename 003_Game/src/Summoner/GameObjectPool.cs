@@ -23,33 +23,33 @@ namespace Summoner {
         /// queue. Without it, a queued object is handed out, or a new one is built.
         /// </summary>
         public override GameObject Instantiate(bool poolOnly) {
-            GameObject obj = null;
+            GameObject item = null;
 
             if (poolOnly) {
-                obj = GameObject.Instantiate(_prefab);
-                if (obj != null) {
+                item = GameObject.Instantiate(_prefab);
+                if (item != null) {
                     if (poolOnly) {
-                        obj.SetActive(false);
-                        _pool.Enqueue(obj);
+                        item.SetActive(false);
+                        _pool.Enqueue(item);
                     }
                 }
-                return obj;
+                return item;
             }
 
             if (_pool.Count > 0) {
-                obj = _pool.Dequeue();
+                item = _pool.Dequeue();
             }
 
             // Runs when the queue was empty or held a destroyed object, which Unity compares equal
             // to null. The rest of the queue is purged before a fresh clone is made.
-            if (obj == null) {
+            if (item == null) {
                 RemoveAllPooled();
-                obj = GameObject.Instantiate(_prefab);
-                obj.SetActive(false);
+                item = GameObject.Instantiate(_prefab);
+                item.SetActive(false);
             }
 
-            obj.transform.SetParent(null);
-            return obj;
+            item.transform.SetParent(null);
+            return item;
         }
 
         public override void Recycle(GameObject obj) {
@@ -61,17 +61,17 @@ namespace Summoner {
         /// The queue must not be empty, or Dequeue throws InvalidOperationException.
         /// </summary>
         public override void RemoveOne() {
-            GameObject obj = Pool.Dequeue();
-            obj.transform.SetParent(null);
-            GameObject.Destroy(obj);
+            GameObject pooled = Pool.Dequeue();
+            pooled.transform.SetParent(null);
+            GameObject.Destroy(pooled);
         }
 
         public override void RemoveAllPooled() {
             while (Pool.Count > 0) {
-                GameObject obj = Pool.Dequeue();
-                if (obj != null) {
-                    obj.transform.SetParent(null);
-                    GameObject.Destroy(obj);
+                GameObject pooled = Pool.Dequeue();
+                if (pooled != null) {
+                    pooled.transform.SetParent(null);
+                    GameObject.Destroy(pooled);
                 }
             }
         }
