@@ -358,13 +358,13 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 	private void SetShipInfoList()
 	{
 		List<WarShipProfile> shipInfoList = GetWarShipBattleList();
-		int num = shipInfoList.Count;
+		int shipCount = shipInfoList.Count;
 		// All six slots are visited. Slots beyond the battle list have their info panel hidden, so
 		// leftovers from a previous battle are not shown.
 		for (int i = 0; i < kShipCountMax; i++)
 		{
 			GameObject shipInfo = GetUIObject(resultTransform, string.Format("shipInfoList/shipInfo{0}/info", i + 1));
-			if (i < num)
+			if (i < shipCount)
 			{
 				shipInfo.SetActive(true);
 				Transform transform = GetUIObject(resultTransform, string.Format("shipInfoList/shipInfo{0}", i + 1)).transform;
@@ -434,10 +434,10 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 		// A ship is marked as heavily damaged when its remaining hp percent is below
 		// ConstHumanLifeLine. Example: 30 out of 200 hp is 15, so with a line of 25 the damaged
 		// background and icon are used.
-		bool flag = (njRate * 100) < cnfig.value;
+		bool heavilyDamaged = (njRate * 100) < cnfig.value;
 		Image shipBg = GetUIObject(transform, "info/head/mask").GetComponent<Image>();
 		GameObject losses = GetUIObject(transform, "info/head/losses");
-		if (!flag)
+		if (!heavilyDamaged)
 		{
 			shipBg.sprite = AssetManager.FetchSpriteSync(kPicPath, kHeadBgImageName1);
 			losses.SetActive(false);
@@ -509,16 +509,16 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 	private void SetStarList(Transform transform, int star)
 	{
 		Transform trans = GetUIObject(transform, "info/starList").transform;
-		int num = trans.childCount;
-		for (int index = 0; index < num; index++)
+		int starCount = trans.childCount;
+		for (int index = 0; index < starCount; index++)
 		{
-			GameObject obj = trans.GetChild(index).gameObject;
-			obj.SetActive(false);
+			GameObject starObject = trans.GetChild(index).gameObject;
+			starObject.SetActive(false);
 			// Enables the first star children for the given rating and disables the rest. For
 			// example, a rating of 3 enables children 0 to 2.
 			if (star >= index + 1)
 			{
-				obj.SetActive(true);
+				starObject.SetActive(true);
 			}
 		}
 	}
@@ -528,8 +528,8 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 	public void SetFavorable()
 	{
 		List<WarShipProfile> shipInfoList = GetWarShipBattleList();
-		int num = shipInfoList.Count;
-		for (int index = 0; index < num; index++)
+		int shipCount = shipInfoList.Count;
+		for (int index = 0; index < shipCount; index++)
 		{
 			WarShipProfile profile = shipInfoList[index];
 			float favorValue = controller.GetFavorableValue(profile.InstanceId);
