@@ -563,11 +563,11 @@ public class FriendUI : UIBase<FriendUI>
     {
         // If the row is not registered, only the controller's state is updated, so the badge can
         // still appear when the row is built again.
-        GameObject obj = null;
+        GameObject tip = null;
 
-        if (tipObjDic.TryGetValue(id, out obj))
+        if (tipObjDic.TryGetValue(id, out tip))
         {
-            obj.SetActive(show);
+            tip.SetActive(show);
         }
         controller.ChangeMsgTip(show, id);
     }
@@ -577,12 +577,12 @@ public class FriendUI : UIBase<FriendUI>
     /// <param name="id"></param>
     public void DelectMsgTipObj(ulong id)
     {
-        GameObject obj = null;
-        if (tipObjDic.TryGetValue(id, out obj))
+        GameObject tip = null;
+        if (tipObjDic.TryGetValue(id, out tip))
         {
             // The tip object is destroyed and removed together, so the dictionary never keeps a
             // destroyed object.
-            GameObject.Destroy(obj);
+            GameObject.Destroy(tip);
             tipObjDic.Remove(id);
         }
     }
