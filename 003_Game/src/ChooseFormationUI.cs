@@ -162,24 +162,24 @@ public class ChooseFormationUI : UIBase<ChooseFormationUI>
         string name = data.pointerPress.transform.name;
         // The slot index comes from the last character of the object name, so this only works for
         // names ending in one digit from 1 to 9.
-        int num = int.Parse(name.Substring(name.Length - 1, 1)) - 1;
-        bool isUnlock = ChooseFormList[num].isUnlock;
-        ChooseFormList[num].lockObj.SetActive(!isUnlock);
+        int index = int.Parse(name.Substring(name.Length - 1, 1)) - 1;
+        bool isUnlock = ChooseFormList[index].isUnlock;
+        ChooseFormList[index].lockObj.SetActive(!isUnlock);
         if (!isUnlock)
         {
             string text = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(51200).text;
             // The level id is split into two-digit fields. For example, 10305 gives 3 and 5 as the
             // format arguments.
-            int num2 = ChooseFormList[num].unlockLevelId / 100 % 100;
-            int num3 = ChooseFormList[num].unlockLevelId % 100;
+            int num2 = ChooseFormList[index].unlockLevelId / 100 % 100;
+            int num3 = ChooseFormList[index].unlockLevelId % 100;
             string mContent = string.Format(text, num2, num3);
             UIBase<ShowTipsUI>.Instance.ShowTips(mContent, 1);
         }
-        else if (curFormationProfile.ChooseFormation != num)
+        else if (curFormationProfile.ChooseFormation != index)
         {
             // Only a send is made here. The display refreshes in SetFormationSuccess after the
             // server accepts, which presumes the profile has been updated by then.
-            controller.SendSetFormationReq(curFormationProfile, num);
+            controller.SendSetFormationReq(curFormationProfile, index);
         }
     }
 
