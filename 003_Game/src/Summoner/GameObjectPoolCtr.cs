@@ -75,10 +75,10 @@ namespace Summoner {
 
                 // Adds count idle clones. They are only reparented, never handed out here.
                 for (int i = 0; i < count; i++) {
-                    GameObject obj = pool.Instantiate(true);
-                    if (obj != null && _poolroot != null) {
+                    GameObject clone = pool.Instantiate(true);
+                    if (clone != null && _poolroot != null) {
                         // 设置对象父级
-                        obj.transform.SetParent(_poolroot.transform);
+                        clone.transform.SetParent(_poolroot.transform);
                     }
                 }
             }
@@ -108,17 +108,17 @@ namespace Summoner {
                 pool = _name2pool[clonePrefab];
             }
 
-            var obj = pool.Instantiate(false);
-            if (obj != null) {
-                obj.SetActive(active);
+            var item = pool.Instantiate(false);
+            if (item != null) {
+                item.SetActive(active);
             }
             // Trims at the first "(", so "Bolt(Clone)" becomes "Bolt" and ReturnToPool can find
             // the pool by that name.
-            int index = obj.name.IndexOf("(");
+            int index = item.name.IndexOf("(");
             if (index > 0) {
-                obj.name = obj.name.Substring(0, index);
+                item.name = item.name.Substring(0, index);
             }
-            return obj;
+            return item;
         }
 
         /// <summary>
