@@ -558,17 +558,17 @@ public class GuideUI : UIBase<GuideUI>
 			return null;
 		}
 
-		GameObject obj = t.gameObject;
+		GameObject target = t.gameObject;
 		if (isHint)
 		{
-			SetParent(obj.transform, buttonHint);
+			SetParent(target.transform, buttonHint);
 		}
 		else
 		{
 			SetParent(thisTransform, buttonHint);
 			SetDescriptionVisible(false);
 		}
-		return obj;
+		return target;
 	}
 	
 	/// <summary>
