@@ -160,8 +160,8 @@ public class FriendController : Controller {
         Transform parent = UIBase<FriendUI>.Instance.GetItemParent(resp.friendStatus);
         int childNum = parent.childCount;
         for (int i=0; i<childNum; i++){
-            GameObject obj = parent.GetChild(i).gameObject;
-            Object.Destroy(obj);
+            GameObject child = parent.GetChild(i).gameObject;
+            Object.Destroy(child);
         }
         GameObject item=mediator.CreatPrefab(parent,"FriendsItem");
         UIBase<FriendUI>.Instance.RefreshItemInfo(item, resp);
@@ -197,8 +197,8 @@ public class FriendController : Controller {
         Transform parent = UIBase<FriendUI>.Instance.GetItemParent(2);
         int childNum = parent.childCount;
         for (int i=0; i<childNum; i++){
-            GameObject obj = parent.GetChild(i).gameObject;
-            Object.Destroy(obj);
+            GameObject child = parent.GetChild(i).gameObject;
+            Object.Destroy(child);
         }
         // Destroy only takes effect at the end of the frame. DetachChildren removes the old items
         // from the parent now, so childCount and layout reflect only the new batch straight away.
