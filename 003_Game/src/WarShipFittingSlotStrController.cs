@@ -209,8 +209,8 @@ public class WarShipFittingSlotStrController : Controller
     //收到配件强化成功后处理数据
     public object ReceiveFittingStrSuccess(byte[] data)
     {
-        ByteArray array = new ByteArray(data);
-        warship_change_succeed proto = warship_change_succeed.UnPack(array);
+        ByteArray buffer = new ByteArray(data);
+        warship_change_succeed proto = warship_change_succeed.UnPack(buffer);
         UserManager.Instance.ChangeItemInfo(proto.itemchange);
         UserManager.Instance.AddWarShip(proto.warship);
         WarShipFittingSlotStrUI.Instance.OnReceiveRefreshCell();
@@ -219,8 +219,8 @@ public class WarShipFittingSlotStrController : Controller
     //收到配件强化失败业务报错
     public object ReceiveFittingStrFailed(byte[] data)
     {
-        ByteArray array = new ByteArray(data);
-        error_info proto = error_info.UnPack(array);
+        ByteArray buffer = new ByteArray(data);
+        error_info proto = error_info.UnPack(buffer);
         // The server error code is used directly as a translation config id.
         TranslationConfig text = DataCenter.Instance.GetConfigData<TranslationConfig>(proto.code);
         ShowTipsUI.Instance.ShowTips(text.text);
