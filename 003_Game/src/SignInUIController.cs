@@ -161,8 +161,8 @@ public class SignInUIController : Controller
         ArrayList signInList = Singleton<UserManager>.Instance.SignInDaysArrayList;
         for (int j = 0; j < signInList.Count; j++)
         {
-            int num = System.Convert.ToInt32(signInList[j]);
-            if (num == signId)
+            int signedId = System.Convert.ToInt32(signInList[j]);
+            if (signedId == signId)
             {
                 return true;
             }
@@ -175,8 +175,8 @@ public class SignInUIController : Controller
         ArrayList DrawRewardList = Singleton<UserManager>.Instance.DrawStatusArrayList;
         for (int j = 0; j < DrawRewardList.Count; j++)
         {
-            int num = System.Convert.ToInt32(DrawRewardList[j]);
-            if (num == id)
+            int drawnId = System.Convert.ToInt32(DrawRewardList[j]);
+            if (drawnId == id)
             {
                 return true;
             }
