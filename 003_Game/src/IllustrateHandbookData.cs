@@ -168,18 +168,18 @@ public class IllustrateHandbookData
                 for (int k = 1; k <= 3; k++)
                 {
                     RewardItemInfo item = new RewardItemInfo();
-                    bool flag = false;
+                    bool claimed = false;
                     item.index = k;
                     for (int j = 0; j < temp.pos.Length; j++)
                     {
                         if (k == temp.pos[j])
                         {
-                            flag = true;
+                            claimed = true;
                             break;
                         }
                     }
 
-                    item.isGet = flag;
+                    item.isGet = claimed;
 
                     info.rewardBtnList.Add(item);
                 }
@@ -192,18 +192,18 @@ public class IllustrateHandbookData
                 for (int k = 1; k <= 3; k++)
                 {
                     RewardItemInfo item = tempList[k - 1];
-                    bool flag = false;
+                    bool claimed = false;
                     item.index = k;
                     for (int j = 0; j < temp.pos.Length; j++)
                     {
                         if (k == temp.pos[j])
                         {
-                            flag = true;
+                            claimed = true;
                             break;
                         }
                     }
 
-                    item.isGet = flag;
+                    item.isGet = claimed;
                 }
             }
         }
