@@ -666,7 +666,7 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
             return;
         }
 
-        int num = UserManager.Instance.GetResouceAmount((uint)pro.ResourceOutput.ItemId);
+        int owned = UserManager.Instance.GetResouceAmount((uint)pro.ResourceOutput.ItemId);
         int maxnum = 0;
         // Only item ids 1, 2 and 3 have a storage cap; for any other id maxnum stays 0, so the
         // "full" tip is always shown and no harvest is sent.
@@ -680,7 +680,7 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
         {
             maxnum = UserManager.Instance.GetMaterialNumLimit();
         }
-        if (num >= maxnum)
+        if (owned >= maxnum)
         {
             TranslationConfig tc = DataCenter.Instance.GetConfigData<TranslationConfig>(50093);
             UIBase<ShowTipsUI>.Instance.ShowTips(tc.text);
@@ -717,22 +717,22 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
         tran.gameObject.SetActive(false);
         tran.gameObject.SetActive(true);
         string path = "BubbleResourceGet";
-        GameObject obj = Summoner.AssetManager.LoadGameObjectPooledSync(path);
-        DG.Tweening.DOTweenAnimation ctp = GetUIObject(obj.transform, "root").GetComponent<DG.Tweening.DOTweenAnimation>();
+        GameObject bubble = Summoner.AssetManager.LoadGameObjectPooledSync(path);
+        DG.Tweening.DOTweenAnimation ctp = GetUIObject(bubble.transform, "root").GetComponent<DG.Tweening.DOTweenAnimation>();
         ctp.DORestart(false);
-        Text text = GetUIObject(obj.transform, "root/Text").GetComponent<Text>();
+        Text text = GetUIObject(bubble.transform, "root/Text").GetComponent<Text>();
         TranslationConfig tc = DataCenter.Instance.GetConfigData<TranslationConfig>(11019105);
         tc.SetText(text, "+" + reRchange.quanity);
-        Image image = GetUIObject(obj.transform, "root/Image").GetComponent<Image>();//国家数备材燃油
+        Image image = GetUIObject(bubble.transform, "root/Image").GetComponent<Image>();//国家数备材燃油
         ItemConfig itc = DataCenter.Instance.GetConfigData<ItemConfig>((int)reRchange.tid);
         image.sprite = Summoner.AssetManager.FetchSpriteSync("material", itc.icon);
 
         // The pooled bubble is placed over the button that was last pressed, so selectRes must
         // have been set by SendRes before the harvest reply arrives.
-        obj.transform.SetParent(selectRes.transform.parent);
-        obj.transform.localScale = Vector3.one;
-        obj.transform.localPosition = selectRes.transform.localPosition;
-        Singleton<Manager.CoroutineManager>.Instance.StartCoroutine(RecycleObject(0.5f, path, obj));
+        bubble.transform.SetParent(selectRes.transform.parent);
+        bubble.transform.localScale = Vector3.one;
+        bubble.transform.localPosition = selectRes.transform.localPosition;
+        Singleton<Manager.CoroutineManager>.Instance.StartCoroutine(RecycleObject(0.5f, path, bubble));
         // The harvested building's button is hidden right away, since its store has just been
         // emptied.
         foreach (var item in ResData)
