@@ -116,10 +116,10 @@ namespace Game.Config
                     // Trims two characters from each end and reads two comma separated numbers.
                     // For example, "[[5,2]]" gives ItemId 5 and ItemQuantity 2. Any other shape
                     // throws.
-                    string str1 = preCommodityId.Substring(2);
-                    string str2 = str1.Substring(0, str1.Length - 2);
-                    preCommodityIdList.ItemId = int.Parse(str2.Split(',')[0]);
-                    preCommodityIdList.ItemQuantity = int.Parse(str2.Split(',')[1]);
+                    string tail = preCommodityId.Substring(2);
+                    string pair = tail.Substring(0, tail.Length - 2);
+                    preCommodityIdList.ItemId = int.Parse(pair.Split(',')[0]);
+                    preCommodityIdList.ItemQuantity = int.Parse(pair.Split(',')[1]);
                 }
                 return preCommodityIdList;
             }
