@@ -70,15 +70,15 @@ namespace Game.Battle
                         break;
                 }
             }
-            GameObject obj = Summoner.AssetManager.LoadGameObjectPooledSync(effectName, true);
+            GameObject explosion = Summoner.AssetManager.LoadGameObjectPooledSync(effectName, true);
             // Parented to the ship so the explosion sinks with the wreck; it is recycled after 6
             // s, before the ship model goes at 8 s.
-            obj.transform.SetParent(unit.UnitTransform);
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localEulerAngles = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
+            explosion.transform.SetParent(unit.UnitTransform);
+            explosion.transform.localPosition = Vector3.zero;
+            explosion.transform.localEulerAngles = Vector3.zero;
+            explosion.transform.localScale = Vector3.one;
 
-            BattleTool.DelayRecycleObj(obj, effectName, 6f, false);
+            BattleTool.DelayRecycleObj(explosion, effectName, 6f, false);
         }
 
         void OnShipBorn(GameEvent ev)
@@ -251,8 +251,8 @@ namespace Game.Battle
             // always the current effect.
             if (smokeParentObj.childCount > 0)
             {
-                GameObject obj = smokeParentObj.GetChild(0).gameObject;
-                Summoner.AssetManager.DeleteAsset(obj);
+                GameObject smoke = smokeParentObj.GetChild(0).gameObject;
+                Summoner.AssetManager.DeleteAsset(smoke);
             }
         }
 
