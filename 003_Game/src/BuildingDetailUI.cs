@@ -696,8 +696,8 @@ public class BuildingDetailUI : UIBase<BuildingDetailUI>
                     else if (building.ConstructionAttDes[i].attName == lblMoneyNameCn3)
                     {
                         //已经产出好的资源
-                        int num = (int)(building.StoredResource * building.HurtRate);
-                        value = string.Format(value, num, currentConstructionDataConfig.harvestLimit);
+                        int stored = (int)(building.StoredResource * building.HurtRate);
+                        value = string.Format(value, stored, currentConstructionDataConfig.harvestLimit);
                     }
                 }
                 else
@@ -728,8 +728,8 @@ public class BuildingDetailUI : UIBase<BuildingDetailUI>
                     }
                     else if (building.ConstructionAttDes[i].attName == lblMoneyNameCn3)
                     {
-                        int num = (int)(building.StoredResource * building.HurtRate);
-                        value = string.Format(value, num, building.HarvestLimit);
+                        int stored = (int)(building.StoredResource * building.HurtRate);
+                        value = string.Format(value, stored, building.HarvestLimit);
                     }
                 }
                 //设置值
