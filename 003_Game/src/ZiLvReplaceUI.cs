@@ -158,7 +158,7 @@ public class ZiLvReplaceUI : UIBase<ZiLvReplaceUI>
         {
             //旧数据
             Dictionary<int, int> dicd1 = CommonFunction.Get_item_info_dictionary(olddata.DisciplineItem);
-            List<int> list1 = new List<int>(dicd1.Keys);
+            List<int> itemIds = new List<int>(dicd1.Keys);
             text_zlys.text = CommonFunction.GetTimeShow((int)olddata.DisciplineTime);
             text_zhqd.text = ((int)olddata.DisciplineQiangdu).ToString();
             text_nyxh.text = olddata.DisciplineShipCostEnergy.ToString();
@@ -166,13 +166,13 @@ public class ZiLvReplaceUI : UIBase<ZiLvReplaceUI>
             // count keep their earlier text and icons.
             for (int i = 0; i < listText1.Count; i++)
             {
-                if (list1.Count > i)
+                if (itemIds.Count > i)
                 {
-                    listText1[i].text = dicd1[list1[i]].ToString();
+                    listText1[i].text = dicd1[itemIds[i]].ToString();
                     if (listImg1.Count > i)
                     {
                         bool isCanOpen = false;
-                        Sprite itemSprite = CommonFunction.GetItemBigIcon(list1[i],out isCanOpen);
+                        Sprite itemSprite = CommonFunction.GetItemBigIcon(itemIds[i],out isCanOpen);
                         listImg1[i].sprite = itemSprite;
                     }
                 }
