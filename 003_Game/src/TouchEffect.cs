@@ -138,9 +138,9 @@ public class TouchEffect
         // before it is rented.
         if (!_poolCtrl.HasPooledObject(name))
         {
-            var obj = UnityEngine.Object.Instantiate(Resources.Load("UI/" + name)) as GameObject;
-            obj.name = name;
-            _poolCtrl.PrePooled(obj, 1, 0);
+            var prefab = UnityEngine.Object.Instantiate(Resources.Load("UI/" + name)) as GameObject;
+            prefab.name = name;
+            _poolCtrl.PrePooled(prefab, 1, 0);
         }
         return _poolCtrl.RentPooledObject(name);
     }
