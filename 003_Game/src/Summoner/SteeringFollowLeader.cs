@@ -56,13 +56,13 @@ namespace Summoner
                 }
                 else
                 {
-                    var num = Vector3.Distance(to, Self.SelfPosition);
+                    var distance = Vector3.Distance(to, Self.SelfPosition);
                     var to3 = to - Self.SelfPosition;
                     _velocity = to3.normalized * Vehicle.max_velocity;
-                    if (num < slowingDistance)
+                    if (distance < slowingDistance)
                     {
                         // Slows linearly within slowingDistance of the trail point.
-                        _velocity *= num / slowingDistance;
+                        _velocity *= distance / slowingDistance;
                     }
 
                     UDebug.DrawLine(Self.SelfPosition, to, Color.green);
