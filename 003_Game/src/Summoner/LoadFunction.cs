@@ -15,8 +15,8 @@ namespace Summoner{
                     _instance = (LoadFunction)FindObjectOfType(typeof(LoadFunction));
                 }
                 if(_instance == null) {
-                    var obj = new GameObject("LoadFunction");
-                    _instance = obj.AddComponent<LoadFunction>();
+                    var holder = new GameObject("LoadFunction");
+                    _instance = holder.AddComponent<LoadFunction>();
                 }
                 return _instance;
             }
