@@ -75,9 +75,9 @@ public class ShipAutoUseSkill
         if (config.If_ShipNum != null && config.If_ShipNum.Count == 2&& skillList.Count>0)
         {
             // The ally count is taken from the team of the first skill's controller.
-            int num = battleController.GetAllyList(skillList[0].Controller.TeamID,1).Count;
-            if (num >= config.If_ShipNum[0] &&
-                num< config.If_ShipNum[1])
+            int allyCount = battleController.GetAllyList(skillList[0].Controller.TeamID,1).Count;
+            if (allyCount >= config.If_ShipNum[0] &&
+                allyCount< config.If_ShipNum[1])
             {
 
             }
