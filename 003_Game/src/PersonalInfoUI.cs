@@ -1110,7 +1110,7 @@ public class PersonalInfoUI : UIBase<PersonalInfoUI>
             levelConfig.SetText(centerLvText, UserManager.Instance.PlayerLevel.ToString());
         }
 
-        int num = UserManager.Instance.Curmedal;
+        int medals = UserManager.Instance.Curmedal;
 
         uint ownerShipNum = UserManager.Instance.GetOwnedShipNum();
         uint unLockShipNum = UserManager.Instance.SlotInfo.shipCap;
