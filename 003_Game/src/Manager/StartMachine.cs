@@ -172,8 +172,8 @@ namespace Manager
         {
             string ret = data.Text;
             UTF8Encoding utf8 = new UTF8Encoding();
-            byte[] array = utf8.GetBytes(ret);
-            ret = utf8.GetString(array);
+            byte[] bytes = utf8.GetBytes(ret);
+            ret = utf8.GetString(bytes);
             bool showUpdate = false;
             string downPath = string.Empty;
             // An empty body counts as no update and goes straight to InitEnd.
