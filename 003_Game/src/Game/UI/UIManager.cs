@@ -183,26 +183,26 @@ namespace Game.UI
         /// <summary>
         /// Runs after any panel hides. Layer 1 is switched off when it has no children, or when
         /// exactly one child is still active; for example, 3 children with 2 inactive gives index 2
-        /// == num - 1.
+        /// == count - 1.
         /// </summary>
         public void OnUIComponentCLose()
         {
-            int num = rootUIobj[1].childCount;
-            if ( num==0 )
+            int count = rootUIobj[1].childCount;
+            if ( count==0 )
             {
                 SetCanvasActive(false,1);
             }
             else
             {
                 int index = 0;
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < count; i++)
                 {
                     if ( !rootUIobj[1].GetChild(i).gameObject.activeSelf)
                     {
                         index++;
                     }
                 }
-                if( index== num-1 )
+                if( index== count-1 )
                 {
                     SetCanvasActive(false, 1);
                 }
