@@ -431,8 +431,8 @@ public class DockUI : UIBase<DockUI>
         {
             Transform tempObj = currBtnData.Anim.transform;
             var num_obj = GetUIObject(tempObj, "Button_group/tishi");
-            var flag = ResearchController.CheckCanHarvestAccesst();
-            num_obj.SetActive(flag);
+            var canHarvest = ResearchController.CheckCanHarvestAccesst();
+            num_obj.SetActive(canHarvest);
         }
         
     }
