@@ -97,8 +97,8 @@ public class CharacterSkillUpgradeController : Controller
             bool isLock = false;
             foreach (int preslotid in config.PreSlotList)
             {
-                bool flag = IsActiveSlot(shipId, preslotid);
-                if (flag)
+                bool isActive = IsActiveSlot(shipId, preslotid);
+                if (isActive)
                 {
                     isLock = true;
                 }
