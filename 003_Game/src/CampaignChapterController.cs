@@ -331,12 +331,12 @@ public class CampaignChapterController : Controller
     public int GetDifficultyActivityType(int index)
     {
         int result = 0;
-        List<int> list3 = null;
-		if (unlockChapterIdDic.TryGetValue((byte)index, out list3))
+        List<int> chapterIds = null;
+		if (unlockChapterIdDic.TryGetValue((byte)index, out chapterIds))
 		{
-           for (int i = 0; i < list3.Count; i++)
+           for (int i = 0; i < chapterIds.Count; i++)
            {
-            int chapterId = list3[i];
+            int chapterId = chapterIds[i];
          result= GetChapterActivityType( chapterId);
             if (result > 0)
             {
