@@ -117,13 +117,13 @@ public partial class BattleUI : UIBase<BattleUI>
             uiNodeDic["blood0" + (index + 1)].GetComponent<UIHpbar>().Init(boss.MaxHp);
             TranslationConfig config1 = DataCenter.Instance.GetConfigData<TranslationConfig>(11014048); //boss
             TranslationConfig config2 = DataCenter.Instance.GetConfigData<TranslationConfig>(11014049);
-            int num = index + 1;
-            Text bossName = uiNodeDic["blood0" + num].transform.Find("name_boss").GetComponent<Text>();
-            if (num == 1)
+            int barNumber = index + 1;
+            Text bossName = uiNodeDic["blood0" + barNumber].transform.Find("name_boss").GetComponent<Text>();
+            if (barNumber == 1)
             {
                 config1.SetText(bossName, boss.WarshipName);
             }
-            else if (num == 2)
+            else if (barNumber == 2)
             {
                 config2.SetText(bossName, boss.WarshipName);
             }
