@@ -93,8 +93,7 @@ namespace Game.Command
                 {
                     // The collider bullet is created once and then re-aimed every tick from the
                     // effect's ground position (x, z) and current scale.
-                    IManagedObj obj=ObjectPool.Instance.Get(typeof(NLHitBullet));
-                    bullet = (NLHitBullet)obj;
+                    bullet = (NLHitBullet)ObjectPool.Instance.Get(typeof(NLHitBullet));
                     bullet.SetParam(skill, new Vector2(fx.transform.position.x, fx.transform.position.z), effectBehaviour.currentScale());
                     BattleTool.Controller.AddBullet(bullet);
                 }
