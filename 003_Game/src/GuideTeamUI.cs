@@ -299,36 +299,36 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 
 	void InitHLData()
 	{
-		string str1;
-		string str2;
+		string typeBtnName;
+		string sortBtnName;
 		// After a new login the filter and sort reset to button 0; otherwise the last chosen type
 		// and order are shown again.
 		if (restartLogin == true)
 		{
 			curDisplayTypeBtn = GetUIObject(displayTypeBtnGroup.transform, "0").transform;
 			curSortTypeBtn = GetUIObject(rankBtnGroup.transform, "0").transform;
-			str1 = "0";
-			str2 = "0";
+			typeBtnName = "0";
+			sortBtnName = "0";
 			restartLogin = false;
 		}
 		else
 		{
 			//类型
-			int num1 = (int)shipType;
-			int num2 = (int)orderType;
-			curDisplayTypeBtn = GetUIObject(displayTypeBtnGroup.transform, num1.ToString()).transform;
-			curSortTypeBtn = GetUIObject(rankBtnGroup.transform, num2.ToString()).transform;
-			str1 = num1.ToString();
-			str2 = num2.ToString();
+			int typeIndex = (int)shipType;
+			int sortIndex = (int)orderType;
+			curDisplayTypeBtn = GetUIObject(displayTypeBtnGroup.transform, typeIndex.ToString()).transform;
+			curSortTypeBtn = GetUIObject(rankBtnGroup.transform, sortIndex.ToString()).transform;
+			typeBtnName = typeIndex.ToString();
+			sortBtnName = sortIndex.ToString();
 		}
 
-		var displayTypeBtnImgs = GetUIObject(displayTypeBtnGroup.transform, str1 + "/Btn").GetComponent<Image>();
-		var displayTypeBtnTexts = GetUIObject(displayTypeBtnGroup.transform, str1 + "/Text").GetComponent<Text>();
+		var displayTypeBtnImgs = GetUIObject(displayTypeBtnGroup.transform, typeBtnName + "/Btn").GetComponent<Image>();
+		var displayTypeBtnTexts = GetUIObject(displayTypeBtnGroup.transform, typeBtnName + "/Text").GetComponent<Text>();
 		displayTypeBtnImgs.sprite = hlSprite;
 		displayTypeBtnTexts.color = typeHLColor;
 
-		var rankTypeBtnImgs = GetUIObject(rankBtnGroup.transform, str2 + "/Btn").GetComponent<Image>();
-		var rankTypeBtnTexts = GetUIObject(rankBtnGroup.transform, str2 + "/Text").GetComponent<Text>();
+		var rankTypeBtnImgs = GetUIObject(rankBtnGroup.transform, sortBtnName + "/Btn").GetComponent<Image>();
+		var rankTypeBtnTexts = GetUIObject(rankBtnGroup.transform, sortBtnName + "/Text").GetComponent<Text>();
 		rankTypeBtnImgs.sprite = hlSprite;
 		rankTypeBtnTexts.color = typeHLColor;
 
@@ -613,12 +613,12 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 		GuideItemObjData itemData = panelOneItemObjDataDic[index];
 		if (itemData.isUnLockPit == false)
 		{
-			string str1 = DataCenter.Instance.GetConfigData<TranslationConfig>(50267).text;
+			string lockFormat = DataCenter.Instance.GetConfigData<TranslationConfig>(50267).text;
 			string sureStr = DataCenter.Instance.GetConfigData<TextConfig>(1080).text;
 			string cancleStr = DataCenter.Instance.GetConfigData<TextConfig>(1047).text;
 			//解锁条件设置
 			int itemId = DataCenter.Instance.GetConfigData<MiscellaneousConfig>(49).itemList[index - 1].itemid;
-			string str = string.Format(str1, itemId);
+			string str = string.Format(lockFormat, itemId);
 			ToolTipBoxUI.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, str, string.Empty, sureStr, cancleStr, null, SureClick, false, false, string.Empty, 1);
 			return;
 		}
@@ -652,8 +652,8 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 		{
 			return;
 		}
-		int num = int.Parse(data.pointerDrag.transform.parent.parent.name);
-		var dragData = panelOneItemObjDataDic[num];
+		int dragIndex = int.Parse(data.pointerDrag.transform.parent.parent.name);
+		var dragData = panelOneItemObjDataDic[dragIndex];
 		if (dragData.isUnLockPit == false)
 		{
 			return;
@@ -1127,9 +1127,9 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 				// formationCount - 2 indexes the unlock configs, so this needs formationCount >=
 				// 2. Example: with 3 formations open, the hint for the 4th uses itemList[1].
 				LevelConfig curLevelConfig = DataCenter.Instance.GetConfigData<LevelConfig>((int)levelUnlockConfig.itemList[formationCount - 2].itemcnt);
-				string str1 = string.Format(unlockFormate, curLevelConfig.Name, levelUnlockConfig.itemList[formationCount - 2].itemid);
-				string str2 = string.Format(diamondFormate, diamondUnlockConfig.itemList[formationCount - 2].itemcnt, diamondUnlockConfig.itemList[formationCount - 2].itemid);
-				ToolTipBoxUI.Instance.Show(EnumContentTipsType.BigSmallChara, EnumBtnTipsType.TwoBtn, str1, str2, cancleFormate, sureFormate
+				string unlockTip = string.Format(unlockFormate, curLevelConfig.Name, levelUnlockConfig.itemList[formationCount - 2].itemid);
+				string diamondTip = string.Format(diamondFormate, diamondUnlockConfig.itemList[formationCount - 2].itemcnt, diamondUnlockConfig.itemList[formationCount - 2].itemid);
+				ToolTipBoxUI.Instance.Show(EnumContentTipsType.BigSmallChara, EnumBtnTipsType.TwoBtn, unlockTip, diamondTip, cancleFormate, sureFormate
 					, null, SureBuyLevelUnLock);
 				// The click is allowed again at once, because the tip box does not go through the
 				// left-button animation callback.
@@ -1342,10 +1342,10 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 	public Dictionary<int, FormationTeamData> GetFormationData()
 	{
 		tempFormationDataDic.Clear();
-		int num = Singleton<UserManager>.Instance.GetFormationNum();
-		for (int i = 0; i <= num; i++)
+		int teamCount = Singleton<UserManager>.Instance.GetFormationNum();
+		for (int i = 0; i <= teamCount; i++)
 		{
-			// Pass 0 loads the guide team under its own id; passes 1..num load the regular
+			// Pass 0 loads the guide team under its own id; passes 1..teamCount load the regular
 			// formations, so the guide team's entry can be overwritten by the same id.
 			int id = i == 0 ? controller.GuideTeamIndex : i;
 			// 获取编队信息
@@ -1367,17 +1367,17 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 	public Dictionary<int, FormationPitProfileData> GetFormationPitInfo(Dictionary<int, FormationTeamData> tempFormaData)
 	{
 		tempFormationPitProfileDataDic.Clear();
-		int num = controller.GuideTeamIndex;
+		int guideTeamId = controller.GuideTeamIndex;
 		//有编队数据存在
-		FormationTeamData fpd = tempFormaData[num];
+		FormationTeamData fpd = tempFormaData[guideTeamId];
 		FormationPitProfileData pitProfileData = new FormationPitProfileData();
-		pitProfileData.teamNum = num;
+		pitProfileData.teamNum = guideTeamId;
 		var warShipProfiles = fpd.formationProfile.WarshipGroup;
 		for (int i = 0; i < warShipProfiles.Count; i++)
 		{
 			pitProfileData.pitStateList.Add(1);
 		}
-		tempFormationPitProfileDataDic.Add(num, pitProfileData);
+		tempFormationPitProfileDataDic.Add(guideTeamId, pitProfileData);
 
 		return tempFormationPitProfileDataDic;
 	}
@@ -1473,9 +1473,9 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 				//提示框解锁编队
 				//等级解锁配置
 				LevelConfig curLevelConfig = DataCenter.Instance.GetConfigData<LevelConfig>((int)levelUnlockConfig.itemList[formationCount - 2].itemcnt);
-				string str1 = string.Format(unlockFormate, curLevelConfig.Name, levelUnlockConfig.itemList[formationCount - 2].itemid);
-				string str2 = string.Format(diamondFormate, diamondUnlockConfig.itemList[formationCount - 2].itemcnt, diamondUnlockConfig.itemList[formationCount - 2].itemid);
-				ToolTipBoxUI.Instance.Show(EnumContentTipsType.BigSmallChara, EnumBtnTipsType.TwoBtn, str1, str2, cancleFormate, sureFormate
+				string unlockTip = string.Format(unlockFormate, curLevelConfig.Name, levelUnlockConfig.itemList[formationCount - 2].itemid);
+				string diamondTip = string.Format(diamondFormate, diamondUnlockConfig.itemList[formationCount - 2].itemcnt, diamondUnlockConfig.itemList[formationCount - 2].itemid);
+				ToolTipBoxUI.Instance.Show(EnumContentTipsType.BigSmallChara, EnumBtnTipsType.TwoBtn, unlockTip, diamondTip, cancleFormate, sureFormate
 					, null, SureBuyLevelUnLock);
 			}
 			return curFormationIndex;
@@ -1542,8 +1542,8 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 		// lifts it.
 		maskObj.SetActive(true);
 		//监听移除按钮
-		int num = controller.FormationItemNum;
-		for (int i = 1; i <= num; i++)
+		int itemCount = controller.FormationItemNum;
+		for (int i = 1; i <= itemCount; i++)
 		{
 			GameObject itemObj = controller.formationItemDataDic[i].itemObj;
 			GameObject lockObj = controller.formationItemDataDic[i].lockObj;
@@ -2088,12 +2088,12 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 	/// <returns></returns>
 	public int GetFightCapacity(List<WarShipProfile> curWarshipGroupProfile)
 	{
-		int num = 0;
+		int total = 0;
 		for (int i = 0; i < curWarshipGroupProfile.Count; i++)
 		{
-			num = num + controller.GetFightingCapacity(curWarshipGroupProfile[i].InstanceId);
+			total = total + controller.GetFightingCapacity(curWarshipGroupProfile[i].InstanceId);
 		}
-		return num;
+		return total;
 	}
 
 	/// <summary>

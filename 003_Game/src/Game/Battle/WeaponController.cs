@@ -44,11 +44,11 @@ namespace Game.Battle
                     {
                         continue;
                     }
-                    float num4 = Vector2.SqrMagnitude((Vector2) (controller.Position2D - base.Controller.Position2D));
-                    if (num4 < positiveInfinity)
+                    float distSqr = Vector2.SqrMagnitude((Vector2) (controller.Position2D - base.Controller.Position2D));
+                    if (distSqr < positiveInfinity)
                     {
                         base.target = controller;
-                        positiveInfinity = num4;
+                        positiveInfinity = distSqr;
                     }
                 }
                 if (base.target != null)
@@ -156,12 +156,12 @@ namespace Game.Battle
             for (int i = 0; i < enemyList.Count; i++)
             {
                 IUnitController controller = enemyList[i];
-                float num3 = Vector2.SqrMagnitude((Vector2) (controller.Position2D - base.Controller.Position2D));
+                float distSqr = Vector2.SqrMagnitude((Vector2) (controller.Position2D - base.Controller.Position2D));
                 // The break takes the first enemy in range in list order, not the nearest one.
-                if ((num3 < (base.Horizon * base.Horizon)) && (num3 < positiveInfinity))
+                if ((distSqr < (base.Horizon * base.Horizon)) && (distSqr < positiveInfinity))
                 {
                     base.target = controller;
-                    positiveInfinity = num3;
+                    positiveInfinity = distSqr;
                     break;
                 }
             }
@@ -171,15 +171,15 @@ namespace Game.Battle
         {
             if ((base.target != null) && (base.target.CurrentHp > 0))
             {
-                IManagedObj obj2 = ObjectPool.Instance.Get(typeof(CenterAttackCommand));
-                CenterAttackCommand command = obj2 as CenterAttackCommand;
+                IManagedObj pooled = ObjectPool.Instance.Get(typeof(CenterAttackCommand));
+                CenterAttackCommand command = pooled as CenterAttackCommand;
                 // Damage is applied after bulletTime, which matches the cooldown step.
                 command.SetParam(this.bulletTime, base.Controller, base.target);
                 CommandCenter.Instance.AddCommand(command);
-                GameObject obj3 = base.Controller.UnitTransform.Find(base.Controller.UnitTransform.name + "/D_1").gameObject;
-                IManagedObj obj4 = ObjectPool.Instance.Get(typeof(CenterBullet));
-                CenterBullet bullet = (CenterBullet) obj4;
-                bullet.SetParam(this, obj3.transform);
+                GameObject laserPoint = base.Controller.UnitTransform.Find(base.Controller.UnitTransform.name + "/D_1").gameObject;
+                IManagedObj pooledBullet = ObjectPool.Instance.Get(typeof(CenterBullet));
+                CenterBullet bullet = (CenterBullet) pooledBullet;
+                bullet.SetParam(this, laserPoint.transform);
                 BattleTool.Controller.AddBullet(bullet);
             }
         }
@@ -233,8 +233,8 @@ namespace Game.Battle
             get
             {
                 // "Out of check range" here means the target is 120 degrees or more from the bow.
-                float num = Vector3.Angle(base.TargetDir, base.Controller.UnitTransform.forward);
-                return (num >= 120f);
+                float angle = Vector3.Angle(base.TargetDir, base.Controller.UnitTransform.forward);
+                return (angle >= 120f);
             }
         }
 
@@ -265,14 +265,14 @@ namespace Game.Battle
                 }
                 else
                 {
-                    Vector3 vector2 = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.up) * this.mAxis.forward);
-                    this.mAxis.rotation = Quaternion.LookRotation(vector2);
+                    Vector3 nextForward = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.up) * this.mAxis.forward);
+                    this.mAxis.rotation = Quaternion.LookRotation(nextForward);
                 }
             }
             else if (Vector3.Dot(base.TargetDir, base.Controller.UnitTransform.right.normalized) < 0f)
             {
-                Vector3 vector3 = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.down) * this.mAxis.forward);
-                this.mAxis.rotation = Quaternion.LookRotation(vector3);
+                Vector3 nextForward = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.down) * this.mAxis.forward);
+                this.mAxis.rotation = Quaternion.LookRotation(nextForward);
             }
             else
             {
@@ -356,12 +356,12 @@ namespace Game.Battle
         /// </summary>
         protected override void ShootBullet(Vector3 hitPos, bool isHit = false)
         {
-            float num = Vector3.Distance(this.mAxis.position, hitPos);
-            float seconds = num / base.bulletConfig.bulletSpeed;
-            GameObject obj2 = base.GenerateBulletModel();
-            IManagedObj obj3 = ObjectPool.Instance.Get(typeof(BulletFollowFlyCommand));
-            BulletFollowFlyCommand command = obj3 as BulletFollowFlyCommand;
-            command.SetParam(base.bulletConfig, obj2.transform, base.target.UnitTransform, seconds, isHit, 0f, null, null, null);
+            float distance = Vector3.Distance(this.mAxis.position, hitPos);
+            float seconds = distance / base.bulletConfig.bulletSpeed;
+            GameObject shell = base.GenerateBulletModel();
+            IManagedObj pooled = ObjectPool.Instance.Get(typeof(BulletFollowFlyCommand));
+            BulletFollowFlyCommand command = pooled as BulletFollowFlyCommand;
+            command.SetParam(base.bulletConfig, shell.transform, base.target.UnitTransform, seconds, isHit, 0f, null, null, null);
             CommandCenter.Instance.AddCommand(command);
             base.AttackTarget(seconds, base.target, isHit);
         }
@@ -388,8 +388,8 @@ namespace Game.Battle
             {
                 // Measured against the stern: a target within 40 degrees of straight aft is out of
                 // reach.
-                float num = Vector3.Angle(base.TargetDir, -base.Controller.UnitTransform.forward);
-                return (num <= 40f);
+                float angle = Vector3.Angle(base.TargetDir, -base.Controller.UnitTransform.forward);
+                return (angle <= 40f);
             }
         }
     }
@@ -414,8 +414,8 @@ namespace Game.Battle
             get
             {
                 // A target within 40 degrees of straight ahead is out of reach.
-                float num = Vector3.Angle(base.TargetDir, base.Controller.UnitTransform.forward);
-                return (num <= 40f);
+                float angle = Vector3.Angle(base.TargetDir, base.Controller.UnitTransform.forward);
+                return (angle <= 40f);
             }
         }
     }
@@ -444,8 +444,8 @@ namespace Game.Battle
             {
                 // A target 120 degrees or more from straight aft, which means near the bow, is out
                 // of reach.
-                float num = Vector3.Angle(base.TargetDir, -base.Controller.UnitTransform.forward);
-                return (num >= 120f);
+                float angle = Vector3.Angle(base.TargetDir, -base.Controller.UnitTransform.forward);
+                return (angle >= 120f);
             }
         }
 
@@ -473,14 +473,14 @@ namespace Game.Battle
                 {
                     // Turning about down from the left side carries the barrel aft, never across
                     // the blocked bow sector.
-                    Vector3 vector2 = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.down) * this.mAxis.forward);
-                    this.mAxis.rotation = Quaternion.LookRotation(vector2);
+                    Vector3 nextForward = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.down) * this.mAxis.forward);
+                    this.mAxis.rotation = Quaternion.LookRotation(nextForward);
                 }
             }
             else if (Vector3.Dot(base.TargetDir, base.Controller.UnitTransform.right.normalized) < 0f)
             {
-                Vector3 vector3 = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.up) * this.mAxis.forward);
-                this.mAxis.rotation = Quaternion.LookRotation(vector3);
+                Vector3 nextForward = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.up) * this.mAxis.forward);
+                this.mAxis.rotation = Quaternion.LookRotation(nextForward);
             }
             else
             {
@@ -672,11 +672,11 @@ namespace Game.Battle
             Vector3 forward;
             forward = this.mAxis.forward;
             forward = forward.normalized;
-            float num = Vector3.Angle(forward, right);
+            float angle = Vector3.Angle(forward, right);
             // Within one frame's step of the target the axis stops rather than stepping past it
             // and swinging back each frame. For example, at 90 degrees per second and 0.02 s per
             // frame a step is 1.8 degrees.
-            if (num <= (this.ConstAngleSpeed * TimeManager.DeltaTime))
+            if (angle <= (this.ConstAngleSpeed * TimeManager.DeltaTime))
             {
                 return;
             }
@@ -719,24 +719,24 @@ namespace Game.Battle
             }
             this.target = null;
             float positiveInfinity = float.PositiveInfinity;
-            float num2 = float.PositiveInfinity;
+            float bestRank = float.PositiveInfinity;
             List<IUnitController> enemyList = BattleTool.Controller.GetEnemyList(this.Controller.TeamID, this.mProfile.AtkTarget);
             for (int i = 0; i < enemyList.Count; i++)
             {
                 IUnitController controller2 = enemyList[i];
-                float num4 = Vector2.SqrMagnitude((Vector2) (controller2.Position2D - this.Controller.Position2D));
-                if (num4 <= (this.Horizon * this.Horizon))
+                float distSqr = Vector2.SqrMagnitude((Vector2) (controller2.Position2D - this.Controller.Position2D));
+                if (distSqr <= (this.Horizon * this.Horizon))
                 {
                     // Buildings are ranked as type 10 in the priority list, whatever their own
                     // UnitType.
                     byte utype = !(controller2 is BuildingUnitController) ? controller2.UnitType : ((byte) 10);
-                    int num5 = -1;
+                    int rank = -1;
                     // With an empty priority list every enemy gets rank -1, so only distance
                     // decides. Otherwise enemies whose type is not listed are skipped.
                     if (this.Controller.TargetList.Count > 0)
                     {
-                        num5 = this.Controller.TargetList.IndexOf(utype);
-                        if (num5 == -1)
+                        rank = this.Controller.TargetList.IndexOf(utype);
+                        if (rank == -1)
                         {
                             continue;
                         }
@@ -744,17 +744,17 @@ namespace Game.Battle
                     // A lower list index always wins, even against a closer enemy. Distance only
                     // breaks ties within one rank. For example, with list {3, 1}, a type 1 at 10
                     // units loses to a type 3 at 50 units.
-                    if (num5 < num2)
+                    if (rank < bestRank)
                     {
                         this.target = controller2;
-                        num2 = num5;
-                        positiveInfinity = num4;
+                        bestRank = rank;
+                        positiveInfinity = distSqr;
                         continue;
                     }
-                    if ((num5 == num2) && (num4 < positiveInfinity))
+                    if ((rank == bestRank) && (distSqr < positiveInfinity))
                     {
                         this.target = controller2;
-                        positiveInfinity = num4;
+                        positiveInfinity = distSqr;
                     }
                 }
             }
@@ -764,8 +764,8 @@ namespace Game.Battle
         {
             if ((focusTarget != null) && (focusTarget.CurrentHp > 0))
             {
-                float num = Vector2.SqrMagnitude((Vector2) (focusTarget.Position2D - this.Controller.Position2D));
-                if (num < (this.Horizon * this.Horizon))
+                float distSqr = Vector2.SqrMagnitude((Vector2) (focusTarget.Position2D - this.Controller.Position2D));
+                if (distSqr < (this.Horizon * this.Horizon))
                 {
                     return focusTarget;
                 }
@@ -826,8 +826,8 @@ namespace Game.Battle
             {
                 // A hit lands along the target's heading, from 1 unit behind up to speed/7 + 1
                 // ahead. For example, speed 14 gives a range from -1 to 3.
-                float num = UnityEngine.Random.Range((float) -1f, (float) ((this.target.CurrentSpeed / 7f) + 1f));
-                return (Vector3)(this.target.Position + (this.target.UnitTransform.forward * num));
+                float offset = UnityEngine.Random.Range((float) -1f, (float) ((this.target.CurrentSpeed / 7f) + 1f));
+                return (Vector3)(this.target.Position + (this.target.UnitTransform.forward * offset));
             }
             // A miss lands 5 units from the target in a random horizontal direction. The int
             // overload of Random.Range excludes 360.
@@ -865,15 +865,15 @@ namespace Game.Battle
             {
                 return null;
             }
-            GameObject obj2 = Summoner.AssetManager.LoadGameObjectPooledSync(resourcePathList[3], true);
-            obj2.name = resourcePathList[3];
-            obj2.transform.SetParent(this.firePos);
-            obj2.transform.localScale = Vector3.one;
-            obj2.transform.localPosition = Vector3.zero;
-            obj2.transform.localEulerAngles = Vector3.zero;
-            BattleBulletVoiceInfo battleBulletVoiceInfo = BattleBulletVoiceInfo.Instance.GetBattleBulletVoiceInfo(obj2, this.bulletConfig, false);
+            GameObject effect = Summoner.AssetManager.LoadGameObjectPooledSync(resourcePathList[3], true);
+            effect.name = resourcePathList[3];
+            effect.transform.SetParent(this.firePos);
+            effect.transform.localScale = Vector3.one;
+            effect.transform.localPosition = Vector3.zero;
+            effect.transform.localEulerAngles = Vector3.zero;
+            BattleBulletVoiceInfo battleBulletVoiceInfo = BattleBulletVoiceInfo.Instance.GetBattleBulletVoiceInfo(effect, this.bulletConfig, false);
             Singleton<EventCenter>.Instance.SendEvent(EnumEventType.NoHitEffect, battleBulletVoiceInfo, 0f);
-            return obj2;
+            return effect;
         }
 
         protected virtual void SpawnFireAnimation()
@@ -886,8 +886,8 @@ namespace Game.Battle
 
         protected virtual void ShootBullet(Vector3 hitPos, bool isHit = false)
         {
-            GameObject obj2 = this.GenerateBulletModel();
-            obj2.transform.LookAt(hitPos);
+            GameObject shell = this.GenerateBulletModel();
+            shell.transform.LookAt(hitPos);
             // A speed of 0 means no flight. Damage is queued after 0.1 s and the model is recycled
             // after 2 s.
             if (this.bulletConfig.bulletSpeed != 0f)
@@ -896,13 +896,13 @@ namespace Game.Battle
                 // Damage is delayed by the shell's flight time, so the hit is applied when the
                 // shell arrives.
                 float seconds = dist / this.bulletConfig.bulletSpeed;
-                BattleTool.BulletFly(true, obj2.transform, seconds, this.bulletConfig, isHit, false, null, 0f);
+                BattleTool.BulletFly(true, shell.transform, seconds, this.bulletConfig, isHit, false, null, 0f);
                 this.AttackTarget(seconds, this.target, isHit);
             }
             else
             {
                 this.AttackTarget(0.1f, this.target, isHit);
-                BattleTool.DelayRecycleObj(obj2, this.bulletConfig.ResourcePathList[0], 2f, false);
+                BattleTool.DelayRecycleObj(shell, this.bulletConfig.ResourcePathList[0], 2f, false);
             }
         }
 
@@ -910,26 +910,26 @@ namespace Game.Battle
         {
             List<string> resourcePathList = this.bulletConfig.ResourcePathList;
             // Path 0 is the shell model.
-            GameObject obj2 = Summoner.AssetManager.LoadGameObjectPooledSync(resourcePathList[0], true);
-            obj2.name = resourcePathList[0];
+            GameObject shell = Summoner.AssetManager.LoadGameObjectPooledSync(resourcePathList[0], true);
+            shell.name = resourcePathList[0];
             // Parenting then unparenting gives the shell the fire point's world pose without
             // leaving it attached to the turret.
-            obj2.transform.SetParent(this.firePos);
-            obj2.transform.localEulerAngles = Vector3.zero;
-            obj2.transform.localScale = Vector3.one;
-            obj2.transform.localPosition = Vector3.zero;
-            obj2.transform.SetParent(null);
+            shell.transform.SetParent(this.firePos);
+            shell.transform.localEulerAngles = Vector3.zero;
+            shell.transform.localScale = Vector3.one;
+            shell.transform.localPosition = Vector3.zero;
+            shell.transform.SetParent(null);
             // Pooled shells may still carry a trail from their last flight.
-            CommonFunction.ClearTrail(obj2.transform);
-            BattleBulletVoiceInfo battleBulletVoiceInfo = BattleBulletVoiceInfo.Instance.GetBattleBulletVoiceInfo(obj2, this.bulletConfig, false);
+            CommonFunction.ClearTrail(shell.transform);
+            BattleBulletVoiceInfo battleBulletVoiceInfo = BattleBulletVoiceInfo.Instance.GetBattleBulletVoiceInfo(shell, this.bulletConfig, false);
             Singleton<EventCenter>.Instance.SendEvent(EnumEventType.FireVoice, battleBulletVoiceInfo, 0f);
-            return obj2;
+            return shell;
         }
 
         protected void AttackTarget(float deleyTime, IUnitController victim, bool isHit = true)
         {
-            IManagedObj obj2 = ObjectPool.Instance.Get(typeof(AttackCommand));
-            AttackCommand command = obj2 as AttackCommand;
+            IManagedObj pooled = ObjectPool.Instance.Get(typeof(AttackCommand));
+            AttackCommand command = pooled as AttackCommand;
             // The command is taken from the pool, and damage is applied when its delay runs out,
             // not now.
             command.SetParam(deleyTime, this.Controller, victim, this, isHit);
@@ -958,10 +958,10 @@ namespace Game.Battle
             {
                 return false;
             }
-            float num = Vector3.Angle(this.mAxis.forward, this.target.Position - this.mAxis.position);
+            float angle = Vector3.Angle(this.mAxis.forward, this.target.Position - this.mAxis.position);
             // Vector3.Angle never returns a negative value, so only the upper bound
             // ConstAngleLimit decides.
-            if ((num >= 0f) && (num <= this.ConstAngleLimit))
+            if ((angle >= 0f) && (angle <= this.ConstAngleLimit))
             {
                 return true;
             }
