@@ -363,13 +363,13 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
     void PopEnd()
     {
         Transform tPopObj = GetUIObject("ResPop").transform;
-        GameObject obj = null;
+        GameObject child = null;
         for (int i = 0; i < tPopObj.childCount; i++)
         {
-            obj = tPopObj.GetChild(i).gameObject;
-            if (obj.activeSelf)
+            child = tPopObj.GetChild(i).gameObject;
+            if (child.activeSelf)
             {
-                obj.gameObject.SetActive(false);
+                child.gameObject.SetActive(false);
                 break;
             }
         }
@@ -381,13 +381,13 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
     GameObject GetRes()
     {
         Transform tPopObj = GetUIObject("ResPop").transform;
-        GameObject obj = null;
+        GameObject child = null;
         for (int i = 0; i < tPopObj.childCount; i++)
         {
-            obj = tPopObj.GetChild(i).gameObject;
-            if (!obj.activeSelf)
+            child = tPopObj.GetChild(i).gameObject;
+            if (!child.activeSelf)
             {
-                return obj;
+                return child;
             }
         }
 
@@ -591,16 +591,16 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
             if (task.requireNum > 0)
             {
                 levelGoalList[i].numText.gameObject.SetActive(true);
-                uint num = 0;
+                uint progress = 0;
                 // The dictionary is keyed by uint task id, so the config's int id is converted
                 // before the lookup.
                 if (taskDic.Count > 0 && taskDic.ContainsKey(Convert.ToUInt32(levelTask[i])))
                 {
-                    num = taskDic[(uint)levelTask[i]];
+                    progress = taskDic[(uint)levelTask[i]];
                 }
-                font_TaskNum.SetText(levelGoalList[i].numText, string.Format(font_NumSlashNum.text, num, task.requireNum));
+                font_TaskNum.SetText(levelGoalList[i].numText, string.Format(font_NumSlashNum.text, progress, task.requireNum));
                 // The count turns green once progress reaches the requirement, and grey otherwise.
-                if (num >= task.requireNum)
+                if (progress >= task.requireNum)
                 {
                     levelGoalList[i].numText.color = new Color32(0, 255, 21, 255);
                 }
@@ -614,7 +614,7 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
                 // the requirement.
                 if (controller.IsExLevel(levelId))
                 {
-                    int nums = task.requireNum - Convert.ToInt32(num);
+                    int nums = task.requireNum - Convert.ToInt32(progress);
                     font_TaskNum.SetText(levelGoalList[i].numText, string.Format(font_NumSlashNum.text, nums, task.requireNum));
                 }
 
@@ -656,16 +656,16 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
         {
             PointItem pItem = new PointItem();
             LevelPointConfig pointConfig = Singleton<DataCenter>.Instance.GetConfigData<LevelPointConfig>(pointArr[i]);
-            GameObject obj = GameObject.Instantiate(pointObj);
-            obj.SetActive(true);
-            obj.name = pointConfig.id.ToString();
-            obj.transform.SetParent(pointListObj.transform);
-            obj.transform.localScale = Vector3.one;
+            GameObject point = GameObject.Instantiate(pointObj);
+            point.SetActive(true);
+            point.name = pointConfig.id.ToString();
+            point.transform.SetParent(pointListObj.transform);
+            point.transform.localScale = Vector3.one;
             // Each point is placed at its configured local position within the point list.
-            obj.transform.localPosition = pointConfig.PointPos;
-            pItem.obj = obj;
-            pItem.image = GetUIObject(obj.transform, "Image").GetComponent<Image>();
-            pItem.startLight = GetUIObject(obj.transform, "Start").GetComponent<Image>();
+            point.transform.localPosition = pointConfig.PointPos;
+            pItem.obj = point;
+            pItem.image = GetUIObject(point.transform, "Image").GetComponent<Image>();
+            pItem.startLight = GetUIObject(point.transform, "Start").GetComponent<Image>();
             // The start glow is shown only on the start point. The real end point gets a different
             // sprite.
             pItem.startLight.gameObject.SetActive(pointConfig.PointType == EnumLevelPointType.Start);
@@ -910,8 +910,8 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
                     levelRewardItemList[i].weaponObj.SetActive(true);
                     levelRewardItemList[i].isRole = false;
 
-                    GameObject obj = GetUIObject(levelRewardItemList[i].weaponObj.transform, "airtypeBg/airtype");
-                    Image airtypeImg = obj.GetComponent<Image>();
+                    GameObject airtypeObj = GetUIObject(levelRewardItemList[i].weaponObj.transform, "airtypeBg/airtype");
+                    Image airtypeImg = airtypeObj.GetComponent<Image>();
                     Sprite airtpeSprite = CommonFunction.GetAirTypeSprite((int)tItem.id);
                     if (airtpeSprite != null)
                     {
@@ -1054,9 +1054,9 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
             // destroyed again in OnCloseProgessBag.
             for (int i = 0; i < levelConfig.CompleteReward.Count; i++)
             {
-                GameObject obj = AssetManager.LoadGameObjectSync("LevelInfoItem");
-                obj.transform.SetParent(completeContent.transform);
-                LevelRewardItem reItem = new LevelRewardItem(obj);
+                GameObject itemObj = AssetManager.LoadGameObjectSync("LevelInfoItem");
+                itemObj.transform.SetParent(completeContent.transform);
+                LevelRewardItem reItem = new LevelRewardItem(itemObj);
                 TaskAward tAward = levelConfig.CompleteReward[i];
                 reItem.SetData(tAward.itemId, tAward.itemQuantity, rewardTrans);
                 completeRewardList.Add(reItem);
@@ -1261,10 +1261,10 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
             {
                 continue;
             }
-            GameObject obj = GetUIObject(itemParent.transform, i.ToString());
-            RefreshCardInfo(obj, i, i);
-            obj.transform.localPosition = warpContent.getLocalPositionByIndex(i);
-            obj.SetActive(true);
+            GameObject card = GetUIObject(itemParent.transform, i.ToString());
+            RefreshCardInfo(card, i, i);
+            card.transform.localPosition = warpContent.getLocalPositionByIndex(i);
+            card.SetActive(true);
         }
     }
 
@@ -1496,15 +1496,15 @@ public class ChapterLevelInfoUI : UIBase<ChapterLevelInfoUI>
             limitTimeImage.gameObject.SetActive(false);
             bool isRole = false;
             Sprite sprite = CommonFunction.GetItemSmallIcon(itemID, out isRole);
-            int num = CommonFunction.GetItemStars(itemID);
+            int stars = CommonFunction.GetItemStars(itemID);
             for (int i = 0; i < starList.Count; i++)
             {
-                starList[i].gameObject.SetActive(i < num);
+                starList[i].gameObject.SetActive(i < stars);
             }
 
             // The count is hidden for items of type Weapon and shown for every other type.
             weaponNum.gameObject.SetActive(!itemConfig.itemType.Equals("Weapon"));
-            CommonFunction.GetBigBGSpriteNameByStarts(bgImage, num);
+            CommonFunction.GetBigBGSpriteNameByStarts(bgImage, stars);
 
             if (isRole)
             {

@@ -18,15 +18,15 @@ public class ResourceManager
 	/// </summary>
 	public static Object LoadAsset(string path, System.Type type, string ext)
 	{
-		Object obj = null;
+		Object asset = null;
         // A cache hit only raises the count. Each such hit needs a matching UnloadAsset before the
         // asset is actually released.
-        if (assetObjDic.TryGetValue(path, out obj))
+        if (assetObjDic.TryGetValue(path, out asset))
 		{
-			int num;
-			assetNumDic.TryGetValue(path, out num);
-			assetNumDic[path] = num + 1;
-			return obj;
+			int count;
+			assetNumDic.TryGetValue(path, out count);
+			assetNumDic[path] = count + 1;
+			return asset;
 		}
 
         // When packages are not in use, nothing is loaded here and null is returned.
@@ -42,12 +42,12 @@ public class ResourceManager
             {
                 return null;
             }
-            obj = bundle.LoadAsset(prefabName, type);
+            asset = bundle.LoadAsset(prefabName, type);
 
-			if (obj != null)
+			if (asset != null)
 			{
 				// Only a successful load is cached, starting with a count of 1.
-				assetObjDic.Add(path, obj);
+				assetObjDic.Add(path, asset);
 				assetNumDic.Add(path, 1);
             }
             else
@@ -56,7 +56,7 @@ public class ResourceManager
             }
         }
 
-        return obj;
+        return asset;
 	}
 
     public static UnityEngine.Object LoadPrefab(string path)
@@ -78,7 +78,7 @@ public class ResourceManager
 	
 	public static Object[] LoadAllAsset(string path, System.Type type, string ext)
 	{
-		Object[] obj = null;
+		Object[] assets = null;
 
 		if (AssetConfig.UseAssetBundle)
 		{
@@ -94,16 +94,16 @@ public class ResourceManager
 			{
 				assetObjDic.Add(path, bundle.mainAsset);
 			}
-			obj = bundle.LoadAllAssets();
+			assets = bundle.LoadAllAssets();
 		}
 
-		return obj;
+		return assets;
 	}
 
 	private static AssetBundle cachedConfig;
 	public static Object LoadConfig(string name, System.Type type)
 	{
-		Object obj = null;
+		Object asset = null;
 
 		if (AssetConfig.UseAssetBundle)
 		{
@@ -115,10 +115,10 @@ public class ResourceManager
 
 			// Strips the "Config/" prefix and looks up a .txt asset, e.g. "Config/ship" becomes
 			// "ship.txt".
-			obj = cachedConfig.LoadAsset(name.Replace("Config/", string.Empty) + ".txt", type);
+			asset = cachedConfig.LoadAsset(name.Replace("Config/", string.Empty) + ".txt", type);
 		}
 
-		return obj;
+		return asset;
 	}
 
 	static string GetConfigBundlePath()
@@ -246,15 +246,15 @@ public class ResourceManager
         {
             // Resources.UnloadAsset does not accept GameObjects, so prefabs are skipped here and
             // left to Unity's own unused-asset cleanup.
-            foreach (Object obj in assetObjDic.Values)
+            foreach (Object asset in assetObjDic.Values)
             {
-                if (obj is GameObject)
+                if (asset is GameObject)
                 {
 
                 }
                 else
                 {
-                    Resources.UnloadAsset(obj);
+                    Resources.UnloadAsset(asset);
                 }
             }
         }
@@ -290,16 +290,16 @@ public class ResourceManager
             }
             else
             {
-                Object obj = null;
-                if (assetObjDic.TryGetValue(path, out obj))
+                Object asset = null;
+                if (assetObjDic.TryGetValue(path, out asset))
                 {
-                    if (obj is GameObject)
+                    if (asset is GameObject)
                     {
 
                     }
                     else
                     {
-                        Resources.UnloadAsset(obj);
+                        Resources.UnloadAsset(asset);
                     }
                 }
             }
