@@ -484,14 +484,14 @@ public class DockBuildNumUI : UIBase<DockBuildNumUI>
 
 	int GetImgState2Num()
 	{
-		int num = 0;
+		int selected = 0;
         for (int i = 1, count=slotArr.Count; i <= count; i++)
 		{
 			if (slotArr [i] == 2) {
-				num++;
+				selected++;
 			}
 		}
-		return num;
+		return selected;
 	}
 
     /// <summary>
@@ -634,16 +634,16 @@ public class DockBuildNumUI : UIBase<DockBuildNumUI>
     /// </summary>
     void SetCostNum()
     {
-        int num = GetImgState2Num();
+        int selectedCount = GetImgState2Num();
 
         TranslationConfig temp = DataCenter.Instance.GetConfigData<TranslationConfig>(78046);
         if (temp != null)
         {
-            temp.SetText(goodNum,""+ controller.GoodNum * num);
-            temp.SetText(fuelNum, "" + controller.FuelNum * num);
-            temp.SetText(steelNum, "" + controller.SteelNum * num);
+            temp.SetText(goodNum,""+ controller.GoodNum * selectedCount);
+            temp.SetText(fuelNum, "" + controller.FuelNum * selectedCount);
+            temp.SetText(steelNum, "" + controller.SteelNum * selectedCount);
         }
-        if (controller.GoodNum * num > UserManager.Instance.GetResouceAmount(EnumItemType.Money))
+        if (controller.GoodNum * selectedCount > UserManager.Instance.GetResouceAmount(EnumItemType.Money))
         {
             goodNum.color = Color.red;
         }
@@ -651,7 +651,7 @@ public class DockBuildNumUI : UIBase<DockBuildNumUI>
         {
             goodNum.color = new Color(0.447F, 0.984F, 0.976F);
         }
-        if (controller.FuelNum * num > UserManager.Instance.GetResouceAmount(EnumItemType.Oil))
+        if (controller.FuelNum * selectedCount > UserManager.Instance.GetResouceAmount(EnumItemType.Oil))
         {
             fuelNum.color = Color.red;
         }
@@ -659,7 +659,7 @@ public class DockBuildNumUI : UIBase<DockBuildNumUI>
         {
             fuelNum.color = new Color(0.447F, 0.984F, 0.976F);
         }
-        if (controller.SteelNum * num > UserManager.Instance.GetResouceAmount(EnumItemType.Steel))
+        if (controller.SteelNum * selectedCount > UserManager.Instance.GetResouceAmount(EnumItemType.Steel))
         {
             steelNum.color = Color.red;
         }
@@ -851,16 +851,16 @@ public class DockBuildNumUI : UIBase<DockBuildNumUI>
 
 				// Sized to the number of selected slots and filled with their slot numbers in
 				// ascending order.
-				short[] array = new short[tNum];
+				short[] slotNos = new short[tNum];
 				int index = 0;
 				for (int i = 0; i < slotArr.Count; i++)
 				{
 					if (slotArr [i + 1] == 2) {
-						array [index] = (short)(i + 1);
+						slotNos [index] = (short)(i + 1);
 						index++;
 					}
 				}
-				shipInfo.slotNolist = array;
+				shipInfo.slotNolist = slotNos;
 				DockBuildUI.Instance.SendWarShipBuildListReq (shipInfo);
 
 				Dictionary<string, object> data = new Dictionary<string, object>();

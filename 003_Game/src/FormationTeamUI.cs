@@ -681,21 +681,21 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
         // a new object.
         for (int i = 1; i <= maxCount; i++)
         {
-            GameObject obj = Summoner.AssetManager.LoadGameObjectSync(path);
+            GameObject btnObj = Summoner.AssetManager.LoadGameObjectSync(path);
 
             if (!_loadObjDict.ContainsKey(path))
             {
                 _loadObjDict[path] = new List<GameObject>();
             }
-            if(!_loadObjDict[path].Contains(obj))
+            if(!_loadObjDict[path].Contains(btnObj))
             {
-                _loadObjDict[path].Add(obj);
+                _loadObjDict[path].Add(btnObj);
             }
-            obj.transform.SetParent(btnParent);
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localRotation = Quaternion.identity;
-            obj.name = i.ToString();
+            btnObj.transform.SetParent(btnParent);
+            btnObj.transform.localScale = Vector3.one;
+            btnObj.transform.localPosition = Vector3.zero;
+            btnObj.transform.localRotation = Quaternion.identity;
+            btnObj.name = i.ToString();
         }
         return formationBtnPrefab;
     }
@@ -786,8 +786,8 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
         Singleton<EventCenter>.Instance.RegisterListener(EnumEventType.GuideFreezeButton, SetFreezeState);
 
         InitHLData();
-        GameObject obj = GetUIObject("ChooseFormation");
-        UIBase<ChooseFormationUI>.Instance.OnOpen(obj.transform);
+        GameObject chooseObj = GetUIObject("ChooseFormation");
+        UIBase<ChooseFormationUI>.Instance.OnOpen(chooseObj.transform);
     }
 
     public void OpenUI()
@@ -946,8 +946,8 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
         curFormationBtnData = null;
         SetInitState();
         SetChooseFormation();
-        GameObject obj = GetUIObject("ChooseFormation");
-        UIBase<ChooseFormationUI>.Instance.OnOpen(obj.transform);
+        GameObject chooseObj = GetUIObject("ChooseFormation");
+        UIBase<ChooseFormationUI>.Instance.OnOpen(chooseObj.transform);
         jishiqiCoroutine222=Singleton<Manager.CoroutineManager>.Instance.StartCoroutine(jishiqi222());
     }
 
@@ -1522,12 +1522,12 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
     {
         if (curFormationState == EnumFormationState.FormationInfoPool)
         {
-            GameObject obj = data.pointerPress;
+            GameObject pressedObj = data.pointerPress;
 
             // The pool item's parent name is its 1-based real index. Index 1 in the pool is the
             // remove button, so realIndex - 1 maps to ships because InitFormationInfoInPool shifts
             // by one. The list lookup here uses realIndex - 1 directly.
-            int realIndex = int.Parse(obj.transform.parent.name);
+            int realIndex = int.Parse(pressedObj.transform.parent.name);
             WarShipProfile selectShipPro = curWarshipGroupProfile[realIndex - 1];
             curSelectShip = null;
             //检测该船是否在其他编队中，是否在当前编队中，标记是否有相同类型的船
@@ -1665,7 +1665,7 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
 
         private void ShowSameTypeTip()
         {
-            string str1 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(73040).text;
+            string sameTypeTip = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(73040).text;
             OldVersionVoiceInfo oldVoice1 = OldVersionVoiceInfo.Instance.GetOldVersionVoiceInfo(
                                     "UI_Error",
                                     "Ingame_Ship",
@@ -1673,7 +1673,7 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
                                     );
             Singleton<EventCenter>.Instance.SendEvent(EnumEventType.OldVersionVoice, oldVoice1);
 
-            UIBase<ShowTipsUI>.Instance.ShowTips(str1, 1);
+            UIBase<ShowTipsUI>.Instance.ShowTips(sameTypeTip, 1);
         }
 
         private void ShowInOtherTip()
@@ -1803,12 +1803,12 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
         canClick = false;
 
 
-        string obj = data.pointerPress.transform.parent.name;
+        string btnName = data.pointerPress.transform.parent.name;
 
         // Buttons past formationCount are locked. The unlock costs come from
         // itemList[formationCount - 1], so the next locked formation uses the entry at index
         // formationCount - 1. For example, with 2 formations owned, entry 1 is used.
-        if (byte.Parse(obj) > formationCount)
+        if (byte.Parse(btnName) > formationCount)
         {
             LevelConfig levelConfig = Singleton<DataCenter>.Instance.GetConfigData<LevelConfig>(levelUnlockConfig.itemList[formationCount - 1].itemcnt);
 
@@ -1823,7 +1823,7 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
             return;
         }
 
-        tempIndex = byte.Parse(obj);
+        tempIndex = byte.Parse(btnName);
         ShowCurrentFormationInfo();
         PlayDoTweenAnim();
     }
@@ -3363,10 +3363,10 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
 
                         // The percent text is built in two steps: the sign is placed into the
                         // percent format, then the value into the result.
-                        string num = controller.rewardBuff[i][j].BuffType != EnergyPlanConfig.RewardBuff.Type.Minus ? Font_PlusNum.text : Font_MinusNum.text;
-                        num = string.Format(Font_PerNum.text, num);
-                        num = string.Format(num, controller.rewardBuff[i][j].value);
-                        Font_InfoBufPer.SetText(data.txtNum[j], num);
+                        string percentText = controller.rewardBuff[i][j].BuffType != EnergyPlanConfig.RewardBuff.Type.Minus ? Font_PlusNum.text : Font_MinusNum.text;
+                        percentText = string.Format(Font_PerNum.text, percentText);
+                        percentText = string.Format(percentText, controller.rewardBuff[i][j].value);
+                        Font_InfoBufPer.SetText(data.txtNum[j], percentText);
 
                         data.txt[j].color = GetProTxtColor(controller.rewardBuff[i][j].BuffType);
                         data.txtNum[j].color = GetProTxtColor(controller.rewardBuff[i][j].BuffType);

@@ -477,12 +477,12 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
         // A negative difference means the end time has passed and returns the finished text. For
         // example, 3725 s gives "1h2m5s" with hours, or "2m5s" without, because the hours are
         // dropped rather than folded into minutes.
-        int num = endTime - startTime;
-        if (num < 0)
+        int remaining = endTime - startTime;
+        if (remaining < 0)
             return "已完成";
-        int hour = num / 3600;
-        int minute = (num % 3600) / 60;
-        int sec = (num % 3600) % 60;
+        int hour = remaining / 3600;
+        int minute = (remaining % 3600) / 60;
+        int sec = (remaining % 3600) % 60;
 
         if (xiaoshi)
         {
@@ -528,11 +528,11 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
 
         // Number of batches the speed-up will cover: the smaller of items owned and queue length,
         // e.g. 2 items with 5 queued batches gives 2.
-        int num = ((resouceAmount > info.bulletendtimes.Length) ? info.bulletendtimes.Length : resouceAmount);
+        int batches = ((resouceAmount > info.bulletendtimes.Length) ? info.bulletendtimes.Length : resouceAmount);
         string leftText = DataCenter.Instance.GetConfigData<TextConfig>(1177).text;
         string rightText = DataCenter.Instance.GetConfigData<TextConfig>(1178).text;
 
-        string contentText = string.Format(DataCenter.Instance.GetConfigData<TranslationConfig>(50714).text, num, resouceAmount);
+        string contentText = string.Format(DataCenter.Instance.GetConfigData<TranslationConfig>(50714).text, batches, resouceAmount);
         string tiptext = string.Empty;
         string iconName = DataCenter.Instance.GetConfigData<ItemConfig>(5006).icon;
         UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.TwoLineWithImage, EnumBtnTipsType.TwoBtn, string.Empty, string.Empty, DataCenter.Instance.GetConfigData<TextConfig>(1178).text, DataCenter.Instance.GetConfigData<TextConfig>(1177).text, null, delegate
@@ -542,7 +542,7 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
             infoSpeed.constructionid = currentBuilding.Getconstruction_info().constructionId;
             airType = airCreatType.speed;
             NetCore.Instance.Send(ENetMsgId.air_bullet_req, infoSpeed);
-        }, false, false,iconName, num);
+        }, false, false,iconName, batches);
     }
 
     private void OnXClicked(PointerEventData eventData)
@@ -563,7 +563,7 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
     {
         Debug.Log("点击建造按钮");
         
-        int num = shuliang;
+        int amount = shuliang;
         int resouceAmount = UserManager.Instance.GetResouceAmount(18);
         if (currentBuilding.Getconstruction_info().bulletlist != null)
         {
@@ -582,26 +582,26 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
         }
         // The storage check counts stock already held plus every unit still queued, so queued
         // batches reserve room. If the room left is no more than one batch, the batch shrinks to
-        // fit, e.g. storeLimit 100, stock 70, queued 20, shuliang 20 gives num = 10.
+        // fit, e.g. storeLimit 100, stock 70, queued 20, shuliang 20 gives amount = 10.
         if (storeLimit - resouceAmount <= shuliang)
         {
-            num = storeLimit - resouceAmount;
+            amount = storeLimit - resouceAmount;
         }
         // Negative room (over the limit already) is treated as zero, so the "storage full" tip is
         // shown and nothing is sent.
-        if (num <= 0)
+        if (amount <= 0)
         {
-            num = 0;
+            amount = 0;
         }
-        if (num == 0)
+        if (amount == 0)
         {
             UIBase<ShowTipsUI>.Instance.ShowTips(DataCenter.Instance.GetConfigData<TranslationConfig>(50272).text, 1);
             return;
         }
         
-        // Steel is checked for the possibly reduced num, so a shrunk batch costs xiaohao * num,
+        // Steel is checked for the possibly reduced amount, so a shrunk batch costs xiaohao * amount,
         // not a full batch.
-        if(UserManager.Instance.GetResouceAmount(EnumItemType.Steel)< (xiaohao * num))
+        if(UserManager.Instance.GetResouceAmount(EnumItemType.Steel)< (xiaohao * amount))
         {
             Debug.Log("钢材不足");
             UIBase<ShowTipsUI>.Instance.ShowTips(DataCenter.Instance.GetConfigData<TranslationConfig>(50268).text, 1);
@@ -611,7 +611,7 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
         construction_air_bullet info = new construction_air_bullet();
         info.type = (int)airCreatType.creat;
         info.constructionid = currentBuilding.Getconstruction_info().constructionId;
-        info.bulletnum = num;
+        info.bulletnum = amount;
         airType = airCreatType.creat;
         NetCore.Instance.Send(ENetMsgId.air_bullet_req, info);
     }
@@ -636,9 +636,9 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
     }
     public void BubbleTip(airCreatType type) {
         Transform trans = GetUIObject("main/down/items").gameObject.transform;
-        int num = 0;
+        int bubbleCount = 0;
         // A completion pops one bubble; a speed-up pops one for each visible queue row.
-        if (type == airCreatType.complete) { num = 1; }
+        if (type == airCreatType.complete) { bubbleCount = 1; }
         else if (type == airCreatType.speed)
         {
             // Counts active numbered rows, again skipping the template with childCount - 1.
@@ -647,12 +647,12 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
                 Transform temp2 = trans.Find(i.ToString());
                 if (temp2.gameObject.activeSelf)
                 {
-                    num++;
+                    bubbleCount++;
                 }
             }
         }
-        if (num > 0) {
-            for (int i = 0; i < num; i++) {
+        if (bubbleCount > 0) {
+            for (int i = 0; i < bubbleCount; i++) {
                 // Bubble i sits in the items2 slot with the same index, and its text comes from
                 // the queue row of that name.
                 GameObject Bubble = GetUIObject("main/down/items2/" + i + "/TempBubble").gameObject;
