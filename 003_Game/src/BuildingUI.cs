@@ -210,17 +210,17 @@ public class BuildingUI : UIBase<BuildingUI>
     /// </summary>
     void ShowPlaneBubble(BuildingProfile bp)
     {
-        GameObject obj = GetUIObject("BubblePlane/" + PlaneNum);
+        GameObject bubble = GetUIObject("BubblePlane/" + PlaneNum);
         Transform tmpTransf = null;
         var temp = GetUIObject("BubblePlane/Temp");
 
-        if (obj == null)
+        if (bubble == null)
         {
             tmpTransf = GameObject.Instantiate(temp).transform;
         }
         else
         {
-            tmpTransf = obj.transform;
+            tmpTransf = bubble.transform;
         }
 
         tmpTransf.SetParent(temp.transform.parent);
@@ -307,21 +307,21 @@ public class BuildingUI : UIBase<BuildingUI>
     /// </summary>
     private GameObject GetGrid(BuildingProfile building)
     {
-        GameObject obj = null;
-        gridDic.TryGetValue(building, out obj);
-        if (obj == null)
+        GameObject grid = null;
+        gridDic.TryGetValue(building, out grid);
+        if (grid == null)
         {
-            obj = Summoner.AssetManager.LoadGameObjectPooledSync("BubbleGrid");
-            gridDic[building] = obj;
-            gridNumDic[obj] = 1;
+            grid = Summoner.AssetManager.LoadGameObjectPooledSync("BubbleGrid");
+            gridDic[building] = grid;
+            gridNumDic[grid] = 1;
         }
         else
         {
             // An existing grid only gains a holder. Positioning and parenting are left to the
             // caller.
-            gridNumDic[obj]++;
+            gridNumDic[grid]++;
         }
-        return obj;
+        return grid;
     }
 
     private void OnShowHarvestRes(GameEvent mEvent)
@@ -491,13 +491,13 @@ public class BuildingUI : UIBase<BuildingUI>
             //更新编队的
             var config = DataCenter.Instance.GetConfigData<MiscellaneousConfig>(49);
             uint bulding = UserManager.Instance.GetBuildingLevel((int)EnumBuildingType.Institute);
-            int num = 0;
+            int openSlots = 0;
             for (int i = 0; i < config.itemList.Count; i++)
             {
                 Item item = config.itemList[i];
                 if (bulding >= item.itemid)
                 {
-                    num++;
+                    openSlots++;
                 }
             }
 
@@ -505,10 +505,10 @@ public class BuildingUI : UIBase<BuildingUI>
             if (grid.transform.Find("numbg/num").GetComponent<Text>() != null)
             {
                 var data = DataCenter.Instance.GetConfigData<TranslationConfig>(11019104);
-                data.SetText(grid.transform.Find("numbg/num").GetComponent<Text>(), profile.WarshipGroup.Count + "/" + num);
+                data.SetText(grid.transform.Find("numbg/num").GetComponent<Text>(), profile.WarshipGroup.Count + "/" + openSlots);
             }
             else
-                grid.transform.Find("numbg/num").GetComponent<Text>().text = profile.WarshipGroup.Count + "/" + num;
+                grid.transform.Find("numbg/num").GetComponent<Text>().text = profile.WarshipGroup.Count + "/" + openSlots;
         }
     }
 

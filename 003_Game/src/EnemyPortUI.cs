@@ -170,14 +170,14 @@ public class EnemyPortUI : UIBase<EnemyPortUI>
             for (int i = 0; i < enemyUnit.nPVP_match_info.items.Length; i++)
             {
                 int tid = (int)enemyUnit.nPVP_match_info.items[i].tid;
-                int num = enemyUnit.nPVP_match_info.items[i].quanity;
+                int quantity = enemyUnit.nPVP_match_info.items[i].quanity;
                 if (!_temp.ContainsKey(tid))
                 {
-                    _temp.Add(tid, num);
+                    _temp.Add(tid, quantity);
                 }
                 else
                 {
-                    _temp[tid] = _temp[tid] + num;
+                    _temp[tid] = _temp[tid] + quantity;
                 }   
             }
             item_info[] dataInfo = new item_info[_temp.Count];
@@ -199,8 +199,8 @@ public class EnemyPortUI : UIBase<EnemyPortUI>
                 {
                     resList[i].Text_in.transform.parent.gameObject.SetActive(true);
                     int tid = (int)enemyUnit.nPVP_match_info.items[i].tid;
-                    bool flag;
-                    resList[i].icon_resource.sprite = CommonFunction.GetItemSmallIcon(tid, out flag);
+                    bool isRole;
+                    resList[i].icon_resource.sprite = CommonFunction.GetItemSmallIcon(tid, out isRole);
                     if (resList[i].Text_in != null)
                     {
                         TranslationConfig translation = DataCenter.Instance.GetConfigData<TranslationConfig>(11019199);
@@ -240,14 +240,14 @@ public class EnemyPortUI : UIBase<EnemyPortUI>
                     {
                         temp = defendTeams[i];
                     }
-                    GameObject obj;
+                    GameObject itemObj;
                     if (temp==null)
                     {
                         // A slot is built from the pool only when empty, so repeated refreshes
                         // reuse existing items.
-                        obj = Summoner.AssetManager.LoadGameObjectPooledSync("EnemyPortItems", true);
-                        temp = new EnemyPortItems(obj);
-                        obj.transform.SetParent(defendNode.transform, false);
+                        itemObj = Summoner.AssetManager.LoadGameObjectPooledSync("EnemyPortItems", true);
+                        temp = new EnemyPortItems(itemObj);
+                        itemObj.transform.SetParent(defendNode.transform, false);
                         // A null gap left by an earlier refresh is filled in place so each ship's
                         // index matches its slot.
                         if (i < defendTeams.Count)

@@ -125,8 +125,8 @@ public class SevenLoginUI : UIBase<SevenLoginUI>
         SevenItemList.Clear();
         for (int i = 0; i < contentGrid.transform.childCount; i++)
         {
-            Transform obj = contentGrid.transform.GetChild(i);
-            SevenRewardItem item = new SevenRewardItem(obj);
+            Transform cell = contentGrid.transform.GetChild(i);
+            SevenRewardItem item = new SevenRewardItem(cell);
             SevenItemList.Add(item);
         }
     }
@@ -310,8 +310,8 @@ public class SevenLoginUI : UIBase<SevenLoginUI>
 
     public void DrawReward(PointerEventData data)
     {
-        GameObject obj = data.pointerPress;
-        string objName = obj.transform.parent.parent.name;
+        GameObject pressed = data.pointerPress;
+        string objName = pressed.transform.parent.parent.name;
         // Uses the same name-based index as the tips, here parsed from the pressed button's
         // grandparent.
         byte index = byte.Parse(objName.Substring(11, 1));
