@@ -58,8 +58,8 @@ public class WeaponInfoController : Controller
 
     private object UnloadSuccess(byte[] data)
     {
-        ByteArray array = new ByteArray(data);
-        item_change_info proto = item_change_info.UnPack(array);
+        ByteArray buffer = new ByteArray(data);
+        item_change_info proto = item_change_info.UnPack(buffer);
         UserManager.Instance.ChangeItemInfo(proto);
         WeaponInfoUI.Instance.UnloadSuccess();
         return null;
@@ -67,8 +67,8 @@ public class WeaponInfoController : Controller
 
     private object UnloadFailed(byte[] data)
     {
-        ByteArray array = new ByteArray(data);
-        error_index proto = error_index.UnPack(array);
+        ByteArray buffer = new ByteArray(data);
+        error_index proto = error_index.UnPack(buffer);
         TranslationConfig text = DataCenter.Instance.GetConfigData<TranslationConfig>(proto.code);
         // An unknown error code shows no tip, but the dialog still closes.
         if (text != null)

@@ -147,9 +147,9 @@ public class ZiLvUI : UIBase<ZiLvUI>
 
         // Adding a random offset below the list length to the last index and wrapping once always
         // lands inside the list; an offset of 0 repeats the same tip.
-        int num = UnityEngine.Random.Range(0, list.Count);
+        int offset = UnityEngine.Random.Range(0, list.Count);
 
-        int index = currChangeTxtIndex + num;
+        int index = currChangeTxtIndex + offset;
 
         if (index >= list.Count)
         {
@@ -209,7 +209,7 @@ public class ZiLvUI : UIBase<ZiLvUI>
         {
             //旧数据
             Dictionary<int, int> dicd1 = CommonFunction.Get_item_info_dictionary(data.DisciplineItem);
-            List<int> list1 = new List<int>(dicd1.Keys);
+            List<int> itemIds = new List<int>(dicd1.Keys);
             text_zlys.text = CommonFunction.GetTimeShow((int)data.DisciplineTime);
             text_zhqd.text = ((int)data.DisciplineQiangdu).ToString();
             text_nyxh.text = data.DisciplineShipCostEnergy.ToString();
@@ -217,13 +217,13 @@ public class ZiLvUI : UIBase<ZiLvUI>
             // their slot unchanged.
             for (int i = 0; i < listText1.Count; i++)
             {
-                if (list1.Count > i)
+                if (itemIds.Count > i)
                 {
-                    listText1[i].text = dicd1[list1[i]].ToString();
+                    listText1[i].text = dicd1[itemIds[i]].ToString();
                     if (listImg1.Count > i)
                     {
                         bool isCanOpen = false;
-                        Sprite itemSprite = CommonFunction.GetItemBigIcon(list1[i],out isCanOpen);
+                        Sprite itemSprite = CommonFunction.GetItemBigIcon(itemIds[i],out isCanOpen);
                         listImg1[i].sprite = itemSprite;
                     }
                 }

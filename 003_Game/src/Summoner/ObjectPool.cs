@@ -13,14 +13,14 @@ namespace Summoner
         Queue<T> _pool = new Queue<T>();
 
         public T Get(params object[] parameters) {
-            T obj;
+            T item;
             if (_pool.Count < 1) {
-                obj = (T)Activator.CreateInstance(typeof(T), parameters);
+                item = (T)Activator.CreateInstance(typeof(T), parameters);
             }
             else {
-                obj = _pool.Dequeue();
+                item = _pool.Dequeue();
             }
-            return obj;
+            return item;
         }
 
         public void Put(T obj) {

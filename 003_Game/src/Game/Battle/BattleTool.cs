@@ -108,14 +108,14 @@ namespace Game.Battle
             }
 
             //炮台枪口位置到目标船中心的向量
-            Vector3 vector1 = shootPos - (target != null ? target.position : Vector3.zero);
+            Vector3 toShooter = shootPos - (target != null ? target.position : Vector3.zero);
             //目标的速度向量
-            Vector3 vector2 = target != null ? target.forward : Vector3.forward;
+            Vector3 targetDir = target != null ? target.forward : Vector3.forward;
 
             //节点1:求出两条向量的角度值
-            float abs = Vector3.Angle(vector1, vector2);
+            float abs = Vector3.Angle(toShooter, targetDir);
             //求出向量1的模长
-            float mo1 = vector1.magnitude;
+            float mo1 = toShooter.magnitude;
             //子弹速度和目标移动速度的比值
             float a = 1 - Mathf.Pow(bulletSpeed / targetSpeed, 2);
             //部分三角函数值
@@ -137,7 +137,7 @@ namespace Game.Battle
                     x1 = x2;
                 }
 
-                hitPos = (target != null ? target.position : Vector3.zero) + vector2 * x1;
+                hitPos = (target != null ? target.position : Vector3.zero) + targetDir * x1;
             }
 
             return hitPos;
@@ -500,20 +500,20 @@ namespace Game.Battle
                 _poolNameList.Add(data.model);
             }
 
-            AddionObject obj = new AddionObject();
-            obj.AddObj = bulletModel;
-            obj.Model = data.model;
-            obj.ID = id;
-            obj.SizeList = data.SizeList;
-            obj.CooldownList = data.CooldownList;
-            obj.Bout = data.bout;
-            obj.IsCollision = data.collision == 0 ? false: true;
-            obj.SkillIdList = data.SkillIdList;
-            obj.Pos = pos;
-            obj.HitCount = 0;
-            obj.DropEffectList = data.DropEffectList;
-            obj.EffectTimeList = data.EffectTimeList;
-            _addionObjList.Add(obj);
+            AddionObject addionObj = new AddionObject();
+            addionObj.AddObj = bulletModel;
+            addionObj.Model = data.model;
+            addionObj.ID = id;
+            addionObj.SizeList = data.SizeList;
+            addionObj.CooldownList = data.CooldownList;
+            addionObj.Bout = data.bout;
+            addionObj.IsCollision = data.collision == 0 ? false: true;
+            addionObj.SkillIdList = data.SkillIdList;
+            addionObj.Pos = pos;
+            addionObj.HitCount = 0;
+            addionObj.DropEffectList = data.DropEffectList;
+            addionObj.EffectTimeList = data.EffectTimeList;
+            _addionObjList.Add(addionObj);
         }
 
         public static void AddAddionObjDelay(int id, Vector3 pos, float delay)
