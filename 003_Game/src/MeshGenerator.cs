@@ -97,12 +97,12 @@ public class MeshGenerator
             }
 
             // Scale maps width to x and length to z.
-            GameObject obj = Summoner.AssetManager.LoadGameObjectSync(path);
+            GameObject effect = Summoner.AssetManager.LoadGameObjectSync(path);
             //大特效，缩放
-            obj.transform.localScale = new Vector3(rect2D.width, 1, rect2D.length);
+            effect.transform.localScale = new Vector3(rect2D.width, 1, rect2D.length);
 
 
-            resObj = obj;
+            resObj = effect;
         }
         else if (shape is Circle)
         {
@@ -126,12 +126,12 @@ public class MeshGenerator
                 path = "fx_round_attack_boss_01";
             }
 
-            GameObject obj = Summoner.AssetManager.LoadGameObjectSync(path);
+            GameObject effect = Summoner.AssetManager.LoadGameObjectSync(path);
             //大特效，缩放
-            obj.transform.localScale = new Vector3(circle.radius * 2, 1, circle.radius * 2);
+            effect.transform.localScale = new Vector3(circle.radius * 2, 1, circle.radius * 2);
 
 
-            resObj = obj;
+            resObj = effect;
         }
 
         // Shapes other than a sector, rectangle or circle return null.

@@ -836,11 +836,11 @@ public class ResearchShowAllAccessoriesUI : UIBase<ResearchShowAllAccessoriesUI>
 
     public void OnClickSelectFitting(PointerEventData data)
     {
-        GameObject obj = data.pointerPress;
+        GameObject pressed = data.pointerPress;
         // The cell object's name is its data index. Dismantle mode has no back cell, so no offset
         // is needed.
-        int dataIndex = int.Parse(obj.transform.parent.name);
-        int nRealIndex = obj.transform.parent.GetComponent<UIWarpContentItem>().realIndex;
+        int dataIndex = int.Parse(pressed.transform.parent.name);
+        int nRealIndex = pressed.transform.parent.GetComponent<UIWarpContentItem>().realIndex;
         // Locked accessors can't be picked for dismantling. A tip is shown instead.
         if (CommonProfileList[dataIndex].Islock)
         {
@@ -875,8 +875,8 @@ public class ResearchShowAllAccessoriesUI : UIBase<ResearchShowAllAccessoriesUI>
     /// </summary>
     public void BackCharacterInfo(PointerEventData data)
     {
-        GameObject obj = data.pointerPress;
-        int dataIndex = int.Parse(obj.transform.parent.name);
+        GameObject pressed = data.pointerPress;
+        int dataIndex = int.Parse(pressed.transform.parent.name);
         if (dataIndex != 0)
         {
             AccessoriesProfile profile = CommonProfileList[dataIndex - 1];

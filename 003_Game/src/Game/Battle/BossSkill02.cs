@@ -28,15 +28,15 @@ namespace Game.Battle
             for (int i = 1; i < 3; i++) {
                 Transform pos = Controller.UnitTransform.Find("skill" + i);
                 posList.Add(pos);
-                var obj = Summoner.AssetManager.LoadGameObjectPooledSync("fx_battle_laserbig_gathering_01");
-                obj.transform.SetParent(pos);
-                obj.transform.localPosition = Vector3.zero;
-                obj.transform.localEulerAngles = Vector3.zero;
-                gatherList.Add(obj);
-                obj.GetComponent<AnimationCallBack>().RegisterListener(ShootLaser);
+                var gatherFx = Summoner.AssetManager.LoadGameObjectPooledSync("fx_battle_laserbig_gathering_01");
+                gatherFx.transform.SetParent(pos);
+                gatherFx.transform.localPosition = Vector3.zero;
+                gatherFx.transform.localEulerAngles = Vector3.zero;
+                gatherList.Add(gatherFx);
+                gatherFx.GetComponent<AnimationCallBack>().RegisterListener(ShootLaser);
                 if (i == 1) {
                     // The charging sound plays once, for the first emitter only.
-                    EffectPortVoiceInfo info = EffectPortVoiceInfo.Instance.GetEffectPortVoiceInfo(EnumUIVoice.PVELaser_Energy_StorageVoice, obj.transform);
+                    EffectPortVoiceInfo info = EffectPortVoiceInfo.Instance.GetEffectPortVoiceInfo(EnumUIVoice.PVELaser_Energy_StorageVoice, gatherFx.transform);
                     Singleton<EventCenter>.Instance.SendEvent(EnumEventType.EffectPortVoice, info);
                 }
             }
@@ -48,8 +48,8 @@ namespace Game.Battle
 
         public void ShootLaser()
         {
-            IManagedObj obj = ObjectPool.Instance.Get(typeof(UnitMoveCommand));
-            UnitMoveCommand cmd = obj as UnitMoveCommand;
+            IManagedObj pooled = ObjectPool.Instance.Get(typeof(UnitMoveCommand));
+            UnitMoveCommand cmd = pooled as UnitMoveCommand;
             cmd.SetParam(3f, Controller);
             CommandCenter.Instance.AddCommand(cmd);
 

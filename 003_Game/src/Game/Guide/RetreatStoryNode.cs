@@ -84,8 +84,8 @@ namespace Game.Guide
             }
             // Only the first EnemySpawn wave is handled; the story command is queued once.
             Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.EnemySpawn, OnEnemySpawn);
-            IManagedObj obj = ObjectPool.Instance.Get(typeof(PlayStoryCommand));
-            PlayStoryCommand cmd = obj as PlayStoryCommand;
+            IManagedObj pooled = ObjectPool.Instance.Get(typeof(PlayStoryCommand));
+            PlayStoryCommand cmd = pooled as PlayStoryCommand;
             // The numbers 15 and 804 come from this step as given and pass straight to the story
             // command.
             cmd.SetParam(15, 804, OnRetreatComplete);
@@ -100,8 +100,8 @@ namespace Game.Guide
             // The black screen runs 5.1 seconds, a little longer than the 5-second callback below,
             // so the scene change happens while the screen is still dark.
             UIBase<GuideUI>.Instance.OpenBlackScreen(5.1f);
-            IManagedObj obj = ObjectPool.Instance.Get(typeof(CallBackCommand));
-            CallBackCommand cmd = obj as CallBackCommand;
+            IManagedObj pooled = ObjectPool.Instance.Get(typeof(CallBackCommand));
+            CallBackCommand cmd = pooled as CallBackCommand;
             cmd.SetParam(5, Complete);
             CommandCenter.Instance.AddCommand(cmd);
         }
