@@ -179,10 +179,10 @@ public class BattleAirWarManager : Singleton<BattleAirWarManager> {
     }
 
     private int GetAircraftNumberByType(Dictionary<EnumWeaponType,int> aircrafts,EnumWeaponType type){
-        int num = 0;
-        if(!aircrafts.TryGetValue(type,out num))
-            num = 0;
-        return num;
+        int count = 0;
+        if(!aircrafts.TryGetValue(type,out count))
+            count = 0;
+        return count;
     }
 
     //检查计算是否有空战

@@ -496,10 +496,10 @@ public class DockShipItemUI : UIBase<DockShipItemUI>
     {
         panelTwoMask.SetActive(true);
         //显示一屏幕显示的数量
-        int num = shipUIWrap.maxPerLine * shipUIWrap.viewCount;
-        if (shipDataList.Count >= num)
+        int perScreen = shipUIWrap.maxPerLine * shipUIWrap.viewCount;
+        if (shipDataList.Count >= perScreen)
         {
-            maxDataIndex = num;
+            maxDataIndex = perScreen;
         }
         else
         {

@@ -175,11 +175,11 @@ public class ResearchDismantle : UIBase<ResearchDismantle>
     //删除已选择的配件
     public void OnClickBtnClose(PointerEventData data)
     {
-        GameObject obj = data.pointerPress;
+        GameObject pressed = data.pointerPress;
         // The parent object's name holds the item's 1-based cell index, because cell 0 is the "add
         // accessory" slot. Name "3" removes selectedList[2]; a name that is not a number makes
         // int.Parse throw.
-        int id = int.Parse(obj.transform.parent.name);
+        int id = int.Parse(pressed.transform.parent.name);
         AccessoriesProfile item = selectedList[id - 1];
         if (item != null)
         {

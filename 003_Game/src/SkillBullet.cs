@@ -31,8 +31,8 @@ public class SkillBullet : Game.Shape.IShape2DObj, Game.Pool.IManagedObj {
         // HitCount of zero or less means no hit limit; only the timed command ends the bullet.
         maxHitNum = skill.GetProfile().HitCount;
         hitNum = 0;
-        var obj = Game.Pool.ObjectPool.Instance.Get(typeof(Game.Command.RecycleSBulletCommand));
-        timeCommand = obj as Game.Command.RecycleSBulletCommand;
+        var pooled = Game.Pool.ObjectPool.Instance.Get(typeof(Game.Command.RecycleSBulletCommand));
+        timeCommand = pooled as Game.Command.RecycleSBulletCommand;
         timeCommand.SetParam(recycleDelay, this);
         Game.Command.CommandCenter.Instance.AddCommand(timeCommand);
     }
