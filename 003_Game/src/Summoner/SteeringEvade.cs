@@ -35,18 +35,18 @@ namespace Summoner
                 _distance = Vector3.Distance(_targetPos, _position);
                 // Lead time grows with distance. The prediction extrapolates the target's last
                 // per-frame step by this many steps.
-                var num = _distance * predictionFrames;
+                var leadSteps = _distance * predictionFrames;
                 // Drops the prediction when the extrapolated point would fall behind the direction
                 // to the target.
-                if (Vector3.Dot(_targetPos - _position, _targetPos * (1 + num) - _previousTargetPosition * num - _position) < 0f)
+                if (Vector3.Dot(_targetPos - _position, _targetPos * (1 + leadSteps) - _previousTargetPosition * leadSteps - _position) < 0f)
                 {
-                    num = 0;
+                    leadSteps = 0;
                 }
 
                 // Outside range, _velocity is cleared, so no flee force is applied.
                 if (infiniteRange || _distance <= range)
                 {
-                    var vector = _targetPos * (1 + num) - _previousTargetPosition * num - _position;
+                    var vector = _targetPos * (1 + leadSteps) - _previousTargetPosition * leadSteps - _position;
                     _velocity = -vector.normalized * Vehicle.max_velocity;
                 }
                 else

@@ -22,23 +22,23 @@ namespace Summoner
             Feelers.Clear();
             // Five probes 20 units out: straight ahead, 45 degrees left and right, and 45 degrees
             // up and down.
-            var num = 20f;
-            var start = Vector3.forward * num;
+            var feelerLength = 20f;
+            var start = Vector3.forward * feelerLength;
             start = Vector3Util.TransformPointUnscaled(Self.Position, Self.Forward, start);
             Feelers.Add(start);
-            start = Vector3.forward * num;
+            start = Vector3.forward * feelerLength;
             start = Quaternion.AngleAxis(45, Vector3.up) * start;
             start = Vector3Util.TransformPointUnscaled(Self.Position, Self.Forward, start);
             Feelers.Add(start);
-            start = Vector3.forward * num;
+            start = Vector3.forward * feelerLength;
             start = Quaternion.AngleAxis(-45, Vector3.up) * start;
             start = Vector3Util.TransformPointUnscaled(Self.Position, Self.Forward, start);
             Feelers.Add(start);
-            start = Vector3.forward * num;
+            start = Vector3.forward * feelerLength;
             start = Quaternion.AngleAxis(45, Vector3.right) * start;
             start = Vector3Util.TransformPointUnscaled(Self.Position, Self.Forward, start);
             Feelers.Add(start);
-            start = Vector3.forward * num;
+            start = Vector3.forward * feelerLength;
             start = Quaternion.AngleAxis(-45, Vector3.right) * start;
             start = Vector3Util.TransformPointUnscaled(Self.Position, Self.Forward, start);
             Feelers.Add(start);
