@@ -589,11 +589,11 @@ public class IllustratedHandbookUI : UIBase<IllustratedHandbookUI>
         rewardObjList[index - 1].effect.SetActive(false);
         // Finds the cached item through the slot named after the group index. It is missing when
         // that slot is scrolled out of view.
-        GameObject obj =  GetUIObject(collectItemParent.transform, curCollectClickIndex + "");
-        if(obj!=null)
+        GameObject slot =  GetUIObject(collectItemParent.transform, curCollectClickIndex + "");
+        if(slot!=null)
         {
             
-            UIWarpContentItem warpItem = obj.GetComponent<UIWarpContentItem>();
+            UIWarpContentItem warpItem = slot.GetComponent<UIWarpContentItem>();
             CollectItemData itemData = collectItemDataDic[warpItem.realIndex + 1];
             itemData.giftObj.SetActive(false);
             // Switches this goal's light to the claimed sprite.

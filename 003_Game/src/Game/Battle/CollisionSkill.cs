@@ -659,17 +659,17 @@ namespace Game.Battle
                 }
             }
 
-            int num = 0;
+            int pickCount = 0;
             // A TargetNum of 0 means there is no limit.
             if (TargetNum == 0)
-                num = tempList.Count;
+                pickCount = tempList.Count;
             else
-                num = Mathf.Min(tempList.Count, TargetNum);
+                pickCount = Mathf.Min(tempList.Count, TargetNum);
 
             // The list is shuffled before truncation, so which targets get picked when there are
             // too many is random.
             tempList.Shuffle();
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < pickCount; i++)
             {
                 targetList.Add(tempList[i]);
             }

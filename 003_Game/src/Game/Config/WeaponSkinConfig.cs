@@ -66,8 +66,8 @@ namespace Game.Config
                 {
                     // Drops the wrapping quotes and undoubles the inner ones, so the field parses
                     // as a JSON array of BulletItem.
-                    string str1 = bulletId.Substring(1, bulletId.Length - 2).Replace("\"\"", "\"");
-                    bulletItemList = JsonMapper.ToObject<System.Collections.Generic.List<BulletItem>>(str1);
+                    string json = bulletId.Substring(1, bulletId.Length - 2).Replace("\"\"", "\"");
+                    bulletItemList = JsonMapper.ToObject<System.Collections.Generic.List<BulletItem>>(json);
                 }
                 return bulletItemList;
 
