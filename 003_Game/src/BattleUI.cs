@@ -832,17 +832,17 @@ public partial class BattleUI : UIBase<BattleUI>
 	/// </summary>
 	private void SetSelfTagNum()
 	{
-		int num = 0;
+		int alive = 0;
 		var shipList = UserManager.Instance.GetWarShipBattleList();
 		// Counts only ships with HP above zero; an empty list gives 0.
 		for (int i = 0; i < shipList.Count; i++)
 		{
 			if (shipList[i].CurrentHp > 0)
 			{
-				num++;
+				alive++;
 			}
 		}
-		SelfTagNum = num;
+		SelfTagNum = alive;
 	}
 
 	Dictionary<string, List<GameObject>> _loadObjDict = new Dictionary<string, List<GameObject>>();

@@ -234,19 +234,19 @@ public class ChapterLevelInfoController : Controller
             {
                 continue;
             }
-            GameObject obj = Summoner.AssetManager.LoadGameObjectSync("Line");
-            obj.transform.parent = m_LineParentNode.transform;
+            GameObject dot = Summoner.AssetManager.LoadGameObjectSync("Line");
+            dot.transform.parent = m_LineParentNode.transform;
             //设置每个小物体位置
-            obj.transform.localPosition = m_StartPoint + m_LineVector.normalized * m_LineLength / multiple * i;
+            dot.transform.localPosition = m_StartPoint + m_LineVector.normalized * m_LineLength / multiple * i;
             //设置轴向
-            obj.transform.localScale = obj.transform.localScale;
+            dot.transform.localScale = dot.transform.localScale;
             //设置方位，以z轴为轴心线
-            obj.transform.localRotation = obj.transform.localRotation;
+            dot.transform.localRotation = dot.transform.localRotation;
             //据角度进行旋转，以z轴为轴心线
-            obj.transform.Rotate(Vector3.forward, m_Angle);
+            dot.transform.Rotate(Vector3.forward, m_Angle);
             // The dot's z is flattened to 0 after positioning. The solid lines, by contrast, use z
             // = -400.
-            obj.transform.localPosition = new Vector3(obj.transform.localPosition.x, obj.transform.localPosition.y, 0);
+            dot.transform.localPosition = new Vector3(dot.transform.localPosition.x, dot.transform.localPosition.y, 0);
         }
     }
 

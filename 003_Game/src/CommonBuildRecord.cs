@@ -157,10 +157,10 @@ public class CommonBuildRecord : UIBase<CommonBuildRecord>
         if(conf.ActiveDataItemList != null && conf.ActiveDataItemList.Count > 0)
         {
             long t = TimeManager.Instance.GetCurServerTimeStamp();
-            int num = conf.ActiveDataItemList.Count;
+            int itemCount = conf.ActiveDataItemList.Count;
             long s = 0;
             long e = 0;
-            for(int i = 0; i < num; i++)
+            for(int i = 0; i < itemCount; i++)
             {
                 s = TimeManager.Instance.GetTimeStamp(conf.ActiveDataItemList[i].startTime);
                 e = TimeManager.Instance.GetTimeStamp(conf.ActiveDataItemList[i].endTime);
