@@ -94,7 +94,7 @@ public class RenderTrail : MonoBehaviour
 		{
 			// renderIndex is 1-based, so the trail's batch is ceil(renderIndex / 5). For example,
 			// index 7 falls in batch 2. Only trails in curBatch record positions this step.
-			int num = Mathf.CeilToInt((float)selfList.Count / (float)numPerBatch);
+			int batchCount = Mathf.CeilToInt((float)selfList.Count / (float)numPerBatch);
 			if (Mathf.CeilToInt((float)renderIndex / (float)numPerBatch) == curBatch)
 			{
 				UpdatePosList(Time.time - lastTime);
@@ -105,7 +105,7 @@ public class RenderTrail : MonoBehaviour
 				hasRendered = 0;
 				curBatch++;
 			}
-			if (curBatch > num)
+			if (curBatch > batchCount)
 			{
 				curBatch = 1;
 			}
@@ -220,9 +220,9 @@ public class RenderTrail : MonoBehaviour
 		uvParam = 1f / (float)(QuadNum - 1) / minQuadLength;
 		for (int i = 0; i < QuadNum; i++)
 		{
-			int num = i * 2;
-			colors[num] = Color.white;
-			colors[num + 1] = Color.white;
+			int vertexIndex = i * 2;
+			colors[vertexIndex] = Color.white;
+			colors[vertexIndex + 1] = Color.white;
 		}
 		for (int j = 0; j < indices.Length; j += IndicePerQuad)
 		{
@@ -243,19 +243,19 @@ public class RenderTrail : MonoBehaviour
 			headCount++;
 		}
 		verticesLocal = new Vector3[headCount * VertexPerQuad];
-		float num2 = (Width - HeadWidth) / (float)headCount;
-		float num3 = Length / (float)(headCount - 1);
+		float widthStep = (Width - HeadWidth) / (float)headCount;
+		float lengthStep = Length / (float)(headCount - 1);
 		// The two seed points ensure Count - 2 is valid in UpdatePosList. The loop then adds
 		// headCount points, ending at the target's origin.
 		AddPos(TargetTrans.TransformPoint(new Vector3(0f - Length, 0f, 0f)));
 		AddPos(TargetTrans.TransformPoint(new Vector3(0f - Length, 0f, 0f)));
 		for (int k = 0; k < headCount; k++)
 		{
-			float num4 = (HeadWidth + num2 * (float)k) / 2f;
-			float num5 = num3 * (float)k;
-			verticesLocal[k * 2] = new Vector3(0f - num5, 0f - num4, 0f);
-			verticesLocal[k * 2 + 1] = new Vector3(0f - num5, num4, 0f);
-			AddPos(TargetTrans.TransformPoint(new Vector3(num5 - Length, 0f, 0f)));
+			float halfWidth = (HeadWidth + widthStep * (float)k) / 2f;
+			float offset = lengthStep * (float)k;
+			verticesLocal[k * 2] = new Vector3(0f - offset, 0f - halfWidth, 0f);
+			verticesLocal[k * 2 + 1] = new Vector3(0f - offset, halfWidth, 0f);
+			AddPos(TargetTrans.TransformPoint(new Vector3(offset - Length, 0f, 0f)));
 		}
 	}
 
@@ -288,10 +288,10 @@ public class RenderTrail : MonoBehaviour
 					endRightPos = verticesWorld[1];
 				}
 				// With a 0.02 step, this is 0.1 of the gap per step, covering it in ten steps.
-				float num = deltaTime / RemainTime;
-				recordPosList[0] += (recordPosList[1] - endPos) * num;
-				verticesWorld[0] += (verticesWorld[2] - endLeftPos) * num;
-				verticesWorld[1] += (verticesWorld[3] - endRightPos) * num;
+				float fraction = deltaTime / RemainTime;
+				recordPosList[0] += (recordPosList[1] - endPos) * fraction;
+				verticesWorld[0] += (verticesWorld[2] - endLeftPos) * fraction;
+				verticesWorld[1] += (verticesWorld[3] - endRightPos) * fraction;
 				this.deltaTime += deltaTime;
 				if (this.deltaTime > RemainTime)
 				{
@@ -351,45 +351,45 @@ public class RenderTrail : MonoBehaviour
 	{
 		Vector3 zero = Vector3.zero;
 		Vector3 zero2 = Vector3.zero;
-		float num = 0f;
-		// num2 is the point joining body and head. It needs Count >= headCount + 2, which Init
+		float jointU = 0f;
+		// joint is the point joining body and head. It needs Count >= headCount + 2, which Init
 		// provides.
-		int num2 = recordPosList.Count - headCount - 1;
-		float num3 = Vector3.Magnitude(recordPosList[num2] - recordPosList[num2 - 1]);
-		float num10 = Vector3.Magnitude(recordPosList[recordPosList.Count - 1] - recordPosList[recordPosList.Count - 2]);
-		if (num3 == 0f)
+		int joint = recordPosList.Count - headCount - 1;
+		float jointSegment = Vector3.Magnitude(recordPosList[joint] - recordPosList[joint - 1]);
+		float headSegment = Vector3.Magnitude(recordPosList[recordPosList.Count - 1] - recordPosList[recordPosList.Count - 2]);
+		if (jointSegment == 0f)
 		{
-			num3 = 0.0001f;
+			jointSegment = 0.0001f;
 		}
-		// The joint slides between num2 - 1 and num2 as the newest segment grows. The 0.0001 floor
+		// The joint slides between joint - 1 and joint as the newest segment grows. The 0.0001 floor
 		// avoids dividing by zero.
-		float t = num10 / num3;
-		zero = TargetTrans.InverseTransformPoint(Vector3.Lerp(verticesWorld[(num2 - 1) * 2], verticesWorld[num2 * 2], t));
-		zero2 = TargetTrans.InverseTransformPoint(Vector3.Lerp(verticesWorld[(num2 - 1) * 2 + 1], verticesWorld[num2 * 2 + 1], t));
-		num = selfUV_X[num2 - 1] + (selfUV_X[num2] - selfUV_X[num2 - 1]) * t;
-		Vector3 vector = zero - verticesLocal[0];
-		Vector3 vector2 = zero2 - verticesLocal[1];
-		Vector3 normalized = (recordPosList[recordPosList.Count - 1] - recordPosList[num2]).normalized;
-		// vector3.y measures turning against the target's right axis. |y| * 4 is the lerp weight,
+		float t = headSegment / jointSegment;
+		zero = TargetTrans.InverseTransformPoint(Vector3.Lerp(verticesWorld[(joint - 1) * 2], verticesWorld[joint * 2], t));
+		zero2 = TargetTrans.InverseTransformPoint(Vector3.Lerp(verticesWorld[(joint - 1) * 2 + 1], verticesWorld[joint * 2 + 1], t));
+		jointU = selfUV_X[joint - 1] + (selfUV_X[joint] - selfUV_X[joint - 1]) * t;
+		Vector3 firstShift = zero - verticesLocal[0];
+		Vector3 secondShift = zero2 - verticesLocal[1];
+		Vector3 normalized = (recordPosList[recordPosList.Count - 1] - recordPosList[joint]).normalized;
+		// turn.y measures turning against the target's right axis. |y| * 4 is the lerp weight,
 		// clamped to 1, pulling one side toward the template.
-		Vector3 vector3 = Vector3.Cross(TargetTrans.TransformDirection(Vector3.right), normalized);
+		Vector3 turn = Vector3.Cross(TargetTrans.TransformDirection(Vector3.right), normalized);
 		for (int i = 0; i < recordPosList.Count; i++)
 		{
-			int num4 = i * 2;
+			int vertexIndex = i * 2;
 			// Alpha runs from 0 at the tail to 1 at the head. With 30 points, i = 15 gives 15/29.
-			colors[num4].a = (float)i / (float)(recordPosList.Count - 1);
-			colors[num4 + 1].a = (float)i / (float)(recordPosList.Count - 1);
+			colors[vertexIndex].a = (float)i / (float)(recordPosList.Count - 1);
+			colors[vertexIndex + 1].a = (float)i / (float)(recordPosList.Count - 1);
 			if (recordPosList.Count - i - 1 < headCount)
 			{
-				float num5 = (float)(recordPosList.Count - i - 1) / (float)headCount;
-				vertices[num4] = vector * num5 + verticesLocal[0];
-				vertices[num4 + 1] = vector2 * num5 + verticesLocal[1];
-				float num6 = Mathf.Abs(vector3.y) * 4f;
-				int num7 = 0;
+				float headFraction = (float)(recordPosList.Count - i - 1) / (float)headCount;
+				vertices[vertexIndex] = firstShift * headFraction + verticesLocal[0];
+				vertices[vertexIndex + 1] = secondShift * headFraction + verticesLocal[1];
+				float weight = Mathf.Abs(turn.y) * 4f;
+				int side = 0;
 				Vector3 end = zero;
-				if (vector3.y > 0f)
+				if (turn.y > 0f)
 				{
-					num7 = 1;
+					side = 1;
 					end = zero2;
 				}
 				Vector3 zero3 = Vector3.zero;
@@ -397,36 +397,36 @@ public class RenderTrail : MonoBehaviour
 				{
 					// Steps two template points per point. With headCount 13, offsets 0..6 use
 					// template points 0..12.
-					zero3 = verticesLocal[(recordPosList.Count - i - 1) * 2 * 2 + num7];
+					zero3 = verticesLocal[(recordPosList.Count - i - 1) * 2 * 2 + side];
 				}
 				else
 				{
-					int num8 = recordPosList.Count - i - 1 - (headCount + 1) / 2;
-					Vector3 vector4 = verticesLocal[verticesLocal.Length - 2 + num7];
-					zero3 = vector4 + (end - vector4) * num8 / ((headCount - 1) / 2);
+					int step = recordPosList.Count - i - 1 - (headCount + 1) / 2;
+					Vector3 lastTemplate = verticesLocal[verticesLocal.Length - 2 + side];
+					zero3 = lastTemplate + (end - lastTemplate) * step / ((headCount - 1) / 2);
 				}
-				vertices[num4 + num7] = Vector3.Lerp(vertices[num4 + num7], zero3, num6);
+				vertices[vertexIndex + side] = Vector3.Lerp(vertices[vertexIndex + side], zero3, weight);
 				int count = selfUV_X.Count;
 				// Head u is spread evenly from the joint's u to the newest u.
-				float num9 = (selfUV_X[count - 1] - num) / (float)headCount;
-				float x = selfUV_X[count - 1] - num9 * (float)(count - i - 1);
-				uv[num4] = new Vector2(x, 1f);
-				uv[num4 + 1] = new Vector2(x, 0f);
+				float uStep = (selfUV_X[count - 1] - jointU) / (float)headCount;
+				float x = selfUV_X[count - 1] - uStep * (float)(count - i - 1);
+				uv[vertexIndex] = new Vector2(x, 1f);
+				uv[vertexIndex + 1] = new Vector2(x, 0f);
 			}
 			else if (recordPosList.Count - i - 1 == headCount)
 			{
-				vertices[num4] = zero;
-				vertices[num4 + 1] = zero2;
-				uv[num4] = new Vector2(num, 1f);
-				uv[num4 + 1] = new Vector2(num, 0f);
+				vertices[vertexIndex] = zero;
+				vertices[vertexIndex + 1] = zero2;
+				uv[vertexIndex] = new Vector2(jointU, 1f);
+				uv[vertexIndex + 1] = new Vector2(jointU, 0f);
 			}
 			else
 			{
 				// Mesh vertices are relative to TargetTrans.
-				vertices[num4] = TargetTrans.InverseTransformPoint(verticesWorld[num4]);
-				vertices[num4 + 1] = TargetTrans.InverseTransformPoint(verticesWorld[num4 + 1]);
-				uv[num4] = new Vector2(selfUV_X[i], 1f);
-				uv[num4 + 1] = new Vector2(selfUV_X[i], 0f);
+				vertices[vertexIndex] = TargetTrans.InverseTransformPoint(verticesWorld[vertexIndex]);
+				vertices[vertexIndex + 1] = TargetTrans.InverseTransformPoint(verticesWorld[vertexIndex + 1]);
+				uv[vertexIndex] = new Vector2(selfUV_X[i], 1f);
+				uv[vertexIndex + 1] = new Vector2(selfUV_X[i], 0f);
 			}
 		}
 	}
@@ -450,34 +450,34 @@ public class RenderTrail : MonoBehaviour
 
 	private void ComputeVertex(int index)
 	{
-		int num = index * 2;
-		Vector3 vector = recordPosList[index];
-		Vector3 vector2 = vector;
-		Vector3 vector3 = vector;
+		int vertexIndex = index * 2;
+		Vector3 point = recordPosList[index];
+		Vector3 prev = point;
+		Vector3 next = point;
 		if (index > 0)
 		{
-			vector2 = recordPosList[index - 1];
+			prev = recordPosList[index - 1];
 		}
 		if (index < recordPosList.Count - 1)
 		{
-			vector3 = recordPosList[index + 1];
+			next = recordPosList[index + 1];
 		}
 		else
 		{
 			// The last point takes the target's position as its forward neighbour.
-			vector3 = TargetTrans.position;
+			next = TargetTrans.position;
 		}
 		// If the neighbours coincide, step one further back to get a direction.
-		if (vector3 == vector2 && index > 1)
+		if (next == prev && index > 1)
 		{
-			vector2 = recordPosList[index - 2];
+			prev = recordPosList[index - 2];
 		}
-		Vector3 vector4 = vector3 - vector2;
+		Vector3 direction = next - prev;
 		// The side vector lies perpendicular to the motion and to world up. Motion along up gives
 		// zero width.
-		Vector3 normalized = Vector3.Cross(vector4, Vector3.up).normalized;
-		verticesWorld[num] = vector + normalized * (Width * 0.5f);
-		verticesWorld[num + 1] = vector + -normalized * (Width * 0.5f);
+		Vector3 normalized = Vector3.Cross(direction, Vector3.up).normalized;
+		verticesWorld[vertexIndex] = point + normalized * (Width * 0.5f);
+		verticesWorld[vertexIndex + 1] = point + -normalized * (Width * 0.5f);
 	}
 
 	private void ReplaceVertex(int index)
