@@ -391,20 +391,20 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 	{
 		// The clicked item's parent is named with its 0-based position, which must match the index
 		// into curShipDataList.
-		int num = int.Parse(data.pointerPress.transform.parent.name);
+		int itemIndex = int.Parse(data.pointerPress.transform.parent.name);
 		// Locked entries do nothing when tapped.
-		if (!curShipDataList[num].open)
+		if (!curShipDataList[itemIndex].open)
 		{
 		    return;
 		}
-		bool flag = controller.IsOwnShip(curShipDataList[num].figureId);
-		WarshipConfig configData = DataCenter.Instance.GetConfigData<WarshipConfig>(curShipDataList[num].figureId);
+		bool owned = controller.IsOwnShip(curShipDataList[itemIndex].figureId);
+		WarshipConfig configData = DataCenter.Instance.GetConfigData<WarshipConfig>(curShipDataList[itemIndex].figureId);
 		// For an unowned but open entry, a popup shows the name, the portrait and the list of ways
 		// to obtain it, instead of opening the detail view.
-		if (!flag)
+		if (!owned)
 		{
 		    string pathStr = string.Empty;
-		    ItemConfig configData2 = DataCenter.Instance.GetConfigData<ItemConfig>(curShipDataList[num].figureId);
+		    ItemConfig configData2 = DataCenter.Instance.GetConfigData<ItemConfig>(curShipDataList[itemIndex].figureId);
 		    if (configData2 != null && configData2.GetWayList.Count > 0)
 		    {
 		        int count = configData2.GetWayList.Count;
@@ -419,7 +419,7 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 		            }
 		        }
 		    }
-		    ShipFigureConfig configData4 = DataCenter.Instance.GetConfigData<ShipFigureConfig>(curShipDataList[num].figureId);
+		    ShipFigureConfig configData4 = DataCenter.Instance.GetConfigData<ShipFigureConfig>(curShipDataList[itemIndex].figureId);
 		    Texture2D texture2D = Summoner.AssetManager.LoadTextureSync(configData4.roleName);
 		    // Uses Unity's object bool conversion, so a missing or destroyed texture leaves the
 		    // previous portrait in place.
@@ -456,8 +456,8 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 			return;
 		}
 		GameObject gameObject = data.pointerPress.gameObject;
-		int num = int.Parse(data.pointerPress.gameObject.name);
-		EnumPersonType enumPersonType = (EnumPersonType)num;
+		int typeValue = int.Parse(data.pointerPress.gameObject.name);
+		EnumPersonType enumPersonType = (EnumPersonType)typeValue;
 		// Clicking the tab that is already selected does nothing, so the grid is not rebuilt.
 		if (curPersonType != enumPersonType)
 		{
@@ -515,18 +515,18 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 			return;
 		}
 		GameObject gameObject = data.pointerPress.transform.parent.gameObject;
-		int num = int.Parse(gameObject.name);
-		EnumCollectShipType enumCollectShipType = (EnumCollectShipType)num;
+		int typeValue = int.Parse(gameObject.name);
+		EnumCollectShipType enumCollectShipType = (EnumCollectShipType)typeValue;
 		int index = 0;
 		// Filter rules: "All" (value 0) is exclusive with specific types. Picking a specific type
 		// while All is set replaces All. Picking All clears every specific type. Removing the last
 		// specific type puts All back. The list is therefore never empty.
-		bool flag = controller.CheckTypeExistInShipTypes(curShipTypes, enumCollectShipType, out index);
-		if (!flag)
+		bool selected = controller.CheckTypeExistInShipTypes(curShipTypes, enumCollectShipType, out index);
+		if (!selected)
 		{
 			int index2 = 0;
-			bool flag2 = controller.IsAllInShipTypes(curShipTypes, out index2);
-			if (flag2)
+			bool allSelected = controller.IsAllInShipTypes(curShipTypes, out index2);
+			if (allSelected)
 			{
 			    // Removes All by its position, which IsAllInShipTypes reported through index2.
 			    curShipTypes.RemoveAt(index2);
@@ -577,16 +577,16 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 			return;
 		}
 		GameObject gameObject = data.pointerPress.transform.parent.gameObject;
-		int num = int.Parse(gameObject.name);
-		EnumCollectRarityType enumCollectRarityType = (EnumCollectRarityType)num;
+		int typeValue = int.Parse(gameObject.name);
+		EnumCollectRarityType enumCollectRarityType = (EnumCollectRarityType)typeValue;
 		int index = 0;
 		// Same selection rules as the ship-type filter, applied to rarity.
-		bool flag = controller.CheckTypeExistInRarityTypes(curRarityTypes, enumCollectRarityType, out index);
-		if (!flag)
+		bool selected = controller.CheckTypeExistInRarityTypes(curRarityTypes, enumCollectRarityType, out index);
+		if (!selected)
 		{
 			int index2 = 0;
-			bool flag2 = controller.IsAllInRarityTypes(curRarityTypes, out index2);
-			if (flag2)
+			bool allSelected = controller.IsAllInRarityTypes(curRarityTypes, out index2);
+			if (allSelected)
 			{
 			    curRarityTypes.RemoveAt(index2);
 			    if (rarityBtnList.ContainsKey(EnumCollectRarityType.All))
@@ -698,17 +698,17 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 		{
 			rateDes.gameObject.SetActive(true);
 			collectRateText.enabled = true;
-			float num = 0f;
+			float rate = 0f;
 			// With no open entries the rate stays 0 instead of dividing by zero.
 			if (openShipList != 0)
 			{
-				num = 1f * (float)ownShipNumByPersonType / (float)openShipList;
+				rate = 1f * (float)ownShipNumByPersonType / (float)openShipList;
 			}
 			if (configData3 != null)
 			{
 			    // The percentage is rounded up. For example, 1 owned of 3 open gives 33.33, shown
 			    // as 34. Owning 7 of 20 gives 35.
-			    configData3.SetText(collectRateText, Mathf.CeilToInt(num * 100f));
+			    configData3.SetText(collectRateText, Mathf.CeilToInt(rate * 100f));
 			}
 		}
 	}
@@ -768,34 +768,34 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 	private void SetPrototypeBtnUIState(GameObject btnParent, bool isSelect, Sprite iconSprite, Sprite contentSprite, Sprite lineSprite)
 	{
 		GameObject uIObject = GetUIObject(btnParent.transform, "img1");
-		Image component = GetUIObject(btnParent.transform, "icon").GetComponent<Image>();
-		Image component2 = GetUIObject(btnParent.transform, "img2").GetComponent<Image>();
-		Image component3 = GetUIObject(btnParent.transform, "img3").GetComponent<Image>();
+		Image iconImg = GetUIObject(btnParent.transform, "icon").GetComponent<Image>();
+		Image lineImg = GetUIObject(btnParent.transform, "img2").GetComponent<Image>();
+		Image contentImg = GetUIObject(btnParent.transform, "img3").GetComponent<Image>();
 		// Sprites are applied only when all four child parts are found. Otherwise the button is
 		// left unchanged.
-		if (!(uIObject == null) && !(component == null) && !(component2 == null) && !(component3 == null))
+		if (!(uIObject == null) && !(iconImg == null) && !(lineImg == null) && !(contentImg == null))
 		{
 			uIObject.gameObject.SetActive(isSelect);
-			component.sprite = iconSprite;
-			component2.sprite = lineSprite;
-			component3.sprite = contentSprite;
+			iconImg.sprite = iconSprite;
+			lineImg.sprite = lineSprite;
+			contentImg.sprite = contentSprite;
 		}
 	}
 
 	private void SetTypeBtnState(GameObject btnParent, Sprite frameSprite, Color txtColor, Color chooseBgColor, bool isSelect)
 	{
-		Image component = btnParent.transform.Find("Btn").GetComponent<Image>();
-		Text component2 = btnParent.transform.Find("Text").GetComponent<Text>();
+		Image frameImg = btnParent.transform.Find("Btn").GetComponent<Image>();
+		Text label = btnParent.transform.Find("Text").GetComponent<Text>();
 		Transform transform = btnParent.transform.Find("chooose");
-		Image component3 = btnParent.transform.Find("chooseBg").GetComponent<Image>();
-		if (transform == null || component2 == null || component3 == null)
+		Image chooseBg = btnParent.transform.Find("chooseBg").GetComponent<Image>();
+		if (transform == null || label == null || chooseBg == null)
 		{
 		    UDebug.LogError("find fail");
 		    return;
 		}
-		component.sprite = frameSprite;
-		component2.color = txtColor;
-		component3.color = chooseBgColor;
+		frameImg.sprite = frameSprite;
+		label.color = txtColor;
+		chooseBg.color = chooseBgColor;
 		transform.gameObject.SetActive(isSelect);
 	}
 
@@ -862,7 +862,7 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 		// they showed before, and stay hidden after RecycleItem.
 		if (shipDataList.Count > dataIndex - 1)
 		{
-			bool flag = controller.IsOwnShip(shipDataList[dataIndex - 1].figureId);
+			bool owned = controller.IsOwnShip(shipDataList[dataIndex - 1].figureId);
 			ShipFigureConfig configData = DataCenter.Instance.GetConfigData<ShipFigureConfig>(shipDataList[dataIndex - 1].figureId);
 			WarshipConfig configData2 = DataCenter.Instance.GetConfigData<WarshipConfig>(shipDataList[dataIndex - 1].figureId);
 			// All six star markers are hidden here. This matches the six created in
@@ -886,7 +886,7 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 			{
 			    configData5.SetText(shipItemData.nameText, configData2.name);
 			}
-			if (flag)
+			if (owned)
 			{
 				shipItemData.maskObj.SetActive(false);
 				shipItemData.typeImg.gameObject.SetActive(true);
@@ -965,10 +965,10 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 			shipItemData.numText = GetUIObject(transform, "NumText").GetComponent<Text>();
 			shipItemData.maskObj = GetUIObject(transform, "DB_group1/mask");
 			shipItemData.unGetMark = GetUIObject(transform, "DB_group1/notget");
-			Transform transform2 = GetUIObject(transform, "DB_group1/kapaiview1_diban").transform;
+			Transform starParent = GetUIObject(transform, "DB_group1/kapaiview1_diban").transform;
 			for (int i = 1; i <= 6; i++)
 			{
-				shipItemData.starList.Add(GetUIObject(transform2, "star" + i));
+				shipItemData.starList.Add(GetUIObject(starParent, "star" + i));
 			}
 			shipItemDataDic.Add(realIndex, shipItemData);
 			PointerEventTrigger.Get(shipItemData.itemObj).onClick = clickDele;
