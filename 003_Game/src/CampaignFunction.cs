@@ -32,12 +32,12 @@ public class CampaignFunction
 		FormationProfile formationProfile = Singleton<UserManager>.Instance.GetFormationProfile(teamID);
 		if (formationProfile.IsLittleFuel)
 		{
-			string text = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50162).text;
-			string text2 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50041).text;
-			string text3 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50042).text;
+			string message = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50162).text;
+			string rightBtnName = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50041).text;
+			string leftBtnName = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50042).text;
 			// With little fuel, action runs only if the player presses the confirm button; the
 			// cancel button has no callback.
-			UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, text, string.Empty, text3, text2, null, delegate
+			UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, message, string.Empty, leftBtnName, rightBtnName, null, delegate
 			{
 				if (action != null)
 				{
@@ -63,10 +63,10 @@ public class CampaignFunction
 				// With x=30, y=10, energies 10 to 29 match and 30 does not.
 				if (Singleton<EnergyStageData>.Instance.enStage[j].x > shipList[i].CurrentEnergy && shipList[i].CurrentEnergy >= Singleton<EnergyStageData>.Instance.enStage[j].y && Singleton<EnergyStageData>.Instance.colour[j] == colorStage)
 				{
-					string text = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(tipID).text;
-					string text2 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50042).text;
-					string text3 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50041).text;
-					UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, text, string.Empty, text2, text3, cancelCallback, sureCallback, false, false, string.Empty, 1);
+					string message = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(tipID).text;
+					string leftBtnName = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50042).text;
+					string rightBtnName = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50041).text;
+					UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, message, string.Empty, leftBtnName, rightBtnName, cancelCallback, sureCallback, false, false, string.Empty, 1);
 					// The first matching ship shows one tip box and returns, so sureCallback then
 					// runs only through the box's confirm button, never directly.
 					return;
@@ -83,19 +83,19 @@ public class CampaignFunction
 	public static bool IsFormationCanBattle(FormationProfile profile, bool showTips = false)
 	{
 		List<WarShipProfile> warshipGroup = profile.WarshipGroup;
-		int num = 0;
-		bool flag = true;
+		int tipId = 0;
+		bool canBattle = true;
 		// Checks run in order: empty fleet, then expedition, then ship states; only the first
 		// failure picks the tip text.
 		if (warshipGroup.Count == 0)
 		{
-			num = 73842;
-			flag = false;
+			tipId = 73842;
+			canBattle = false;
 		}
 		else if (profile.Expedition)
 		{
-			num = 67992;
-			flag = false;
+			tipId = 67992;
+			canBattle = false;
 		}
 		else
 		{
@@ -105,32 +105,32 @@ public class CampaignFunction
 			{
 				if (warshipGroup[i].CurrentSelfState == EnumOwnedShipState.Repairing)
 				{
-					num = 73841;
-					flag = false;
+					tipId = 73841;
+					canBattle = false;
 					break;
 				}
 				if (warshipGroup[i].CurrentHp == 0)
 				{
-					num = 73840;
-					flag = false;
+					tipId = 73840;
+					canBattle = false;
 					break;
 				}
 			}
 		}
-		if (!flag && showTips)
+		if (!canBattle && showTips)
 		{
-			string text = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(num).text;
+			string text = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(tipId).text;
 			UIBase<ShowTipsUI>.Instance.ShowTips(text, 1);
 		}
-		return flag;
+		return canBattle;
 	}
 	public static void CheckChapterStory(int levelID, string componentName, Action callBack)
 	{
 		LevelConfig configData = Singleton<DataCenter>.Instance.GetConfigData<LevelConfig>(levelID);
 		// When a plot starts, callBack is handed to StoryManager to run later instead of running
 		// now, so it runs after the story, not twice.
-		bool flag = Game.Plot.PlotTrigger.Instance.TriggerPlot(configData.PlotTriggeredIdList, componentName);
-		if (flag)
+		bool triggered = Game.Plot.PlotTrigger.Instance.TriggerPlot(configData.PlotTriggeredIdList, componentName);
+		if (triggered)
 		{
 			StoryManager.Instance.RegisterCallBack(callBack);
 		}
@@ -142,8 +142,8 @@ public class CampaignFunction
 	public static void CheckLevelStory(string componentName, Action callBack)
 	{
 		LevelConfig configData = Singleton<DataCenter>.Instance.GetConfigData<LevelConfig>(Singleton<UserManager>.Instance.CurrentSelectLevelId);
-		bool flag = Game.Plot.PlotTrigger.Instance.TriggerPlot(configData.PlotTriggeredIdList, componentName);
-		if (flag)
+		bool triggered = Game.Plot.PlotTrigger.Instance.TriggerPlot(configData.PlotTriggeredIdList, componentName);
+		if (triggered)
 		{
 			StoryManager.Instance.RegisterCallBack(callBack);
 		}
@@ -155,8 +155,8 @@ public class CampaignFunction
 	public static void CheckPointStory(string componentName, Action callBack)
 	{
 		LevelPointConfig configData = Singleton<DataCenter>.Instance.GetConfigData<LevelPointConfig>(Singleton<UserManager>.Instance.CurrentSelectPointId);
-		bool flag = Game.Plot.PlotTrigger.Instance.TriggerPlot(configData.PlotTriggeredIdList, componentName);
-		if (flag)
+		bool triggered = Game.Plot.PlotTrigger.Instance.TriggerPlot(configData.PlotTriggeredIdList, componentName);
+		if (triggered)
 		{
 			StoryManager.Instance.RegisterCallBack(callBack);
 		}
@@ -197,9 +197,9 @@ public class CampaignFunction
 			TranslationConfig configData = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(id);
 			if (configData != null)
 			{
-				string text = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50041).text;
-				string text2 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50042).text;
-				UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, configData.text, string.Empty, text2, text, null, comfirmCallback, false, false, string.Empty, 1);
+				string rightBtnName = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50041).text;
+				string leftBtnName = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50042).text;
+				UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, configData.text, string.Empty, leftBtnName, rightBtnName, null, comfirmCallback, false, false, string.Empty, 1);
 			}
 		}
 		return result;
@@ -207,16 +207,16 @@ public class CampaignFunction
 	public static bool HaveIdleFormation()
 	{
 		List<FormationProfile> formationList = Singleton<UserManager>.Instance.GetFormationList();
-		uint num = 0u;
+		uint idleCount = 0u;
 		for (int i = 0; i < formationList.Count; i++)
 		{
 			List<WarShipProfile> warshipGroup = formationList[i].WarshipGroup;
-			bool flag = true;
+			bool idle = true;
 			for (int j = 0; j < warshipGroup.Count; j++)
 			{
 				if (warshipGroup[j].CurrentSelfState == EnumOwnedShipState.Repairing)
 				{
-					flag = false;
+					idle = false;
 					break;
 				}
 			}
@@ -224,13 +224,13 @@ public class CampaignFunction
 			// states.
 			if (warshipGroup.Count == 0 || formationList[i].Expedition)
 			{
-				flag = false;
+				idle = false;
 			}
-			if (flag)
+			if (idle)
 			{
-				num += 1u;
+				idleCount += 1u;
 			}
 		}
-		return num > 0;
+		return idleCount > 0;
 	}
 }
