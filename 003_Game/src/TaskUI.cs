@@ -127,31 +127,31 @@ public class TaskUI : UIBase<TaskUI>
         // so the list holds four or five entries.
         for (int i = 1; i <= 5; i++)
         {
-            GameObject text = this.GetUIObject(this.leftGroupParent.transform, "Label_item" + i);
+            GameObject tab = this.GetUIObject(this.leftGroupParent.transform, "Label_item" + i);
             if (i == 5)
             {
                 //活动获取的任务
                 var ai = ActivityFramUIController.GetActivityInfo(6);
                 if (ai == null)//没有此活动禁用任务面板内活动界面
                 {
-                    text.SetActive(false);
+                    tab.SetActive(false);
                     continue;
                 }
                 else
                 {
-                    text.SetActive(true);
+                    tab.SetActive(true);
                 }
             }
-            GameObject gameObject = this.GetUIObject(text.transform, "Button_group/num_group");
-            Text text2 = this.GetUIObject(text.transform, "Button_group/Text_biaoji").GetComponent<Text>();
-            Animation component = text.GetComponent<Animation>();
+            GameObject numGroup = this.GetUIObject(tab.transform, "Button_group/num_group");
+            Text countText = this.GetUIObject(tab.transform, "Button_group/Text_biaoji").GetComponent<Text>();
+            Animation anim = tab.GetComponent<Animation>();
 
-            LeftBtnObj leftBtnObj = new LeftBtnObj(text, component, gameObject, text2);
-            leftBtnObj.animCallUI = text.GetComponent<AnimationCallUI>();
+            LeftBtnObj leftBtnObj = new LeftBtnObj(tab, anim, numGroup, countText);
+            leftBtnObj.animCallUI = tab.GetComponent<AnimationCallUI>();
 
             this.leftBtnObjList.Add(leftBtnObj);
 
-            EventTriggerListener.Get(this.GetUIObject(text.transform, "Button_group")).onClick = new EventTriggerListener.VoidDelegate(this.OnClickLeftBtn);
+            EventTriggerListener.Get(this.GetUIObject(tab.transform, "Button_group")).onClick = new EventTriggerListener.VoidDelegate(this.OnClickLeftBtn);
         }
     }
 
@@ -171,8 +171,8 @@ public class TaskUI : UIBase<TaskUI>
         string btnName = data.pointerPress.transform.parent.name;
         // Skips the 10 characters of "Label_item" and parses the rest, e.g. "Label_item3" gives 3.
         // The pressed object's parent must keep this naming.
-        int num = int.Parse(btnName.Substring(10));
-        this.BtnChange(num);
+        int tabIndex = int.Parse(btnName.Substring(10));
+        this.BtnChange(tabIndex);
     }
     /// <summary>
     /// 改变左侧按钮显示
@@ -499,13 +499,13 @@ public class TaskUI : UIBase<TaskUI>
 
         for (int i = 0; i < tc.AwardIdList.Count; i++)
         {
-            GameObject obj1 = this.controller.CreateTaskAwardItem(rewardTrs);
-            Image image = base.GetUIObject(obj1.transform, "icon_ziyuan").GetComponent<Image>();
-            Image image2 = base.GetUIObject(obj1.transform, "icon_bag").GetComponent<Image>();
-            Image sp = base.GetUIObject(obj1.transform, "icon_bag/Image").GetComponent<Image>();
-            bool flag = false;
+            GameObject awardObj = this.controller.CreateTaskAwardItem(rewardTrs);
+            Image image = base.GetUIObject(awardObj.transform, "icon_ziyuan").GetComponent<Image>();
+            Image image2 = base.GetUIObject(awardObj.transform, "icon_bag").GetComponent<Image>();
+            Image sp = base.GetUIObject(awardObj.transform, "icon_bag/Image").GetComponent<Image>();
+            bool isShip = false;
             ItemConfig itemConfigData = DataCenter.Instance.GetConfigData<ItemConfig>(tc.AwardIdList[i]);
-            Sprite itemSmallIcon = CommonFunction.GetItemSmallIcon(tc.AwardIdList[i], out flag);
+            Sprite itemSmallIcon = CommonFunction.GetItemSmallIcon(tc.AwardIdList[i], out isShip);
             if (itemConfigData != null)
             {
                 if (itemConfigData.UseType.Count > 0 && itemConfigData.UseType.Contains(EnumItemUseType.Use))
@@ -524,7 +524,7 @@ public class TaskUI : UIBase<TaskUI>
                 }
             }
 
-            Text textComponent = base.GetUIObject(obj1.transform, "Text_number").GetComponent<Text>();
+            Text textComponent = base.GetUIObject(awardObj.transform, "Text_number").GetComponent<Text>();
             if (textComponent != null)
             {
                 TranslationConfig tc2 = DataCenter.Instance.GetConfigData<TranslationConfig>(11019039);
@@ -625,15 +625,15 @@ public class TaskUI : UIBase<TaskUI>
                     leftBtnObjList[i].numBg.SetActive(true);
                     leftBtnObjList[i].num.gameObject.SetActive(true);
                     // Badges show at most 99.
-                    int num = Mathf.Min(stateDic[6], 99);
+                    int badgeCount = Mathf.Min(stateDic[6], 99);
                     if (leftBtnObjList[i].num != null)
                     {
                         TranslationConfig numTc = DataCenter.Instance.GetConfigData<TranslationConfig>(11019040);
-                        numTc.SetText(leftBtnObjList[i].num, num.ToString());
+                        numTc.SetText(leftBtnObjList[i].num, badgeCount.ToString());
                     }
                     else
                     {
-                        leftBtnObjList[i].num.text = num.ToString();
+                        leftBtnObjList[i].num.text = badgeCount.ToString();
                     }
                 }
                 else
@@ -656,15 +656,15 @@ public class TaskUI : UIBase<TaskUI>
             {
                 leftBtnObjList[i].numBg.SetActive(true);
                 leftBtnObjList[i].num.gameObject.SetActive(true);
-                int num = Mathf.Min(stateDic[i + 1], 99);
+                int badgeCount = Mathf.Min(stateDic[i + 1], 99);
                 if (leftBtnObjList[i].num != null)
                 {
                     TranslationConfig numTc = DataCenter.Instance.GetConfigData<TranslationConfig>(11019042);
-                    numTc.SetText(leftBtnObjList[i].num, num.ToString());
+                    numTc.SetText(leftBtnObjList[i].num, badgeCount.ToString());
                 }
                 else
                 {
-                    leftBtnObjList[i].num.text = num.ToString();
+                    leftBtnObjList[i].num.text = badgeCount.ToString();
                 }
             }
             else
@@ -765,13 +765,13 @@ public class TaskUI : UIBase<TaskUI>
     {
         OldVersionVoiceInfo info = OldVersionVoiceInfo.Instance.GetOldVersionVoiceInfo("UI_Click", "Ingame_Ship");
         EventCenter.Instance.SendEvent(EnumEventType.OldVersionVoice, info);
-        GameObject gameObject2 = data.selectedObject;
-        uint dataIndex = uint.Parse(gameObject2.name);
+        GameObject icon = data.selectedObject;
+        uint dataIndex = uint.Parse(icon.name);
         Vector3 localPosition;
-        Vector3 location = gameObject2.transform.localPosition;
+        Vector3 location = icon.transform.localPosition;
         // The tip is placed 30 units above the icon, under the icon's parent.
-        localPosition = new Vector3(location.x, gameObject2.transform.localPosition.y + 30f, 0);
-        AccessoriesTipsUI.Instance.ShowTipsInfo((int)dataIndex, gameObject2.transform.parent, localPosition, false);
+        localPosition = new Vector3(location.x, icon.transform.localPosition.y + 30f, 0);
+        AccessoriesTipsUI.Instance.ShowTipsInfo((int)dataIndex, icon.transform.parent, localPosition, false);
 
     }
 
@@ -779,12 +779,12 @@ public class TaskUI : UIBase<TaskUI>
     {
         OldVersionVoiceInfo info = OldVersionVoiceInfo.Instance.GetOldVersionVoiceInfo("UI_Click", "Ingame_Ship");
         EventCenter.Instance.SendEvent(EnumEventType.OldVersionVoice, info);
-        GameObject gameObject2 = data.selectedObject.transform.GetChild(0).gameObject;
-        uint dataIndex = uint.Parse(gameObject2.name);
+        GameObject icon = data.selectedObject.transform.GetChild(0).gameObject;
+        uint dataIndex = uint.Parse(icon.name);
         Vector3 localPosition;
-        Vector3 location = gameObject2.transform.localPosition;
-        localPosition = new Vector3(location.x, gameObject2.transform.localPosition.y + 30f, 0);
-        AccessoriesTipsUI.Instance.ShowTipsInfo((int)dataIndex, gameObject2.transform.parent, localPosition, false);
+        Vector3 location = icon.transform.localPosition;
+        localPosition = new Vector3(location.x, icon.transform.localPosition.y + 30f, 0);
+        AccessoriesTipsUI.Instance.ShowTipsInfo((int)dataIndex, icon.transform.parent, localPosition, false);
 
     }
 
