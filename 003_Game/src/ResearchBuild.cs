@@ -96,12 +96,12 @@ public class ResearchBuild : UIBase<ResearchBuild>
         InitBuildUI(thisGameObject.transform);
         for (int i = 0; i < 3; i++)
         {
-            ResNum num = new ResNum();
-            num.num = 30;
-            num.hundredNum = 0;
-            num.decadeNum = 3;
-            num.unitNum = 0;
-            resNumDic.Add(i, num);
+            ResNum resNum = new ResNum();
+            resNum.num = 30;
+            resNum.hundredNum = 0;
+            resNum.decadeNum = 3;
+            resNum.unitNum = 0;
+            resNumDic.Add(i, resNum);
         }
         // Both lists must have three entries before ShowPutProduction reads index 0..2.
         UpdateAccessResNum();
@@ -523,8 +523,8 @@ public class ResearchBuild : UIBase<ResearchBuild>
         int childCount = uiNodeDic["ItemParent"].transform.childCount;
         for (int j = 0; j < childCount; j++)
         {
-            var obj = uiNodeDic["ItemParent"].transform.GetChild(j).gameObject;
-            var kapai_button_item = GetUIObject(obj.transform, "Bigkapai_group1").transform;
+            var child = uiNodeDic["ItemParent"].transform.GetChild(j).gameObject;
+            var kapai_button_item = GetUIObject(child.transform, "Bigkapai_group1").transform;
 
             kapai_button_item.GetComponent<CanvasGroup>().alpha = 0.0f;
         }
@@ -569,8 +569,8 @@ public class ResearchBuild : UIBase<ResearchBuild>
     {
         int index = nRealIndex + 1;
         CacheItemComponent(objItem, index, nDataIndex);
-        BuildItemComponent component = GetItemComponent(index);
-        PointerEventTrigger.Get(component.unlock.gameObject).onClick = OnClickDeBlock;
+        BuildItemComponent item = GetItemComponent(index);
+        PointerEventTrigger.Get(item.unlock.gameObject).onClick = OnClickDeBlock;
         BuildCellInfo(nDataIndex, nRealIndex);
     }
 
@@ -582,135 +582,135 @@ public class ResearchBuild : UIBase<ResearchBuild>
     private void BuildCellInfo(int nDataIndex, int nRealIndex)
     {
         int index = nRealIndex + 1;
-        BuildItemComponent component = GetItemComponent(index);
-        component.startBtn.name = nDataIndex.ToString();
-        component.doingBtn.name = nDataIndex.ToString();
+        BuildItemComponent item = GetItemComponent(index);
+        item.startBtn.name = nDataIndex.ToString();
+        item.doingBtn.name = nDataIndex.ToString();
 
         var TextConfig0866_1 = DataCenter.Instance.GetConfigData<TranslationConfig>(78260);
         if (TextConfig0866_1 != null)
         {
-            TextConfig0866_1.SetText(component.topNum, (nDataIndex).ToString());
+            TextConfig0866_1.SetText(item.topNum, (nDataIndex).ToString());
             // The two sprite digits show the 1-based slot number. Example: index 11 shows 1 and 2.
             // Numbers of 100 or more would ask for a sprite outside 0..9.
             int curTenthPos = (nDataIndex + 1) / 10;
             int curTenthUnits = (nDataIndex + 1) % 10;
-            component.topNum.transform.parent.Find("Image_numbb/numbb1").GetComponent<Image>().sprite =
+            item.topNum.transform.parent.Find("Image_numbb/numbb1").GetComponent<Image>().sprite =
                 AssetManager.FetchSpriteSync("CreatCharacter3", "TXT_Character" + curTenthPos);
-            component.topNum.transform.parent.Find("Image_numbb/numbb2").GetComponent<Image>().sprite =
+            item.topNum.transform.parent.Find("Image_numbb/numbb2").GetComponent<Image>().sprite =
                 AssetManager.FetchSpriteSync("CreatCharacter3", "TXT_Character" + curTenthUnits);
         }
         var showLockTextConfi = DataCenter.Instance.GetConfigData<TranslationConfig>(78264);
         var startText1 = DataCenter.Instance.GetConfigData<TranslationConfig>(78265);
         int state = ItemDataList[nDataIndex].curState;
-        component.imgLock.SetActive(false);
+        item.imgLock.SetActive(false);
 
-        component.startBtn.transform.Find("Image/Text").GetComponent<Text>().color = new Color32(103, 233, 173, 255);
-        component.startBtn.transform.Find("Image/line").GetComponent<Image>().color = new Color32(103, 233, 173, 255);
-        component.startBtn.transform.Find("Image/bg").gameObject.SetActive(true);
-        component.startBtn.transform.Find("Image/yunguan_2").gameObject.SetActive(false);
-        component.canvasGroup.transform.Find("kapai1").gameObject.SetActive(true);
+        item.startBtn.transform.Find("Image/Text").GetComponent<Text>().color = new Color32(103, 233, 173, 255);
+        item.startBtn.transform.Find("Image/line").GetComponent<Image>().color = new Color32(103, 233, 173, 255);
+        item.startBtn.transform.Find("Image/bg").gameObject.SetActive(true);
+        item.startBtn.transform.Find("Image/yunguan_2").gameObject.SetActive(false);
+        item.canvasGroup.transform.Find("kapai1").gameObject.SetActive(true);
         if (state == 0)
         {
-            component.startBtn.transform.Find("Image/Text").GetComponent<Text>().color = new Color32(58, 161, 163, 255);
-            component.startBtn.transform.Find("Image/line").GetComponent<Image>().color = new Color32(58, 161, 163, 255);
-            component.startBtn.transform.Find("Image/bg").gameObject.SetActive(false);
-            component.skeleObj.SetActive(false);
-            component.BuildBG.SetActive(true);
-            component.butGroup1.SetActive(true);
-            component.imgLock.SetActive(true);
-            component.butGroup2.SetActive(false);
-            component.content1.SetActive(false);
-            component.content2.SetActive(false);
-            component.TopParent.SetActive(true);
-            component.unlock.SetActive(false);
-            string text1 = DataCenter.Instance.GetConfigData<TextConfig>(1033).text;
-            string text2 = DataCenter.Instance.GetConfigData<TextConfig>(1034).text;
+            item.startBtn.transform.Find("Image/Text").GetComponent<Text>().color = new Color32(58, 161, 163, 255);
+            item.startBtn.transform.Find("Image/line").GetComponent<Image>().color = new Color32(58, 161, 163, 255);
+            item.startBtn.transform.Find("Image/bg").gameObject.SetActive(false);
+            item.skeleObj.SetActive(false);
+            item.BuildBG.SetActive(true);
+            item.butGroup1.SetActive(true);
+            item.imgLock.SetActive(true);
+            item.butGroup2.SetActive(false);
+            item.content1.SetActive(false);
+            item.content2.SetActive(false);
+            item.TopParent.SetActive(true);
+            item.unlock.SetActive(false);
+            string startLabelText = DataCenter.Instance.GetConfigData<TextConfig>(1033).text;
+            string contentText = DataCenter.Instance.GetConfigData<TextConfig>(1034).text;
             if (startText1 != null)
-                startText1.SetText(component.startLable, text1);
+                startText1.SetText(item.startLable, startLabelText);
             if (showLockTextConfi != null)
-                showLockTextConfi.SetText(component.showContent, text2);
-            TextTweenColor(component.top1, new Color32(139, 187, 30, 255));
-            component.top2.color = new Color32(139, 187, 30, 255);
-            component.TopParent.GetComponent<Image>().sprite = AssetManager.FetchSpriteSync("dockResearch", "shengchan_title_light02");
-            component.TopParent.GetComponent<Image>().color = Color.white;
-            component.num1.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
-            component.num2.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
-            component.slot.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
-            PointerEventTrigger.Get(component.ani.gameObject).onClick = OnClickStartOrYanShouBtn;
+                showLockTextConfi.SetText(item.showContent, contentText);
+            TextTweenColor(item.top1, new Color32(139, 187, 30, 255));
+            item.top2.color = new Color32(139, 187, 30, 255);
+            item.TopParent.GetComponent<Image>().sprite = AssetManager.FetchSpriteSync("dockResearch", "shengchan_title_light02");
+            item.TopParent.GetComponent<Image>().color = Color.white;
+            item.num1.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
+            item.num2.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
+            item.slot.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
+            PointerEventTrigger.Get(item.ani.gameObject).onClick = OnClickStartOrYanShouBtn;
         }
         else if (state == 1)
         {
             string str = DataCenter.Instance.GetConfigData<ItemConfig>(5004).icon;
-            component.skeleObj.SetActive(true);
-            component.BuildBG.SetActive(true);
-            component.butGroup2.SetActive(true);
-            component.butGroup1.SetActive(false);
-            component.content1.SetActive(false);
-            component.content2.SetActive(true);
-            component.TopParent.SetActive(true);
-            component.unlock.SetActive(false);
-            component.top1.color = new Color32(255, 161, 35, 255);
-            component.top2.color = new Color32(255, 161, 35, 255);
-            component.TopParent.GetComponent<Image>().sprite = AssetManager.FetchSpriteSync("dockResearch", "shengchan_title_light01");
-            component.TopParent.GetComponent<Image>().color = Color.white;
-            component.num1.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
-            component.num2.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
-            component.slot.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
-            component.speedIconImage.sprite = AssetManager.FetchSpriteSync("material", str);
+            item.skeleObj.SetActive(true);
+            item.BuildBG.SetActive(true);
+            item.butGroup2.SetActive(true);
+            item.butGroup1.SetActive(false);
+            item.content1.SetActive(false);
+            item.content2.SetActive(true);
+            item.TopParent.SetActive(true);
+            item.unlock.SetActive(false);
+            item.top1.color = new Color32(255, 161, 35, 255);
+            item.top2.color = new Color32(255, 161, 35, 255);
+            item.TopParent.GetComponent<Image>().sprite = AssetManager.FetchSpriteSync("dockResearch", "shengchan_title_light01");
+            item.TopParent.GetComponent<Image>().color = Color.white;
+            item.num1.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
+            item.num2.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
+            item.slot.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
+            item.speedIconImage.sprite = AssetManager.FetchSpriteSync("material", str);
             var tempConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(74428);
             var speedNumConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(78261);
             if (speedNumConfig != null && tempConfig != null)
-                speedNumConfig.SetText(component.speedResNumText, tempConfig.text);
-            component.skeleAnimation.startingAnimation = "building_weapon";
-            component.skeleAnimation.Initialize(true);
+                speedNumConfig.SetText(item.speedResNumText, tempConfig.text);
+            item.skeleAnimation.startingAnimation = "building_weapon";
+            item.skeleAnimation.Initialize(true);
             var timenum2 = DataCenter.Instance.GetConfigData<TranslationConfig>(78262);
             if (timenum2 != null)
-                timenum2.SetText(component.timeDown, CommonFunction.GetTimeByFormat((long)ItemDataList[nDataIndex].profile.ProduceTime));
+                timenum2.SetText(item.timeDown, CommonFunction.GetTimeByFormat((long)ItemDataList[nDataIndex].profile.ProduceTime));
 
             // Any running countdown for this slot is stopped before a new one starts, so recycled
             // cards never run two timers.
             controller.StopCorotine(ItemDataList[nDataIndex]);
             controller.StartBuild(ItemDataList[nDataIndex], nDataIndex);
-            PointerEventTrigger.Get(component.ani.gameObject).onClick = OnClickDoingBtn;
+            PointerEventTrigger.Get(item.ani.gameObject).onClick = OnClickDoingBtn;
         }
         else if (state == 2)
         {
-            component.startBtn.transform.Find("Image/yunguan_2").gameObject.SetActive(true);
-            component.skeleObj.SetActive(true);
-            component.BuildBG.SetActive(true);
-            component.butGroup1.SetActive(true);
-            component.butGroup2.SetActive(false);
-            component.content1.SetActive(true);
-            component.content2.SetActive(false);
-            component.TopParent.SetActive(true);
-            component.unlock.SetActive(false);
+            item.startBtn.transform.Find("Image/yunguan_2").gameObject.SetActive(true);
+            item.skeleObj.SetActive(true);
+            item.BuildBG.SetActive(true);
+            item.butGroup1.SetActive(true);
+            item.butGroup2.SetActive(false);
+            item.content1.SetActive(true);
+            item.content2.SetActive(false);
+            item.TopParent.SetActive(true);
+            item.unlock.SetActive(false);
             string str = DataCenter.Instance.GetConfigData<TextConfig>(1010).text;
             if (startText1 != null)
-                startText1.SetText(component.startLable, str);
-            component.top1.color = new Color32(139, 187, 30, 255);
-            component.top2.color = new Color32(139, 187, 30, 255);
-            component.TopParent.GetComponent<Image>().sprite = AssetManager.FetchSpriteSync("dockResearch", "shengchan_title_light02");
-            component.TopParent.GetComponent<Image>().color = Color.white;
-            component.num1.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
-            component.num2.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
-            component.slot.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
-            PointerEventTrigger.Get(component.ani.gameObject).onClick = OnClickStartOrYanShouBtn;
-            component.skeleAnimation.startingAnimation = "finish_weapon";
-            component.skeleAnimation.Initialize(true);
-            var text1 = DataCenter.Instance.GetConfigData<TextConfig>(1032).text;
+                startText1.SetText(item.startLable, str);
+            item.top1.color = new Color32(139, 187, 30, 255);
+            item.top2.color = new Color32(139, 187, 30, 255);
+            item.TopParent.GetComponent<Image>().sprite = AssetManager.FetchSpriteSync("dockResearch", "shengchan_title_light02");
+            item.TopParent.GetComponent<Image>().color = Color.white;
+            item.num1.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
+            item.num2.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
+            item.slot.GetComponent<Image>().color = new Color32(93, 255, 235, 255);
+            PointerEventTrigger.Get(item.ani.gameObject).onClick = OnClickStartOrYanShouBtn;
+            item.skeleAnimation.startingAnimation = "finish_weapon";
+            item.skeleAnimation.Initialize(true);
+            var contentText = DataCenter.Instance.GetConfigData<TextConfig>(1032).text;
             if (showLockTextConfi != null)
-                showLockTextConfi.SetText(component.showContent, text1);
+                showLockTextConfi.SetText(item.showContent, contentText);
         }
         else
         {
-            component.skeleObj.SetActive(false);
-            component.BuildBG.SetActive(false);
-            component.butGroup1.SetActive(false);
-            component.butGroup2.SetActive(false);
-            component.content1.SetActive(false);
-            component.content2.SetActive(false);
-            component.TopParent.SetActive(true);
-            component.unlock.SetActive(true);
+            item.skeleObj.SetActive(false);
+            item.BuildBG.SetActive(false);
+            item.butGroup1.SetActive(false);
+            item.butGroup2.SetActive(false);
+            item.content1.SetActive(false);
+            item.content2.SetActive(false);
+            item.TopParent.SetActive(true);
+            item.unlock.SetActive(true);
 
             var sTextConfig_1821 = DataCenter.Instance.GetConfigData<TextConfig>(1821);
             string sTranStr = sTextConfig_1821.text;
@@ -722,16 +722,16 @@ public class ResearchBuild : UIBase<ResearchBuild>
             {
                 showLockTextConfi = DataCenter.Instance.GetConfigData<TranslationConfig>(78263);
                 if (showLockTextConfi != null)
-                    showLockTextConfi.SetText(component.showLockContent, sNewText);
+                    showLockTextConfi.SetText(item.showLockContent, sNewText);
             }
-            component.top1.color = new Color32(40, 40, 45, 255);
-            component.top2.color = new Color32(65, 70, 80, 255);
-            component.TopParent.GetComponent<Image>().sprite = AssetManager.FetchSpriteSync("dockResearch", "shengchan_title_light02");
-            component.TopParent.GetComponent<Image>().color = new Color32(172, 84, 84, 255);
-            component.num1.GetComponent<Image>().color = new Color32(131, 140, 146, 255);
-            component.num2.GetComponent<Image>().color = new Color32(131, 140, 146, 255);
-            component.slot.GetComponent<Image>().color = new Color32(131, 140, 146, 255);
-            component.canvasGroup.transform.Find("kapai1").gameObject.SetActive(false);
+            item.top1.color = new Color32(40, 40, 45, 255);
+            item.top2.color = new Color32(65, 70, 80, 255);
+            item.TopParent.GetComponent<Image>().sprite = AssetManager.FetchSpriteSync("dockResearch", "shengchan_title_light02");
+            item.TopParent.GetComponent<Image>().color = new Color32(172, 84, 84, 255);
+            item.num1.GetComponent<Image>().color = new Color32(131, 140, 146, 255);
+            item.num2.GetComponent<Image>().color = new Color32(131, 140, 146, 255);
+            item.slot.GetComponent<Image>().color = new Color32(131, 140, 146, 255);
+            item.canvasGroup.transform.Find("kapai1").gameObject.SetActive(false);
 
         }
 
@@ -765,43 +765,43 @@ public class ResearchBuild : UIBase<ResearchBuild>
             }
 
             int index = go.GetComponent<UIWarpContentItem>().realIndex + 1;
-            BuildItemComponent component = GetItemComponent(index);
+            BuildItemComponent item = GetItemComponent(index);
 
             var timestringConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(78262);
             if (timestringConfig != null)
-                timestringConfig.SetText(component.timeDown, CommonFunction.GetTimeByFormat((long)time));
+                timestringConfig.SetText(item.timeDown, CommonFunction.GetTimeByFormat((long)time));
 
             if (time <= 0)
             {
                 InitPitData();
-                component.skeleObj.SetActive(true);
-                component.BuildBG.SetActive(true);
-                component.butGroup1.SetActive(true);
-                component.butGroup2.SetActive(false);
-                component.content1.SetActive(true);
-                component.content2.SetActive(false);
-                component.TopParent.SetActive(true);
-                component.unlock.SetActive(false);
-                PointerEventTrigger.Get(component.ani.gameObject).onClick = OnClickStartOrYanShouBtn;
+                item.skeleObj.SetActive(true);
+                item.BuildBG.SetActive(true);
+                item.butGroup1.SetActive(true);
+                item.butGroup2.SetActive(false);
+                item.content1.SetActive(true);
+                item.content2.SetActive(false);
+                item.TopParent.SetActive(true);
+                item.unlock.SetActive(false);
+                PointerEventTrigger.Get(item.ani.gameObject).onClick = OnClickStartOrYanShouBtn;
                 string str = DataCenter.Instance.GetConfigData<TextConfig>(1010).text;
                 var startLable = DataCenter.Instance.GetConfigData<TranslationConfig>(78265);
                 if (startLable != null)
-                    startLable.SetText(component.startLable, str);
-                TextTweenColor(component.top1, new Color32(139, 187, 30, 255));
-                component.top2.color = new Color32(139, 187, 30, 255);
-                component.TopParent.GetComponent<Image>().sprite = AssetManager.FetchSpriteSync("dockResearch", "shengchan_title_light01");
-                component.TopParent.GetComponent<Image>().color = Color.white;
-                component.num1.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
-                component.num2.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
-                component.slot.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
-                component.skeleAnimation.startingAnimation = "finish_weapon";
-                component.skeleAnimation.Initialize(true);
+                    startLable.SetText(item.startLable, str);
+                TextTweenColor(item.top1, new Color32(139, 187, 30, 255));
+                item.top2.color = new Color32(139, 187, 30, 255);
+                item.TopParent.GetComponent<Image>().sprite = AssetManager.FetchSpriteSync("dockResearch", "shengchan_title_light01");
+                item.TopParent.GetComponent<Image>().color = Color.white;
+                item.num1.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
+                item.num2.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
+                item.slot.GetComponent<Image>().color = new Color32(255, 250, 115, 255);
+                item.skeleAnimation.startingAnimation = "finish_weapon";
+                item.skeleAnimation.Initialize(true);
 
                 var showLockTextConfigFresh = DataCenter.Instance.GetConfigData<TranslationConfig>(78264);
 
-                var text1 = DataCenter.Instance.GetConfigData<TextConfig>(1032).text;
+                var contentText = DataCenter.Instance.GetConfigData<TextConfig>(1032).text;
                 if (showLockTextConfigFresh != null)
-                    showLockTextConfigFresh.SetText(component.showContent, text1);
+                    showLockTextConfigFresh.SetText(item.showContent, contentText);
             }
         }
     }
