@@ -240,24 +240,24 @@ public class CampController : Controller
 
 	public void CheckFormationLader()
 	{
-		// Prompts the player when the current formation has no captain, or when num2 comes back 0.
+		// Prompts the player when the current formation has no captain, or when shipTotal comes back 0.
 		int formationNum = Singleton<UserManager>.Instance.GetFormationNum();
 		Dictionary<int, FormationTeamData> formationData = UIBase<FormationTeamUI>.Instance.GetFormationData(formationNum);
-		int num = 1;
-		int num2 = 0;
-		bool flag = UIBase<FormationTeamUI>.Instance.IsHaveCaptain(ref num, ref num2, formationData);
-		// The box shows text 1803 formatted with num when num2 is non-zero, and translation
+		int badFormation = 1;
+		int shipTotal = 0;
+		bool hasCaptain = UIBase<FormationTeamUI>.Instance.IsHaveCaptain(ref badFormation, ref shipTotal, formationData);
+		// The box shows text 1803 formatted with badFormation when shipTotal is non-zero, and translation
 		// 13040101 otherwise.
-		if (!flag || num2 == 0)
+		if (!hasCaptain || shipTotal == 0)
 		{
 			string expression = string.Empty;
 			string text = string.Empty;
 			string desc = string.Empty;
-			if (num2 != 0)
+			if (shipTotal != 0)
 			{
 				expression = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1803).text;
 				text = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1177).text;
-				desc = string.Format(expression, num);
+				desc = string.Format(expression, badFormation);
 			}
 			else
 			{
@@ -305,7 +305,7 @@ public class CampController : Controller
 		{
 			return string.Empty;
 		}
-		int num = 0;
+		int tier = 0;
 		List<int> list = new List<int>();
 		DormFavorConfig configData = Singleton<DataCenter>.Instance.GetConfigData<DormFavorConfig>(ship.ConfigId);
 		if (configData == null)
@@ -316,46 +316,46 @@ public class CampController : Controller
 		// does not exceed. With limits [50,100] and favour 70, the tier is 2.
 		if (ship.Favorable == 0f)
 		{
-			num = 0;
+			tier = 0;
 		}
 		else
 		{
-			bool flag = false;
+			bool found = false;
 			for (int i = 0; i < configData.HappinessLimitList.Count; i++)
 			{
 				if (ship.Favorable <= (float)configData.HappinessLimitList[i])
 				{
-					num = i + 1;
-					flag = true;
+					tier = i + 1;
+					found = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!found)
 			{
 				// Above every happiness limit, the tier starts at Count, plus 1 if
 				// BreakLimitList[0] is above the last happiness limit. It then rises by 1 for each
 				// met condition whose next break limit is also above it.
-				int num2 = 0;
-				int num3 = (configData.BreakLimitList[0] <= configData.HappinessLimitList[configData.HappinessLimitList.Count - 1]) ? 0 : 1;
+				int metCount = 0;
+				int extraTier = (configData.BreakLimitList[0] <= configData.HappinessLimitList[configData.HappinessLimitList.Count - 1]) ? 0 : 1;
 				for (int j = 0; j < ship.ConditionStatus.Length; j++)
 				{
 					if (ship.ConditionStatus[j])
 					{
-						num2++;
-						// num2 is raised before it is used, so BreakLimitList must hold at least
+						metCount++;
+						// metCount is raised before it is used, so BreakLimitList must hold at least
 						// one more entry than the number of true ConditionStatus flags.
-						if (configData.BreakLimitList[num2] > configData.HappinessLimitList[configData.HappinessLimitList.Count - 1])
+						if (configData.BreakLimitList[metCount] > configData.HappinessLimitList[configData.HappinessLimitList.Count - 1])
 						{
-							num3++;
+							extraTier++;
 						}
 					}
 				}
-				// Count - 1 + num3 + 1 equals Count + num3. For example, 2 limits and num3 of 1
+				// Count - 1 + extraTier + 1 equals Count + extraTier. For example, 2 limits and extraTier of 1
 				// give tier 3.
-				num = configData.HappinessLimitList.Count - 1 + num3 + 1;
+				tier = configData.HappinessLimitList.Count - 1 + extraTier + 1;
 			}
 		}
-		switch (num)
+		switch (tier)
 		{
 		// Tiers 0 and 1 share LineList1. Any tier above 5 gets an empty list, so the method
 		// returns an empty string.
