@@ -168,36 +168,36 @@ public class DockDismantleUI : UIBase<DockDismantleUI>
 	{
 		panelOneParent = GetUIObject("banmian1_dismantle").transform;
 		panelTwoParent = GetUIObject("banmian2_Editing").transform;
-		Transform transform = GetUIObject("banmian1_dismantle/diban2").transform;
-		Transform transform2 = GetUIObject(transform, "CostRes").transform;
+		Transform panelBase = GetUIObject("banmian1_dismantle/diban2").transform;
+		Transform costRes = GetUIObject(panelBase, "CostRes").transform;
 		resChildDataDic.Clear();
 		// Exactly three reward slots, keyed 1..3; ShowDismantleRewardRes indexes them directly and
 		// shows at most three item kinds.
 		for (int i = 1; i <= 3; i++)
 		{
-			Transform transform3 = GetUIObject(transform2, "icon_resource" + i).transform;
-			Image iconImg = GetUIObject(transform3, "icon").GetComponent<Image>();
-			Text text = GetUIObject(transform3, "Text").GetComponent<Text>();
-			GameObject gameObject = GetUIObject(transform3, "unknow");
-			ResChildData value = new ResChildData(iconImg, text, gameObject);
+			Transform slot = GetUIObject(costRes, "icon_resource" + i).transform;
+			Image iconImg = GetUIObject(slot, "icon").GetComponent<Image>();
+			Text text = GetUIObject(slot, "Text").GetComponent<Text>();
+			GameObject unknownMark = GetUIObject(slot, "unknow");
+			ResChildData value = new ResChildData(iconImg, text, unknownMark);
 			resChildDataDic.Add(i, value);
 		}
 		// The "plus" card that opens the ship picker. It is kept after the ship cards by the
 		// sibling index set in ShowSelectItemInfo.
-		GameObject gameObject2 = Summoner.AssetManager.LoadGameObjectSync("kapai_button_item5_Dismantle_plus");
+		GameObject plusCard = Summoner.AssetManager.LoadGameObjectSync("kapai_button_item5_Dismantle_plus");
 		if (!_loadObjDict.ContainsKey("kapai_button_item5_Dismantle_plus"))
 		{
 			_loadObjDict["kapai_button_item5_Dismantle_plus"] = new List<GameObject>();
 		}
-		_loadObjDict["kapai_button_item5_Dismantle_plus"].Add(gameObject2);
-		itemParent = GetUIObject(transform, "ScrollView/ScrollRect/ItemParent").transform;
-		SetParentAndRectTrans(gameObject2, itemParent);
-		selectItemObj.itemTrans = GetUIObject(gameObject2.transform, "kapai_button_item").transform;
+		_loadObjDict["kapai_button_item5_Dismantle_plus"].Add(plusCard);
+		itemParent = GetUIObject(panelBase, "ScrollView/ScrollRect/ItemParent").transform;
+		SetParentAndRectTrans(plusCard, itemParent);
+		selectItemObj.itemTrans = GetUIObject(plusCard.transform, "kapai_button_item").transform;
 		selectItemObj.canvasGroup = selectItemObj.itemTrans.GetComponent<CanvasGroup>();
 		selectItemObj.anim = selectItemObj.itemTrans.GetComponent<Animation>();
-		maskObj = GetUIObject(transform, "Mask");
+		maskObj = GetUIObject(panelBase, "Mask");
 		EventTriggerListener.Get(selectItemObj.itemTrans.gameObject).onClick = ItemClick;
-		EventTriggerListener.Get(GetUIObject(transform, "Button_build")).onClick = DimantleBtnClick;
+		EventTriggerListener.Get(GetUIObject(panelBase, "Button_build")).onClick = DimantleBtnClick;
 		EventTriggerListener.Get(GetUIObject("help_but")).onClick = HelpBtnClick;
 		EventTriggerListener.Get(maskObj).onClick = MaskBtnClick;
 		selectWeaponTip = GetUIObject("choose/select");
@@ -632,13 +632,13 @@ public class DockDismantleUI : UIBase<DockDismantleUI>
 	private void ItemCancleBtnClick(PointerEventData data)
 	{
 		// Reads back the selection key stored in the card's parent name.
-		int num = int.Parse(data.pointerPress.transform.parent.name);
-		if (sureSelectShipList.ContainsKey(num))
+		int key = int.Parse(data.pointerPress.transform.parent.name);
+		if (sureSelectShipList.ContainsKey(key))
 		{
 			// Leaves a gap in the keys. The card is hidden directly instead of rebuilding the
 			// list.
-			sureSelectShipList.Remove(num);
-			selectItemDic[num + 1].itemTrans.parent.gameObject.SetActive(value: false);
+			sureSelectShipList.Remove(key);
+			selectItemDic[key + 1].itemTrans.parent.gameObject.SetActive(value: false);
 			ShowDismantleRewardRes(sureSelectShipList);
 			// After a cancel drops the count to 11, the plus card is shown again, so 12 appears to
 			// be the selection limit at which it is hidden.
@@ -724,8 +724,8 @@ public class DockDismantleUI : UIBase<DockDismantleUI>
 		}
 		else
 		{
-			string text3 = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1212).text;
-			UIBase<ShowTipsUI>.Instance.ShowTips(text3);
+			string tip = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1212).text;
+			UIBase<ShowTipsUI>.Instance.ShowTips(tip);
 		}
 	}
 
