@@ -86,15 +86,15 @@ public class Util
         });
         if (text.Contains(","))
         {
-            string[] array = text.Split(new char[]
+            string[] items = text.Split(new char[]
             {
                 ','
             });
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < items.Length; i++)
             {
                 // int.Parse throws on an empty item, so "[]" or a trailing comma raises
                 // FormatException; "[1, 2]" gives {1, 2} because surrounding spaces are allowed.
-                list.Add(int.Parse(array[i]));
+                list.Add(int.Parse(items[i]));
             }
         }
         else
@@ -116,15 +116,15 @@ public class Util
         {
             // "[[1,2],[3,4]]" becomes "[1,2]*[3,4]" and splits into "[1,2]" and "[3,4]", so
             // element text must not itself contain '*'.
-            string[] array = str.Replace("],[", "]*[").Split(new char[]
+            string[] parts = str.Replace("],[", "]*[").Split(new char[]
             {
                 '*'
             });
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < parts.Length; i++)
             {
                 // All double quotes are stripped before parsing, so quoted string elements reach
                 // LitJson as bare tokens; use GetArraryListUseQuotationMark to keep them.
-                list.Add(LitJson.JsonMapper.ToObject<T>(array[i].Replace("\"", string.Empty)));
+                list.Add(LitJson.JsonMapper.ToObject<T>(parts[i].Replace("\"", string.Empty)));
             }
         }
         else
@@ -141,14 +141,14 @@ public class Util
         str = str.Replace("]]", "]");
         if (str.Contains("],["))
         {
-            string[] array = str.Replace("],[", "]*[").Split(new char[]
+            string[] parts = str.Replace("],[", "]*[").Split(new char[]
             {
                 '*'
             });
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < parts.Length; i++)
             {
                 // Elements are parsed exactly as written, quotes included.
-                list.Add(LitJson.JsonMapper.ToObject<T>(array[i]));
+                list.Add(LitJson.JsonMapper.ToObject<T>(parts[i]));
             }
         }
         else
@@ -160,15 +160,14 @@ public class Util
 
     public static string Md5(string str)
     {
-        string s = str;
         System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
         System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create();
-        byte[] array = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(s));
-        for (int i = 0; i < array.Length; i++)
+        byte[] hash = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(str));
+        for (int i = 0; i < hash.Length; i++)
         {
             // "X2" gives two uppercase hex digits per byte, so the 16-byte hash becomes 32
             // characters.
-            stringBuilder.Append(array[i].ToString("X2"));
+            stringBuilder.Append(hash[i].ToString("X2"));
         }
         return stringBuilder.ToString();
     }
