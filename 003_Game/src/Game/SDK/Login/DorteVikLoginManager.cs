@@ -63,7 +63,7 @@ namespace Game.SDK.Login
             // IndexOutOfRangeException and a non-numeric flag throws FormatException.
             string[] strArray = data.Split(new char[] { '|' });
             string userName = strArray[0];
-            string str2 = strArray[1];
+            string secondField = strArray[1];
             string gameToken = strArray[2];
             // Any nonzero integer counts as a visitor; for example "1" gives true and "0" gives
             // false.
@@ -81,10 +81,10 @@ namespace Game.SDK.Login
             // Parsed with the same four-field layout as login, so a shorter payload throws before
             // the log line below is written.
             string[] strArray = data.Split(new char[] { '|' });
-            string str = strArray[0];
-            string str2 = strArray[1];
-            string str3 = strArray[2];
-            int num = int.Parse(strArray[3]);
+            string userName = strArray[0];
+            string secondField = strArray[1];
+            string gameToken = strArray[2];
+            int visitorFlag = int.Parse(strArray[3]);
             UDebug.Log("CCLogout succeed:" + data);
         }
 
