@@ -203,11 +203,11 @@ public class CommonFunction
     {
         // The loaded object takes the parent's layer, so a camera that culls by layer will render
         // it with the parent.
-        GameObject obj = AssetManager.LoadGameObjectSync(name);
-        RectTransform objT = null != obj ? obj.transform as RectTransform : null;
-        if (null != obj && null != parent)
+        GameObject created = AssetManager.LoadGameObjectSync(name);
+        RectTransform objT = null != created ? created.transform as RectTransform : null;
+        if (null != created && null != parent)
         {
-            RectTransform objRT = obj.transform as RectTransform;
+            RectTransform objRT = created.transform as RectTransform;
             objRT.SetParent(parent);
             objRT.localPosition = Vector3.zero;
             objRT.localRotation = Quaternion.identity;
@@ -218,10 +218,10 @@ public class CommonFunction
             objRT.offsetMax = objT.offsetMax;
             // The layer is copied only for the root object. Its children keep the layers they were
             // loaded with.
-            obj.layer = parent.gameObject.layer;
+            created.layer = parent.gameObject.layer;
         }
 
-        return obj;
+        return created;
     }
 
     /// <summary>
@@ -1346,13 +1346,13 @@ public class CommonFunction
     {
         OldVersionVoiceInfo oldShipVoice = OldVersionVoiceInfo.Instance.GetOldVersionVoiceInfo("UI_Click", "Ingame_Ship", null, null, null, false);
         Singleton<EventCenter>.Instance.SendEvent(EnumEventType.OldVersionVoice, oldShipVoice);
-        GameObject obj = data.selectedObject;
+        GameObject clicked = data.selectedObject;
         // The tip is placed at a fixed offset of (-440, -340) from the clicked object, in its
         // parent's local space.
-        Vector3 pos = new Vector3(obj.transform.localPosition.x - 440f, obj.transform.localPosition.y -340f, 0);
-        string curSelectName = obj.transform.parent.name;
+        Vector3 pos = new Vector3(clicked.transform.localPosition.x - 440f, clicked.transform.localPosition.y -340f, 0);
+        string curSelectName = clicked.transform.parent.name;
         int tipType = 5;
-        UIBase<AccessoriesTipsUI>.Instance.ShowTipsInfo(tipType, obj.transform.parent, pos, true);
+        UIBase<AccessoriesTipsUI>.Instance.ShowTipsInfo(tipType, clicked.transform.parent, pos, true);
     }
     /// <summary>
     /// 战线太长获取时间
@@ -1422,7 +1422,7 @@ public class CommonFunction
     /// <param name="data"></param>
     public static void OnClickCloseTips(PointerEventData data)
     {
-        GameObject obj = data.selectedObject;       
+        GameObject clicked = data.selectedObject;       
         UIBase<AccessoriesTipsUI>.Instance.HideTipsInfo();
     }
     /// <summary>
