@@ -1786,11 +1786,11 @@ public class WarShipProfile : IUnitProfile
 
     public int GetWeaponNum(EnumWeaponType type)
     {
-        int num = 0;
+        int count = 0;
         var lst = GetAllWeapon();
         if (lst == null || lst.Count == 0)
         {
-            return num;
+            return count;
         }
         if (type == EnumWeaponType.None)
         {
@@ -1801,10 +1801,10 @@ public class WarShipProfile : IUnitProfile
             //判断类型是否相同
             if (lst[i].Type == type)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     public void RefreshMaxHp()
