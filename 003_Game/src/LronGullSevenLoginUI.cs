@@ -250,13 +250,13 @@ public class LronGullSevenLoginUI : UIBase<LronGullSevenLoginUI>
 
         // The day index comes from the 12th character (position 11) of the cell's grandparent
         // name, so cell names must keep one digit there. This only works for days 0 to 9.
-        GameObject obj = data.selectedObject;
-        string name = obj.transform.parent.parent.name;
+        GameObject icon = data.selectedObject;
+        string name = icon.transform.parent.parent.name;
         int index = int.Parse(name.Substring(11, 1));
         Vector3 pos;
         // The tip sits 170 units above the pressed icon, in its parent's space.
-        pos = new Vector3(obj.transform.localPosition.x, obj.transform.localPosition.y + 170, 0);
-        UIBase<AccessoriesTipsUI>.Instance.ShowTipsInfo(mConfig.ItemList[index][0].itemid, obj.transform.parent, pos);
+        pos = new Vector3(icon.transform.localPosition.x, icon.transform.localPosition.y + 170, 0);
+        UIBase<AccessoriesTipsUI>.Instance.ShowTipsInfo(mConfig.ItemList[index][0].itemid, icon.transform.parent, pos);
     }
     public void OnClickCloseTips(UnityEngine.EventSystems.PointerEventData data)
     {
@@ -269,8 +269,8 @@ public class LronGullSevenLoginUI : UIBase<LronGullSevenLoginUI>
     /// </summary>
     public void DrawReward(UnityEngine.EventSystems.PointerEventData data)
     {
-        GameObject obj1 = data.pointerPress;
-        string name = obj1.transform.parent.parent.name;
+        GameObject pressed = data.pointerPress;
+        string name = pressed.transform.parent.parent.name;
         byte index = byte.Parse(name.Substring(11, 1));
         activity drawList = ActivityFramUIController.GetActivityInfo(activityId);
         // Nothing is sent if the controller reports that the reward would exceed a resource limit.
