@@ -346,8 +346,8 @@ namespace Game.Battle
             // Each pass overwrites airplaneModel, so with PlaneNum above one only the last model
             // is kept; earlier ones stay parented under unitTransform.
             airplaneModel = null;
-            int num = mWeapon.PlaneNum;
-            for (int i = 0; i < num; i++)
+            int planeCount = mWeapon.PlaneNum;
+            for (int i = 0; i < planeCount; i++)
             {
                 string modelName = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>((int)mWeapon.FigureId).weaponLowModel;
                 airplaneModel = AssetManager.LoadGameObjectPooledSync(modelName, false);
@@ -458,10 +458,10 @@ namespace Game.Battle
             {
                 // Flies to the ship's "aircraft_down_Fj" landing marker if present, otherwise to
                 // the ship origin, over 0.5 s before removal.
-                Transform flag = Controller.UnitTransform.Find("aircraft_down_Fj");
-                if (flag != null)
+                Transform landingMarker = Controller.UnitTransform.Find("aircraft_down_Fj");
+                if (landingMarker != null)
                 {
-                    pos = flag.position;
+                    pos = landingMarker.position;
                 }
                 else
                 {
@@ -612,8 +612,8 @@ namespace Game.Battle
         protected void AttackTarget(float deleyTime, IUnitController victim, bool isHit)
         {
             // Damage is applied later by the command queue after the delay, not at once.
-            IManagedObj obj = ObjectPool.Instance.Get(typeof(AttackCommand));
-            AttackCommand command = obj as AttackCommand;
+            IManagedObj pooled = ObjectPool.Instance.Get(typeof(AttackCommand));
+            AttackCommand command = pooled as AttackCommand;
             command.SetParam(deleyTime, Controller, victim, this, isHit);
             CommandCenter.Instance.AddCommand(command);
         }
