@@ -673,8 +673,8 @@ public class WarShipFittingSlotStrUI : UIBase<WarShipFittingSlotStrUI>
         UDebug.Log("index"+ index);
 
         // Converted to the one-based slot position expected by SetAccessoriesCallBack.
-        var num = ushort.Parse(index) + 1;
-        UIBase<CharacterDetailsUI>.Instance.SetAccessoriesCallBack((ushort)num, profile,true);
+        var slot = ushort.Parse(index) + 1;
+        UIBase<CharacterDetailsUI>.Instance.SetAccessoriesCallBack((ushort)slot, profile,true);
     }
     /// <summary>
     /// Called after the server confirms a strengthen. Only the selected cell and the cost area are
