@@ -1182,8 +1182,8 @@ public class SkinUI : Game.UI.UIBase<SkinUI>
         TranslationConfig btnBuyTranslation1 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(13071000);
         TranslationConfig btnBuyTranslation2 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(13071018);
         // States without text keep empty strings, so stale labels are overwritten.
-        string str1 = string.Empty;
-        string str2 = string.Empty;
+        string mainText = string.Empty;
+        string subText = string.Empty;
         switch (state)
         {
             case EnumSkinState.UnGet:
@@ -1191,8 +1191,8 @@ public class SkinUI : Game.UI.UIBase<SkinUI>
                 TranslationConfig buyCo2 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(13071021);
                 if (buyCo1 != null && buyCo2 != null)
                 {
-                    str1 = buyCo1.text;
-                    str2 = buyCo2.text;
+                    mainText = buyCo1.text;
+                    subText = buyCo2.text;
                 }
                 buyBtnObj.SetActive(true);
                 usingObj.SetActive(false);
@@ -1203,8 +1203,8 @@ public class SkinUI : Game.UI.UIBase<SkinUI>
                 TranslationConfig withUsCo2 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(13071012);
                 if (withUsCo1 != null && withUsCo2 != null)
                 {
-                    str1 = withUsCo1.text;
-                    str2 = withUsCo2.text;
+                    mainText = withUsCo1.text;
+                    subText = withUsCo2.text;
                 }
                 buyBtnObj.SetActive(true);
                 usingObj.SetActive(false);
@@ -1219,12 +1219,12 @@ public class SkinUI : Game.UI.UIBase<SkinUI>
         }
         if (btnBuyTranslation1 != null)
         {
-            btnBuyTranslation1.SetText(buyInfo1, str1);
+            btnBuyTranslation1.SetText(buyInfo1, mainText);
 
         }
         if (btnBuyTranslation2 != null)
         {
-            btnBuyTranslation2.SetText(buyInfo2, str2);
+            btnBuyTranslation2.SetText(buyInfo2, subText);
 
         }
       
