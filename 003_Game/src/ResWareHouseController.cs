@@ -164,8 +164,8 @@ public class ResWareHouseController : Controller
                     //资源显示类型为0不显示并且分页为道具
                     if (resTemp.showType != 0 && resTemp.pageType == 1)
                     {
-                        int num = UserManager.Instance.GetResouceAmount(resTemp.id);
-                        ResWareHouseUI.ResourceData ResDataTemp = new ResWareHouseUI.ResourceData(resTemp, num, 0, false, null);
+                        int amount = UserManager.Instance.GetResouceAmount(resTemp.id);
+                        ResWareHouseUI.ResourceData ResDataTemp = new ResWareHouseUI.ResourceData(resTemp, amount, 0, false, null);
                         resourceList.Add(ResDataTemp);
                     }
                 }
@@ -178,8 +178,8 @@ public class ResWareHouseController : Controller
                     ItemConfig resTemp = DataCenter.Instance.GetConfigData<ItemConfig>((int)resMatList[i]);
                     if (resTemp.showType != 0 && resTemp.pageType == 2)
                     {
-                        int num = UserManager.Instance.GetResouceAmount(resTemp.id);
-                        ResWareHouseUI.ResourceData ResDataTemp = new ResWareHouseUI.ResourceData(resTemp, num, 0, false, null);
+                        int amount = UserManager.Instance.GetResouceAmount(resTemp.id);
+                        ResWareHouseUI.ResourceData ResDataTemp = new ResWareHouseUI.ResourceData(resTemp, amount, 0, false, null);
                         resourceList.Add(ResDataTemp);
                     }
                 }
