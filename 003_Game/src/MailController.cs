@@ -278,7 +278,7 @@ public class MailController : Controller
 		// An out-of-range index throws here, unlike the index lookups above.
 		item_info[]items = mailList[index].attachment;
 		
-		bool flag = true;
+		bool canDraw = true;
 		
 		for(int j = 0; j < items.Length; ++j)
 		{
@@ -286,13 +286,13 @@ public class MailController : Controller
 			{
 				if(CommonFunction.CheckResIsLimit((int)items[j].tid))
 				{
-					flag = false;
+					canDraw = false;
 					break;
 				}
 			}
 		}
 		
-		return flag;
+		return canDraw;
 	}
 
     /// <summary>
