@@ -40,9 +40,9 @@ namespace Game.GridObject
             {
                 return null;
             }
-            IGridObject obj = null;
-            objDic.TryGetValue(layer, out obj);
-            return obj;
+            IGridObject content = null;
+            objDic.TryGetValue(layer, out content);
+            return content;
         }
 
         /// <summary>
