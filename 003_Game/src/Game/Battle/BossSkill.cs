@@ -129,17 +129,17 @@ namespace Game.Battle
         {
             List<string> paths = bulletConfig.ResourcePathList;
             string finalPath = paths[0];
-            var obj = Summoner.AssetManager.LoadGameObjectPooledSync(finalPath);
-            obj.name = paths[0];
-            obj.transform.SetParent(Controller.UnitTransform);
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localPosition = Vector3.zero;
-            CommonFunction.ClearTrail(obj.transform);
+            var bullet = Summoner.AssetManager.LoadGameObjectPooledSync(finalPath);
+            bullet.name = paths[0];
+            bullet.transform.SetParent(Controller.UnitTransform);
+            bullet.transform.localScale = Vector3.one;
+            bullet.transform.localPosition = Vector3.zero;
+            CommonFunction.ClearTrail(bullet.transform);
 
             //发射子弹音效信息
-            BattleBulletVoiceInfo info = BattleBulletVoiceInfo.Instance.GetBattleBulletVoiceInfo(obj, bulletConfig, false);
+            BattleBulletVoiceInfo info = BattleBulletVoiceInfo.Instance.GetBattleBulletVoiceInfo(bullet, bulletConfig, false);
             Singleton<EventCenter>.Instance.SendEvent(EnumEventType.FireVoice, info);
-            return obj;
+            return bullet;
         }
 
         public override bool SpecialEffect {
