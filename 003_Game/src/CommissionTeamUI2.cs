@@ -330,28 +330,28 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 	public void ChangeTeam(int teamId)
 	{
 		// teamId is 1-based and must be between 1 and the number of formations loaded in OnLoad.
-		WarShipProfile[] array = allTeamWarShips[teamId - 1];
-		for (int i = 0; i < array.Length; i++)
+		WarShipProfile[] ships = allTeamWarShips[teamId - 1];
+		for (int i = 0; i < ships.Length; i++)
 		{
 			WarShipPitItem warShipPitItem = warShipPitItems[i];
-			warShipPitItem.shipTypeImage.gameObject.SetActive(array[i] != null);
-			warShipPitItem.shipBGImage.gameObject.SetActive(array[i] != null);
-			warShipPitItem.shipShadowImage.gameObject.SetActive(array[i] != null);
-			warShipPitItem.shipIconImage.gameObject.SetActive(array[i] != null);
-			warShipPitItem.frameBG.SetActive(array[i] != null);
-			warShipPitItem.leader.gameObject.SetActive(array[i] != null);
-			warShipPitItem.endurance.gameObject.SetActive(array[i] != null);
-			warShipPitItem.exp.gameObject.SetActive(array[i] != null);
-			warShipPitItem.startParent.gameObject.SetActive(array[i] != null);
-			warShipPitItem.level.gameObject.SetActive(array[i] != null);
+			warShipPitItem.shipTypeImage.gameObject.SetActive(ships[i] != null);
+			warShipPitItem.shipBGImage.gameObject.SetActive(ships[i] != null);
+			warShipPitItem.shipShadowImage.gameObject.SetActive(ships[i] != null);
+			warShipPitItem.shipIconImage.gameObject.SetActive(ships[i] != null);
+			warShipPitItem.frameBG.SetActive(ships[i] != null);
+			warShipPitItem.leader.gameObject.SetActive(ships[i] != null);
+			warShipPitItem.endurance.gameObject.SetActive(ships[i] != null);
+			warShipPitItem.exp.gameObject.SetActive(ships[i] != null);
+			warShipPitItem.startParent.gameObject.SetActive(ships[i] != null);
+			warShipPitItem.level.gameObject.SetActive(ships[i] != null);
 			// An empty slot gets no raycasts, so only occupied cards respond to clicks.
-			warShipPitItem.button.GetComponent<EmptyRaycast>().raycastTarget = (array[i] != null);
-			warShipPitItem.normalShip.gameObject.SetActive(array[i] != null);
-			warShipPitItem.hurtShip.gameObject.SetActive(array[i] != null);
-			warShipPitItem.emptyShip.gameObject.SetActive(array[i] == null);
+			warShipPitItem.button.GetComponent<EmptyRaycast>().raycastTarget = (ships[i] != null);
+			warShipPitItem.normalShip.gameObject.SetActive(ships[i] != null);
+			warShipPitItem.hurtShip.gameObject.SetActive(ships[i] != null);
+			warShipPitItem.emptyShip.gameObject.SetActive(ships[i] == null);
 			// An empty slot clears its name and state text and resets the colour to white. This
 			// stops values from a team shown earlier from remaining on the reused card.
-			if (array[i] == null)
+			if (ships[i] == null)
 			{
 				warShipPitItem.addEmpty.SetActive(true);
 				font_ShipName.SetText(warShipPitItem.nameText, string.Empty);
@@ -364,12 +364,12 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 			else
 			{
 				warShipPitItem.addEmpty.SetActive(false);
-				CommonFunction.GetShipTypeIconNameByType(warShipPitItem.shipTypeImage, array[i].Class);
+				CommonFunction.GetShipTypeIconNameByType(warShipPitItem.shipTypeImage, ships[i].Class);
 				// The background, frame and star count all come from WarshipStar.
-				controller.GetShipBGIconByStarts(warShipPitItem.shipBGImage, array[i].WarshipStar);
-				warShipPitItem.shipShadowImage.sprite = controller.GetShipBigIconByFigureId(array[i].FigureID);
-				warShipPitItem.shipIconImage.sprite = controller.GetShipBigIconByFigureId(array[i].FigureID);
-				if (array[i].PitNum == 1)
+				controller.GetShipBGIconByStarts(warShipPitItem.shipBGImage, ships[i].WarshipStar);
+				warShipPitItem.shipShadowImage.sprite = controller.GetShipBigIconByFigureId(ships[i].FigureID);
+				warShipPitItem.shipIconImage.sprite = controller.GetShipBigIconByFigureId(ships[i].FigureID);
+				if (ships[i].PitNum == 1)
 				{
 					warShipPitItem.leader.SetActive(true);
 				}
@@ -380,7 +380,7 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 				for (int j = 0; j < 6; j++)
 				{
 					// For example, WarshipStar 3 turns on stars 0 to 2 and hides stars 3 to 5.
-					if (j < array[i].WarshipStar)
+					if (j < ships[i].WarshipStar)
 					{
 						warShipPitItem.stars[j].SetActive(true);
 					}
@@ -389,28 +389,28 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 						warShipPitItem.stars[j].SetActive(false);
 					}
 				}
-				font_Level.SetText(warShipPitItem.levelText, array[i].Level);
-				font_Fight.SetText(warShipPitItem.frightText, array[i].GetFightingCapacity());
-				warShipPitItem.expImage.fillAmount = controller.GetShipExpByShip(array[i]);
+				font_Level.SetText(warShipPitItem.levelText, ships[i].Level);
+				font_Fight.SetText(warShipPitItem.frightText, ships[i].GetFightingCapacity());
+				warShipPitItem.expImage.fillAmount = controller.GetShipExpByShip(ships[i]);
 				// Health ratio from 0 to 1. For example, 30 of 120 HP gives 0.25. The 1f factor
 				// and the casts keep this a float division, so it does not truncate to 0.
-				float num = 1f * (float)array[i].CurrentHp / (float)array[i].MaxHp;
-				warShipPitItem.enduranceImage.fillAmount = num;
-				font_NaiJiu.SetText(warShipPitItem.enduranceCurrentText, array[i].CurrentHp);
+				float hpRate = 1f * (float)ships[i].CurrentHp / (float)ships[i].MaxHp;
+				warShipPitItem.enduranceImage.fillAmount = hpRate;
+				font_NaiJiu.SetText(warShipPitItem.enduranceCurrentText, ships[i].CurrentHp);
 				// The maximum HP is put through the slash format string, so it appears as a suffix
 				// after the current value.
-				font_NaiJiu.SetText(warShipPitItem.enduranceMaxText, string.Format(font_SlashNum.text, array[i].MaxHp));
-				font_ShipName.SetText(warShipPitItem.nameText, array[i].UnitName);
+				font_NaiJiu.SetText(warShipPitItem.enduranceMaxText, string.Format(font_SlashNum.text, ships[i].MaxHp));
+				font_ShipName.SetText(warShipPitItem.nameText, ships[i].UnitName);
 				ConstConfig configData = Singleton<DataCenter>.Instance.GetConfigData<ConstConfig>("ConstHumanLifeLine");
 				// ConstHumanLifeLine is a percentage. A value of 25 becomes 0.25, so the 30/120
 				// ship above is not damaged (0.25 is not below 0.25), while 29/120 (about 0.24)
 				// is.
-				if (num < configData.value * 0.01f)
+				if (hpRate < configData.value * 0.01f)
 				{
 					warShipPitItem.normalShip.SetActive(false);
 					// Only a ship at exactly 0 HP counts as unable to fight. Any HP above zero but
 					// under the threshold shows the hurt model instead.
-					if (num == 0f)
+					if (hpRate == 0f)
 					{
 						warShipPitItem.cannotFight.SetActive(true);
 						warShipPitItem.hurtShip.SetActive(false);
@@ -429,7 +429,7 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 					warShipPitItem.cannotFight.SetActive(false);
 					// Green is used only for exactly full health. Any partial health, even
 					// 119/120, stays white.
-					if (num == 1f)
+					if (hpRate == 1f)
 					{
 						warShipPitItem.enduranceCurrentText.color = warShipPitItem.greenColor;
 					}
@@ -441,7 +441,7 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 				// This sets a provisional visibility for the state badge. The Repairing,
 				// Expedition or other branch below always sets it again, so that later branch
 				// decides the final state.
-				if (array[i].CurrentSelfState == EnumOwnedShipState.Repairing || array[i].CurrentSelfState == EnumOwnedShipState.Expedition)
+				if (ships[i].CurrentSelfState == EnumOwnedShipState.Repairing || ships[i].CurrentSelfState == EnumOwnedShipState.Expedition)
 				{
 					warShipPitItem.state.SetActive(true);
 				}
@@ -449,7 +449,7 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 				{
 					warShipPitItem.state.SetActive(false);
 				}
-				if (array[i].CurrentSelfState == EnumOwnedShipState.Repairing)
+				if (ships[i].CurrentSelfState == EnumOwnedShipState.Repairing)
 				{
 					font_State.SetText(warShipPitItem.stateText, Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50161).text);
 					warShipPitItem.stateText.color = warShipPitItem.repairColor;
@@ -462,7 +462,7 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 					warShipPitItem.stateTextBG.SetActive(false);
 					warShipPitItem.state.SetActive(true);
 				}
-				else if (array[i].CurrentSelfState == EnumOwnedShipState.Expedition)
+				else if (ships[i].CurrentSelfState == EnumOwnedShipState.Expedition)
 				{
 					font_State.SetText(warShipPitItem.stateText, Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50160).text);
 					warShipPitItem.stateText.color = warShipPitItem.expeditionColor;
@@ -475,7 +475,7 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 				{
 					warShipPitItem.state.SetActive(false);
 				}
-				if (array[i].LockState)
+				if (ships[i].LockState)
 				{
 					warShipPitItem.lockImage.sprite = Summoner.AssetManager.FetchSpriteSync("OutCombat_all", "comm_btn_t_suo_close");
 				}
@@ -484,7 +484,7 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 					warShipPitItem.lockImage.sprite = Summoner.AssetManager.FetchSpriteSync("OutCombat_all", "comm_btn_t_suo_open");
 				}
 			}
-			if (array[i] == null)
+			if (ships[i] == null)
 			{
 				font_ShipName.SetText(warShipPitItem.nameText, string.Empty);
 				font_Level.SetText(warShipPitItem.levelText, string.Empty);
