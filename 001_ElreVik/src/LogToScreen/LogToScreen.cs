@@ -137,7 +137,7 @@ namespace LogToScreen
             {
                 if (Input.touchCount == 4)
                 {
-                    int num = 0;
+                    int swipedCount = 0;
                     for (int i = 0; i < Input.touches.Length; i++)
                     {
                         Touch touch = Input.touches[i];
@@ -148,11 +148,11 @@ namespace LogToScreen
                         // Each finger's starting y is recorded the first time it is seen. Screen y
                         // grows upward, so a drop of 100 pixels or more is a downward swipe. All
                         // four fingers must have swiped to toggle.
-                        if (touchs[touch.fingerId] - touch.position.y >= 100) num++;
+                        if (touchs[touch.fingerId] - touch.position.y >= 100) swipedCount++;
                     }
                     // The origins are not reset after a toggle, but once isShow is true this block
                     // no longer runs.
-                    if (num >= 4)
+                    if (swipedCount >= 4)
                     {
                         isShow = !isShow;
                         SetClickEnable(isShow);
@@ -606,10 +606,10 @@ namespace LogToScreen
                     GUILayout.EndHorizontal();
                     // DeclaredOnly means that only fields declared on the component's own type are
                     // listed or looked up, not inherited ones.
-                    BindingFlags flag = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly | BindingFlags.Instance;
+                    BindingFlags bindingFlags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly | BindingFlags.Instance;
                     if (scenceScriptOpen[i])
                     {
-                        FieldInfo[] fInfo = type.GetFields(flag);
+                        FieldInfo[] fInfo = type.GetFields(bindingFlags);
                         foreach (FieldInfo f in fInfo)
                         {
                             GUILayout.BeginHorizontal();
@@ -620,7 +620,7 @@ namespace LogToScreen
                     }
                     // A sprite preview appears only for types that declare a field named exactly
                     // m_Sprite of type Sprite, and only its whole texture is drawn.
-                    FieldInfo imageFi = type.GetField("m_Sprite", flag);
+                    FieldInfo imageFi = type.GetField("m_Sprite", bindingFlags);
                     if (imageFi != null)
                     {
                         GUILayout.BeginHorizontal();
@@ -636,7 +636,7 @@ namespace LogToScreen
                         GUILayout.EndHorizontal();
                     }
                     // Text is shown only for types that themselves declare a field named m_Text.
-                    FieldInfo labelFi = type.GetField("m_Text", flag);
+                    FieldInfo labelFi = type.GetField("m_Text", bindingFlags);
                     if (labelFi != null)
                     {
                         GUILayout.BeginHorizontal();
