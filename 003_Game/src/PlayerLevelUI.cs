@@ -190,9 +190,9 @@ internal class PlayerLevelUI : UIBase<PlayerLevelUI>
                     {
                         continue;
                     }
-                    Text num = iconTrans.Find("num").GetComponent<Text>();
+                    Text countText = iconTrans.Find("num").GetComponent<Text>();
                     CommonFunction.SetItemTransform(iconTrans, data.itemList[i].itemid);
-                    trans.rewardNum.SetText(num, data.itemList[i].itemQuantity);
+                    trans.rewardNum.SetText(countText, data.itemList[i].itemQuantity);
                     iconTrans.name = data.itemList[i].itemid.ToString();
                     EventTriggerListener.Get(iconTrans.gameObject).onDown = ShowTips;
                     EventTriggerListener.Get(iconTrans.gameObject).onUp = HideTips;

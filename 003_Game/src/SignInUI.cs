@@ -117,9 +117,9 @@ public class SignInUI : UIBase<SignInUI>
 		return delegate
 		{
 			OpenUI(form);
-			RectTransform component = thisTransform.GetComponent<RectTransform>();
-			component.offsetMax = Vector3.zero;
-			component.offsetMin = Vector3.zero;
+			RectTransform rect = thisTransform.GetComponent<RectTransform>();
+			rect.offsetMax = Vector3.zero;
+			rect.offsetMin = Vector3.zero;
 			thisTransform.localScale = new Vector3(1f, 1f, 1f);
 		};
 	}
@@ -296,8 +296,8 @@ public class SignInUI : UIBase<SignInUI>
 		// The slot parent name has a 10-character prefix followed by the 1-based day number, so a
 		// name ending in "7" maps to SignInList[6].
 		string text = name.Substring(10);
-		int num = int.Parse(text);
-		int itemid = controller.SignInList[num - 1].reward.itemid;
+		int day = int.Parse(text);
+		int itemid = controller.SignInList[day - 1].reward.itemid;
 		int itemStars = CommonFunction.GetItemStars(itemid);
 		bool isSpecial = false;
 		// Only the isSpecial flag is used; special items get a star-aware tip, others the plain

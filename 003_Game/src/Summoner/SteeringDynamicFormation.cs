@@ -174,12 +174,12 @@ namespace Summoner
 
                     // Integer degrees per agent, so counts that do not divide 360 leave a gap.
                     // With 7 agents the step is 51, covering 357 degrees.
-                    var num = 360 / _numberAgents;
+                    var stepDegrees = 360 / _numberAgents;
                     for (var i = 0; i < _localFormationPoints.Length; i++)
                     {
                         // Rotates the forward axis about the vehicle's up axis, right × forward,
                         // to place agents on a ring of radius distanceBetweenAgents.
-                        _localFormationPoints[i] = localOffset + Quaternion.Euler(Vector3.Cross(Vehicle.vehicleRight, Vehicle.vehicleForward) * num * i) *
+                        _localFormationPoints[i] = localOffset + Quaternion.Euler(Vector3.Cross(Vehicle.vehicleRight, Vehicle.vehicleForward) * stepDegrees * i) *
                                  Vehicle.vehicleForward * distanceBetweenAgents;
                     }
 

@@ -70,9 +70,9 @@ namespace Summoner
             if (Vector3.Dot(Self.SelfVector, to) < 0f) return Vector3.zero;
 
             // Signed lateral offset. Positive means the object is to the right.
-            var num2 = Vector3.Dot(to, Self.Right);
+            var lateral = Vector3.Dot(to, Self.Right);
 
-            if (Mathf.Abs(num2) > Self.Size + steerObj.Size)
+            if (Mathf.Abs(lateral) > Self.Size + steerObj.Size)
             {
                 return Vector3.zero;
             }
@@ -82,7 +82,7 @@ namespace Summoner
             // Pushes toward the side away from the object. The push is stronger when closer: at
             // dist equal to offset it is max_velocity, and at half that it is double.
             if (dist <= 0f) return Vector3.zero;
-            if (num2 > 0f) return Self.Right * -Vehicle.max_velocity * offset / dist;
+            if (lateral > 0f) return Self.Right * -Vehicle.max_velocity * offset / dist;
             return Self.Right * Vehicle.max_velocity * offset / dist;
         }
     }
