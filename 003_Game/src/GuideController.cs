@@ -604,10 +604,10 @@ private const string guideEndPoint = "GuideEndPoint";
                     
                     // Removes one stored copy for each confirmed id, so duplicates stored twice
                     // need two confirmations.
-                    int num = list.IndexOf(nodes[i]);
-                    if (num!=-1)
+                    int index = list.IndexOf(nodes[i]);
+                    if (index!=-1)
                     {
-                        list.RemoveAt(num);
+                        list.RemoveAt(index);
                     }
                 }
 

@@ -75,20 +75,20 @@ public class MathUtil
         // cannot tell apart from a real crossing at the origin.
         float lineFirstKα = 0;//目标线段一斜率  
         float lineSecondKα = 0;//目标线段二斜率  
-        int flag = 0;
+        int slopeMask = 0;
         // Exact float comparison: a line counts as vertical only when both x values are identical.
         if (lineFirstStar.x != lineFirstEnd.x) //判断第一条线斜率是否存在  
         {
             lineFirstKα = (lineFirstEnd.z - lineFirstStar.z) / (lineFirstEnd.x - lineFirstStar.x);//斜率存在  
-            flag |= 1;
+            slopeMask |= 1;
         }
 
         if (lineSecondStar.x != lineSecondEnd.x)  //判断第二条线斜率是否存在  
         {
             lineSecondKα = (lineSecondEnd.z - lineSecondStar.z) / (lineSecondEnd.x - lineSecondStar.x);//斜率存在  
-            flag |= 2;
+            slopeMask |= 2;
         }
-        switch (flag)//因为当两条线斜率都不存在时两线不会相交所以引出一下四种情况  
+        switch (slopeMask)//因为当两条线斜率都不存在时两线不会相交所以引出一下四种情况  
         {
             case 0:
                 if (lineFirstStar.x == lineSecondStar.x)//两直线垂直x轴并且X坐标相同 ，两直线重合  
