@@ -19,8 +19,7 @@ namespace Game.Command
             base.Excute();
             if (commond==null)
             {
-                IManagedObj obj = ObjectPool.Instance.Get(typeof(HitBullet_CircleTrap));
-                commond = (HitBullet_CircleTrap)obj;
+                commond = (HitBullet_CircleTrap)ObjectPool.Instance.Get(typeof(HitBullet_CircleTrap));
                 // scale is only set by SetParamWithScale; with plain SetParam the radius is the
                 // default or a leftover value.
                 commond.SetParam(skill, new Vector2(skill.SkillDir.x, skill.SkillDir.z), scale.x);
