@@ -277,8 +277,8 @@ public class CharacterSkillUpgradeUI : UIBase<CharacterSkillUpgradeUI>
 	/// </summary>
 	private void SetSlot(int slotId)
 	{
-		GameObject obj = GetUIObject(clipTrans, slotId.ToString());
-		if (obj == null)
+		GameObject slot = GetUIObject(clipTrans, slotId.ToString());
+		if (slot == null)
 		{
 			return;
 		}
@@ -287,21 +287,21 @@ public class CharacterSkillUpgradeUI : UIBase<CharacterSkillUpgradeUI>
 		// connecting lines.
 		if (warshipProfile.WarshipStar < config.star)
 		{
-			obj.SetActive(false);
+			slot.SetActive(false);
 			return;
 		}
 		ulong shipInstanceId = warshipProfile.InstanceId;
 
-		obj.SetActive(true);
-		GameObject unable = GetUIObject(obj.transform, "slotRoot/slot/unable");
-		GameObject active = GetUIObject(obj.transform, "slotRoot/slot/active");
-		GameObject locked = GetUIObject(obj.transform, "slotRoot/slot/lock");
-		GameObject skillIconObj = GetUIObject(obj.transform, "slotRoot/slot/skill");
-		GameObject name = GetUIObject(obj.transform, "slotRoot/name");
-		GameObject upgrade = GetUIObject(obj.transform, "slotRoot/lvUp");
-		GameObject effect = GetUIObject(obj.transform, "slotRoot/effect");
-		GameObject effectUpgrading = GetUIObject(obj.transform, "slotRoot/effectUpgrading");
-		GameObject tip_ActiveNow = GetUIObject(obj.transform, "slotRoot/effect_kexuan");
+		slot.SetActive(true);
+		GameObject unable = GetUIObject(slot.transform, "slotRoot/slot/unable");
+		GameObject active = GetUIObject(slot.transform, "slotRoot/slot/active");
+		GameObject locked = GetUIObject(slot.transform, "slotRoot/slot/lock");
+		GameObject skillIconObj = GetUIObject(slot.transform, "slotRoot/slot/skill");
+		GameObject name = GetUIObject(slot.transform, "slotRoot/name");
+		GameObject upgrade = GetUIObject(slot.transform, "slotRoot/lvUp");
+		GameObject effect = GetUIObject(slot.transform, "slotRoot/effect");
+		GameObject effectUpgrading = GetUIObject(slot.transform, "slotRoot/effectUpgrading");
+		GameObject tip_ActiveNow = GetUIObject(slot.transform, "slotRoot/effect_kexuan");
 
 
 		unable.SetActive(false);
