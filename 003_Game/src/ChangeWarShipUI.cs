@@ -28,16 +28,16 @@ public class ChangeWarShipUI : Game.UI.UIBase<ChangeWarShipUI>
             this.button = root.transform.Find("Content").GetComponent<Button>();
             this.shipImage = root.transform.Find("Content/IconImage").GetComponent<Image>();
             this.shadowImage = root.transform.Find("Content/ShadowImage").GetComponent<Image>();
-            Transform transform = root.transform.Find("Content/BG").transform;
-            this.bgImage = transform.GetComponent<Image>();
-            this.gradient = transform.GetComponent<Image>();
+            Transform bgTrans = root.transform.Find("Content/BG").transform;
+            this.bgImage = bgTrans.GetComponent<Image>();
+            this.gradient = bgTrans.GetComponent<Image>();
             this.nameText = root.transform.Find("Content/Text").GetComponent<Text>();
             this.hlImage = root.transform.Find("Content/HLImage").GetComponent<Image>();
             this.pitImage = root.transform.Find("Content/PITImage").GetComponent<Image>();
-            Transform transform1 = root.transform.Find("Content/Stars").transform;
-            for (int i = 0; i < transform1.childCount; i++)
+            Transform starsRoot = root.transform.Find("Content/Stars").transform;
+            for (int i = 0; i < starsRoot.childCount; i++)
             {
-                this.stars.Add(transform1.transform.Find("star" + i).gameObject);
+                this.stars.Add(starsRoot.transform.Find("star" + i).gameObject);
             }
         }
     }
