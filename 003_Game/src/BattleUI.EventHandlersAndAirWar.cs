@@ -528,7 +528,7 @@ public partial class BattleUI : UIBase<BattleUI>
     private void LoadEnemyShip(Transform boss, Transform enemy, int bossIndex)
     {
         List<string> figureList = new List<string>();
-        int num = 0;
+        int bossCount = 0;
         int i;
         for (i = 0; i < this.mLevelConfig.MonsterList.Count; i++)
         {
@@ -538,9 +538,9 @@ public partial class BattleUI : UIBase<BattleUI>
                 bool isBoss = monsterFormationConfig.isBoss == 1;
                 if (isBoss)
                 {
-                    num++;
+                    bossCount++;
 
-                    if (bossIndex == num)
+                    if (bossIndex == bossCount)
                     {
                         for (int j = 0; j < monsterFormationConfig.MonsterList.Count; j++)
                         {
