@@ -16,53 +16,53 @@ public class ChangeWarShip
     /// </summary>
     public float[] PreviousProperties()
     {
-        float[] array = new float[7];
+        float[] totals = new float[7];
         for (int i = 0; i < this.ChangeWeaponSlots.Count; i++)
         {
-            float[] array2 = this.ChangeWeaponSlots[i].PreviousProperties();
-            array[0] += array2[0];
-            array[1] += array2[1];
-            array[2] += array2[2];
-            array[3] += array2[3];
-            array[4] += array2[4];
-            array[5] += array2[5];
-            array[6] += array2[6];
+            float[] slotStats = this.ChangeWeaponSlots[i].PreviousProperties();
+            totals[0] += slotStats[0];
+            totals[1] += slotStats[1];
+            totals[2] += slotStats[2];
+            totals[3] += slotStats[3];
+            totals[4] += slotStats[4];
+            totals[5] += slotStats[5];
+            totals[6] += slotStats[6];
         }
-        return array;
+        return totals;
     }
 
     public float[] LastProperties()
     {
-        float[] array = new float[7];
+        float[] totals = new float[7];
         for (int i = 0; i < this.ChangeWeaponSlots.Count; i++)
         {
-            float[] array2 = this.ChangeWeaponSlots[i].TargetProperties();
-            array[0] += array2[0];
-            array[1] += array2[1];
-            array[2] += array2[2];
-            array[3] += array2[3];
-            array[4] += array2[4];
-            array[5] += array2[5];
-            array[6] += array2[6];
+            float[] slotStats = this.ChangeWeaponSlots[i].TargetProperties();
+            totals[0] += slotStats[0];
+            totals[1] += slotStats[1];
+            totals[2] += slotStats[2];
+            totals[3] += slotStats[3];
+            totals[4] += slotStats[4];
+            totals[5] += slotStats[5];
+            totals[6] += slotStats[6];
         }
-        return array;
+        return totals;
     }
 
     public float[] ChangeProperties()
     {
-        float[] array = new float[7];
+        float[] totals = new float[7];
         for (int i = 0; i < this.ChangeWeaponSlots.Count; i++)
         {
-            float[] array2 = this.ChangeWeaponSlots[i].ChangeProperties();
-            array[0] += array2[0];
-            array[1] += array2[1];
-            array[2] += array2[2];
-            array[3] += array2[3];
-            array[4] += array2[4];
-            array[5] += array2[5];
-            array[6] += array2[6];
+            float[] slotStats = this.ChangeWeaponSlots[i].ChangeProperties();
+            totals[0] += slotStats[0];
+            totals[1] += slotStats[1];
+            totals[2] += slotStats[2];
+            totals[3] += slotStats[3];
+            totals[4] += slotStats[4];
+            totals[5] += slotStats[5];
+            totals[6] += slotStats[6];
         }
-        return array;
+        return totals;
     }
 
     /// <summary>
@@ -70,11 +70,11 @@ public class ChangeWarShip
     /// </summary>
     public float Consume()
     {
-        float num = 0f;
+        float total = 0f;
         for (int i = 0; i < this.ChangeWeaponSlots.Count; i++)
         {
-            num += this.ChangeWeaponSlots[i].Consume();
+            total += this.ChangeWeaponSlots[i].Consume();
         }
-        return num;
+        return total;
     }
 }

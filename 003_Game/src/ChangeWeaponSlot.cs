@@ -49,14 +49,14 @@ public class ChangeWeaponSlot
     /// </summary>
     public float[] ChangeProperties()
     {
-        float[] array = new float[7];
-        float[] array2 = this.PreviousProperties();
-        float[] array3 = this.TargetProperties();
+        float[] change = new float[7];
+        float[] previous = this.PreviousProperties();
+        float[] target = this.TargetProperties();
         for (int i = 0; i < 7; i++)
         {
-            array[i] = array3[i] - array2[i];
+            change[i] = target[i] - previous[i];
         }
-        return array;
+        return change;
     }
 
     /// <summary>

@@ -21,12 +21,12 @@ namespace Game.Battle
         /// </summary>
         public static SkillHitFollowObject Get(GameObject go)
         {
-            var obj = go.GetComponent<SkillHitFollowObject>();
-            if (obj == null) {
-                obj = go.AddComponent<SkillHitFollowObject>();
+            var follower = go.GetComponent<SkillHitFollowObject>();
+            if (follower == null) {
+                follower = go.AddComponent<SkillHitFollowObject>();
             }
-            obj.target = null;
-            return obj;
+            follower.target = null;
+            return follower;
         }
 
         public void SetTarget(Transform t)
