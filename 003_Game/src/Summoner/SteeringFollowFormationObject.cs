@@ -78,14 +78,14 @@ namespace Summoner
             // With no formation joined, the target is the origin.
             var b = Vector3.Scale(_formationPoint, Vehicle.fixingVector);
             var a = Vector3.Scale(Self.SelfPosition, Vehicle.fixingVector);
-            var num = Vector3.Distance(b, a);
-            var b2 = b - a;
-            var velocity = b2.normalized * Vehicle.max_velocity;
-            if (num < slowingDistance)
+            var distance = Vector3.Distance(b, a);
+            var toTarget = b - a;
+            var velocity = toTarget.normalized * Vehicle.max_velocity;
+            if (distance < slowingDistance)
             {
-                // At the point itself, num is zero, so the desired velocity is zero and the force
+                // At the point itself, distance is zero, so the desired velocity is zero and the force
                 // only brakes.
-                velocity *= num / slowingDistance;
+                velocity *= distance / slowingDistance;
             }
 
             Vehicle.currentForce += (velocity - Vehicle.velocity) * weighting;
