@@ -103,10 +103,10 @@ public class ExpendTaskUI : UIBase<ExpendTaskUI>
         public void SetServerInfo(string receiveID, params_info param, int state)
         {
             this.receiveID = receiveID;
-            float num = (float)param.paraminfo[0].paramNum * 1f / ((float)data.condition[0].ParamNum * 1f);
+            float progress = (float)param.paraminfo[0].paramNum * 1f / ((float)data.condition[0].ParamNum * 1f);
             progreeNum.text = param.paraminfo[0].paramNum + "/" + data.condition[0].ParamNum;
-            progressBar.fillAmount = num;
-            if (num >= 1f)
+            progressBar.fillAmount = progress;
+            if (progress >= 1f)
             {
                 if (state == -1)
                 {
@@ -129,7 +129,7 @@ public class ExpendTaskUI : UIBase<ExpendTaskUI>
             }
             // The percentage is floored and capped at 100. For example, 45 out of 60 shows 75 and
             // 90 out of 60 shows 100.
-            trans.progess.SetText(progressNum, Math.Floor((double)((!(num > 1f)) ? (num * 100f) : 100f)));
+            trans.progess.SetText(progressNum, Math.Floor((double)((!(progress > 1f)) ? (progress * 100f) : 100f)));
         }
 
         public void ShowTips(PointerEventData data)
@@ -273,28 +273,28 @@ public class ExpendTaskUI : UIBase<ExpendTaskUI>
         ExpendTaskItem expendTaskItem = new ExpendTaskItem(go.transform);
         ActivityFramUIController.ItemData data = default(ActivityFramUIController.ItemData);
         List<ActivityTypeConfig.QItem3> list = contentList[dataIndex];
-        int num = 0;
-        int num2 = -1;
+        int step = 0;
+        int recordIndex = -1;
         for (int i = 0; i < list.Count; i++)
         {
             // The flat tier index is computed as dataIndex * list.Count + i, so it assumes every
             // group has the same size and its tiers are stored next to each other in config order.
-            num2 = Array.IndexOf(serverdata.activityCompleteRecord, dataIndex * list.Count + i);
-            if (num2 == -1)
+            recordIndex = Array.IndexOf(serverdata.activityCompleteRecord, dataIndex * list.Count + i);
+            if (recordIndex == -1)
             {
-                num = i;
+                step = i;
                 break;
             }
             if (list.Count == i + 1)
             {
-                num = i;
+                step = i;
             }
         }
-        data.itemList = config.ItemList[dataIndex * list.Count + num];
-        data.condition = config.RewardInfoList[dataIndex * list.Count + num];
-        data.rewardDisplay = config.RewardDisPlayList[dataIndex * list.Count + num];
+        data.itemList = config.ItemList[dataIndex * list.Count + step];
+        data.condition = config.RewardInfoList[dataIndex * list.Count + step];
+        data.rewardDisplay = config.RewardDisPlayList[dataIndex * list.Count + step];
         expendTaskItem.SetConfig(ref data, ref taskTrans);
-        expendTaskItem.SetServerInfo((dataIndex * list.Count + num).ToString(), serverdata.activityParams[dataIndex * list.Count + num], num2);
+        expendTaskItem.SetServerInfo((dataIndex * list.Count + step).ToString(), serverdata.activityParams[dataIndex * list.Count + step], recordIndex);
         expendTaskItem.onClickBack = CardClick;
         taskList.Add(expendTaskItem);
     }
@@ -323,14 +323,14 @@ public class ExpendTaskUI : UIBase<ExpendTaskUI>
         {
             for (int j = 0; j < config.RewardInfoList[i].Count; j++)
             {
-                int num = list.IndexOf(config.RewardInfoList[i][j].ParamId);
-                if (num == -1)
+                int groupIndex = list.IndexOf(config.RewardInfoList[i][j].ParamId);
+                if (groupIndex == -1)
                 {
                     list.Add(config.RewardInfoList[i][j].ParamId);
                     contentList.Add(new List<ActivityTypeConfig.QItem3>());
-                    num = list.IndexOf(config.RewardInfoList[i][j].ParamId);
+                    groupIndex = list.IndexOf(config.RewardInfoList[i][j].ParamId);
                 }
-                contentList[num].Add(config.RewardInfoList[i][j]);
+                contentList[groupIndex].Add(config.RewardInfoList[i][j]);
             }
         }
         list = null;

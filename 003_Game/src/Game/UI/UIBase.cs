@@ -247,10 +247,10 @@ namespace Game.UI
 
         protected GameObject GetUIObject(string location)
         {
-            Transform obj = thisTransform.Find(location);
-            if (obj != null)
+            Transform child = thisTransform.Find(location);
+            if (child != null)
             {
-                return obj.gameObject;
+                return child.gameObject;
             }
             else
             {
@@ -261,10 +261,10 @@ namespace Game.UI
 
         protected GameObject GetUIObject(UnityEngine.Transform parent, string location)
         {
-            Transform obj = parent.Find(location);
-            if (obj != null)
+            Transform child = parent.Find(location);
+            if (child != null)
             {
-                return obj.gameObject;
+                return child.gameObject;
             }
             else
             {
