@@ -64,16 +64,16 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
     /// </summary>
     protected override void OnLoad()
     {
-        GameObject gameObject = base.GetUIObject("active/affirmButton");
-        EventTriggerListener.Get(gameObject).onClick = new EventTriggerListener.VoidDelegate(this.OnClickAffirmButton);
-        GameObject gameObject2 = base.GetUIObject("active/cancelButton");
-        EventTriggerListener.Get(gameObject2).onClick = new EventTriggerListener.VoidDelegate(this.OnClickCancelButton);
-        gameObject = base.GetUIObject("upgrade/affirmButton");
-        EventTriggerListener.Get(gameObject).onClick = new EventTriggerListener.VoidDelegate(this.OnClickAffirmButton);
-        gameObject2 = base.GetUIObject("upgrade/cancelButton");
-        EventTriggerListener.Get(gameObject2).onClick = new EventTriggerListener.VoidDelegate(this.OnClickCancelButton);
-        gameObject2 = base.GetUIObject("max/cancelButton");
-        EventTriggerListener.Get(gameObject2).onClick = new EventTriggerListener.VoidDelegate(this.OnClickCancelButton);
+        GameObject affirmButton = base.GetUIObject("active/affirmButton");
+        EventTriggerListener.Get(affirmButton).onClick = new EventTriggerListener.VoidDelegate(this.OnClickAffirmButton);
+        GameObject cancelButton = base.GetUIObject("active/cancelButton");
+        EventTriggerListener.Get(cancelButton).onClick = new EventTriggerListener.VoidDelegate(this.OnClickCancelButton);
+        affirmButton = base.GetUIObject("upgrade/affirmButton");
+        EventTriggerListener.Get(affirmButton).onClick = new EventTriggerListener.VoidDelegate(this.OnClickAffirmButton);
+        cancelButton = base.GetUIObject("upgrade/cancelButton");
+        EventTriggerListener.Get(cancelButton).onClick = new EventTriggerListener.VoidDelegate(this.OnClickCancelButton);
+        cancelButton = base.GetUIObject("max/cancelButton");
+        EventTriggerListener.Get(cancelButton).onClick = new EventTriggerListener.VoidDelegate(this.OnClickCancelButton);
     }
 
     /// <summary>
@@ -139,14 +139,14 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
     /// </summary>
     private void SetDetail()
     {
-        Image component = base.GetUIObject(this.rootTrans, "detail/skill/icon").GetComponent<Image>();
-        Text component2 = base.GetUIObject(this.rootTrans, "detail/nameAndLevel").GetComponent<Text>();
-        Text component3 = base.GetUIObject(this.rootTrans, "detail/cd").GetComponent<Text>();
-        Text component4 = base.GetUIObject(this.rootTrans, "detail/description").GetComponent<Text>();
+        Image icon = base.GetUIObject(this.rootTrans, "detail/skill/icon").GetComponent<Image>();
+        Text nameText = base.GetUIObject(this.rootTrans, "detail/nameAndLevel").GetComponent<Text>();
+        Text cdText = base.GetUIObject(this.rootTrans, "detail/cd").GetComponent<Text>();
+        Text descText = base.GetUIObject(this.rootTrans, "detail/description").GetComponent<Text>();
         GameObject uIObject = base.GetUIObject(this.rootTrans, "detail/tag");
         // A locked slot (level 0) still previews level 1. For example, level 0 shows as 1, and
         // level 3 shows as 3.
-        int num = Mathf.Max(this.warShipProfile.GetSkillSlotLevel(this.slotId), 1);
+        int level = Mathf.Max(this.warShipProfile.GetSkillSlotLevel(this.slotId), 1);
         CharacterSkillUpgradeUI.EnumSlotType slotType = (CharacterSkillUpgradeUI.EnumSlotType)this.skillUpgradeConfig.slotType;
         // Big slots show the skill's own icon and cooldown, and the tag object is visible.
         if (slotType == CharacterSkillUpgradeUI.EnumSlotType.Big)
@@ -155,28 +155,28 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
             // attribute id.
             SkillProfile skillProfile = this.warShipProfile.SkillList[this.skillUpgradeConfig.attrType];
             SkillConfig configData = Singleton<DataCenter>.Instance.GetConfigData<SkillConfig>(skillProfile.SkillID);
-            component.sprite = Summoner.AssetManager.FetchSpriteSync("SkillIcon", skillProfile.Icon);
-            component.SetNativeSize();
+            icon.sprite = Summoner.AssetManager.FetchSpriteSync("SkillIcon", skillProfile.Icon);
+            icon.SetNativeSize();
             TranslationConfig configData2 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78178);
-            configData2.SetText(component2, new object[]
+            configData2.SetText(nameText, new object[]
             {
                 skillProfile.Name,
-                num
+                level
             });
             TextConfig configData3 = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1875);
             TranslationConfig configData4 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(11022040);
-            configData4.SetText(component3, new object[]
+            configData4.SetText(cdText, new object[]
             {
                 configData3.text,
                 skillProfile.CD
             });
             TranslationConfig configData5 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78181);
-            string text = this.controller.GetSkillDes(configData, num) + this.controller.GetSubSkillDes(configData, num) + this.controller.GetTiggerDes(configData, num) + this.controller.GetSkillBuffDes(skillProfile, num);
-            configData5.SetText(component4, new object[]
+            string description = this.controller.GetSkillDes(configData, level) + this.controller.GetSubSkillDes(configData, level) + this.controller.GetTiggerDes(configData, level) + this.controller.GetSkillBuffDes(skillProfile, level);
+            configData5.SetText(descText, new object[]
             {
-                text
+                description
             });
-            component3.gameObject.SetActive(true);
+            cdText.gameObject.SetActive(true);
             uIObject.SetActive(true);
             return;
         }
@@ -188,20 +188,20 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
             {
                 return;
             }
-            component.sprite = Summoner.AssetManager.FetchSpriteSync("characterDetial", this.skillUpgradeConfig.icon);
-            component.SetNativeSize();
+            icon.sprite = Summoner.AssetManager.FetchSpriteSync("characterDetial", this.skillUpgradeConfig.icon);
+            icon.SetNativeSize();
             ShipAttrIdConfig configData6 = Singleton<DataCenter>.Instance.GetConfigData<ShipAttrIdConfig>(this.skillUpgradeConfig.attrType);
             TranslationConfig configData7 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78178);
-            configData7.SetText(component2, new object[]
+            configData7.SetText(nameText, new object[]
             {
                 configData6.slotName,
-                num
+                level
             });
-            component3.gameObject.SetActive(false);
+            cdText.gameObject.SetActive(false);
             TranslationConfig configData8 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78183);
-            configData8.SetText(component4, new object[]
+            configData8.SetText(descText, new object[]
             {
-                this.controller.GetPropertyDes(this.skillUpgradeConfig, num)
+                this.controller.GetPropertyDes(this.skillUpgradeConfig, level)
             });
             uIObject.SetActive(false);
             return;
@@ -212,28 +212,28 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
             // CD value, and they hide the tag.
             SkillProfile skillProfile2 = this.warShipProfile.SkillList[this.skillUpgradeConfig.attrType];
             SkillConfig configData9 = Singleton<DataCenter>.Instance.GetConfigData<SkillConfig>(skillProfile2.SkillID);
-            component.sprite = Summoner.AssetManager.FetchSpriteSync("SkillIcon", skillProfile2.Icon);
-            component.SetNativeSize();
+            icon.sprite = Summoner.AssetManager.FetchSpriteSync("SkillIcon", skillProfile2.Icon);
+            icon.SetNativeSize();
             TranslationConfig configData10 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78178);
-            configData10.SetText(component2, new object[]
+            configData10.SetText(nameText, new object[]
             {
                 skillProfile2.Name,
-                num
+                level
             });
             TextConfig configData11 = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1875);
             TranslationConfig configData12 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(configData11.textTransint);
             TranslationConfig configData13 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(73888);
-            configData13.SetText(component3, new object[]
+            configData13.SetText(cdText, new object[]
             {
                 configData12.text
             });
             TranslationConfig configData14 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78181);
-            string text2 = this.controller.GetSkillDes(configData9, num) + this.controller.GetSubSkillDes(configData9, num) + this.controller.GetTiggerDes(configData9, num) + this.controller.GetSkillBuffDes(skillProfile2, num);
-            configData14.SetText(component4, new object[]
+            string description = this.controller.GetSkillDes(configData9, level) + this.controller.GetSubSkillDes(configData9, level) + this.controller.GetTiggerDes(configData9, level) + this.controller.GetSkillBuffDes(skillProfile2, level);
+            configData14.SetText(descText, new object[]
             {
-                text2
+                description
             });
-            component3.gameObject.SetActive(true);
+            cdText.gameObject.SetActive(true);
             uIObject.SetActive(false);
             return;
         }
@@ -245,8 +245,8 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
     /// </summary>
     private void SetNextDetail()
     {
-        Text component = base.GetUIObject(this.rootTrans, "nextDetail/description").GetComponent<Text>();
-        Text component2 = base.GetUIObject(this.rootTrans, "time/text").GetComponent<Text>();
+        Text descText = base.GetUIObject(this.rootTrans, "nextDetail/description").GetComponent<Text>();
+        Text timeText = base.GetUIObject(this.rootTrans, "time/text").GetComponent<Text>();
         int skillSlotLevel = this.warShipProfile.GetSkillSlotLevel(this.slotId);
         CharacterSkillUpgradeUI.EnumSlotType slotType = (CharacterSkillUpgradeUI.EnumSlotType)this.skillUpgradeConfig.slotType;
         if (slotType == CharacterSkillUpgradeUI.EnumSlotType.Big || slotType == CharacterSkillUpgradeUI.EnumSlotType.Mid)
@@ -254,30 +254,30 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
             SkillProfile skillProfile = this.warShipProfile.SkillList[this.skillUpgradeConfig.attrType];
             SkillConfig configData = Singleton<DataCenter>.Instance.GetConfigData<SkillConfig>(skillProfile.SkillID);
             TranslationConfig configData2 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78181);
-            string text = this.controller.GetSkillDes(configData, skillSlotLevel + 1) + this.controller.GetSubSkillDes(configData, skillSlotLevel + 1) + this.controller.GetTiggerDes(configData, skillSlotLevel + 1) + this.controller.GetSkillBuffDes(skillProfile, skillSlotLevel + 1);
-            configData2.SetText(component, new object[]
+            string description = this.controller.GetSkillDes(configData, skillSlotLevel + 1) + this.controller.GetSubSkillDes(configData, skillSlotLevel + 1) + this.controller.GetTiggerDes(configData, skillSlotLevel + 1) + this.controller.GetSkillBuffDes(skillProfile, skillSlotLevel + 1);
+            configData2.SetText(descText, new object[]
             {
-                text
+                description
             });
         }
         else if (slotType == CharacterSkillUpgradeUI.EnumSlotType.Little)
         {
             TranslationConfig configData3 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78183);
-            configData3.SetText(component, new object[]
+            configData3.SetText(descText, new object[]
             {
                 this.controller.GetPropertyDes(this.skillUpgradeConfig, skillSlotLevel + 1)
             });
         }
         // UpgradeTimeList is indexed by the current level, so index 2 holds the time to go from
         // level 2 to level 3. A time of zero or less hides the time row.
-        int num = this.skillUpgradeConfig.UpgradeTimeList[skillSlotLevel];
-        if (num > 0)
+        int upgradeTime = this.skillUpgradeConfig.UpgradeTimeList[skillSlotLevel];
+        if (upgradeTime > 0)
         {
             base.GetUIObject(this.rootTrans, "time").SetActive(true);
             TranslationConfig configData4 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78184);
-            configData4.SetText(component2, new object[]
+            configData4.SetText(timeText, new object[]
             {
-                CommonFunction.GetTimeByFormat((long)num)
+                CommonFunction.GetTimeByFormat((long)upgradeTime)
             });
             return;
         }
@@ -290,14 +290,14 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
     /// </summary>
     private void SetConsume()
     {
-        Image component = base.GetUIObject(this.rootTrans, "consume/item").GetComponent<Image>();
+        Image itemFrame = base.GetUIObject(this.rootTrans, "consume/item").GetComponent<Image>();
         Image image = base.GetUIObject(this.rootTrans, "consume/item/icon").GetComponent<Image>();
         // Press handlers are reassigned on every call, not added, so showing the panel again does
         // not stack duplicate callbacks.
         PointerEventTrigger.Get(image.gameObject).onDown = new PointerEventTrigger.VoidDelegate(this.ItemBtnDown);
         PointerEventTrigger.Get(image.gameObject).onUp = new PointerEventTrigger.VoidDelegate(this.ItemBtnUp);
-        Text component2 = base.GetUIObject(this.rootTrans, "consume/name").GetComponent<Text>();
-        Text component3 = base.GetUIObject(this.rootTrans, "consume/count").GetComponent<Text>();
+        Text nameText = base.GetUIObject(this.rootTrans, "consume/name").GetComponent<Text>();
+        Text countText = base.GetUIObject(this.rootTrans, "consume/count").GetComponent<Text>();
         CharacterSkillUpgradeUI.EnumSlotType slotType = (CharacterSkillUpgradeUI.EnumSlotType)this.skillUpgradeConfig.slotType;
         int skillSlotLevel = this.warShipProfile.GetSkillSlotLevel(this.slotId);
         if (slotType == CharacterSkillUpgradeUI.EnumSlotType.Big || slotType == CharacterSkillUpgradeUI.EnumSlotType.Mid)
@@ -310,10 +310,10 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
             uint itemid = skillUpgradeConsumption.itemid;
             this.Itemid = (int)itemid;
             ItemConfig configData = Singleton<DataCenter>.Instance.GetConfigData<ItemConfig>((int)itemid);
-            this.controller.GetSmallBGSpriteNameByStarts(component, configData.quality);
+            this.controller.GetSmallBGSpriteNameByStarts(itemFrame, configData.quality);
             image.sprite = Summoner.AssetManager.FetchSpriteSync("material", configData.icon);
             TranslationConfig configData2 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78185);
-            configData2.SetText(component2, new object[]
+            configData2.SetText(nameText, new object[]
             {
                 configData.itemName
             });
@@ -325,7 +325,7 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
             TextConfig configData3 = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1876);
             TranslationConfig configData4 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(configData3.textTransint);
             TranslationConfig configData5 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78186);
-            configData5.SetText(component3, new object[]
+            configData5.SetText(countText, new object[]
             {
                 text,
                 resouceAmount,
@@ -338,27 +338,27 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
         {
             return;
         }
-        uint num = this.skillUpgradeConfig.ItemIdList[skillSlotLevel];
-        this.Itemid = (int)num;
-        ItemConfig configData6 = Singleton<DataCenter>.Instance.GetConfigData<ItemConfig>((int)num);
-        this.controller.GetSmallBGSpriteNameByStarts(component, configData6.quality);
+        uint costItemId = this.skillUpgradeConfig.ItemIdList[skillSlotLevel];
+        this.Itemid = (int)costItemId;
+        ItemConfig configData6 = Singleton<DataCenter>.Instance.GetConfigData<ItemConfig>((int)costItemId);
+        this.controller.GetSmallBGSpriteNameByStarts(itemFrame, configData6.quality);
         image.sprite = Summoner.AssetManager.FetchSpriteSync("material", configData6.icon);
         TranslationConfig configData7 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78185);
-        configData7.SetText(component2, new object[]
+        configData7.SetText(nameText, new object[]
         {
             configData6.itemName
         });
-        int num2 = this.skillUpgradeConfig.ItemQuantityList[skillSlotLevel];
-        int resouceAmount2 = Singleton<UserManager>.Instance.GetResouceAmount(num);
-        string text2 = (resouceAmount2 >= num2) ? "green" : "red";
+        int quantity = this.skillUpgradeConfig.ItemQuantityList[skillSlotLevel];
+        int resouceAmount2 = Singleton<UserManager>.Instance.GetResouceAmount(costItemId);
+        string color = (resouceAmount2 >= quantity) ? "green" : "red";
         TextConfig configData8 = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1876);
         TranslationConfig configData9 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(configData8.textTransint);
         TranslationConfig configData10 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78186);
-        configData10.SetText(component3, new object[]
+        configData10.SetText(countText, new object[]
         {
-            text2,
+            color,
             resouceAmount2,
-            num2,
+            quantity,
             configData9.text
         });
     }
@@ -388,8 +388,8 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
     /// </summary>
     private void OnClickAffirmButton(PointerEventData eventData)
     {
-        int num = this.controller.CanUpgradeActive(this.shipId, this.slotId);
-        if (num == 0)
+        int code = this.controller.CanUpgradeActive(this.shipId, this.slotId);
+        if (code == 0)
         {
             // The callback runs before the panel hides, and only after a successful check.
             if (this.callbackFun != null)
@@ -400,11 +400,11 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
             return;
         }
         // This code closes nothing and shows no message, so the panel stays open with no feedback.
-        if (num == 67992)
+        if (code == 67992)
         {
             return;
         }
-        TextConfig configData = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(num);
+        TextConfig configData = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(code);
         UIBase<ShowTipsUI>.Instance.ShowTips(configData.text, 1);
     }
 
