@@ -345,29 +345,29 @@ public class NoticeUI : UIBase<NoticeUI>
             // RefreshCardInfo.
             if(i >= this.maxNum)
                 continue;
-            GameObject obj = this.GetUIObject(this.itemParent.transform, i.ToString());
-            RefreshCardInfo(obj, i, i);
+            GameObject item = this.GetUIObject(this.itemParent.transform, i.ToString());
+            RefreshCardInfo(item, i, i);
 
         }
 
         yield return null;
     }
 
-    private void RefreshCardInfo(GameObject obj, int dataIndex, int realIndex)
+    private void RefreshCardInfo(GameObject item, int dataIndex, int realIndex)
     {
         NoticeConfig config = noticeConfigList[dataIndex] as NoticeConfig;
-        Text time = this.GetUIObject(obj.transform, "time").GetComponent<Text>();
+        Text time = this.GetUIObject(item.transform, "time").GetComponent<Text>();
         time.gameObject.SetActive(false);
-        Text title = this.GetUIObject(obj.transform, "title").GetComponent<Text>();
+        Text title = this.GetUIObject(item.transform, "title").GetComponent<Text>();
         TranslationConfig titleTran = DataCenter.Instance.GetConfigData<TranslationConfig>(78019);
         if (titleTran != null)
         {
             titleTran.SetText(title, config.title);
         }
 
-        Toggle tog1 = this.GetUIObject(obj.transform, "left").GetComponent<Toggle>();
-        Toggle tog2 = this.GetUIObject(obj.transform, "right").GetComponent<Toggle>();
-        Text tip = this.GetUIObject(obj.transform, "left/Text").GetComponent<Text>();
+        Toggle tog1 = this.GetUIObject(item.transform, "left").GetComponent<Toggle>();
+        Toggle tog2 = this.GetUIObject(item.transform, "right").GetComponent<Toggle>();
+        Text tip = this.GetUIObject(item.transform, "left/Text").GetComponent<Text>();
         TranslationConfig tipTran = DataCenter.Instance.GetConfigData<TranslationConfig>(78018);
         
         // Only important == 1 gets the highlighted toggles and label; other positive values were
@@ -393,7 +393,7 @@ public class NoticeUI : UIBase<NoticeUI>
             }
         }
 
-        PointerEventTrigger.Get(obj).onClick = this.ItemClick;
+        PointerEventTrigger.Get(item).onClick = this.ItemClick;
     }
 
     public void OpenUI(Transform form)

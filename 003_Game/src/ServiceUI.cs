@@ -121,10 +121,10 @@ using Summoner;
             
             // The default server is applied only while the screen is visible, but curServerData is
             // stored either way, so Confirm still uses it.
-            ServerManager.ServerData obj = ServerManager.Instance.GetDefultData();
-            if (obj != null)
+            ServerManager.ServerData defaultData = ServerManager.Instance.GetDefultData();
+            if (defaultData != null)
             {
-                curServerData = obj;
+                curServerData = defaultData;
                 if (IsVisible)
                 {
                     curServerInfo.SetInfo(curServerData.Id, curServerData.Name, curServerData.Status);
@@ -216,26 +216,26 @@ using Summoner;
             serverInfoList = new List<ServerInfo>();
             for (int i = 0; i < serverDataList.Count; i++)
             {
-                GameObject obj = AssetManager.LoadGameObjectSync("ServicerItem");
-                obj.transform.SetParent(serverList.transform);
-                obj.transform.localPosition = Vector3.zero;
-                obj.transform.localScale = Vector3.one;
+                GameObject row = AssetManager.LoadGameObjectSync("ServicerItem");
+                row.transform.SetParent(serverList.transform);
+                row.transform.localPosition = Vector3.zero;
+                row.transform.localScale = Vector3.one;
                 // The item is named with its 1-based data index, which ServerItemClick parses
                 // back. Item i created here gets the name Count - i, so with 3 servers the names
                 // run 3, 2, 1. Reordering the list or renaming items breaks the click lookup.
-                obj.name = (serverDataList.Count - i).ToString();
+                row.name = (serverDataList.Count - i).ToString();
                 ServerInfo info = new ServerInfo();
-                info.obj = obj;
-                info.serverNum = GetUIObject(obj.transform, "item/num/num").GetComponent<Text>();
-                info.serverName = GetUIObject(obj.transform, "item/num/name").GetComponent<Text>();
-                info.serverState = GetUIObject(obj.transform, "item/condition/name").GetComponent<Text>();
-                info.stateBg = GetUIObject(obj.transform, "item/condition").GetComponent<Image>();
-                info.anim = GetUIObject(obj.transform, "item").GetComponent<Animation>();
-                info.canvasGroup = GetUIObject(obj.transform, "item").GetComponent<CanvasGroup>();
+                info.obj = row;
+                info.serverNum = GetUIObject(row.transform, "item/num/num").GetComponent<Text>();
+                info.serverName = GetUIObject(row.transform, "item/num/name").GetComponent<Text>();
+                info.serverState = GetUIObject(row.transform, "item/condition/name").GetComponent<Text>();
+                info.stateBg = GetUIObject(row.transform, "item/condition").GetComponent<Image>();
+                info.anim = GetUIObject(row.transform, "item").GetComponent<Animation>();
+                info.canvasGroup = GetUIObject(row.transform, "item").GetComponent<CanvasGroup>();
                 
                 serverInfoList.Add(info);
 
-                EventTriggerListener.Get(GetUIObject(obj.transform, "item")).onClick =
+                EventTriggerListener.Get(GetUIObject(row.transform, "item")).onClick =
                     ServerItemClick;
             }
         }
@@ -284,13 +284,13 @@ using Summoner;
                     serverList.SetActive(false);
                     for(int i=0;i<serverInfoList.Count;i++)
                         serverInfoList[i].canvasGroup.alpha = 0;
-                    ServerManager.ServerData obj = serverDataList[dataIndex];
-                    curServerInfo.SetInfo(obj.Id, obj.Name, obj.Status);
-                    UserManager.Instance.ServerId = obj.Id;
-                    UserManager.Instance.ServerName = obj.Name;
+                    ServerManager.ServerData picked = serverDataList[dataIndex];
+                    curServerInfo.SetInfo(picked.Id, picked.Name, picked.Status);
+                    UserManager.Instance.ServerId = picked.Id;
+                    UserManager.Instance.ServerName = picked.Name;
                     // The ID is saved so the same server can be picked again on a later launch.
-                    PlayerPrefs.SetString("ServerID",obj.Id);//缓存服务器ID
-                    curServerData = obj;
+                    PlayerPrefs.SetString("ServerID",picked.Id);//缓存服务器ID
+                    curServerData = picked;
                     break;
             }
         }
