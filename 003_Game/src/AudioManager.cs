@@ -742,31 +742,31 @@ public class AudioManager : Singleton<AudioManager>, Manager.IManager
 	//获取特定名称的3D声音正在播放的数量
 	private int GetVoiceNum(string voiceName)
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < voice3DList.Count; ++i)
         {
             var audioData = voice3DList[i];
             if (audioData.isPlaying && audioData.assetsName.Equals(voiceName))
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     //获取正在播放3D声音的数量
     private int GetAllPlayingNum()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < voice3DList.Count; ++i)
         {
             var audioData = voice3DList[i];
             if (audioData.isPlaying)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     //获取目标上的3D声源
@@ -800,13 +800,13 @@ public class AudioManager : Singleton<AudioManager>, Manager.IManager
     {
         // Refuses the request when 35 positional sounds are already playing in total, or 3 with
         // the same name. The counts only include entries whose isPlaying is set.
-        var num = GetAllPlayingNum();
-        if (num >= max3DVoiceNum)
+        var playing = GetAllPlayingNum();
+        if (playing >= max3DVoiceNum)
         {
             return;
         }
-        num = GetVoiceNum(voiceName);
-        if (num >= maxSame3DVoiceNum)
+        playing = GetVoiceNum(voiceName);
+        if (playing >= maxSame3DVoiceNum)
         {
             return;
         }

@@ -349,12 +349,12 @@ public class FormationTeamController : Controller
     public GameObject GetUIObject(GameObject parent, string path)
     {
         Transform child = parent.transform.Find(path);
-        GameObject obj = child != null ? child.gameObject : null;
-        if (obj == null)
+        GameObject found = child != null ? child.gameObject : null;
+        if (found == null)
         {
             UDebug.LogWarning("find child obj is null ,path: " + path);
         }
-        return obj;
+        return found;
     }
 
     public Camera GetShipFormationCamer()

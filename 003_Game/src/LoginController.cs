@@ -316,8 +316,8 @@ public class LoginController : Controller
         // A missing "notice" key or bad JSON is logged, not thrown, so login is not blocked.
         try
         {
-            JsonData obj = JsonMapper.ToObject(str);
-            string sendStr = obj["notice"].ToString();
+            JsonData json = JsonMapper.ToObject(str);
+            string sendStr = json["notice"].ToString();
 			ServiceUI.Instance.GetServerNoticeSuccess("公告", sendStr);         
         }
         catch (Exception ex)

@@ -187,8 +187,8 @@ public class PvpController:Controller
             {
                 // Promotion cut-off = ceil(allnum * upInterval). With 50 players and 0.2, ranks 1
                 // to 10 go up.
-                var num=Mathf.CeilToInt(allnum * _config.upInterval);
-                if (rank<=num)
+                var cutoff=Mathf.CeilToInt(allnum * _config.upInterval);
+                if (rank<=cutoff)
                 {
                     return true;
                 }
@@ -222,8 +222,8 @@ public class PvpController:Controller
                 }
                // Drops when rank is beyond ceil(allnum * downInterval). With 50 players and 0.8,
                // ranks 41 and below drop.
-               var num= Math.Ceiling(allnum * _config.downInterval);
-                if (rank > num)
+               var cutoff= Math.Ceiling(allnum * _config.downInterval);
+                if (rank > cutoff)
                 {
                     return true;
                 }
@@ -254,9 +254,9 @@ public class PvpController:Controller
                 }
                 // Stays only when the rank is between the two cut-offs. With 50 players, up 0.2
                 // and down 0.8, ranks 11 to 40 stay.
-                var num1 = Math.Ceiling(allnum * _config.upInterval);
-                var num2 = Math.Ceiling(allnum * jj);
-                if (rank>num1&&rank<=num2)
+                var upCutoff = Math.Ceiling(allnum * _config.upInterval);
+                var downCutoff = Math.Ceiling(allnum * jj);
+                if (rank>upCutoff&&rank<=downCutoff)
                 {
                     return true;
                 }
@@ -280,8 +280,8 @@ public class PvpController:Controller
         }
         // Equals |(rank-1)/(allpeople-1) - 0.01|. With 11 players, rank 1 gives 0.01 and rank 11
         // gives 0.99.
-        var num = Mathf.Abs((float)(1-((allpeople-(float)rank)/(allpeople-1))-0.01));
-        return num;
+        var step = Mathf.Abs((float)(1-((allpeople-(float)rank)/(allpeople-1))-0.01));
+        return step;
     }
     #endregion
     //根据星级设置船背景图

@@ -240,8 +240,8 @@ public class UdpHandle
         GetMsgIDAndByteArrary(buf, out msgID, out contentBuf);
         // Ids with no registered handler are dropped silently; handlers' return values are
         // ignored.
-        bool flag = mUdpHandleMap.ContainsKey(msgID);
-        if (flag == true)
+        bool hasHandler = mUdpHandleMap.ContainsKey(msgID);
+        if (hasHandler == true)
         {
             var msgHandler = mUdpHandleMap[msgID];
             if (msgHandler != null)
