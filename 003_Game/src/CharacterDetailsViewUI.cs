@@ -119,16 +119,16 @@ public class CharacterDetailsViewUI : UIBase<CharacterDetailsViewUI>
         txtImg = GetUIObject("Role_ship/Role_ship/txt").GetComponent<Image>();
         roleInfoObj = GetUIObject("info");
         roleName = GetUIObject("info/name");
-        Text component = GetUIObject(roleName.transform, "name").GetComponent<Text>();
+        Text nameText = GetUIObject(roleName.transform, "name").GetComponent<Text>();
         // This reads warshipConfig, which is only assigned in ShowUI, so OnLoad has to run after
         // ShowUI has set it.
         TranslationConfig configData = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(74160);
         if (configData != null)
         {
-            configData.SetText(component, warshipConfig.name);
+            configData.SetText(nameText, warshipConfig.name);
         }
-        Image component2 = GetUIObject(roleName.transform, "type").GetComponent<Image>();
-        CommonFunction.GetShipTypeIconNameByType(component2, warshipConfig.Class);
+        Image typeIcon = GetUIObject(roleName.transform, "type").GetComponent<Image>();
+        CommonFunction.GetShipTypeIconNameByType(typeIcon, warshipConfig.Class);
         Transform transform = GetUIObject(roleName.transform, "star").transform;
         // The star row shows the first warshipConfig.star children; for example, star 3 over 5
         // children shows 0 to 2 and hides 3 and 4.
@@ -301,8 +301,8 @@ public class CharacterDetailsViewUI : UIBase<CharacterDetailsViewUI>
         {
             UDebug.Log(path);
             string value = string.Empty;
-            string value2 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(79003).text;
-            ShareUI.Instance.ShowUI(path, tex, value, value2);
+            string comment = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(79003).text;
+            ShareUI.Instance.ShowUI(path, tex, value, comment);
             if (roleName != null && roleName.activeSelf)
             {
                 roleName.SetActive(value: false);

@@ -214,7 +214,7 @@ public class DockRepairPopupUI : UIBase<DockRepairPopupUI>
 
 	void ShowResUIInfo(Text resText, uint id, int constNum)
 	{
-		int num = UserManager.Instance.GetResouceAmount(id);
+		int owned = UserManager.Instance.GetResouceAmount(id);
 
 		// For every id except 5005, a cost of zero shows the "none" text instead of "0".
 		string tmpstr = string.Empty;
@@ -227,7 +227,7 @@ public class DockRepairPopupUI : UIBase<DockRepairPopupUI>
 				{
 					tmpstr = constNum.ToString();
 
-					if (constNum <= num)
+					if (constNum <= owned)
 					{
 						fontTmpstrConfig = font_FastResNum;
 					} else
@@ -250,7 +250,7 @@ public class DockRepairPopupUI : UIBase<DockRepairPopupUI>
 				fontTmpstrConfig.SetText(resText, tmpstr);
 
 				// Equal to the stock counts as enough.
-				if (constNum <= num)
+				if (constNum <= owned)
 				{
 					resText.color = normalColor;
 				} else

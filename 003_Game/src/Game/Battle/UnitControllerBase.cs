@@ -651,29 +651,29 @@ namespace Game.Battle
         /// </summary>
         public virtual int GetWeaponNum(EnumWeaponType type)
         {
-            int num = 0;
-            bool has = weaponNumDic.TryGetValue(type, out num);
+            int count = 0;
+            bool has = weaponNumDic.TryGetValue(type, out count);
 
             if (has)
-                return num;
+                return count;
 
-            num = mProfile.GetWeaponNum(type);
-            weaponNumDic.Add(type, num);
-            return num;
+            count = mProfile.GetWeaponNum(type);
+            weaponNumDic.Add(type, count);
+            return count;
         }
 
         public float GetPropertyAddOn(EnumBuffType type)
         {
-            float num = 0;
-            addOnDic.TryGetValue(type, out num);
-            return num;
+            float addOn = 0;
+            addOnDic.TryGetValue(type, out addOn);
+            return addOn;
         }
 
         public float GetPropertyAddOnLater(EnumBuffType type)
         {
-            float num = 0;
-            addOnDicLater.TryGetValue(type, out num);
-            return num;
+            float addOn = 0;
+            addOnDicLater.TryGetValue(type, out addOn);
+            return addOn;
         }
 
         public void SetPropertyAddOn(EnumBuffType type, float value)

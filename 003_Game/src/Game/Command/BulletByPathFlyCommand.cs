@@ -34,8 +34,8 @@ namespace Game.Command {
                 // Clears trails left over from the pooled object's previous use so no streak is
                 // drawn from its old position.
                 clear();
-                var obj = Summoner.AssetManager.LoadGameObjectPooledSync(bulletConfig.ResourcePathList[1], true);
-                var hitEffect = obj.GetComponent<HitEffectBehaviour>();
+                var hitEffectObject = Summoner.AssetManager.LoadGameObjectPooledSync(bulletConfig.ResourcePathList[1], true);
+                var hitEffect = hitEffectObject.GetComponent<HitEffectBehaviour>();
                 if(hitEffect != null) {
                     targetRange = Summoner.AssetManager.LoadGameObjectPooledSync("fx_round_attack_03", true).transform;
                     // The marker is scaled to the hit effect's final diameter, placed at the last
@@ -44,7 +44,7 @@ namespace Game.Command {
                     targetRange.localPosition = points[points.Length - 1];
                 }
                 // The hit-effect object was loaded only to read its size.
-                Summoner.AssetManager.DeleteAsset(obj);
+                Summoner.AssetManager.DeleteAsset(hitEffectObject);
                 
                 return;
             }
