@@ -329,9 +329,9 @@ namespace Game.Battle
                     // range hits only the unit carried by the event.
                     if (RangeType == EnumSkillRangeType.All)
                     {
-                        List<IUnitController> list = BattleTool.Controller.GetEnemyList(Controller.TeamID, 1);
+                        List<IUnitController> enemies = BattleTool.Controller.GetEnemyList(Controller.TeamID, 1);
                         targetList.Clear();
-                        targetList.AddRange(list);
+                        targetList.AddRange(enemies);
                         for (int i = 0; i < targetList.Count; i++)
                         {
                             BattleTool.Controller.UnitDoSkill(Controller, targetList[i], this);
@@ -349,9 +349,9 @@ namespace Game.Battle
                     CastBuffToSelf();
                     if (RangeType == EnumSkillRangeType.All)
                     {
-                        List<IUnitController> list2 = BattleTool.Controller.GetAllyList(Controller.TeamID, 1);
+                        List<IUnitController> allies = BattleTool.Controller.GetAllyList(Controller.TeamID, 1);
                         targetList.Clear();
-                        targetList.AddRange(list2);
+                        targetList.AddRange(allies);
                         for (int j = 0; j < targetList.Count; j++)
                         {
                             BattleTool.Controller.UnitDoSkill(Controller, targetList[j], this);
@@ -444,8 +444,8 @@ namespace Game.Battle
 
         public void DelayUse(float delay)
         {
-            IManagedObj obj = ObjectPool.Instance.Get(typeof(SkillUseCommand));
-            SkillUseCommand data = obj as SkillUseCommand;
+            IManagedObj pooled = ObjectPool.Instance.Get(typeof(SkillUseCommand));
+            SkillUseCommand data = pooled as SkillUseCommand;
             data.SetParam(delay, this);
             CommandCenter.Instance.AddCommand(data);
         }
@@ -597,8 +597,8 @@ namespace Game.Battle
                         }
                     }
 
-                    IManagedObj obj = ObjectPool.Instance.Get(typeof(SkillCommand));
-                    SkillCommand data = obj as SkillCommand;
+                    IManagedObj pooled = ObjectPool.Instance.Get(typeof(SkillCommand));
+                    SkillCommand data = pooled as SkillCommand;
                     data.SetParam(time, Controller, targetList[i], this);
                     CommandCenter.Instance.AddCommand(data);
 
