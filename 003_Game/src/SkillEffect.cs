@@ -188,16 +188,16 @@ public class SkillEffect
             return;
         }
         // Counts how many effect circles fit across the width. The step is then stretched so that
-        // num steps cover the width exactly. Example: width 10 and size 3 give num 3 and a step of
-        // 3.33.
-        int num = (int)(rect2D.width / gapRadius);
-        gapRadius = rect2D.width / num;
+        // columnCount steps cover the width exactly. Example: width 10 and size 3 give columnCount
+        // 3 and a step of 3.33.
+        int columnCount = (int)(rect2D.width / gapRadius);
+        gapRadius = rect2D.width / columnCount;
         // Shifts the start back by half the row, so the columns are centred on the skill line.
-        startPos = startPos - vertical.normalized * gapRadius * num / 2;
-        //列数为num
+        startPos = startPos - vertical.normalized * gapRadius * columnCount / 2;
+        //列数为columnCount
             for (float length = rect2D.offSet; length < rect2D.length; length += gapRadius)
             {
-                for (int i = 1; i <= num; i++)
+                for (int i = 1; i <= columnCount; i++)
                 {
                     float offset = 0.0f;
                     // Even columns are pushed half a step forward, which staggers the grid.
@@ -279,10 +279,10 @@ public class SkillEffect
         Rect2D rect2D = (Rect2D)shapes[0];
         Vector2 skillDirH = new Vector2(skill.SkillDir.x, skill.SkillDir.z);
         rect2D.SetParam(skill.Controller.Position2D, skillDirH.normalized);
-        int num = skill.GetProfile().BulletNumber;
+        int bulletCount = skill.GetProfile().BulletNumber;
         float gap = skill.GetProfile().ShootingSpeed;
         Vector3 dir = skill.SkillDir.normalized;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < bulletCount; i++)
         {
             // Every bullet waits an extra 1 s. Example: a gap of 0.2 gives delays of 1.0, 1.2 and
             // 1.4.
@@ -690,21 +690,21 @@ public class SkillEffect
         GameObject laserObj = GenerateBullet(skill);
         // A helper point sweeps the laser end from the caster to the target over 0.1 s. The laser
         // then locks onto the target itself.
-        GameObject obj = new GameObject("LaserPosition");
-        obj.SetActive(true);
-        obj.transform.position = new Vector3(skill.Controller.Position.x, skill.Controller.Position.y, skill.Controller.Position.z);
-        obj.transform.SetParent(skill.Controller.UnitTransform.parent);
+        GameObject helper = new GameObject("LaserPosition");
+        helper.SetActive(true);
+        helper.transform.position = new Vector3(skill.Controller.Position.x, skill.Controller.Position.y, skill.Controller.Position.z);
+        helper.transform.SetParent(skill.Controller.UnitTransform.parent);
         LaserEndBehaviour laser = laserObj.GetComponent<LaserEndBehaviour>();
-        laser.SetTarget(obj.transform);
+        laser.SetTarget(helper.transform);
 
-        obj.transform.DOMove(target.position, 0.1f).OnComplete(() => {
+        helper.transform.DOMove(target.position, 0.1f).OnComplete(() => {
             laser.SetTarget(target);
             // The helper is moved back to the caster before LookAt, so its rotation faces from the
             // caster to the target. That rotation orients the hit effect.
-            obj.transform.position = new Vector3(skill.Controller.Position.x, skill.Controller.Position.y, skill.Controller.Position.z);
-            obj.transform.LookAt(target);
-            Vector3 eulerAngles = obj.transform.rotation.eulerAngles;
-            GameObject.DestroyObject(obj);
+            helper.transform.position = new Vector3(skill.Controller.Position.x, skill.Controller.Position.y, skill.Controller.Position.z);
+            helper.transform.LookAt(target);
+            Vector3 eulerAngles = helper.transform.rotation.eulerAngles;
+            GameObject.DestroyObject(helper);
             BattleEffect.SpawnHitEffect(0, true, target.position, skill.BulletConfig, null, Quaternion.Euler(eulerAngles));
         });
 
