@@ -876,8 +876,8 @@ public class BuildingController : Controller
     public bool IsHaveEnoughResource(ConstructionConfig nextData, int i)
     {
         BuildConsumptionData con = nextData.BuildConsumption[i];
-        int num = Singleton<UserManager>.Instance.GetResouceAmount((uint)con.ItemId);
-        if (num < con.ItemQuantity)
+        int owned = Singleton<UserManager>.Instance.GetResouceAmount((uint)con.ItemId);
+        if (owned < con.ItemQuantity)
         {
             return false;
         }
@@ -1364,8 +1364,8 @@ public class BuildingController : Controller
         // 依次检查资源是否充足
         foreach (KeyValuePair<int, long> keyValue in totalUsedResDic)
         {
-            int num = Singleton<UserManager>.Instance.GetResouceAmount((uint)keyValue.Key);
-            if (num < keyValue.Value)
+            int owned = Singleton<UserManager>.Instance.GetResouceAmount((uint)keyValue.Key);
+            if (owned < keyValue.Value)
             {
                 TextConfig tip = Singleton<DataCenter>.Instance.GetConfigData<TextConfig>(1839);
                 UIBase<ShowTipsUI>.Instance.ShowTips(tip.text);
