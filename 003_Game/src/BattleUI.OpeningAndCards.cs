@@ -801,7 +801,7 @@ public partial class BattleUI : UIBase<BattleUI>
         }
 
         //do not show the change if there is one ship in battle
-        bool flag = false;
+        bool singleShip = false;
         if (controller != null)
         {
             if (controller.teamSeaLists != null)
@@ -809,11 +809,11 @@ public partial class BattleUI : UIBase<BattleUI>
                 if (controller.teamSeaLists[0].Count == 1)
                 {
                     GetUIObject("combat_leftdown/CardGroup/btnLeft").gameObject.SetActive(false);
-                    flag = true;
+                    singleShip = true;
                 }
             }
         }
-        if (!flag)
+        if (!singleShip)
         {
             if (IsDragShipBattle || BattleType == EnumBattleType.PVP)
             {
