@@ -172,15 +172,15 @@ public class BuildingListUI : UIBase<BuildingListUI>
                 else
                 {
                     biaojiObj.SetActive(true);
-                    var num = GetUIObject(string.Format("{0}/Button_group/biaoji/Text_biaoji", path)).GetComponent<Text>();
-                    if (num != null)
+                    var countText = GetUIObject(string.Format("{0}/Button_group/biaoji/Text_biaoji", path)).GetComponent<Text>();
+                    if (countText != null)
                     {
                         var translation = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(11019147);
-                        translation.SetText(num, canBuildCount.ToString());
+                        translation.SetText(countText, canBuildCount.ToString());
                     }
                     else
                     {
-                        num.text = canBuildCount.ToString();
+                        countText.text = canBuildCount.ToString();
                     }
                 }
             }
@@ -756,11 +756,11 @@ public class BuildingListUI : UIBase<BuildingListUI>
         lastDetailItemName = string.Empty;
     }
 
-    private void SpinItem(GameObject obj, bool forward)
+    private void SpinItem(GameObject item, bool forward)
     {
-        if (obj != null)
+        if (item != null)
         {
-            Animation animation = obj.GetComponent<Animation>();
+            Animation animation = item.GetComponent<Animation>();
             Util.PlayStartOrBackAnimation(animation, "BuildingListItemRotation", forward);
         }
     }
