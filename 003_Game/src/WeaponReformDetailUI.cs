@@ -430,8 +430,8 @@ public class WeaponReformDetailUI : UIBase<WeaponReformDetailUI>
                 expendMat[i].SetStarsNum(weaponCfg.quality);
                 // The count covers every owned weapon of this config (the false argument), not
                 // only those still free to pick, and the displayed required total is always "1".
-                int num = controller.GetWeaponProfileListByID(expendMat[i].configID,false).Count;
-                mateNumStyle.SetText(expendMat[i].useNum, num.ToString());
+                int owned = controller.GetWeaponProfileListByID(expendMat[i].configID,false).Count;
+                mateNumStyle.SetText(expendMat[i].useNum, owned.ToString());
                 totalNumStyle.SetText(expendMat[i].allNum, "1");
                 expendMat[i].buttonType.sprite = AssetManager.FetchSpriteSync("card", "addWeapone0" + itemCfg.sort);
                 expendMat[i].icon.sprite = AssetManager.LoadSpriteSync(figureCfg.icon);
@@ -439,7 +439,7 @@ public class WeaponReformDetailUI : UIBase<WeaponReformDetailUI>
 
                 // The requirement is looked up by the slot's config id, since SetSlotState gives an
                 // entry with Right = 2 two slots.
-                if (_currentReform.weaponAndNum.First(w => w.Left == expendMat[i].configID).Right > num)
+                if (_currentReform.weaponAndNum.First(w => w.Left == expendMat[i].configID).Right > owned)
                 {
                     expendMat[i].useNum.color = new Color32(212, 100, 100, 255);
                 }
