@@ -1320,20 +1320,20 @@ public class CampMediator : IMediator
         }
         public bool IsUnlockFunctionOpen(int id)
         {
-            bool flag = false;
+            bool isOpen = false;
             FunctionOpenConfig tmpOpenConfig = DataCenter.Instance.GetConfigData<FunctionOpenConfig>(id);
-            // Other claim types leave flag false, so those functions read as locked.
+            // Other claim types leave isOpen false, so those functions read as locked.
             if (tmpOpenConfig.claimType == 1)
             {
                 uint needLevel = uint.Parse(tmpOpenConfig.claimLevel);
                 uint tmpPlayerLevel = UserManager.Instance.PlayerLevel;
                 if (tmpPlayerLevel >= needLevel)
                 {
-                    flag = true;
+                    isOpen = true;
                 }
                 else
                 {
-                    flag = false;
+                    isOpen = false;
                 }
             }
             else if (tmpOpenConfig.claimType == 2)
@@ -1344,14 +1344,14 @@ public class CampMediator : IMediator
                 float tmpLevelRate = UserManager.Instance.GetLevelRate(tmpOpenConfig.LevelRate.id);
                 if (tmpLevelRate >= tmpRate)
                 {
-                    flag = true;
+                    isOpen = true;
                 }
                 else
                 {
-                    flag = false;
+                    isOpen = false;
                 }
             }
-            return flag;
+            return isOpen;
         }
 
         #endregion
@@ -1606,10 +1606,10 @@ public class CampMediator : IMediator
                     if (!overHappinessLimit)
                     {
                         int tempNumOfSurpass = 0;
-                        // Favour is past the last normal limit: count breakthroughs done. num
+                        // Favour is past the last normal limit: count breakthroughs done. stages
                         // starts at 1 when the first break limit already exceeds the last
                         // happiness limit, so that stage adds a state step.
-                        int num = favor.BreakLimitList[0] <= favor.HappinessLimitList[favor.HappinessLimitList.Count - 1] ? 0 : 1;
+                        int stages = favor.BreakLimitList[0] <= favor.HappinessLimitList[favor.HappinessLimitList.Count - 1] ? 0 : 1;
                         for (int i = 0; i < data.ConditionStatus.Length; i++)
                         {
                             if (data.ConditionStatus[i])
@@ -1620,7 +1620,7 @@ public class CampMediator : IMediator
                                 // number of true flags or this index runs past its end.
                                 if (favor.BreakLimitList[tempNumOfSurpass] > favor.HappinessLimitList[favor.HappinessLimitList.Count - 1])
                                 {
-                                    num++;
+                                    stages++;
                                 }
                             }
                         }
@@ -1629,8 +1629,8 @@ public class CampMediator : IMediator
                         // BreakLimitList[2].
                         max = favor.BreakLimitList[tempNumOfSurpass];
                         // State continues after the happiness stages. Example: three happiness
-                        // limits and num 1 gives state 3 - 1 + 1 + 1 = 4.
-                        state = favor.HappinessLimitList.Count - 1 + num + 1;
+                        // limits and stages 1 gives state 3 - 1 + 1 + 1 = 4.
+                        state = favor.HappinessLimitList.Count - 1 + stages + 1;
                     }
                 }
             }
