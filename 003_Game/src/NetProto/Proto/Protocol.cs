@@ -80,26 +80,26 @@ namespace NetProto.Proto
         public static battle_report_info UnPack(ByteArray reader)
         {
             battle_report_info battle_report_info;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             battle_report_info = new battle_report_info();
             battle_report_info.result = reader.ReadBoolean();													//true胜利 false失败
             battle_report_info.mvp = reader.ReadUnsignedInt64();											//战斗结束后被判定为MVP的撞击体ID
             battle_report_info.judgment = reader.ReadUnsignedInt8();										//胜利条件判定
-            num = reader.ReadUnsignedInt16();										//保留场景通信速率就不发送战斗结束后的战船状态了，场景改为带上战斗结束时的耐久数值，断线重连需下发战斗数据
+            count = reader.ReadUnsignedInt16();										//保留场景通信速率就不发送战斗结束后的战船状态了，场景改为带上战斗结束时的耐久数值，断线重连需下发战斗数据
             // The array is sized from the count just read, so a count of zero gives an empty array
             // rather than null.
-            battle_report_info.durability = new warship_durability_info[(Int32)num];
-            for (i = 0; i < num; i++)
+            battle_report_info.durability = new warship_durability_info[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 battle_report_info.durability[i] = warship_durability_info.UnPack(reader);
             }
 
-            // The same num variable is reused for the second array's count, so this read must
+            // The same count variable is reused for the second array's count, so this read must
             // follow the last durability element.
-            num = reader.ReadUnsignedInt16();
-            battle_report_info.shipsWeapon = new shipweaponair[(Int32)num];
-            for (Int32 j = 0; j < num; j++)
+            count = reader.ReadUnsignedInt16();
+            battle_report_info.shipsWeapon = new shipweaponair[(Int32)count];
+            for (Int32 j = 0; j < count; j++)
             {
                 battle_report_info.shipsWeapon[j] = shipweaponair.UnPack(reader);
             }
@@ -140,14 +140,14 @@ namespace NetProto.Proto
         public static shipweaponair UnPack(ByteArray reader)
         {
             shipweaponair battle_report_info;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             battle_report_info = new shipweaponair();
             battle_report_info.ship = reader.ReadUnsignedInt64();
 
-            num = reader.ReadUnsignedInt16();
-            battle_report_info.weaponair = new Int32[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            battle_report_info.weaponair = new Int32[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 battle_report_info.weaponair[i] = reader.ReadInt32();
             }
@@ -239,37 +239,37 @@ namespace NetProto.Proto
         public static base_match_info UnPack(ByteArray reader)
         {
             base_match_info base_match_info;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             base_match_info = new base_match_info();
             base_match_info.robotId = reader.ReadUnsignedInt16();
             // The nested item change is read before the first array count, matching its position
             // in Pack.
             base_match_info.itemchange = item_change_info.UnPack(reader);				//{{RAID_TITLE(道具)}}
-            num = reader.ReadUnsignedInt16();				//{{RAID_TITLE(建筑变化)}}
-            base_match_info.constructions = new construction_info[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();				//{{RAID_TITLE(建筑变化)}}
+            base_match_info.constructions = new construction_info[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 base_match_info.constructions[i] = construction_info.UnPack(reader);
             }
 
-            num = reader.ReadUnsignedInt16();				//{{RAID_TITLE(战船变化)}}
-            base_match_info.warships = new warship_info[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();				//{{RAID_TITLE(战船变化)}}
+            base_match_info.warships = new warship_info[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 base_match_info.warships[i] = warship_info.UnPack(reader);
             }
 
-            num = reader.ReadUnsignedInt16();				//{{RAID_TITLE(可掠夺的资源变化)}}
-            base_match_info.robTemp = new res_change[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();				//{{RAID_TITLE(可掠夺的资源变化)}}
+            base_match_info.robTemp = new res_change[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 base_match_info.robTemp[i] = res_change.UnPack(reader);
             }
 
-            num = reader.ReadUnsignedInt16();				//{{RAID_TITLE(—{降})}}
-            base_match_info.robStore = new res_change[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();				//{{RAID_TITLE(—{降})}}
+            base_match_info.robStore = new res_change[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 base_match_info.robStore[i] = res_change.UnPack(reader);
             }
@@ -337,12 +337,12 @@ namespace NetProto.Proto
         public static entity_id_array UnPack(ByteArray reader)
         {
             entity_id_array entity_id_array;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             entity_id_array = new entity_id_array();
-            num = reader.ReadUnsignedInt16();
-            entity_id_array.ids = new UInt64[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            entity_id_array.ids = new UInt64[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 entity_id_array.ids[i] = reader.ReadUnsignedInt64();
             }
@@ -382,14 +382,14 @@ namespace NetProto.Proto
         public static task_info UnPack(ByteArray reader)
         {
             task_info task_info;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             task_info = new task_info();
             task_info.taskId = reader.ReadUnsignedInt32();
             task_info.status = reader.ReadUnsignedInt8();				//TASK_STATUS
-            num = reader.ReadUnsignedInt16();
-            task_info.taskParams = new UInt32[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            task_info.taskParams = new UInt32[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 task_info.taskParams[i] = reader.ReadUnsignedInt32();
             }
@@ -423,12 +423,12 @@ namespace NetProto.Proto
         public static task_list UnPack(ByteArray reader)
         {
             task_list task_list;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             task_list = new task_list();
-            num = reader.ReadUnsignedInt16();
-            task_list.info = new task_info[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            task_list.info = new task_info[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 task_list.info[i] = task_info.UnPack(reader);
             }
@@ -508,7 +508,7 @@ namespace NetProto.Proto
         public static pvp_base_report_info UnPack(ByteArray reader)
         {
             pvp_base_report_info pvp_base_report_info;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             pvp_base_report_info = new pvp_base_report_info();
             pvp_base_report_info.result = reader.ReadBoolean();
@@ -517,17 +517,17 @@ namespace NetProto.Proto
             pvp_base_report_info.fuel = reader.ReadInt32();
             pvp_base_report_info.material = reader.ReadInt32();
             pvp_base_report_info.destroy = reader.ReadUnsignedInt8();
-            num = reader.ReadUnsignedInt16();
-            pvp_base_report_info.durability = new warship_durability_info[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            pvp_base_report_info.durability = new warship_durability_info[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 pvp_base_report_info.durability[i] = warship_durability_info.UnPack(reader);
             }
-            num = reader.ReadUnsignedInt16();
+            count = reader.ReadUnsignedInt16();
             // The byte array is sized from the count just read, and a zero count yields an empty
             // array.
-            pvp_base_report_info.videotape = new Byte[(Int32)num];
-            for (i = 0; i < num; i++)
+            pvp_base_report_info.videotape = new Byte[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 pvp_base_report_info.videotape[i] = reader.ReadByte();
             }
@@ -657,12 +657,12 @@ namespace NetProto.Proto
         public static pvp_base_notify UnPack(ByteArray reader)
         {
             pvp_base_notify pvp_base_notify;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             pvp_base_notify = new pvp_base_notify();
-            num = reader.ReadUnsignedInt16();
-            pvp_base_notify.constructionRes = new constructionResChange[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            pvp_base_notify.constructionRes = new constructionResChange[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 pvp_base_notify.constructionRes[i] = constructionResChange.UnPack(reader);
             }
@@ -714,7 +714,7 @@ namespace NetProto.Proto
         public static pvpbaselog UnPack(ByteArray reader)
         {
             pvpbaselog pvpbaselog;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             pvpbaselog = new pvpbaselog();
             pvpbaselog.status = reader.ReadBoolean();
@@ -725,9 +725,9 @@ namespace NetProto.Proto
             pvpbaselog.medalChange = reader.ReadInt32();
             pvpbaselog.judgment = reader.ReadUnsignedInt8();
             pvpbaselog.destroy = reader.ReadUnsignedInt8();
-            num = reader.ReadUnsignedInt16();
-            pvpbaselog.reward = new item_info[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            pvpbaselog.reward = new item_info[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 pvpbaselog.reward[i] = item_info.UnPack(reader);
             }
@@ -763,12 +763,12 @@ namespace NetProto.Proto
         public static pvp_base_log_info UnPack(ByteArray reader)
         {
             pvp_base_log_info pvp_base_log_info;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             pvp_base_log_info = new pvp_base_log_info();
-            num = reader.ReadUnsignedInt16();
-            pvp_base_log_info.logs = new pvpbaselog[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            pvp_base_log_info.logs = new pvpbaselog[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 pvp_base_log_info.logs[i] = pvpbaselog.UnPack(reader);
             }
@@ -868,12 +868,12 @@ namespace NetProto.Proto
         public static pvp_base_rank_info UnPack(ByteArray reader)
         {
             pvp_base_rank_info pvp_base_rank_info;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             pvp_base_rank_info = new pvp_base_rank_info();
-            num = reader.ReadUnsignedInt16();
-            pvp_base_rank_info.baserank = new baserankinfo[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            pvp_base_rank_info.baserank = new baserankinfo[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 pvp_base_rank_info.baserank[i] = baserankinfo.UnPack(reader);
             }
@@ -971,14 +971,14 @@ namespace NetProto.Proto
         public static mail UnPack(ByteArray reader)
         {
             mail mail;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             mail = new mail();
             mail.title = reader.ReadUTFBytes();
             mail.desc = reader.ReadUTFBytes();
-            num = reader.ReadUnsignedInt16();
-            mail.attachment = new item_info[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            mail.attachment = new item_info[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 mail.attachment[i] = item_info.UnPack(reader);
             }
@@ -989,15 +989,15 @@ namespace NetProto.Proto
             mail.descId = reader.ReadUnsignedInt32();
             // The count variable is reused for each array in turn, so these reads depend on the
             // previous loop having consumed every element.
-            num = reader.ReadUnsignedInt16();
-            mail.titleArray = new String[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            mail.titleArray = new String[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 mail.titleArray[i] = reader.ReadUTFBytes();
             }
-            num = reader.ReadUnsignedInt16();
-            mail.descArray = new String[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            mail.descArray = new String[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 mail.descArray[i] = reader.ReadUTFBytes();
             }
@@ -1034,12 +1034,12 @@ namespace NetProto.Proto
         public static mail_list UnPack(ByteArray reader)
         {
             mail_list mail_list;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             mail_list = new mail_list();
-            num = reader.ReadUnsignedInt16();
-            mail_list.mails = new mail[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            mail_list.mails = new mail[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 mail_list.mails[i] = mail.UnPack(reader);
             }
@@ -1151,7 +1151,7 @@ namespace NetProto.Proto
         public static accessories_info UnPack(ByteArray reader)
         {
             accessories_info accessories_info;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             accessories_info = new accessories_info();
             accessories_info.acs_id = reader.ReadUnsignedInt64();
@@ -1159,18 +1159,18 @@ namespace NetProto.Proto
             accessories_info.acs_fit = reader.ReadUnsignedInt64();
             accessories_info.acs_evolution = reader.ReadUnsignedInt16();            //饰品的周期，定期会刷新
             accessories_info.acs_finish_make_time = reader.ReadInt64();
-            num = reader.ReadUnsignedInt16();
-            accessories_info.acs_fix_attrs = new attr[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            accessories_info.acs_fix_attrs = new attr[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 accessories_info.acs_fix_attrs[i] = attr.UnPack(reader);
             }
 
             // The random attributes follow the fixed attributes directly, so the two loops must
             // keep this order.
-            num = reader.ReadUnsignedInt16();
-            accessories_info.acs_rand_attrs = new attr[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            accessories_info.acs_rand_attrs = new attr[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 accessories_info.acs_rand_attrs[i] = attr.UnPack(reader);
             }
@@ -1243,13 +1243,13 @@ namespace NetProto.Proto
         public static acs_fit_response UnPack(ByteArray reader)
         {
             acs_fit_response acs_fit_response;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             acs_fit_response = new acs_fit_response();
             acs_fit_response.ship_info = warship_info.UnPack(reader);
-            num = reader.ReadUnsignedInt16();
-            acs_fit_response.acs_infos = new accessories_info[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            acs_fit_response.acs_infos = new accessories_info[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 acs_fit_response.acs_infos[i] = accessories_info.UnPack(reader);
             }
@@ -1511,12 +1511,12 @@ namespace NetProto.Proto
         public static pvp_client_integal UnPack(ByteArray reader)
         {
             pvp_client_integal pvp_client_message;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             pvp_client_message = new pvp_client_integal();
-            num = reader.ReadUnsignedInt16();
-            pvp_client_message.integrals = new integral_info[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();
+            pvp_client_message.integrals = new integral_info[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 pvp_client_message.integrals[i] = integral_info.UnPack(reader);
             }
@@ -1584,13 +1584,13 @@ namespace NetProto.Proto
         public static pvp_server_message UnPack(ByteArray reader)
         {
             pvp_server_message pvp_server_message;
-            UInt16 num;
+            UInt16 count;
             Int32 i;
             pvp_server_message = new pvp_server_message();
             pvp_server_message.frame = reader.ReadUnsignedInt32();
-            num = reader.ReadUnsignedInt16();					//动作数据数组
-            pvp_server_message.data = new pvp_action[(Int32)num];
-            for (i = 0; i < num; i++)
+            count = reader.ReadUnsignedInt16();					//动作数据数组
+            pvp_server_message.data = new pvp_action[(Int32)count];
+            for (i = 0; i < count; i++)
             {
                 // Actions are decoded in wire order, and that order is kept in the array.
                 pvp_server_message.data[i] = pvp_action.UnPack(reader);
@@ -1685,11 +1685,11 @@ namespace NetProto.Proto
             //建造时间
             build_record_info.buildTime = reader.ReadInt64();
             //消耗资源
-            UInt16 num = reader.ReadUnsignedInt16();
+            UInt16 count = reader.ReadUnsignedInt16();
             // The array is sized from the 16-bit count, so an empty cost list reads back as a
             // zero-length array.
-            build_record_info.costRes = new item_info[(Int32)num];
-            for (Int32 i = 0; i < num; i++) {
+            build_record_info.costRes = new item_info[(Int32)count];
+            for (Int32 i = 0; i < count; i++) {
                 build_record_info.costRes[i] = item_info.UnPack(reader);
             }
             return build_record_info;
