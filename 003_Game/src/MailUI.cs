@@ -137,23 +137,23 @@ public class MailUI : UIBase<MailUI>
         putongDiaLog = new PutongDetialComponent(uiNodeDic["Putong_item"].transform);
 
         //类型菜单的初始化
-        GameObject obj = null;
-        obj = GetUIObject("Label_group/Label_item1/Button_group");
-        if (obj != null)
+        GameObject tabButton = null;
+        tabButton = GetUIObject("Label_group/Label_item1/Button_group");
+        if (tabButton != null)
         {
             // All three tab buttons share one handler, which tells them apart by their parent's
             // name.
-            PointerEventTrigger.Get(obj).onClick = SetSelectMailTypeButton;
+            PointerEventTrigger.Get(tabButton).onClick = SetSelectMailTypeButton;
         }
-        obj = GetUIObject("Label_group/Label_item2/Button_group");
-        if (obj != null)
+        tabButton = GetUIObject("Label_group/Label_item2/Button_group");
+        if (tabButton != null)
         {
-            PointerEventTrigger.Get(obj).onClick = SetSelectMailTypeButton;
+            PointerEventTrigger.Get(tabButton).onClick = SetSelectMailTypeButton;
         }
-        obj = GetUIObject("Label_group/Label_item3/Button_group");
-        if (obj != null)
+        tabButton = GetUIObject("Label_group/Label_item3/Button_group");
+        if (tabButton != null)
         {
-            PointerEventTrigger.Get(obj).onClick = SetSelectMailTypeButton;
+            PointerEventTrigger.Get(tabButton).onClick = SetSelectMailTypeButton;
         }
         // The back handler updates the unread counts before leaving the screen.
         if (uiNodeDic["But_back"] != null)
@@ -201,19 +201,19 @@ public class MailUI : UIBase<MailUI>
         // is actually shown or hidden here.
         for (int index = 1; index <= 3; index++)
         {
-            int num = 0; //未读条数
+            int unread = 0; //未读条数
             bool needShow = false; //是否需要显示
             // Tab 1 uses the unread mail count and tab 2 the unread battle-report count. The badge
             // stays hidden when the count is 0.
             if (index == 1 && controller.NewMailNum > 0)
             {
                 needShow = true;
-                num = controller.NewMailNum;
+                unread = controller.NewMailNum;
             }
             else if (index == 2 && controller.NewAtkLogNum > 0) //攻防日志
             {
                 needShow = true;
-                num = controller.NewAtkLogNum;
+                unread = controller.NewAtkLogNum;
             }
             if(index==1)
             {
@@ -224,11 +224,11 @@ public class MailUI : UIBase<MailUI>
                     if (GetUIObject(Label_group.transform, "Label_item" + index + "/Button_group/Text_biaoji").GetComponent<Text>() != null)
                     {
                         TranslationConfig tConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(11019012);
-                        tConfig.SetText(GetUIObject(Label_group.transform, "Label_item" + index + "/Button_group/Text_biaoji").GetComponent<Text>(), Convert.ToString(num));
+                        tConfig.SetText(GetUIObject(Label_group.transform, "Label_item" + index + "/Button_group/Text_biaoji").GetComponent<Text>(), Convert.ToString(unread));
                     }
                     else
                     {
-                        GetUIObject(Label_group.transform, "Label_item" + index + "/Button_group/Text_biaoji").GetComponent<Text>().text = Convert.ToString(num);
+                        GetUIObject(Label_group.transform, "Label_item" + index + "/Button_group/Text_biaoji").GetComponent<Text>().text = Convert.ToString(unread);
                     }
                 }
                 else
@@ -323,10 +323,10 @@ public class MailUI : UIBase<MailUI>
 
         if (isSelect)
         {
-            GameObject obj = GetUIObject(Label_group.transform, "Label_item" + ((int)CurrentMailType + 1));
-            if (obj != null)
+            GameObject tab = GetUIObject(Label_group.transform, "Label_item" + ((int)CurrentMailType + 1));
+            if (tab != null)
             {
-                Util.PlayStartOrBackAnimation(obj.GetComponent<Animation>(), "Label_item", false);
+                Util.PlayStartOrBackAnimation(tab.GetComponent<Animation>(), "Label_item", false);
             }
         }
         #endregion
@@ -643,11 +643,11 @@ public class MailUI : UIBase<MailUI>
     /// <param name="data"></param>
     public void OnClickItemEvent(PointerEventData data)
     {
-        GameObject obj = data.selectedObject;
+        GameObject clicked = data.selectedObject;
         // The clicked list background's parent is named after its data index, and that name is
         // parsed back into an index. Renaming list items to anything non-numeric makes
         // Convert.ToInt32 throw.
-        int realIndex = Convert.ToInt32(obj.transform.parent.name); //真实索引
+        int realIndex = Convert.ToInt32(clicked.transform.parent.name); //真实索引
         if (dataIndex == realIndex)
         {
             // Clicking the row that is already open does nothing.
