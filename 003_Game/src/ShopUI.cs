@@ -665,15 +665,15 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
             if (data.config.limitType > 1 && data.config.limitType <= 5)
             {
                 string strContent = DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(data.config.limitType + 13064000).text;
-                int num = data.config.limitNum - hasBuyNum;
+                int remaining = data.config.limitNum - hasBuyNum;
                 if (GetUIObject(limitBuy.transform, "num").GetComponent<Text>() != null)
                 {
                     Game.Config.TranslationConfig configTranslation1 = DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(11019055);
-                    configTranslation1.SetText(GetUIObject(limitBuy.transform, "num").GetComponent<Text>(), string.Format(strContent, num));
+                    configTranslation1.SetText(GetUIObject(limitBuy.transform, "num").GetComponent<Text>(), string.Format(strContent, remaining));
                 }
                 else
                 {
-                    GetUIObject(limitBuy.transform, "num").GetComponent<Text>().text = string.Format(strContent, num);
+                    GetUIObject(limitBuy.transform, "num").GetComponent<Text>().text = string.Format(strContent, remaining);
                 }
             }
             else
@@ -1002,17 +1002,17 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
 
     GameObject ShowTypeObj(GameObject parent, int type)
     {
-        GameObject obj = null;
+        GameObject shown = null;
         for (int i = 1; i <= 6; i++)
         {
             GameObject temp = GetUIObject(parent.transform, i.ToString());
             temp.SetActive(type == i);
             if (type == i)
             {
-                obj = temp;
+                shown = temp;
             }
         }
-        return obj;
+        return shown;
     }
 
     /// <summary>
@@ -1354,7 +1354,7 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
             target0.transform.localScale = Vector3.zero;
         }
 
-        int num = 0;
+        int visible = 0;
         for (int i = 2; i <= 4; i++)
         {
             GameObject target = GetUIObject("Label_group/Label_item" + i);
@@ -1365,25 +1365,25 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
             else
             {
                 target.transform.localScale = Vector3.one;
-                num++;
+                visible++;
             }
             
             // Visible tabs 2–4 are stacked 180 units apart below tab 1. Once an exchange tab is
             // selected they are scaled to zero but still moved.
-            target.transform.localPosition = target0.transform.localPosition - new Vector3(0, 180 * num, 0);
+            target.transform.localPosition = target0.transform.localPosition - new Vector3(0, 180 * visible, 0);
         }
-        int num1 = 0;
+        int hidden = 0;
         for (int i = 101; i <= 104; i++)
         {
             GameObject target = GetUIObject("Label_group/Label_item" + i);
             if (curLeftBtnIndex > shopNum)
             {
                 target.transform.localScale = Vector3.one;
-                // Exchange tabs are stacked below tab 1's position. num1 counts inactive tabs seen
+                // Exchange tabs are stacked below tab 1's position. hidden counts inactive tabs seen
                 // so far, so hidden ones leave no gap; if 102 is inactive, 103 moves up to 102's
                 // slot. A tab's own inactivity is counted after it is placed, so it only shifts
                 // the tabs after it.
-                target.transform.localPosition = target0.transform.localPosition - new Vector3(0, 180 * (i - 101 - num1), 0);
+                target.transform.localPosition = target0.transform.localPosition - new Vector3(0, 180 * (i - 101 - hidden), 0);
             }
             else
             {
@@ -1391,7 +1391,7 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
             }
             if (!target.activeSelf)
             {
-                num1++;
+                hidden++;
             }
         }
     }
@@ -1406,7 +1406,7 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
         {
             Debug.Log("KKKKKKKKKKKKKKKKKKKKKKKK");
             GameObject target0 = GetUIObject("Label_group/Label_item1");
-            int num1 = 0;
+            int hidden = 0;
             foreach (KeyValuePair<int, LeftBtnObj> kvp in leftBtnObjList)
             {
                 int temp1 = kvp.Key;
@@ -1414,11 +1414,11 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
                 {
                     GameObject gb = GetUIObject("Label_group/Label_item" + temp1);
                     gb.transform.localScale = Vector3.one;
-                    gb.transform.localPosition = target0.transform.localPosition - new Vector3(0, 180 * (temp1 - 101 - num1), 0);
+                    gb.transform.localPosition = target0.transform.localPosition - new Vector3(0, 180 * (temp1 - 101 - hidden), 0);
                     CheckLeftBtnShow(gb, temp1);
                     if (!gb.activeSelf)
                     {
-                     num1++;
+                     hidden++;
                     }
 
                 }
