@@ -1496,12 +1496,12 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
     {
         Debug.Log(check + "碘酒");
         isCoupon = check;
-        Text text3 = GetUIObject(popPanel.transform, "Frame/price/ChargeNum").GetComponent<Text>();
-        Text text4 = GetUIObject(popPanel.transform, "Frame/price/ChargeNum2").GetComponent<Text>();
+        Text priceText = GetUIObject(popPanel.transform, "Frame/price/ChargeNum").GetComponent<Text>();
+        Text originalPriceText = GetUIObject(popPanel.transform, "Frame/price/ChargeNum2").GetComponent<Text>();
         if (isCoupon == true)
         {
-            text4.transform.parent.gameObject.SetActive(true);
-            text4.text = CurProductData.config.price.ToString();
+            originalPriceText.transform.parent.gameObject.SetActive(true);
+            originalPriceText.text = CurProductData.config.price.ToString();
             int a = CurProductData.config.CouponList.Count;
             if (a > 0)
             {
@@ -1513,7 +1513,7 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
                         // The first owned coupon sets the shown price (price × rate, not rounded).
                         // If the coupon list is empty or none is owned, the old text stays while
                         // the original price is still shown struck out.
-                        text3.text = ((float)CurProductData.config.price * CurProductData.config.CouponList[j].coupon).ToString();
+                        priceText.text = ((float)CurProductData.config.price * CurProductData.config.CouponList[j].coupon).ToString();
                         break;
                     }
                 }
@@ -1521,8 +1521,8 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
         }
         else
         {
-            text4.transform.parent.gameObject.SetActive(false);
-            text3.text = CurProductData.config.price.ToString();
+            originalPriceText.transform.parent.gameObject.SetActive(false);
+            priceText.text = CurProductData.config.price.ToString();
         }
     }
 
@@ -1760,8 +1760,8 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
             GameObject frame = GetUIObject(popPanel.transform, "Frame");
             SetCornerIcon(frame, data);
             Text text = GetUIObject(popPanel.transform, "Frame/price/ChargeNum").GetComponent<Text>();
-            Text text1 = GetUIObject(popPanel.transform, "Frame/price/ChargeNum2").GetComponent<Text>();
-            text1.gameObject.SetActive(false);
+            Text originalPriceText = GetUIObject(popPanel.transform, "Frame/price/ChargeNum2").GetComponent<Text>();
+            originalPriceText.gameObject.SetActive(false);
             toggle.gameObject.SetActive(false);
             for (int i = 0; i < data.config.CouponList.Count; i++)
             {
@@ -1789,8 +1789,8 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
                     // The shown discounted price rounds up (99 × 0.85 shows 85), while ConfirmBuy
                     // truncates the same product to 84.
                     text.text = Mathf.CeilToInt((data.config.price * data.config.priceoff)).ToString();
-                    text1.gameObject.SetActive(true);
-                    text1.text = data.config.price.ToString();
+                    originalPriceText.gameObject.SetActive(true);
+                    originalPriceText.text = data.config.price.ToString();
                 }
                 else
                 {
@@ -2089,16 +2089,16 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
                 }
             }
         }
-        int num = unitPrice * buyNum;
+        int totalCost = unitPrice * buyNum;
 
         if (costNum != null)
         {
             Game.Config.TranslationConfig configTranslation = DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(11019089);
-            configTranslation.SetText(costNum, num.ToString());
+            configTranslation.SetText(costNum, totalCost.ToString());
         }
         else
         {
-            costNum.text = num.ToString();
+            costNum.text = totalCost.ToString();
         }
     }
 
@@ -2108,22 +2108,22 @@ public class ShopUI : Game.UI.UIBase<ShopUI>
     void UpdateBuyNum2()
     {
         numInput2.text = buyNum2.ToString();
-        int num = (int)curProductData.config.price * buyNum2;
+        int totalCost = (int)curProductData.config.price * buyNum2;
 
         Game.Config.TranslationConfig configTranslation1 = null;
         if (costNum2 != null)
         {
             configTranslation1 = DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(11019091);
-            configTranslation1.SetText(costNum2, num.ToString());
+            configTranslation1.SetText(costNum2, totalCost.ToString());
         }
         else
         {
-            costNum2.text = num.ToString();
+            costNum2.text = totalCost.ToString();
         }
         
-        Text text31 = costNum2.transform.parent.parent.parent.Find("Have/Exchange/Text (2)").GetComponent<Text>();
-        int num1 = UserManager.Instance.GetResouceAmount(curProductData.config.priceType);
-        text31.text = num1.ToString();
+        Text ownedText = costNum2.transform.parent.parent.parent.Find("Have/Exchange/Text (2)").GetComponent<Text>();
+        int owned = UserManager.Instance.GetResouceAmount(curProductData.config.priceType);
+        ownedText.text = owned.ToString();
         // The quantity controls are hidden when at most one unit can be bought.
         if (curProductData.MaxNum <= 1)
         {
