@@ -105,41 +105,41 @@ namespace Game.Battle
         /// </summary>
         private float GetAttriByEneryBuff(EnumShipAttrType attrType, List<EnergyPlanConfig.RewardBuff> rewardBuffs)
         {
-            float num = this.shipProfile.GetAttri(attrType);
+            float value = this.shipProfile.GetAttri(attrType);
             if (rewardBuffs != null)
             {
-                float num2 = 1f;
+                float factor = 1f;
                 foreach (EnergyPlanConfig.RewardBuff buff in rewardBuffs)
                 {
                     if (buff.id == (int) attrType)
                     {
                         // The buff value is a percentage, and its sign comes from the buff type.
                         // For example, 15 as a plus buff adds 0.15 to the factor of 1.
-                        float num3 = (((float) buff.value) / 100f) * ((buff.BuffType == EnergyPlanConfig.RewardBuff.Type.Minus) ? -1 : 1);
-                        num2 += num3;
+                        float change = (((float) buff.value) / 100f) * ((buff.BuffType == EnergyPlanConfig.RewardBuff.Type.Minus) ? -1 : 1);
+                        factor += change;
                         break;
                     }
                 }
-                float num4 = num;
-                num *= num2;
-                this.logTest1(string.Concat(new object[] { this.WarshipName, "----", attrType.ToString(), " value:", num, " source:", num4, " DEBUFF比例:", num2 }));
+                float source = value;
+                value *= factor;
+                this.logTest1(string.Concat(new object[] { this.WarshipName, "----", attrType.ToString(), " value:", value, " source:", source, " DEBUFF比例:", factor }));
             }
             else
             {
-                this.logTest1(string.Concat(new object[] { this.WarshipName, "----", attrType.ToString(), " value:", num, " source:", num, " DEBUFF比例:", 0 }));
+                this.logTest1(string.Concat(new object[] { this.WarshipName, "----", attrType.ToString(), " value:", value, " source:", value, " DEBUFF比例:", 0 }));
             }
 
             // The penalties apply even when no energy buff list was found, so an empty tank or an
             // empty magazine always lowers the stat.
             if (this.oilPenaltyValid)
             {
-                num *= BattleTool.GetOilAttrPenalty(attrType);
+                value *= BattleTool.GetOilAttrPenalty(attrType);
             }
             if (this.supplyPenaltyValid)
             {
-                num *= BattleTool.GetSupplyAttrPenalty(attrType);
+                value *= BattleTool.GetSupplyAttrPenalty(attrType);
             }
-            return num;
+            return value;
         }
 
         /// <summary>
@@ -255,17 +255,17 @@ namespace Game.Battle
         /// </summary>
         private Vector3 GetCutPoint()
         {
-            float num = Vector3.Distance(this.Position, this.Target.Position);
-            float num2 = Mathf.Acos(this.Horizon / num) * 57.29578f;
-            Vector3 vector = this.Target.Position - this.Position;
-            vector = vector.normalized;
-            float num3 = Vector3.Dot(vector, this.UnitTransform.right);
-            int num4 = 1;
-            if (num3 < 0f)
+            float distance = Vector3.Distance(this.Position, this.Target.Position);
+            float angle = Mathf.Acos(this.Horizon / distance) * 57.29578f;
+            Vector3 toTarget = this.Target.Position - this.Position;
+            toTarget = toTarget.normalized;
+            float side = Vector3.Dot(toTarget, this.UnitTransform.right);
+            int sign = 1;
+            if (side < 0f)
             {
-                num4 = -1;
+                sign = -1;
             }
-            return ((Quaternion.Euler(0f, num2 * num4, 0f) * -vector) * this.Horizon) + this.Target.Position;
+            return ((Quaternion.Euler(0f, angle * sign, 0f) * -toTarget) * this.Horizon) + this.Target.Position;
         }
 
         /// <summary>
@@ -274,12 +274,12 @@ namespace Game.Battle
         /// </summary>
         private Vector3 GetAroundPoint(Vector3 center, float radius)
         {
-            Vector3 b = center + ((this.Position - center).normalized * radius);
+            Vector3 onCircle = center + ((this.Position - center).normalized * radius);
             float num = this.MaxSpeed / ((radius * 57.29578f));
-            Vector3 vector2 = MathUtil.PointRotate(center, b, 18f);
-            Debug.DrawLine(center, vector2);
-            Debug.DrawLine(this.Position, vector2);
-            return vector2;
+            Vector3 point = MathUtil.PointRotate(center, onCircle, 18f);
+            Debug.DrawLine(center, point);
+            Debug.DrawLine(this.Position, point);
+            return point;
         }
 
         public override int GetSkillHuanNum()
@@ -293,18 +293,18 @@ namespace Game.Battle
         /// </summary>
         private bool HasEnemy()
         {
-            bool flag = false;
+            bool found = false;
             for (int i = 0; i < base.TargetList.Count; i++)
             {
                 byte type = base.TargetList[i];
                 List<IUnitController> typeEnemyList = BattleTool.Controller.GetTypeEnemyList(base.TeamID, type);
                 if (typeEnemyList != null)
                 {
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
-            return flag;
+            return found;
         }
 
         /// <summary>
@@ -314,46 +314,46 @@ namespace Game.Battle
         /// </summary>
         private IUnitController GetEnemyTarget()
         {
-            IUnitController controller = null;
-            float num = float.PositiveInfinity;
+            IUnitController target = null;
+            float best = float.PositiveInfinity;
             List<IUnitController> enemyList = BattleTool.Controller.GetEnemyList(base.TeamID, 1);
             for (int i = 0; i < enemyList.Count; i++)
             {
-                IUnitController controller2 = enemyList[i];
-                if (controller2 is ShipController)
+                IUnitController enemy = enemyList[i];
+                if (enemy is ShipController)
                 {
-                    if (((ShipController) controller2).IsLeader)
+                    if (((ShipController) enemy).IsLeader)
                     {
-                        controller = controller2;
+                        target = enemy;
                         break;
                     }
                     // A weight of 0 for an unlisted unit type makes the score 0, so such a unit
                     // wins over every weighted one.
-                    float num3 = Vector2.Distance(controller2.Position2D, this.Position2D) * this.GetWeight(controller2) * controller2.UnitType;
-                    if (num3 < num)
+                    float score = Vector2.Distance(enemy.Position2D, this.Position2D) * this.GetWeight(enemy) * enemy.UnitType;
+                    if (score < best)
                     {
-                        controller = controller2;
-                        num = num3;
+                        target = enemy;
+                        best = score;
                     }
                 }
             }
-            if (controller == null)
+            if (target == null)
             {
                 for (int j = 0; j < enemyList.Count; j++)
                 {
-                    IUnitController controller3 = enemyList[j];
-                    if (controller3 is BuildingUnitController)
+                    IUnitController building = enemyList[j];
+                    if (building is BuildingUnitController)
                     {
-                        float num4 = Vector2.Distance(controller3.Position2D, Vector3.zero);
-                        if (num4 < num)
+                        float distance = Vector2.Distance(building.Position2D, Vector3.zero);
+                        if (distance < best)
                         {
-                            controller = controller3;
-                            num = num4;
+                            target = building;
+                            best = distance;
                         }
                     }
                 }
             }
-            return controller;
+            return target;
         }
 
         /// <summary>
@@ -394,9 +394,9 @@ namespace Game.Battle
             if ((this._formationLeader.Target != null) && (this._formationLeader.Target.CurrentHp > 0))
             {
                 float magnitude;
-                float num2;
+                float ownDistance;
                 magnitude = (this._formationLeader.Position - this._formationLeader.Target.Position).magnitude;
-                num2 = (this.Position - this._formationLeader.Target.Position).magnitude;
+                ownDistance = (this.Position - this._formationLeader.Target.Position).magnitude;
                 if (base.TeamID == 0)
                 {
                     if (!this.IsLeader || (this._formationLeader.Tether.Distance > BattleTool.FormationDistance))
@@ -405,9 +405,9 @@ namespace Game.Battle
                     }
                     else
                     {
-                        // Scaling by num2 / magnitude makes outer ships circle wider, which keeps
+                        // Scaling by ownDistance / magnitude makes outer ships circle wider, which keeps
                         // the shape of the formation while orbiting.
-                        this.Tether.tetherPoint = this.GetAroundPoint(this.Target.Position, BattleTool.FormationDistance * (num2 / magnitude));
+                        this.Tether.tetherPoint = this.GetAroundPoint(this.Target.Position, BattleTool.FormationDistance * (ownDistance / magnitude));
                     }
                 }
                 else if (!this.IsLeader || (this._formationLeader.Tether.Distance > BattleTool.EnemyFormationDistance))
@@ -416,27 +416,27 @@ namespace Game.Battle
                 }
                 else
                 {
-                    this.Tether.tetherPoint = this.GetAroundPoint(this.Target.Position, BattleTool.EnemyFormationDistance * (num2 / magnitude));
+                    this.Tether.tetherPoint = this.GetAroundPoint(this.Target.Position, BattleTool.EnemyFormationDistance * (ownDistance / magnitude));
                 }
                 // The speed is scaled by the same ratio, so outer ships go faster and hold their
                 // slot angle.
-                float num3 = this._formationLeader.maxSpeed * num2 / magnitude;
-                float num4;
-                num4 = (((Vector3) followPostion) - this.Position).magnitude;
+                float cruiseForce = this._formationLeader.maxSpeed * ownDistance / magnitude;
+                float slotDistance;
+                slotDistance = (((Vector3) followPostion) - this.Position).magnitude;
                 // Far from the slot, beyond 0.3, or nearly on it, below 0.1, the force tracks the
                 // slot distance, capped at 1.6 times maxSpeed, with strong turning. Between those
                 // values, the ship settles to the proportional cruise speed with gentle turning.
-                if ((num4 > 0.3f) || (num4 < 0.1f))
+                if ((slotDistance > 0.3f) || (slotDistance < 0.1f))
                 {
-                    float num5 = (((Vector3) followPostion) - this.Position).magnitude;
-                    num5 = Mathf.Min(num5, (float) (this.maxSpeed * 1.6f));
-                    this.Vehicle.max_force = num5;
+                    float force = (((Vector3) followPostion) - this.Position).magnitude;
+                    force = Mathf.Min(force, (float) (this.maxSpeed * 1.6f));
+                    this.Vehicle.max_force = force;
                     this.Vehicle.max_TurningForce = 1f;
                     this.Vehicle.max_TurningSpeed = 3f;
                 }
-                else if (this.Vehicle.max_force != num3)
+                else if (this.Vehicle.max_force != cruiseForce)
                 {
-                    this.Vehicle.max_force = num3;
+                    this.Vehicle.max_force = cruiseForce;
                     this.Vehicle.max_TurningForce = 0.25f;
                     this.Vehicle.max_TurningSpeed = 1f;
                 }
@@ -999,8 +999,8 @@ namespace Game.Battle
             }
             Vector3 pathPoint = BattleTool.GetPointOnNavMesh(forward.normalized * 20f + this.unitTransform.position);
             this.SetDestination(pathPoint);
-            IManagedObj obj2 = ObjectPool.Instance.Get(typeof(RetreatCommand));
-            RetreatCommand command = obj2 as RetreatCommand;
+            IManagedObj pooled = ObjectPool.Instance.Get(typeof(RetreatCommand));
+            RetreatCommand command = pooled as RetreatCommand;
             command.SetParam(this, 3f, 3.5f);
             CommandCenter.Instance.AddCommand(command);
         }
@@ -1048,14 +1048,14 @@ namespace Game.Battle
             float validSpeed = this.calcValidMaxSpeed();
             // A zero Acceleration makes this division infinite, and the cap below then bounds the
             // braking distance to half the trip.
-            float num2 = ((float) validSpeed) / this.Acceleration;
-            float a = 0.5f * (this.Acceleration * num2) * num2;
-            float num4 = Vector3.Distance(position, this.Position) / 2f;
-            if (a > num4)
+            float accelTime = ((float) validSpeed) / this.Acceleration;
+            float brakeDistance = 0.5f * (this.Acceleration * accelTime) * accelTime;
+            float halfTrip = Vector3.Distance(position, this.Position) / 2f;
+            if (brakeDistance > halfTrip)
             {
-                a = num4;
+                brakeDistance = halfTrip;
             }
-            this.dragDisntance = a + this.CollectionRange;
+            this.dragDisntance = brakeDistance + this.CollectionRange;
             this._fsm.ChangeState(ShipStatus.DragToPos);
         }
 
@@ -1505,9 +1505,9 @@ namespace Game.Battle
         /// </summary>
         private void GenerateSteerPoint(int index)
         {
-            Vector3 zero = Vector3.zero;
-            Vector3 b = this.mPath.corners[index];
-            float maxSpeed = this.GetMaxSpeed(b, out zero);
+            Vector3 center = Vector3.zero;
+            Vector3 corner = this.mPath.corners[index];
+            float maxSpeed = this.GetMaxSpeed(corner, out center);
             if (maxSpeed == 0f)
             {
                 this.MoveForward();
@@ -1523,41 +1523,41 @@ namespace Game.Battle
                 // This is the angle between the center-to-corner line and the tangent point, found
                 // from cos = radius / distance. The corner lies outside the circle here, because
                 // GetMaxSpeed only returns a nonzero speed in that case.
-                float num2 = Mathf.Acos(radius / Vector3.Distance(b, zero)) * 57.29578f;
-                Vector3 normalized = (b - zero).normalized;
-                int num3 = this.IsOnRightSide(b);
-                Vector3 vector4 = ((Quaternion.Euler(0f, num2 * num3, 0f) * normalized) * radius) + zero;
-                float num4 = Vector3.Dot(vector4 - this.unitTransform.position, this.unitTransform.forward);
-                float num5 = Vector3.Angle(this.unitTransform.position - zero, vector4 - zero);
-                Vector3 v = b - this.Position;
-                float num6 = Vector3.Dot(v, this.unitTransform.forward);
+                float tangentAngle = Mathf.Acos(radius / Vector3.Distance(corner, center)) * 57.29578f;
+                Vector3 normalized = (corner - center).normalized;
+                int side = this.IsOnRightSide(corner);
+                Vector3 tangentPoint = ((Quaternion.Euler(0f, tangentAngle * side, 0f) * normalized) * radius) + center;
+                float tangentAhead = Vector3.Dot(tangentPoint - this.unitTransform.position, this.unitTransform.forward);
+                float arc = Vector3.Angle(this.unitTransform.position - center, tangentPoint - center);
+                Vector3 toCorner = corner - this.Position;
+                float cornerAhead = Vector3.Dot(toCorner, this.unitTransform.forward);
                 // When both the tangent point and the corner are behind the ship, the arc to sweep
                 // is the long way round, so the angle becomes its complement to 360.
-                if ((num4 < 0f) && (num6 <= 0f))
+                if ((tangentAhead < 0f) && (cornerAhead <= 0f))
                 {
-                    num5 = 360f - num5;
+                    arc = 360f - arc;
                 }
-                int num7 = 10;
+                int step = 10;
                 // Whole 10-degree steps only. An arc of 95 degrees gives 9 samples, and the
                 // remainder is covered by the tangent point that follows.
-                int num8 = ((int) num5) / num7;
-                Vector3 vector6 = this.unitTransform.position - zero;
-                for (int i = 0; i < num8; i++)
+                int steps = ((int) arc) / step;
+                Vector3 fromCenter = this.unitTransform.position - center;
+                for (int i = 0; i < steps; i++)
                 {
-                    Vector3 vector7 = (Quaternion.Euler(0f, (float) ((-num3 * num7) * (i + 1)), 0f) * vector6) + zero;
+                    Vector3 arcPoint = (Quaternion.Euler(0f, (float) ((-side * step) * (i + 1)), 0f) * fromCenter) + center;
                     // Points off the NavMesh, more than 1 unit away, are dropped rather than
                     // moved, so an arc can have gaps.
-                    if (NavMesh.SamplePosition(vector7, out this.navhit, 1f, -1))
+                    if (NavMesh.SamplePosition(arcPoint, out this.navhit, 1f, -1))
                     {
-                        vector7 = this.navhit.position;
-                        Vector2 p = new Vector2(vector7.x, vector7.z);
+                        arcPoint = this.navhit.position;
+                        Vector2 p = new Vector2(arcPoint.x, arcPoint.z);
                         this.AddPathPoint(p);
                     }
                 }
-                if (NavMesh.SamplePosition(vector4, out this.navhit, 1f, -1))
+                if (NavMesh.SamplePosition(tangentPoint, out this.navhit, 1f, -1))
                 {
-                    vector4 = this.navhit.position;
-                    this.AddPathPoint(new Vector2(vector4.x, vector4.z));
+                    tangentPoint = this.navhit.position;
+                    this.AddPathPoint(new Vector2(tangentPoint.x, tangentPoint.z));
                 }
                 this.AddPathPoint(new Vector2(this.mPath.corners[index].x, this.mPath.corners[index].z));
             }
@@ -1578,8 +1578,8 @@ namespace Game.Battle
 
         public void MoveForward()
         {
-            Vector3 a = this.Position + (this.UnitTransform.forward * 20f);
-            Vector3 pathPoint = BattleTool.GetPointOnNavMesh(a);
+            Vector3 ahead = this.Position + (this.UnitTransform.forward * 20f);
+            Vector3 pathPoint = BattleTool.GetPointOnNavMesh(ahead);
             this.SetDestination(pathPoint);
         }
 
@@ -1590,8 +1590,8 @@ namespace Game.Battle
         private int IsOnRightSide(Vector3 pos)
         {
             Vector3 dir = pos - this.unitTransform.position;
-            float num = Vector3.Dot(dir.normalized, this.unitTransform.right);
-            if (num < 0f)
+            float dot = Vector3.Dot(dir.normalized, this.unitTransform.right);
+            if (dot < 0f)
             {
                 return 1;
             }
@@ -1610,39 +1610,39 @@ namespace Game.Battle
             // 获取目标方向: 左1，右-1
             int dir = IsOnRightSide(pos);
             center = Vector3.zero;
-            float num = 0f;
-            float num2 = 0f;
-            Vector3 vector = Vector3.zero;
+            float speed = 0f;
+            float radius = 0f;
+            Vector3 toCenter = Vector3.zero;
 
             // 根据目标方向判断圆心方向，左：right，右：-right 各自左右方向的圆心
             if (dir > 0)
             {
-                vector = -this.unitTransform.right;
+                toCenter = -this.unitTransform.right;
             }
             else
             {
-                vector = this.unitTransform.right;
+                toCenter = this.unitTransform.right;
             }
 
             int i = 0;
             for (int j = 2; i < j; i++)
             {
                 if (i == 0){
-                    num = this.SpeedLimit;
+                    speed = this.SpeedLimit;
                 }else{
-                    num = this.SpeedLimit / (i * 2);
+                    speed = this.SpeedLimit / (i * 2);
                 }
 
                 // 计算半径
-                num2 = num / this.angleSpeed;
+                radius = speed / this.angleSpeed;
 
                 // 圆心 = 方向 * 半径 + 自身
-                center = this.unitTransform.position + vector * num2;
+                center = this.unitTransform.position + toCenter * radius;
                 float dis = Vector3.SqrMagnitude(center - pos);
 
                 // 目标如果在圆上或者圆外，直接返回论速
-                if (dis >= num2 * num2){
-                    return num;
+                if (dis >= radius * radius){
+                    return speed;
                 }
             }
             return 0f;
@@ -1690,14 +1690,14 @@ namespace Game.Battle
         /// </summary>
         private bool CheckCollision(AddionObject prop)
         {
-            BoxCollider component = this.unitTransform.GetComponent<BoxCollider>();
-            float num = component.bounds.size.x / 2f;
-            Vector3 posA = this.unitTransform.position + (this.unitTransform.forward * (component.bounds.size.z / 2f));
-            Vector3 posB = this.unitTransform.position + (this.unitTransform.forward * (-component.bounds.size.z / 2f));
+            BoxCollider box = this.unitTransform.GetComponent<BoxCollider>();
+            float halfWidth = box.bounds.size.x / 2f;
+            Vector3 posA = this.unitTransform.position + (this.unitTransform.forward * (box.bounds.size.z / 2f));
+            Vector3 posB = this.unitTransform.position + (this.unitTransform.forward * (-box.bounds.size.z / 2f));
             Vector3 p = Vector3Util.NearestPointOnFiniteLine(posA, posB, prop.Pos);
             float distanceFromPointToVector = Vector3Util.GetDistanceFromPointToVector(posA, posB, prop.Pos);
-            bool flag = (((posA - p).magnitude + (posB - p).magnitude) == (posA - posB).magnitude);
-            if ((((prop.Pos - posA).magnitude < (num + (prop.SizeList[prop.HitCount] / 2f)))) || ((prop.Pos - posB).magnitude < (num + (prop.SizeList[prop.HitCount] / 2f))))
+            bool onSegment = (((posA - p).magnitude + (posB - p).magnitude) == (posA - posB).magnitude);
+            if ((((prop.Pos - posA).magnitude < (halfWidth + (prop.SizeList[prop.HitCount] / 2f)))) || ((prop.Pos - posB).magnitude < (halfWidth + (prop.SizeList[prop.HitCount] / 2f))))
             {
                 return true;
             }
@@ -1730,18 +1730,18 @@ namespace Game.Battle
                                 skill.GetTargets0(new Vector2(item.Pos.x, item.Pos.z));
                                 skill.DoSkill();
                             }
-                            Animation component = item.AddObj.transform.Find("breaking").GetComponent<Animation>();
-                            foreach (AnimationState state in component)
+                            Animation breaking = item.AddObj.transform.Find("breaking").GetComponent<Animation>();
+                            foreach (AnimationState state in breaking)
                             {
                                 if (state.name == (item.HitCount + 1).ToString())
                                 {
-                                    component.Play(state.name);
+                                    breaking.Play(state.name);
                                     break;
                                 }
                             }
                             if ((item.HitCount + 1) >= item.Bout)
                             {
-                                BattleTool.RemoveAddionObjDelay(item, component.GetClip((item.HitCount + 1).ToString()).length);
+                                BattleTool.RemoveAddionObjDelay(item, breaking.GetClip((item.HitCount + 1).ToString()).length);
                             }
                             if (item.HitCount < item.DropEffectList.Count)
                             {
@@ -1858,7 +1858,7 @@ namespace Game.Battle
         public void GetTarget()
         {
             base.Target = null;
-            float num = float.PositiveInfinity;
+            float best = float.PositiveInfinity;
             for (int i = 0; i < base.TargetList.Count; i++)
             {
                 byte type = base.TargetList[i];
@@ -1870,11 +1870,11 @@ namespace Game.Battle
                         IUnitController controller = typeEnemyList[j];
                         if ((controller is ShipController) || (controller is BuildingUnitController))
                         {
-                            float num3 = (Vector2.Distance(controller.Position2D, this.Position2D) * this.GetWeight(controller)) * type;
-                            if (num3 < num)
+                            float score = (Vector2.Distance(controller.Position2D, this.Position2D) * this.GetWeight(controller)) * type;
+                            if (score < best)
                             {
                                 base.Target = controller;
-                                num = num3;
+                                best = score;
                             }
                         }
                     }
@@ -1903,38 +1903,38 @@ namespace Game.Battle
         /// </summary>
         private float GetWeight(IUnitController unit)
         {
-            float num = 0f;
+            float weight = 0f;
             switch (unit.UnitType)
             {
                 case 1:
-                    num = DataCenter.Instance.GetConfigData<ConstConfig>("ConstDDValue").value;
+                    weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstDDValue").value;
                     break;
 
                 case 2:
-                    num = DataCenter.Instance.GetConfigData<ConstConfig>("ConsCLValue").value;
+                    weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConsCLValue").value;
                     break;
 
                 case 3:
-                    num = DataCenter.Instance.GetConfigData<ConstConfig>("ConstCAValue").value;
+                    weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstCAValue").value;
                     break;
 
                 case 4:
-                    num = DataCenter.Instance.GetConfigData<ConstConfig>("ConstBBValue").value;
+                    weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstBBValue").value;
                     break;
 
                 case 5:
-                    num = DataCenter.Instance.GetConfigData<ConstConfig>("ConstCVLValue").value;
+                    weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstCVLValue").value;
                     break;
 
                 case 6:
-                    num = DataCenter.Instance.GetConfigData<ConstConfig>("ConstCVValue").value;
+                    weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstCVValue").value;
                     break;
 
                 case 10:
-                    num = DataCenter.Instance.GetConfigData<ConstConfig>("ConstBuildValue").value;
+                    weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstBuildValue").value;
                     break;
             }
-            return num;
+            return weight;
         }
 
         /// <summary>
@@ -1947,13 +1947,13 @@ namespace Game.Battle
             {
                 if (this.currentSpeed > this.targetSpeed)
                 {
-                    float num = Mathf.Min(this.currentSpeed - this.targetSpeed, (TimeManager.DeltaTime * this.mProfile.Acceleration) * 0.1f);
-                    this.currentSpeed -= num;
+                    float decrease = Mathf.Min(this.currentSpeed - this.targetSpeed, (TimeManager.DeltaTime * this.mProfile.Acceleration) * 0.1f);
+                    this.currentSpeed -= decrease;
                 }
                 else
                 {
-                    float num2 = Mathf.Min(this.targetSpeed - this.currentSpeed, (TimeManager.DeltaTime * this.mProfile.Acceleration) * 0.1f);
-                    this.currentSpeed += num2;
+                    float increase = Mathf.Min(this.targetSpeed - this.currentSpeed, (TimeManager.DeltaTime * this.mProfile.Acceleration) * 0.1f);
+                    this.currentSpeed += increase;
                 }
             }
         }
@@ -1987,10 +1987,10 @@ namespace Game.Battle
 
         public void SetTouchCollisionEnable(bool isEnable)
         {
-            GameObject obj2 = this.unitTransform.Find("Trigger").gameObject;
-            if (obj2 != null)
+            GameObject trigger = this.unitTransform.Find("Trigger").gameObject;
+            if (trigger != null)
             {
-                obj2.SetActive(isEnable);
+                trigger.SetActive(isEnable);
             }
         }
 
