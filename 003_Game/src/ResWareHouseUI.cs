@@ -1094,11 +1094,11 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
             // page, because selection is confined to the current page while dismantling.
             if (selectIdListByDis[0].itemConfig.pageType == 3)
             {
-                string str1 = DataCenter.Instance.GetConfigData<TranslationConfig>(50191).text;
-                string str2 = DataCenter.Instance.GetConfigData<TranslationConfig>(50041).text;
-                string str3 = DataCenter.Instance.GetConfigData<TranslationConfig>(50042).text;
+                string message = DataCenter.Instance.GetConfigData<TranslationConfig>(50191).text;
+                string rightLabel = DataCenter.Instance.GetConfigData<TranslationConfig>(50041).text;
+                string leftLabel = DataCenter.Instance.GetConfigData<TranslationConfig>(50042).text;
                 UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara
-                    , EnumBtnTipsType.TwoBtn, str1, string.Empty, str3, str2, null, () => {
+                    , EnumBtnTipsType.TwoBtn, message, string.Empty, leftLabel, rightLabel, null, () => {
                         // The dialog opens only after confirmation and only when the reward
                         // preview is non-empty.
                         if (disShowResLis != null && disShowResLis.Count > 0)
@@ -1107,11 +1107,11 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
             }
             else if (selectIdListByDis[0].itemConfig.pageType == 4)
             {
-                string str1 = DataCenter.Instance.GetConfigData<TranslationConfig>(50190).text;
-                string str2 = DataCenter.Instance.GetConfigData<TranslationConfig>(50041).text;
-                string str3 = DataCenter.Instance.GetConfigData<TranslationConfig>(50042).text;
+                string message = DataCenter.Instance.GetConfigData<TranslationConfig>(50190).text;
+                string rightLabel = DataCenter.Instance.GetConfigData<TranslationConfig>(50041).text;
+                string leftLabel = DataCenter.Instance.GetConfigData<TranslationConfig>(50042).text;
                 UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara
-                    , EnumBtnTipsType.TwoBtn, str1, string.Empty, str3, str2, null, () => {
+                    , EnumBtnTipsType.TwoBtn, message, string.Empty, leftLabel, rightLabel, null, () => {
                         if (disShowResLis != null && disShowResLis.Count > 0)
                             Dismantling();
                     });
@@ -1607,11 +1607,11 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
     /// next quality up, so only the lowest quality present is selected. Example: with qualities 2,
     /// 2, 3 listed, the two quality-2 entries are chosen.
     /// </summary>
-    void SelectQulityWeapon(int num)
+    void SelectQulityWeapon(int quality)
     {
         for (int i = 0; i < resourceDataList.Count; i++)
         {
-            if (resourceDataList[i].itemConfig.quality == num)
+            if (resourceDataList[i].itemConfig.quality == quality)
             {
                 selectIdList.Add(resourceDataList[i].InstanceId);
                 selectIdListByDis.Add(resourceDataList[i]);
@@ -1620,7 +1620,7 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
         if (selectIdList.Count < 1)
         {
             // The recursion stops as soon as one quality adds at least one id.
-            SelectQulityWeapon(num + 1);
+            SelectQulityWeapon(quality + 1);
         }
         else
             return;
@@ -1674,22 +1674,22 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
     //Display the name of the filter
     private void InitTypeName()
     {
-        int num;
+        int shown;
         // The number of filter buttons shown per page is 3 for materials, 7 for weapons and 6 for
         // accessories. Props show none, and their dropdowns are covered by the masks set in
         // ChangePageStatus.
         if (curPageType == EnumResourceType.Res_Materials)
-            num = 3;
+            shown = 3;
         else if (curPageType == EnumResourceType.Res_Weapon)
-            num = 7;
+            shown = 7;
         else if (curPageType == EnumResourceType.Res_Accessories)
-            num = 6;
+            shown = 6;
         else
-            num = 0;
+            shown = 0;
 
         for (int i = 0; i < selectTypeList.Count; i++)
         {
-            if (i < num)
+            if (i < shown)
             {
                 selectTypeList[i].obj.SetActive(true);
                 if (curPageType == EnumResourceType.Res_Accessories)
@@ -1783,23 +1783,23 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
         // from Constweaponbag.
         var tempList = ReturnListByType(curPageType);
 
-        int num = tempList.Count;
+        int count = tempList.Count;
         if (curPageType == EnumResourceType.Res_Prop)
         {
-            DataCenter.Instance.GetConfigData<TranslationConfig>(78827).SetText(TextNum, num);
+            DataCenter.Instance.GetConfigData<TranslationConfig>(78827).SetText(TextNum, count);
         }
         else if (curPageType == EnumResourceType.Res_Materials)
         {
-            DataCenter.Instance.GetConfigData<TranslationConfig>(78827).SetText(TextNum, num);
+            DataCenter.Instance.GetConfigData<TranslationConfig>(78827).SetText(TextNum, count);
         }
         else if (curPageType == EnumResourceType.Res_Weapon)
         {
-            DataCenter.Instance.GetConfigData<TranslationConfig>(78828).SetText(TextNum, num,
+            DataCenter.Instance.GetConfigData<TranslationConfig>(78828).SetText(TextNum, count,
                 DataCenter.Instance.GetConfigData<ConstConfig>("Constweaponbag").value);
         }
         else if (curPageType == EnumResourceType.Res_Accessories)
         {
-            DataCenter.Instance.GetConfigData<TranslationConfig>(78827).SetText(TextNum, num);
+            DataCenter.Instance.GetConfigData<TranslationConfig>(78827).SetText(TextNum, count);
         }
     }
     //Changing the lock status of resources
