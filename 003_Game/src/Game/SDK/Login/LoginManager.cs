@@ -96,25 +96,25 @@ namespace Game.SDK.Login
             TimeManager.Instance.ResetTimeScale();
             Singleton<EventCenter>.Instance.SendEvent(EnumEventType.NetErrorToPauseGame);
             this.current_state = GameConnectState.GameConnectState_DisConnect;
-            string text = string.Empty;
-            string str2 = string.Empty;
-            string str3 = string.Empty;
+            string message = string.Empty;
+            string leftLabel = string.Empty;
+            string rightLabel = string.Empty;
             TranslationConfig configData = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(76007);
             if (configData != null)
             {
-                text = configData.text;
+                message = configData.text;
             }
             configData = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(76008);
             if (configData != null)
             {
-                str2 = configData.text;
+                leftLabel = configData.text;
             }
             configData = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(76009);
             if (configData != null)
             {
-                str3 = configData.text;
+                rightLabel = configData.text;
             }
-            UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, text, string.Empty, str2, str3, new Action(this.OnDisConnectCancelClick), new Action(this.OnDisConnectSureClick), false, false, string.Empty, 1);
+            UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, message, string.Empty, leftLabel, rightLabel, new Action(this.OnDisConnectCancelClick), new Action(this.OnDisConnectSureClick), false, false, string.Empty, 1);
         }
 
         public void OnDisConnectCancelClick()
@@ -184,15 +184,15 @@ namespace Game.SDK.Login
 
         public bool CurrentStateIsReady()
         {
-            bool flag = false;
+            bool ready = false;
             switch (this.current_state)
             {
                 case GameConnectState.GameConnectState_Ready:
                 case GameConnectState.GameConnectState_DisConnect:
-                    flag = true;
+                    ready = true;
                     break;
             }
-            return flag;
+            return ready;
         }
 
         public void SetThirdLoginData(string uid, string token, LoginAccountType accountType)
@@ -223,13 +223,13 @@ namespace Game.SDK.Login
 
         public string GetOperatorId()
         {
-            string str = "1";
+            string platformId = "1";
             BaseServerInfo currentServerInfo = GameInit.Instance.GetCurrentServerInfo();
             if (currentServerInfo != null)
             {
-                str = currentServerInfo.platformId;
+                platformId = currentServerInfo.platformId;
             }
-            return str;
+            return platformId;
         }
 
         public string GetDeviceUniqueIdentifier()
@@ -302,8 +302,8 @@ namespace Game.SDK.Login
 
         private void OnNetworkTimeOut(GameEvent mEvent)
         {
-            string text = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(76007).text;
-            UIBase<ShowTipsUI>.Instance.ShowTips(text, 1);
+            string message = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(76007).text;
+            UIBase<ShowTipsUI>.Instance.ShowTips(message, 1);
         }
 
         private object UserLoginSucceedAck(byte[] data)
@@ -329,22 +329,22 @@ namespace Game.SDK.Login
             this.ChangeToReadyState();
             ByteArray buffer = new ByteArray(data);
             error_info info = error_info.UnPack(buffer);
-            string text = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(info.code).text;
+            string tip = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(info.code).text;
             if (info.code == 76001)
             {
-                long num = long.Parse(info.msg);
-                DateTime time = TimeManager.Instance.ServerSecondToLocalTime(num);
+                long seconds = long.Parse(info.msg);
+                DateTime time = TimeManager.Instance.ServerSecondToLocalTime(seconds);
                 UDebug.LogWarning(time.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (time.Minute > 0)
                 {
                     time = time.AddHours(1.0);
                 }
-                string str2 = string.Format(text, new object[] { time.Year, time.Month, time.Day, time.Hour });
-                UIBase<ShowTipsUI>.Instance.ShowTips(str2, 1);
+                string message = string.Format(tip, new object[] { time.Year, time.Month, time.Day, time.Hour });
+                UIBase<ShowTipsUI>.Instance.ShowTips(message, 1);
             }
             else
             {
-                UIBase<ShowTipsUI>.Instance.ShowTips(text + info.msg, 1);
+                UIBase<ShowTipsUI>.Instance.ShowTips(tip + info.msg, 1);
             }
             UDebug.Log("errorinfo.code: " + info.code + "errorinfo.msg: " + info.msg);
             return null;
@@ -355,18 +355,18 @@ namespace Game.SDK.Login
             this.RebackToLogin();
             ByteArray buffer = new ByteArray(data);
             error_info info = error_info.UnPack(buffer);
-            string text = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(info.code).text;
+            string tip = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(info.code).text;
             if (info.code == 76001)
             {
-                long num = long.Parse(info.msg);
-                DateTime time = TimeManager.Instance.ToLocalTime(num);
+                long seconds = long.Parse(info.msg);
+                DateTime time = TimeManager.Instance.ToLocalTime(seconds);
                 UDebug.LogWarning(time.ToString("yyyy-MM-dd HH:mm:ss"));
                 if (time.Minute > 0)
                 {
                     time = time.AddHours(1.0);
                 }
-                string str2 = string.Format(text, new object[] { time.Year, time.Month, time.Day, time.Hour });
-                UIBase<ShowTipsUI>.Instance.ShowTips(str2, 1);
+                string message = string.Format(tip, new object[] { time.Year, time.Month, time.Day, time.Hour });
+                UIBase<ShowTipsUI>.Instance.ShowTips(message, 1);
             }
             UDebug.Log("errorinfo.code: " + info.code + "errorinfo.msg: " + info.msg);
             return null;
@@ -490,8 +490,8 @@ namespace Game.SDK.Login
                 index++;
             }
             index = 0;
-            int num3 = userInfo.shopInfos.infos.Length;
-            while (index < num3)
+            int shopCount = userInfo.shopInfos.infos.Length;
+            while (index < shopCount)
             {
                 Singleton<UserManager>.Instance.AddShopData(userInfo.shopInfos.infos[index]);
                 index++;
@@ -607,10 +607,10 @@ namespace Game.SDK.Login
         private object GetPlotSuccessed(byte[] data)
         {
             ByteArray buffer = new ByteArray(data);
-            plot_list list = plot_list.UnPack(buffer);
-            for (int i = 0; i < list.id.Length; i++)
+            plot_list plots = plot_list.UnPack(buffer);
+            for (int i = 0; i < plots.id.Length; i++)
             {
-                plot_info arg = list.id[i];
+                plot_info arg = plots.id[i];
                 Singleton<UserManager>.Instance.AddPlotInfo(arg);
             }
             return null;
@@ -637,25 +637,25 @@ namespace Game.SDK.Login
 
         public string GetChannel()
         {
-            string str = "pc";
+            string channel = "pc";
             RuntimePlatform platform = Application.platform;
             switch (platform)
             {
                 case RuntimePlatform.WindowsPlayer:
                 case RuntimePlatform.WindowsEditor:
                 case RuntimePlatform.OSXEditor:
-                    str = "pc";
+                    channel = "pc";
                     break;
 
                 case RuntimePlatform.IPhonePlayer:
-                    str = "ios";
+                    channel = "ios";
                     break;
 
                 case RuntimePlatform.Android:
-                    str = "Android";
+                    channel = "Android";
                     break;
             }
-            return str;
+            return channel;
         }
 
         public void Exit(Action exitHandle)
