@@ -480,7 +480,7 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
         int count = m_list.Count;
         if (count > 0)
         {
-            int num = 0;
+            int total = 0;
             Dictionary<int, int> dogWeight = CommonFunction.GetDogShipsWithMiscellaneousConfig();
             for (int i = 0; i < count; i++)
             {
@@ -490,10 +490,10 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
                     // Only DogShip entries add experience, through the config weight table keyed
                     // by config id; any other ship adds nothing. A DogShip config id missing from
                     // that table throws KeyNotFoundException.
-                    num += dogWeight[configId];
+                    total += dogWeight[configId];
                 }
             }
-            return num;
+            return total;
         }
         return 0;
     }
@@ -533,7 +533,7 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
             {
                 return 0f;
             }
-            int num = 0;
+            int gained = 0;
             Dictionary<int, int> dogWeight = CommonFunction.GetDogShipsWithMiscellaneousConfig();
             int configId;
             for (int i = 0; i < count; i++)
@@ -541,12 +541,12 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
                 configId = selectShipList[i].WarshipConfigID;
                 if (selectShipList[i].Class == ShipType.DogShip)
                 {
-                    num += dogWeight[configId];
+                    gained += dogWeight[configId];
                 }
             }
             // Only the part beyond one full level counts as overflow. Example: 80 exp plus 50
             // against a 100 max gives 1.3, so it returns 0.3.
-            float value = (float)(curExp + num) / maxLvExp;
+            float value = (float)(curExp + gained) / maxLvExp;
             if (value > 1)
             {
                 return (value - 1f);
@@ -767,18 +767,18 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
         // Spawns one card every 0.2s so the appear animation plays one card after another.
         for (int i = 0; i < selectShipList.Count; i++)
         {
-            GameObject obj = Summoner.AssetManager.LoadGameObjectSync("DockLevelUp_items");
-            obj.transform.SetParent(foodParent.transform);
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
+            GameObject card = Summoner.AssetManager.LoadGameObjectSync("DockLevelUp_items");
+            card.transform.SetParent(foodParent.transform);
+            card.transform.localPosition = Vector3.zero;
+            card.transform.localScale = Vector3.one;
             FoodItem item = new FoodItem();
-            item.foodObj = obj;
+            item.foodObj = card;
             item.typeImage = GetUIObject(item.foodObj.transform, "Bg/TypeImg").GetComponent<Image>();
             item.nameText = GetUIObject(item.foodObj.transform, "Bg/Name/NameText").GetComponent<Text>();
             item.levelText = GetUIObject(item.foodObj.transform, "Bg/Lv").GetComponent<Text>();
             item.instanceId = selectShipList[i].InstanceId;
             // The name holds the instance id, which RemoveFoodItem parses back.
-            obj.name = item.instanceId.ToString();
+            card.name = item.instanceId.ToString();
             PointerEventTrigger.Get(GetUIObject(item.foodObj.transform, "Bg")).onClick = RemoveFoodItem;
 
             for (int j = 1; j <= 6; j++)
@@ -1109,17 +1109,17 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
 
     private bool IsExitAccess(List<NetProto.Proto.shipAccessories> shipAccessoriesList, int pos, ref int index)
     {
-        bool flag = false;
+        bool found = false;
         for (int i = 0; i < shipAccessoriesList.Count; i++)
         {
             if (shipAccessoriesList[i].pos == pos)
             {
                 index = i;
-                flag = true;
+                found = true;
                 break;
             }
         }
-        return flag;
+        return found;
     }
 
     /// <summary>
@@ -1136,8 +1136,8 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
             {
                 int index = 0;
                 // Slot positions count from 1, so slot index i matches pos i+1.
-                bool flag = IsExitAccess(shipProfile.ShipAccessoriesList, i + 1, ref index);
-                if (flag)
+                bool found = IsExitAccess(shipProfile.ShipAccessoriesList, i + 1, ref index);
+                if (found)
                 {
                     AccessoriesProfile accessoriesProfile = UserManager.Instance.GetAccesoriesProfile(shipProfile.ShipAccessoriesList[index].acs_id);
                     FittingConfig config = DataCenter.Instance.GetConfigData<FittingConfig>(accessoriesProfile.ConfigID);
