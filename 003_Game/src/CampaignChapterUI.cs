@@ -120,22 +120,22 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
         {
             int chapterId = controller.GetChapterId(i + 1, 0);
             ChapterConfig chapter = DataCenter.Instance.GetConfigData<ChapterConfig>(chapterId);
-            GameObject obj = Summoner.AssetManager.LoadGameObjectPooledSync(kChapterItemPath);
-            obj.transform.SetParent(content, false);
-            obj.name = chapter.chapterId.ToString();
-            Toggle toggle = GetUIObject(obj.transform, "Button_group").GetComponent<Toggle>();
+            GameObject chapterObj = Summoner.AssetManager.LoadGameObjectPooledSync(kChapterItemPath);
+            chapterObj.transform.SetParent(content, false);
+            chapterObj.name = chapter.chapterId.ToString();
+            Toggle toggle = GetUIObject(chapterObj.transform, "Button_group").GetComponent<Toggle>();
             chapterToggleGroupExtend.AddToggle(toggle);
             var nameTrans = DataCenter.Instance.GetConfigData<TranslationConfig>(chapter.nameTrans);
             var chapterNameTransd = DataCenter.Instance.GetConfigData<TranslationConfig>(chapter.chapterTextTrans);
-            Text text = GetUIObject(obj.transform, "Button_group/Text").GetComponent<Text>();
+            Text nameText = GetUIObject(chapterObj.transform, "Button_group/Text").GetComponent<Text>();
             if (chapterNameTrans != null && nameTrans!=null)
             {
-                chapterNameTrans.SetText(text, nameTrans.text);
+                chapterNameTrans.SetText(nameText, nameTrans.text);
             }
-            Text text1 = GetUIObject(obj.transform, "Button_group/Text (1)").GetComponent<Text>();
+            Text subNameText = GetUIObject(chapterObj.transform, "Button_group/Text (1)").GetComponent<Text>();
             if (chapterSubNameTrans != null && chapterNameTransd!=null)
             {
-                chapterSubNameTrans.SetText(text1, chapterNameTransd.text);
+                chapterSubNameTrans.SetText(subNameText, chapterNameTransd.text);
             }
         }
         GameObject closeButton = GetUIObject("title/closeButton");
@@ -301,7 +301,7 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
     /// </summary>
     private void SetChapterUnlock(int difficutyIndex)
     {
-         int num=0;
+         int missing=0;
         GameObject groupContent = GetUIObject("chapterList/toggleGroup/scrollRect/content");
         int chapterCount = controller.ChapterCount;
         var chapterSubNameTrans = DataCenter.Instance.GetConfigData<TranslationConfig>(11022507);
@@ -309,7 +309,7 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
         {
             int chapterId = controller.GetChapterId(i + 1, difficutyIndex);
             if (chapterId == 0){
-                num++;
+                missing++;
                 continue;
             }
             ChapterConfig chapter = DataCenter.Instance.GetConfigData<ChapterConfig>(chapterId);
@@ -344,8 +344,8 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
             }
         }
 
-        if (num != 0){
-            for (int i = chapterCount - num; i < chapterCount; ++i)
+        if (missing != 0){
+            for (int i = chapterCount - missing; i < chapterCount; ++i)
             {
                 Transform item = groupContent.transform.GetChild(i);
                 item.gameObject.SetActive(false);
@@ -710,27 +710,27 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
     /// </summary>
     private GameObject GetLevelItem(int index)
     {
-        GameObject obj = null;
+        GameObject levelItem = null;
         if (index >= levelItemList.Count)
         {
-            obj = Summoner.AssetManager.LoadGameObjectPooledSync(kLevelItemPath);
-            levelItemList.Add(obj);
+            levelItem = Summoner.AssetManager.LoadGameObjectPooledSync(kLevelItemPath);
+            levelItemList.Add(levelItem);
             GameObject parent = GetUIObject("levelList");
-            obj.transform.SetParent(parent.transform, false);
-            EventTriggerListener.Get(obj).onClick = OnClickLevelButton;
+            levelItem.transform.SetParent(parent.transform, false);
+            EventTriggerListener.Get(levelItem).onClick = OnClickLevelButton;
         }
         else
         {
-            obj = levelItemList[index];
-            obj.SetActive(true);
-            obj.GetComponent<CanvasGroup>().alpha = 1;
-            EventTriggerListener.Get(obj).onClick = OnClickLevelButton;
+            levelItem = levelItemList[index];
+            levelItem.SetActive(true);
+            levelItem.GetComponent<CanvasGroup>().alpha = 1;
+            EventTriggerListener.Get(levelItem).onClick = OnClickLevelButton;
         }
         // Progress particles are turned off here. ShowProgress turns them on only while its bar is
         // animating.
-        GetUIObject(obj.transform, "finshRate/particle").SetActive(false);
-        GetUIObject(obj.transform, "finshRate/rateBar/particle").SetActive(false);
-        return obj;
+        GetUIObject(levelItem.transform, "finshRate/particle").SetActive(false);
+        GetUIObject(levelItem.transform, "finshRate/rateBar/particle").SetActive(false);
+        return levelItem;
     }
 
     private Sprite GetChapterActivitySprite(int activityType)
@@ -1034,9 +1034,9 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
             animation.Play("Map_ChangeColou");
         }
 
-        foreach (GameObject obj in levelItemList)
+        foreach (GameObject levelItem in levelItemList)
         {
-            Animation animation = obj.GetComponent<Animation>();
+            Animation animation = levelItem.GetComponent<Animation>();
             animation.Play("CampaginLevel03");
         }
 
