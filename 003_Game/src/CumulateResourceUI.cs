@@ -97,13 +97,13 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
             for (int i = 0; i < content.childCount; i++)
             {
                 Transform child = content.GetChild(i);
-                bool flag = i >= cardInfo.itemList.Count;
-                child.gameObject.SetActive(!flag);
-                if (!flag)
+                bool empty = i >= cardInfo.itemList.Count;
+                child.gameObject.SetActive(!empty);
+                if (!empty)
                 {
                     CommonFunction.SetItemTransform(child, cardInfo.itemList[i].itemid);
-                    Text component = child.Find("num").GetComponent<Text>();
-                    cardTrans.cardRewardNum.SetText(component, cardInfo.itemList[i].itemQuantity);
+                    Text numText = child.Find("num").GetComponent<Text>();
+                    cardTrans.cardRewardNum.SetText(numText, cardInfo.itemList[i].itemQuantity);
                     // The slot is renamed to the item id because ShowTips parses the pressed
                     // object's name back into that id.
                     child.name = cardInfo.itemList[i].itemid.ToString();
@@ -128,11 +128,11 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
             this.receiveID = receiveID;
             // A non-negative difference means the target is reached. For example, 120 gathered
             // against a target of 100 gives 20.
-            int num = param.paraminfo[0].paramNum - cardInfo.condition[0].ParamNum;
+            int difference = param.paraminfo[0].paramNum - cardInfo.condition[0].ParamNum;
             // fillAmount is not capped here; the image clamps it to 0..1, so overshooting shows a
             // full bar.
             progess.fillAmount = (float)param.paraminfo[0].paramNum * 1f / ((float)cardInfo.condition[0].ParamNum * 1f);
-            if (num >= 0)
+            if (difference >= 0)
             {
                 if (state == -1)
                 {
@@ -158,7 +158,7 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
                 content.gameObject.SetActive(value: true);
                 // At 10000 or more the shortfall is shown in thousands, rounded to two places. For
                 // example, a shortfall of 12345 shows as "12.35K".
-                string paramString = ((Math.Abs(num) >= 10000) ? (Math.Round((double)(Math.Abs((float)num * 1f) * 0.001f), 2) + "K") : Math.Abs(num).ToString());
+                string paramString = ((Math.Abs(difference) >= 10000) ? (Math.Round((double)(Math.Abs((float)difference * 1f) * 0.001f), 2) + "K") : Math.Abs(difference).ToString());
                 cardTrans.cardDes.SetText(cardDes, paramString);
             }
         }
@@ -229,15 +229,15 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
         int activityName = 0;
         int activityDes = 0;
         int activityCardTitle = 0;
-        string text = string.Empty;
+        string bgName = string.Empty;
         cardTrans = default(ActivityTranslation);
         if (UIType == ResourceHandle.AcquireResource)
         {
             // Only resource 6 (gather) or resource 5 (spend) has a matching background child; any
-            // other id leaves text empty and hides every child except "Word".
+            // other id leaves bgName empty and hides every child except "Word".
             if (resourceID == 6)
             {
-                text = "1";
+                bgName = "1";
             }
             activityName = 11022074;
             activityCardTitle = 11022070;
@@ -247,19 +247,19 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
         {
             if (resourceID == 5)
             {
-                text = "2";
+                bgName = "2";
             }
             activityName = 11022067;
             activityCardTitle = 11022065;
             activityDes = 11022063;
         }
-        Transform transform = GetUIObject("BgBottom").transform;
-        for (int i = 0; i < transform.childCount; i++)
+        Transform bottom = GetUIObject("BgBottom").transform;
+        for (int i = 0; i < bottom.childCount; i++)
         {
-            if (!transform.GetChild(i).name.Equals("Word"))
+            if (!bottom.GetChild(i).name.Equals("Word"))
             {
-                GameObject gameObject = transform.GetChild(i).gameObject;
-                gameObject.SetActive(gameObject.name.Equals(text));
+                GameObject child = bottom.GetChild(i).gameObject;
+                child.SetActive(child.name.Equals(bgName));
             }
         }
         cardTrans.resIcon = Summoner.AssetManager.FetchSpriteSync("material", Singleton<DataCenter>.Instance.GetConfigData<ItemConfig>(resourceID).icon);
@@ -326,9 +326,9 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
         return delegate (int id)
         {
             OpenUI(form, id, handle, resID);
-            RectTransform component = thisTransform.GetComponent<RectTransform>();
-            component.offsetMax = Vector3.zero;
-            component.offsetMin = Vector3.zero;
+            RectTransform rect = thisTransform.GetComponent<RectTransform>();
+            rect.offsetMax = Vector3.zero;
+            rect.offsetMin = Vector3.zero;
             thisTransform.localScale = new Vector3(1f, 1f, 1f);
         };
     }
@@ -347,9 +347,9 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
     /// </summary>
     private void RefreshTitleNum()
     {
-        int num = serverData.activityParams.Length - 1;
-        int num2 = serverData.activityParams[num].paraminfo.Length - 1;
-        font_HandleResNum.SetText(handleResNum, serverData.activityParams[num].paraminfo[num2].paramNum);
+        int lastTier = serverData.activityParams.Length - 1;
+        int lastParam = serverData.activityParams[lastTier].paraminfo.Length - 1;
+        font_HandleResNum.SetText(handleResNum, serverData.activityParams[lastTier].paraminfo[lastParam].paramNum);
     }
 
     /// <summary>

@@ -319,16 +319,16 @@ public class Huodong6UI : UIBase<Huodong6UI> {
     var _info = OldVersionVoiceInfo.Instance.GetOldVersionVoiceInfo(
         "UI_Click", "Ingame_Ship", null, null, null, false, false);
     EventCenter.Instance.SendEvent(EnumEventType.OldVersionVoice, _info);
-    GameObject obj = data.selectedObject;
+    GameObject pressed = data.selectedObject;
     // The pressed object sits two levels below the row, and the row's name is its index, so this
     // gives the item index.
-    string temp = obj.transform.parent.parent.name;
+    string temp = pressed.transform.parent.parent.name;
     int tempNum = int.Parse(temp);
     Vector3 pos =
-        new Vector3(obj.transform.localPosition.x,
-                    obj.transform.localPosition.y + 170f, 0f);
+        new Vector3(pressed.transform.localPosition.x,
+                    pressed.transform.localPosition.y + 170f, 0f);
     UIBase<AccessoriesTipsUI>.Instance.ShowTipsInfo(
-        mConfig.ItemList[tempNum][0].itemid, obj.transform.parent, pos);
+        mConfig.ItemList[tempNum][0].itemid, pressed.transform.parent, pos);
   }
 
   public void OnClickCloseTips(PointerEventData data) {
@@ -358,8 +358,8 @@ public class Huodong6UI : UIBase<Huodong6UI> {
   }
 
   public void DrawReward(PointerEventData data) {
-    GameObject obj = data.pointerPress;
-    string objname = obj.transform.parent.parent.name;
+    GameObject pressed = data.pointerPress;
+    string objname = pressed.transform.parent.parent.name;
     this.currentBtn = int.Parse(objname);
     if (statusList[currentBtn].status) {
       return;
@@ -379,24 +379,24 @@ public class Huodong6UI : UIBase<Huodong6UI> {
   }
 
   /// <summary>
-  /// Makes sure rows 0 to num-1 exist and are shown, cloning the hidden "Temp" row where needed and
+  /// Makes sure rows 0 to count-1 exist and are shown, cloning the hidden "Temp" row where needed and
   /// naming each clone by its index, and hides rows beyond them. Those names are what
   /// Find and the click handlers rely on.
   /// </summary>
-  private void creatTemp(int num) {
+  private void creatTemp(int count) {
     GameObject temp = contentGrid.transform.Find("Temp").gameObject;
     int i = 0;
-    for (i = 0; i < num; i++) {
+    for (i = 0; i < count; i++) {
       Transform existing = contentGrid.transform.Find(i.ToString());
       if (existing != null) {
         existing.gameObject.SetActive(true);
         continue;
       }
-      GameObject obj = (GameObject)GameObject.Instantiate(temp);
-      obj.name = i.ToString();
-      obj.transform.SetParent(contentGrid.transform);
-      obj.SetActive(true);
-      obj.transform.localScale = Vector3.one;
+      GameObject row = (GameObject)GameObject.Instantiate(temp);
+      row.name = i.ToString();
+      row.transform.SetParent(contentGrid.transform);
+      row.SetActive(true);
+      row.transform.localScale = Vector3.one;
     }
     Transform extra;
     while ((extra = contentGrid.transform.Find(i.ToString())) != null) {
