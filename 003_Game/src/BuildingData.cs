@@ -118,32 +118,32 @@ public class BuildingData
 
 		public uint GetBuildingNumByType(uint iTempBuildID)
 		{
-				uint num = 0;
+				uint count = 0;
 				var it = m_DicBuild.Values.GetEnumerator();
 				while (it.MoveNext())
 				{
 						if (it.Current.Type == iTempBuildID)
-								num++;
+								count++;
 				}
 				it.Dispose();
-				return num;
+				return count;
 		}
 
 		//正在建造中或者正在升级的建筑个数
 		public uint GetBuildingCount()
 		{
-				uint num = 0;
+				uint count = 0;
 				var it = m_DicBuild.Values.GetEnumerator();
 				while (it.MoveNext())
 				{
 						// A building counts once even when both timers are running.
 						if (it.Current.BuildTLeftime > 0 || it.Current.UpgradeLeftTime > 0)
 						{
-								num++;
+								count++;
 						}
 				}
 				it.Dispose();
-				return num;
+				return count;
 		}
 		//获取工程队的建设度
 		public uint GetEngineeringAmount()

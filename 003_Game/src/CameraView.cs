@@ -286,19 +286,19 @@ public class CameraView : MonoBehaviour
         Bounds bounds = this.CalculateBounds(go);
         // These calls also write XAngle and YAngle, so the camera angles follow whatever object
         // was last measured.
-        Vector3 vector = go.transform.TransformDirection(go.transform.InverseTransformDirection(this._xDir, this._yDir, 0f));
+        Vector3 direction = go.transform.TransformDirection(go.transform.InverseTransformDirection(this._xDir, this._yDir, 0f));
         // Pitch is the computed x wrapped, e.g. an x of 390 becomes 30, so a positive pitch looks
         // down from above.
-        this.XAngle = this.WrapAngle(vector.x);
-        this.YAngle = this.WrapAngle(this._yDir + vector.y);
+        this.XAngle = this.WrapAngle(direction.x);
+        this.YAngle = this.WrapAngle(this._yDir + direction.y);
         Quaternion rotation = Quaternion.Euler(this.XAngle, this.YAngle, 0f);
         // Distance is never below MinValue, so a tiny model still keeps the camera outside the
         // clamp floor.
-        float num = Mathf.Max(this.CurrentValue, this.MinValue);
-        Vector3 vector2 = new Vector3(0f, 0f, -num);
+        float distance = Mathf.Max(this.CurrentValue, this.MinValue);
+        Vector3 offset = new Vector3(0f, 0f, -distance);
         // Backs the camera off along its own forward axis by the distance, then offsets to the
         // bounds centre.
-        return rotation * vector2 + bounds.center;
+        return rotation * offset + bounds.center;
     }
 
     public void Focus(GameObject go, float xdir, float ydir)
@@ -366,12 +366,12 @@ public class CameraView : MonoBehaviour
         }
         Bounds bounds = this.CalculateBounds(go);
         // Sizes by the smallest bounds extent instead of the half diagonal.
-        float num = Mathf.Min(new float[]
+        float smallest = Mathf.Min(new float[]
         {
             bounds.size.x,
             bounds.size.y,
             bounds.size.z
         });
-        return num / Mathf.Sin(Mathf.Min(this.CurrentCamera.fieldOfView, 2f * Mathf.Atan(Mathf.Tan(this.CurrentCamera.fieldOfView * 0.017453292f / 2f) * this.CurrentCamera.aspect) * 57.29578f) * 0.017453292f / 2f);
+        return smallest / Mathf.Sin(Mathf.Min(this.CurrentCamera.fieldOfView, 2f * Mathf.Atan(Mathf.Tan(this.CurrentCamera.fieldOfView * 0.017453292f / 2f) * this.CurrentCamera.aspect) * 57.29578f) * 0.017453292f / 2f);
     }
 }

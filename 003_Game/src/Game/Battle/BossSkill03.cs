@@ -12,8 +12,8 @@ namespace Game.Battle
         protected override void OnDo()
         {
             IShape2D shape = Shapes[0];
-            Transform transform = Controller.UnitTransform;
-            shape.SetParam(new Vector2(transform.position.x, transform.position.z), new Vector2(transform.forward.x, transform.forward.z).normalized);
+            Transform unit = Controller.UnitTransform;
+            shape.SetParam(new Vector2(unit.position.x, unit.position.z), new Vector2(unit.forward.x, unit.forward.z).normalized);
             Sector sector = (Sector)shape;
 
             // Bullets are spread from -angle/2 in steps of angle/num, so the last one stops one
@@ -21,20 +21,20 @@ namespace Game.Battle
             // 27.
             float angle = sector.angle / num;
             for (int i = 0; i < num; i++) {
-                var obj = GenerateBullet();
-                obj.transform.SetParent(null);
+                var bullet = GenerateBullet();
+                bullet.transform.SetParent(null);
                 // 子弹朝向
                 Vector3 direction = Quaternion.Euler(0f, -sector.angle / 2 + angle * i, 0f) * Controller.UnitTransform.forward;
-                obj.transform.rotation = Quaternion.LookRotation(direction);
-                obj.transform.position += Vector3.up;
+                bullet.transform.rotation = Quaternion.LookRotation(direction);
+                bullet.transform.position += Vector3.up;
                 // Flight time is range divided by speed, so each bullet stops at the sector
                 // radius.
-                BattleTool.BulletFly(false, obj.transform, sector.radius / bulletConfig.bulletSpeed, bulletConfig, true);
+                BattleTool.BulletFly(false, bullet.transform, sector.radius / bulletConfig.bulletSpeed, bulletConfig, true);
             }
 
             {
-                IManagedObj obj = ObjectPool.Instance.Get(typeof(UnitMoveCommand));
-                UnitMoveCommand cmd = obj as UnitMoveCommand;
+                IManagedObj pooled = ObjectPool.Instance.Get(typeof(UnitMoveCommand));
+                UnitMoveCommand cmd = pooled as UnitMoveCommand;
                 cmd.SetParam(1f, Controller);
                 CommandCenter.Instance.AddCommand(cmd);
             }
