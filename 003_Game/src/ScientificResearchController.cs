@@ -131,11 +131,11 @@ public class ScientificResearchController : Controller
     {
         int resultnum = 0;
 
-        int num = GetPlayerScientificNum();
+        int held = GetPlayerScientificNum();
 
         // This is integer division, so the floor only returns the quotient. With 250 held and a
         // limit of 100, 200 can be sent.
-        resultnum = Mathf.FloorToInt(num / limitSend) * limitSend;
+        resultnum = Mathf.FloorToInt(held / limitSend) * limitSend;
 
         return resultnum;
     }
@@ -144,10 +144,10 @@ public class ScientificResearchController : Controller
     /// </summary>
     public int GetSendItemOverLevel()
     {
-        int num = CanSendScientificItemNum();
+        int sendable = CanSendScientificItemNum();
         int servernum = Singleton<UserManager>.Instance.GetServerScientificNum();
 
-        int level = Singleton<UserManager>.Instance.GetScientificNumLevel(num + servernum);
+        int level = Singleton<UserManager>.Instance.GetScientificNumLevel(sendable + servernum);
         return level;
     }
     public int GetPlayerScientificNum()

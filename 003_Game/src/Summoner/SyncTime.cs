@@ -94,8 +94,7 @@ namespace Summoner
         /// </summary>
         public static long GetSystemTimeLong()
         {
-            var flag = (long)(m_ServerTime + (Time.realtimeSinceStartup - m_ValidStartGameTime) * 1000.0);
-            return flag;
+            return (long)(m_ServerTime + (Time.realtimeSinceStartup - m_ValidStartGameTime) * 1000.0);
         }
         /// <summary>
         /// 获取当前GMT时间戳(long)
