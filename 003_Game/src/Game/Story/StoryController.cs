@@ -428,9 +428,9 @@ namespace Game.Story
             }
             if (onCallBack != null && onCallBack.Count != 0)
             {
-                for (int num = onCallBack.Count - 1; num >= 0; num--)
+                for (int index = onCallBack.Count - 1; index >= 0; index--)
                 {
-                    onCallBack[num]();
+                    onCallBack[index]();
                 }
             }
             onCallBack.Clear();
@@ -460,12 +460,12 @@ namespace Game.Story
             }
             if (!string.IsNullOrEmpty(node.backGround1))
             {
-                RawImage component = story.BackGround.GetComponent<RawImage>();
+                RawImage background = story.BackGround.GetComponent<RawImage>();
                 if (!_textureList.Contains(node.backGround1))
                 {
                     _textureList.Add(node.backGround1);
                 }
-                component.texture = Summoner.AssetManager.LoadTextureSync(node.backGround1);
+                background.texture = Summoner.AssetManager.LoadTextureSync(node.backGround1);
             }
         }
 
@@ -494,9 +494,9 @@ namespace Game.Story
             {
                 return;
             }
-            SkeletonAnimation component = story.GetRole(node.location).GetComponent<SkeletonAnimation>();
+            SkeletonAnimation spine = story.GetRole(node.location).GetComponent<SkeletonAnimation>();
             ShipFigureConfig configData = Singleton<DataCenter>.Instance.GetConfigData<ShipFigureConfig>(node.roleId);
-            Util.ChangeSkillSpineAni(component, configData.PlotPic, configData.mvpFigure);
+            Util.ChangeSkillSpineAni(spine, configData.PlotPic, configData.mvpFigure);
         }
 
         public void ChangeCW(StoryNode node)
@@ -635,11 +635,11 @@ namespace Game.Story
             {
                 return;
             }
-            string text = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(Singleton<DataCenter>.Instance.GetConfigData<ShipFigureConfig>(node.roleId).shipName).text;
-            string text2 = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(node.textId).text;
-            text2 = ((!string.IsNullOrEmpty(text2)) ? text2 : string.Empty);
-            text2 = text2.Replace("\\n", "\n");
-            NoneText(text, story.NameText, font_ChatName);
+            string roleName = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(Singleton<DataCenter>.Instance.GetConfigData<ShipFigureConfig>(node.roleId).shipName).text;
+            string line = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(node.textId).text;
+            line = ((!string.IsNullOrEmpty(line)) ? line : string.Empty);
+            line = line.Replace("\\n", "\n");
+            NoneText(roleName, story.NameText, font_ChatName);
             if (!story.Dialog.activeSelf)
             {
                 story.Dialog.SetActive(value: true);
@@ -654,7 +654,7 @@ namespace Game.Story
             {
                 // Typing lasts len × 0.6 / 8 seconds, about 0.075 s per character. 40 characters
                 // take 3 s.
-                NarratorText(text2, story.DialogText, (float)text2.Length * 0.6f / 8f, font_ChatDialog);
+                NarratorText(line, story.DialogText, (float)line.Length * 0.6f / 8f, font_ChatDialog);
             });
         }
 
@@ -662,8 +662,8 @@ namespace Game.Story
         {
             font_AsideTalk.SetText(story.AsideText.GetComponent<Text>(), string.Empty);
             SetBackGround(node);
-            string text = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(node.textId).text;
-            text = text.Replace("\\n", "\n");
+            string line = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(node.textId).text;
+            line = line.Replace("\\n", "\n");
             BlackRole(node);
             if (!story.Aside.activeSelf)
             {
@@ -677,13 +677,13 @@ namespace Game.Story
             // Consecutive asides skip the pop-in and retype in the already open box.
             if (node.parent != null && ((StoryNode)node.parent).type == Enum_Story_Type.Aside)
             {
-                NarratorText(text, story.AsideText, (float)text.Length * 0.6f / 8f, font_AsideTalk);
+                NarratorText(line, story.AsideText, (float)line.Length * 0.6f / 8f, font_AsideTalk);
             }
             else
             {
                 ScaleBox(node, story.Aside, delegate
                 {
-                    NarratorText(text, story.AsideText, (float)text.Length * 0.6f / 8f, font_AsideTalk);
+                    NarratorText(line, story.AsideText, (float)line.Length * 0.6f / 8f, font_AsideTalk);
                 });
             }
         }
@@ -730,15 +730,15 @@ namespace Game.Story
             int count = node.childNodeList.Count;
             for (int i = 0; i < count; i++)
             {
-                string text = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(((StoryNode)node.childNodeList[i]).textId).text;
+                string label = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(((StoryNode)node.childNodeList[i]).textId).text;
                 Transform child = story.Choice.transform.GetChild(i);
-                font_ChooseBox.SetText(child.GetComponentInChildren<Text>(true), text);
-                Image component = child.gameObject.GetComponent<Image>();
-                component.color = Color.clear;
+                font_ChooseBox.SetText(child.GetComponentInChildren<Text>(true), label);
+                Image image = child.gameObject.GetComponent<Image>();
+                image.color = Color.clear;
                 child.gameObject.SetActive(value: true);
                 // Options fade in one after another, 0.075 s apart. The third option starts at
                 // 0.15 s.
-                Tweener tweener = component.DOColor(Color.white, 0.3f).SetDelay((float)i * 0.075f);
+                Tweener tweener = image.DOColor(Color.white, 0.3f).SetDelay((float)i * 0.075f);
                 AddTweener(tweener);
             }
         }
@@ -747,16 +747,16 @@ namespace Game.Story
         {
             SetBackGround(node);
             RoleHandle(node);
-            string text = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(node.textId).text;
-            text = text.Replace("\\n", "\n");
-            GameObject gameObject = story.GetBubble(node.location).transform.parent.gameObject;
+            string line = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(node.textId).text;
+            line = line.Replace("\\n", "\n");
+            GameObject bubbleParent = story.GetBubble(node.location).transform.parent.gameObject;
             if (!story.Bubble.activeSelf)
             {
                 story.Bubble.SetActive(value: true);
             }
-            if (!gameObject.activeSelf)
+            if (!bubbleParent.activeSelf)
             {
-                gameObject.SetActive(value: true);
+                bubbleParent.SetActive(value: true);
             }
             if (!story.GetBubble(node.location).activeSelf)
             {
@@ -775,9 +775,9 @@ namespace Game.Story
                 // before it pops.
                 delay = 0.6f;
             }
-            ScaleBubble(node, gameObject, delegate
+            ScaleBubble(node, bubbleParent, delegate
             {
-                NarratorText(text, story.GetBubble(node.location).transform.GetChild(1).gameObject, (float)text.Length * 0.6f / 8f, font_BubbleBox);
+                NarratorText(line, story.GetBubble(node.location).transform.GetChild(1).gameObject, (float)line.Length * 0.6f / 8f, font_BubbleBox);
             }, delay);
         }
 
@@ -796,15 +796,15 @@ namespace Game.Story
             {
                 story.VoiceOver.SetActive(value: true);
             }
-            string text = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(node.textId).text;
-            text = text.Replace("\\n", "\n");
+            string line = Singleton<DataCenter>.Instance.GetConfigData<PlotTextConfig>(node.textId).text;
+            line = line.Replace("\\n", "\n");
             clickBGCallBack = (Action)Delegate.Combine(clickBGCallBack, (Action)delegate
             {
                 story.VoiceOver.SetActive(value: false);
             });
             // Voice-over types twice as slowly as the other text: len × 0.6 / 4, so 40 characters
             // take 6 s.
-            NarratorText(text, story.VoiceText, (float)text.Length * 0.6f / 4f, font_VoiceOver);
+            NarratorText(line, story.VoiceText, (float)line.Length * 0.6f / 4f, font_VoiceOver);
         }
 
         public void RoleAnim(StoryNode node)
@@ -1091,10 +1091,10 @@ namespace Game.Story
             {
                 return;
             }
-            Animation component = communicationWindow.transform.GetChild(0).GetChild(0).GetComponent<Animation>();
+            Animation anim = communicationWindow.transform.GetChild(0).GetChild(0).GetComponent<Animation>();
             // A time past the clip's end shows the window already fully open with no animation.
             // The particle stop and the snow-window hide mean only one window kind shows per slot.
-            component["fankui3_group_new"].time = 1500f;
+            anim["fankui3_group_new"].time = 1500f;
             communicationWindow.SetActive(value: true);
             communicationWindow.transform.GetChild(0).GetChild(1).GetComponent<ParticleSystem>().Stop();
             GameObject snowWindow = story.GetSnowWindow(node.location);
@@ -1109,21 +1109,21 @@ namespace Game.Story
             BlackRole(node);
             GameObject communicationWindow = story.GetCommunicationWindow(node.location);
             communicationWindow.SetActive(value: true);
-            Animation component = communicationWindow.transform.GetChild(0).GetChild(0).GetComponent<Animation>();
-            component["fankui3_group_new"].speed = 1f;
-            component.Play("fankui3_group_new");
+            Animation anim = communicationWindow.transform.GetChild(0).GetChild(0).GetComponent<Animation>();
+            anim["fankui3_group_new"].speed = 1f;
+            anim.Play("fankui3_group_new");
         }
 
         public void CWDisappear(StoryNode node)
         {
             BlackRole(node);
             GameObject cw = story.GetCommunicationWindow(node.location);
-            Animation component = cw.transform.GetChild(0).GetChild(0).GetComponent<Animation>();
-            component["fankui3_group_new"].speed = -1f;
+            Animation anim = cw.transform.GetChild(0).GetChild(0).GetComponent<Animation>();
+            anim["fankui3_group_new"].speed = -1f;
             // Plays the open clip backwards from its end. The window is hidden only when the node
             // is left.
-            component["fankui3_group_new"].time = component["fankui3_group_new"].length;
-            component.Play("fankui3_group_new");
+            anim["fankui3_group_new"].time = anim["fankui3_group_new"].length;
+            anim.Play("fankui3_group_new");
             clickBGCallBack = (Action)Delegate.Combine(clickBGCallBack, (Action)delegate
             {
                 cw.SetActive(value: false);
@@ -1160,8 +1160,8 @@ namespace Game.Story
             {
                 return;
             }
-            Animation component = SW.transform.GetChild(0).GetComponent<Animation>();
-            component["fankui3_group_new"].time = 1500f;
+            Animation anim = SW.transform.GetChild(0).GetComponent<Animation>();
+            anim["fankui3_group_new"].time = 1500f;
             SW.SetActive(value: true);
             SW.transform.GetChild(1).GetComponent<ParticleSystem>().Stop();
             GameObject communicationWindow = story.GetCommunicationWindow(node.location);
@@ -1176,19 +1176,19 @@ namespace Game.Story
             BlackRole(node);
             GameObject SW = story.GetSnowWindow(node.location);
             SW.SetActive(value: true);
-            Animation component = SW.transform.GetChild(0).GetComponent<Animation>();
-            component["fankui3_group_new"].speed = 1f;
-            component.Play("fankui3_group_new");
+            Animation anim = SW.transform.GetChild(0).GetComponent<Animation>();
+            anim["fankui3_group_new"].speed = 1f;
+            anim.Play("fankui3_group_new");
         }
 
         public void SWDisappear(StoryNode node)
         {
             BlackRole(node);
             GameObject sw = story.GetSnowWindow(node.location);
-            Animation component = sw.transform.GetChild(0).GetComponent<Animation>();
-            component["fankui3_group_new"].speed = -1f;
-            component["fankui3_group_new"].time = component["fankui3_group_new"].length;
-            component.Play("fankui3_group_new");
+            Animation anim = sw.transform.GetChild(0).GetComponent<Animation>();
+            anim["fankui3_group_new"].speed = -1f;
+            anim["fankui3_group_new"].time = anim["fankui3_group_new"].length;
+            anim.Play("fankui3_group_new");
             clickBGCallBack = (Action)Delegate.Combine(clickBGCallBack, (Action)delegate
             {
                 sw.SetActive(value: false);
