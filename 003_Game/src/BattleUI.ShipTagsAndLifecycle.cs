@@ -43,11 +43,11 @@ public partial class BattleUI : UIBase<BattleUI>
         // lists reuse the names 0..N-1.
         for (int i = 0; i < SelfTagNum; i++)
         {
-            GameObject obj = Summoner.AssetManager.LoadGameObjectPooledSync("TCBItem");
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
-            obj.name = i.ToString();
-            ShipTagDot dot = new ShipTagDot(obj);
+            GameObject tagObj = Summoner.AssetManager.LoadGameObjectPooledSync("TCBItem");
+            tagObj.transform.localPosition = Vector3.zero;
+            tagObj.transform.localScale = Vector3.one;
+            tagObj.name = i.ToString();
+            ShipTagDot dot = new ShipTagDot(tagObj);
             SetShipTagDot(dot, 0, EnumShipAliveStatus.notBorth);
             sefShipTagList.Add(dot);
         }
@@ -55,11 +55,11 @@ public partial class BattleUI : UIBase<BattleUI>
         enemyShipTagList.Clear();
         for (int i = 0; i < EnemyTagNum; i++)
         {
-            GameObject obj = Summoner.AssetManager.LoadGameObjectPooledSync("TCBItem");
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
-            obj.name = i.ToString();
-            ShipTagDot dot = new ShipTagDot(obj);
+            GameObject tagObj = Summoner.AssetManager.LoadGameObjectPooledSync("TCBItem");
+            tagObj.transform.localPosition = Vector3.zero;
+            tagObj.transform.localScale = Vector3.one;
+            tagObj.name = i.ToString();
+            ShipTagDot dot = new ShipTagDot(tagObj);
             SetShipTagDot(dot, 1, EnumShipAliveStatus.notBorth);
             enemyShipTagList.Add(dot);
         }

@@ -138,8 +138,8 @@ public class DormitoryInterUI : UIBase<DormitoryInterUI>
 		string action;
 		string line;
 		float current;
-		TranslationConfig text;
-		controller.GetFravInfo(shipProfile.InstanceId, shipProfile.ConfigId, out sprite, out percent, out text, out line, out action, out current, out max);
+		TranslationConfig fravName;
+		controller.GetFravInfo(shipProfile.InstanceId, shipProfile.ConfigId, out sprite, out percent, out fravName, out line, out action, out current, out max);
 		// The cached sprite, line and action are written here but are not read in this file.
 		lastSrite = sprite;
 		lastLine = line;
@@ -148,7 +148,7 @@ public class DormitoryInterUI : UIBase<DormitoryInterUI>
 		TranslationConfig textConfig = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(11022503);
 		if (textConfig != null)
 		{
-			textConfig.SetText(fravNameText, text.text);
+			textConfig.SetText(fravNameText, fravName.text);
 		}
 
 
@@ -220,7 +220,7 @@ public class DormitoryInterUI : UIBase<DormitoryInterUI>
 		DormGiftConfig dormConfig = Singleton<DataCenter>.Instance.GetConfigData<DormGiftConfig>((int)giftId);
 		// The count is looked up by the ItemConfig id, while the click sends the raw giftId; the
 		// two are treated as the same id.
-		int num = Singleton<UserManager>.Instance.GetResouceAmount(itemConfig.id);
+		int owned = Singleton<UserManager>.Instance.GetResouceAmount(itemConfig.id);
 		string name = itemConfig.itemName;
 		string icon = itemConfig.icon;
 		string des = itemConfig.itemDes;
@@ -232,7 +232,7 @@ public class DormitoryInterUI : UIBase<DormitoryInterUI>
 		nameConfig.SetText(giftItem.nameText, name);
 
 		TranslationConfig numConfig = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(11014105);
-		numConfig.SetText(giftItem.numText, num);
+		numConfig.SetText(giftItem.numText, owned);
 		giftItem.iconImage.sprite = Summoner.AssetManager.LoadSpriteSync(itemConfig.icon);
 		TranslationConfig fravConfig = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(11014107);
 		fravConfig.SetText(giftItem.fravText, dormConfig.favorValue);
@@ -298,14 +298,14 @@ public class DormitoryInterUI : UIBase<DormitoryInterUI>
 	{
 		if (currentGiftItem != null)
 		{
-			int num = Singleton<UserManager>.Instance.GetResouceAmount(currentGiftItem.giftId);
-			if (num == 0)
+			int owned = Singleton<UserManager>.Instance.GetResouceAmount(currentGiftItem.giftId);
+			if (owned == 0)
 			{
 				InitGiftList();
 			}
 			else
 			{
-				currentGiftItem.numText.text = num.ToString();
+				currentGiftItem.numText.text = owned.ToString();
 			}
 
 		}

@@ -76,8 +76,8 @@ public static class UI3DButton
 		if(m_camera == null)
 		{ 
 			//UGUI的相机必须走“UI Root/UICamera”这个路径
-			GameObject obj = GameObject.Find ("UI Root/UICamera");
-			if(obj != null) m_camera = obj.GetComponent<Camera> ();
+			GameObject cameraObj = GameObject.Find ("UI Root/UICamera");
+			if(cameraObj != null) m_camera = cameraObj.GetComponent<Camera> ();
 		}
 		if (m_camera != null) 
 		{

@@ -25,8 +25,8 @@ namespace Game.Battle
             Game.Shape.IShape2D shape = Shapes[0];
 
             //释放技能视野内
-            Transform transform = Controller.UnitTransform;
-            shape.SetParam(new Vector2(transform.position.x, transform.position.z), new Vector2(transform.forward.x, transform.forward.z).normalized);
+            Transform unit = Controller.UnitTransform;
+            shape.SetParam(new Vector2(unit.position.x, unit.position.z), new Vector2(unit.forward.x, unit.forward.z).normalized);
 
             // Targets take some of the six strikes; the rest go to random points, and none when
             // six or more targets are present.
@@ -39,23 +39,23 @@ namespace Game.Battle
                 float delay = distance / bulletConfig.bulletSpeed;
 
                 //创建轰炸点 3秒后回收
-                var obj = Summoner.AssetManager.LoadGameObjectPooledSync("EmptyObj");
-                obj.name = "EmptyObj";
-                obj.transform.position = pos;
-                BattleTool.DelayRecycleObj(obj, "EmptyObj", 3f);
+                var marker = Summoner.AssetManager.LoadGameObjectPooledSync("EmptyObj");
+                marker.name = "EmptyObj";
+                marker.transform.position = pos;
+                BattleTool.DelayRecycleObj(marker, "EmptyObj", 3f);
 
                 // The same info object is reused for every event, so listeners must copy its
                 // fields before the next send.
                 info.skill = this;
-                info.missile = obj.transform;
+                info.missile = marker.transform;
                 info.hitPos = GetMissilePos();
                 info.delay = delay;
                 Singleton<EventCenter>.Instance.SendEvent(EnumEventType.MissileAttack, info);
             }
 
             {
-                IManagedObj obj = ObjectPool.Instance.Get(typeof(UnitMoveCommand));
-                UnitMoveCommand cmd = obj as UnitMoveCommand;
+                IManagedObj pooled = ObjectPool.Instance.Get(typeof(UnitMoveCommand));
+                UnitMoveCommand cmd = pooled as UnitMoveCommand;
                 cmd.SetParam(1f, Controller);
                 CommandCenter.Instance.AddCommand(cmd);
             }
