@@ -155,9 +155,9 @@ public class TaskController : Controller
         return null;
     }
 
-    private void UpdateTaskBtnSign(int num)
+    private void UpdateTaskBtnSign(int count)
     {
-        newTaskNumEvent.Param = num;
+        newTaskNumEvent.Param = count;
         Singleton<EventCenter>.Instance.SendEvent(EnumEventType.Task, newTaskNumEvent);
     }
 
@@ -260,7 +260,7 @@ public class TaskController : Controller
                 {
                     if (taskConfig.PreTaskIDList != null && taskConfig.PreTaskIDList.Count > 0)
                     {
-                        int num = 0;
+                        int finished = 0;
                         int count = taskConfig.PreTaskIDList.Count;
                         for (int j = 0; j < count; j++)
                         {
@@ -269,10 +269,10 @@ public class TaskController : Controller
                             task_info temp = GetTaskInfo(taskConfig.PreTaskIDList[j]);
                             if (temp.status == (int)TaskStateType.FinishTaskStateType)
                             {
-                                num++;
+                                finished++;
                             }
                         }
-                        if(num >= count)
+                        if(finished >= count)
                         {
                             bool isSatisfy = false;
                             if (taskConfig.TaskTime == null)

@@ -95,9 +95,9 @@ namespace Summoner
       yield return LoadBaseConfig(AssetPath.HotConfigName.ToLower(), OnConfigInfosLoaded);
     }
 
-    private void OnConfigInfosLoaded(string str)
+    private void OnConfigInfosLoaded(string json)
     {
-      _gameInfo = JsonSerializer.UnpackJson<GameConfigInfo>(str);
+      _gameInfo = JsonSerializer.UnpackJson<GameConfigInfo>(json);
       if (_gameInfo != null)
       {
         foreach (var asset in _gameInfo.assets)
@@ -110,9 +110,9 @@ namespace Summoner
       }
     }
 
-    private void OnAssetInfosLoaded(string str)
+    private void OnAssetInfosLoaded(string json)
     {
-        _gameInfo = JsonSerializer.UnpackJson<GameConfigInfo>(str);
+        _gameInfo = JsonSerializer.UnpackJson<GameConfigInfo>(json);
         if (_gameInfo != null)
         {
             foreach (var asset in _gameInfo.assets)
@@ -359,12 +359,12 @@ namespace Summoner
 
       if (!_poolCtr.HasPooledObject(name))
       {
-        var obj = LoadAssetSync(_name2info[name].Name) as GameObject;
-        if (obj == null)
+        var loaded = LoadAssetSync(_name2info[name].Name) as GameObject;
+        if (loaded == null)
         {
           return null;
         }
-        _poolCtr.PrePooled(obj);
+        _poolCtr.PrePooled(loaded);
       }
       var last = _poolCtr.RentPooledObject(name, active);
       AddDestroyTip(last, name, true);
@@ -413,13 +413,13 @@ namespace Summoner
     /// Strips everything from the first "-" and any "(Clone)" suffix. Example: "Hero-02(Clone)"
     /// gives "Hero", and "Hero(Clone)" also gives "Hero".
     /// </summary>
-    private string FilterAssetName(string str)
+    private string FilterAssetName(string assetName)
     {
-      var index = str.IndexOf("-");
-      var result = str;
+      var index = assetName.IndexOf("-");
+      var result = assetName;
       if (index > 0)
       {
-        result = str.Substring(0, index);
+        result = assetName.Substring(0, index);
       }
       index = 0;
       index = result.IndexOf("(Clone)");

@@ -68,14 +68,14 @@ namespace Summoner
                 // The slot point is passed through the fixing vector, as the unit's own
                 // position is.
                 var b = Vector3.Scale(Self.SelfPosition, Vehicle.fixingVector);
-                var num = Vector3.Distance(a, b);
+                var distance = Vector3.Distance(a, b);
                 var to = a - b;
                 var velocity = to.normalized * Vehicle.max_velocity;
-                if (num < arrivalDistance)
+                if (distance < arrivalDistance)
                 {
                     // Linear ramp down to zero speed at the slot. At half of arrivalDistance the
                     // desired speed is half of max.
-                    velocity *= num / arrivalDistance;
+                    velocity *= distance / arrivalDistance;
                 }
 
                 Vehicle.currentForce += (velocity - Vehicle.velocity) * weighting;
