@@ -15,8 +15,8 @@ public class LoadViaRequest : MonoBehaviour
                 _instance = (LoadViaRequest)FindObjectOfType(typeof(LoadViaRequest));
             }
             if(_instance == null) {
-                var obj = new GameObject("LoadViaRequest");
-                _instance = obj.AddComponent<LoadViaRequest>();
+                var holder = new GameObject("LoadViaRequest");
+                _instance = holder.AddComponent<LoadViaRequest>();
             }
             return _instance;
         }

@@ -60,23 +60,23 @@ public class ResuorceData
     }
     public List<uint> GetItemWarehouse()
     {
-        int num = resourceDic.Count;
+        int total = resourceDic.Count;
         // Keys are copied out first so the config lookups below run over a fixed snapshot of IDs.
-        uint[] xx = new uint[num];
-        resourceDic.Keys.CopyTo(xx, 0);
+        uint[] ids = new uint[total];
+        resourceDic.Keys.CopyTo(ids, 0);
         List<uint> ret = new List<uint>();
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < total; i++)
         {
-            ItemConfig item = DataCenter.Instance.GetConfigData<ItemConfig>((int)xx[i]);
+            ItemConfig item = DataCenter.Instance.GetConfigData<ItemConfig>((int)ids[i]);
             if (item != null)
             {
                 // Only "Res" and "Item" types count as warehouse goods. IDs with no config entry
                 // are skipped.
                 if (item.itemType == "Res" || item.itemType == "Item")
                 {
-                    if (resourceDic[xx[i]] > 0)
+                    if (resourceDic[ids[i]] > 0)
                     {
-                        ret.Add(xx[i]);
+                        ret.Add(ids[i]);
                     }
                 }
             }

@@ -107,9 +107,7 @@ namespace Game.Story
         {
             var asset = Summoner.AssetManager.LoadTextAssetSync(storyName);
 
-            object obj = BinaryUtil.FormatterBytesObject(asset.bytes);
-
-            NodeRoot root = obj as NodeRoot;
+            NodeRoot root = BinaryUtil.FormatterBytesObject(asset.bytes) as NodeRoot;
 
             return root;
         }
