@@ -475,14 +475,14 @@ public class BuildingListController : Controller
     public int MoreNumNeedLv(int buildId)
     {
         ConstructionConfig buildInfo = DataCenter.Instance.GetConfigData<ConstructionConfig>(buildId / 100 * 100 + 1);
-        int num = (int)UserManager.Instance.GetBuildingNumByType(buildInfo.typeId);
+        int built = (int)UserManager.Instance.GetBuildingNumByType(buildInfo.typeId);
         int cLv = (int)UserManager.Instance.GetBuildingLevel(10100);
 
         // The search starts at the current level's own index and returns the first index whose
         // limit exceeds the current count. If none is found, it returns 0.
         for(int i = cLv - 1; i < buildInfo.LimitNumList.Count; i++)
         {
-            if(num < buildInfo.LimitNumList[i])
+            if(built < buildInfo.LimitNumList[i])
             {
                 return i;
             }
@@ -606,11 +606,11 @@ public class BuildingListController : Controller
                 string majorLevel = temp.Substring(2, 1);
                 string minorLevel = temp.Substring(4, 1);
                 TranslationConfig textConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(kUnlockTabTipsId);
-                string str = string.Format("{0}-{1}", majorLevel, minorLevel);
-                str = string.Format(textConfig.text, str);
+                string tip = string.Format("{0}-{1}", majorLevel, minorLevel);
+                tip = string.Format(textConfig.text, tip);
                 // One tip is shown for every rule matching the path, so several rules give several
                 // tips.
-                ShowTipsUI.Instance.ShowTips(str);
+                ShowTipsUI.Instance.ShowTips(tip);
             }
         }
     }

@@ -158,8 +158,8 @@ public class DockBuildController : Controller
     {
         ByteArray byteArray = new ByteArray(data);
         error_info recvInfo = error_info.UnPack(byteArray);
-        var text = Game.Config.DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(recvInfo.code);
-        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(text.text, 1);
+        var tip = Game.Config.DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(recvInfo.code);
+        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(tip.text, 1);
         return null;
     }
 
@@ -249,8 +249,8 @@ public class DockBuildController : Controller
     {
         ByteArray byteArray = new ByteArray(data);
         error_info recvInfo = error_info.UnPack(byteArray);
-        var text = Game.Config.DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(recvInfo.code);
-        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(text.text, 1);
+        var tip = Game.Config.DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(recvInfo.code);
+        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(tip.text, 1);
         // A failed build also resets the build-consume and build-count screens, so they don't stay
         // waiting for a reply.
         Game.UI.UIBase<ResearchBuild>.Instance.OnBuildConsumeAckFailed();
@@ -294,8 +294,8 @@ public class DockBuildController : Controller
     {
         ByteArray byteArray = new ByteArray(data);
         error_info recvInfo = error_info.UnPack(byteArray);
-        var text = Game.Config.DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(recvInfo.code);
-        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(text.text, 1);
+        var tip = Game.Config.DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(recvInfo.code);
+        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(tip.text, 1);
         // Sets sendState back to 0 so the screen will send again after a failure.
         Game.UI.UIBase<DockBuildUI>.Instance.sendState = 0;
         return null;
@@ -326,8 +326,8 @@ public class DockBuildController : Controller
         Game.UI.UIBase<DockBuildUI>.Instance.sendState = 0;
         ByteArray byteArray = new ByteArray(data);
         error_info recvInfo = error_info.UnPack(byteArray);
-        var text = Game.Config.DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(recvInfo.code);
-        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(text.text, 1);
+        var tip = Game.Config.DataCenter.Instance.GetConfigData<Game.Config.TranslationConfig>(recvInfo.code);
+        Game.UI.UIBase<ShowTipsUI>.Instance.ShowTips(tip.text, 1);
         return null;
     }
 
@@ -338,12 +338,12 @@ public class DockBuildController : Controller
     {
         // Only ships in the Building state with time left get a timer. Finished or zero-time ships
         // are left alone.
-        List<WarShipProfile> list = UserManager.Instance.GetAllWarShipList();
-        for (int i = 0; i < list.Count; i++)
+        List<WarShipProfile> ships = UserManager.Instance.GetAllWarShipList();
+        for (int i = 0; i < ships.Count; i++)
         {
-            if (list[i].BuildTime > 0 && list[i].CurrentState == EnumWarshipState.Building)
+            if (ships[i].BuildTime > 0 && ships[i].CurrentState == EnumWarshipState.Building)
             {
-                StartBuild(list[i]);
+                StartBuild(ships[i]);
             }
         }
     }
@@ -397,10 +397,10 @@ public class DockBuildController : Controller
     public static bool IsShipConfirm()
     {
         bool isconfirm = false;
-        var list = UserManager.Instance.GetAllWarShipList();
-        for (int i = 0; i < list.Count; i++)
+        var ships = UserManager.Instance.GetAllWarShipList();
+        for (int i = 0; i < ships.Count; i++)
         {
-            if (list[i].CurrentState == EnumWarshipState.Confirm)
+            if (ships[i].CurrentState == EnumWarshipState.Confirm)
             {
                 isconfirm = true;
                 break;
@@ -446,12 +446,12 @@ public class DockBuildEvent : ITimeEvent
         bool isshow = ResearchController.CheckCanHarvestAccesst() || 
             DockBuildController.IsShipConfirm();
         Game.Event.EventCenter.Instance.SendEvent(Game.Event.EnumEventType.DockFlag, isshow);
-        entity_id_array array = new entity_id_array();
-        array.ids = new ulong[1];
-        array.ids[0] = shipProfile.warshipInfo.warshipId;
+        entity_id_array finished = new entity_id_array();
+        finished.ids = new ulong[1];
+        finished.ids[0] = shipProfile.warshipInfo.warshipId;
         // The server is told this one ship has finished. Its reply is handled by
         // GetTimeEndSucceed.
-        controller.TimeEndSendReq(array);
+        controller.TimeEndSendReq(finished);
     }
 
     public float DelayTime

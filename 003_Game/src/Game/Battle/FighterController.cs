@@ -87,13 +87,13 @@ namespace Game.Battle
                     {
                         continue;
                     }
-                    GameObject obj = GenerateFx();
-                    obj.transform.SetParent(firePos[i]);
-                    obj.transform.localScale = Vector3.one;
-                    obj.transform.localEulerAngles = Vector3.zero;
-                    obj.transform.localPosition = Vector3.zero;
+                    GameObject fx = GenerateFx();
+                    fx.transform.SetParent(firePos[i]);
+                    fx.transform.localScale = Vector3.one;
+                    fx.transform.localEulerAngles = Vector3.zero;
+                    fx.transform.localPosition = Vector3.zero;
                     // Each muzzle effect returns to the pool after 1 s.
-                    BattleTool.DelayRecycleObj(obj, obj.name, 1f, false);
+                    BattleTool.DelayRecycleObj(fx, fx.name, 1f, false);
                 }
             }
         }
