@@ -1360,22 +1360,22 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
         for (int i = 1; i <= 10; i++)
         {
             AttributeItemInfo itemInfo = new AttributeItemInfo();
-            Transform transform = GetUIObject(attaibuteParent, "InfoPanel/Items/Items01/item" + i).transform;
+            Transform itemTrans = GetUIObject(attaibuteParent, "InfoPanel/Items/Items01/item" + i).transform;
             itemInfo.itemID = i;
-            itemInfo.mValue = GetUIObject(transform, "Text").GetComponent<Text>();
-            itemInfo.mAddValue = GetUIObject(transform, "Text2").GetComponent<Text>();
-            itemInfo.item = transform.gameObject;
+            itemInfo.mValue = GetUIObject(itemTrans, "Text").GetComponent<Text>();
+            itemInfo.mAddValue = GetUIObject(itemTrans, "Text2").GetComponent<Text>();
+            itemInfo.item = itemTrans.gameObject;
             attributeItemInfoList.Add(itemInfo);
         }
 
         for (int i = 1; i <= 10; i++)
         {
             AttributeItemInfo itemInfo = new AttributeItemInfo();
-            Transform transform = GetUIObject(attaibuteParent, "InfoPanel/Items/Items02/item" + i).transform;
+            Transform itemTrans = GetUIObject(attaibuteParent, "InfoPanel/Items/Items02/item" + i).transform;
             itemInfo.itemID = i;
-            itemInfo.mValue = GetUIObject(transform, "Text").GetComponent<Text>();
-            itemInfo.mAddValue = GetUIObject(transform, "Text2").GetComponent<Text>();
-            itemInfo.item = transform.gameObject;
+            itemInfo.mValue = GetUIObject(itemTrans, "Text").GetComponent<Text>();
+            itemInfo.mAddValue = GetUIObject(itemTrans, "Text2").GetComponent<Text>();
+            itemInfo.item = itemTrans.gameObject;
             attributeItemInfoList1.Add(itemInfo);
         }
     }
@@ -1388,20 +1388,20 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
         for (int i = 1; i <= 5; i++)
         {
             AccessoriesItemInfo itemInfo = new AccessoriesItemInfo();
-            Transform transform = GetUIObject(AccessoriesParent, "item" + i).transform;
-            itemInfo.ownState = GetUIObject(transform, "state01");
-            itemInfo.addState = GetUIObject(transform, "state02");
-            itemInfo.tipObj = GetUIObject(transform, "state02/tipObj");
-            itemInfo.typeImg = GetUIObject(transform, "state02/iconType").GetComponent<Image>();
-            itemInfo.decadeImg = GetUIObject(transform, "state01/add/1").GetComponent<Image>();
-            itemInfo.uniteImg = GetUIObject(transform, "state01/add/2").GetComponent<Image>();
-            itemInfo.typeText = GetUIObject(transform, "type/Text").GetComponent<Text>();
-            itemInfo.lockState = GetUIObject(transform, "state03");
-            itemInfo.iconImg = GetUIObject(transform, "state01/icon").GetComponent<Image>();
+            Transform itemTrans = GetUIObject(AccessoriesParent, "item" + i).transform;
+            itemInfo.ownState = GetUIObject(itemTrans, "state01");
+            itemInfo.addState = GetUIObject(itemTrans, "state02");
+            itemInfo.tipObj = GetUIObject(itemTrans, "state02/tipObj");
+            itemInfo.typeImg = GetUIObject(itemTrans, "state02/iconType").GetComponent<Image>();
+            itemInfo.decadeImg = GetUIObject(itemTrans, "state01/add/1").GetComponent<Image>();
+            itemInfo.uniteImg = GetUIObject(itemTrans, "state01/add/2").GetComponent<Image>();
+            itemInfo.typeText = GetUIObject(itemTrans, "type/Text").GetComponent<Text>();
+            itemInfo.lockState = GetUIObject(itemTrans, "state03");
+            itemInfo.iconImg = GetUIObject(itemTrans, "state01/icon").GetComponent<Image>();
             itemInfo.itemID = i;
-            itemInfo.unlockLevelText = GetUIObject(transform, "state03/Number").GetComponent<Text>();
+            itemInfo.unlockLevelText = GetUIObject(itemTrans, "state03/Number").GetComponent<Text>();
             itemInfo.bgImg = GetUIObject(itemInfo.ownState.transform, "IconBg").GetComponent<Image>();
-            Transform starParent = GetUIObject(transform, "state01/stars").transform;
+            Transform starParent = GetUIObject(itemTrans, "state01/stars").transform;
             for (int j = 1; j <= 6; j++)
             {
                 itemInfo.starList.Add(GetUIObject(starParent, "star0" + j));
@@ -1427,20 +1427,20 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
         for (int i = 1; i <= 4; i++)
         {
             ModuleItemData moduleItemData = new ModuleItemData();
-            Transform transform = GetUIObject(moduleParent, "skill0" + i).transform;
+            Transform itemTrans = GetUIObject(moduleParent, "skill0" + i).transform;
 
-            moduleItemData.iconImg = GetUIObject(transform, "skills/icon").GetComponent<Image>();
-            moduleItemData.unableLoadObj = GetUIObject(transform, "state03");
-            moduleItemData.skillName = GetUIObject(transform, "state01/Name").GetComponent<Text>();
-            moduleItemData.coldTimeText = GetUIObject(transform, "state01/Time").GetComponent<Text>();
-            moduleItemData.coldTimeTileText = GetUIObject(transform, "state01/txt").GetComponent<Text>();
-            moduleItemData.describe = GetUIObject(transform, "state01/info").GetComponent<Text>();
-            moduleItemData.titleBG = GetUIObject(transform, "state01/Bg01").GetComponent<Image>();
-            moduleItemData.desBG = GetUIObject(transform, "state01/Bg02").GetComponent<Image>();
-            moduleItemData.coreModuleObj = GetUIObject(transform, "state01/Icon_hexin");
-            moduleItemData.lockObj = GetUIObject(transform, "state01/Lock");
-            moduleItemData.lockIcon = GetUIObject(transform, "state01/Lock/icon");
-            moduleItemData.coreStateObj = GetUIObject(transform, "state01");
+            moduleItemData.iconImg = GetUIObject(itemTrans, "skills/icon").GetComponent<Image>();
+            moduleItemData.unableLoadObj = GetUIObject(itemTrans, "state03");
+            moduleItemData.skillName = GetUIObject(itemTrans, "state01/Name").GetComponent<Text>();
+            moduleItemData.coldTimeText = GetUIObject(itemTrans, "state01/Time").GetComponent<Text>();
+            moduleItemData.coldTimeTileText = GetUIObject(itemTrans, "state01/txt").GetComponent<Text>();
+            moduleItemData.describe = GetUIObject(itemTrans, "state01/info").GetComponent<Text>();
+            moduleItemData.titleBG = GetUIObject(itemTrans, "state01/Bg01").GetComponent<Image>();
+            moduleItemData.desBG = GetUIObject(itemTrans, "state01/Bg02").GetComponent<Image>();
+            moduleItemData.coreModuleObj = GetUIObject(itemTrans, "state01/Icon_hexin");
+            moduleItemData.lockObj = GetUIObject(itemTrans, "state01/Lock");
+            moduleItemData.lockIcon = GetUIObject(itemTrans, "state01/Lock/icon");
+            moduleItemData.coreStateObj = GetUIObject(itemTrans, "state01");
             moduleItemDataList.Add(moduleItemData);
         }
     }
@@ -1858,15 +1858,15 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
         // Clicks are blocked until OnUpdate hides the bubble again.
         canClikDialog = false;
         dialogObj.SetActive(true);
-        // The integer Random.Range excludes its upper bound, so num is always a valid index. The
+        // The integer Random.Range excludes its upper bound, so pick is always a valid index. The
         // empty-list return above guarantees that this range is not empty.
-        int num = UnityEngine.Random.Range(0, roleDialogList.Count);
+        int pick = UnityEngine.Random.Range(0, roleDialogList.Count);
 
         TranslationConfig tempDialog = DataCenter.Instance.GetConfigData<TranslationConfig>(78166);
-        tempDialog.SetText(dialogText, roleDialogList[num].content);//舰娘对白播放语音
+        tempDialog.SetText(dialogText, roleDialogList[pick].content);//舰娘对白播放语音
 
-        BattleLinesConfig battleLinesConfig = DataCenter.Instance.GetConfigData<BattleLinesConfig>(roleDialogList[num].voice);
-        linesInfo = LineVoiceInfo.Instance.GetLineVoiceInfo(roleDialogList[num].voice, dialogObj, false, false);
+        BattleLinesConfig battleLinesConfig = DataCenter.Instance.GetConfigData<BattleLinesConfig>(roleDialogList[pick].voice);
+        linesInfo = LineVoiceInfo.Instance.GetLineVoiceInfo(roleDialogList[pick].voice, dialogObj, false, false);
         EventCenter.Instance.SendEvent(EnumEventType.PlayVoiceLines, linesInfo, 0.0f);
         lastClickDialogTime = Time.time;
         // Falls back to 6 seconds when the voice id has no lines config; otherwise the bubble
