@@ -94,7 +94,8 @@ namespace Summoner
         /// </summary>
         public static long GetSystemTimeLong()
         {
-            return (long)(m_ServerTime + (Time.realtimeSinceStartup - m_ValidStartGameTime) * 1000.0);
+            var flag = (long)(m_ServerTime + (Time.realtimeSinceStartup - m_ValidStartGameTime) * 1000.0);
+            return flag;
         }
         /// <summary>
         /// 获取当前GMT时间戳(long)
