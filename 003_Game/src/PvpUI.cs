@@ -91,62 +91,62 @@ public class PvpUI : UIBase<PvpUI>
     /// <summary>
     /// Applies the final look of a state at once. The centered card is 1000 wide and the others are
     /// 400, which matches the end values of the DOPreferredSize tweens in the click handlers. Only
-    /// the centered card shows its consume block and reward button.
+    /// the centered card shows its score block and reward button.
     /// </summary>
     private void FreshWithState()
     {
         switch (state)
         {
             case PageState.None:
-                A1.preferredWidth = 1000;
-                A2.preferredWidth = 400;
-                A3.preferredWidth = 400;
-                A1Consume.GetComponent<CanvasGroup>().alpha = 1;
-                A1RewardBtn.GetComponent<CanvasGroup>().alpha = 1;
-                A1Score.GetComponent<CanvasGroup>().alpha = 1;
-                A1Title.GetComponent<CanvasGroup>().alpha = 1;
-                A2Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A2RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
-                A2Score.GetComponent<CanvasGroup>().alpha = 1;
-                A2Title.GetComponent<CanvasGroup>().alpha = 1;
-                A3Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A3RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
-                A3Score.GetComponent<CanvasGroup>().alpha = 1;
-                A3Title.GetComponent<CanvasGroup>().alpha = 1;
+                LightCard.preferredWidth = 1000;
+                MediumCard.preferredWidth = 400;
+                HeavyCard.preferredWidth = 400;
+                LightScore.GetComponent<CanvasGroup>().alpha = 1;
+                LightRewardBtn.GetComponent<CanvasGroup>().alpha = 1;
+                LightConsume.GetComponent<CanvasGroup>().alpha = 1;
+                LightTitle.GetComponent<CanvasGroup>().alpha = 1;
+                MediumScore.GetComponent<CanvasGroup>().alpha = 0;
+                MediumRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                MediumConsume.GetComponent<CanvasGroup>().alpha = 1;
+                MediumTitle.GetComponent<CanvasGroup>().alpha = 1;
+                HeavyScore.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyConsume.GetComponent<CanvasGroup>().alpha = 1;
+                HeavyTitle.GetComponent<CanvasGroup>().alpha = 1;
                 break;
             case PageState.Middle:
-                A1.preferredWidth = 400;
-                A2.preferredWidth = 1000;
-                A3.preferredWidth = 400;
-                A1Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A1RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
-                A1Score.GetComponent<CanvasGroup>().alpha = 1;
-                A1Title.GetComponent<CanvasGroup>().alpha = 1;
-                A2Consume.GetComponent<CanvasGroup>().alpha = 1;
-                A2RewardBtn.GetComponent<CanvasGroup>().alpha = 1;
-                A2Score.GetComponent<CanvasGroup>().alpha = 1;
-                A2Title.GetComponent<CanvasGroup>().alpha = 1;
-                A3Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A3RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
-                A3Score.GetComponent<CanvasGroup>().alpha = 1;
-                A3Title.GetComponent<CanvasGroup>().alpha = 1;
+                LightCard.preferredWidth = 400;
+                MediumCard.preferredWidth = 1000;
+                HeavyCard.preferredWidth = 400;
+                LightScore.GetComponent<CanvasGroup>().alpha = 0;
+                LightRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                LightConsume.GetComponent<CanvasGroup>().alpha = 1;
+                LightTitle.GetComponent<CanvasGroup>().alpha = 1;
+                MediumScore.GetComponent<CanvasGroup>().alpha = 1;
+                MediumRewardBtn.GetComponent<CanvasGroup>().alpha = 1;
+                MediumConsume.GetComponent<CanvasGroup>().alpha = 1;
+                MediumTitle.GetComponent<CanvasGroup>().alpha = 1;
+                HeavyScore.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyConsume.GetComponent<CanvasGroup>().alpha = 1;
+                HeavyTitle.GetComponent<CanvasGroup>().alpha = 1;
                 break;
             case PageState.Right:
-                A1.preferredWidth = 400;
-                A2.preferredWidth = 400;
-                A3.preferredWidth = 1000;
-                A1Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A1RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
-                A1Score.GetComponent<CanvasGroup>().alpha = 1;
-                A1Title.GetComponent<CanvasGroup>().alpha = 1;
-                A2Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A2RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
-                A2Score.GetComponent<CanvasGroup>().alpha = 1;
-                A2Title.GetComponent<CanvasGroup>().alpha = 1;
-                A3Consume.GetComponent<CanvasGroup>().alpha = 1;
-                A3RewardBtn.GetComponent<CanvasGroup>().alpha = 1;
-                A3Score.GetComponent<CanvasGroup>().alpha = 1;
-                A3Title.GetComponent<CanvasGroup>().alpha = 1;
+                LightCard.preferredWidth = 400;
+                MediumCard.preferredWidth = 400;
+                HeavyCard.preferredWidth = 1000;
+                LightScore.GetComponent<CanvasGroup>().alpha = 0;
+                LightRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                LightConsume.GetComponent<CanvasGroup>().alpha = 1;
+                LightTitle.GetComponent<CanvasGroup>().alpha = 1;
+                MediumScore.GetComponent<CanvasGroup>().alpha = 0;
+                MediumRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                MediumConsume.GetComponent<CanvasGroup>().alpha = 1;
+                MediumTitle.GetComponent<CanvasGroup>().alpha = 1;
+                HeavyScore.GetComponent<CanvasGroup>().alpha = 1;
+                HeavyRewardBtn.GetComponent<CanvasGroup>().alpha = 1;
+                HeavyConsume.GetComponent<CanvasGroup>().alpha = 1;
+                HeavyTitle.GetComponent<CanvasGroup>().alpha = 1;
                 break;
         }
     }
@@ -192,31 +192,31 @@ public class PvpUI : UIBase<PvpUI>
 
     private Text SuipianNum;
 
-    private Text A1Limit;
-    private Text A2Limit;
-    private Text A3Limit;
+    private Text LightLimit;
+    private Text MediumLimit;
+    private Text HeavyLimit;
 
     private Text AcitonText;
 
-    private LayoutElement A1;
-    private LayoutElement A2;
-    private LayoutElement A3;
+    private LayoutElement LightCard;
+    private LayoutElement MediumCard;
+    private LayoutElement HeavyCard;
 
-    private Transform A1Consume;
-    private Transform A2Consume;
-    private Transform A3Consume;
+    private Transform LightScore;
+    private Transform MediumScore;
+    private Transform HeavyScore;
 
-    private Transform A1Title;
-    private Transform A2Title;
-    private Transform A3Title;
+    private Transform LightTitle;
+    private Transform MediumTitle;
+    private Transform HeavyTitle;
 
-    private Transform A1Score;
-    private Transform A2Score;
-    private Transform A3Score;
+    private Transform LightConsume;
+    private Transform MediumConsume;
+    private Transform HeavyConsume;
 
-    private GameObject A1RewardBtn;
-    private GameObject A2RewardBtn;
-    private GameObject A3RewardBtn;
+    private GameObject LightRewardBtn;
+    private GameObject MediumRewardBtn;
+    private GameObject HeavyRewardBtn;
 
     private GameObject AddActionBtn;
     private GameObject RewardPanel;
@@ -253,31 +253,31 @@ public class PvpUI : UIBase<PvpUI>
         closeAddRoleBtn = GetUIObject("AddRole/frame/close");
         closeRewardBtn = GetUIObject("Reward/frame/close");
 
-        A1Limit = GetUIObject("main/Scroll View/Viewport/Content/Light/consume/Number").GetComponent<Text>();
-        A2Limit = GetUIObject("main/Scroll View/Viewport/Content/Medium/consume/Number").GetComponent<Text>();
-        A3Limit = GetUIObject("main/Scroll View/Viewport/Content/Heavy/consume/Number").GetComponent<Text>();
+        LightLimit = GetUIObject("main/Scroll View/Viewport/Content/Light/consume/Number").GetComponent<Text>();
+        MediumLimit = GetUIObject("main/Scroll View/Viewport/Content/Medium/consume/Number").GetComponent<Text>();
+        HeavyLimit = GetUIObject("main/Scroll View/Viewport/Content/Heavy/consume/Number").GetComponent<Text>();
 
-        A1 = GetUIObject("main/Scroll View/Viewport/Content/Light").GetComponent<LayoutElement>();
-        A2 = GetUIObject("main/Scroll View/Viewport/Content/Medium").GetComponent<LayoutElement>();
-        A3 = GetUIObject("main/Scroll View/Viewport/Content/Heavy").GetComponent<LayoutElement>();
+        LightCard = GetUIObject("main/Scroll View/Viewport/Content/Light").GetComponent<LayoutElement>();
+        MediumCard = GetUIObject("main/Scroll View/Viewport/Content/Medium").GetComponent<LayoutElement>();
+        HeavyCard = GetUIObject("main/Scroll View/Viewport/Content/Heavy").GetComponent<LayoutElement>();
 
-        A1Title = GetUIObject("main/Scroll View/Viewport/Content/Light/title").transform;
-        A2Title = GetUIObject("main/Scroll View/Viewport/Content/Medium/title").transform;
-        A3Title = GetUIObject("main/Scroll View/Viewport/Content/Heavy/title").transform;
+        LightTitle = GetUIObject("main/Scroll View/Viewport/Content/Light/title").transform;
+        MediumTitle = GetUIObject("main/Scroll View/Viewport/Content/Medium/title").transform;
+        HeavyTitle = GetUIObject("main/Scroll View/Viewport/Content/Heavy/title").transform;
 
-        A1Consume = GetUIObject("main/Scroll View/Viewport/Content/Light/score").transform;
-        A2Consume = GetUIObject("main/Scroll View/Viewport/Content/Medium/score").transform;
-        A3Consume = GetUIObject("main/Scroll View/Viewport/Content/Heavy/score").transform;
+        LightScore = GetUIObject("main/Scroll View/Viewport/Content/Light/score").transform;
+        MediumScore = GetUIObject("main/Scroll View/Viewport/Content/Medium/score").transform;
+        HeavyScore = GetUIObject("main/Scroll View/Viewport/Content/Heavy/score").transform;
 
         // These three objects are named "0", "1" and "2" on purpose. RestScrollView parses the
         // name of the clicked object back into the arena type.
-        A1RewardBtn = GetUIObject("main/Scroll View/Viewport/Content/Light/0");
-        A2RewardBtn = GetUIObject("main/Scroll View/Viewport/Content/Medium/1");
-        A3RewardBtn = GetUIObject("main/Scroll View/Viewport/Content/Heavy/2");
+        LightRewardBtn = GetUIObject("main/Scroll View/Viewport/Content/Light/0");
+        MediumRewardBtn = GetUIObject("main/Scroll View/Viewport/Content/Medium/1");
+        HeavyRewardBtn = GetUIObject("main/Scroll View/Viewport/Content/Heavy/2");
 
-        A1Score = GetUIObject("main/Scroll View/Viewport/Content/Light/consume").transform;
-        A2Score = GetUIObject("main/Scroll View/Viewport/Content/Medium/consume").transform;
-        A3Score = GetUIObject("main/Scroll View/Viewport/Content/Heavy/consume").transform;
+        LightConsume = GetUIObject("main/Scroll View/Viewport/Content/Light/consume").transform;
+        MediumConsume = GetUIObject("main/Scroll View/Viewport/Content/Medium/consume").transform;
+        HeavyConsume = GetUIObject("main/Scroll View/Viewport/Content/Heavy/consume").transform;
 
         AcitonText = GetUIObject("xingdongdian/clip/clipmain/num").GetComponent<Text>();
 
@@ -297,14 +297,14 @@ public class PvpUI : UIBase<PvpUI>
         EventTriggerListener.Get(StartBtn).onClick = StartClcik;
         EventTriggerListener.Get(HelpBtn).onClick = HelpClick;
         EventTriggerListener.Get(CloseBtn).onClick = CloseClick;
-        EventTriggerListener.Get(A1.gameObject).onClick = A1Click;
-        EventTriggerListener.Get(A2.gameObject).onClick = A2Click;
-        EventTriggerListener.Get(A3.gameObject).onClick = A3Click;
+        EventTriggerListener.Get(LightCard.gameObject).onClick = LightClick;
+        EventTriggerListener.Get(MediumCard.gameObject).onClick = MediumClick;
+        EventTriggerListener.Get(HeavyCard.gameObject).onClick = HeavyClick;
         EventTriggerListener.Get(closeAddRoleBtn).onClick = HideAddRolePanel;
         EventTriggerListener.Get(closeRewardBtn).onClick = HideRewardPanel;
-        EventTriggerListener.Get(A1RewardBtn).onClick = RestScrollView;
-        EventTriggerListener.Get(A2RewardBtn).onClick = RestScrollView;
-        EventTriggerListener.Get(A3RewardBtn).onClick = RestScrollView;
+        EventTriggerListener.Get(LightRewardBtn).onClick = RestScrollView;
+        EventTriggerListener.Get(MediumRewardBtn).onClick = RestScrollView;
+        EventTriggerListener.Get(HeavyRewardBtn).onClick = RestScrollView;
         EventTriggerListener.Get(AddActionBtn).onClick = AddAction;
 
         // Requests fresh arena info from the server. The InitData and FreshUI calls below still
@@ -427,9 +427,9 @@ public class PvpUI : UIBase<PvpUI>
     public void FreshUI()
     {
         TranslationConfig text = DataCenter.Instance.GetConfigData<TranslationConfig>(78835);
-        text.SetText(A1Limit, Limit1);
-        text.SetText(A2Limit, Limit2);
-        text.SetText(A3Limit, Limit3);
+        text.SetText(LightLimit, Limit1);
+        text.SetText(MediumLimit, Limit2);
+        text.SetText(HeavyLimit, Limit3);
 
         TranslationConfig placeholderText = DataCenter.Instance.GetConfigData<TranslationConfig>(78836);
         for (int i = 0; i < 3; i++)
@@ -461,17 +461,17 @@ public class PvpUI : UIBase<PvpUI>
             // Any arenatype other than 0 or 1 is drawn on the heavy card.
             if (currinfo.arenatype == 0)
             {
-                btn = A1.transform;
+                btn = LightCard.transform;
                 type = 0;
             }
             else if (currinfo.arenatype == 1)
             {
-                btn = A2.transform;
+                btn = MediumCard.transform;
                 type = 1;
             }
             else
             {
-                btn = A3.transform;
+                btn = HeavyCard.transform;
                 type = 2;
             }
             //等级
@@ -557,8 +557,8 @@ public class PvpUI : UIBase<PvpUI>
 
     /// <summary>
     /// Hides everything that the matching Show coroutine will fade back in. This covers the new
-    /// centered card in full, the consume block and reward button on the other cards, and the title
-    /// and score of the previously centered card, which is changing width.
+    /// centered card in full, the score block and reward button on the other cards, and the title
+    /// and consume block of the previously centered card, which is changing width.
     /// </summary>
     private void FreshState()
     {
@@ -577,26 +577,26 @@ public class PvpUI : UIBase<PvpUI>
                 {
                     CurDuanwei = 1;
                 }
-                A1Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A1Score.GetComponent<CanvasGroup>().alpha = 0;
-                A1RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
-                A1Title.GetComponent<CanvasGroup>().alpha = 0;
+                LightScore.GetComponent<CanvasGroup>().alpha = 0;
+                LightConsume.GetComponent<CanvasGroup>().alpha = 0;
+                LightRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                LightTitle.GetComponent<CanvasGroup>().alpha = 0;
 
-                A2Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A2RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                MediumScore.GetComponent<CanvasGroup>().alpha = 0;
+                MediumRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
 
-                A3Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A3RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyScore.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
 
                 if (beforeState == BeforeState.Middle)
                 {
-                    A2Title.GetComponent<CanvasGroup>().alpha = 0;
-                    A2Score.GetComponent<CanvasGroup>().alpha = 0;
+                    MediumTitle.GetComponent<CanvasGroup>().alpha = 0;
+                    MediumConsume.GetComponent<CanvasGroup>().alpha = 0;
                 }
                 if (beforeState == BeforeState.Right)
                 {
-                    A3Title.GetComponent<CanvasGroup>().alpha = 0;
-                    A3Score.GetComponent<CanvasGroup>().alpha = 0;
+                    HeavyTitle.GetComponent<CanvasGroup>().alpha = 0;
+                    HeavyConsume.GetComponent<CanvasGroup>().alpha = 0;
                 }
                 break;
             case PageState.Middle:
@@ -609,25 +609,25 @@ public class PvpUI : UIBase<PvpUI>
                 {
                     CurDuanwei = 1;
                 }
-                A2Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A2Score.GetComponent<CanvasGroup>().alpha = 0;
-                A2RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
-                A2Title.GetComponent<CanvasGroup>().alpha = 0;
+                MediumScore.GetComponent<CanvasGroup>().alpha = 0;
+                MediumConsume.GetComponent<CanvasGroup>().alpha = 0;
+                MediumRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                MediumTitle.GetComponent<CanvasGroup>().alpha = 0;
 
-                A1Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A1RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                LightScore.GetComponent<CanvasGroup>().alpha = 0;
+                LightRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
 
-                A3Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A3RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyScore.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
                 if (beforeState == BeforeState.Left)
                 {
-                    A1Title.GetComponent<CanvasGroup>().alpha = 0;
-                    A1Score.GetComponent<CanvasGroup>().alpha = 0;
+                    LightTitle.GetComponent<CanvasGroup>().alpha = 0;
+                    LightConsume.GetComponent<CanvasGroup>().alpha = 0;
                 }
                 if (beforeState == BeforeState.Right)
                 {
-                    A3Title.GetComponent<CanvasGroup>().alpha = 0;
-                    A3Score.GetComponent<CanvasGroup>().alpha = 0;
+                    HeavyTitle.GetComponent<CanvasGroup>().alpha = 0;
+                    HeavyConsume.GetComponent<CanvasGroup>().alpha = 0;
                 }
                 break;
             case PageState.Right:
@@ -640,25 +640,25 @@ public class PvpUI : UIBase<PvpUI>
                 {
                     CurDuanwei = 1;
                 }
-                A3Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A3Score.GetComponent<CanvasGroup>().alpha = 0;
-                A3RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
-                A3Title.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyScore.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyConsume.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                HeavyTitle.GetComponent<CanvasGroup>().alpha = 0;
 
-                A1Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A1RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                LightScore.GetComponent<CanvasGroup>().alpha = 0;
+                LightRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
 
-                A2Consume.GetComponent<CanvasGroup>().alpha = 0;
-                A2RewardBtn.GetComponent<CanvasGroup>().alpha = 0;
+                MediumScore.GetComponent<CanvasGroup>().alpha = 0;
+                MediumRewardBtn.GetComponent<CanvasGroup>().alpha = 0;
                 if (beforeState == BeforeState.Left)
                 {
-                    A1Title.GetComponent<CanvasGroup>().alpha = 0;
-                    A1Score.GetComponent<CanvasGroup>().alpha = 0;
+                    LightTitle.GetComponent<CanvasGroup>().alpha = 0;
+                    LightConsume.GetComponent<CanvasGroup>().alpha = 0;
                 }
                 if (beforeState == BeforeState.Middle)
                 {
-                    A2Title.GetComponent<CanvasGroup>().alpha = 0;
-                    A2Score.GetComponent<CanvasGroup>().alpha = 0;
+                    MediumTitle.GetComponent<CanvasGroup>().alpha = 0;
+                    MediumConsume.GetComponent<CanvasGroup>().alpha = 0;
                 }
                 break;
         }
@@ -778,7 +778,7 @@ public class PvpUI : UIBase<PvpUI>
     /// 切换UI中心Action
     /// </summary>
     /// <param name="eventData"></param>
-    private void A1Click(PointerEventData eventData)
+    private void LightClick(PointerEventData eventData)
     {
         if (AreanfoList.ContainsKey(0))
         {
@@ -797,12 +797,12 @@ public class PvpUI : UIBase<PvpUI>
         FreshState();
         // Tweens to the same 1000 and 400 widths that FreshWithState sets. The height of 679 is
         // passed along with them.
-        A1.DOPreferredSize(new Vector2(1000, 679), Animtontime, true).SetEase(Ease.OutQuint);
-        A2.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
-        A3.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
-        Singleton<CoroutineManager>.Instance.StartCoroutine(A1Show());
+        LightCard.DOPreferredSize(new Vector2(1000, 679), Animtontime, true).SetEase(Ease.OutQuint);
+        MediumCard.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
+        HeavyCard.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
+        Singleton<CoroutineManager>.Instance.StartCoroutine(LightShow());
     }
-    private void A2Click(PointerEventData eventData)
+    private void MediumClick(PointerEventData eventData)
     {
         if (AreanfoList.ContainsKey(1))
         {
@@ -820,12 +820,12 @@ public class PvpUI : UIBase<PvpUI>
         }
         state = PageState.Middle;
         FreshState();
-        A1.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
-        A2.DOPreferredSize(new Vector2(1000, 679), Animtontime, true).SetEase(Ease.OutQuint);
-        A3.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
-        Singleton<CoroutineManager>.Instance.StartCoroutine(A2Show());
+        LightCard.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
+        MediumCard.DOPreferredSize(new Vector2(1000, 679), Animtontime, true).SetEase(Ease.OutQuint);
+        HeavyCard.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
+        Singleton<CoroutineManager>.Instance.StartCoroutine(MediumShow());
     }
-    private void A3Click(PointerEventData eventData)
+    private void HeavyClick(PointerEventData eventData)
     {
         if (AreanfoList.ContainsKey(2))
         {
@@ -843,10 +843,10 @@ public class PvpUI : UIBase<PvpUI>
         }
         state = PageState.Right;
         FreshState();
-        A1.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
-        A2.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
-        A3.DOPreferredSize(new Vector2(1000, 679), Animtontime, true).SetEase(Ease.OutQuint);
-        Singleton<CoroutineManager>.Instance.StartCoroutine(A3Show());
+        LightCard.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
+        MediumCard.DOPreferredSize(new Vector2(400, 679), Animtontime, true).SetEase(Ease.OutQuint);
+        HeavyCard.DOPreferredSize(new Vector2(1000, 679), Animtontime, true).SetEase(Ease.OutQuint);
+        Singleton<CoroutineManager>.Instance.StartCoroutine(HeavyShow());
     }
 
     /// <summary>
@@ -858,19 +858,19 @@ public class PvpUI : UIBase<PvpUI>
         switch (state)
         {
             case PageState.None:
-                A1RewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = true;
-                A2RewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
-                A3RewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
+                LightRewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = true;
+                MediumRewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
+                HeavyRewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
                 break;
             case PageState.Middle:
-                A1RewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
-                A2RewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = true;
-                A3RewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
+                LightRewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
+                MediumRewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = true;
+                HeavyRewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
                 break;
             case PageState.Right:
-                A1RewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
-                A2RewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
-                A3RewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = true;
+                LightRewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
+                MediumRewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = false;
+                HeavyRewardBtn.GetComponent<CanvasGroup>().blocksRaycasts = true;
                 break;
             default:
                 break;
@@ -894,73 +894,73 @@ public class PvpUI : UIBase<PvpUI>
     /// one and re-enables its reward button, so the button becomes clickable only once the fade has
     /// started.
     /// </summary>
-    IEnumerator A1Show()
+    IEnumerator LightShow()
     {
         yield return StaticCoroutine.WaitForSecond(waittime);
 
-        A1Consume.GetComponent<CanvasGroup>().DOFade(1, duration);
-        A1Score.GetComponent<CanvasGroup>().DOFade(1, duration);
-        A1RewardBtn.GetComponent<CanvasGroup>().DOFade(1, duration);
-        A1Title.GetComponent<CanvasGroup>().DOFade(1, duration);
+        LightScore.GetComponent<CanvasGroup>().DOFade(1, duration);
+        LightConsume.GetComponent<CanvasGroup>().DOFade(1, duration);
+        LightRewardBtn.GetComponent<CanvasGroup>().DOFade(1, duration);
+        LightTitle.GetComponent<CanvasGroup>().DOFade(1, duration);
         if (beforeState == BeforeState.Middle)
         {
-            A2Title.GetComponent<CanvasGroup>().DOFade(1, duration);
-            A2Score.GetComponent<CanvasGroup>().DOFade(1, duration);
+            MediumTitle.GetComponent<CanvasGroup>().DOFade(1, duration);
+            MediumConsume.GetComponent<CanvasGroup>().DOFade(1, duration);
         }
         if (beforeState == BeforeState.Right)
         {
-            A3Title.GetComponent<CanvasGroup>().DOFade(1, duration);
-            A3Score.GetComponent<CanvasGroup>().DOFade(1, duration);
+            HeavyTitle.GetComponent<CanvasGroup>().DOFade(1, duration);
+            HeavyConsume.GetComponent<CanvasGroup>().DOFade(1, duration);
         }
         beforeState = BeforeState.Left;
         RewardBtnResh(state);
         yield return null;
     }
-    IEnumerator A2Show()
+    IEnumerator MediumShow()
     {
         yield return StaticCoroutine.WaitForSecond(waittime);
 
-        A2Consume.GetComponent<CanvasGroup>().DOFade(1, duration);
-        A2Score.GetComponent<CanvasGroup>().DOFade(1, duration);
-        A2RewardBtn.GetComponent<CanvasGroup>().DOFade(1, duration);
-        A2Title.GetComponent<CanvasGroup>().DOFade(1, duration);
+        MediumScore.GetComponent<CanvasGroup>().DOFade(1, duration);
+        MediumConsume.GetComponent<CanvasGroup>().DOFade(1, duration);
+        MediumRewardBtn.GetComponent<CanvasGroup>().DOFade(1, duration);
+        MediumTitle.GetComponent<CanvasGroup>().DOFade(1, duration);
 
         if (beforeState == BeforeState.Left)
         {
-            A1Title.GetComponent<CanvasGroup>().DOFade(1, duration);
-            A1Score.GetComponent<CanvasGroup>().DOFade(1, duration);
+            LightTitle.GetComponent<CanvasGroup>().DOFade(1, duration);
+            LightConsume.GetComponent<CanvasGroup>().DOFade(1, duration);
         }
         if (beforeState == BeforeState.Right)
         {
-            A3Title.GetComponent<CanvasGroup>().DOFade(1, duration);
-            A3Score.GetComponent<CanvasGroup>().DOFade(1, duration);
+            HeavyTitle.GetComponent<CanvasGroup>().DOFade(1, duration);
+            HeavyConsume.GetComponent<CanvasGroup>().DOFade(1, duration);
         }
         beforeState = BeforeState.Middle;
         RewardBtnResh(state);
         yield return null;
     }
-    IEnumerator A3Show()
+    IEnumerator HeavyShow()
     {
         yield return StaticCoroutine.WaitForSecond(waittime);
 
-        A3Consume.GetComponent<CanvasGroup>().DOFade(1, duration);
-        A3Score.GetComponent<CanvasGroup>().DOFade(1, duration);
-        A3RewardBtn.GetComponent<CanvasGroup>().DOFade(1, duration);
-        A3Title.GetComponent<CanvasGroup>().DOFade(1, duration);
+        HeavyScore.GetComponent<CanvasGroup>().DOFade(1, duration);
+        HeavyConsume.GetComponent<CanvasGroup>().DOFade(1, duration);
+        HeavyRewardBtn.GetComponent<CanvasGroup>().DOFade(1, duration);
+        HeavyTitle.GetComponent<CanvasGroup>().DOFade(1, duration);
 
         // Fades in the medium card's title and score whatever beforeState was.
-        A2Title.GetComponent<CanvasGroup>().DOFade(1, duration);
-        A2Score.GetComponent<CanvasGroup>().DOFade(1, duration);
+        MediumTitle.GetComponent<CanvasGroup>().DOFade(1, duration);
+        MediumConsume.GetComponent<CanvasGroup>().DOFade(1, duration);
 
         if (beforeState == BeforeState.Left)
         {
-            A1Title.GetComponent<CanvasGroup>().DOFade(1, duration);
-            A1Score.GetComponent<CanvasGroup>().DOFade(1, duration);
+            LightTitle.GetComponent<CanvasGroup>().DOFade(1, duration);
+            LightConsume.GetComponent<CanvasGroup>().DOFade(1, duration);
         }
         if (beforeState == BeforeState.Middle)
         {
-            A2Title.GetComponent<CanvasGroup>().DOFade(1, duration);
-            A2Score.GetComponent<CanvasGroup>().DOFade(1, duration);
+            MediumTitle.GetComponent<CanvasGroup>().DOFade(1, duration);
+            MediumConsume.GetComponent<CanvasGroup>().DOFade(1, duration);
         }
 
         beforeState = BeforeState.Right;
