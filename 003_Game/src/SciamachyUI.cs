@@ -559,7 +559,7 @@ public class SciamachyUI : UIBase<SciamachyUI>
     void A1Click(UnityEngine.EventSystems.PointerEventData eventData)
     {
         Callui.onItemPlayAnimationComplete = PlayerComplete;
-        selectState = EnumSciamachyType.A1;
+        selectState = EnumSciamachyType.Defend;
         SetBtnState((int) selectState);
         Mask.gameObject.SetActive(true);
         BallAnimation.Play();
@@ -568,7 +568,7 @@ public class SciamachyUI : UIBase<SciamachyUI>
     void A2Click(UnityEngine.EventSystems.PointerEventData eventData)
     {
         Callui.onItemPlayAnimationComplete = PlayerComplete;
-        selectState = EnumSciamachyType.A2;
+        selectState = EnumSciamachyType.Drag;
         SetBtnState((int) selectState);
         Mask.gameObject.SetActive(true);
         BallAnimation.Play();
@@ -577,7 +577,7 @@ public class SciamachyUI : UIBase<SciamachyUI>
     void A3Click(UnityEngine.EventSystems.PointerEventData eventData)
     {
         Callui.onItemPlayAnimationComplete = PlayerComplete;
-        selectState = EnumSciamachyType.A3;
+        selectState = EnumSciamachyType.Boss;
         SetBtnState((int) selectState);
         Mask.gameObject.SetActive(true);
         BallAnimation.Play();
@@ -645,15 +645,15 @@ public class SciamachyUI : UIBase<SciamachyUI>
         
         switch (selectState)
         {
-            case EnumSciamachyType.A1:
+            case EnumSciamachyType.Defend:
                 UserManager.Instance.BattleType = EnumBattleType.SIMULATIONDEFEND;
                 controller.OnClickEnter((byte)UserManager.Instance.defenceFormationPortID);
                 break;
-            case EnumSciamachyType.A2:
+            case EnumSciamachyType.Drag:
                 UserManager.Instance.BattleType = EnumBattleType.SIMULATIONDRAG;
                 UIBase<FormationTeamUI>.Instance.SciamachyOpenUI();
                 break;
-            case EnumSciamachyType.A3:
+            case EnumSciamachyType.Boss:
                 UserManager.Instance.BattleType = EnumBattleType.SIMULATIONBOSS;
                 UIBase<FormationTeamUI>.Instance.SciamachyOpenUI();
                 break;

@@ -18,21 +18,21 @@ public class SimulationMediator : BattleMediator
         {
             switch (SciamachyController.SimulationType)
             {
-                case Game.Config.EnumSciamachyType.A1:
+                case Game.Config.EnumSciamachyType.Defend:
                     if (defendController == null)
                     {
                         defendController = new SimulationDefendController();
                     }
                     battleController = defendController;
                     break;
-                case Game.Config.EnumSciamachyType.A2:
+                case Game.Config.EnumSciamachyType.Drag:
                     if (dragController == null)
                     {
                         dragController = new SimulationDragController();
                     }
                     battleController = dragController;
                     break;
-                case Game.Config.EnumSciamachyType.A3:
+                case Game.Config.EnumSciamachyType.Boss:
                     if (bossController == null)
                     {
                         bossController = new SimulationBossController();
@@ -62,11 +62,11 @@ public class SimulationMediator : BattleMediator
     {
         switch (SciamachyController.SimulationType)
         {
-            case Game.Config.EnumSciamachyType.A1:
+            case Game.Config.EnumSciamachyType.Defend:
                 return EnumBattleType.SIMULATIONDEFEND;
-            case Game.Config.EnumSciamachyType.A2:
+            case Game.Config.EnumSciamachyType.Drag:
                 return EnumBattleType.SIMULATIONDRAG;
-            case Game.Config.EnumSciamachyType.A3:
+            case Game.Config.EnumSciamachyType.Boss:
                 return EnumBattleType.SIMULATIONBOSS;
         }
 

@@ -261,13 +261,13 @@ namespace Game.Config
         Gaoji = 3,
     }
     /// <summary>
-    /// A1 is 0 and the others follow implicitly, so A2 is 1 and A3 is 2.
+    /// Defend is 0 and the others follow implicitly, so Drag is 1 and Boss is 2.
     /// </summary>
     public enum EnumSciamachyType
     {
-        A1 =0,
-        A2,
-        A3,
+        Defend =0,
+        Drag,
+        Boss,
     }
 
 
