@@ -75,8 +75,8 @@ public class CharacterSkillUpgradeUI : UIBase<CharacterSkillUpgradeUI>
 
 	protected override void OnLoad()
 	{
-		aaaButton = GetUIObject("map/aaa/button");
-		EventTriggerListener.Get(aaaButton).onClick = OnClickaaaButton;
+		guideButton = GetUIObject("map/aaa/button");
+		EventTriggerListener.Get(guideButton).onClick = OnClickGuideButton;
 
 		GameObject btnClose = GetUIObject("title/BackBtn");
 		EventTriggerListener.Get(btnClose).onClick = OnClickCloseButton;
@@ -94,13 +94,13 @@ public class CharacterSkillUpgradeUI : UIBase<CharacterSkillUpgradeUI>
 	}
 
 
-	private void OnClickaaaButton(PointerEventData eventData)
+	private void OnClickGuideButton(PointerEventData eventData)
 	{
 		Debug.Log("碘酒");
 		OtherClick();
 	}
 
-	private GameObject aaaButton;
+	private GameObject guideButton;
 
 
 	private void OtherClick()
@@ -188,22 +188,22 @@ public class CharacterSkillUpgradeUI : UIBase<CharacterSkillUpgradeUI>
 	{
 		while (true)
 		{
-			CheckaaaButton();
+			UpdateGuideButton();
 			yield return new WaitForSeconds(0.1f);
 		}
 	}
 
-	private void CheckaaaButton()
+	private void UpdateGuideButton()
 	{
 		// The button only shows, at scale 1, while the guide is visible and something has been
 		// attached under it. Otherwise it is shrunk to zero.
-		if (UIBase<GuideUI>.Instance.IsVisible && aaaButton.transform.childCount > 0)
+		if (UIBase<GuideUI>.Instance.IsVisible && guideButton.transform.childCount > 0)
 		{
-			aaaButton.transform.localScale = Vector3.one;
+			guideButton.transform.localScale = Vector3.one;
 		}
 		else
 		{
-			aaaButton.transform.localScale = Vector3.zero;
+			guideButton.transform.localScale = Vector3.zero;
 		}
 	}
 

@@ -954,7 +954,7 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
     private GameObject jiance;
     private GameObject linshiGB;
 
-    private void CheckaaaButton()
+    private void RaiseGuideSlotOverlay()
     {
         if (jiance == null) {
             jiance = GetUIObject("BGGroup1/4/kapai_button_item/Button");
@@ -981,7 +981,7 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
     {
         while (true)
         {
-            CheckaaaButton();
+            RaiseGuideSlotOverlay();
             yield return new WaitForSeconds(0.1f);
         }
     }

@@ -25,7 +25,7 @@ public class PortUI : UIBase<PortUI>
     private Transform resParent;
     private bool hasCanBuild;
     private GameEvent mEvent;
-    private GameObject aaaButton;
+    private GameObject guideButton;
     private GameObject defendButton;
     private List<FunctionOpenConfig> openConfigList = new List<FunctionOpenConfig>();
 
@@ -81,8 +81,8 @@ public class PortUI : UIBase<PortUI>
         this.diamondText = GetUIObject("R_resource/floor_Diamonds/Text_in").GetComponent<Text>();
         PointerEventTrigger.Get(GetUIObject("R_resource/floor_Diamonds")).onDown = CommonFunction.OnClickShowTips;
         PointerEventTrigger.Get(GetUIObject("R_resource/floor_Diamonds")).onUp = CommonFunction.OnClickCloseTips;
-        this.aaaButton = GetUIObject("aaa/button");
-        EventTriggerListener.Get(aaaButton).onClick = OnClickaaaButton;
+        this.guideButton = GetUIObject("aaa/button");
+        EventTriggerListener.Get(guideButton).onClick = OnClickGuideButton;
         var buildingBtn = GetUIObject("buildingButton/button");
         EventTriggerListener.Get(buildingBtn).onClick = OnClickBuildingButton;
         var BackBtn = GetUIObject("Title_noclose/CloseBtn");
@@ -152,7 +152,7 @@ public class PortUI : UIBase<PortUI>
     {
         while (true)
         {
-            CheckaaaButton();
+            UpdateGuideButton();
             yield return new WaitForSeconds(0.1f);
         }
     }
@@ -162,9 +162,9 @@ public class PortUI : UIBase<PortUI>
     /// building. It shows at scale 1 and is hidden otherwise by scaling it to zero, not by
     /// deactivating it.
     /// </summary>
-    private void CheckaaaButton()
+    private void UpdateGuideButton()
     {
-        if (GuideUI.Instance.IsVisible && aaaButton.transform.childCount > 0)
+        if (GuideUI.Instance.IsVisible && guideButton.transform.childCount > 0)
         {
             GameObject airport  = GameObject.Find("CampRoot/SceneRoot/MapNode/BuildNode/airport_01");
             if (airport != null)
@@ -174,13 +174,13 @@ public class PortUI : UIBase<PortUI>
                 // building on screen.
                 Vector3 worldPos = Camera.main.WorldToViewportPoint(airport.transform.position);
                 var c = thisTransform.parent.Find("UICamera").GetComponent<Camera>();
-                aaaButton.transform.position = c.ViewportToWorldPoint(worldPos);
+                guideButton.transform.position = c.ViewportToWorldPoint(worldPos);
             }
-            aaaButton.transform.localScale = Vector3.one;
+            guideButton.transform.localScale = Vector3.one;
         }
         else
         {
-            aaaButton.transform.localScale = Vector3.zero;
+            guideButton.transform.localScale = Vector3.zero;
         }
     }
 
@@ -503,7 +503,7 @@ public class PortUI : UIBase<PortUI>
     {
         UIManager.Instance.Forward(BuildingListUI.Instance);
     }
-    private void OnClickaaaButton(PointerEventData eventData)
+    private void OnClickGuideButton(PointerEventData eventData)
     {
         Debug.Log("碘酒");
         buildingController.OtherClick();
