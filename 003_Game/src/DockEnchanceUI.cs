@@ -13,7 +13,7 @@ using CoroutineManager = Manager.CoroutineManager;
 public class DockEnchanceUI : UIBase<DockEnchanceUI>
 {
     private Coroutine jishiqiCoroutine;                        // 计时器（增加属性进度动画）
-    private Coroutine jishiqiCoroutine3333;                    // 计时器（当前属性进度动画）
+    private Coroutine curProgressCoroutine;                    // 计时器（当前属性进度动画）
     private List<WarShipProfile> allEnchanceShipList = new List<WarShipProfile>();          //战舰强化中的数据
     private List<WarShipProfile> allFoodShipList = new List<WarShipProfile>();              //战舰升级的数据
     private List<WarShipProfile> tempShipList = new List<WarShipProfile>();
@@ -234,9 +234,9 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
         {
             CoroutineManager.Instance.StopCoroutine(this.jishiqiCoroutine);
         }
-        if (jishiqiCoroutine3333 != null)
+        if (curProgressCoroutine != null)
         {
-            CoroutineManager.Instance.StopCoroutine(this.jishiqiCoroutine3333);
+            CoroutineManager.Instance.StopCoroutine(this.curProgressCoroutine);
         }
     }
 
@@ -842,7 +842,7 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
             float temp = DataCenter.Instance.GetConfigData<ConstConfig>("ConstStrPerRing").value;
             if (curAnim)
             {
-                jishiqiCoroutine3333 = CoroutineManager.Instance.StartCoroutine(CurProgressMove(curValue, maxValue, info, temp));
+                curProgressCoroutine = CoroutineManager.Instance.StartCoroutine(CurProgressMove(curValue, maxValue, info, temp));
             }
             else
             {

@@ -406,7 +406,7 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
     #endregion
 
 
-    UnityEngine.Coroutine jishiqiCoroutine222;
+    UnityEngine.Coroutine pollGuideSlotCoroutine;
 
     FormationTeamController controller;
     public byte curFormationIndex = 1;
@@ -948,7 +948,7 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
         SetChooseFormation();
         GameObject chooseObj = GetUIObject("ChooseFormation");
         UIBase<ChooseFormationUI>.Instance.OnOpen(chooseObj.transform);
-        jishiqiCoroutine222=Singleton<Manager.CoroutineManager>.Instance.StartCoroutine(jishiqi222());
+        pollGuideSlotCoroutine=Singleton<Manager.CoroutineManager>.Instance.StartCoroutine(PollGuideSlot());
     }
 
     private GameObject jiance;
@@ -977,7 +977,7 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
     /// <summary>
     /// Runs until OnDisVisible stops it. The handle is replaced each time the screen is shown.
     /// </summary>
-    private IEnumerator jishiqi222()
+    private IEnumerator PollGuideSlot()
     {
         while (true)
         {
@@ -992,8 +992,8 @@ public class FormationTeamUI : UIBase<FormationTeamUI>
         formationState = EnumFormationTeamState.Normal;
         if(panelOneItemObjDataDic[1]!=null)
             Singleton<AudioManager>.Instance.Stop2DStory();
-        if (jishiqiCoroutine222 != null)
-                        Singleton<Manager.CoroutineManager>.Instance.StopCoroutine(jishiqiCoroutine222);
+        if (pollGuideSlotCoroutine != null)
+                        Singleton<Manager.CoroutineManager>.Instance.StopCoroutine(pollGuideSlotCoroutine);
     }
 #pragma warning restore 162,429
     protected override void OnUnLoad()

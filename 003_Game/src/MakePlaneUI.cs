@@ -31,7 +31,7 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
     /// <summary>
     /// 计时器携程
     /// </summary>
-    Coroutine jishiqiCoroutine222;
+    Coroutine hideBubblesCoroutine;
     /// <summary>
     /// 点击交互的建筑对象
     /// </summary>
@@ -166,9 +166,9 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
         {
             CoroutineManager.Instance.StopCoroutine(jishiqiCoroutine);
         }
-        if (jishiqiCoroutine222 != null)
+        if (hideBubblesCoroutine != null)
         {
-            CoroutineManager.Instance.StopCoroutine(jishiqiCoroutine222);
+            CoroutineManager.Instance.StopCoroutine(hideBubblesCoroutine);
         }
     }
 
@@ -663,18 +663,18 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
                 // The 0.5 s rise runs to (0,120) from a reset start at (0,50), so each reuse
                 // starts from the same place.
                 Bubble.transform.DOLocalMove(new Vector3(0, 120, 0), 0.5f).SetEase(Ease.Linear);
-                jishiqiCoroutine222 = CoroutineManager.Instance.StartCoroutine(jishiqi222());
+                hideBubblesCoroutine = CoroutineManager.Instance.StartCoroutine(HideBubblesAfterRise());
             }
         }
     }
-    IEnumerator jishiqi222()
+    IEnumerator HideBubblesAfterRise()
     {
         // Waits slightly longer than the 0.5 s tween before hiding all six bubbles.
         yield return new WaitForSeconds(0.6f);
         MoveEnd();
-        if (jishiqiCoroutine222 != null)
+        if (hideBubblesCoroutine != null)
         {
-            CoroutineManager.Instance.StopCoroutine(jishiqiCoroutine222);
+            CoroutineManager.Instance.StopCoroutine(hideBubblesCoroutine);
         }
     }
     public void MoveEnd() {
