@@ -516,7 +516,7 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
                         UDebug.Log(item.name);
                         item.SetActive(false);
                         // The item is renamed to the level id. OnClickLevelButton, OnClickExLock
-                        // and OnClickEXOFinshbj222 parse this name, and the "levelList/{id}"
+                        // and OnClickExFinishedTip parse this name, and the "levelList/{id}"
                         // lookups in the animation coroutines find the item by it. A non-numeric
                         // name would make int.Parse throw.
                         item.name = levelId.ToString();
@@ -536,7 +536,7 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
                         if (isEx)
                         {
                             EventTriggerListener.Get(exlockObj).onClick = OnClickExLock;
-                            EventTriggerListener.Get(exFinshedObjbj).onClick = OnClickEXOFinshbj222;
+                            EventTriggerListener.Get(exFinshedObjbj).onClick = OnClickExFinishedTip;
                             // An EX level whose reward claim is still pending stays in the
                             // finished state until ResetExlevelInfo runs.
                             var cha = controller.ExWaitResetDic[levelId];
@@ -1141,7 +1141,7 @@ public class CampaignChapterUI : UIBase<CampaignChapterUI>
     /// 点击EX飘字
     /// </summary>
     /// <param name="eventData"></param>
-    private void OnClickEXOFinshbj222(PointerEventData eventData)
+    private void OnClickExFinishedTip(PointerEventData eventData)
     {
         Debug.Log("OnClickEXOFinshbj222");
         if (isPlaying)
