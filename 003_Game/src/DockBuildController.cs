@@ -197,7 +197,7 @@ public class DockBuildController : Controller
                 tempProfile.CurrentState = EnumWarshipState.Own;
             }
         }
-        Game.UI.UIBase<DockBuildUI>.Instance.PiliangCompleteHuidia0(recvInfo.completewarships);
+        Game.UI.UIBase<DockBuildUI>.Instance.PiliangCompleteHuidiao(recvInfo.completewarships);
         Game.Event.EventCenter.Instance.SendEvent(Game.Event.EnumEventType.GuideMoveNext);
         return null;
     }

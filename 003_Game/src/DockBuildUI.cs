@@ -144,7 +144,7 @@ public class DockBuildUI : UIBase<DockBuildUI>
     /// <summary>
     /// Batch completion: the finished ships are shown one after another.
     /// </summary>
-    public void PiliangCompleteHuidia0(warship_info[] completeWarships)
+    public void PiliangCompleteHuidiao(warship_info[] completeWarships)
     {
         sendState = 0;
         RefreshSlots();
