@@ -320,7 +320,7 @@ public partial class BattleUI : UIBase<BattleUI>
         /// </summary>
         /// <param name="str">台词</param>
         /// <param name="time">持续时间</param>
-        public void TalkingShit(string str, int time)
+        public void ShowLine(string str, int time)
         {
             // Reset first so a new line restarts the bubble even while an earlier one is still
             // showing.

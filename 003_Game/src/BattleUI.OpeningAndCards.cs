@@ -539,7 +539,7 @@ public partial class BattleUI : UIBase<BattleUI>
                     BattleLinesConfig cof = DataCenter.Instance.GetConfigData<BattleLinesConfig>(config.skillText);
                     if (cof != null)
                     {
-                        fpBloodList[i].TalkingShit(cof.lines, cof.time);
+                        fpBloodList[i].ShowLine(cof.lines, cof.time);
                         BattleDialogueUI.Instance.PlaySkillAudio(cof, unit.UnitTransform.gameObject);
                     }
                 }
