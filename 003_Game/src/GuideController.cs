@@ -124,7 +124,7 @@ public class GuideController:Controller
                             nextNodeList.Add(int.Parse(arr[i]));
                         }
                     }
-                    // With several candidates, none is entered here; the Test_checkNowNode
+                    // With several candidates, none is entered here; the PanelShownCheckGuide
                     // listener picks one later by matching event text.
                     ZhuceShijian();
                 }
@@ -240,8 +240,8 @@ public class GuideController:Controller
         for (int i = 0; i < temp.Length; i++)
         {
             arr.tid[i] = int.Parse(temp[i]);
-            // Uploaded ids are dropped from the candidate list so OnTest1 cannot start a step
-            // already reported as done.
+            // Uploaded ids are dropped from the candidate list so OnPanelShownCheckGuide cannot start
+            // a step already reported as done.
             if (nextNodeList.Contains(int.Parse(temp[i])))
             {
                 nextNodeList.Remove(int.Parse(temp[i]));
@@ -494,15 +494,15 @@ public class GuideController:Controller
     #region 测试接口
     public void ZhuceShijian()
     {
-        Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.Test_checkNowNode, OnTest1);
-        Singleton<EventCenter>.Instance.RegisterListener(EnumEventType.Test_checkNowNode, OnTest1); 
+        Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.PanelShownCheckGuide, OnPanelShownCheckGuide);
+        Singleton<EventCenter>.Instance.RegisterListener(EnumEventType.PanelShownCheckGuide, OnPanelShownCheckGuide); 
     }
-    private void OnTest1(GameEvent mEvent)
+    private void OnPanelShownCheckGuide(GameEvent mEvent)
     {
         // The listener removes itself once no candidates are left.
         if (nextNodeList.Count <= 0)
         {
-            Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.Test_checkNowNode, OnTest1);
+            Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.PanelShownCheckGuide, OnPanelShownCheckGuide);
             return;
         }
         for (int i = 0; i < nextNodeList.Count; i++)
@@ -533,7 +533,7 @@ public class GuideController:Controller
 
                     // The listener is removed before entering the node, so at most one candidate
                     // starts per event.
-                    Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.Test_checkNowNode, OnTest1);
+                    Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.PanelShownCheckGuide, OnPanelShownCheckGuide);
                     var node = GetNode(config.id);
                     if (null != node)
                     {

@@ -177,7 +177,7 @@ namespace Game.Event
         ArenaBattleShipInfo,
         ArenaAction, // 触发竞技场que
         //-------------------------------------------------------
-        Test_checkNowNode,          // 在检查但当前cameraShake的节点时进行广播（Controller上）
+        PanelShownCheckGuide,       // 在检查但当前cameraShake的节点时进行广播（Controller上）
         SpineAnimState,
         BulletTime,                 // 开启/关闭 子弹时间特效
         OnSkillHasTempTarget,       // 触发技能cast临时目标, 子弹时间下 没有指定目标选择目标时触发

@@ -311,14 +311,14 @@ namespace Game.UI
         //可见时回调
         virtual protected void OnVisible()
         {
-            // Every panel except "GuideUI" sends Test_checkNowNode with its own name after a 0.01
+            // Every panel except "GuideUI" sends PanelShownCheckGuide with its own name after a 0.01
             // s delay.
             if (ComponentName!= "GuideUI")
             {
                 Game.Event.GameEvent evt = new Game.Event.GameEvent();
                 evt.Param = ComponentName;
                 evt.DelayTime = 0.01f;
-                Event.EventCenter.Instance.SendEvent(Event.EnumEventType.Test_checkNowNode, evt);
+                Event.EventCenter.Instance.SendEvent(Event.EnumEventType.PanelShownCheckGuide, evt);
             }
                 
         }
