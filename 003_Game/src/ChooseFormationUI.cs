@@ -31,12 +31,12 @@ public class ChooseFormationUI : UIBase<ChooseFormationUI>
         public int unlockLevelId;
 
         /// <summary>
-        /// index is the FormationConfig id, from 1 to 6. If the condition level has no config, the
+        /// formationId is the FormationConfig id, from 1 to 6. If the condition level has no config, the
         /// formation counts as unlocked.
         /// </summary>
-        public void IsUnlock(int index)
+        public void RefreshLockState(int formationId)
         {
-            FormationConfig configData = Singleton<DataCenter>.Instance.GetConfigData<FormationConfig>(index);
+            FormationConfig configData = Singleton<DataCenter>.Instance.GetConfigData<FormationConfig>(formationId);
             LevelConfig configData2 = Singleton<DataCenter>.Instance.GetConfigData<LevelConfig>(configData.condition);
             if (configData2 == null)
             {
@@ -123,7 +123,7 @@ public class ChooseFormationUI : UIBase<ChooseFormationUI>
             {
                 chooseFormationItem.obj.SetActive(value: false);
             }
-            chooseFormationItem.IsUnlock(i);
+            chooseFormationItem.RefreshLockState(i);
             EventTriggerListener.Get(chooseFormationItem.obj).onClick = OnFormClick;
             ChooseFormList.Add(chooseFormationItem);
         }
