@@ -7,18 +7,18 @@ public static class EnumFriendData
     /// <summary>
     /// Status 1 / tab 1: friends.
     /// </summary>
-    public const int FriendInfoCount = 1;
+    public const int Friends = 1;
     /// <summary>
     /// Tab 2, where our own sent requests wait; FriendController refreshes it when another
     /// player accepts or rejects one of them, and refreshing it requests the list again.
     /// </summary>
-    public const int BlackInfoCount = 2;
+    public const int Strangers = 2;
     /// <summary>
     /// Status 3 / tab 3: requests from strangers waiting for our answer.
     /// </summary>
-    public const int StrangerInfoCount = 3;
+    public const int Requests = 3;
     /// <summary>
     /// Tab 4, the black list; refreshed with the others when another player blocks us.
     /// </summary>
-    public const int BlackNotifiInfoCount = 4;
+    public const int Blocked = 4;
 }

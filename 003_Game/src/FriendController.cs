@@ -371,7 +371,7 @@ public class FriendController : Controller {
                     CreatFriendItem(infos[i]);
                 }
                 if(UIBase<FriendUI>.Instance.IsLoad && UIBase<FriendUI>.Instance.IsVisible){
-                    UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.StrangerInfoCount);
+                    UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.Requests);
                     UIBase<FriendUI>.Instance.RefreshFriendSignNum(3, supplyNum);
                 }
             }
@@ -383,19 +383,19 @@ public class FriendController : Controller {
                 for (int i=0; i<length; ++i){
                     CreatFriendItem(infos[i]);
                 }
-                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.FriendInfoCount);
-                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.BlackInfoCount);
+                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.Friends);
+                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.Strangers);
             }
         }
         else if(type == 4){//拒绝好友请求 
             if(UIBase<FriendUI>.Instance.IsLoad){
-                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.BlackInfoCount);
+                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.Strangers);
             }
         }
         else if(type == 5){// 取消添加好友消息
             if(UIBase<FriendUI>.Instance.IsLoad){
                 DelectFriendItem(cancelAddFriendId.id);
-                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.StrangerInfoCount);
+                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.Requests);
                 UIBase<FriendUI>.Instance.RefreshFriendSignNum(3, supplyNum);
             }
             UpdateFriendBtnSign(msgNum + supplyNum);
@@ -403,11 +403,11 @@ public class FriendController : Controller {
         else if(type == 6){//  6：被拉黑消息
             if(UIBase<FriendUI>.Instance.IsLoad){
                 DelectFriendItem(blackID.id);
-                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.FriendInfoCount);
-                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.BlackInfoCount);
-                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.StrangerInfoCount);
+                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.Friends);
+                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.Strangers);
+                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.Requests);
                 UIBase<FriendUI>.Instance.RefreshFriendSignNum(3, supplyNum);
-                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.BlackNotifiInfoCount);
+                UIBase<FriendUI>.Instance.RefreshCurrentList(EnumFriendData.Blocked);
             }
             UpdateFriendBtnSign(msgNum + supplyNum);
         }
@@ -719,14 +719,14 @@ public class FriendController : Controller {
         UpdateFriendBtnSign(msgNum + supplyNum);
     }
     /// <summary>
-    /// Pending requests are the entries whose status equals StrangerInfoCount. msgNum is taken from
+    /// Pending requests are the entries whose status equals EnumFriendData.Requests. msgNum is taken from
     /// the UI's tip list, not from friendsList.
     /// </summary>
     private void SetFriendBtnNum(){
         int waitInfoNum = 0;
         for (int i = 0; i < friendsList.Count; i++){
             friend_info info = friendsList[i];
-            if (info.friendStatus == EnumFriendData.StrangerInfoCount)
+            if (info.friendStatus == EnumFriendData.Requests)
                 waitInfoNum++;
         }
         msgNum = UIBase<FriendUI>.Instance.MsgTipList.Count;
@@ -751,7 +751,7 @@ public class FriendController : Controller {
             return;
         for (int i = 0; i < friendsList.Count; i++){
             friend_info info = friendsList[i];
-            if (info.id == friendId&&info.friendStatus==EnumFriendData.StrangerInfoCount){
+            if (info.id == friendId&&info.friendStatus==EnumFriendData.Requests){
                 supplyNum -= 1;
                 UpdateFriendBtnSign(msgNum + supplyNum);
                 break;
