@@ -104,10 +104,10 @@ public class FriendController : Controller {
         friendsList = new List<friend_info>(resp.friendInfo);
         for(int i=0; i<friendsList.Count;i++){
             friend_info tempInfo = friendsList[i];
-            if(tempInfo.friendStatus == 1)
+            if(tempInfo.friendStatus == EnumFriendData.Friends)
                 Singleton<UserManager>.Instance.AddFriendData(tempInfo);
 
-            if(tempInfo.friendStatus == 4)
+            if(tempInfo.friendStatus == EnumFriendData.Blocked)
                 Singleton<UserManager>.Instance.AddBlackFrendData(tempInfo.id);
 
         }
@@ -327,10 +327,10 @@ public class FriendController : Controller {
             friend_info tempInfo = friendsList[i];
             // Status 1 entries are registered as friends and status 4 entries as blocked, in the
             // user manager. Other statuses are kept only in friendsList.
-            if(tempInfo.friendStatus == 1)
+            if(tempInfo.friendStatus == EnumFriendData.Friends)
                 Singleton<UserManager>.Instance.AddFriendData(tempInfo);
             
-            if(tempInfo.friendStatus == 4)
+            if(tempInfo.friendStatus == EnumFriendData.Blocked)
                 Singleton<UserManager>.Instance.AddBlackFrendData(tempInfo.id);
         }
         if (friendsList == null){

@@ -229,18 +229,18 @@ public class FriendUI : UIBase<FriendUI>
 
         // friendStatus picks the buttons: 1 shows talk and delete, 2 add, 3 accept, reject and
         // delete, 4 remove. Cancel-add starts hidden and is only shown by OnClickAddBtn.
-        btnTalk.SetActive(info.friendStatus == 1);
-        btnDelect.SetActive(info.friendStatus == 1 || info.friendStatus == 3);
-        btnAdd.SetActive(info.friendStatus == 2);
+        btnTalk.SetActive(info.friendStatus == EnumFriendData.Friends);
+        btnDelect.SetActive(info.friendStatus == EnumFriendData.Friends || info.friendStatus == EnumFriendData.Requests);
+        btnAdd.SetActive(info.friendStatus == EnumFriendData.Strangers);
         btnCancelAdd.SetActive(false);
-        btnPass.SetActive(info.friendStatus == 3);
-        btnReject.SetActive(info.friendStatus == 3);
-        btnRemove.SetActive(info.friendStatus == 4);
+        btnPass.SetActive(info.friendStatus == EnumFriendData.Requests);
+        btnReject.SetActive(info.friendStatus == EnumFriendData.Requests);
+        btnRemove.SetActive(info.friendStatus == EnumFriendData.Blocked);
 
         // Only status-1 rows register their chat badge, so ShowMsgTipObj and DelectMsgTipObj reach
         // friends only. The first object stored for an id is kept; a later row with the same id
         // does not replace it.
-        if (info.friendStatus == 1 && !tipObjDic.ContainsKey(info.id))
+        if (info.friendStatus == EnumFriendData.Friends && !tipObjDic.ContainsKey(info.id))
         {
             tipObjDic.Add(info.id, tipObj);
         }
