@@ -603,7 +603,7 @@ namespace Game.Battle
         private List<IUnitController> tempTargetList = new List<IUnitController>();
         private List<IUnitController> tempTargetList0 = new List<IUnitController>();
 
-        public void GetTargets0(Vector2 position2D)
+        public void GetTargetsAt(Vector2 position2D)
         {
             targetList.Clear();
             if (TargetLocation == EnumSkillTargetLocation.Self)

@@ -1727,7 +1727,7 @@ namespace Game.Battle
                                 profile.SetConfig(configData);
                                 CollisionSkill skill = new CollisionSkill();
                                 skill.SetProfile(profile);
-                                skill.GetTargets0(new Vector2(item.Pos.x, item.Pos.z));
+                                skill.GetTargetsAt(new Vector2(item.Pos.x, item.Pos.z));
                                 skill.DoSkill();
                             }
                             Animation breaking = item.AddObj.transform.Find("breaking").GetComponent<Animation>();
