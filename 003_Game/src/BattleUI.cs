@@ -587,13 +587,13 @@ public partial class BattleUI : UIBase<BattleUI>
 		// With a closeDelay of 0 or less the notice stays until CloseArenaTimeTips is called.
 		if (closeDelay > 0)
 		{
-			Singleton<CoroutineManager>.Instance.StartCoroutine(CloseArenaTimeTips0(closeDelay));
+			Singleton<CoroutineManager>.Instance.StartCoroutine(CloseArenaTimeTipsAfter(closeDelay));
 		}
 	}
 
-	private IEnumerator CloseArenaTimeTips0(float time)
+	private IEnumerator CloseArenaTimeTipsAfter(float delay)
 	{
-		yield return StaticCoroutine.WaitForSecond(time);
+		yield return StaticCoroutine.WaitForSecond(delay);
 		CloseArenaTimeTips();
 	}
 
