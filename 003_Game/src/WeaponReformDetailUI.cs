@@ -425,7 +425,7 @@ public class WeaponReformDetailUI : UIBase<WeaponReformDetailUI>
                 WeaponFigureConfig figureCfg = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>((int)weaponCfg.figureId);
                 ItemConfig itemCfg = Singleton<DataCenter>.Instance.GetConfigData<ItemConfig>(expendMat[i].configID);
 
-                expendFormate.SetText(expendMat[i].name, controller.weaponSelectController.Name2String(weaponCfg.Name.text));
+                expendFormate.SetText(expendMat[i].name, controller.weaponSelectController.ShortenName(weaponCfg.Name.text));
 
                 expendMat[i].SetStarsNum(weaponCfg.quality);
                 // The count covers every owned weapon of this config (the false argument), not
@@ -474,7 +474,7 @@ public class WeaponReformDetailUI : UIBase<WeaponReformDetailUI>
                 ItemConfig itemCfg = Singleton<DataCenter>.Instance.GetConfigData<ItemConfig>(expendMat[i].configID);
                 controller.GetShipBGSpriteNameByStarts(expendMat[i].bg, itemCfg.quality);
                 expendMat[i].icon.sprite = AssetManager.FetchSpriteSync("material", itemCfg.icon);
-                expendFormate.SetText(expendMat[i].name, controller.weaponSelectController.Name2String(itemCfg.itemName));
+                expendFormate.SetText(expendMat[i].name, controller.weaponSelectController.ShortenName(itemCfg.itemName));
                 int nessceNum = _currentReform.itemAndNum[i - _currentReform.weaponConfigID.Count].Right;
 
                 // Shows the smaller of held and required. Example: 3 held and 5 required shows

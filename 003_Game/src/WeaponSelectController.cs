@@ -62,7 +62,7 @@ public class WeaponSelectController : Controller
         return Summoner.AssetManager.LoadSpriteSync(figureConfig.icon);
     }
 
-    public string Name2String(string name)
+    public string ShortenName(string name)
     {
         string nameString = string.Empty;
         // Names of 7 or more characters keep 6 and get "...": "Torpedo" becomes "Torped...", while

@@ -87,7 +87,7 @@ public class WeaponSelectUI : Game.UI.UIBase<WeaponSelectUI>
 
 			ShowTypeAndTag(go.transform.Find("items").transform, profile);
 			item.iconImage.sprite = controller.GetWeaponSprite(profile.ConfigId);
-			tc.SetText(item.name,controller.Name2String(profile.Name.text));
+			tc.SetText(item.name,controller.ShortenName(profile.Name.text));
 			// A non-null Slot means equipped, and OnClickCard uses the same test to choose between
 			// opening info and selecting.
 			item.equipImage.gameObject.SetActive(profile.Slot != null);
