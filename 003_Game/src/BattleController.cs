@@ -490,10 +490,10 @@ public class BattleController : Controller
         Singleton<EventCenter>.Instance.SendEvent(EnumEventType.RefreshPlanesNumber);
     }
 
-    private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
 
-        UDebug.Log(arg0.name);
+        UDebug.Log(scene.name);
 
     }
 
