@@ -561,7 +561,7 @@ public class RecruitShipUI : UIBase<RecruitShipUI>
         {
             if (i <= curStarNum)
             {
-                Singleton<AudioManager>.Instance.Play2DVoice(AudioPlayHelper.Instance.GetUIVoiceName((EnumUIVoice)4 + i));
+                Singleton<AudioManager>.Instance.Play2DVoice(AudioPlayHelper.Instance.GetUIVoiceName(EnumUIVoice.ResearchStarClickVoice_1 + i));
             }
         }
         UIObjDic["ShipInfo"].SetActive(true);
