@@ -539,7 +539,7 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 			        SetTypeBtnState(shipTypeBtnList[enumCollectShipType], hlSprite, typeHLColor, chooseBgHLColor, true);
 			    }
 			}
-			else if ((int)enumCollectShipType == 0)
+			else if (enumCollectShipType == EnumCollectShipType.All)
 			{
 				// Choosing All drops every specific type. InitShipTypeBtnState highlights only
 				// button 0, and All is then added below.
@@ -598,7 +598,7 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 			        SetTypeBtnState(rarityBtnList[enumCollectRarityType], hlSprite, typeHLColor, chooseBgHLColor, true);
 			    }
 			}
-			else if ((int)enumCollectRarityType == 0)
+			else if (enumCollectRarityType == EnumCollectRarityType.All)
 			{
 			    curRarityTypes.Clear();
 			    InitRarityTypeBtnState();
@@ -680,7 +680,7 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 		int openShipList = controller.GetOpenShipList(allShipList, personType);
 		// The Prototype page (value 0) shows owned out of open. The Remould and Linkage pages show
 		// the owned count only.
-		if ((int)personType == 0)
+		if (personType == EnumPersonType.Prototype)
 		{
 		    configData.SetText(collectNumText, ownShipNumByPersonType, openShipList);
 		}
