@@ -1041,7 +1041,7 @@ namespace Game.Story
             {
                 story.emojiList[story.lastEmoji].SetActive(value: false);
             }
-            if ((int)node.emoji != 0)
+            if (node.emoji != Enum_Story_Emoji.None)
             {
                 GameObject role = story.GetRole(node.location);
                 if (!story.emojiList.ContainsKey(node.emoji.ToString()))
