@@ -1394,25 +1394,25 @@ public class CampMediator : IMediator
                                 case 0:
                                     return true;
                                 case 1:
-                                    if (shipProfile.UnitType == 1)
+                                    if (shipProfile.UnitType == (int)Game.Battle.EnumUnitType.DD)
                                     {
                                         return true;
                                     }
                                     break;
                                 case 2:
-                                    if (shipProfile.UnitType == 2 || shipProfile.UnitType == 3)
+                                    if (shipProfile.UnitType == (int)Game.Battle.EnumUnitType.CL || shipProfile.UnitType == (int)Game.Battle.EnumUnitType.CA)
                                     {
                                         return true;
                                     }
                                     break;
                                 case 3:
-                                    if (shipProfile.UnitType == 4)
+                                    if (shipProfile.UnitType == (int)Game.Battle.EnumUnitType.BB)
                                     {
                                         return true;
                                     }
                                     break;
                                 case 4:
-                                    if (shipProfile.UnitType == 5 || shipProfile.UnitType == 6)
+                                    if (shipProfile.UnitType == (int)Game.Battle.EnumUnitType.CVL || shipProfile.UnitType == (int)Game.Battle.EnumUnitType.CV)
                                     {
                                         return true;
                                     }

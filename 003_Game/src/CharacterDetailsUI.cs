@@ -886,7 +886,7 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
         nconfigData.SetText(attributeItemInfoList[9].mValue, curShipProfile.warshipConfig.Attribute.garage);
 
         //设置不同的舰种隐藏和显示不同的百分比效率属性
-        if (curShipProfile.UnitType == 5 || curShipProfile.UnitType == 6)
+        if (curShipProfile.UnitType == (int)EnumUnitType.CVL || curShipProfile.UnitType == (int)EnumUnitType.CV)
         {
             attributeItemInfoList[3].item.SetActive(false);
             attributeItemInfoList[4].item.SetActive(false);

@@ -613,7 +613,7 @@ public class ResearchShowAllAccessoriesUI : UIBase<ResearchShowAllAccessoriesUI>
                     }
                 case 1:
                     {
-                        if (shipProfile.UnitType == 1)
+                        if (shipProfile.UnitType == (int)Game.Battle.EnumUnitType.DD)
                         {
                             return true;
                         }
@@ -621,7 +621,7 @@ public class ResearchShowAllAccessoriesUI : UIBase<ResearchShowAllAccessoriesUI>
                     break;
                 case 2:
                     {
-                        if (shipProfile.UnitType == 2 || shipProfile.UnitType == 3)
+                        if (shipProfile.UnitType == (int)Game.Battle.EnumUnitType.CL || shipProfile.UnitType == (int)Game.Battle.EnumUnitType.CA)
                         {
                             return true;
                         }
@@ -629,7 +629,7 @@ public class ResearchShowAllAccessoriesUI : UIBase<ResearchShowAllAccessoriesUI>
                     break;
                 case 3:
                     {
-                        if (shipProfile.UnitType == 4 )
+                        if (shipProfile.UnitType == (int)Game.Battle.EnumUnitType.BB )
                         {
                             return true;
                         }
@@ -637,7 +637,7 @@ public class ResearchShowAllAccessoriesUI : UIBase<ResearchShowAllAccessoriesUI>
                     break;
                 case 4:
                     {
-                        if (shipProfile.UnitType == 5||shipProfile.UnitType==6 )
+                        if (shipProfile.UnitType == (int)Game.Battle.EnumUnitType.CVL||shipProfile.UnitType==(int)Game.Battle.EnumUnitType.CV )
                         {
                             return true;
                         }

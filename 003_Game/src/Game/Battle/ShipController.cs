@@ -1403,7 +1403,7 @@ namespace Game.Battle
                 this._vehicle = value;
                 if (value != null)
                 {
-                    if ((base.UnitType == 5) || (base.UnitType == 6))
+                    if ((base.UnitType == (int)EnumUnitType.CVL) || (base.UnitType == (int)EnumUnitType.CV))
                     {
                         Singleton<EventCenter>.Instance.SendEvent(EnumEventType.CVStop, this, 0f);
                     }
@@ -1906,27 +1906,27 @@ namespace Game.Battle
             float weight = 0f;
             switch (unit.UnitType)
             {
-                case 1:
+                case (int)EnumUnitType.DD:
                     weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstDDValue").value;
                     break;
 
-                case 2:
+                case (int)EnumUnitType.CL:
                     weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConsCLValue").value;
                     break;
 
-                case 3:
+                case (int)EnumUnitType.CA:
                     weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstCAValue").value;
                     break;
 
-                case 4:
+                case (int)EnumUnitType.BB:
                     weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstBBValue").value;
                     break;
 
-                case 5:
+                case (int)EnumUnitType.CVL:
                     weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstCVLValue").value;
                     break;
 
-                case 6:
+                case (int)EnumUnitType.CV:
                     weight = DataCenter.Instance.GetConfigData<ConstConfig>("ConstCVValue").value;
                     break;
 
@@ -1961,7 +1961,7 @@ namespace Game.Battle
         public void SetStateMachine(StateMachineBase machine)
         {
             this.stateMachine = machine;
-            if ((base.UnitType == 5) || (base.UnitType == 6))
+            if ((base.UnitType == (int)EnumUnitType.CVL) || (base.UnitType == (int)EnumUnitType.CV))
             {
                 Singleton<EventCenter>.Instance.SendEvent(EnumEventType.CVStop, this, 0f);
             }
