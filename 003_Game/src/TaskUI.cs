@@ -423,7 +423,7 @@ public class TaskUI : UIBase<TaskUI>
 
         // Status picks one of the row states: 0 shows the time button, 1 shows progress and go-to,
         // 2 shows the claim button, 3 shows the black mask.
-        if (taskInfo.status == 0)
+        if (taskInfo.status == (int)TaskStateType.NewTaskStateType)
         {
             buttonObj1.SetActive(false);
             mask.SetActive(false);
@@ -448,7 +448,7 @@ public class TaskUI : UIBase<TaskUI>
                 GetUIObject(buttonObj3.transform, "Text").gameObject.SetActive(false);
             }
         }
-        else if (taskInfo.status == 1)
+        else if (taskInfo.status == (int)TaskStateType.UnFinishStateType)
         {
             buttonObj1.SetActive(false);
             mask.SetActive(false);
@@ -471,14 +471,14 @@ public class TaskUI : UIBase<TaskUI>
             buttonGoTo.SetActive(!(tc.jumpId == -1));//是否有跳转按钮
 
         }
-        else if (taskInfo.status == 2)
+        else if (taskInfo.status == (int)TaskStateType.AwardTaskStateType)
         {
             buttonObj2.SetActive(false);
             mask.SetActive(false);
             buttonObj1.SetActive(true);
             buttonObj3.SetActive(false);
         }
-        else if (taskInfo.status == 3)
+        else if (taskInfo.status == (int)TaskStateType.FinishTaskStateType)
         {
             buttonObj1.SetActive(false);
             buttonObj2.SetActive(false);
