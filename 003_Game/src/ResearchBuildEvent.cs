@@ -43,9 +43,9 @@ public class ResearchBuildEvent : ITimeEvent
         controller.RemoveBuildingEvent(Profile);
         mEvent.Param = true;
         // Only state 1 moves to 2; any other state is left as it is.
-        if (Profile.CurrentState == 1)
+        if (Profile.CurrentState == (int)AccessoriesProfile.State.Building)
         {
-            Profile.CurrentState = 2;
+            Profile.CurrentState = (int)AccessoriesProfile.State.NeedConfirm;
 
         }
         // The dock flag is raised if any accessory can be harvested or a dock ship is confirmed.
