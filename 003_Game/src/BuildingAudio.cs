@@ -37,15 +37,15 @@ public class BuildingAudio : IDisposable
         #region
         OldVersionVoiceInfo info = null;
         //资源
-        if (building.ResourceOutput.ItemId == 1)
+        if (building.ResourceOutput.ItemId == (int)EnumItemType.Money)
         {
             info = OldVersionVoiceInfo.Instance.GetOldVersionVoiceInfo("BASE_Material", "Ingame_Ship");
         }
-        else if (building.ResourceOutput.ItemId == 2)
+        else if (building.ResourceOutput.ItemId == (int)EnumItemType.Oil)
         {
             info = OldVersionVoiceInfo.Instance.GetOldVersionVoiceInfo("BASE_Fuel", "Ingame_Ship");
         }
-        else if (building.ResourceOutput.ItemId == 3)
+        else if (building.ResourceOutput.ItemId == (int)EnumItemType.Steel)
         {
             info = OldVersionVoiceInfo.Instance.GetOldVersionVoiceInfo("BASE_Steel", "Ingame_Ship");
         }

@@ -1289,15 +1289,15 @@ public class BuildingUI : UIBase<BuildingUI>
         int limitNumber = 0;
         // ItemId 1, 2 and 3 use the gold, fuel and material caps. Any other id leaves the cap at
         // 0, so the "storage full" tip is shown.
-        if (building.ResourceOutput.ItemId == 1)
+        if (building.ResourceOutput.ItemId == (int)EnumItemType.Money)
         {
             limitNumber = UserManager.Instance.GetGoldNumLimit();
         }
-        else if (building.ResourceOutput.ItemId == 2)
+        else if (building.ResourceOutput.ItemId == (int)EnumItemType.Oil)
         {
             limitNumber = UserManager.Instance.GetFuelNumLimit();
         }
-        else if (building.ResourceOutput.ItemId == 3)
+        else if (building.ResourceOutput.ItemId == (int)EnumItemType.Steel)
         {
             limitNumber = UserManager.Instance.GetMaterialNumLimit();
         }

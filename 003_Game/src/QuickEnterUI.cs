@@ -670,13 +670,13 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
         int maxnum = 0;
         // Only item ids 1, 2 and 3 have a storage cap; for any other id maxnum stays 0, so the
         // "full" tip is always shown and no harvest is sent.
-        if (pro.ResourceOutput.ItemId == 1)
+        if (pro.ResourceOutput.ItemId == (int)EnumItemType.Money)
         {
             maxnum = UserManager.Instance.GetGoldNumLimit();
-        } else if (pro.ResourceOutput.ItemId == 2)
+        } else if (pro.ResourceOutput.ItemId == (int)EnumItemType.Oil)
         {
             maxnum = UserManager.Instance.GetFuelNumLimit();
-        } else if (pro.ResourceOutput.ItemId == 3)
+        } else if (pro.ResourceOutput.ItemId == (int)EnumItemType.Steel)
         {
             maxnum = UserManager.Instance.GetMaterialNumLimit();
         }
@@ -701,15 +701,15 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
     {
         // Expects ids 1 to 3 only; any other id leaves tran null and the next line throws.
         Transform tran =null;
-        if (building.ResourceOutput.ItemId==1)
+        if (building.ResourceOutput.ItemId==(int)EnumItemType.Money)
         {
             tran = GetUIObject("left/top/res/FX_GetResource_jinbi").transform;
         }
-        else if (building.ResourceOutput.ItemId==2)
+        else if (building.ResourceOutput.ItemId==(int)EnumItemType.Oil)
         {
             tran = GetUIObject("left/top/res/FX_GetResource_ranyou").transform;
         } 
-        else if(building.ResourceOutput.ItemId==3)
+        else if(building.ResourceOutput.ItemId==(int)EnumItemType.Steel)
         {
             tran = GetUIObject("left/top/res/FX_GetResource_gangcai").transform;
         }
