@@ -1648,9 +1648,9 @@ public class BuildingController : Controller
         float cTemp = (float)res3 * Mathf.Pow((float)building.Level, a) * Mathf.Pow(1 - building.HurtRate, b);
 
         List<int> numList = new List<int>();
-        numList.Add(Mathf.Max((int)aTemp, (int)5));
-        numList.Add(Mathf.Max((int)bTemp, (int)5));
-        numList.Add(Mathf.Max((int)cTemp, (int)5));
+        numList.Add(Mathf.Max((int)aTemp, 5));
+        numList.Add(Mathf.Max((int)bTemp, 5));
+        numList.Add(Mathf.Max((int)cTemp, 5));
         return numList;
     }
 

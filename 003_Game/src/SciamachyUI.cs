@@ -665,7 +665,7 @@ public class SciamachyUI : UIBase<SciamachyUI>
         var tconfig = DataCenter.Instance.GetConfigData<SciamachyTypeConfig>((int)select);
         // The type is blocked once used attempts reach joinNum, so a joinNum of 0 blocks it from
         // the start.
-        if (tconfig.joinNum <= UserManager.Instance.sciamachyDatainfo.GetSciamachyNum((byte)(int)select))
+        if (tconfig.joinNum <= UserManager.Instance.sciamachyDatainfo.GetSciamachyNum((byte)select))
         {
                 return false;
         }

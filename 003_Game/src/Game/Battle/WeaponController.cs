@@ -826,7 +826,7 @@ namespace Game.Battle
             {
                 // A hit lands along the target's heading, from 1 unit behind up to speed/7 + 1
                 // ahead. For example, speed 14 gives a range from -1 to 3.
-                float offset = UnityEngine.Random.Range((float) -1f, (float) ((this.target.CurrentSpeed / 7f) + 1f));
+                float offset = UnityEngine.Random.Range(-1f, (this.target.CurrentSpeed / 7f) + 1f);
                 return (Vector3)(this.target.Position + (this.target.UnitTransform.forward * offset));
             }
             // A miss lands 5 units from the target in a random horizontal direction. The int
