@@ -89,7 +89,7 @@ namespace NetProto.Proto
             count = reader.ReadUnsignedInt16();										//保留场景通信速率就不发送战斗结束后的战船状态了，场景改为带上战斗结束时的耐久数值，断线重连需下发战斗数据
             // The array is sized from the count just read, so a count of zero gives an empty array
             // rather than null.
-            battle_report_info.durability = new warship_durability_info[(Int32)count];
+            battle_report_info.durability = new warship_durability_info[count];
             for (i = 0; i < count; i++)
             {
                 battle_report_info.durability[i] = warship_durability_info.UnPack(reader);
@@ -98,7 +98,7 @@ namespace NetProto.Proto
             // The same count variable is reused for the second array's count, so this read must
             // follow the last durability element.
             count = reader.ReadUnsignedInt16();
-            battle_report_info.shipsWeapon = new shipweaponair[(Int32)count];
+            battle_report_info.shipsWeapon = new shipweaponair[count];
             for (Int32 j = 0; j < count; j++)
             {
                 battle_report_info.shipsWeapon[j] = shipweaponair.UnPack(reader);
@@ -146,7 +146,7 @@ namespace NetProto.Proto
             battle_report_info.ship = reader.ReadUnsignedInt64();
 
             count = reader.ReadUnsignedInt16();
-            battle_report_info.weaponair = new Int32[(Int32)count];
+            battle_report_info.weaponair = new Int32[count];
             for (i = 0; i < count; i++)
             {
                 battle_report_info.weaponair[i] = reader.ReadInt32();
@@ -247,28 +247,28 @@ namespace NetProto.Proto
             // in Pack.
             base_match_info.itemchange = item_change_info.UnPack(reader);				//{{RAID_TITLE(道具)}}
             count = reader.ReadUnsignedInt16();				//{{RAID_TITLE(建筑变化)}}
-            base_match_info.constructions = new construction_info[(Int32)count];
+            base_match_info.constructions = new construction_info[count];
             for (i = 0; i < count; i++)
             {
                 base_match_info.constructions[i] = construction_info.UnPack(reader);
             }
 
             count = reader.ReadUnsignedInt16();				//{{RAID_TITLE(战船变化)}}
-            base_match_info.warships = new warship_info[(Int32)count];
+            base_match_info.warships = new warship_info[count];
             for (i = 0; i < count; i++)
             {
                 base_match_info.warships[i] = warship_info.UnPack(reader);
             }
 
             count = reader.ReadUnsignedInt16();				//{{RAID_TITLE(可掠夺的资源变化)}}
-            base_match_info.robTemp = new res_change[(Int32)count];
+            base_match_info.robTemp = new res_change[count];
             for (i = 0; i < count; i++)
             {
                 base_match_info.robTemp[i] = res_change.UnPack(reader);
             }
 
             count = reader.ReadUnsignedInt16();				//{{RAID_TITLE(—{降})}}
-            base_match_info.robStore = new res_change[(Int32)count];
+            base_match_info.robStore = new res_change[count];
             for (i = 0; i < count; i++)
             {
                 base_match_info.robStore[i] = res_change.UnPack(reader);
@@ -341,7 +341,7 @@ namespace NetProto.Proto
             Int32 i;
             entity_id_array = new entity_id_array();
             count = reader.ReadUnsignedInt16();
-            entity_id_array.ids = new UInt64[(Int32)count];
+            entity_id_array.ids = new UInt64[count];
             for (i = 0; i < count; i++)
             {
                 entity_id_array.ids[i] = reader.ReadUnsignedInt64();
@@ -388,7 +388,7 @@ namespace NetProto.Proto
             task_info.taskId = reader.ReadUnsignedInt32();
             task_info.status = reader.ReadUnsignedInt8();				//TASK_STATUS
             count = reader.ReadUnsignedInt16();
-            task_info.taskParams = new UInt32[(Int32)count];
+            task_info.taskParams = new UInt32[count];
             for (i = 0; i < count; i++)
             {
                 task_info.taskParams[i] = reader.ReadUnsignedInt32();
@@ -427,7 +427,7 @@ namespace NetProto.Proto
             Int32 i;
             task_list = new task_list();
             count = reader.ReadUnsignedInt16();
-            task_list.info = new task_info[(Int32)count];
+            task_list.info = new task_info[count];
             for (i = 0; i < count; i++)
             {
                 task_list.info[i] = task_info.UnPack(reader);
@@ -518,7 +518,7 @@ namespace NetProto.Proto
             pvp_base_report_info.material = reader.ReadInt32();
             pvp_base_report_info.destroy = reader.ReadUnsignedInt8();
             count = reader.ReadUnsignedInt16();
-            pvp_base_report_info.durability = new warship_durability_info[(Int32)count];
+            pvp_base_report_info.durability = new warship_durability_info[count];
             for (i = 0; i < count; i++)
             {
                 pvp_base_report_info.durability[i] = warship_durability_info.UnPack(reader);
@@ -526,7 +526,7 @@ namespace NetProto.Proto
             count = reader.ReadUnsignedInt16();
             // The byte array is sized from the count just read, and a zero count yields an empty
             // array.
-            pvp_base_report_info.videotape = new Byte[(Int32)count];
+            pvp_base_report_info.videotape = new Byte[count];
             for (i = 0; i < count; i++)
             {
                 pvp_base_report_info.videotape[i] = reader.ReadByte();
@@ -661,7 +661,7 @@ namespace NetProto.Proto
             Int32 i;
             pvp_base_notify = new pvp_base_notify();
             count = reader.ReadUnsignedInt16();
-            pvp_base_notify.constructionRes = new constructionResChange[(Int32)count];
+            pvp_base_notify.constructionRes = new constructionResChange[count];
             for (i = 0; i < count; i++)
             {
                 pvp_base_notify.constructionRes[i] = constructionResChange.UnPack(reader);
@@ -726,7 +726,7 @@ namespace NetProto.Proto
             pvpbaselog.judgment = reader.ReadUnsignedInt8();
             pvpbaselog.destroy = reader.ReadUnsignedInt8();
             count = reader.ReadUnsignedInt16();
-            pvpbaselog.reward = new item_info[(Int32)count];
+            pvpbaselog.reward = new item_info[count];
             for (i = 0; i < count; i++)
             {
                 pvpbaselog.reward[i] = item_info.UnPack(reader);
@@ -767,7 +767,7 @@ namespace NetProto.Proto
             Int32 i;
             pvp_base_log_info = new pvp_base_log_info();
             count = reader.ReadUnsignedInt16();
-            pvp_base_log_info.logs = new pvpbaselog[(Int32)count];
+            pvp_base_log_info.logs = new pvpbaselog[count];
             for (i = 0; i < count; i++)
             {
                 pvp_base_log_info.logs[i] = pvpbaselog.UnPack(reader);
@@ -872,7 +872,7 @@ namespace NetProto.Proto
             Int32 i;
             pvp_base_rank_info = new pvp_base_rank_info();
             count = reader.ReadUnsignedInt16();
-            pvp_base_rank_info.baserank = new baserankinfo[(Int32)count];
+            pvp_base_rank_info.baserank = new baserankinfo[count];
             for (i = 0; i < count; i++)
             {
                 pvp_base_rank_info.baserank[i] = baserankinfo.UnPack(reader);
@@ -977,7 +977,7 @@ namespace NetProto.Proto
             mail.title = reader.ReadUTFBytes();
             mail.desc = reader.ReadUTFBytes();
             count = reader.ReadUnsignedInt16();
-            mail.attachment = new item_info[(Int32)count];
+            mail.attachment = new item_info[count];
             for (i = 0; i < count; i++)
             {
                 mail.attachment[i] = item_info.UnPack(reader);
@@ -990,13 +990,13 @@ namespace NetProto.Proto
             // The count variable is reused for each array in turn, so these reads depend on the
             // previous loop having consumed every element.
             count = reader.ReadUnsignedInt16();
-            mail.titleArray = new String[(Int32)count];
+            mail.titleArray = new String[count];
             for (i = 0; i < count; i++)
             {
                 mail.titleArray[i] = reader.ReadUTFBytes();
             }
             count = reader.ReadUnsignedInt16();
-            mail.descArray = new String[(Int32)count];
+            mail.descArray = new String[count];
             for (i = 0; i < count; i++)
             {
                 mail.descArray[i] = reader.ReadUTFBytes();
@@ -1038,7 +1038,7 @@ namespace NetProto.Proto
             Int32 i;
             mail_list = new mail_list();
             count = reader.ReadUnsignedInt16();
-            mail_list.mails = new mail[(Int32)count];
+            mail_list.mails = new mail[count];
             for (i = 0; i < count; i++)
             {
                 mail_list.mails[i] = mail.UnPack(reader);
@@ -1160,7 +1160,7 @@ namespace NetProto.Proto
             accessories_info.acs_evolution = reader.ReadUnsignedInt16();            //饰品的周期，定期会刷新
             accessories_info.acs_finish_make_time = reader.ReadInt64();
             count = reader.ReadUnsignedInt16();
-            accessories_info.acs_fix_attrs = new attr[(Int32)count];
+            accessories_info.acs_fix_attrs = new attr[count];
             for (i = 0; i < count; i++)
             {
                 accessories_info.acs_fix_attrs[i] = attr.UnPack(reader);
@@ -1169,7 +1169,7 @@ namespace NetProto.Proto
             // The random attributes follow the fixed attributes directly, so the two loops must
             // keep this order.
             count = reader.ReadUnsignedInt16();
-            accessories_info.acs_rand_attrs = new attr[(Int32)count];
+            accessories_info.acs_rand_attrs = new attr[count];
             for (i = 0; i < count; i++)
             {
                 accessories_info.acs_rand_attrs[i] = attr.UnPack(reader);
@@ -1248,7 +1248,7 @@ namespace NetProto.Proto
             acs_fit_response = new acs_fit_response();
             acs_fit_response.ship_info = warship_info.UnPack(reader);
             count = reader.ReadUnsignedInt16();
-            acs_fit_response.acs_infos = new accessories_info[(Int32)count];
+            acs_fit_response.acs_infos = new accessories_info[count];
             for (i = 0; i < count; i++)
             {
                 acs_fit_response.acs_infos[i] = accessories_info.UnPack(reader);
@@ -1515,7 +1515,7 @@ namespace NetProto.Proto
             Int32 i;
             pvp_client_message = new pvp_client_integal();
             count = reader.ReadUnsignedInt16();
-            pvp_client_message.integrals = new integral_info[(Int32)count];
+            pvp_client_message.integrals = new integral_info[count];
             for (i = 0; i < count; i++)
             {
                 pvp_client_message.integrals[i] = integral_info.UnPack(reader);
@@ -1589,7 +1589,7 @@ namespace NetProto.Proto
             pvp_server_message = new pvp_server_message();
             pvp_server_message.frame = reader.ReadUnsignedInt32();
             count = reader.ReadUnsignedInt16();					//动作数据数组
-            pvp_server_message.data = new pvp_action[(Int32)count];
+            pvp_server_message.data = new pvp_action[count];
             for (i = 0; i < count; i++)
             {
                 // Actions are decoded in wire order, and that order is kept in the array.
@@ -1688,7 +1688,7 @@ namespace NetProto.Proto
             UInt16 count = reader.ReadUnsignedInt16();
             // The array is sized from the 16-bit count, so an empty cost list reads back as a
             // zero-length array.
-            build_record_info.costRes = new item_info[(Int32)count];
+            build_record_info.costRes = new item_info[count];
             for (Int32 i = 0; i < count; i++) {
                 build_record_info.costRes[i] = item_info.UnPack(reader);
             }
