@@ -230,7 +230,7 @@ namespace Summoner
 						_first = false;
 						for (int i = 1; i < _splitCount - 1; i++) 
 						{
-								float rate = NoiseCurve.Evaluate ((float)i / (float)_splitCount);
+								float rate = NoiseCurve.Evaluate (i / (float)_splitCount);
 								_positions [i].TimeTill = 0;
 						
 								Vector3 direction = (TargetTrans.position - StartTrans.position).normalized; 
@@ -244,7 +244,7 @@ namespace Summoner
 				}
 				for (int i = 1; i < _splitCount - 1; i++) {
 						// t never reaches 1. With 7 vertices it runs from 1/7 to 5/7.
-						float t = (float)i / (float)_splitCount;
+						float t = i / (float)_splitCount;
 						float noise = NoiseCurve.Evaluate (t);
 						float frequence = FrequenceCurve.Evaluate (t);
 						if (_positions != null && _positions.Length > i) {

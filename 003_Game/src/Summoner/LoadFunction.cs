@@ -45,7 +45,7 @@ namespace Summoner{
                     // The type is matched by its full name string, and only GameObjects are
                     // instantiated, so the caller gets a scene copy rather than the bundle asset.
                     if(info.type == "UnityEngine.GameObject"){
-                        callback(Instantiate(asset as Object));
+                        callback(Instantiate(asset));
                     }
                     else{
                         callback(asset);
@@ -56,7 +56,7 @@ namespace Summoner{
                     if(info.type == "UnityEngine.GameObject") {
                         // When a parameter is given, the callback receives a LoadParam pairing the
                         // object with it instead of the bare object.
-                        callback(new LoadParam{ obj = Instantiate(asset as Object) , parameter = parameter });
+                        callback(new LoadParam{ obj = Instantiate(asset) , parameter = parameter });
                     }
                     else{
                         callback(new LoadParam{ obj = asset , parameter = parameter });

@@ -349,7 +349,7 @@ namespace Game.Battle
             int planeCount = mWeapon.PlaneNum;
             for (int i = 0; i < planeCount; i++)
             {
-                string modelName = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>((int)mWeapon.FigureId).weaponLowModel;
+                string modelName = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>(mWeapon.FigureId).weaponLowModel;
                 airplaneModel = AssetManager.LoadGameObjectPooledSync(modelName, false);
                 Transform tran = airplaneModel.transform.Find(modelName);
                 // Pooled models may still be playing a fall animation and carry an offset from
@@ -477,7 +477,7 @@ namespace Game.Battle
 
         private void RecycleModel()
         {
-            string modelName = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>((int)mWeapon.FigureId).weaponLowModel;
+            string modelName = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>(mWeapon.FigureId).weaponLowModel;
             // Resets the pooled model's inner pose before it returns to the pool, mirroring
             // GenerateAirplaneModel.
             Transform tran = airplaneModel.transform.Find(modelName);
@@ -636,7 +636,7 @@ namespace Game.Battle
             {
                 trail.Clear();
             }
-            string modelName = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>((int)mWeapon.FigureId).weaponLowModel;
+            string modelName = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>(mWeapon.FigureId).weaponLowModel;
             Transform tran = airplaneModel.transform.Find(modelName);
             Animation anim = tran.GetComponent<Animation>();
             anim.Play();

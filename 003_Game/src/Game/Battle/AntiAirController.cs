@@ -45,7 +45,7 @@ namespace Game.Battle
             {
                 // Scales the owner's buffed anti-air power; e.g. power 50 with effect 1.2 gives
                 // 60.
-                return (int) ((float) Controller.AntiAirPower * mProfile.WeaponEffect);
+                return (int) (Controller.AntiAirPower * mProfile.WeaponEffect);
             }
         }
 

@@ -268,11 +268,11 @@ namespace Game.Battle
             // Smoke grows as HP falls: above 80% gives "s", above 40% "m", else "l"; e.g. 50/100
             // is 0.5, so "m". MaxHp of 0 with float math gives infinity or NaN, and NaN falls to
             // "l".
-            if ((float)building.CurrentHp / (float)building.MaxHp > 0.8f)
+            if (building.CurrentHp / (float)building.MaxHp > 0.8f)
             {
                 sizeType = "s";
             }
-            else if ((float)building.CurrentHp / (float)building.MaxHp > 0.4f)
+            else if (building.CurrentHp / (float)building.MaxHp > 0.4f)
             {
                 sizeType = "m";
             }

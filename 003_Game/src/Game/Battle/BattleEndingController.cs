@@ -307,7 +307,7 @@ namespace Game.Battle
             {
                 PlayerRiseConfig config = playerRiseConfigList[(int)level] as PlayerRiseConfig;
                 ulong nextExp = config.exp;
-                rate = (float)exp / (float)config.exp;
+                rate = exp / (float)config.exp;
             }
             return rate;
         }
@@ -341,7 +341,7 @@ namespace Game.Battle
             {
                 ulong currentExp = list[(int)level - 1];
                 ulong nextExp = list[(int)level];
-                rate = (float)exp / (float)currentExp;
+                rate = exp / (float)currentExp;
                 UDebug.Log("exp:::" + exp + "currentTotalExp:::" + currentExp + "nextTotalExp:::" + nextExp);
             }
             return rate;
@@ -483,7 +483,7 @@ namespace Game.Battle
             for (int i = 0, count = list.Count; i < count; i++)
             {
                 WarShipProfile warship = list[i];
-                origLevel.Add(warship.InstanceId, (uint)warship.Level);
+                origLevel.Add(warship.InstanceId, warship.Level);
                 origExp.Add(warship.InstanceId, (uint)warship.CurrentExp);
             }
             SendBattleReport();
@@ -706,7 +706,7 @@ namespace Game.Battle
                 expInc = expIncInfo.item[i];
                 WarShipProfile warshipData = UserManager.Instance.GetShipData(expInc.warship_id);
                 // The level and experience before the gain, as BattleEnd keeps them before a fight.
-                origLevel[expInc.warship_id] = (uint)warshipData.Level;
+                origLevel[expInc.warship_id] = warshipData.Level;
                 origExp[expInc.warship_id] = (uint)warshipData.CurrentExp;
                 // Experience is added to the cached ship profile, while origExp keeps the
                 // pre-battle value for display.

@@ -522,7 +522,7 @@ namespace Game.Battle
             // timer before it fires. The delay is in seconds and truncated to whole milliseconds.
             string eventName = System.Guid.NewGuid().ToString();
             _timeEventList.Add(eventName);
-            Summoner.TimeWatcher.AddWatcher(eventName, (long)(int)(delay * 1000), false,
+            Summoner.TimeWatcher.AddWatcher(eventName, (int)(delay * 1000), false,
             () =>
             {
                 if (_timeEventList.Contains(eventName))
@@ -557,7 +557,7 @@ namespace Game.Battle
                     string eventName = System.Guid.NewGuid().ToString();
                     _timeEventList.Add(eventName);
                     //技能控制
-                    Summoner.TimeWatcher.AddWatcher(eventName, (long)(prop.CooldownList[prop.HitCount] * 1000), false,
+                    Summoner.TimeWatcher.AddWatcher(eventName, prop.CooldownList[prop.HitCount] * 1000, false,
                     () =>
                     {
                         if (_timeEventList.Contains(eventName))
@@ -589,7 +589,7 @@ namespace Game.Battle
         {
             string eventName = System.Guid.NewGuid().ToString();
             _timeEventList.Add(eventName);
-            Summoner.TimeWatcher.AddWatcher(eventName, (long)(int)(delay * 1000), false,
+            Summoner.TimeWatcher.AddWatcher(eventName, (int)(delay * 1000), false,
             () =>
             {
                 if (_timeEventList.Contains(eventName))

@@ -43,7 +43,7 @@ namespace Game.Battle
                 return;
             }
             for (int i = 0; i < hpCondition.Count; i++) {
-                if ((float)Controller.CurrentHp / (float)Controller.MaxHp <= hpCondition[i]) {
+                if (Controller.CurrentHp / (float)Controller.MaxHp <= hpCondition[i]) {
                     this.cd = mProfile.CD;
                     removeIndex = i;
                     break;

@@ -13,7 +13,7 @@ namespace Game.Battle
         protected override bool OnTrigger(TriggerEvent ev)
         {
             // ev.param has to be the unit controller whose health is checked.
-            IUnitController unit = (IUnitController)ev.param;
+            IUnitController unit = ev.param;
             // Health is turned into a percentage. For example, 250 out of 1000 gives 25.
             float value = (float)(unit.CurrentHp * 1.0 / unit.MaxHp*100);
             switch (ev.triggerType)

@@ -399,7 +399,7 @@ namespace Game.Battle
         private static ISkill GetSkillOne(SkillProfile sp, ShipController controller)
         {
             ISkill skill = null;
-            switch ((int)sp.SkillID)
+            switch (sp.SkillID)
             {
                 case 19011:
                     skill = new BossSkill01();
@@ -424,7 +424,7 @@ namespace Game.Battle
             skill.Controller = controller;
             // Only these four ids get HP conditions; 19001 uses the same class but skips this
             // step.
-            if ((int)sp.SkillID == 19011 || (int)sp.SkillID == 19021 || (int)sp.SkillID == 19031 || (int)sp.SkillID == 19041)
+            if (sp.SkillID == 19011 || sp.SkillID == 19021 || sp.SkillID == 19031 || sp.SkillID == 19041)
             {
                 BossSkill aSkill = (BossSkill)skill;
                 BossSkillConfig bscfg = Singleton<DataCenter>.Instance.GetConfigData<BossSkillConfig>(controller.ConfigID);

@@ -115,7 +115,7 @@ namespace Game.Battle
                     {
                         // The buff value is a percentage, and its sign comes from the buff type.
                         // For example, 15 as a plus buff adds 0.15 to the factor of 1.
-                        float change = (((float) buff.value) / 100f) * ((buff.BuffType == EnergyPlanConfig.RewardBuff.Type.Minus) ? -1 : 1);
+                        float change = (buff.value / 100f) * ((buff.BuffType == EnergyPlanConfig.RewardBuff.Type.Minus) ? -1 : 1);
                         factor += change;
                         break;
                     }
@@ -585,7 +585,7 @@ namespace Game.Battle
             if (this.FormationID != -1)
             {
                 this.maxSpeed = this.MaxSpeed;
-                this.Vehicle.max_force = (float) this.maxSpeed;
+                this.Vehicle.max_force = maxSpeed;
             }
         }
 
@@ -700,7 +700,7 @@ namespace Game.Battle
             if (this.FormationID != -1)
             {
                 this.maxSpeed = this.MaxSpeed;
-                this.Vehicle.max_force = (float) this.maxSpeed;
+                this.Vehicle.max_force = maxSpeed;
             }
             if (this.Tether.enabled)
             {
@@ -725,12 +725,12 @@ namespace Game.Battle
             if (this.FormationID != -1)
             {
                 this.maxSpeed = BattleTool.Controller.GetFormationSpeed(base.TeamID);
-                this.Vehicle.max_force = (float) this.maxSpeed;
+                this.Vehicle.max_force = maxSpeed;
             }
             else
             {
                 this.maxSpeed = this.MaxSpeed;
-                this.Vehicle.max_force = (float) this.maxSpeed;
+                this.Vehicle.max_force = maxSpeed;
             }
         }
 
@@ -799,21 +799,21 @@ namespace Game.Battle
             // the force ramps back up to maxSpeed.
             if (this.Tether.Distance < this.dragDisntance)
             {
-                float newMaxForce = ((AISteering_Vehicle)this.Vehicle).max_force - (this.Acceleration * TimeManager.DeltaTime);
+                float newMaxForce = Vehicle.max_force - (this.Acceleration * TimeManager.DeltaTime);
                 if (newMaxForce < (float)0.3)
                 {
                     newMaxForce = (float)0.3;
                 }
-                ((AISteering_Vehicle)this.Vehicle).max_force = newMaxForce;
+                Vehicle.max_force = newMaxForce;
             }
-            else if (((AISteering_Vehicle)this.Vehicle).max_force < this.maxSpeed)
+            else if (Vehicle.max_force < this.maxSpeed)
             {
-                float newMaxForce = ((AISteering_Vehicle)this.Vehicle).max_force + (this.Acceleration * TimeManager.DeltaTime);
+                float newMaxForce = Vehicle.max_force + (this.Acceleration * TimeManager.DeltaTime);
                 if (newMaxForce > this.maxSpeed)
                 {
                     newMaxForce = this.maxSpeed;
                 }
-                ((AISteering_Vehicle)this.Vehicle).max_force = newMaxForce;
+                Vehicle.max_force = newMaxForce;
             }
             if (this.IsLeader)
             {
@@ -893,7 +893,7 @@ namespace Game.Battle
             if (this.FormationID != -1)
             {
                 this.maxSpeed = this.MaxSpeed;
-                this.Vehicle.max_force = (float) this.maxSpeed;
+                this.Vehicle.max_force = maxSpeed;
             }
             if (this.Tether.enabled)
             {
@@ -1544,7 +1544,7 @@ namespace Game.Battle
                 Vector3 fromCenter = this.unitTransform.position - center;
                 for (int i = 0; i < steps; i++)
                 {
-                    Vector3 arcPoint = (Quaternion.Euler(0f, (float) ((-side * step) * (i + 1)), 0f) * fromCenter) + center;
+                    Vector3 arcPoint = (Quaternion.Euler(0f, (-side * step) * (i + 1), 0f) * fromCenter) + center;
                     // Points off the NavMesh, more than 1 unit away, are dropped rather than
                     // moved, so an arc can have gaps.
                     if (NavMesh.SamplePosition(arcPoint, out this.navhit, 1f, -1))
@@ -2044,14 +2044,14 @@ namespace Game.Battle
                 this.targetSpeed = 0f;
                 this.steerSpeed = 0f;
                 this.maxSpeed = 0;
-                this.Vehicle.max_force = (float) this.maxSpeed;
+                this.Vehicle.max_force = maxSpeed;
             }
             else
             {
                 this.targetSpeed = this.calcValidMaxSpeed();
                 this.steerSpeed = 2f;
                 this.maxSpeed = this.targetSpeed;
-                this.Vehicle.max_force = (float) this.targetSpeed;
+                this.Vehicle.max_force = targetSpeed;
             }
         }
 

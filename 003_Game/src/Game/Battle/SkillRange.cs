@@ -250,7 +250,7 @@ namespace Game.Battle
                 trans.SetParent(skill.Controller.UnitTransform);
                 // Scale is twice RangeLimit because the marker is sized by diameter; for example a
                 // limit of 5 gives scale 10.
-                trans.localScale = Vector3.one * (float)skill.RangeLimit * 2;
+                trans.localScale = Vector3.one * skill.RangeLimit * 2;
                 trans.localPosition = Vector3.zero;
             } else {
                 if (rangeLimitFx != null) {

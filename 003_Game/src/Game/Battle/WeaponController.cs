@@ -44,7 +44,7 @@ namespace Game.Battle
                     {
                         continue;
                     }
-                    float distSqr = Vector2.SqrMagnitude((Vector2) (controller.Position2D - base.Controller.Position2D));
+                    float distSqr = Vector2.SqrMagnitude(controller.Position2D - base.Controller.Position2D);
                     if (distSqr < positiveInfinity)
                     {
                         base.target = controller;
@@ -156,7 +156,7 @@ namespace Game.Battle
             for (int i = 0; i < enemyList.Count; i++)
             {
                 IUnitController controller = enemyList[i];
-                float distSqr = Vector2.SqrMagnitude((Vector2) (controller.Position2D - base.Controller.Position2D));
+                float distSqr = Vector2.SqrMagnitude(controller.Position2D - base.Controller.Position2D);
                 // The break takes the first enemy in range in list order, not the nearest one.
                 if ((distSqr < (base.Horizon * base.Horizon)) && (distSqr < positiveInfinity))
                 {
@@ -265,13 +265,13 @@ namespace Game.Battle
                 }
                 else
                 {
-                    Vector3 nextForward = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.up) * this.mAxis.forward);
+                    Vector3 nextForward = Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.up) * this.mAxis.forward;
                     this.mAxis.rotation = Quaternion.LookRotation(nextForward);
                 }
             }
             else if (Vector3.Dot(base.TargetDir, base.Controller.UnitTransform.right.normalized) < 0f)
             {
-                Vector3 nextForward = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.down) * this.mAxis.forward);
+                Vector3 nextForward = Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.down) * this.mAxis.forward;
                 this.mAxis.rotation = Quaternion.LookRotation(nextForward);
             }
             else
@@ -312,7 +312,7 @@ namespace Game.Battle
                     return this.mAxis.transform.forward;
                 }
                 // Unlike RotateAngle, this includes height difference.
-                return (Vector3) (((Vector3) (base.target.Position - this.mAxis.position)).normalized);
+                return (target.Position - mAxis.position).normalized;
             }
         }
     }
@@ -473,13 +473,13 @@ namespace Game.Battle
                 {
                     // Turning about down from the left side carries the barrel aft, never across
                     // the blocked bow sector.
-                    Vector3 nextForward = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.down) * this.mAxis.forward);
+                    Vector3 nextForward = Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.down) * this.mAxis.forward;
                     this.mAxis.rotation = Quaternion.LookRotation(nextForward);
                 }
             }
             else if (Vector3.Dot(base.TargetDir, base.Controller.UnitTransform.right.normalized) < 0f)
             {
-                Vector3 nextForward = (Vector3) (Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.up) * this.mAxis.forward);
+                Vector3 nextForward = Quaternion.AngleAxis(base.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.up) * this.mAxis.forward;
                 this.mAxis.rotation = Quaternion.LookRotation(nextForward);
             }
             else
@@ -684,11 +684,11 @@ namespace Game.Battle
             // down, otherwise about up.
             if (Vector3.Cross(forward, right).y < 0f)
             {
-                forward = (Vector3) (Quaternion.AngleAxis(this.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.down) * this.mAxis.forward);
+                forward = Quaternion.AngleAxis(this.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.down) * this.mAxis.forward;
             }
             else
             {
-                forward = (Vector3) (Quaternion.AngleAxis(this.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.up) * this.mAxis.forward);
+                forward = Quaternion.AngleAxis(this.ConstAngleSpeed * TimeManager.DeltaTime, Vector3.up) * this.mAxis.forward;
             }
             this.mAxis.rotation = Quaternion.LookRotation(forward);
         }
@@ -724,7 +724,7 @@ namespace Game.Battle
             for (int i = 0; i < enemyList.Count; i++)
             {
                 IUnitController controller2 = enemyList[i];
-                float distSqr = Vector2.SqrMagnitude((Vector2) (controller2.Position2D - this.Controller.Position2D));
+                float distSqr = Vector2.SqrMagnitude(controller2.Position2D - this.Controller.Position2D);
                 if (distSqr <= (this.Horizon * this.Horizon))
                 {
                     // Buildings are ranked as type 10 in the priority list, whatever their own
@@ -764,7 +764,7 @@ namespace Game.Battle
         {
             if ((focusTarget != null) && (focusTarget.CurrentHp > 0))
             {
-                float distSqr = Vector2.SqrMagnitude((Vector2) (focusTarget.Position2D - this.Controller.Position2D));
+                float distSqr = Vector2.SqrMagnitude(focusTarget.Position2D - this.Controller.Position2D);
                 if (distSqr < (this.Horizon * this.Horizon))
                 {
                     return focusTarget;
@@ -827,12 +827,12 @@ namespace Game.Battle
                 // A hit lands along the target's heading, from 1 unit behind up to speed/7 + 1
                 // ahead. For example, speed 14 gives a range from -1 to 3.
                 float offset = UnityEngine.Random.Range(-1f, (this.target.CurrentSpeed / 7f) + 1f);
-                return (Vector3)(this.target.Position + (this.target.UnitTransform.forward * offset));
+                return this.target.Position + (this.target.UnitTransform.forward * offset);
             }
             // A miss lands 5 units from the target in a random horizontal direction. The int
             // overload of Random.Range excludes 360.
             int angle = UnityEngine.Random.Range(0, 360);
-            return (Vector3) (this.target.Position + ((Vector3) (Quaternion.Euler(0f, (float) angle, 0f) * this.target.UnitTransform.forward)) * 5f);
+            return this.target.Position + Quaternion.Euler(0f, angle, 0f) * this.target.UnitTransform.forward * 5f;
         }
 
         protected virtual void SpawnFireEffect()
@@ -975,7 +975,7 @@ namespace Game.Battle
                 return false;
             }
             // Range is measured from the axis, not the unit centre, in the x/z plane.
-            if (Vector2.SqrMagnitude((Vector2) (this.target.Position2D - new Vector2(this.mAxis.position.x, this.mAxis.position.z))) <= (this.Horizon * this.Horizon))
+            if (Vector2.SqrMagnitude(this.target.Position2D - new Vector2(this.mAxis.position.x, this.mAxis.position.z)) <= (this.Horizon * this.Horizon))
             {
                 return true;
             }

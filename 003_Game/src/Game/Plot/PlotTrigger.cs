@@ -100,7 +100,7 @@ namespace Game.Plot
         {
             //强制设置为1倍，等剧情播放完会变会原始值
             TimeManager.Instance.SetTimeScale();
-            PlotTriggeredConfig config = Singleton<DataCenter>.Instance.GetConfigData<PlotTriggeredConfig>((int)plotId);
+            PlotTriggeredConfig config = Singleton<DataCenter>.Instance.GetConfigData<PlotTriggeredConfig>(plotId);
             plot_id netInfo = new plot_id();
             netInfo.id = (ushort)config.id;
             NetProto.Singleton<NetCore>.Instance.Send(ENetMsgId.push_new_plot_req, netInfo);
@@ -117,7 +117,7 @@ namespace Game.Plot
         {
             bool ret = false;
 
-            PlotTriggeredConfig config = Singleton<DataCenter>.Instance.GetConfigData<PlotTriggeredConfig>((int)plotId);
+            PlotTriggeredConfig config = Singleton<DataCenter>.Instance.GetConfigData<PlotTriggeredConfig>(plotId);
             if (config != null)
             {
                 List<int> typeList = config.TypeList;

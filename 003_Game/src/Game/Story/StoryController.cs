@@ -654,7 +654,7 @@ namespace Game.Story
             {
                 // Typing lasts len × 0.6 / 8 seconds, about 0.075 s per character. 40 characters
                 // take 3 s.
-                NarratorText(line, story.DialogText, (float)line.Length * 0.6f / 8f, font_ChatDialog);
+                NarratorText(line, story.DialogText, line.Length * 0.6f / 8f, font_ChatDialog);
             });
         }
 
@@ -677,13 +677,13 @@ namespace Game.Story
             // Consecutive asides skip the pop-in and retype in the already open box.
             if (node.parent != null && ((StoryNode)node.parent).type == Enum_Story_Type.Aside)
             {
-                NarratorText(line, story.AsideText, (float)line.Length * 0.6f / 8f, font_AsideTalk);
+                NarratorText(line, story.AsideText, line.Length * 0.6f / 8f, font_AsideTalk);
             }
             else
             {
                 ScaleBox(node, story.Aside, delegate
                 {
-                    NarratorText(line, story.AsideText, (float)line.Length * 0.6f / 8f, font_AsideTalk);
+                    NarratorText(line, story.AsideText, line.Length * 0.6f / 8f, font_AsideTalk);
                 });
             }
         }
@@ -738,7 +738,7 @@ namespace Game.Story
                 child.gameObject.SetActive(value: true);
                 // Options fade in one after another, 0.075 s apart. The third option starts at
                 // 0.15 s.
-                Tweener tweener = image.DOColor(Color.white, 0.3f).SetDelay((float)i * 0.075f);
+                Tweener tweener = image.DOColor(Color.white, 0.3f).SetDelay(i * 0.075f);
                 AddTweener(tweener);
             }
         }
@@ -777,7 +777,7 @@ namespace Game.Story
             }
             ScaleBubble(node, bubbleParent, delegate
             {
-                NarratorText(line, story.GetBubble(node.location).transform.GetChild(1).gameObject, (float)line.Length * 0.6f / 8f, font_BubbleBox);
+                NarratorText(line, story.GetBubble(node.location).transform.GetChild(1).gameObject, line.Length * 0.6f / 8f, font_BubbleBox);
             }, delay);
         }
 
@@ -804,7 +804,7 @@ namespace Game.Story
             });
             // Voice-over types twice as slowly as the other text: len × 0.6 / 4, so 40 characters
             // take 6 s.
-            NarratorText(line, story.VoiceText, (float)line.Length * 0.6f / 4f, font_VoiceOver);
+            NarratorText(line, story.VoiceText, line.Length * 0.6f / 4f, font_VoiceOver);
         }
 
         public void RoleAnim(StoryNode node)
@@ -875,7 +875,7 @@ namespace Game.Story
         /// </summary>
         public void BlackRole(StoryNode node)
         {
-            if (node.parent == null || (int)((StoryNode)node.parent).location == 0 || node.location == ((StoryNode)node.parent).location)
+            if (node.parent == null || ((StoryNode)node.parent).location == 0 || node.location == ((StoryNode)node.parent).location)
             {
                 return;
             }

@@ -308,10 +308,10 @@ namespace Summoner.Live2D
             // Converts atlas pixels to 0..1 UVs. Example: a 256 px wide frame at x 512 with trimX
             // 0 in a 1024 px atlas gives width 0.25 and x1 0.5. Subtracting the trim offset
             // restores the untrimmed origin.
-            float width = (float)srcW / (float)atlasW;
-            float height = (float)srcH / (float)atlasH;
-            float x1 = (float)(x - trimX) / (float)atlasW;
-            float y1 = (float)(y - trimY) / (float)atlasH;
+            float width = srcW / (float)atlasW;
+            float height = srcH / (float)atlasH;
+            float x1 = (x - trimX) / (float)atlasW;
+            float y1 = (y - trimY) / (float)atlasH;
             _live2DModel.setTextureMap(srcIndex, dstIndex, width, height, x1, y1, false);
         }
         /// <summary>
@@ -511,7 +511,7 @@ namespace Summoner.Live2D
                             }
                             // Viewport coordinates run 0..1; the drag target is the touch position
                             // relative to the viewport point of the camera position plus Offset.
-                            Vector2 clickedInViewportCoordinate = new Vector2(touch.position.x / (float)Screen.width, touch.position.y / (float)Screen.height);
+                            Vector2 clickedInViewportCoordinate = new Vector2(touch.position.x / Screen.width, touch.position.y / Screen.height);
                             Vector2 dragObjPointInViewportCoordinate = this.CurCam.WorldToViewportPoint(this.Offset + this.CurCam.transform.position);
                             this._dragMgr.Set(clickedInViewportCoordinate.x - dragObjPointInViewportCoordinate.x, clickedInViewportCoordinate.y - dragObjPointInViewportCoordinate.y);
                             Vector3 clickedInWorldCoordinate = this.CurCam.ScreenToWorldPoint(touch.position + dragObjPointInViewportCoordinate);
@@ -547,7 +547,7 @@ namespace Summoner.Live2D
                                     // screen height, so on a 1000 px tall screen a 100 px drag
                                     // gives Step 5, clamped to 0..Max. Drags against the
                                     // configured direction leave Step unchanged.
-                                    this.Name2Interact[this._finger2touch[touch.fingerId].partName].Step = Mathf.Clamp(distance / ((float)Screen.height / 50f), 0f, this.Name2Interact[this._finger2touch[touch.fingerId].partName].Max);
+                                    this.Name2Interact[this._finger2touch[touch.fingerId].partName].Step = Mathf.Clamp(distance / (Screen.height / 50f), 0f, this.Name2Interact[this._finger2touch[touch.fingerId].partName].Max);
                                 }
                             }
                             continue;
@@ -598,7 +598,7 @@ namespace Summoner.Live2D
                     _finger2touch[0].isPressed = true;
                     _finger2touch[0].oldMovePos = Input.mousePosition;
                 }
-                Vector2 clickedInViewportCoordinate1 = new Vector2(Input.mousePosition.x / (float)Screen.width, Input.mousePosition.y / (float)Screen.height);
+                Vector2 clickedInViewportCoordinate1 = new Vector2(Input.mousePosition.x / Screen.width, Input.mousePosition.y / Screen.height);
                 Vector2 dragObjPointInViewportCoordinate1 = CurCam.WorldToViewportPoint(Offset);
                 // Only the fractional part of the model's viewport point is subtracted; for
                 // example 1.3 becomes 0.3, so a model one viewport to the right is treated like
@@ -634,7 +634,7 @@ namespace Summoner.Live2D
                     }
                     if (distance1 >= 0f)
                     {
-                        Name2Interact[_finger2touch[0].partName].Step = Mathf.Clamp(distance1 / ((float)Screen.height / 50f), 0f, Name2Interact[_finger2touch[0].partName].Max);
+                        Name2Interact[_finger2touch[0].partName].Step = Mathf.Clamp(distance1 / (Screen.height / 50f), 0f, Name2Interact[_finger2touch[0].partName].Max);
                     }
                 }
             }
@@ -690,7 +690,7 @@ namespace Summoner.Live2D
             // one sine cycle every k seconds. Example: after 3.2345 s the breath phase has
             // advanced one full turn.
             _timeMSec = UtSystem.getUserTimeMSec() - _startTimeMSec;
-            _timeSec = (double)_timeMSec / 1000.0;
+            _timeSec = _timeMSec / 1000.0;
             _time = _timeSec * 2.0 * 3.14159265358979;
             // Must run before the getX/getY reads below so the eased drag position advances one
             // step per frame.

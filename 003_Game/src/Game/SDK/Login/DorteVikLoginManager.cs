@@ -20,7 +20,7 @@ namespace Game.SDK.Login
 
         public void Exit(Action exitHandle)
         {
-            ((AndroidJavaObject) new AndroidJavaClass("com.lansavex.warship.sdk.Main").GetStatic<AndroidJavaObject>("instance")).Call("exit", new object[0]);
+            new AndroidJavaClass("com.lansavex.warship.sdk.Main").GetStatic<AndroidJavaObject>("instance").Call("exit", new object[0]);
         }
 
         public void Init(LoginManager manager)
@@ -32,17 +32,17 @@ namespace Game.SDK.Login
             // is lost.
             this.listener.RegisterLoginCallBack(new Action<string>(this.OnLoginSucceed), new Action<string>(this.OnLoginFailed), new Action<string>(this.OnLoginCancel));
             this.listener.RegisterLogOutCallBack(new Action<string>(this.OnLogOutSucceed), new Action<string>(this.OnLogOutFailed));
-            ((AndroidJavaObject) new AndroidJavaClass("com.lansavex.warship.sdk.Main").GetStatic<AndroidJavaObject>("instance")).Call("init", new object[0]);
+            new AndroidJavaClass("com.lansavex.warship.sdk.Main").GetStatic<AndroidJavaObject>("instance").Call("init", new object[0]);
         }
 
         public void LogOut()
         {
-            ((AndroidJavaObject) new AndroidJavaClass("com.lansavex.warship.sdk.Main").GetStatic<AndroidJavaObject>("instance")).Call("loginOut", new object[0]);
+            new AndroidJavaClass("com.lansavex.warship.sdk.Main").GetStatic<AndroidJavaObject>("instance").Call("loginOut", new object[0]);
         }
 
         public void Login()
         {
-            ((AndroidJavaObject) new AndroidJavaClass("com.lansavex.warship.sdk.Main").GetStatic<AndroidJavaObject>("instance")).Call("login", new object[0]);
+            new AndroidJavaClass("com.lansavex.warship.sdk.Main").GetStatic<AndroidJavaObject>("instance").Call("login", new object[0]);
         }
 
         private void OnLoginCancel(string data)

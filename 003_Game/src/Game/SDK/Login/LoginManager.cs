@@ -429,7 +429,7 @@ namespace Game.SDK.Login
             int length = userInfo.basic.waitingQueue.Length;
             while (index < length)
             {
-                Singleton<UserManager>.Instance.waitingQueue.Add((int)userInfo.basic.waitingQueue[index]);
+                Singleton<UserManager>.Instance.waitingQueue.Add(userInfo.basic.waitingQueue[index]);
                 index++;
             }
             Singleton<UserManager>.Instance.SignInDaysArrayList = new ArrayList();
@@ -518,19 +518,19 @@ namespace Game.SDK.Login
             index = 0;
             while (index < userInfo.items.Length)
             {
-                Singleton<UserManager>.Instance.AddResDic((uint)userInfo.items[index].tid, userInfo.items[index].quanity);
+                Singleton<UserManager>.Instance.AddResDic(userInfo.items[index].tid, userInfo.items[index].quanity);
                 index++;
             }
             index = 0;
             while (index < userInfo.gift.Length)
             {
-                Singleton<UserManager>.Instance.AddResDic((uint)userInfo.gift[index].tid, userInfo.gift[index].quanity);
+                Singleton<UserManager>.Instance.AddResDic(userInfo.gift[index].tid, userInfo.gift[index].quanity);
                 index++;
             }
             index = 0;
             while (index < userInfo.dormgift.Length)
             {
-                Singleton<UserManager>.Instance.AddResDic((uint)userInfo.dormgift[index].tid, userInfo.dormgift[index].quanity);
+                Singleton<UserManager>.Instance.AddResDic(userInfo.dormgift[index].tid, userInfo.dormgift[index].quanity);
                 index++;
             }
             Debug.Log("引导:::" + userInfo.basic.guide_node.Length);
