@@ -611,7 +611,7 @@ public class ActivityChapterUI : BaseLevelUI<ActivityChapterUI>
                 blood.gameObject.SetActive(config.PointType != EnumLevelPointType.Random);
 
                 //公式：Max(总显示数 - Min(服务器返回显示数, 总显示数 - (总击破数量 - 今日击破数量)))
-                blood.fillAmount = Mathf.Max((float)(maxGlobalNum - Mathf.Min(data.nodeidHurt, maxGlobalNum - (maxKillNum - pointData.zhanShaTimes))) / (float)maxGlobalNum, 0);
+                blood.fillAmount = Mathf.Max((maxGlobalNum - Mathf.Min(data.nodeidHurt, maxGlobalNum - (maxKillNum - pointData.zhanShaTimes))) / (float)maxGlobalNum, 0);
             }
             else
             {

@@ -906,7 +906,7 @@ public class AudioManager : Singleton<AudioManager>, Manager.IManager
         for (int i = 0; i < voice3DList.Count; ++i)
         {
             AudioData data = voice3DList[i];
-            if ((data.target == null) || ((object)data.target).Equals("null"))
+            if ((data.target == null) || data.target.Equals("null"))
             {
                 removeData.Add(data);
             }

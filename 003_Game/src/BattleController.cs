@@ -1203,7 +1203,7 @@ public class BattleController : Controller
             AddUnitToContainer(controller);
             intersectDetector.AddObj(controller);
             formationList.Add(controller);
-            AddToFormation(controller, (byte)0);
+            AddToFormation(controller, 0);
 
             OldVersionVoiceInfo info = OldVersionVoiceInfo.Instance.GetOldVersionVoiceInfo("Tips_Enermy_Appear", "Ingame_Ship", null, null, controller.UnitTransform.gameObject);
 
@@ -1246,7 +1246,7 @@ public class BattleController : Controller
                 trapList.Add(controller);
                 Game.Pool.IManagedObj managedObj = ObjectPool.Instance.Get(typeof(Trap));
                 Trap trap = (Trap)managedObj;
-                trap.SetParam((controller as Game.Battle.BuildingUnitController).GetWeapon(), (controller as Game.Battle.BuildingUnitController).UnitTransform);
+                trap.SetParam(controller.GetWeapon(), controller.UnitTransform);
 
                 AddBullet(trap);
                 //陷阱死亡才调用OnUnitDeath

@@ -422,11 +422,11 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 		{
 			// On a win the current hp comes from the profile. On a loss it comes from the
 			// controller's per-ship record.
-			njRate = ((float)profile.CurrentHp / (float)profile.MaxHp);
+			njRate = (profile.CurrentHp / (float)profile.MaxHp);
 		}
 		else
 		{
-			njRate = ((float)controller.GetLoseCurHpById(profile.InstanceId) / (float)profile.MaxHp);
+			njRate = (controller.GetLoseCurHpById(profile.InstanceId) / (float)profile.MaxHp);
 		}
 		Slider njBar = GetUIObject(transform, "info/under/njBar").GetComponent<Slider>();
 		njBar.value = njRate;
@@ -762,7 +762,7 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 
 		DOTweenAnimation animation = GetUIObject(shipInfoObj.transform, "info/under/levelUp").GetComponent<DOTweenAnimation>();
 		animation.gameObject.SetActive(false);
-		List<uint> explist = DataCenter.Instance.GetWarshipExpListByType((byte)0);
+		List<uint> explist = DataCenter.Instance.GetWarshipExpListByType(0);
 		uint nowLv = origLv;
 		uint lastLv = nowLv;
 		uint tempExp = origExp + increaseExp;
@@ -895,7 +895,7 @@ public class BattleEndingUI : UIBase<BattleEndingUI>
 		slider.value = 0.0f;
 		// The share of total damage is used as the target slider value. The step is scaled by 1 /
 		// share, so small shares fill in about as few frames as large ones.
-		float perfect = ((float)myHurt / (float)allHurt);
+		float perfect = (myHurt / (float)allHurt);
 		yield return StaticCoroutine.WaitForSecond(0.1f);
 		float upValue = 2 * Time.deltaTime / perfect;
 		while (slider.value < perfect)

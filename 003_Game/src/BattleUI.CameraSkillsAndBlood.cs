@@ -336,8 +336,8 @@ public partial class BattleUI : UIBase<BattleUI>
         // the health bars.
         if (fight_obj.TeamID == 0)//TeamID表示所属的队伍，从服务器接收。//1左边队伍     0右边队伍   //1 target      0own
         {
-            ((Text)shipIcon.Text_jianzhong).GetComponent<Shadow>().effectColor = new Color(0.02745098f, 0.3882353f, 0.6117647f);//字体描边 蓝紫
-            ((Text)shipIcon.Text_name).GetComponent<Shadow>().effectColor = new Color(0.02745098f, 0.3882353f, 0.6117647f, 1);
+            shipIcon.Text_jianzhong.GetComponent<Shadow>().effectColor = new Color(0.02745098f, 0.3882353f, 0.6117647f);//字体描边 蓝紫
+            shipIcon.Text_name.GetComponent<Shadow>().effectColor = new Color(0.02745098f, 0.3882353f, 0.6117647f, 1);
             shipIcon.bg.color = new Color(0f, 0.70980394f, 1, 1);
             shipIcon.smooth_DC.color = new Color(0f, 0.70980394f, 1, 1);
             shipIcon.ball.color = new Color(0f, 0.70980394f, 1, 1);
@@ -346,8 +346,8 @@ public partial class BattleUI : UIBase<BattleUI>
         }
         else
         {
-            ((Text)shipIcon.Text_jianzhong).GetComponent<Shadow>().effectColor = new Color(0.5019608f, 0, 0, 1);
-            ((Text)shipIcon.Text_name).GetComponent<Shadow>().effectColor = new Color(0.5019608f, 0, 0, 1);
+            shipIcon.Text_jianzhong.GetComponent<Shadow>().effectColor = new Color(0.5019608f, 0, 0, 1);
+            shipIcon.Text_name.GetComponent<Shadow>().effectColor = new Color(0.5019608f, 0, 0, 1);
             shipIcon.bg.color = new Color(0.8392157f, 0.08627451f, 0, 1);
             shipIcon.smooth_DC.color = new Color(0.8392157f, 0.08627451f, 0, 1);
             shipIcon.ball.color = new Color(0.8392157f, 0.08627451f, 0, 1);
@@ -701,11 +701,11 @@ public partial class BattleUI : UIBase<BattleUI>
                 // is shown with the absorb flag.
                 if (skillInfo.value != 0)
                 {
-                    BattleUITools.Instance.BloodEffect(skillInfo.value.ToString(), skillInfo.isImmune, true, false, skillInfo.skill.DamageFreq, (int)skillInfo.skill.DamageStep, skillInfo.victim, be, fontType);
+                    BattleUITools.Instance.BloodEffect(skillInfo.value.ToString(), skillInfo.isImmune, true, false, skillInfo.skill.DamageFreq, skillInfo.skill.DamageStep, skillInfo.victim, be, fontType);
                 }
                 else if (skillInfo.absorb > 0)
                 {
-                    BattleUITools.Instance.BloodEffect("0", skillInfo.isImmune, true, true, skillInfo.skill.DamageFreq, (int)skillInfo.skill.DamageStep, skillInfo.victim, be, fontType);
+                    BattleUITools.Instance.BloodEffect("0", skillInfo.isImmune, true, true, skillInfo.skill.DamageFreq, skillInfo.skill.DamageStep, skillInfo.victim, be, fontType);
                 }
             }
 

@@ -840,7 +840,7 @@ public partial class BattleUI : UIBase<BattleUI>
         cardGroupList[memberCount].iconBlood.transform.parent.transform.gameObject.SetActive(true);
         // Fill is current over max health; for example 300 of 1000 gives 0.3, which is not above
         // 0.3 and takes the low health colour.
-        SetCardBlood(cardGroupList[memberCount].iconBlood, (float)profile.CurrentHp / (float)profile.MaxHp);
+        SetCardBlood(cardGroupList[memberCount].iconBlood, profile.CurrentHp / (float)profile.MaxHp);
         SetCardInfo(cardGroupList[memberCount], profile);
         EventTriggerListener.Get(cardGroupList[memberCount].card_diban1).onClick = SetSelfStatusDown;
         EventTriggerListener.Get(cardGroupList[memberCount].card_diban1).onBeginDrag = OnDragStart;

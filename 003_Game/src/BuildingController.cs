@@ -1643,9 +1643,9 @@ public class BuildingController : Controller
 
         // Repair cost per resource is base × Level^a × (1 − HurtRate)^b, truncated and floored at
         // 5. Example: base 100, Level 4, a 0.5, HurtRate 0.75, b 1 gives 100 × 2 × 0.25 = 50.
-        float aTemp = (float)res1 * Mathf.Pow((float)building.Level, a) * Mathf.Pow(1 - building.HurtRate, b);
-        float bTemp = (float)res2 * Mathf.Pow((float)building.Level, a) * Mathf.Pow(1 - building.HurtRate, b);
-        float cTemp = (float)res3 * Mathf.Pow((float)building.Level, a) * Mathf.Pow(1 - building.HurtRate, b);
+        float aTemp = res1 * Mathf.Pow(building.Level, a) * Mathf.Pow(1 - building.HurtRate, b);
+        float bTemp = res2 * Mathf.Pow(building.Level, a) * Mathf.Pow(1 - building.HurtRate, b);
+        float cTemp = res3 * Mathf.Pow(building.Level, a) * Mathf.Pow(1 - building.HurtRate, b);
 
         List<int> numList = new List<int>();
         numList.Add(Mathf.Max((int)aTemp, 5));

@@ -159,7 +159,7 @@ public class BuildingData
 						// and 5 give 8.
 						if (building.Type == 10200)
 						{
-								iValue += (uint)building.Level;
+								iValue += building.Level;
 						}
 				}
 				return iValue;

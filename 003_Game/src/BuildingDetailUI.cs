@@ -920,7 +920,7 @@ public class BuildingDetailUI : UIBase<BuildingDetailUI>
                 }
 
                 // Progress is 1 minus left over total, e.g. 30 s left of 120 gives 0.75.
-                float value = 1 - ((float)building.UpgradeLeftTime / upgradeTime);
+                float value = 1 - (building.UpgradeLeftTime / upgradeTime);
 
                 if (mSlider)
                 {
@@ -963,7 +963,7 @@ public class BuildingDetailUI : UIBase<BuildingDetailUI>
                     mText.text = controller.GetTimeString(building.BuildTLeftime);
                 }
 
-                float value = 1 - ((float)building.BuildTLeftime / (float)building.BuildTime);
+                float value = 1 - (building.BuildTLeftime / (float)building.BuildTime);
 
                 if (mSlider)
                 {

@@ -720,7 +720,7 @@ public class BuildingListUI : UIBase<BuildingListUI>
         {
             // The clicked object is itemRoot, and its parent holds the UIWarpContentItem. Index is
             // the data index into the sorted list, the same one used by OnInitializeItem.
-            UIWarpContentItem listItem = (UIWarpContentItem)eventData.selectedObject.transform.parent.GetComponent<UIWarpContentItem>();
+            UIWarpContentItem listItem = eventData.selectedObject.transform.parent.GetComponent<UIWarpContentItem>();
             int key = constructionDataSortedList.Keys[listItem.Index];
             int id = constructionDataSortedList[key];
             controller.CreateNewBuilding(id);

@@ -983,7 +983,7 @@ public class BuildingUI : UIBase<BuildingUI>
             float tempHP = building.MaxHp - building.CurrentHp;
             while (building.RepairLeftTime > 0)
             {
-                float fillValue = 1 - (float)building.RepairLeftTime / (float)building.RepairMaxTime;
+                float fillValue = 1 - building.RepairLeftTime / (float)building.RepairMaxTime;
                 if (mText != null)
                 {
                     var data = DataCenter.Instance.GetConfigData<TranslationConfig>(11019111);
@@ -1073,7 +1073,7 @@ public class BuildingUI : UIBase<BuildingUI>
             float tempHP = building.MaxHp - building.CurrentHp;
             while (building.RepairLeftTime > 0)
             {
-                float fillValue = 1 - (float)building.RepairLeftTime / (float)building.RepairMaxTime;
+                float fillValue = 1 - building.RepairLeftTime / (float)building.RepairMaxTime;
                 if (mText != null)
                 {
                     var data = DataCenter.Instance.GetConfigData<TranslationConfig>(11019114);

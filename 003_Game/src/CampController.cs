@@ -323,7 +323,7 @@ public class CampController : Controller
 			bool found = false;
 			for (int i = 0; i < configData.HappinessLimitList.Count; i++)
 			{
-				if (ship.Favorable <= (float)configData.HappinessLimitList[i])
+				if (ship.Favorable <= configData.HappinessLimitList[i])
 				{
 					tier = i + 1;
 					found = true;

@@ -761,7 +761,7 @@ public class CampMediator : IMediator
                 WeaponConfig weaponDate = DataCenter.Instance.GetConfigData<WeaponConfig>(weaponSlotList[i].Weapon.ConfigId);
                 if (weaponDate != null)
                 {
-                    WeaponFigureConfig weaponFigureDate = DataCenter.Instance.GetConfigData<WeaponFigureConfig>((int)weaponDate.figureId);
+                    WeaponFigureConfig weaponFigureDate = DataCenter.Instance.GetConfigData<WeaponFigureConfig>(weaponDate.figureId);
                     if (IsSpecial)
                     {
                         AssetManager.Unload(weaponFigureDate.weaponModel);
@@ -813,7 +813,7 @@ public class CampMediator : IMediator
                 {
                     continue;
                 }
-                WeaponFigureConfig weaponFigureDate = DataCenter.Instance.GetConfigData<WeaponFigureConfig>((int)weaponDate.figureId);
+                WeaponFigureConfig weaponFigureDate = DataCenter.Instance.GetConfigData<WeaponFigureConfig>(weaponDate.figureId);
                 
                 List<GameObject> tempWeaponObjList = new List<GameObject>();
                 if (weaponBoneArray==null)

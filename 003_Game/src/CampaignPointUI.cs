@@ -71,7 +71,7 @@ public class CampaignPointUI : UIBase<CampaignPointUI>
 			{
 				if(infoObj == null)
 				{
-					infoObj = GameObject.Instantiate(obj) as GameObject;
+					infoObj = GameObject.Instantiate(obj);
 					infoObj.transform.SetParent(infoParent.transform);
 					infoObj.transform.localPosition = Vector3.zero;
 					infoObj.transform.localScale = Vector3.one;
@@ -144,7 +144,7 @@ public class CampaignPointUI : UIBase<CampaignPointUI>
 			{
 				for(int i = 0; i < objList.Count; i++)
 				{
-					GameObject go = objList[i] as GameObject;
+					GameObject go = objList[i];
 					if(go != null)
 					{
 						if(i < curNum)
@@ -357,8 +357,8 @@ public class CampaignPointUI : UIBase<CampaignPointUI>
 		EventTriggerListener.Get(GetUIObject("Close/CloseBtn")).onClick = OnClickClose;
 		canEnterTip = AssetManager.FetchSpriteSync("campaign", "Frame_little06");
 		cantEnterTip = AssetManager.FetchSpriteSync("campaign", "Frame_little07");
-		canColor = new Color32((byte)97,(byte)241,(byte)247,(byte)255);
-		cantColor = new Color32((byte)246,(byte)104,(byte)99,(byte)255);
+		canColor = new Color32(97, 241, 247, 255);
+		cantColor = new Color32(246, 104, 99, 255);
 		GetResourceObj();
 		InitNewChange();
 		if(DormitoryController.CameraChar != null)
@@ -412,7 +412,7 @@ public class CampaignPointUI : UIBase<CampaignPointUI>
 				return;
 		}
 		MovePointInfo info = new MovePointInfo();
-		info.obj = GameObject.Instantiate(movePointObj) as GameObject;
+		info.obj = GameObject.Instantiate(movePointObj);
 		info.obj.SetActive(true);
 		info.obj.name = startId.ToString();
 		info.obj.transform.SetParent(movePointParent.transform);
@@ -656,7 +656,7 @@ public class CampaignPointUI : UIBase<CampaignPointUI>
 		if(movePointDic.ContainsKey(curStartId))
 		{
 			// Health ratio is CurHp/MaxHp; a MaxHp of 0 gives NaN or infinity.
-			movePointDic[curStartId].bloodSlider.value = (float)profile.CurHp / (float)profile.MaxHp;
+			movePointDic[curStartId].bloodSlider.value = profile.CurHp / (float)profile.MaxHp;
 			movePointDic[curStartId].hardHurtObj.SetActive(profile.IsHurt);
 		}
 		else
@@ -669,7 +669,7 @@ public class CampaignPointUI : UIBase<CampaignPointUI>
 	{
 		movePointDic[curStartId].obj.SetActive(true);
 		FormationProfile profile = UserManager.Instance.GetFormationProfile(teamId);
-		movePointDic[curStartId].bloodSlider.value = (float)profile.CurHp / (float)profile.MaxHp;
+		movePointDic[curStartId].bloodSlider.value = profile.CurHp / (float)profile.MaxHp;
 		movePointDic[curStartId].hardHurtObj.SetActive(profile.IsHurt);
 		font_TeamName.SetText(movePointDic[curStartId].teamName, teamId);
 		font_FightValue.SetText(movePointDic[curStartId].fightValue, profile.FightValue);
@@ -725,7 +725,7 @@ public class CampaignPointUI : UIBase<CampaignPointUI>
 			newItem.pointConfig = DataCenter.Instance.GetConfigData<LevelPointConfig>(pointList[i]);
 			newItem.hasCondition = (newItem.pointConfig.EntryConditionList != null) && (newItem.pointConfig.EntryConditionList.Count != 0);
 			//LevelPointConfig attach end
-			newItem.obj = GameObject.Instantiate(pointObj) as GameObject;
+			newItem.obj = GameObject.Instantiate(pointObj);
 			newItem.obj.SetActive(true);
 			newItem.obj.transform.SetParent(pointParent.transform);
 			newItem.obj.transform.localScale = Vector3.one;
@@ -864,7 +864,7 @@ public class CampaignPointUI : UIBase<CampaignPointUI>
             if (!movePointDic.ContainsKey(id))
             {
                 curStartId = id;
-                BattleFormationUI.Instance.ShowUI(EnumBattleFormationState.Choose, id, (byte)1);
+                BattleFormationUI.Instance.ShowUI(EnumBattleFormationState.Choose, id, 1);
                 UIManager.Instance.Forward(BattleFormationUI.Instance);
             }
             else

@@ -25,7 +25,7 @@ public class ChangeWeaponSlot
             (weaponProfileByID == null) ? 0f : weaponProfileByID.AircraftPower,
             (weaponProfileByID == null) ? 0f : weaponProfileByID.Hit,
             (weaponProfileByID == null) ? 0f : weaponProfileByID.Reload,
-            (weaponProfileByID == null) ? 0f : ((float)weaponProfileByID.Weight)
+            (weaponProfileByID == null) ? 0f : weaponProfileByID.Weight
         };
     }
 
@@ -40,7 +40,7 @@ public class ChangeWeaponSlot
             (weaponProfileByID == null) ? 0f : weaponProfileByID.AircraftPower,
             (weaponProfileByID == null) ? 0f : weaponProfileByID.Hit,
             (weaponProfileByID == null) ? 0f : weaponProfileByID.Reload,
-            (weaponProfileByID == null) ? 0f : ((float)weaponProfileByID.Weight)
+            (weaponProfileByID == null) ? 0f : weaponProfileByID.Weight
         };
     }
 

@@ -171,7 +171,7 @@ public class ChapterLevelInfoController : Controller
             }
             for (int k = 0; k < levelConfig.LevelPointList.Count; k++)
             {
-                LevelPointConfig childLevelConfig = Singleton<DataCenter>.Instance.GetConfigData<LevelPointConfig>((int)levelConfig.levelPoint[k]);
+                LevelPointConfig childLevelConfig = Singleton<DataCenter>.Instance.GetConfigData<LevelPointConfig>(levelConfig.levelPoint[k]);
                 // The dotted path is built under its own "Line" child object. The solid
                 // LineRenderer is added beside it, directly under parent.
                 GameObject lineParent = new GameObject("Line");
@@ -412,7 +412,7 @@ public class ChapterLevelInfoController : Controller
         NetProto.Proto.ByteArray ba = new NetProto.Proto.ByteArray(data);
         NetProto.Proto.error_info info = NetProto.Proto.error_info.UnPack(ba);
         var dataCenter = Singleton<DataCenter>.Instance;
-        TranslationConfig data2 = dataCenter.GetConfigData<TranslationConfig>((int)info.code);
+        TranslationConfig data2 = dataCenter.GetConfigData<TranslationConfig>(info.code);
         // The error code is used directly as the TranslationConfig id.
         UIBase<ShowTipsUI>.Instance.ShowTips(data2.text);
         return null;

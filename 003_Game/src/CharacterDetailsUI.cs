@@ -801,7 +801,7 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
             levelImg.fillAmount = 0;
         }
         else
-            levelImg.fillAmount = 1f * (shipProfile.CurrentExp - (long)lastLeveMaxExp) / (float)(shipProfile.CurrentMaxExp - lastLeveMaxExp);
+            levelImg.fillAmount = 1f * (shipProfile.CurrentExp - lastLeveMaxExp) / (shipProfile.CurrentMaxExp - lastLeveMaxExp);
 
         TranslationConfig painter = DataCenter.Instance.GetConfigData<TranslationConfig>(78157);
         painter.SetText(painterText, figureConfig.designerName);
@@ -1030,7 +1030,7 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
                     }
                     else
                     {
-                        Level = (int)skill.Level;
+                        Level = skill.Level;
                     }
 
                     TranslationConfig tc = DataCenter.Instance.GetConfigData<TranslationConfig>(78162);
@@ -1065,7 +1065,7 @@ public class CharacterDetailsUI : UIBase<CharacterDetailsUI>
                     }
                     else
                     {
-                        level = (int)skill.Level;
+                        level = skill.Level;
                     }
 
                     SkillConfig skillConfig = DataCenter.Instance.GetConfigData<SkillConfig>(skill.SkillID);

@@ -223,7 +223,7 @@ public class CharacterDetailsViewUI : UIBase<CharacterDetailsViewUI>
         ShipFigureConfig configData = Singleton<DataCenter>.Instance.GetConfigData<ShipFigureConfig>(warshipConfig.figureId);
         // When the figure changes, the previous Spine asset is unloaded using the path it was
         // loaded from. preShipProfile is remembered for that reason.
-        if ((object)preFigure != configData)
+        if (preFigure != configData)
         {
             if (preFigure != null)
             {
@@ -411,7 +411,7 @@ public class CharacterDetailsViewUI : UIBase<CharacterDetailsViewUI>
         {
             // The swipe axes are crossed: y moves x and negated x moves y, then the result is
             // clamped to ±150 on each axis.
-            bigSkeletonTrans.localPosition += new Vector3(gesture.deltaPosition.y * (float)(int)moveSpeed, (0f - gesture.deltaPosition.x) * (float)(int)moveSpeed);
+            bigSkeletonTrans.localPosition += new Vector3(gesture.deltaPosition.y * moveSpeed, (0f - gesture.deltaPosition.x) * moveSpeed);
             bigSkeletonTrans.localPosition = new Vector3(Mathf.Clamp(bigSkeletonTrans.localPosition.x, -150f, 150f), Mathf.Clamp(bigSkeletonTrans.localPosition.y, -150f, 150f));
         }
         else if (curRole == EnumEnlargeType.Ship)

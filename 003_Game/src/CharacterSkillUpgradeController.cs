@@ -86,7 +86,7 @@ public class CharacterSkillUpgradeController : Controller
     {
         WarShipProfile profile = UserManager.Instance.GetShipData(shipId);
         SkillUpgradeConfig config = DataCenter.Instance.GetConfigData<SkillUpgradeConfig>(slotId);
-        if ((long)profile.Level < config.level)
+        if (profile.Level < config.level)
         {
             return 1;
         }

@@ -136,7 +136,7 @@ public class CharacterSkillUpgradePanelController : Controller
         WarShipProfile profile = UserManager.Instance.GetShipData(shipId);
         SkillUpgradeConfig config = DataCenter.Instance.GetConfigData<SkillUpgradeConfig>(slotId);
         int slotLevel = profile.GetSkillSlotLevel(slotId);
-        if ((long)profile.Level < config.level)
+        if (profile.Level < config.level)
         {
             return 1869;
         }

@@ -277,7 +277,7 @@ public class CharacterSkillUpgradePanelUI : UIBase<CharacterSkillUpgradePanelUI>
             TranslationConfig configData4 = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(78184);
             configData4.SetText(timeText, new object[]
             {
-                CommonFunction.GetTimeByFormat((long)upgradeTime)
+                CommonFunction.GetTimeByFormat(upgradeTime)
             });
             return;
         }

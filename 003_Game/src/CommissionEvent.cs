@@ -51,7 +51,7 @@ public class CommissionEvent : ITimeEvent {
 		// The task time is taken as Unix seconds and compared with server time. The result is
 		// negative once the task is past due.
 		DateTime time = new DateTime(1970,1,1);
-		DateTime end = time.AddSeconds((double)warZoneTask.Time);
+		DateTime end = time.AddSeconds(warZoneTask.Time);
 		return (float)(end - TimeManager.Instance.ServerTime).TotalSeconds;
 	}
 	

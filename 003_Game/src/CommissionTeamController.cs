@@ -96,7 +96,7 @@ public class CommissionTeamController : Controller {
 		// previous cap 100, the current cap 300 and 200 experience, the result is
 		// (200-100)/(300-100) = 0.5. A current cap of 0 returns 0.
 		uint lastLevel = ship.GetThisLevelMaxExp(ship.Level-1);
-		float thisLevelExp = (float)ship.CurrentMaxExp;
+		float thisLevelExp = ship.CurrentMaxExp;
 
 		if (thisLevelExp != 0)
 		{

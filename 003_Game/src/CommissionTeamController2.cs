@@ -105,7 +105,7 @@ public class CommissionTeamController2 : Controller {
 		// Fraction of the current level reached: with the previous cap 100, the current cap 300
 		// and 250 experience, the result is 0.75. If the current cap is 0, the result is 0.
 		uint lastLevel = ship.GetThisLevelMaxExp(ship.Level-1);
-		float thisLevelExp = (float)ship.CurrentMaxExp;
+		float thisLevelExp = ship.CurrentMaxExp;
 		
 		if (thisLevelExp != 0)
 		{

@@ -394,7 +394,7 @@ public class CommissionTeamUI2 : UIBase<CommissionTeamUI2>
 				warShipPitItem.expImage.fillAmount = controller.GetShipExpByShip(ships[i]);
 				// Health ratio from 0 to 1. For example, 30 of 120 HP gives 0.25. The 1f factor
 				// and the casts keep this a float division, so it does not truncate to 0.
-				float hpRate = 1f * (float)ships[i].CurrentHp / (float)ships[i].MaxHp;
+				float hpRate = 1f * ships[i].CurrentHp / ships[i].MaxHp;
 				warShipPitItem.enduranceImage.fillAmount = hpRate;
 				font_NaiJiu.SetText(warShipPitItem.enduranceCurrentText, ships[i].CurrentHp);
 				// The maximum HP is put through the slash format string, so it appears as a suffix

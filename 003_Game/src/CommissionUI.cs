@@ -1125,7 +1125,7 @@ public class CommissionUI : UIBase<CommissionUI>
                     // before any SetData.
                     if (cancelAction != null && warZoneTaskData != null)
                     {
-                        cancelAction((int)warZoneTaskData.PosId, (int)warZoneTaskData.TeamId);
+                        cancelAction(warZoneTaskData.PosId, warZoneTaskData.TeamId);
                     }
 
                 }, false);

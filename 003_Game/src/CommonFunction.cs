@@ -389,7 +389,7 @@ public class CommonFunction
         // A size with no case leaves the name "type_".
         string spriteName = "type_";
         Sprite result = null;
-        switch ((EnumWeaponSize)weaponConfig.Size)
+        switch (weaponConfig.Size)
         {
             case EnumWeaponSize.S:
                 spriteName += "s";
@@ -943,7 +943,7 @@ public class CommonFunction
         else if (itemType == "Weapon")
         {
             WeaponConfig weaponConfig = DataCenter.Instance.GetConfigData<WeaponConfig>(itemId);
-            WeaponFigureConfig weaponFigConfig = DataCenter.Instance.GetConfigData<WeaponFigureConfig>((int)weaponConfig.figureId);
+            WeaponFigureConfig weaponFigConfig = DataCenter.Instance.GetConfigData<WeaponFigureConfig>(weaponConfig.figureId);
             sprite = AssetManager.LoadSpriteSync(weaponFigConfig.icon);
             targetIcon = trans.Find("fittingIcon").GetComponent<Image>();
             trans.Find("fittingIcon").gameObject.SetActive(true);
@@ -1068,7 +1068,7 @@ public class CommonFunction
         else if (itemType.Equals("Weapon"))
         {
             WeaponConfig weaponConfig = DataCenter.Instance.GetConfigData<WeaponConfig>(itemId);
-            WeaponFigureConfig weaponFigConfig = DataCenter.Instance.GetConfigData<WeaponFigureConfig>((int)weaponConfig.figureId);
+            WeaponFigureConfig weaponFigConfig = DataCenter.Instance.GetConfigData<WeaponFigureConfig>(weaponConfig.figureId);
             sprite = AssetManager.LoadSpriteSync(weaponFigConfig.icon);
         }
         else if (itemType.Equals("Equipment"))
@@ -1116,7 +1116,7 @@ public class CommonFunction
         else if (itemType.Equals("Weapon"))
         {
             WeaponConfig weaponConfig = DataCenter.Instance.GetConfigData<WeaponConfig>(itemId);
-            WeaponFigureConfig weaponFigConfig = DataCenter.Instance.GetConfigData<WeaponFigureConfig>((int)weaponConfig.figureId);
+            WeaponFigureConfig weaponFigConfig = DataCenter.Instance.GetConfigData<WeaponFigureConfig>(weaponConfig.figureId);
             sprite = AssetManager.LoadSpriteSync(weaponFigConfig.icon);
         }
         else if (itemType.Equals("Equipment"))
@@ -1846,13 +1846,13 @@ public class CommonFunction
             // Only slots whose default weapon has a config are counted.
             ++weaponSlotCount;
 
-            isAirWeapon = (EnumWeaponType)weaponConfig.Type == EnumWeaponType.Fighter ||
-                          (EnumWeaponType)weaponConfig.Type == EnumWeaponType.Bomber ||
-                          (EnumWeaponType)weaponConfig.Type == EnumWeaponType.TorpedoPlane;
+            isAirWeapon = weaponConfig.Type == EnumWeaponType.Fighter ||
+                          weaponConfig.Type == EnumWeaponType.Bomber ||
+                          weaponConfig.Type == EnumWeaponType.TorpedoPlane;
             if (null != weaponConfig)
             {
                 WeaponFigureConfig figConfig = DataCenter.Instance.GetConfigData<WeaponFigureConfig>
-                    ((int)weaponConfig.figureId);
+                    (weaponConfig.figureId);
                 for (int j = 0; j < mountTransfromArray.Length; j++)
                 {
                     // One copy is loaded per mount, so a paired slot gets two instances.
@@ -1915,13 +1915,13 @@ public class CommonFunction
             {
                 continue;
             }
-            isAirWeapon = (EnumWeaponType)weaponConfig.Type == EnumWeaponType.Fighter ||
-                (EnumWeaponType)weaponConfig.Type == EnumWeaponType.Bomber ||
-                (EnumWeaponType)weaponConfig.Type == EnumWeaponType.TorpedoPlane;
+            isAirWeapon = weaponConfig.Type == EnumWeaponType.Fighter ||
+                weaponConfig.Type == EnumWeaponType.Bomber ||
+                weaponConfig.Type == EnumWeaponType.TorpedoPlane;
             if (null != weaponConfig)
             {
                 WeaponFigureConfig figConfig = DataCenter.Instance.GetConfigData<WeaponFigureConfig>
-                            ((int)weaponConfig.figureId);
+                            (weaponConfig.figureId);
                 AssetManager.Unload(figConfig.weaponModel, false);
                 Transform[] mountTransfromArray = null;
                 if (weaponSlotList[i].IsMain)

@@ -131,7 +131,7 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
             int difference = param.paraminfo[0].paramNum - cardInfo.condition[0].ParamNum;
             // fillAmount is not capped here; the image clamps it to 0..1, so overshooting shows a
             // full bar.
-            progess.fillAmount = (float)param.paraminfo[0].paramNum * 1f / ((float)cardInfo.condition[0].ParamNum * 1f);
+            progess.fillAmount = param.paraminfo[0].paramNum * 1f / (cardInfo.condition[0].ParamNum * 1f);
             if (difference >= 0)
             {
                 if (state == -1)
@@ -158,7 +158,7 @@ public class CumulateResourceUI : UIBase<CumulateResourceUI>
                 content.gameObject.SetActive(value: true);
                 // At 10000 or more the shortfall is shown in thousands, rounded to two places. For
                 // example, a shortfall of 12345 shows as "12.35K".
-                string paramString = ((Math.Abs(difference) >= 10000) ? (Math.Round((double)(Math.Abs((float)difference * 1f) * 0.001f), 2) + "K") : Math.Abs(difference).ToString());
+                string paramString = ((Math.Abs(difference) >= 10000) ? (Math.Round((double)(Math.Abs(difference * 1f) * 0.001f), 2) + "K") : Math.Abs(difference).ToString());
                 cardTrans.cardDes.SetText(cardDes, paramString);
             }
         }

@@ -201,7 +201,7 @@ public class DockBuildNumController : Controller
         {
             if (compositionDic.ContainsKey(i))
             {
-                percentDic.Add(i, (int)((float)compositionDic[i] / (float)totalWeight * 100f));
+                percentDic.Add(i, (int)(compositionDic[i] / (float)totalWeight * 100f));
             }
         }
 

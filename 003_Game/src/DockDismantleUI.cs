@@ -480,7 +480,7 @@ public class DockDismantleUI : UIBase<DockDismantleUI>
 			itemData.Team.SetActive(value: false);
 			// Fraction from 0 to 1, e.g. 30 of 120 HP gives 0.25. Float division, so a MaxHp of 0
 			// yields NaN or infinity rather than throwing.
-			itemData.hpSlider.value = (float)curShipProfile.CurrentHp / (float)curShipProfile.MaxHp;
+			itemData.hpSlider.value = curShipProfile.CurrentHp / (float)curShipProfile.MaxHp;
 			// The parent's name stores the selection key. ItemCancleBtnClick parses it back to
 			// find which ship to drop.
 			itemData.itemTrans.parent.name = i.ToString();
@@ -672,7 +672,7 @@ public class DockDismantleUI : UIBase<DockDismantleUI>
 					// A ship rated 3 stars or more, or above the ConstStrengLimit level, triggers
 					// a high-value warning. Confirming it then checks all ships for weapons of
 					// quality 3 or more before sending.
-					if (Singleton<UserManager>.Instance.GetWarshipForId(shipInsIdList[i]).WarshipStar >= 3 || (float)Singleton<UserManager>.Instance.GetWarshipForId(shipInsIdList[i]).Level > value)
+					if (Singleton<UserManager>.Instance.GetWarshipForId(shipInsIdList[i]).WarshipStar >= 3 || Singleton<UserManager>.Instance.GetWarshipForId(shipInsIdList[i]).Level > value)
 					{
 						UIBase<ToolTipBoxUI>.Instance.Show(EnumContentTipsType.SmallChara, EnumBtnTipsType.TwoBtn, Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50187).text, string.Empty, cancleStr, sureStr, null, delegate
 						{

@@ -297,7 +297,7 @@ public class DockEnchanceController : Controller
 	/// </summary>
 	public int GetMaxValue(WarShipProfile shipProfile, int attrId, float level, float beforlevel)
 	{
-		float curProfileValue = (float)CurrentProfileValue(shipProfile, attrId);
+		float curProfileValue = CurrentProfileValue(shipProfile, attrId);
 		float attrValue = (float)shipProfile.GetA(shipProfile, attrId);
 		ShipStrengthenConfig shipStrengthenConfig = Singleton<DataCenter>.Instance.GetConfigData<ShipStrengthenConfig>(shipProfile.WarshipConfigID);
 		float shipRatio = shipStrengthenConfig.ratio;

@@ -437,7 +437,7 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
         // result is level 6 with 130 left over.
         for (int i = curLv; i <= 100; i++)
         {
-            WarshipLevelConfig WLconfig = DataCenter.Instance.GetConfigData<WarshipLevelConfig>((int)i);
+            WarshipLevelConfig WLconfig = DataCenter.Instance.GetConfigData<WarshipLevelConfig>(i);
             int exp = (int)WLconfig.levelExp;
             current = current - exp;
             if (current >= 0)
@@ -1228,7 +1228,7 @@ public class DockEnchanceUI : UIBase<DockEnchanceUI>
             info.addValue--;
             if (info.curImage != null)
             {
-                info.curImage.fillAmount = (1 - (float)(max - cur + info.addValue) / (float)max * temp);
+                info.curImage.fillAmount = (1 - (max - cur + info.addValue) / (float)max * temp);
             }
         }
         yield return null;

@@ -148,7 +148,7 @@ public class DockRepairPopupUI : UIBase<DockRepairPopupUI>
 			// The repair energy grows with missing energy (the gap divided by energy1, but never
 			// below energy2, plus energy3), with level (1 + Level*lv), and with repairExpend and
 			// TotalRepairTime. A ship at full energy gives 0.
-			float energyNum = (float)((ship.MaxEnergy - ship.CurrentEnergy) * (Mathf.Max(((ship.MaxEnergy - ship.CurrentEnergy) / energy1), energy2) + energy3) * (1 + (float)ship.Level * lv) * ship.warshipConfig.repairExpend * ship.TotalRepairTime);
+			float energyNum = (float)((ship.MaxEnergy - ship.CurrentEnergy) * (Mathf.Max(((ship.MaxEnergy - ship.CurrentEnergy) / energy1), energy2) + energy3) * (1 + ship.Level * lv) * ship.warshipConfig.repairExpend * ship.TotalRepairTime);
 
 			float per = DataCenter.Instance.GetConfigData<ConstConfig>("ConstEnergyRatio").value;
 			float ratio1 = DataCenter.Instance.GetConfigData<ConstConfig>("ConstReply1").value;

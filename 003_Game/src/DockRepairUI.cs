@@ -329,7 +329,7 @@ public class DockRepairUI : UIBase<DockRepairUI>
         {
             // Energy is rebuilt from the remaining time on each tick, so it rises as RepairTime
             // falls. CeilToInt keeps it below MaxEnergy until the time reaches zero.
-            repairData.shipProfile.CurrentEnergy = repairData.shipProfile.MaxEnergy - Mathf.CeilToInt((float)repairData.shipProfile.RepairTime / Tempo);
+            repairData.shipProfile.CurrentEnergy = repairData.shipProfile.MaxEnergy - Mathf.CeilToInt(repairData.shipProfile.RepairTime / Tempo);
             if (!itemData.batteryAnim.isPlaying)
             {
                itemData.batteryAnim.Play("battery");

@@ -163,7 +163,7 @@ public class DockShipItemController : Controller
         float beforurgeterrv = curlevel - beforlevel;
         var shipStrengthen = DataCenter.Instance.GetConfigData<ShipStrengthenConfig>(shipProfile.WarshipConfigID);
         float ratio = shipStrengthen.ratio;
-        float constMaxLevel = (float)shipProfile.ConstMaxLevel;
+        float constMaxLevel = shipProfile.ConstMaxLevel;
         // With age 100, gettype 50, ratio 1, ConstMaxLevel 10, before 2, cur 4.5: 100 + 22.5 - 10
         // = 112.5, returned as 112.
         float errv = age + gettype * curlevel * ratio / constMaxLevel - (int)(gettype * beforlevel * ratio / constMaxLevel);
@@ -179,7 +179,7 @@ public class DockShipItemController : Controller
         float gettype = shipProfile.GetA(shipProfile, attrId);
         var shipStrengthen = DataCenter.Instance.GetConfigData<ShipStrengthenConfig>(shipProfile.WarshipConfigID);
         float ratio = shipStrengthen.ratio;
-        float constMaxLevel = (float)shipProfile.ConstMaxLevel;
+        float constMaxLevel = shipProfile.ConstMaxLevel;
         float errv = age + gettype * ratio;
         return (int)errv;
     }
@@ -193,7 +193,7 @@ public class DockShipItemController : Controller
         float gettype = shipProfile.GetA(shipProfile, attrId);
         var shipStrengthen = DataCenter.Instance.GetConfigData<ShipStrengthenConfig>(shipProfile.WarshipConfigID);
         float ratio = shipStrengthen.ratio;
-        float constMaxLevel = (float)shipProfile.ConstMaxLevel;
+        float constMaxLevel = shipProfile.ConstMaxLevel;
         float errv = age + gettype * level * ratio / constMaxLevel - (int)(gettype * beforlevel * ratio / constMaxLevel);
         return (int)errv;
     }

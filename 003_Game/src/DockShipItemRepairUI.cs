@@ -506,7 +506,7 @@ DockShipItemUI.ShowItemDele showCallBack, UIWarpContent shipUIWrap, bool bPlayAn
         shipItemData.energySlider.gameObject.SetActive(true);
         // Float division, so 30 of 60 energy gives 0.5. A MaxEnergy of zero does not throw but
         // yields a non-finite value.
-        float sliderValue = (float)shipProfile.CurrentEnergy / (float)shipProfile.MaxEnergy;
+        float sliderValue = shipProfile.CurrentEnergy / (float)shipProfile.MaxEnergy;
         shipItemData.energySlider.value = sliderValue;
         // The first stage whose range y <= energy <= x contains the current energy decides the bar
         // colour. If no stage matches, the colour from the previous use of this pooled card is

@@ -59,7 +59,7 @@ public class DormitoryBulletScreenUI : UIBase<DormitoryBulletScreenUI>
         bulletScreenTotalWidth = bulletScreenTransform.rect.width;
         // With 10 lanes and a 600-high panel, each lane is 60 high. The lanes take their layout
         // from GridLayoutGroup.
-        bulletScreenRolHeight = (float)bulletScreenTotalHeight / bulletScreenRolCount;
+        bulletScreenRolHeight = bulletScreenTotalHeight / bulletScreenRolCount;
         bulletScreenLayoutGroup.cellSize = new Vector2(bulletScreenTransform.rect.width, bulletScreenRolHeight);
         for (int i = 0; i < bulletScreenRolCount; i++)
         {

@@ -155,7 +155,7 @@ public class DormitoryMYUIController : Controller
         Sprite result = null;
         ShipFigureConfig config = DataCenter.Instance.GetConfigData<ShipFigureConfig>((int)id);
         // An id with no figure config gives a null sprite instead of loading an asset.
-        result = config != null ? AssetManager.LoadSpriteSync(config.iconMax) as Sprite : null;
+        result = config != null ? AssetManager.LoadSpriteSync(config.iconMax) : null;
         return result;
     }
 

@@ -133,7 +133,7 @@ public class EditLoginUI : UIBase<EditLoginUI>
     public char GetChar()
     {
 
-        int i = (int)(UnityEngine.Random.Range(0, 62));
+        int i = UnityEngine.Random.Range(0, 62);
         if (i < 10)
         {
             return (char)(i + 48);

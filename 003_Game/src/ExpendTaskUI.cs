@@ -103,7 +103,7 @@ public class ExpendTaskUI : UIBase<ExpendTaskUI>
         public void SetServerInfo(string receiveID, params_info param, int state)
         {
             this.receiveID = receiveID;
-            float progress = (float)param.paraminfo[0].paramNum * 1f / ((float)data.condition[0].ParamNum * 1f);
+            float progress = param.paraminfo[0].paramNum * 1f / (data.condition[0].ParamNum * 1f);
             progreeNum.text = param.paraminfo[0].paramNum + "/" + data.condition[0].ParamNum;
             progressBar.fillAmount = progress;
             if (progress >= 1f)

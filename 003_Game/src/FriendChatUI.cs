@@ -264,7 +264,7 @@ public class FriendChatUI : UIBase<FriendChatUI>
         selfData.id = Singleton<UserManager>.Instance.UserId;
         selfData.nickname = Singleton<UserManager>.Instance.NickName;
         selfData.icon = (int)Singleton<UserManager>.Instance.IconId;
-        selfData.skinId = (int)Singleton<UserManager>.Instance.HeadSkinId;
+        selfData.skinId = Singleton<UserManager>.Instance.HeadSkinId;
         selfData.message = selfMsg;
         selfData.servername = string.Empty;
         selfData.time = DateTime.Now;

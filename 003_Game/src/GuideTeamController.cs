@@ -129,7 +129,7 @@ public class GuideTeamController : Controller
         ByteArray ba = new ByteArray(data);
         error_info t = error_info.UnPack(ba);
 
-        TranslationConfig translation = DataCenter.Instance.GetConfigData<TranslationConfig>((int)t.code);
+        TranslationConfig translation = DataCenter.Instance.GetConfigData<TranslationConfig>(t.code);
         ShowTipsUI.Instance.ShowTips(translation.text, 1);
         return null;
     }
@@ -143,7 +143,7 @@ public class GuideTeamController : Controller
         for (int i = 0; i < tempwarshipConfig.Count; i++)
         {
             warship_config oneShip = new warship_config();
-            oneShip.warshipId = (ulong)tempwarshipConfig[i].InstanceId;
+            oneShip.warshipId = tempwarshipConfig[i].InstanceId;
             oneShip.position = tempwarshipConfig[i].PitNum;
             shipList.Add(oneShip);
         }
@@ -177,7 +177,7 @@ public class GuideTeamController : Controller
     {
         ByteArray ba = new ByteArray(data);
         error_info t = error_info.UnPack(ba);
-        TranslationConfig translation = DataCenter.Instance.GetConfigData<TranslationConfig>((int)t.code);
+        TranslationConfig translation = DataCenter.Instance.GetConfigData<TranslationConfig>(t.code);
         ShowTipsUI.Instance.ShowTips(translation.text, 1);
         FormationTeamUI.Instance.FormationFailed();
         return null;

@@ -1126,7 +1126,7 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 			{
 				// formationCount - 2 indexes the unlock configs, so this needs formationCount >=
 				// 2. Example: with 3 formations open, the hint for the 4th uses itemList[1].
-				LevelConfig curLevelConfig = DataCenter.Instance.GetConfigData<LevelConfig>((int)levelUnlockConfig.itemList[formationCount - 2].itemcnt);
+				LevelConfig curLevelConfig = DataCenter.Instance.GetConfigData<LevelConfig>(levelUnlockConfig.itemList[formationCount - 2].itemcnt);
 				string unlockTip = string.Format(unlockFormate, curLevelConfig.Name, levelUnlockConfig.itemList[formationCount - 2].itemid);
 				string diamondTip = string.Format(diamondFormate, diamondUnlockConfig.itemList[formationCount - 2].itemcnt, diamondUnlockConfig.itemList[formationCount - 2].itemid);
 				ToolTipBoxUI.Instance.Show(EnumContentTipsType.BigSmallChara, EnumBtnTipsType.TwoBtn, unlockTip, diamondTip, cancleFormate, sureFormate
@@ -1472,7 +1472,7 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 			{
 				//提示框解锁编队
 				//等级解锁配置
-				LevelConfig curLevelConfig = DataCenter.Instance.GetConfigData<LevelConfig>((int)levelUnlockConfig.itemList[formationCount - 2].itemcnt);
+				LevelConfig curLevelConfig = DataCenter.Instance.GetConfigData<LevelConfig>(levelUnlockConfig.itemList[formationCount - 2].itemcnt);
 				string unlockTip = string.Format(unlockFormate, curLevelConfig.Name, levelUnlockConfig.itemList[formationCount - 2].itemid);
 				string diamondTip = string.Format(diamondFormate, diamondUnlockConfig.itemList[formationCount - 2].itemcnt, diamondUnlockConfig.itemList[formationCount - 2].itemid);
 				ToolTipBoxUI.Instance.Show(EnumContentTipsType.BigSmallChara, EnumBtnTipsType.TwoBtn, unlockTip, diamondTip, cancleFormate, sureFormate
@@ -2188,7 +2188,7 @@ public class GuideTeamUI : UIBase<GuideTeamUI>
 			// 0 means none.
 			if (panelOneItemObjDataDic[1] != null && shipFigure.arrayText != 0)
 			{
-				LineVoiceInfo lineCommandInfo = LineVoiceInfo.Instance.GetLineVoiceInfo((int)shipFigure.arrayText, panelOneItemObjDataDic[1].itemObj);
+				LineVoiceInfo lineCommandInfo = LineVoiceInfo.Instance.GetLineVoiceInfo(shipFigure.arrayText, panelOneItemObjDataDic[1].itemObj);
 
 				Singleton<EventCenter>.Instance.SendEvent(EnumEventType.PlayVoiceLines, lineCommandInfo);
 			}

@@ -392,7 +392,7 @@ public class Huodong6UI : UIBase<Huodong6UI> {
         existing.gameObject.SetActive(true);
         continue;
       }
-      GameObject row = (GameObject)GameObject.Instantiate(temp);
+      GameObject row = GameObject.Instantiate(temp);
       row.name = i.ToString();
       row.transform.SetParent(contentGrid.transform);
       row.SetActive(true);

@@ -86,8 +86,8 @@ public class IllustrateHandbookData
     {
         if (rewardBtnStateDic.ContainsKey(id))
         {
-            RewardBtnState state = rewardBtnStateDic[id] as RewardBtnState;
-            RewardItemInfo info = state.rewardBtnList[index - 1] as RewardItemInfo;
+            RewardBtnState state = rewardBtnStateDic[id];
+            RewardItemInfo info = state.rewardBtnList[index - 1];
             info.index = index;
             info.isGet = true;
         }
@@ -103,7 +103,7 @@ public class IllustrateHandbookData
         {
             OwnShipInfo shipInfo = new OwnShipInfo();
             shipInfo.id = (int) shiphandbook[i].shiptid;
-            shipInfo.level = (int) shiphandbook[i].shiplv;
+            shipInfo.level = shiphandbook[i].shiplv;
             shipInfo.insIdList = new List<ulong>();
 
             List<WarShipProfile> shipArry =
@@ -159,7 +159,7 @@ public class IllustrateHandbookData
         {
             shipbookstatusinfo temp = pickingStatus[i];
 
-            if (!rewardBtnStateDic.ContainsKey((int) temp.id))
+            if (!rewardBtnStateDic.ContainsKey(temp.id))
             {
                 RewardBtnState info = new RewardBtnState();
                 info.rewardBtnList = new List<RewardItemInfo>();
@@ -183,11 +183,11 @@ public class IllustrateHandbookData
 
                     info.rewardBtnList.Add(item);
                 }
-                rewardBtnStateDic.Add((int)temp.id,info);
+                rewardBtnStateDic.Add(temp.id, info);
             }
             else
             {
-                RewardBtnState info = rewardBtnStateDic[(int) temp.id];
+                RewardBtnState info = rewardBtnStateDic[temp.id];
                 List<RewardItemInfo> tempList = info.rewardBtnList;
                 for (int k = 1; k <= 3; k++)
                 {

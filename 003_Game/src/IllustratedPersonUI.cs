@@ -702,7 +702,7 @@ public class IllustratedPersonUI : UIBase<IllustratedPersonUI>
 			// With no open entries the rate stays 0 instead of dividing by zero.
 			if (openShipList != 0)
 			{
-				rate = 1f * (float)ownShipNumByPersonType / (float)openShipList;
+				rate = 1f * ownShipNumByPersonType / openShipList;
 			}
 			if (configData3 != null)
 			{

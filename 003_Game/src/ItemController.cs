@@ -52,7 +52,7 @@ public class WarShipItem
     // callers indexing stars must stay below six.
     stars = new GameObject[6];
     for (int index = 0; index < 6; ++index)
-      stars[index] = root.transform.Find("kapai_button_item/StarGroup/star" + (object) (index + 1)).gameObject;
+      stars[index] = root.transform.Find("kapai_button_item/StarGroup/star" + (index + 1)).gameObject;
   }
 
   /// <summary>
@@ -106,7 +106,7 @@ public class WeaponItem
     // star1..star6.
     stars = new GameObject[6];
     for (int index = 0; index < 6; ++index)
-      stars[index] = root.transform.Find("WeaponItem/stars/star0" + (object) (index + 1)).gameObject;
+      stars[index] = root.transform.Find("WeaponItem/stars/star0" + (index + 1)).gameObject;
   }
 }
 
@@ -149,7 +149,7 @@ public class WeaponPit
     typeImage = root.transform.Find("WeaponPit/T/num").GetComponent<Image>();
     stars = new GameObject[6];
     for (int index = 0; index < 6; ++index)
-      stars[index] = root.transform.Find("WeaponPit/stars/star0" + (object) (index + 1)).gameObject;
+      stars[index] = root.transform.Find("WeaponPit/stars/star0" + (index + 1)).gameObject;
     add = root.transform.Find("WeaponPit/add_button").gameObject;
     planes = root.transform.Find("WeaponPit/many_planes").gameObject;
     // Found relative to planes, not root, so the "txt" group must sit under "many_planes".

@@ -291,7 +291,7 @@ public class LevelChapterUI : BaseLevelUI<LevelChapterUI>
         metaDic[Model].currentId[(int) UserManager.Instance.CurrentSelectChapterSetType] =
             UserManager.Instance.CurrentSelectModelId;
 
-        GameObject bgo = (GameObject) AssetManager.LoadGameObjectSync(cc.backgroundAsset);
+        GameObject bgo = AssetManager.LoadGameObjectSync(cc.backgroundAsset);
         bgo.transform.SetParent(thisTransform, false);
         backGround = bgo.transform;
         mapsTrans = GetUIObject(backGround, "maps").transform;

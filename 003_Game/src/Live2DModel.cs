@@ -64,7 +64,7 @@ public class Live2DModel
         ShipFigureConfig shipFigureConfig = DataCenter.Instance.GetConfigData<ShipFigureConfig>(shipConfig.figureId);
         // The player's icon character, or a ship with no profile, shows the head skin skeleton
         // instead of a ship skin.
-        bool isIcon = tid == (long)UserManager.Instance.IconId;
+        bool isIcon = tid == UserManager.Instance.IconId;
         if (isCompensation)
         {
             _skeletonPath = shipFigureConfig.SkillPathList[1];

@@ -289,7 +289,7 @@ public class LoadUnzipUI : MonoBehaviour
         }
         SetPointState();
         // The config time is in milliseconds. For example, 3000 gives a 3 s wait.
-        wait_time = (float)pre_load_config.time * 0.001f;
+        wait_time = pre_load_config.time * 0.001f;
         PlayAniamtion(1);
         next_change = 1;
     }

@@ -96,8 +96,8 @@ public class LoginController : Controller
 		int indexSur = UnityEngine.Random.Range(1, count-1);
 		int indexName = UnityEngine.Random.Range(1, count-1);
 		// A null config here would throw when the name is joined below; no null check is made.
-		RandomNameConfig boySur = (RandomNameConfig)Singleton<DataCenter>.Instance.GetConfigData<RandomNameConfig>(indexSur);
-        RandomNameConfig boySurDelate = (RandomNameConfig)Singleton<DataCenter>.Instance.GetConfigData<RandomNameConfig>(indexName);
+		RandomNameConfig boySur = Singleton<DataCenter>.Instance.GetConfigData<RandomNameConfig>(indexSur);
+        RandomNameConfig boySurDelate = Singleton<DataCenter>.Instance.GetConfigData<RandomNameConfig>(indexName);
 		string Rolename = boySur.surname + boySurDelate.name;    
 		return Rolename;
     }
@@ -111,7 +111,7 @@ public class LoginController : Controller
 		char[] chars = roleName.ToCharArray();
 		if(roleName.IndexOf(" ") >= 0)
 		{
-            TranslationConfig config = (TranslationConfig)Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50111);
+            TranslationConfig config = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50111);
             if(config != null)
             {
                 ShowTipsUI.Instance.ShowTips(config.text, 1);
@@ -119,7 +119,7 @@ public class LoginController : Controller
            
 		}else if(roleName == string.Empty)
 		{
-            TranslationConfig config = (TranslationConfig)Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50113);
+            TranslationConfig config = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(50113);
             if (config != null)
             {
                 ShowTipsUI.Instance.ShowTips(config.text, 1);
@@ -160,7 +160,7 @@ public class LoginController : Controller
         if (serverInfo.status == 4)
         {
             TcpManager.Instance.CloseSocket();
-            TranslationConfig config = (TranslationConfig)Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(7124);
+            TranslationConfig config = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(7124);
             // Unlike the name checks, this config lookup has no null guard, so a missing entry
             // throws here.
             ShowTipsUI.Instance.ShowTips(config.text, 1);

@@ -525,7 +525,7 @@ public class MailController : Controller
         ByteArray buff = new ByteArray(data);
         error_info stData = Proto.error_info.UnPack(buff);
 	
-        TranslationConfig config = (TranslationConfig)Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(stData.code);
+        TranslationConfig config = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(stData.code);
         ShowTipsUI.Instance.ShowTips(config.text, 1);
         return null;
     }
@@ -556,7 +556,7 @@ public class MailController : Controller
         ByteArray buff = new ByteArray(data);
         error_index stData = Proto.error_index.UnPack(buff);
 
-        TranslationConfig config = (TranslationConfig)Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(stData.code);
+        TranslationConfig config = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(stData.code);
 		ShowTipsUI.Instance.ShowTips(config.text, 1);
         return null;
     }
@@ -579,7 +579,7 @@ public class MailController : Controller
         ByteArray buff = new ByteArray(data);
         error_index stData = Proto.error_index.UnPack(buff);
 
-        TranslationConfig config = (TranslationConfig)Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(stData.code);
+        TranslationConfig config = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(stData.code);
         ShowTipsUI.Instance.ShowTips(config.text, 1);
         return null;
     }

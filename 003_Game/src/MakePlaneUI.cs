@@ -361,7 +361,7 @@ public class MakePlaneUI : UIBase<MakePlaneUI>
                     // Fill is the remaining seconds over the batch's full duration (Productivity
                     // per unit times units), e.g. Productivity 6 and 10 units is 60 s, and 30 s
                     // left gives 0.5.
-                    bForce.fillAmount = ((float)((int)info.bulletendtimes[index] - (int)TimeManager.Instance.GetCurServerTimeStamp()) / ((float)(m_ConstructionConfig.Productivity * info.bulletlist[index])));
+                    bForce.fillAmount = (((int)info.bulletendtimes[index] - (int)TimeManager.Instance.GetCurServerTimeStamp()) / ((float)(m_ConstructionConfig.Productivity * info.bulletlist[index])));
                 }
                 else
                 {

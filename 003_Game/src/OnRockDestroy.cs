@@ -11,7 +11,7 @@ public class OnRockDestroy : MonoBehaviour
 		for (int i = 0; i <= numDebri; i++)
 		{	
 			// Each piece gets a random heading and is pushed along it.
-			GameObject temp = GameObject.Instantiate(debris, this.gameObject.transform.position, Quaternion.Euler(0, 0, Random.Range(0, 360))) as GameObject;
+			GameObject temp = GameObject.Instantiate(debris, this.gameObject.transform.position, Quaternion.Euler(0, 0, Random.Range(0, 360)));
 
 			temp.GetComponent<Rigidbody2D>().AddForce(temp.transform.right * 100f);
 		}

@@ -326,7 +326,7 @@ public partial class PVPFormationTeamUI : UIBase<PVPFormationTeamUI>
         {
             // Formation ids are used as both the dictionary key and the byte id, so a duplicate id
             // from the user data throws on Add.
-            var data = new FormationTeamData((byte) formationPVPProfileList[i].FormationId,
+            var data = new FormationTeamData(formationPVPProfileList[i].FormationId,
                 formationPVPProfileList[i]);
 
             PvpFormatinDic.Add(formationPVPProfileList[i].FormationId,

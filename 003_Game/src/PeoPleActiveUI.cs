@@ -1096,7 +1096,7 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
 		while (progressleft < 30 && progressleft >= 0)
         {
             progressleft -= 2;
-            leftSlider.SetFloat("_power", (float)progressleft / 100);
+            leftSlider.SetFloat("_power", progressleft / 100);
             if (progressleft <= 0)
             {
                 progressleft = 0;
@@ -1116,7 +1116,7 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
 		{
 			progressleft += 2;
 			// The shader power is progress/100, so the glow tops out at 0.3.
-			leftSlider.SetFloat("_power", (float)progressleft / 100);
+			leftSlider.SetFloat("_power", progressleft / 100);
 			if (progressleft >= 30)
 			{
 				progressleft = 30;

@@ -35,7 +35,7 @@ public class PlaySpriteAnimation : MonoBehaviour
         }
 
         // With a speed of zero or below each frame lasts 24 seconds, not 1/24 of a second.
-        anim_delta_time = anim_speed <= 0 ? 24 : (1.0f / (float)anim_speed);
+        anim_delta_time = anim_speed <= 0 ? 24 : (1.0f / anim_speed);
         // Starting the timer one frame interval ahead keeps frame 0, set just below, on screen for
         // a full interval.
         current_time = anim_delta_time;

@@ -210,7 +210,7 @@ internal class PlayerLevelUI : UIBase<PlayerLevelUI>
 
             // Integer division before the float cast, so progress is 0 below the target and at
             // least 1 once reached, e.g. level 29 of 30 gives 0.
-            float progess = (long)Singleton<UserManager>.Instance.PlayerLevel / data.condition[0].ParamNum * 1f;
+            float progess = Singleton<UserManager>.Instance.PlayerLevel / data.condition[0].ParamNum * 1f;
             playerLevel.text = Singleton<UserManager>.Instance.PlayerLevel + "/" + data.condition[0].ParamNum;
             if (progess >= 1)
             {

@@ -31,7 +31,7 @@ public class PlayerShoot : MonoBehaviour {
             GameObject lazerClone;
             // Spawns one unit ahead along the ship's up axis, the same axis the shot is pushed
             // along.
-            lazerClone = Instantiate(laser, transform.position + transform.up * 1f, transform.localRotation) as GameObject;
+            lazerClone = Instantiate(laser, transform.position + transform.up * 1f, transform.localRotation);
             lazerClone.GetComponent<Rigidbody2D>().AddForce(transform.up * LaserSpeed);
 
         }

@@ -280,7 +280,7 @@ public class PvpController:Controller
         }
         // Equals |(rank-1)/(allpeople-1) - 0.01|. With 11 players, rank 1 gives 0.01 and rank 11
         // gives 0.99.
-        var step = Mathf.Abs((float)(1-((allpeople-(float)rank)/(allpeople-1))-0.01));
+        var step = Mathf.Abs((float)(1-((allpeople- rank) /(allpeople-1))-0.01));
         return step;
     }
     #endregion

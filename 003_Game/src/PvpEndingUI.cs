@@ -191,7 +191,7 @@ public class PvpEndingUI: UIBase<PvpEndingUI>
                 break;
         }
         //================显示竞技场积分
-        if ((int)curAreanInfo.score + resultInfo.scorechange > (int)curAreanInfo.maxscore)
+        if (curAreanInfo.score + resultInfo.scorechange > curAreanInfo.maxscore)
         {
             victory.transform.Find("title/userInfo/new").gameObject.SetActive(true);
         }
@@ -303,7 +303,7 @@ public class PvpEndingUI: UIBase<PvpEndingUI>
                 break;
         }
         //================显示竞技场积分
-        if ((int)curAreanInfo.score + resultInfo.scorechange > (int)curAreanInfo.maxscore)
+        if (curAreanInfo.score + resultInfo.scorechange > curAreanInfo.maxscore)
         {
             failure.transform.Find("title/userInfo/new").gameObject.SetActive(true);
         }
@@ -353,7 +353,7 @@ public class PvpEndingUI: UIBase<PvpEndingUI>
         {
             ExpConfig.SetText(njText, profile.CurrentHp.ToString(), profile.MaxHp.ToString());
         }
-        float rate = ((float)profile.CurrentHp) / ((float)profile.MaxHp);
+        float rate = profile.CurrentHp / ((float)profile.MaxHp);
         Slider njBar = GetUIObject(transform, "info/under/njBar").GetComponent<Slider>();
         njBar.value = rate;
         //设置背景

@@ -128,10 +128,10 @@ public class PvpSeanEnd : UIBase<PvpSeanEnd>
 
             // arenatype is used as the index into the three-entry lists, so only types 0 to 2 are
             // valid; any other value throws.
-            weijidec.SetText(WeiJList[(int)AreanInfo.arenaInfo[i].arenatype], AreanInfo.arenaInfo[i].step);
+            weijidec.SetText(WeiJList[AreanInfo.arenaInfo[i].arenatype], AreanInfo.arenaInfo[i].step);
             // The score column is filled with step minus stepchange, taken from the step fields
             // rather than from a score field.
-            name.SetText(MaxScoreList[(int)AreanInfo.arenaInfo[i].arenatype], AreanInfo.arenaInfo[i].step - AreanInfo.arenaInfo[i].stepchange);
+            name.SetText(MaxScoreList[AreanInfo.arenaInfo[i].arenatype], AreanInfo.arenaInfo[i].step - AreanInfo.arenaInfo[i].stepchange);
            
         }
 

@@ -546,7 +546,7 @@ public class QuickEnterUI : UIBase<QuickEnterUI>
         {
             // Expedition Time is read as seconds since 1970-01-01; the countdown is that moment
             // minus the server time, so a task ends once temp turns negative.
-            temp = defaultTime.AddSeconds((double)ExpedList[i].Time) - TimeManager.Instance.ServerTime;
+            temp = defaultTime.AddSeconds(ExpedList[i].Time) - TimeManager.Instance.ServerTime;
 
             if (temp.TotalSeconds >= 0)
             {

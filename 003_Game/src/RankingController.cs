@@ -228,7 +228,7 @@ public class RankingController : Controller
         // Shows ranking as a share of rankNum, rounded to two decimals before scaling. For
         // example, 37 of 200 gives 0.185, which rounds to 0.18 and shows "18%". A rankNum of 0
         // shows "0%" and avoids dividing by zero.
-        tps = string.Format(tran109019.text, myRankData.rankNum > 0 ? Math.Round((float)myRankData.ranking / (float)myRankData.rankNum, 2) * 100 + "%" : "0%");
+        tps = string.Format(tran109019.text, myRankData.rankNum > 0 ? Math.Round(myRankData.ranking / (float)myRankData.rankNum, 2) * 100 + "%" : "0%");
         rank = EMYRank.InSection;
     }
 
@@ -320,7 +320,7 @@ public class RankingController : Controller
         // This treats time as Unix seconds and shifts it by a fixed +8 hours regardless of the
         // device's time zone. For example, 0 gives 1970/01/01 08:00:00.
         DateTime startTime = new DateTime(1970, 1, 1);
-        DateTime dt = startTime.AddSeconds((double)time).AddHours(8);
+        DateTime dt = startTime.AddSeconds(time).AddHours(8);
         return dt.ToString("yyyy/MM/dd HH:mm:ss");
     }
 

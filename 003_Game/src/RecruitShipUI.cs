@@ -672,7 +672,7 @@ public class RecruitShipUI : UIBase<RecruitShipUI>
         // between 1 and 6.
         curStarNum = attr.quality;
         Image Peijian = GetUIObject(UIObjDic["message_middle"].transform, "Accessories/peijian").GetComponent<Image>();
-        Peijian.sprite = AssetManager.LoadSpriteSync((attr as FittingConfig).icon);
+        Peijian.sprite = AssetManager.LoadSpriteSync(attr.icon);
         GetUIObject(UIObjDic["message_middle"].transform, "Accessories").SetActive(true);
         GetUIObject(UIObjDic["message_middle"].transform, "Ship").SetActive(false);
         UIObjDic["jianzhong_icon"].transform.parent.parent.gameObject.SetActive(false);
@@ -768,7 +768,7 @@ public class RecruitShipUI : UIBase<RecruitShipUI>
         {
             var attr = Singleton<DataCenter>.Instance.GetConfigData<FittingConfig>(configid);
             SetStarAndBGShow(attr.quality);
-            UIObjDic["letterShipRenIcon"].GetComponent<Image>().sprite = AssetManager.LoadSpriteSync((attr as FittingConfig).icon);
+            UIObjDic["letterShipRenIcon"].GetComponent<Image>().sprite = AssetManager.LoadSpriteSync(attr.icon);
             UIObjDic["letterShipRenIcon"].GetComponent<RectTransform>().localScale = Vector3.one;
             UIObjDic["letterShipRenIcon"].GetComponent<RectTransform>().sizeDelta = new Vector2(256, 256);
             if (nameTextConfig != null)

@@ -307,7 +307,7 @@ public class ReformController : Controller
     {
         for (int i = weaponList.Count - 1; i >= 0; i--)
         {
-            if (!qualitys.Contains((int)weaponList[i].Quality))
+            if (!qualitys.Contains(weaponList[i].Quality))
             {
                 weaponList.RemoveAt(i);
             }
@@ -335,7 +335,7 @@ public class ReformController : Controller
     public Sprite GetWeaponSprite(int id)
     {
         WeaponConfig configData = Singleton<DataCenter>.Instance.GetConfigData<WeaponConfig>(id);
-        WeaponFigureConfig configData2 = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>((int)configData.figureId);
+        WeaponFigureConfig configData2 = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>(configData.figureId);
         return AssetManager.LoadSpriteSync(configData2.icon);
     }
 

@@ -603,7 +603,7 @@ public class ReformUI : UIBase<ReformUI>
                 weaponTip.SetText(weaponItemPropertyItems[3].valueText, GetRoundValue(item.weapon.AircraftPower));
                 weaponTip.SetText(weaponItemPropertyItems[4].valueText, GetRoundValue(item.weapon.Hit));
                 weaponTip.SetText(weaponItemPropertyItems[5].valueText, GetRoundValue(item.weapon.Reload));
-                weaponTip.SetText(weaponItemPropertyItems[6].valueText, string.Format(font_NumT.text, GetRoundValue((float)item.weapon.Weight)));
+                weaponTip.SetText(weaponItemPropertyItems[6].valueText, string.Format(font_NumT.text, GetRoundValue(item.weapon.Weight)));
 
                 TranslationConfig builder = controller.GetQualityColor(item.weapon.Quality);
                 string nameText = string.Format(builder.text, item.weapon.Name.text); 
@@ -779,10 +779,10 @@ public class ReformUI : UIBase<ReformUI>
                 // Weight check for a swap. The slot's current weapon is subtracted before the new
                 // one is added. Example: ship 90, old 10, new 25 gives 105, which is refused when
                 // the limit is 100.
-                float prevWeight = currentWeaponPit.cacheWeaponSlot.Weapon == null ? 0 : (float)currentWeaponPit.cacheWeaponSlot.Weapon.Weight;
+                float prevWeight = currentWeaponPit.cacheWeaponSlot.Weapon == null ? 0 : currentWeaponPit.cacheWeaponSlot.Weapon.Weight;
                 float hasWeight = (float)controller.cacheWarShip.CurrentWeight();
-                float willWeight = (float)currentWeapon.Weight - prevWeight + hasWeight;
-                if (willWeight > (float)currentWarShip.LoadLimit)
+                float willWeight = currentWeapon.Weight - prevWeight + hasWeight;
+                if (willWeight > currentWarShip.LoadLimit)
                 {
                     TranslationConfig content = DataCenter.Instance.GetConfigData<TranslationConfig>(50709);
                     UIBase<ShowTipsUI>.Instance.ShowTips(content.text);
@@ -1579,9 +1579,9 @@ public class ReformUI : UIBase<ReformUI>
     public void RefeshWeight()
     {
         float currentWeight = (float)controller.cacheWarShip.CurrentWeight();
-        float previousWeight = (float)currentWarShip.CurrentLoad;
-        float maxWeight = (float)currentWarShip.LoadLimit;
-        float reasonableWeight = (float)currentWarShip.ReasonableLoad;
+        float previousWeight = currentWarShip.CurrentLoad;
+        float maxWeight = currentWarShip.LoadLimit;
+        float reasonableWeight = currentWarShip.ReasonableLoad;
 
         currentWeightText.color = currentWeight > reasonableWeight ? weightColors[1] : weightColors[0];
         weightStateImage.sprite = currentWeight > reasonableWeight ? AssetManager.FetchSpriteSync("reformShip", "icon_zaizhong02") : AssetManager.FetchSpriteSync("reformShip", "icon_zaizhong");

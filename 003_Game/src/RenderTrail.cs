@@ -94,8 +94,8 @@ public class RenderTrail : MonoBehaviour
 		{
 			// renderIndex is 1-based, so the trail's batch is ceil(renderIndex / 5). For example,
 			// index 7 falls in batch 2. Only trails in curBatch record positions this step.
-			int batchCount = Mathf.CeilToInt((float)selfList.Count / (float)numPerBatch);
-			if (Mathf.CeilToInt((float)renderIndex / (float)numPerBatch) == curBatch)
+			int batchCount = Mathf.CeilToInt(selfList.Count / (float)numPerBatch);
+			if (Mathf.CeilToInt(renderIndex / (float)numPerBatch) == curBatch)
 			{
 				UpdatePosList(Time.time - lastTime);
 			}
@@ -217,7 +217,7 @@ public class RenderTrail : MonoBehaviour
 		colors = new Color[QuadNum * VertexPerQuad];
 		selfUV_X = new List<float>();
 		// U grows 1 / (29 * 0.4) per world unit, so 29 segments of minimum length span u = 1.
-		uvParam = 1f / (float)(QuadNum - 1) / minQuadLength;
+		uvParam = 1f / (QuadNum - 1) / minQuadLength;
 		for (int i = 0; i < QuadNum; i++)
 		{
 			int vertexIndex = i * 2;
@@ -243,16 +243,16 @@ public class RenderTrail : MonoBehaviour
 			headCount++;
 		}
 		verticesLocal = new Vector3[headCount * VertexPerQuad];
-		float widthStep = (Width - HeadWidth) / (float)headCount;
-		float lengthStep = Length / (float)(headCount - 1);
+		float widthStep = (Width - HeadWidth) / headCount;
+		float lengthStep = Length / (headCount - 1);
 		// The two seed points ensure Count - 2 is valid in UpdatePosList. The loop then adds
 		// headCount points, ending at the target's origin.
 		AddPos(TargetTrans.TransformPoint(new Vector3(0f - Length, 0f, 0f)));
 		AddPos(TargetTrans.TransformPoint(new Vector3(0f - Length, 0f, 0f)));
 		for (int k = 0; k < headCount; k++)
 		{
-			float halfWidth = (HeadWidth + widthStep * (float)k) / 2f;
-			float offset = lengthStep * (float)k;
+			float halfWidth = (HeadWidth + widthStep * k) / 2f;
+			float offset = lengthStep * k;
 			verticesLocal[k * 2] = new Vector3(0f - offset, 0f - halfWidth, 0f);
 			verticesLocal[k * 2 + 1] = new Vector3(0f - offset, halfWidth, 0f);
 			AddPos(TargetTrans.TransformPoint(new Vector3(offset - Length, 0f, 0f)));
@@ -377,11 +377,11 @@ public class RenderTrail : MonoBehaviour
 		{
 			int vertexIndex = i * 2;
 			// Alpha runs from 0 at the tail to 1 at the head. With 30 points, i = 15 gives 15/29.
-			colors[vertexIndex].a = (float)i / (float)(recordPosList.Count - 1);
-			colors[vertexIndex + 1].a = (float)i / (float)(recordPosList.Count - 1);
+			colors[vertexIndex].a = i / (float)(recordPosList.Count - 1);
+			colors[vertexIndex + 1].a = i / (float)(recordPosList.Count - 1);
 			if (recordPosList.Count - i - 1 < headCount)
 			{
-				float headFraction = (float)(recordPosList.Count - i - 1) / (float)headCount;
+				float headFraction = (recordPosList.Count - i - 1) / (float)headCount;
 				vertices[vertexIndex] = firstShift * headFraction + verticesLocal[0];
 				vertices[vertexIndex + 1] = secondShift * headFraction + verticesLocal[1];
 				float weight = Mathf.Abs(turn.y) * 4f;
@@ -408,8 +408,8 @@ public class RenderTrail : MonoBehaviour
 				vertices[vertexIndex + side] = Vector3.Lerp(vertices[vertexIndex + side], zero3, weight);
 				int count = selfUV_X.Count;
 				// Head u is spread evenly from the joint's u to the newest u.
-				float uStep = (selfUV_X[count - 1] - jointU) / (float)headCount;
-				float x = selfUV_X[count - 1] - uStep * (float)(count - i - 1);
+				float uStep = (selfUV_X[count - 1] - jointU) / headCount;
+				float x = selfUV_X[count - 1] - uStep * (count - i - 1);
 				uv[vertexIndex] = new Vector2(x, 1f);
 				uv[vertexIndex + 1] = new Vector2(x, 0f);
 			}

@@ -527,18 +527,18 @@ public class ResWareHouseUI : UIBase<ResWareHouseUI>
                     AccessAttri Attri1 = data.fittingConfig.AttriList[i];
                     if (Attri1.type == 1)
                     {
-                        DataCenter.Instance.GetConfigData<TranslationConfig>(78820).SetText(thisData.attriList[i].attriValue, data.CalculateAttriByID(data.fittingConfig.AttriList[i].type, (int)suitID));// 属性值
+                        DataCenter.Instance.GetConfigData<TranslationConfig>(78820).SetText(thisData.attriList[i].attriValue, data.CalculateAttriByID(data.fittingConfig.AttriList[i].type, suitID));// 属性值
                         // Attributes of type 1 whose suit id passes CommonFunction.isConst, and
                         // all other types, are shown through the percentage text scaled by 100.
                         // For example, 0.15 is displayed as 15.
-                        if (CommonFunction.isConst((int)suitID))
+                        if (CommonFunction.isConst(suitID))
                         {
-                            DataCenter.Instance.GetConfigData<TranslationConfig>(78821).SetText(thisData.attriList[i].attriValue, data.CalculateAttriByID(data.fittingConfig.AttriList[i].type, (int)suitID) * 100);
+                            DataCenter.Instance.GetConfigData<TranslationConfig>(78821).SetText(thisData.attriList[i].attriValue, data.CalculateAttriByID(data.fittingConfig.AttriList[i].type, suitID) * 100);
                         }
                     }
                     else
                     {
-                        DataCenter.Instance.GetConfigData<TranslationConfig>(78821).SetText(thisData.attriList[i].attriValue, data.CalculateAttriByID(data.fittingConfig.AttriList[i].type, (int)suitID) * 100);
+                        DataCenter.Instance.GetConfigData<TranslationConfig>(78821).SetText(thisData.attriList[i].attriValue, data.CalculateAttriByID(data.fittingConfig.AttriList[i].type, suitID) * 100);
                     }
                 }
                 

@@ -665,7 +665,7 @@ public class ResearchBuild : UIBase<ResearchBuild>
             item.skeleAnimation.Initialize(true);
             var timenum2 = DataCenter.Instance.GetConfigData<TranslationConfig>(78262);
             if (timenum2 != null)
-                timenum2.SetText(item.timeDown, CommonFunction.GetTimeByFormat((long)ItemDataList[nDataIndex].profile.ProduceTime));
+                timenum2.SetText(item.timeDown, CommonFunction.GetTimeByFormat(ItemDataList[nDataIndex].profile.ProduceTime));
 
             // Any running countdown for this slot is stopped before a new one starts, so recycled
             // cards never run two timers.
@@ -769,7 +769,7 @@ public class ResearchBuild : UIBase<ResearchBuild>
 
             var timestringConfig = DataCenter.Instance.GetConfigData<TranslationConfig>(78262);
             if (timestringConfig != null)
-                timestringConfig.SetText(item.timeDown, CommonFunction.GetTimeByFormat((long)time));
+                timestringConfig.SetText(item.timeDown, CommonFunction.GetTimeByFormat(time));
 
             if (time <= 0)
             {

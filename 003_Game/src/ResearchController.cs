@@ -329,11 +329,11 @@ public class ResearchController : Controller
     /// </summary>
     public void StartBuild(ItemData itemData, int nDataIndex)
     {
-        if (!coroutineDic.ContainsKey((ulong)(itemData.InstanceID)))
+        if (!coroutineDic.ContainsKey(itemData.InstanceID))
             {
             var corotine = BuildCorotine(itemData, nDataIndex);
             CoroutineManager.Instance.StartCoroutine(corotine);
-            coroutineDic.Add((UInt64)itemData.InstanceID, corotine);
+            coroutineDic.Add(itemData.InstanceID, corotine);
         }
             else
             {
@@ -376,10 +376,10 @@ public class ResearchController : Controller
     public void StopCorotine(ItemData itemData)
     {
         IEnumerator crt;
-        if (coroutineDic.TryGetValue((UInt64)itemData.InstanceID, out crt))
+        if (coroutineDic.TryGetValue(itemData.InstanceID, out crt))
         {
             CoroutineManager.Instance.StopCoroutine(crt);
-            coroutineDic.Remove((UInt64)itemData.InstanceID);
+            coroutineDic.Remove(itemData.InstanceID);
         }
     }
     /// <summary>
@@ -661,7 +661,7 @@ public class ResearchController : Controller
 
             // Each cost entry is matched by tid. Unknown tids are ignored, and a missing tid
             // leaves that field at its default value. If a tid repeats, the last entry wins.
-            for (int j = 0, jLen = (int)records.record[i].costRes.Length; j < jLen; j++)
+            for (int j = 0, jLen = records.record[i].costRes.Length; j < jLen; j++)
             {
                 if (records.record[i].costRes[j].tid == 1u)
                 {
@@ -799,7 +799,7 @@ public class ResearchController : Controller
             _data.buildStar = records.record[i].buildStar;
             _data.uid = records.record[i].uid;
 
-            for (int j = 0, jLen = (int)records.record[i].costRes.Length; j < jLen; j++)
+            for (int j = 0, jLen = records.record[i].costRes.Length; j < jLen; j++)
             {
                 if (records.record[i].costRes[j].tid == 1u)
                 {
@@ -857,7 +857,7 @@ public class ResearchController : Controller
         for (int i = 0; i < len; i++)
         {
             items[i] = itemChangeInfo.res[i].tid;
-            itemNums[i] = (int)itemChangeInfo.res[i].quanity;
+            itemNums[i] = itemChangeInfo.res[i].quanity;
         }
 
         return null;

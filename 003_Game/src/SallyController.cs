@@ -64,7 +64,7 @@ public void SwitchToCommissionUI()
             // The displayed level requirement comes from unlockCondition2, while the check below
             // uses PlayerLevel.
             outuserLevel = commissionConFig.unlockCondition2;
-            bool isPlayerLevel = (long)Singleton<UserManager>.Instance.PlayerLevel >= commissionConFig.PlayerLevel;
+            bool isPlayerLevel = Singleton<UserManager>.Instance.PlayerLevel >= commissionConFig.PlayerLevel;
             // The stage condition is checked first, so when both fail the result is 1. A result of
             // 0 means unlocked.
             if (isPassLevel == false)

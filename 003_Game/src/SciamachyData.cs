@@ -20,6 +20,6 @@ public class SciamachyData
         {
             return 0;
         }
-        return (int)SciamachyNum[index];
+        return SciamachyNum[index];
     }
 }

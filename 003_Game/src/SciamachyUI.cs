@@ -299,7 +299,7 @@ public class SciamachyUI : UIBase<SciamachyUI>
         // A tier above the player's level shows only the level requirement, and both reward panels
         // are hidden. Since those panels are also the start buttons, a locked tier cannot be
         // started from this screen.
-        if ((long)UserManager.Instance.PlayerLevel < sconfig.openCondition)
+        if (UserManager.Instance.PlayerLevel < sconfig.openCondition)
         {
             ItemInfoList[i].Find("Insufficient_level").gameObject.SetActive(true);
             TranslationConfig tconfig2 = DataCenter.Instance.GetConfigData<TranslationConfig>(56055);

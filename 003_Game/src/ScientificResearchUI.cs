@@ -223,8 +223,8 @@ public class ScientificResearchUI : UIBase<ScientificResearchUI>
             // current level is scaled down and added to the shares of the levels already reached.
             // With maxLevel 10, level 3, a level-3 threshold of 300, a level-4 threshold of 500
             // and a total of 400, this gives 0.5/10 + 3/10 = 0.35.
-            var curProgress = (float)(totalRankCount - curLevelScience) / (float)(nextConfig.scienceNum - curLevelScience) / (float)maxLevel;
-            slider_Cur.fillAmount = curProgress + (float)(nextLevel - 1) / (float)maxLevel;
+            var curProgress = (totalRankCount - curLevelScience) / (float)(nextConfig.scienceNum - curLevelScience) / maxLevel;
+            slider_Cur.fillAmount = curProgress + (nextLevel - 1) / (float)maxLevel;
         }
         else
         {
@@ -247,8 +247,8 @@ public class ScientificResearchUI : UIBase<ScientificResearchUI>
         }
         if (nextSendConfig != null)
         {
-            var addProgress = (float)(sendScientific - curSendLevelScience) / (float)(nextSendConfig.scienceNum - curSendLevelScience) / (float)maxLevel;
-            slider_Add.fillAmount = addProgress + (float)(sendLevel - 1) / (float)maxLevel;
+            var addProgress = (sendScientific - curSendLevelScience) / (float)(nextSendConfig.scienceNum - curSendLevelScience) / maxLevel;
+            slider_Add.fillAmount = addProgress + (sendLevel - 1) / (float)maxLevel;
         }
         else
         {

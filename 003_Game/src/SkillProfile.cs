@@ -76,14 +76,14 @@ public class SkillProfile
     /// </summary>
     public float ShootingSpeed
     {
-        get { return (float)mConfig.shootingSpeed; }
+        get { return mConfig.shootingSpeed; }
     }
     /// <summary>
     /// 获取技能的初始CD
     /// </summary>
     public float PreCD
     {
-        get { return (float)mConfig.initialCD; }
+        get { return mConfig.initialCD; }
     }
     /// <summary>
     /// 获取技能的CD

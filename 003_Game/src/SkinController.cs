@@ -63,7 +63,7 @@ public class SkinController : Controller
     }
     public void SendWeaponSkinReq(ulong shipId, int index, int weaponId)
     {
-        weaponSkinInfo.shipid = (ulong)shipId;
+        weaponSkinInfo.shipid = shipId;
         weaponSkinInfo.subscript = index;
         // These four ids are the default weapon skins; they go to the server as 0, the same value
         // GetUseWeaponSkinState reads as the default being worn.

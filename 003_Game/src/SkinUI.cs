@@ -1076,7 +1076,7 @@ public class SkinUI : Game.UI.UIBase<SkinUI>
 		// Creates exactly four head slots named "0".."3". Click handlers parse these names as
 		// indexes.
 		for (int i = 0; i <= 3; i++) {
-			GameObject itemObj = GameObject.Instantiate (temp)as GameObject;
+			GameObject itemObj = GameObject.Instantiate (temp);
 			itemObj.name = i.ToString ();
 			itemObj.transform.parent = parentTrans;
 			itemObj.transform.localScale = Vector3.one;

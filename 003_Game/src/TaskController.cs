@@ -375,13 +375,13 @@ public class TaskController : Controller
 
                 if (taskConfig.ActivityId == -1 || ActivityFramUIController.GetActivityInfo(taskConfig.ActivityId) != null)
                 { 
-                    if (!rewardNumDic.ContainsKey((int)taskConfig.type))
+                    if (!rewardNumDic.ContainsKey(taskConfig.type))
                     {
-                        rewardNumDic.Add((int)taskConfig.type, 1);
+                        rewardNumDic.Add(taskConfig.type, 1);
                     }
                     else
                     {
-                        rewardNumDic[(int)taskConfig.type] = rewardNumDic[(int)taskConfig.type] + 1;
+                        rewardNumDic[taskConfig.type] = rewardNumDic[taskConfig.type] + 1;
                     }
                 }
             }

@@ -316,11 +316,11 @@ public class UdpHandle
         pvp_client_integal msg = new pvp_client_integal();
         msg.integrals = new integral_info[2];
         integral_info node1 = new integral_info();
-        node1.uid = ((ulong)UserManager.Instance.MatchInfo.players[0].userid);
+        node1.uid = UserManager.Instance.MatchInfo.players[0].userid;
         node1.integral = iSelf;
         msg.integrals[0] = node1;
         integral_info node2 = new integral_info();
-        node2.uid = ((ulong)UserManager.Instance.MatchInfo.players[1].userid);
+        node2.uid = UserManager.Instance.MatchInfo.players[1].userid;
         node2.integral = iEnemy;
         msg.integrals[1] = node2;
         Send(ENetMsgId.pvp_client_integral_notify, msg);

@@ -26,7 +26,7 @@ public class TurrentManager : MonoBehaviour {
         // and the cooldown has run out.
         if (data.collider != null && (data.collider.tag == "Player") && (delayTimer <= 0))
         {
-            GameObject retorno = Instantiate(missile, transform.position, transform.rotation) as GameObject;
+            GameObject retorno = Instantiate(missile, transform.position, transform.rotation);
             // The missile prefab must hold an AISteering_Pursuit component, or this line throws.
             retorno.GetComponent<AISteering_Pursuit>().target = player.transform;
             delayTimer = delay;

@@ -21,7 +21,7 @@ public class UIScaleWidth : MonoBehaviour
         float maxWidth = 2208f;
         float maxheight = 1242f;
         float scaleF = maxWidth / maxheight; // platform w/h
-        float scaleS = (float)Screen.width / (float)Screen.height;//设备 w/h
+        float scaleS = Screen.width / (float)Screen.height;//设备 w/h
         if (scaleS < scaleF)
         {
             float scale = scaleF / scaleS;

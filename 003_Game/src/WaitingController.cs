@@ -57,7 +57,7 @@ public class WaitingController : Controller
 		else
 		{
             // A non-zero error code is used directly as a translation id for the tip.
-            TranslationConfig config = (TranslationConfig)Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(boxInfo.errorcode);
+            TranslationConfig config = Singleton<DataCenter>.Instance.GetConfigData<TranslationConfig>(boxInfo.errorcode);
             ShowTipsUI.Instance.ShowTips(config.text, 1);
 		}
         // The callback runs on both success and failure, so callers must check errorcode.

@@ -159,7 +159,7 @@ public class WarShipData
                         setup.weaponbullet = weapon.bullet;
                         // posid indexes the slot array from GetSlotCount, so a position at or past
                         // that count throws.
-                        arms[(int)weapon.posid] = setup;
+                        arms[weapon.posid] = setup;
                     }
                 }
                 warship.warshipWeapons = arms;

@@ -108,7 +108,7 @@ public class WarShipFittingSlotStrController : Controller
         maxGridLv = profile.AccessoriesSlotList[pos - 1].maxStrLv;
         int openLv;
         openLv = profile.AccessoriesSlotList[pos - 1].level;
-        if ((long)profile.Level < openLv)
+        if (profile.Level < openLv)
         {
             return 0;
         }
@@ -189,7 +189,7 @@ public class WarShipFittingSlotStrController : Controller
         if (gridLv + 1 <= LimitLevelList.Count)
         {
             int limitLv = LimitLevelList[gridLv];
-            return (long)profile.Level < limitLv;
+            return profile.Level < limitLv;
         }
         return false;
     }

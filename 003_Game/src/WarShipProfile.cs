@@ -1858,7 +1858,7 @@ public class WarShipProfile : IUnitProfile
             // 20/40 = 0.5 and the factor is 0.5. Any load at or under the reasonable load gives 1,
             // so there is no penalty. A load equal to the limit hits the 0.99 cap and gives 0.01,
             // so a listed attribute never drops to zero.
-            float value2 = 1 - Mathf.Max(Mathf.Min(1 - ((float)LoadLimit - (float)currentLoad) / (float)(LoadLimit - ReasonableLoad), 0.99f), 0);
+            float value2 = 1 - Mathf.Max(Mathf.Min(1 - (LoadLimit - (float)currentLoad) / (LoadLimit - ReasonableLoad), 0.99f), 0);
             return value2;
         }
         return 1;
@@ -2284,7 +2284,7 @@ public class WarShipProfile : IUnitProfile
             }
         }
         UDebug.Log("技能战力:" + skillScore);
-        UDebug.Log("总战力:" + (float)(sum + skillScore));
+        UDebug.Log("总战力:" + (sum + skillScore));
         return (int)(sum + skillScore);
     }
     private void logTest(float attrPower, float attr, string attrName, string constName)

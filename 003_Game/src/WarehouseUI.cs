@@ -111,8 +111,8 @@ public class WarehouseUI : UIBase<WarehouseUI>
         maxNum = warpContent.viewCount * warpContent.maxPerLine;
         storeShipMax = controller.GetStoreShipNumMax();
 
-        controller.GetShipTypeText((ShipType)cardShowType, mShowTypeText);
-        controller.GetOrderTypeText((CardOrderType)cardOrderType)?.SetText(mOrderTypeText);
+        controller.GetShipTypeText(cardShowType, mShowTypeText);
+        controller.GetOrderTypeText(cardOrderType)?.SetText(mOrderTypeText);
         UpdateCardPanel(cardShowType, cardOrderType);
     }
 
@@ -145,16 +145,16 @@ public class WarehouseUI : UIBase<WarehouseUI>
         curLockImage = null;
         List<WarShipProfile> curOwnShipList = controller.GetOwnShipList();
         List<WarShipProfile> ships = new List<WarShipProfile>();
-        ships = CommonFunction.GetShipProfileByDisplayType(curOwnShipList, (ShipType)cardShowType);
-        ships = CommonFunction.GetShipProfileByOrderType(ships, (CardOrderType)cardOrderType);
+        ships = CommonFunction.GetShipProfileByDisplayType(curOwnShipList, cardShowType);
+        ships = CommonFunction.GetShipProfileByOrderType(ships, cardOrderType);
         // Rebuild the grid only when the owned count or the filtered count changed while the
         // screen was hidden; otherwise the existing items are kept and refreshed in place.
         if (lastOwnNum != curOwnShipList.Count || showShipList.Count != ships.Count)
         {
             bPlayShipAni = false;
             ownShipList = controller.GetOwnShipList();
-            showShipList = CommonFunction.GetShipProfileByDisplayType(ownShipList, (ShipType)cardShowType);
-            showShipList = CommonFunction.GetShipProfileByOrderType(showShipList, (CardOrderType)cardOrderType);
+            showShipList = CommonFunction.GetShipProfileByDisplayType(ownShipList, cardShowType);
+            showShipList = CommonFunction.GetShipProfileByOrderType(showShipList, cardOrderType);
             warpContent.Recycle();
             warpContent.Init(showShipList.Count);
             bPlayShipAni = true;

@@ -103,7 +103,7 @@ public class WeaponInfoUI : UIBase<WeaponInfoUI>
         }
 
         // weapon is dereferenced here even though the block above checks it for null.
-        string path = DataCenter.Instance.GetConfigData<WeaponFigureConfig>((int)weapon.FigureId).icon;        
+        string path = DataCenter.Instance.GetConfigData<WeaponFigureConfig>(weapon.FigureId).icon;        
         Image bgImg = _weaponItem.transform.Find("BG").GetComponent<Image>();
         controller.camp.GetShipBGSpriteNameByStarts(bgImg, weapon.Quality);
         _weaponItem.transform.Find("icon").GetComponent<Image>().sprite = AssetManager.LoadSpriteSync(path);

@@ -149,7 +149,7 @@ public class WeaponProfile
             // the config's default bullet.
             if (SkinId == 0 ||  config == null)
             {
-                config = DataCenter.Instance.GetConfigData<BulletConfig>((int)mConfig.bulletId);
+                config = DataCenter.Instance.GetConfigData<BulletConfig>(mConfig.bulletId);
             }
             return config;
         }
@@ -304,7 +304,7 @@ public class WeaponProfile
         mInfo = weapon;
         // Replacing the record also reloads the config, so a change of weapontid changes every
         // stat.
-        mConfig =DataCenter.Instance.GetConfigData<WeaponConfig>((int)weapon.weapontid) as WeaponConfig;
+        mConfig =DataCenter.Instance.GetConfigData<WeaponConfig>((int)weapon.weapontid);
 
         if (mConfig == null)
         {

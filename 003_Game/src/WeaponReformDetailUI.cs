@@ -204,13 +204,13 @@ public class WeaponReformDetailUI : UIBase<WeaponReformDetailUI>
             // slot requires; otherwise the slot stays empty and drops back to Choose.
             if (expendMat[_currentSlot].configID == UserManager.Instance.GetWeaponProfileByID(instanceID).ConfigId)
             {
-                expendMat[(int)_currentSlot].instanceID = instanceID;
+                expendMat[_currentSlot].instanceID = instanceID;
                 
             }
             UDebug.Log(expendMat[_currentSlot].instanceID==0);
             
-            expendMat[(int)_currentSlot].SetState((expendMat[(int)_currentSlot].instanceID != 0) ? ExpendMat.MatState.Weapon : ExpendMat.MatState.Choose);
-            UDebug.Log(expendMat[(int)_currentSlot].matState.ToString());
+            expendMat[_currentSlot].SetState((expendMat[_currentSlot].instanceID != 0) ? ExpendMat.MatState.Weapon : ExpendMat.MatState.Choose);
+            UDebug.Log(expendMat[_currentSlot].matState.ToString());
         }
 
     }
@@ -422,7 +422,7 @@ public class WeaponReformDetailUI : UIBase<WeaponReformDetailUI>
                 UDebug.Log(expendMat[i].instanceID);
                 expendMat[i].SetListener();
                 WeaponConfig weaponCfg = Singleton<DataCenter>.Instance.GetConfigData<WeaponConfig>(expendMat[i].configID);
-                WeaponFigureConfig figureCfg = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>((int)weaponCfg.figureId);
+                WeaponFigureConfig figureCfg = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>(weaponCfg.figureId);
                 ItemConfig itemCfg = Singleton<DataCenter>.Instance.GetConfigData<ItemConfig>(expendMat[i].configID);
 
                 expendFormate.SetText(expendMat[i].name, controller.weaponSelectController.ShortenName(weaponCfg.Name.text));
@@ -614,7 +614,7 @@ public class WeaponReformDetailUI : UIBase<WeaponReformDetailUI>
         int nessceNum = 0;
         for (int i = 0; i < _currentReform.weaponAndNum.Count; i++)
         {
-            if (expendMat[(int)_currentSlot].configID == _currentReform.weaponAndNum[i].Left)
+            if (expendMat[_currentSlot].configID == _currentReform.weaponAndNum[i].Left)
             {
                 nessceNum = _currentReform.weaponAndNum[i].Right;
             }

@@ -995,7 +995,7 @@ public class WeaponReformUI : UIBase<WeaponReformUI>
             int end = (xScale + reform.position.Left);
             int from = (xScaleFrom + reform.from[i].Left);
             // center is computed but nothing below reads it.
-            float center = (float)(end - from) / 2f + from - 0.5f;
+            float center = (end - from) / 2f + from - 0.5f;
             // One line segment is made per unit step: first the vertical steps between the two
             // rows, then the horizontal steps between the two global columns. When the two
             // positions are equal, total is 0 and no line is created.
@@ -1203,7 +1203,7 @@ public class WeaponReformUI : UIBase<WeaponReformUI>
         public ReformWeaponItemData(WeaponReformConfig weaponReform)
         {
             weapon = DataCenter.Instance.GetConfigData<WeaponConfig>(weaponReform.id);
-            WeaponFigureConfig figure = DataCenter.Instance.GetConfigData<WeaponFigureConfig>((int)weapon.figureId);
+            WeaponFigureConfig figure = DataCenter.Instance.GetConfigData<WeaponFigureConfig>(weapon.figureId);
             tag = DataCenter.Instance.GetConfigData<TranslationConfig>(weaponReform.tag);
             subInt = int.Parse(weaponReform.subType);
             weaponTID = weaponReform.id;

@@ -58,7 +58,7 @@ public class WeaponSelectController : Controller
         WeaponConfig wc = Singleton<DataCenter>.Instance.GetConfigData<WeaponConfig>(id);
         // Throws if either the weapon ID or its figureId has no row, because both lookups can
         // return null.
-        WeaponFigureConfig figureConfig = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>((int)wc.figureId);
+        WeaponFigureConfig figureConfig = Singleton<DataCenter>.Instance.GetConfigData<WeaponFigureConfig>(wc.figureId);
         return Summoner.AssetManager.LoadSpriteSync(figureConfig.icon);
     }
 

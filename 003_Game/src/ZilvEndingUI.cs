@@ -457,7 +457,7 @@ public class ZilvEndingUI : UIBase<ZilvEndingUI>
                             }
                             GetUIObject(shipInfoObj.transform, "info/expBar/fillArea/particle").SetActive(false);
                         }
-                        expSlider.value = exp / (float)explist[(int)nowLv - 1 + (int)nowNum];//将数值放在面板控制
+                        expSlider.value = exp / explist[(int)nowLv - 1 + (int)nowNum];//将数值放在面板控制
                         Text levelText = GetUIObject(shipInfoObj.transform, "info/levelText").GetComponent<Text>();
 
                         if (levelConfig != null)
@@ -478,7 +478,7 @@ public class ZilvEndingUI : UIBase<ZilvEndingUI>
                     {
                         yield return StaticCoroutine.waitForFrame;
                         exp += upValue;
-                        expSlider.value = exp / (float)explist[(int)nowLv - 1 + (int)nowNum];//将数值放在面板控制
+                        expSlider.value = exp / explist[(int)nowLv - 1 + (int)nowNum];//将数值放在面板控制
                         Text levelText = GetUIObject(shipInfoObj.transform, "info/levelText").GetComponent<Text>();
                         if (levelConfig != null)
                         {
@@ -494,7 +494,7 @@ public class ZilvEndingUI : UIBase<ZilvEndingUI>
                 }
                 nowNum++;
             }
-            if (nowLv + nowNum == (uint)100)
+            if (nowLv + nowNum == 100)
             {
                 Text levelText = GetUIObject(shipInfoObj.transform, "info/levelText").GetComponent<Text>();
                 if (levelConfig != null)

@@ -63,7 +63,7 @@ namespace Mono.Math.Prime.Generator
 					// Note: 10 is the index of the smallest prime > 29
 					int i = 10;
 					bool divisible = false;
-					for(; (i < SMALL_PRIMES.Length) && ((long)SMALL_PRIMES[i] <= BOUND); ++i)
+					for(; (i < SMALL_PRIMES.Length) && (SMALL_PRIMES[i] <= BOUND); ++i)
 					{
 						if(curVal % SMALL_PRIMES[i] == 0)
 						{
