@@ -349,8 +349,8 @@ public class RenderTrail : MonoBehaviour
 
 	private void RenderMesh()
 	{
-		Vector3 zero = Vector3.zero;
-		Vector3 zero2 = Vector3.zero;
+		Vector3 jointFirst = Vector3.zero;
+		Vector3 jointSecond = Vector3.zero;
 		float jointU = 0f;
 		// joint is the point joining body and head. It needs Count >= headCount + 2, which Init
 		// provides.
@@ -364,11 +364,11 @@ public class RenderTrail : MonoBehaviour
 		// The joint slides between joint - 1 and joint as the newest segment grows. The 0.0001 floor
 		// avoids dividing by zero.
 		float t = headSegment / jointSegment;
-		zero = TargetTrans.InverseTransformPoint(Vector3.Lerp(verticesWorld[(joint - 1) * 2], verticesWorld[joint * 2], t));
-		zero2 = TargetTrans.InverseTransformPoint(Vector3.Lerp(verticesWorld[(joint - 1) * 2 + 1], verticesWorld[joint * 2 + 1], t));
+		jointFirst = TargetTrans.InverseTransformPoint(Vector3.Lerp(verticesWorld[(joint - 1) * 2], verticesWorld[joint * 2], t));
+		jointSecond = TargetTrans.InverseTransformPoint(Vector3.Lerp(verticesWorld[(joint - 1) * 2 + 1], verticesWorld[joint * 2 + 1], t));
 		jointU = selfUV_X[joint - 1] + (selfUV_X[joint] - selfUV_X[joint - 1]) * t;
-		Vector3 firstShift = zero - verticesLocal[0];
-		Vector3 secondShift = zero2 - verticesLocal[1];
+		Vector3 firstShift = jointFirst - verticesLocal[0];
+		Vector3 secondShift = jointSecond - verticesLocal[1];
 		Vector3 normalized = (recordPosList[recordPosList.Count - 1] - recordPosList[joint]).normalized;
 		// turn.y measures turning against the target's right axis. |y| * 4 is the lerp weight,
 		// clamped to 1, pulling one side toward the template.
@@ -386,26 +386,26 @@ public class RenderTrail : MonoBehaviour
 				vertices[vertexIndex + 1] = secondShift * headFraction + verticesLocal[1];
 				float weight = Mathf.Abs(turn.y) * 4f;
 				int side = 0;
-				Vector3 end = zero;
+				Vector3 end = jointFirst;
 				if (turn.y > 0f)
 				{
 					side = 1;
-					end = zero2;
+					end = jointSecond;
 				}
-				Vector3 zero3 = Vector3.zero;
+				Vector3 templatePoint = Vector3.zero;
 				if (recordPosList.Count - i - 1 < (headCount + 1) / 2)
 				{
 					// Steps two template points per point. With headCount 13, offsets 0..6 use
 					// template points 0..12.
-					zero3 = verticesLocal[(recordPosList.Count - i - 1) * 2 * 2 + side];
+					templatePoint = verticesLocal[(recordPosList.Count - i - 1) * 2 * 2 + side];
 				}
 				else
 				{
 					int step = recordPosList.Count - i - 1 - (headCount + 1) / 2;
 					Vector3 lastTemplate = verticesLocal[verticesLocal.Length - 2 + side];
-					zero3 = lastTemplate + (end - lastTemplate) * step / ((headCount - 1) / 2);
+					templatePoint = lastTemplate + (end - lastTemplate) * step / ((headCount - 1) / 2);
 				}
-				vertices[vertexIndex + side] = Vector3.Lerp(vertices[vertexIndex + side], zero3, weight);
+				vertices[vertexIndex + side] = Vector3.Lerp(vertices[vertexIndex + side], templatePoint, weight);
 				int count = selfUV_X.Count;
 				// Head u is spread evenly from the joint's u to the newest u.
 				float uStep = (selfUV_X[count - 1] - jointU) / headCount;
@@ -415,8 +415,8 @@ public class RenderTrail : MonoBehaviour
 			}
 			else if (recordPosList.Count - i - 1 == headCount)
 			{
-				vertices[vertexIndex] = zero;
-				vertices[vertexIndex + 1] = zero2;
+				vertices[vertexIndex] = jointFirst;
+				vertices[vertexIndex + 1] = jointSecond;
 				uv[vertexIndex] = new Vector2(jointU, 1f);
 				uv[vertexIndex + 1] = new Vector2(jointU, 0f);
 			}

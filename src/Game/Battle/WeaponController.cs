@@ -36,7 +36,7 @@ namespace Game.Battle
                 {
                     continue;
                 }
-                float positiveInfinity = float.PositiveInfinity;
+                float nearestDistSqr = float.PositiveInfinity;
                 for (int j = 0; j < typeEnemyList.Count; j++)
                 {
                     IUnitController controller = typeEnemyList[j];
@@ -45,10 +45,10 @@ namespace Game.Battle
                         continue;
                     }
                     float distSqr = Vector2.SqrMagnitude(controller.Position2D - base.Controller.Position2D);
-                    if (distSqr < positiveInfinity)
+                    if (distSqr < nearestDistSqr)
                     {
                         base.target = controller;
-                        positiveInfinity = distSqr;
+                        nearestDistSqr = distSqr;
                     }
                 }
                 if (base.target != null)
@@ -151,17 +151,17 @@ namespace Game.Battle
         protected override void FindTarget()
         {
             base.target = null;
-            float positiveInfinity = float.PositiveInfinity;
+            float nearestDistSqr = float.PositiveInfinity;
             List<IUnitController> enemyList = BattleTool.Controller.GetEnemyList(base.Controller.TeamID, base.mProfile.AtkTarget);
             for (int i = 0; i < enemyList.Count; i++)
             {
                 IUnitController controller = enemyList[i];
                 float distSqr = Vector2.SqrMagnitude(controller.Position2D - base.Controller.Position2D);
                 // The break takes the first enemy in range in list order, not the nearest one.
-                if ((distSqr < (base.Horizon * base.Horizon)) && (distSqr < positiveInfinity))
+                if ((distSqr < (base.Horizon * base.Horizon)) && (distSqr < nearestDistSqr))
                 {
                     base.target = controller;
-                    positiveInfinity = distSqr;
+                    nearestDistSqr = distSqr;
                     break;
                 }
             }
@@ -718,7 +718,7 @@ namespace Game.Battle
                 return;
             }
             this.target = null;
-            float positiveInfinity = float.PositiveInfinity;
+            float nearestDistSqr = float.PositiveInfinity;
             float bestRank = float.PositiveInfinity;
             List<IUnitController> enemyList = BattleTool.Controller.GetEnemyList(this.Controller.TeamID, this.mProfile.AtkTarget);
             for (int i = 0; i < enemyList.Count; i++)
@@ -748,13 +748,13 @@ namespace Game.Battle
                     {
                         this.target = controller2;
                         bestRank = rank;
-                        positiveInfinity = distSqr;
+                        nearestDistSqr = distSqr;
                         continue;
                     }
-                    if ((rank == bestRank) && (distSqr < positiveInfinity))
+                    if ((rank == bestRank) && (distSqr < nearestDistSqr))
                     {
                         this.target = controller2;
-                        positiveInfinity = distSqr;
+                        nearestDistSqr = distSqr;
                     }
                 }
             }
