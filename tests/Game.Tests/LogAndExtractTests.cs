@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-public class PartsTests
+public class LogAndExtractTests
 {
     // Runs a coroutine on the player loop, as a game behaviour does.
     private class Runner : MonoBehaviour
