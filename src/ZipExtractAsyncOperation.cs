@@ -48,6 +48,7 @@ public sealed class ZipExtractAsyncOperation : CustomYieldInstruction
     {
         int size;
         long totalSize = 0;
+        byte[] buffer = new byte[ZipManager.BUFFER_SIZE];
         long zipCounter = 0;
 
         if (!Directory.Exists(destFolder))
@@ -84,11 +85,11 @@ public sealed class ZipExtractAsyncOperation : CustomYieldInstruction
                     // 写入文件
                     using (FileStream fs = File.Create(fileName))
                     {
-                        // Reads into the shared static ZipManager buffer.
-                        while ((size = zis.Read(ZipManager.ZIP_TEMP_BUFFER, 0, ZipManager.BUFFER_SIZE)) > 0)
+                        // Reads into this operation's own buffer, so two operations can run at once.
+                        while ((size = zis.Read(buffer, 0, ZipManager.BUFFER_SIZE)) > 0)
                         {
                             totalSize += size;
-                            fs.Write(ZipManager.ZIP_TEMP_BUFFER, 0, size);
+                            fs.Write(buffer, 0, size);
                             // Progress is the total bytes written across all entries divided by
                             // zis.Length. For example, 2048 of 8192 gives 0.25.
                             process = totalSize * 1.0f / zipCounter;

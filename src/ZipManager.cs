@@ -21,7 +21,8 @@ public sealed class ZipManager
     public static int ZipNumber { get; set; }
 
     /// <summary>
-    /// Shared read buffer used by ZipExtractAsyncOperation.
+    /// Shared read buffer; ZipExtractAsyncOperation reads into a buffer of its own, since two
+    /// operations can run at once.
     /// </summary>
     public static byte[] ZIP_TEMP_BUFFER = new byte[BUFFER_SIZE];
 

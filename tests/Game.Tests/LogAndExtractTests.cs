@@ -213,6 +213,45 @@ public class LogAndExtractTests
     }
 
     [Fact]
+    public void TwoExtractOperationsAtOnceEachWriteTheirOwnBytes()
+    {
+        string root = Path.Combine(Path.GetTempPath(), "zipop-" + Path.GetRandomFileName());
+        try
+        {
+            ZipExtractAsyncOperation[] ops = new ZipExtractAsyncOperation[2];
+            byte[][] data = new byte[2][];
+            for (int n = 0; n < 2; n++)
+            {
+                data[n] = new byte[1 << 21];
+                new System.Random(n).NextBytes(data[n]);
+                MemoryStream ms = new MemoryStream();
+                using (ZipOutputStream zos = new ZipOutputStream(ms))
+                {
+                    zos.IsStreamOwner = false;
+                    zos.PutNextEntry(new ZipEntry("big.bin") { Size = data[n].Length });
+                    zos.Write(data[n], 0, data[n].Length);
+                }
+                ops[n] = new ZipExtractAsyncOperation(ms.ToArray(), Path.Combine(root, "dest" + n));
+            }
+
+            ops[0].Process();
+            ops[1].Process();
+            for (int i = 0; i < 2000 && !(ops[0].isDone && ops[1].isDone); i++)
+            {
+                System.Threading.Thread.Sleep(5);
+            }
+
+            Assert.True(ops[0].isDone && ops[1].isDone);
+            Assert.Equal(data[0], File.ReadAllBytes(Path.Combine(root, "dest0", "big.bin")));
+            Assert.Equal(data[1], File.ReadAllBytes(Path.Combine(root, "dest1", "big.bin")));
+        }
+        finally
+        {
+            Directory.Delete(root, true);
+        }
+    }
+
+    [Fact]
     public void ExtractOperationOnABrokenArchiveNeverReportsDone()
     {
         PlayerLoop.Reset();
