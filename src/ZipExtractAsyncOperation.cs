@@ -47,7 +47,6 @@ public sealed class ZipExtractAsyncOperation : CustomYieldInstruction
     void Extract()
     {
         int size;
-        long totalSize = 0;
         byte[] buffer = new byte[ZipManager.BUFFER_SIZE];
         long zipCounter = 0;
 
@@ -60,7 +59,7 @@ public sealed class ZipExtractAsyncOperation : CustomYieldInstruction
             ZipEntry entry;
             while ((entry = zis.GetNextEntry()) != null)
             {
-                zipCounter = zis.Length;
+                zipCounter = srcZipStream.Length;
                 string directoryName = Path.Combine(destFolder, Path.GetDirectoryName(entry.Name));
                 string fileName = Path.Combine(directoryName, Path.GetFileName(entry.Name));
 
@@ -88,11 +87,10 @@ public sealed class ZipExtractAsyncOperation : CustomYieldInstruction
                         // Reads into this operation's own buffer, so two operations can run at once.
                         while ((size = zis.Read(buffer, 0, ZipManager.BUFFER_SIZE)) > 0)
                         {
-                            totalSize += size;
                             fs.Write(buffer, 0, size);
-                            // Progress is the total bytes written across all entries divided by
-                            // zis.Length. For example, 2048 of 8192 gives 0.25.
-                            process = totalSize * 1.0f / zipCounter;
+                            // Progress is the part of the whole archive read so far. For example,
+                            // 2048 of an 8192-byte archive gives 0.25.
+                            process = srcZipStream.Position * 1.0f / zipCounter;
                         }
                     }
                 }

@@ -14,6 +14,11 @@ public class LogAndExtractTests
     {
     }
 
+    private class UnseekableStream : MemoryStream
+    {
+        public override bool CanSeek => false;
+    }
+
     private static IList Logs(LogToScreen.LogToScreen screen)
     {
         return (IList)typeof(LogToScreen.LogToScreen).GetField("m_logs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
@@ -205,6 +210,38 @@ public class LogAndExtractTests
             Assert.True(op.isDone);
             Assert.False(File.Exists(Path.Combine(root, "escape.txt")));
             Assert.Equal(new byte[] { 2, 3 }, File.ReadAllBytes(Path.Combine(dest, "in.txt")));
+        }
+        finally
+        {
+            Directory.Delete(root, true);
+        }
+    }
+
+    [Fact]
+    public void ExtractOperationUnpacksAnEntryOfUnknownSizeAndEndsDone()
+    {
+        string root = Path.Combine(Path.GetTempPath(), "zipop-" + Path.GetRandomFileName());
+        try
+        {
+            // Written to a stream that cannot seek, the entry header has no size (it follows the data).
+            MemoryStream ms = new UnseekableStream();
+            using (ZipOutputStream zos = new ZipOutputStream(ms))
+            {
+                zos.IsStreamOwner = false;
+                zos.PutNextEntry(new ZipEntry("a.txt"));
+                zos.Write(new byte[] { 5, 6, 7 }, 0, 3);
+            }
+            ZipExtractAsyncOperation op = new ZipExtractAsyncOperation(ms.ToArray(), Path.Combine(root, "dest"));
+
+            op.Process();
+            for (int i = 0; i < 400 && !op.isDone; i++)
+            {
+                System.Threading.Thread.Sleep(5);
+            }
+
+            Assert.True(op.isDone);
+            Assert.Equal(1f, op.process);
+            Assert.Equal(new byte[] { 5, 6, 7 }, File.ReadAllBytes(Path.Combine(root, "dest", "a.txt")));
         }
         finally
         {
