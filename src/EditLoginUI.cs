@@ -108,7 +108,7 @@ public class EditLoginUI : UIBase<EditLoginUI>
         {
 
             PlayerPrefs.SetString("UserAccout", name);
-            PlayerPrefs.SetString("PassWord", password);
+            PlayerPrefs.DeleteKey("PassWord");
             log_manager.LoginEnd(name,password);
         }
     }

@@ -29,6 +29,8 @@ public class StartTests
             Assert.Single(output.Split("{\"status\":").Skip(1));
             Assert.Contains("CreatRoleUI/Panel/SetName/ConfirmBtn", screens[2]);
             Assert.True(File.Exists(Path.Combine(dir, "PlayerData", "Server", "admiral01.json")));
+            // The device keeps the account name for the next login, not the password.
+            Assert.DoesNotContain("secret01", File.ReadAllText(Path.Combine(dir, "PlayerData", "Persistent", "PlayerPrefs.json")));
             Assert.Contains("ShowTipsUI/0/Text | text \"该名字已被使用\"", PlayerRun.Screens(again)[0]);
         }
         finally
