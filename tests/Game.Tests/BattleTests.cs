@@ -45,6 +45,20 @@ public class BattleTests
         public void OnIntersect(IShape2DObj obj) { Hits.Add(obj); }
     }
 
+    // A monster ship of the shipped tables (深海重巡, config 1719203) with the steering parts its
+    // states use.
+    private static ShipController NewMonsterShip()
+    {
+        PlayerRun.ReadTables("ConstConfig", "MonsterInfoConfig", "MonsterAttrConfig", "WeaponConfig", "BulletConfig");
+        ShipController ship = new ShipController(new MonsterProfile(new NetProto.Proto.warship_info { warshipTid = 1719203 }));
+        GameObject model = new GameObject("ship");
+        model.AddComponent<AISteering_Vehicle>();
+        model.AddComponent<AISteering_TetherToPoint>();
+        ship.SetModel(model);
+        ship.Start();
+        return ship;
+    }
+
     private static Rect2D NewRect(float width, float length, Vector2 from, Vector2 forward)
     {
         Rect2D rect = new Rect2D(width, length);
@@ -236,5 +250,25 @@ public class BattleTests
         Assert.Equal(target.position, BattleTool.GetHitPosition(shooter, target, 5f, 0f));
         Assert.Equal(Vector3.zero, BattleTool.GetHitPosition(shooter, target, 1f, 2f));
         Assert.Equal(Vector3.zero, BattleTool.GetHitPosition(shooter, null, 5f, 4f));
+    }
+
+    [Fact]
+    public void PauseBuffEndsOnAShipThatLeftItsFormationForGood()
+    {
+        PlayerLoop.Reset();
+        ShipController ship = NewMonsterShip();
+        ship.IsLeaveFormationPerpetual = true;
+        SkillBuffConfig config = new SkillBuffConfig { buffType = (byte)EnumBuffType.PasuTarget, buffTime = "[5]" };
+        Buff buff = new Buff();
+        buff.SetConfig(config);
+        buff.SetTarget(ship);
+
+        buff.AddEffect();
+        Assert.True(ship.Pause);
+        buff.RemoveEffect();
+
+        Assert.False(ship.Pause);
+        Assert.False(ship.IsSkillPause);
+        PlayerLoop.Reset();
     }
 }

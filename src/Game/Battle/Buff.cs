@@ -316,13 +316,12 @@ namespace Game.Battle
 						if (mTarget is ShipController)
 						{
 							ShipController shipCtrl = mTarget as ShipController;
-							// Ships that left formation for good are neither re-added nor unpaused
-							// here.
+							// Ships that left formation for good are not re-added here.
 							if (!shipCtrl.IsLeaveFormationPerpetual)
 							{
 								BattleTool.Controller.AddToFormationReset(shipCtrl);
-								shipCtrl.Pause = false;
 							}
+							shipCtrl.Pause = false;
 						}
 						break;
 					}
