@@ -108,8 +108,7 @@ public class MonsterProfile : WarShipProfile {
     }
     public override int AircraftPower
     {
-        // Reads the torpedo armor field from config rather than the aircraft power field.
-        get { return  (int)warshipConfig.Attribute.torpedoArmor; }
+        get { return  (int)warshipConfig.Attribute.aircraftPower; }
     }
 
     /// <summary>

@@ -271,4 +271,16 @@ public class BattleTests
         Assert.False(ship.IsSkillPause);
         PlayerLoop.Reset();
     }
+
+    [Fact]
+    public void MonsterShipInBattleHasTheAircraftPowerOfItsConfig()
+    {
+        PlayerLoop.Reset();
+        ShipController ship = NewMonsterShip();
+
+        // MonsterAttrConfig 1719203: aircraftPower 0, torpedoArmor 35.
+        Assert.Equal(0, ship.AircraftPower);
+        Assert.Equal(35, ship.TorpedoArmor);
+        PlayerLoop.Reset();
+    }
 }
