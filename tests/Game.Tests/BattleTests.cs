@@ -24,6 +24,12 @@ public class BattleTests
         public override float CurrentSpeed { get; set; }
         public override void SetDestination(Vector3 pos) { }
         public override void CheckDeath() { }
+
+        public void Place(Vector3 pos)
+        {
+            unitTransform = new GameObject("unit").transform;
+            unitTransform.position = pos;
+        }
     }
 
     // A shape owner as the battle registers it with the detector.
@@ -43,6 +49,23 @@ public class BattleTests
         public int Group { get; private set; }
         public IShape2D GetShape() { return shape; }
         public void OnIntersect(IShape2DObj obj) { Hits.Add(obj); }
+    }
+
+    // A plane whose gun does nothing, placed at pos facing +z.
+    private class Plane : AircraftController
+    {
+        public Plane(Vector3 pos) : base(new WeaponProfile(new NetProto.Proto.newWeapon_info { weapontid = 2001 }))
+        {
+            unitTransform = new GameObject("plane").transform;
+            unitTransform.position = pos;
+        }
+
+        public override float BulletSpeed { get { return 1f; } }
+        public override int Damage { get { return 0; } }
+        public override float MaxSpeed { get { return 0f; } }
+        public override float CurrentSpeed { get; set; }
+        public override void SetDestination(Vector3 pos) { }
+        public override void Fire(Vector3 pos = new Vector3()) { }
     }
 
     // A monster ship of the shipped tables (深海重巡, config 1719203) with the steering parts its
@@ -250,6 +273,28 @@ public class BattleTests
         Assert.Equal(target.position, BattleTool.GetHitPosition(shooter, target, 5f, 0f));
         Assert.Equal(Vector3.zero, BattleTool.GetHitPosition(shooter, target, 1f, 2f));
         Assert.Equal(Vector3.zero, BattleTool.GetHitPosition(shooter, null, 5f, 4f));
+    }
+
+    [Fact]
+    public void FighterInAttackTurnsTowardItsTarget()
+    {
+        PlayerLoop.Reset();
+        PlayerRun.ReadTables("WeaponConfig", "BulletConfig");
+        PlayerLoop.RunFrame();
+        Plane plane = new Plane(new Vector3(10f, 0f, 0f));
+        plane.Target = new Unit(100, 100);
+        ((Unit)plane.Target).Place(new Vector3(20f, 0f, 0f));
+        plane.AmmoNum = 1;
+        FighterAttack attack = new FighterAttack();
+        attack.SetUnit(plane);
+
+        attack.Run();
+
+        // The target lies to the right (+x), so the heading turns from 0 toward 90, not toward the
+        // origin on the left.
+        float yaw = plane.UnitTransform.eulerAngles.y;
+        Assert.True(yaw > 0f && yaw < 90f, yaw.ToString());
+        PlayerLoop.Reset();
     }
 
     [Fact]

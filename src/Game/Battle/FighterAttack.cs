@@ -24,6 +24,7 @@ namespace Game.Battle
 
         protected override void OnRun()
         {
+            hitPos = mUnit.Target.Position;
             mUnit.AdjustHorizonDirection(hitPos);
             // Passes a zero vector as the fire position, so the aim point is left to Fire.
             mUnit.Fire(new Vector3());
