@@ -28,11 +28,10 @@ namespace Game.Battle
             Transform unit = Controller.UnitTransform;
             shape.SetParam(new Vector2(unit.position.x, unit.position.z), new Vector2(unit.forward.x, unit.forward.z).normalized);
 
-            // Targets take some of the six strikes; the rest go to random points, and none when
-            // six or more targets are present.
-            for (int i = 0; i < 6 - targetList.Count; i++) {
+            // Targets take the first of the six strikes, one each; the rest go to random points.
+            for (int i = 0; i < 6; i++) {
                 //计算轰炸点
-                Vector3 pos = GetRandomPos(shape);
+                Vector3 pos = i < targetList.Count ? targetList[i].Position : GetRandomPos(shape);
                 //计算轰炸点与机体间距离
                 float distance = Vector3.Distance(pos, Controller.Position);
                 // The strike delay matches the missile's travel time at bullet speed.
