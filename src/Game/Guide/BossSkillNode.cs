@@ -19,6 +19,7 @@ namespace Game.Guide
             // The guide UI stays hidden until the battle starts; locking the health of team 1
             // ships happens when enemies spawn.
             Singleton<EventCenter>.Instance.RegisterListener(EnumEventType.EnemySpawn, OnEnemySpawn);
+            Singleton<EventCenter>.Instance.RegisterListener(EnumEventType.SkillLaunch, OnSkillWarning);
         }
 
         private void OnEnemySpawn(GameEvent mEvent)
@@ -42,6 +43,12 @@ namespace Game.Guide
 
         private void OnSkillWarning(GameEvent mEvent)
         {
+            // Only the first boss skill launch, which starts its alert delay, is guided.
+            if (!(mEvent.Param is BossSkill))
+            {
+                return;
+            }
+            Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.SkillLaunch, OnSkillWarning);
             // Skills are blocked and logic paused while the player is guided to move the targeted
             // ship.
             TutorialInputController.forbidSkill = true;
@@ -130,6 +137,7 @@ namespace Game.Guide
             Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.AssignMovePoint, OnMoveShip);
             Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.EnemySpawn, OnEnemySpawn);
             Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.ShipPick, OnSelectShip);
+            Singleton<EventCenter>.Instance.UnRegisterListener(EnumEventType.SkillLaunch, OnSkillWarning);
             boss = null;
             player = null;
             target = null;
