@@ -95,16 +95,16 @@ namespace Summoner
             _steeringDic.Add(SteerType.Containment, new SteeringContainment(_vehicle, _vision, weighting));
             break;
           case SteerType.Formation:
-            _steeringDic.Add(SteerType.Formation, new SteeringFollowFormationObject(_vehicle, _vision, weighting));
+            _steeringDic.Add(SteerType.Formation, new SteeringFormationObject(_vehicle, _vision, weighting));
             break;
           case SteerType.FormationFollower:
-            _steeringDic.Add(SteerType.FormationFollower, new SteeringFormationObject(_vehicle, _vision, weighting));
+            _steeringDic.Add(SteerType.FormationFollower, new SteeringFollowFormationObject(_vehicle, _vision, weighting));
             break;
           case SteerType.DynamicFormation:
-            _steeringDic.Add(SteerType.DynamicFormation, new SteeringFollowDynamicFormation(_vehicle, _vision, weighting));
+            _steeringDic.Add(SteerType.DynamicFormation, new SteeringDynamicFormation(_vehicle, _vision, weighting));
             break;
           case SteerType.DynamicFormationFollower:
-            _steeringDic.Add(SteerType.DynamicFormationFollower, new SteeringDynamicFormation(_vehicle, _vision, weighting));
+            _steeringDic.Add(SteerType.DynamicFormationFollower, new SteeringFollowDynamicFormation(_vehicle, _vision, weighting));
             break;
         }
       }

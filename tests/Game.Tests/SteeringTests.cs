@@ -233,4 +233,22 @@ public class SteeringTests
         AssertVector(new Vector3(0f, 0f, 10f), vehicle.velocity);
         Assert.Equal(Vector3.zero, vehicle.priorityForce);
     }
+
+    [Fact]
+    public void FormationTypesGiveTheLeaderTheFormationThatFollowersEnterAndLeave()
+    {
+        PlayerLoop.Reset();
+        SteeringObject leader = new SteeringObject(1, "leader", Vector3.zero, Vector3.forward);
+        SteeringObject ship = new SteeringObject(2, "ship", Vector3.zero, Vector3.forward);
+        leader.AddSteeringBehaviour(SteerType.Formation);
+        leader.AddSteeringBehaviour(SteerType.DynamicFormation);
+        SteeringFollowFormationObject follower = new SteeringFollowFormationObject(ship.Vechicle, new SteeringVision(ship.Vechicle, ship));
+
+        // The leader has no formation points: the follower is turned away (logged), not thrown on.
+        leader.EnterFormation(follower);
+        leader.LeaveFormation(follower);
+        Assert.Null(follower.Formation);
+        leader.SetDynamicFormation(FormationTypes.Circle);
+        Assert.Equal(FormationTypes.Circle, leader.DynamicFormation.formationType);
+    }
 }
