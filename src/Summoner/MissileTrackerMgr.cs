@@ -64,12 +64,15 @@ namespace Summoner
         /// </summary>
         private static void OnCompleted(int id) {
             if (Instance._id2callback.ContainsKey(id)) {
-                Instance._id2callback[id](id);
-                Instance._id2callback.Remove(id);
+                // Both entries are taken out before the callback, so a tracker it starts under the
+                // same id is kept.
+                Action<int> callback = Instance._id2callback[id];
                 MissileTrackerData data = Instance._id2tracker[id];
+                Instance._id2callback.Remove(id);
+                Instance._id2tracker.Remove(id);
+                callback(id);
                 data.End();
                 Instance._trackerPool.Put(data);
-                Instance._id2tracker.Remove(id);
                 return;
             }
         }

@@ -328,4 +328,24 @@ public class BattleTests
         Assert.Equal(35, ship.TorpedoArmor);
         PlayerLoop.Reset();
     }
+
+    [Fact]
+    public void MissileTrackerStartedAgainUnderItsIdFromItsCompletionRunsToItsOwnCompletion()
+    {
+        PlayerLoop.Reset();
+        Transform target = new GameObject("target").transform;
+        target.position = new Vector3(0f, 0f, 10f);
+        string curve = "{\"KeyPoints\":[{\"Position\":{\"x\":0,\"y\":0,\"z\":0}},{\"Position\":{\"x\":0,\"y\":0,\"z\":10}}]}";
+        List<string> done = new List<string>();
+        Summoner.MissileTrackerMgr.CreateMisslieTracker(7, Vector3.zero, target, curve, 0f, null, id =>
+        {
+            done.Add("first");
+            Summoner.MissileTrackerMgr.CreateMisslieTracker(id, Vector3.zero, target, curve, 0f, null, again => done.Add("second"));
+        });
+
+        PlayerLoop.RunFrame();
+        PlayerLoop.RunFrame();
+
+        Assert.Equal(new[] { "first", "second" }, done);
+    }
 }
