@@ -87,10 +87,10 @@ namespace Summoner
                     }
                     else
                     {
-                        // Uniform scale. In the example above, 1080 / 1350 = 0.8.
+                        // Uniform scale by the same ratio. In the example above, 2400 / 1920 = 1.25.
                         this._scaleInfo.transform.localScale = new Vector3(
-                            this._scaleInfo.oriScale.x * (Screen.height / ratioHeight),
-                            this._scaleInfo.oriScale.y * (Screen.height / ratioHeight),
+                            this._scaleInfo.oriScale.x * (Screen.width / physicalRatio),
+                            this._scaleInfo.oriScale.y * (Screen.width / physicalRatio),
                             this._scaleInfo.oriScale.z
                         );
                     }
@@ -109,10 +109,10 @@ namespace Summoner
                     }
                     else
                     {
-                        // Uniform scale by the screen width against the reference-aspect width.
+                        // Uniform scale by the screen height against the reference-aspect height.
                         this._scaleInfo.transform.localScale = new Vector3(
-                            this._scaleInfo.oriScale.x * (Screen.width / physicalRatio),
-                            this._scaleInfo.oriScale.y * (Screen.width / physicalRatio),
+                            this._scaleInfo.oriScale.x * (Screen.height / ratioHeight),
+                            this._scaleInfo.oriScale.y * (Screen.height / ratioHeight),
                             this._scaleInfo.oriScale.z
                         );
                     }

@@ -466,4 +466,28 @@ public class UiTests
         Assert.Equal(1, login.Unloads);
         Assert.Equal(1, login.Updates);
     }
+
+    [Fact]
+    public void ParticleScreenFitWithoutCompressionShrinksTheEffectUniformlyToFitTheScreen()
+    {
+        PlayerLoop.Reset();
+        CanvasScaler scaler = new GameObject("canvas").AddComponent<CanvasScaler>();
+        Summoner.ParticleScreenFit fit = new GameObject("fx").AddComponent<Summoner.ParticleScreenFit>();
+        fit.gameObject.AddComponent<ParticleSystem>();
+        fit.CanvasScaler = scaler;
+        fit.AutoFit = true;
+        fit.IsCompress = false;
+
+        // The 1280x720 screen is narrower than 1280x540: fitted on height, 1280 / 1706.7 = 0.75.
+        scaler.referenceResolution = new Vector2(1280f, 540f);
+        fit.Init();
+        Assert.Equal(0.75f, fit.transform.localScale.x, 4);
+        Assert.Equal(0.75f, fit.transform.localScale.y, 4);
+
+        // It is wider than 960x720: fitted on width, 720 / 960 = 0.75.
+        scaler.referenceResolution = new Vector2(960f, 720f);
+        fit.Init();
+        Assert.Equal(0.75f, fit.transform.localScale.x, 4);
+        Assert.Equal(0.75f, fit.transform.localScale.y, 4);
+    }
 }
