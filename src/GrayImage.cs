@@ -5,12 +5,19 @@ using UnityEngine.UI;
 public class GrayImage : Image
 {
     Material use_material;
+    Material use_source;
 
     public override Material GetModifiedMaterial(Material baseMaterial)
     {
-        // Keeps the material Unity actually renders with, so ChangeGrayValue changes the drawn
-        // image and not the shared base.
-        use_material = base.GetModifiedMaterial(baseMaterial);
+        // Renders with this image's own copy of the material Unity would use, so ChangeGrayValue
+        // changes the drawn image and not the shared base. A new copy is made only when that
+        // material changes.
+        Material source = base.GetModifiedMaterial(baseMaterial);
+        if (use_source != source)
+        {
+            use_source = source;
+            use_material = new Material(source);
+        }
         return use_material;
     }
 

@@ -468,6 +468,23 @@ public class UiTests
     }
 
     [Fact]
+    public void GrayImageGraysOnlyItselfThoughItsMaterialIsShared()
+    {
+        PlayerLoop.Reset();
+        Material shared = new Material(Shader.Find("UI/Gray"));
+        GrayImage gray = new GameObject("gray").AddComponent<GrayImage>();
+        GrayImage other = new GameObject("other").AddComponent<GrayImage>();
+        gray.material = shared;
+        other.material = shared;
+        Assert.Equal(0f, gray.materialForRendering.GetFloat("_Gray"));
+
+        gray.ChangeGrayValue(1f);
+
+        Assert.Equal(1f, gray.materialForRendering.GetFloat("_Gray"));
+        Assert.Equal(0f, other.materialForRendering.GetFloat("_Gray"));
+    }
+
+    [Fact]
     public void ParticleScreenFitWithoutCompressionShrinksTheEffectUniformlyToFitTheScreen()
     {
         PlayerLoop.Reset();
