@@ -120,11 +120,10 @@ public class PvpAnimationUI : UIBase<PvpAnimationUI>
             spine.gameObject.SetActive(false);
         }
 
-        // The name and rank texts are looked up by fixed left/right paths, not under rootObj, so
-        // both calls write the same two labels and the later call's values remain.
-        Text nametxt = GetUIObject("root/left/rank/num").GetComponent<Text>();
+        // The name and rank texts are looked up under rootObj, so each side shows its own.
+        Text nametxt = GetUIObject(rootObj.transform, "name/text").GetComponent<Text>();
         nameconfig.SetText(nametxt, name);
-        Text step1 = GetUIObject("root/right/rank/num").GetComponent<Text>();
+        Text step1 = GetUIObject(rootObj.transform, "rank/num").GetComponent<Text>();
         TranslationConfig stepconfig = DataCenter.Instance.GetConfigData<TranslationConfig>(11014076);
         stepconfig.SetText(step1, weijie);
 
