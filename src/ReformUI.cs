@@ -1124,12 +1124,12 @@ public class ReformUI : UIBase<ReformUI>
                 // The toggle flips the local lock state only after the server replies, assuming
                 // the lock request was a flip.
                 currentLockWarShipItem.warShip.LockState = false;
-                currentLockWarShipItem.lockImage.sprite = AssetManager.FetchSpriteSync("OutCombat_all", "comm_btn_t_suo_close");
+                currentLockWarShipItem.lockImage.sprite = AssetManager.FetchSpriteSync("OutCombat_all", "comm_btn_t_suo_open");
             }
             else
             {
                 currentLockWarShipItem.warShip.LockState = true;
-                currentLockWarShipItem.lockImage.sprite = AssetManager.FetchSpriteSync("OutCombat_all", "comm_btn_t_suo_open");
+                currentLockWarShipItem.lockImage.sprite = AssetManager.FetchSpriteSync("OutCombat_all", "comm_btn_t_suo_close");
             }
             currentLockWarShipItem = null;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using GameServer;
 using NetProto;
 using NetProto.Api;
@@ -93,6 +94,20 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("PeoPleActiveUI/Left/name | text \"吹雪\"", output);
         Assert.Contains("PeoPleActiveUI/Left/curJie | text \"1阶\"", output);
         Assert.Contains("PeoPleActiveUI/Left/AttriGroup/101/curvalue | text \"406\"", output);
+    }
+
+    [Fact]
+    public void AShipLockedFromTheRefitListShowsAClosedLock()
+    {
+        string output = Play(
+            "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/0/kapai_button_item; wait 2s; "
+            + "click CharacterDetailsUI/LeftBtn/reform; wait 2s; click WeaponPanel/Frame/WeaponPitSelectMask; wait 1s; "
+            + "click WeaponPanel/Frame/btn_change; wait 2s; click ItemParent/0/kapai_button_item/LockImg; wait 1s");
+
+        // The installed app has no OutCombat_all atlas, so the log names each lock icon asked of it:
+        // the ten unlocked ships' open ones, then the newly locked ship's closed one.
+        Assert.Contains("RECV warchip_lock_success_ack", output);
+        Assert.Equal("comm_btn_t_suo_close", Regex.Matches(output, "do not have sprite (comm_btn_t_suo_\\w+)").Last().Groups[1].Value);
     }
 
     [Fact]
