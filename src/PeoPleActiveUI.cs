@@ -20,7 +20,7 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
 	private List<WarShipProfile> WarshipList = new List<WarShipProfile>();
 	public List<UInt64> ExpendList = new List<UInt64>();
 	private List<GameObject> SrcollAllObj = new List<GameObject>();
-	private Dictionary<Transform, WarhItem> PanelDic = new Dictionary<Transform, WarhItem>();
+	private Dictionary<UInt64, WarhItem> PanelDic = new Dictionary<UInt64, WarhItem>();
 
 	private Transform AttriGroup;
 	private Image warshImage;
@@ -537,8 +537,8 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
     /// </summary>
     private void FillPanel(PointerEventData data)
     {
-        Transform index0 = null;
-        foreach (KeyValuePair<Transform, WarhItem> item in PanelDic)
+        UInt64? index0 = null;
+        foreach (KeyValuePair<UInt64, WarhItem> item in PanelDic)
         {
             if (item.Value.card == Right0.transform)
             {
@@ -547,15 +547,15 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
         }
 		if (index0 != null)
 		{
-			PanelDic[index0].card.Find("warshItem").gameObject.SetActive(false);
-			PanelDic[index0].self.Find("HLImg").gameObject.SetActive(false);
-            PanelDic[index0].self.Find("MaskImg").gameObject.SetActive(false);
-            PanelDic.Remove(index0);
-            // The scroll cell's GameObject name holds the unit's WarshUnId, set in
-            // RefreshCardInfo. The dictionary key is the cell's "item" child, so its parent's name
-            // is parsed back to the ID.
-            ExpendList.Remove(UInt64.Parse(index0.parent.name));
+			PanelDic[index0.Value].card.Find("warshItem").gameObject.SetActive(false);
+			PanelDic[index0.Value].self.Find("HLImg").gameObject.SetActive(false);
+            PanelDic[index0.Value].self.Find("MaskImg").gameObject.SetActive(false);
+            PanelDic.Remove(index0.Value);
+            // The dictionary key is the picked unit's WarshUnId. The scroll cell it was picked in may
+            // show another unit by now, so the shown cells are redrawn to move the highlight too.
+            ExpendList.Remove(index0.Value);
             selectpanel = false;
+            warpContent.RefreshShowItemData();
         }
 
 		if (scrollState == ScrollState.Dwon)
@@ -588,8 +588,8 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
     /// </summary>
     private void FillPanel1(PointerEventData data)
     {
-        Transform index1 = null;
-        foreach (KeyValuePair<Transform, WarhItem> item in PanelDic)
+        UInt64? index1 = null;
+        foreach (KeyValuePair<UInt64, WarhItem> item in PanelDic)
         {
             if (item.Value.card == Right1.transform)
             {
@@ -598,11 +598,12 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
         }
 		if (index1 != null)
 		{
-			PanelDic[index1].card.Find("warshItem").gameObject.SetActive(false);
-			PanelDic[index1].self.Find("HLImg").gameObject.SetActive(false);
-            PanelDic[index1].self.Find("MaskImg").gameObject.SetActive(false);
-            PanelDic.Remove(index1);
-            ExpendList.Remove(UInt64.Parse(index1.parent.name));
+			PanelDic[index1.Value].card.Find("warshItem").gameObject.SetActive(false);
+			PanelDic[index1.Value].self.Find("HLImg").gameObject.SetActive(false);
+            PanelDic[index1.Value].self.Find("MaskImg").gameObject.SetActive(false);
+            PanelDic.Remove(index1.Value);
+            ExpendList.Remove(index1.Value);
+            warpContent.RefreshShowItemData();
 		}
 
 		if (scrollState == ScrollState.Dwon)
@@ -732,6 +733,9 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
             WarShipProfile warshProfile = WarshipList[dataIndex];
             // The cell's name becomes the unit ID, which the click handlers parse back.
             go.name = WarshipList[dataIndex].WarshUnId.ToString();
+            // A picked unit is highlighted in whichever cell shows it.
+            GetUIObject(go.transform, "item/HLImg").SetActive(PanelDic.ContainsKey(warshProfile.WarshUnId));
+            GetUIObject(go.transform, "item/MaskImg").SetActive(PanelDic.ContainsKey(warshProfile.WarshUnId));
             PointerEventTrigger.Get(GetUIObject(go.transform, "item/Btn")).onClick = OnClickCardInfo;
             PointerEventTrigger.Get(GetUIObject(go.transform, "item/UnLockImg")).onClick = CardLockClick;
             PointerEventTrigger.Get(GetUIObject(go.transform, "item/LockImg")).onClick = CardLockClick;
@@ -854,17 +858,17 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
 		{
 			return;
 		}
-		if(PanelDic.ContainsKey(item))
+		if(PanelDic.ContainsKey(id))
 		{
-			PanelDic[item].card.Find("warshItem").gameObject.SetActive(false);
-			PanelDic[item].isSelect = true;
+			PanelDic[id].card.Find("warshItem").gameObject.SetActive(false);
+			PanelDic[id].isSelect = true;
             item.Find("HLImg").gameObject.SetActive(false);
             item.Find("MaskImg").gameObject.SetActive(false);
-            if (PanelDic[item].card == Right0.transform)
+            if (PanelDic[id].card == Right0.transform)
             {
                 selectpanel = false;
             }
-            PanelDic.Remove(item);
+            PanelDic.Remove(id);
             ExpendList.Remove(UInt64.Parse(item.parent.name));
 		}
 		else
@@ -885,10 +889,10 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
 				warhItem.isSelect = true;
 				selectpanel = true;
 			}
-			PanelDic[item] = warhItem;
-			PanelDic[item].self.Find("HLImg").gameObject.SetActive(true);
-			PanelDic[item].self.Find("MaskImg").gameObject.SetActive(true);
-			PanelDic[item].card.Find("warshItem").gameObject.SetActive(true);
+			PanelDic[id] = warhItem;
+			PanelDic[id].self.Find("HLImg").gameObject.SetActive(true);
+			PanelDic[id].self.Find("MaskImg").gameObject.SetActive(true);
+			PanelDic[id].card.Find("warshItem").gameObject.SetActive(true);
 			WarShipProfile profile = Singleton<UserManager>.Instance.GetWarshipForId(UInt64.Parse(item.parent.name));
 			ShipFigureConfig config = DataCenter.Instance.GetConfigData<ShipFigureConfig>(profile.FigureID);
 
@@ -899,14 +903,14 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
 				_textureList.Add(profile.SkinRoleName);
 			}
 			Texture tx = AssetManager.LoadTextureSync(profile.SkinRoleName);
-			PanelDic[item].card.Find("warshItem/peopleMask/peoepleImage").GetComponent<RawImage>().texture = tx;
-			Image bgImage = PanelDic[item].card.Find("warshItem/peopleMask/BG").GetComponent<Image>();
+			PanelDic[id].card.Find("warshItem/peopleMask/peoepleImage").GetComponent<RawImage>().texture = tx;
+			Image bgImage = PanelDic[id].card.Find("warshItem/peopleMask/BG").GetComponent<Image>();
 			controller.GetShipBGSpriteNameByStarts(bgImage, profile.WarshipStar);
-			SetItemStar(PanelDic[item].card.Find("warshItem/start"), profile.WarshipStar, false, 35);
+			SetItemStar(PanelDic[id].card.Find("warshItem/start"), profile.WarshipStar, false, 35);
 			TranslationConfig config1 = DataCenter.Instance.GetConfigData<TranslationConfig>(11014115);
-			config1.SetText(PanelDic[item].card.Find("warshItem/Level").GetComponent<Text>(), profile.Level);
+			config1.SetText(PanelDic[id].card.Find("warshItem/Level").GetComponent<Text>(), profile.Level);
 			ShipFigureConfig config2 = DataCenter.Instance.GetConfigData<ShipFigureConfig>(profile.FigureID);
-			CommonFunction.GetShipTypeIconNameByType(PanelDic[item].card.Find("warshItem/name").GetComponent<Image>(), profile.Class);
+			CommonFunction.GetShipTypeIconNameByType(PanelDic[id].card.Find("warshItem/name").GetComponent<Image>(), profile.Class);
 			ExpendList.Add(UInt64.Parse(item.parent.name));
 		}
 		// Once enough units are picked, the list slides away and the hold-to-confirm slider

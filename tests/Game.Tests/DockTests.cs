@@ -97,6 +97,43 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     }
 
     [Fact]
+    public void AStageTakesTheCopiesPickedAfterTheListScrolledAndNotOneTakenOffBefore()
+    {
+        // Fubuki at level 30 for her second stage (two copies), with seven copies of her besides the
+        // fresh one: eight in the list of six cells, the last two (906, 907) shown once it scrolls.
+        string kept = Path.Combine(dir, "PlayerData", "Server", "admiral.json");
+        JObject account = JObject.Parse(File.ReadAllText(kept));
+        JArray ships = (JArray)account["user"]["warships"];
+        JToken fubuki = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 12);
+        fubuki["shiplv"] = 30;
+        fubuki["upstagelv"] = 1;
+        JToken copy = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 1);
+        for (int i = 1; i <= 7; i++)
+        {
+            JToken more = copy.DeepClone();
+            more["warshipId"] = 900 + i;
+            more["warshipWeapons"] = new JArray();
+            ships.Add(more);
+        }
+        File.WriteAllText(kept, account.ToString());
+        // The fresh copy picked, the list scrolled past her cell, she is taken off again, 906 and 907 picked.
+        string output = Play(
+            "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
+            + "click CharacterDetailsUI/LeftBtn/peopleActive; wait 3s; click Content/" + copy["warshipId"] + "/item/Btn; wait 1s; "
+            + "drag Content/903/item/Btn -200 0; wait 1s; print; click BtnItem0/empty_add/add/add_button; wait 2s; "
+            + "click Content/906/item/Btn; wait 1s; click Content/907/item/Btn; wait 1s; hold ActiveSlider/FingterBtn/img 2s; wait 2s");
+
+        // Her cell now shows 906, not picked; the stage takes 906 and 907 and leaves her.
+        Assert.Contains("Content/906/item/Btn", PlayerRun.Screens(output)[0]);
+        Assert.DoesNotContain("Content/906/item/HLImg", PlayerRun.Screens(output)[0]);
+        Assert.Contains("RECV warship_upgrade_stage_success_ack", output);
+        ships = (JArray)JObject.Parse(File.ReadAllText(kept))["user"]["warships"];
+        Assert.Equal(2, (int)ships.Single(w => (int)w["shiplv"] == 30)["upstagelv"]);
+        Assert.Equal(new ulong[] { (ulong)copy["warshipId"], 901, 902, 903, 904, 905 },
+            ships.Where(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 1).Select(w => (ulong)w["warshipId"]).ToArray());
+    }
+
+    [Fact]
     public void AShipLockedFromTheRefitListShowsAClosedLock()
     {
         string output = Play(
