@@ -158,22 +158,22 @@ public class AccessoriesProfile {
     {
         this.accessoriesInfo = accessoriesInfo;
         if (baseAttributeList == null) {
-            baseAttributeList = new List<Proto.attr>(accessoriesInfo.acs_rand_attrs);
+            baseAttributeList = new List<Proto.attr>(accessoriesInfo.acs_fix_attrs);
         } else {
             baseAttributeList.Clear ();
-            for (int i = 0; i < accessoriesInfo.acs_rand_attrs.Length; i++) {
+            for (int i = 0; i < accessoriesInfo.acs_fix_attrs.Length; i++) {
 
-                baseAttributeList.Add (accessoriesInfo.acs_rand_attrs [i]);
+                baseAttributeList.Add (accessoriesInfo.acs_fix_attrs [i]);
             }
         }
 
         if (randomAttributeList == null) {
-            randomAttributeList = new List<Proto.attr>(accessoriesInfo.acs_fix_attrs);
+            randomAttributeList = new List<Proto.attr>(accessoriesInfo.acs_rand_attrs);
         } else {
             randomAttributeList.Clear ();
-            for (int i = 0; i < accessoriesInfo.acs_fix_attrs.Length; i++) {
+            for (int i = 0; i < accessoriesInfo.acs_rand_attrs.Length; i++) {
 
-                randomAttributeList.Add (accessoriesInfo.acs_fix_attrs [i]);
+                randomAttributeList.Add (accessoriesInfo.acs_rand_attrs [i]);
             }
         }
 
