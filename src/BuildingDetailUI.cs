@@ -265,10 +265,9 @@ public class BuildingDetailUI : UIBase<BuildingDetailUI>
     {
         // The panel is made visible before being moved under mParent, and the contents are filled
         // after.
+        currentBuilding = building;
         SetVisible(true);
         this.thisTransform.SetParent(mParent);
-
-        currentBuilding = building;
 
         ShowBasicInfo(building, true);
         upgradeInfo.SetActive(true);
@@ -452,10 +451,9 @@ public class BuildingDetailUI : UIBase<BuildingDetailUI>
 
     public void ShowAccelerateInfo(BuildingProfile building, Transform mPatent)
     {
+        currentBuilding = building;
         SetVisible(true);
         this.thisTransform.SetParent(mPatent);
-
-        currentBuilding = building;
 
         ShowBasicInfo(building);
 

@@ -36,6 +36,9 @@ public class PortTests : IDisposable
             // The gold mine's upgrade takes 20 s; its new level shows once that time has passed.
             "tap 1100 650", "wait 10", "tap 583 396", "wait 10", "click BuildingUI/BuildGroupGrid/UpgradeButton", "wait 10",
             "click BuildingDetailUI/UpgradeInfo/UpgradeButton", "wait 2s", "print",
+            // The command centre's upgrade view, opened while the gold mine's upgrade runs.
+            "tap 1100 650", "wait 10", "tap 812 396", "wait 10", "click BuildingUI/BuildGroupGrid/UpgradeButton", "wait 10", "print",
+            "click BuildingDetailUI/CloseButton", "wait 10",
             "wait 20s", "tap 1100 650", "wait 10", "tap 583 396", "wait 10", "print",
             // What the gold mine piled up is collected.
             "tap 1100 650", "wait 10", "click BuildingUI/BubbleRoot/BubbleGrid/BubbleResource", "wait 10", "print",
@@ -48,8 +51,9 @@ public class PortTests : IDisposable
             "click QuickEnterUI/bg1", "wait 10", "print");
 
         // What each screen print shows, in order: the repair runs for 23 s; the new gold store takes
-        // 45 s, 2 diamonds to finish now; the gold mine's upgrade runs, then it is at level 2; the
-        // harvest's gain; the refusal's tip; the hub's bar after the quick harvest (below).
+        // 45 s, 2 diamonds to finish now; the gold mine's upgrade runs; the command centre's upgrade
+        // view (below); the gold mine at level 2; the harvest's gain; the refusal's tip; the hub's bar
+        // after the quick harvest (below).
         string[][] shown =
         {
             new[] { "InfoPlane(Clone)/Name | text \"油井\"", "InfoPlane(Clone)/TimeText | text \"00:00:23\"" },
@@ -57,6 +61,7 @@ public class PortTests : IDisposable
             new[] { "BuildingDetailUI/AccelerateInfo/ResNum | text \"2\"" },
             new[] { "InfoPlane(Clone)/Name | text \"金库\"", "InfoPlane(Clone)/TimeText | text \"--:--\"" },
             new[] { "InfoPlane(Clone)/Name | text \"金矿\"", "InfoPlane(Clone)/TimeText | text \"00:00:1" },
+            new[] { "BuildingDetailUI/NameText | text \"指挥中心\"" },
             new[] { "InfoPlane(Clone)/Name/LVText | text \"Lv.2\"" },
             new[] { "BubbleResourceGet/root/Text | text \"+" },
             new[] { "GlobalRoot/Canvas1/ShowTipsUI/0/Text | text \"资源不足\"" },
@@ -68,6 +73,8 @@ public class PortTests : IDisposable
         {
             Assert.All(shown[i], line => Assert.Contains(line, screens[i]));
         }
+        // No timer of its own runs, so its view shows no time row.
+        Assert.DoesNotContain("BuildingDetailUI/AttrDescription/TimeValueText", screens[5]);
         // The refused upgrade never reaches the server.
         Assert.Single(output.Split("SEND construction_upgrade_req").Skip(1));
         // The hub's bar shows what the port's and the quick harvest left in the kept account.
@@ -76,7 +83,7 @@ public class PortTests : IDisposable
         string[] kept = { "gold", "fuel", "material" };
         for (int i = 0; i < kept.Length; i++)
         {
-            Assert.Contains("CampUI/R_resource/Res/ResourceItemUI/" + i + "/Text_in | text \"" + res[kept[i]] + "\"", screens[8]);
+            Assert.Contains("CampUI/R_resource/Res/ResourceItemUI/" + i + "/Text_in | text \"" + res[kept[i]] + "\"", screens[9]);
         }
     }
 
