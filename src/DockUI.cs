@@ -317,11 +317,12 @@ public class DockUI : UIBase<DockUI>
     {
         if (Allfun.isSaoguang)
             return;
-        curBtnIndex = index;
         BtnChildObjData currBtnData;
-        // Unknown indices return early, but curBtnIndex has already been overwritten with them.
-        if (!dockBtnDataDic.TryGetValue((EnumBtnType)curBtnIndex, out currBtnData))//找出指定的比较锅质地的动画
+        // Unknown indices, and any index before OnLoad fills the dictionary (EnterUI), are only
+        // stored, so that OnVisible opens on them.
+        if (!dockBtnDataDic.TryGetValue((EnumBtnType)index, out currBtnData))//找出指定的比较锅质地的动画
         {
+            curBtnIndex = index;
             return;
         }
         // The lock tip is checked before canClick, so a locked tab shows its tip even during an
@@ -351,6 +352,7 @@ public class DockUI : UIBase<DockUI>
         // Input stays closed until PlayLeftBtnAnim is called back at the end of this button's
         // animation.
         canClick = false;
+        curBtnIndex = index;
         Util.PlayStartOrBackAnimation(currBtnData.Anim, "Label_item", false);
         currBtnData.AnimCallUI.onItemPlayAnimationComplete = PlayLeftBtnAnim;
 

@@ -273,10 +273,11 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click ScrollRect/ItemParent/0; wait 1s; click PutIntoInfo/Button_build; wait 1s; print; "
             + "click ScrollRect/ItemParent/0; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 1s; "
             + "click ScrollRect/ItemParent/2; wait 0.5s; print; click ToolTipBoxUI/BtnGroup/2/LeftBtn; wait 0.5s; "
+            + "click DockUI/BtnGroups/1/Button_group; click DockUI/BtnGroups/4/Button_group; wait 1s; "
             + "click DockBuildUI/PanelOneParent/Button_buildNum; wait 1s; click right/btn2/btnRecord; wait 1s; print; "
             + "click Content/0/Content/icon_shoucang; wait 0.5s; click biaoqian_group/Toggle2; wait 0.5s; print; "
             + "click Content/0/Content/icon_shoucang; wait 0.5s; print; click biaoqian_group/close_item; wait 0.5s; "
-            + "click DockBuildNumUI/Title_noclose/CloseBtn; wait 1s; click DockUI/Title_noclose/CloseBtn; wait 2s; "
+            + "click DockBuildNumUI/Title_noclose/CloseBtn; wait 1s; print; click DockUI/Title_noclose/CloseBtn; wait 2s; "
             + "click CampUI/Right_btn/05; wait 2s; click ItemParent/0/Bigkapai_group2/new_item; wait 2s; "
             + "click ItemParent/0/kapai_button_item; click select_ok/Button_ok; wait 1s; print; "
             + "click item/Button_group1; wait 13s; print; click ItemParent/1/Bigkapai_group2/new_item; wait 1s; "
@@ -312,6 +313,10 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("Content/0/Content/icon_shoucang_active | image record_collect_on", screens[6]);
         Assert.DoesNotContain("Content/1/BuilderName", screens[6]);
         Assert.DoesNotContain("Content/0/BuilderName", screens[7]);
+        // A tap on the dismantle tab while the build tab's animation runs switches nothing: back from
+        // the records, the dock still shows the build tab.
+        Assert.Contains("DockUI/Build/DockBuildUI/PanelOneParent/Button_buildNum", screens[8]);
+        Assert.DoesNotContain("DockDismantleUI", screens[8]);
         // Both quick-build items used, the batch's and hers.
         Assert.Contains("ResearchBuild/inform_item/Text_CreateNum | text \"0\"", screens[screens.Length - 1]);
         // Ajax, short of 60 energy: 11 seconds in a repair dock.
