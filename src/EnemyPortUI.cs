@@ -85,11 +85,11 @@ public class EnemyPortUI : UIBase<EnemyPortUI>
         // Emptying the list after releasing each object stops InitUI from reusing deleted objects
         // on the next load.
         defendTeams.Clear();
+        resList.Clear();
     }
 
     protected override void OnDisVisible()
     {
-        resList.Clear();
         thisTransform.SetParent(null);
     }
 
