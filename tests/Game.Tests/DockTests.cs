@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using GameServer;
 using NetProto;
 using NetProto.Api;
@@ -93,6 +94,57 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("PeoPleActiveUI/Left/name | text \"吹雪\"", output);
         Assert.Contains("PeoPleActiveUI/Left/curJie | text \"1阶\"", output);
         Assert.Contains("PeoPleActiveUI/Left/AttriGroup/101/curvalue | text \"406\"", output);
+    }
+
+    [Fact]
+    public void AStageTakesTheCopiesPickedAfterTheListScrolledAndNotOneTakenOffBefore()
+    {
+        // Fubuki at level 30 for her second stage (two copies), with seven copies of her besides the
+        // fresh one: eight in the list of six cells, the last two (906, 907) shown once it scrolls.
+        string kept = Path.Combine(dir, "PlayerData", "Server", "admiral.json");
+        JObject account = JObject.Parse(File.ReadAllText(kept));
+        JArray ships = (JArray)account["user"]["warships"];
+        JToken fubuki = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 12);
+        fubuki["shiplv"] = 30;
+        fubuki["upstagelv"] = 1;
+        JToken copy = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 1);
+        for (int i = 1; i <= 7; i++)
+        {
+            JToken more = copy.DeepClone();
+            more["warshipId"] = 900 + i;
+            more["warshipWeapons"] = new JArray();
+            ships.Add(more);
+        }
+        File.WriteAllText(kept, account.ToString());
+        // The fresh copy picked, the list scrolled past her cell, she is taken off again, 906 and 907 picked.
+        string output = Play(
+            "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
+            + "click CharacterDetailsUI/LeftBtn/peopleActive; wait 3s; click Content/" + copy["warshipId"] + "/item/Btn; wait 1s; "
+            + "drag Content/903/item/Btn -200 0; wait 1s; print; click BtnItem0/empty_add/add/add_button; wait 2s; "
+            + "click Content/906/item/Btn; wait 1s; click Content/907/item/Btn; wait 1s; hold ActiveSlider/FingterBtn/img 2s; wait 2s");
+
+        // Her cell now shows 906, not picked; the stage takes 906 and 907 and leaves her.
+        Assert.Contains("Content/906/item/Btn", PlayerRun.Screens(output)[0]);
+        Assert.DoesNotContain("Content/906/item/HLImg", PlayerRun.Screens(output)[0]);
+        Assert.Contains("RECV warship_upgrade_stage_success_ack", output);
+        ships = (JArray)JObject.Parse(File.ReadAllText(kept))["user"]["warships"];
+        Assert.Equal(2, (int)ships.Single(w => (int)w["shiplv"] == 30)["upstagelv"]);
+        Assert.Equal(new ulong[] { (ulong)copy["warshipId"], 901, 902, 903, 904, 905 },
+            ships.Where(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 1).Select(w => (ulong)w["warshipId"]).ToArray());
+    }
+
+    [Fact]
+    public void AShipLockedFromTheRefitListShowsAClosedLock()
+    {
+        string output = Play(
+            "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/0/kapai_button_item; wait 2s; "
+            + "click CharacterDetailsUI/LeftBtn/reform; wait 2s; click WeaponPanel/Frame/WeaponPitSelectMask; wait 1s; "
+            + "click WeaponPanel/Frame/btn_change; wait 2s; click ItemParent/0/kapai_button_item/LockImg; wait 1s");
+
+        // The installed app has no OutCombat_all atlas, so the log names each lock icon asked of it:
+        // the ten unlocked ships' open ones, then the newly locked ship's closed one.
+        Assert.Contains("RECV warchip_lock_success_ack", output);
+        Assert.Equal("comm_btn_t_suo_close", Regex.Matches(output, "do not have sprite (comm_btn_t_suo_\\w+)").Last().Groups[1].Value);
     }
 
     [Fact]
@@ -221,10 +273,11 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
             + "click ScrollRect/ItemParent/0; wait 1s; click PutIntoInfo/Button_build; wait 1s; print; "
             + "click ScrollRect/ItemParent/0; wait 1s; click ToolTipBoxUI/BtnGroup/2/RightBtn; wait 1s; "
             + "click ScrollRect/ItemParent/2; wait 0.5s; print; click ToolTipBoxUI/BtnGroup/2/LeftBtn; wait 0.5s; "
+            + "click DockUI/BtnGroups/1/Button_group; click DockUI/BtnGroups/4/Button_group; wait 1s; "
             + "click DockBuildUI/PanelOneParent/Button_buildNum; wait 1s; click right/btn2/btnRecord; wait 1s; print; "
             + "click Content/0/Content/icon_shoucang; wait 0.5s; click biaoqian_group/Toggle2; wait 0.5s; print; "
             + "click Content/0/Content/icon_shoucang; wait 0.5s; print; click biaoqian_group/close_item; wait 0.5s; "
-            + "click DockBuildNumUI/Title_noclose/CloseBtn; wait 1s; click DockUI/Title_noclose/CloseBtn; wait 2s; "
+            + "click DockBuildNumUI/Title_noclose/CloseBtn; wait 1s; print; click DockUI/Title_noclose/CloseBtn; wait 2s; "
             + "click CampUI/Right_btn/05; wait 2s; click ItemParent/0/Bigkapai_group2/new_item; wait 2s; "
             + "click ItemParent/0/kapai_button_item; click select_ok/Button_ok; wait 1s; print; "
             + "click item/Button_group1; wait 13s; print; click ItemParent/1/Bigkapai_group2/new_item; wait 1s; "
@@ -260,6 +313,10 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("Content/0/Content/icon_shoucang_active | image record_collect_on", screens[6]);
         Assert.DoesNotContain("Content/1/BuilderName", screens[6]);
         Assert.DoesNotContain("Content/0/BuilderName", screens[7]);
+        // A tap on the dismantle tab while the build tab's animation runs switches nothing: back from
+        // the records, the dock still shows the build tab.
+        Assert.Contains("DockUI/Build/DockBuildUI/PanelOneParent/Button_buildNum", screens[8]);
+        Assert.DoesNotContain("DockDismantleUI", screens[8]);
         // Both quick-build items used, the batch's and hers.
         Assert.Contains("ResearchBuild/inform_item/Text_CreateNum | text \"0\"", screens[screens.Length - 1]);
         // Ajax, short of 60 energy: 11 seconds in a repair dock.

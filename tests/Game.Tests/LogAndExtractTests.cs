@@ -14,6 +14,11 @@ public class LogAndExtractTests
     {
     }
 
+    private class UnseekableStream : MemoryStream
+    {
+        public override bool CanSeek => false;
+    }
+
     private static IList Logs(LogToScreen.LogToScreen screen)
     {
         return (IList)typeof(LogToScreen.LogToScreen).GetField("m_logs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
@@ -205,6 +210,77 @@ public class LogAndExtractTests
             Assert.True(op.isDone);
             Assert.False(File.Exists(Path.Combine(root, "escape.txt")));
             Assert.Equal(new byte[] { 2, 3 }, File.ReadAllBytes(Path.Combine(dest, "in.txt")));
+        }
+        finally
+        {
+            Directory.Delete(root, true);
+        }
+    }
+
+    [Fact]
+    public void ExtractOperationUnpacksAnEntryOfUnknownSizeAndEndsDone()
+    {
+        string root = Path.Combine(Path.GetTempPath(), "zipop-" + Path.GetRandomFileName());
+        try
+        {
+            // Written to a stream that cannot seek, the entry header has no size (it follows the data).
+            MemoryStream ms = new UnseekableStream();
+            using (ZipOutputStream zos = new ZipOutputStream(ms))
+            {
+                zos.IsStreamOwner = false;
+                zos.PutNextEntry(new ZipEntry("a.txt"));
+                zos.Write(new byte[] { 5, 6, 7 }, 0, 3);
+            }
+            ZipExtractAsyncOperation op = new ZipExtractAsyncOperation(ms.ToArray(), Path.Combine(root, "dest"));
+
+            op.Process();
+            for (int i = 0; i < 400 && !op.isDone; i++)
+            {
+                System.Threading.Thread.Sleep(5);
+            }
+
+            Assert.True(op.isDone);
+            Assert.Equal(1f, op.process);
+            Assert.Equal(new byte[] { 5, 6, 7 }, File.ReadAllBytes(Path.Combine(root, "dest", "a.txt")));
+        }
+        finally
+        {
+            Directory.Delete(root, true);
+        }
+    }
+
+    [Fact]
+    public void TwoExtractOperationsAtOnceEachWriteTheirOwnBytes()
+    {
+        string root = Path.Combine(Path.GetTempPath(), "zipop-" + Path.GetRandomFileName());
+        try
+        {
+            ZipExtractAsyncOperation[] ops = new ZipExtractAsyncOperation[2];
+            byte[][] data = new byte[2][];
+            for (int n = 0; n < 2; n++)
+            {
+                data[n] = new byte[1 << 21];
+                new System.Random(n).NextBytes(data[n]);
+                MemoryStream ms = new MemoryStream();
+                using (ZipOutputStream zos = new ZipOutputStream(ms))
+                {
+                    zos.IsStreamOwner = false;
+                    zos.PutNextEntry(new ZipEntry("big.bin") { Size = data[n].Length });
+                    zos.Write(data[n], 0, data[n].Length);
+                }
+                ops[n] = new ZipExtractAsyncOperation(ms.ToArray(), Path.Combine(root, "dest" + n));
+            }
+
+            ops[0].Process();
+            ops[1].Process();
+            for (int i = 0; i < 2000 && !(ops[0].isDone && ops[1].isDone); i++)
+            {
+                System.Threading.Thread.Sleep(5);
+            }
+
+            Assert.True(ops[0].isDone && ops[1].isDone);
+            Assert.Equal(data[0], File.ReadAllBytes(Path.Combine(root, "dest0", "big.bin")));
+            Assert.Equal(data[1], File.ReadAllBytes(Path.Combine(root, "dest1", "big.bin")));
         }
         finally
         {
