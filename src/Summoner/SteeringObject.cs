@@ -257,7 +257,7 @@ namespace Summoner
     {
       get
       {
-        return (Quaternion.Euler(0f, 90f, 0f) * Forward).normalized;
+        return (Quaternion.Euler(0f, -90f, 0f) * Forward).normalized;
       }
     }
 
@@ -265,7 +265,7 @@ namespace Summoner
     {
       get
       {
-        return (Quaternion.Euler(0f, -90f, 0f) * Forward).normalized;
+        return (Quaternion.Euler(0f, 90f, 0f) * Forward).normalized;
       }
     }
 
