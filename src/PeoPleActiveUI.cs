@@ -931,7 +931,8 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
 		Transform item = data.pointerPress.transform.parent.transform;
 		UInt64 unitId = UInt64.Parse(item.parent.name);
 		// The lock request is sent, and the local flag and icons flip at once without waiting for
-		// a reply. The list is then re-sorted so the new lock state affects ordering.
+		// a reply. The list is then re-sorted so the new lock state affects ordering, and the shown
+		// cells are redrawn in the new order.
 		controller.SendLockReq(unitId);
 		WarShipProfile profile = Singleton<UserManager>.Instance.GetWarshipForId(unitId);
 		if (profile.LockState)
@@ -947,6 +948,7 @@ public class PeoPleActiveUI : UIBase<PeoPleActiveUI>
 			item.Find("LockImg").gameObject.SetActive(true);
 		}
         WarshipDataSort();
+        warpContent.RefreshShowItemData();
 	}
 
 	/// <summary>

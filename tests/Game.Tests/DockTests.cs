@@ -134,6 +134,46 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     }
 
     [Fact]
+    public void ACopyLockedInTheStageListMovesToItsEndAndEachCopyShowsOnceAcrossTheScroll()
+    {
+        // Fubuki at level 30 for her second stage, with the fresh copy and 901 to 907 in the list of six cells.
+        string kept = Path.Combine(dir, "PlayerData", "Server", "admiral.json");
+        JObject account = JObject.Parse(File.ReadAllText(kept));
+        JArray ships = (JArray)account["user"]["warships"];
+        JToken fubuki = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 12);
+        fubuki["shiplv"] = 30;
+        fubuki["upstagelv"] = 1;
+        JToken copy = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 1);
+        for (int i = 1; i <= 7; i++)
+        {
+            JToken more = copy.DeepClone();
+            more["warshipId"] = 900 + i;
+            more["warshipWeapons"] = new JArray();
+            ships.Add(more);
+        }
+        File.WriteAllText(kept, account.ToString());
+        // 903 picked and 901 locked in the open list, then the list scrolled to its end.
+        string output = Play(
+            "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
+            + "click CharacterDetailsUI/LeftBtn/peopleActive; wait 3s; click Content/903/item/Btn; wait 1s; "
+            + "click Content/901/item/UnLockImg; wait 1s; print; "
+            + "drag Content/903/item/Btn -200 0; wait 1s; print");
+
+        // Locked 901 sorts last: the first six cells show the fresh copy and 902 to 906, the end 907
+        // and 901, each copy once.
+        string shown = string.Join("\n", PlayerRun.Screens(output));
+        foreach (ulong id in new ulong[] { (ulong)copy["warshipId"], 901, 902, 903, 904, 905, 906, 907 })
+        {
+            Assert.Single(Regex.Matches(shown, "Content/" + id + "/item/Btn\\b"));
+        }
+        Assert.Contains("Content/901/item/LockImg", PlayerRun.Screens(output)[1]);
+        // The highlight stays with picked 903 in the cell that shows her now.
+        Assert.Equal("Content/903/item/HLImg", Regex.Match(PlayerRun.Screens(output)[0], "Content/\\d+/item/HLImg").Value);
+        Assert.Single(Regex.Matches(shown, "/item/HLImg"));
+        Assert.Contains("RECV warchip_lock_success_ack", output);
+    }
+
+    [Fact]
     public void AShipLockedFromTheRefitListShowsAClosedLock()
     {
         string output = Play(
