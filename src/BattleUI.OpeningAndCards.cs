@@ -486,7 +486,7 @@ public partial class BattleUI : UIBase<BattleUI>
         SkillManager.Instance.DoSkill(skill);
         EventCenter.Instance.SendEvent(EnumEventType.SkillClose, skill);
         // Loops backwards because children are deleted while iterating; the back-line animation
-        // call sits inside the loop and runs once per child.
+        // then runs once, however many markers there were.
         for (int i = uiNodeDic["FxTargetNode"].transform.childCount - 1; i >= 0; i--)
         {
             Transform t = uiNodeDic["FxTargetNode"].transform.GetChild(i);
@@ -494,8 +494,8 @@ public partial class BattleUI : UIBase<BattleUI>
             {
                 AssetManager.DeleteAsset(t.gameObject);
             }
-            BattleUITools.Instance.BackLineAnimation();
         }
+        BattleUITools.Instance.BackLineAnimation();
         //技能播放完成后可以继续移动摄像机
         CameraController.Instance.IsAllowMove = true;
     }
