@@ -57,6 +57,27 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         }
     }
 
+    // Fubuki at level 30 for her second stage (two copies), with seven copies of her (901 to 907)
+    // besides the fresh one, in the kept account; the fresh copy.
+    private static JToken SeedFubukiForHerSecondStageWithEightCopies(string kept)
+    {
+        JObject account = JObject.Parse(File.ReadAllText(kept));
+        JArray ships = (JArray)account["user"]["warships"];
+        JToken fubuki = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 12);
+        fubuki["shiplv"] = 30;
+        fubuki["upstagelv"] = 1;
+        JToken copy = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 1);
+        for (int i = 1; i <= 7; i++)
+        {
+            JToken more = copy.DeepClone();
+            more["warshipId"] = 900 + i;
+            more["warshipWeapons"] = new JArray();
+            ships.Add(more);
+        }
+        File.WriteAllText(kept, account.ToString());
+        return copy;
+    }
+
     // Logs in and plays the touches, given as one string with a '; ' between commands.
     private string Play(string touches)
     {
@@ -99,23 +120,9 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     [Fact]
     public void AStageTakesTheCopiesPickedAfterTheListScrolledAndNotOneTakenOffBefore()
     {
-        // Fubuki at level 30 for her second stage (two copies), with seven copies of her besides the
-        // fresh one: eight in the list of six cells, the last two (906, 907) shown once it scrolls.
+        // Eight copies in the list of six cells, the last two (906, 907) shown once it scrolls.
         string kept = Path.Combine(dir, "PlayerData", "Server", "admiral.json");
-        JObject account = JObject.Parse(File.ReadAllText(kept));
-        JArray ships = (JArray)account["user"]["warships"];
-        JToken fubuki = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 12);
-        fubuki["shiplv"] = 30;
-        fubuki["upstagelv"] = 1;
-        JToken copy = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 1);
-        for (int i = 1; i <= 7; i++)
-        {
-            JToken more = copy.DeepClone();
-            more["warshipId"] = 900 + i;
-            more["warshipWeapons"] = new JArray();
-            ships.Add(more);
-        }
-        File.WriteAllText(kept, account.ToString());
+        JToken copy = SeedFubukiForHerSecondStageWithEightCopies(kept);
         // The fresh copy picked, the list scrolled past her cell, she is taken off again, 906 and 907 picked.
         string output = Play(
             "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
@@ -127,7 +134,7 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
         Assert.Contains("Content/906/item/Btn", PlayerRun.Screens(output)[0]);
         Assert.DoesNotContain("Content/906/item/HLImg", PlayerRun.Screens(output)[0]);
         Assert.Contains("RECV warship_upgrade_stage_success_ack", output);
-        ships = (JArray)JObject.Parse(File.ReadAllText(kept))["user"]["warships"];
+        JArray ships = (JArray)JObject.Parse(File.ReadAllText(kept))["user"]["warships"];
         Assert.Equal(2, (int)ships.Single(w => (int)w["shiplv"] == 30)["upstagelv"]);
         Assert.Equal(new ulong[] { (ulong)copy["warshipId"], 901, 902, 903, 904, 905 },
             ships.Where(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 1).Select(w => (ulong)w["warshipId"]).ToArray());
@@ -136,22 +143,8 @@ public class DockTests : IClassFixture<DockAccount>, IDisposable
     [Fact]
     public void ACopyLockedInTheStageListMovesToItsEndAndEachCopyShowsOnceAcrossTheScroll()
     {
-        // Fubuki at level 30 for her second stage, with the fresh copy and 901 to 907 in the list of six cells.
         string kept = Path.Combine(dir, "PlayerData", "Server", "admiral.json");
-        JObject account = JObject.Parse(File.ReadAllText(kept));
-        JArray ships = (JArray)account["user"]["warships"];
-        JToken fubuki = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 12);
-        fubuki["shiplv"] = 30;
-        fubuki["upstagelv"] = 1;
-        JToken copy = ships.Single(w => (int)w["warshipTid"] == 1001 && (int)w["shiplv"] == 1);
-        for (int i = 1; i <= 7; i++)
-        {
-            JToken more = copy.DeepClone();
-            more["warshipId"] = 900 + i;
-            more["warshipWeapons"] = new JArray();
-            ships.Add(more);
-        }
-        File.WriteAllText(kept, account.ToString());
+        JToken copy = SeedFubukiForHerSecondStageWithEightCopies(kept);
         // 903 picked and 901 locked in the open list, then the list scrolled to its end.
         string output = Play(
             "click CampUI/Btn_down/Btn_dock; wait 2s; click ItemParent/3/kapai_button_item; wait 2s; "
